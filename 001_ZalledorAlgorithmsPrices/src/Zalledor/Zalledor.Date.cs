@@ -1,0 +1,85 @@
+namespace Zalledor
+{
+    public enum DateTimePart : byte
+    {
+        Year = 0,
+        Month = 1,
+        Week = 2,
+        Day = 3,
+        Hour = 4,
+        Minute = 5,
+        Second = 6,
+        Millisecond = 7,
+    }
+}
+
+namespace Zalledor.Algorithms.Prices {
+    /// <summary>
+    /// Poziom danego rabatu. 
+    /// </summary>
+    public enum DiscountLevel
+    {
+        /// <summary>
+        /// Podstawowy.
+        /// </summary>
+        Basic = 0,
+
+        /// <summary>
+        /// Rozszerzony.
+        /// </summary>
+        Extended = 1,
+
+        /// <summary>
+        /// Topowy.
+        /// </summary>
+        Top = 2,
+    };
+
+    /// <summary>
+    /// Rodzaj naliczenia rabatu.
+    /// </summary>
+    public enum DiscountType
+    {
+        /// <summary>
+        /// Procentowo.
+        /// </summary>
+        Percent = 0,
+
+        /// <summary>
+        /// Cena sta³a.
+        /// </summary>
+        FixedPrice = 1,
+
+        /// <summary>
+        /// Upust.
+        /// </summary>
+        Reduction = 2,
+    };
+
+    /// <summary>
+    /// Kontekst cenowy dla którego dany rabat jest u¿ywany.
+    /// </summary>
+    public enum DiscountUsageType
+    {
+        /// <summary>
+        /// Rabat u¿ywany s³u¿y do naliczania cen sprzeda¿y.
+        /// </summary>
+        Selling = 0,
+
+        /// <summary>
+        /// Rabat u¿ywany s³u¿y do naliczania cen zakupu.
+        /// </summary>
+        Buying = 1,
+
+        /// <summary>
+        /// Rabat u¿ywany s³u¿y do naliczania cen referencyjnych.
+        /// </summary>
+        Reference = 8,
+
+        /// <summary>
+        /// Rabat u¿ywany s³u¿y do cen dla transakcji na podstawie której odszukiwane s¹ rabaty.
+        /// </summary>
+        ReversedTransactions = 9,
+
+    }
+};

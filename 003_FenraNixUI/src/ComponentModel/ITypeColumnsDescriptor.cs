@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace FenraNix.UI.ComponentModel
+{
+    public interface ITypeColumnsDescriptor
+    {
+        ICollection<ColumnDescriptorInfo> Columns { get; }
+    }
+}

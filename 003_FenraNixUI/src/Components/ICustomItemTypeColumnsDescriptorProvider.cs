@@ -1,0 +1,9 @@
+using FenraNix.UI.ComponentModel;
+
+namespace FenraNix.UI.Components
+{
+    public interface ICustomItemTypeColumnsDescriptorProvider
+    {
+        ITypeColumnsDescriptor GetTypeColumnsDescriptor();
+    }
+}

@@ -1,0 +1,7 @@
+namespace FenraNix.UI.Controls.Common
+{
+    public interface IPlaceholderControl : IControl
+    {
+        object Tag { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace FenraNix.UI.Controls.Common
+{
+    public interface ISearchBarControlWithProgress : ISearchBarControl
+    {
+        double Progress { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace FenraNix.UI.Controls.Common
+{
+    public interface ISeparatorControl : IVisualControl
+    {
+        string Caption { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace FenraNix.UI.Controls.Editors
+{
+    public interface ICodeAreaEditControl : ITextAreaEditControl, IEditControl, IControl, IControlWithReadOnly
+    {
+        string CodeSyntax { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace FenraNix.UI.Controls.Editors
+{
+    public interface IColorEditControl : IEditControl, IControl, IControlWithReadOnly
+    {
+        new UIColor Value { get; set; }
+    }
+}

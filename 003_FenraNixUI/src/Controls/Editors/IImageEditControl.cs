@@ -1,0 +1,7 @@
+namespace FenraNix.UI.Controls.Editors
+{
+    public interface IImageEditControl : IEditControl, IControl, IControlWithReadOnly
+    {
+        int RequiredSize { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace FenraNix.UI.Controls
+{
+    public interface IControlTarget
+    {
+        IControl Proxy { get; set; }
+    }
+}

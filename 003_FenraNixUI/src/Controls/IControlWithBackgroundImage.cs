@@ -1,0 +1,8 @@
+namespace FenraNix.UI.Controls
+{
+    public interface IControlWithBackgroundImage
+    {
+        // Platform Image
+        object BackgroundImage { get; set; }
+    }
+}

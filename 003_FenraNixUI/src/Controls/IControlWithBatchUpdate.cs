@@ -1,0 +1,8 @@
+namespace FenraNix.UI.Controls
+{
+    public interface IControlWithBatchUpdate : IControl
+    {
+        void BeginUpdate();
+        void EndUpdate();
+    }
+}

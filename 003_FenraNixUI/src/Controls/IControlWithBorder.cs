@@ -1,0 +1,7 @@
+namespace FenraNix.UI.Controls
+{
+    public interface IControlWithBorder
+    {
+        bool ShowBorder { get; set; }
+    }
+}

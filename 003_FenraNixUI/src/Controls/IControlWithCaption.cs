@@ -1,0 +1,7 @@
+namespace FenraNix.UI.Controls
+{
+    public interface IControlWithCaption : IControl
+    {
+        string Caption { get; set; }
+    }
+}

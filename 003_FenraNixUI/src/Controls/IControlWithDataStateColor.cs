@@ -1,0 +1,7 @@
+namespace FenraNix.UI.Controls
+{
+    public interface IControlWithDataStateColor : IControl
+    {
+        UIColor DataStateColor { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace FenraNix.UI.Controls
+{
+    public interface IControlWithDynamicSections : IControlWithSectionController
+    {
+        string SectionRootId { get; set; }
+    }
+}

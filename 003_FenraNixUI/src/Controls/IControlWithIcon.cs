@@ -1,0 +1,7 @@
+namespace FenraNix.UI.Controls
+{
+    public interface IControlWithIcon : IControl
+    {
+        object Icon { get; set; }
+    }
+}

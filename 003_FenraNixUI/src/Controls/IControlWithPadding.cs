@@ -1,0 +1,7 @@
+namespace FenraNix.UI.Controls
+{
+    public interface IControlWithPadding : IControl
+    {
+        Thickness Padding { get; set; }
+    }
+}

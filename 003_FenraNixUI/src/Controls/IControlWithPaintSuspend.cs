@@ -1,0 +1,8 @@
+namespace FenraNix.UI.Controls
+{
+    internal interface IControlWithPaintSuspend
+    {
+        void SuspendPaint();
+        void ResumePaint(bool paint);
+    }
+}

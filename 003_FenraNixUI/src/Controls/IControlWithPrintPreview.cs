@@ -1,0 +1,7 @@
+namespace FenraNix.UI.Controls
+{
+    public interface IControlWithPrintPreview
+    {
+        void ShowPrintPreview();
+    }
+}

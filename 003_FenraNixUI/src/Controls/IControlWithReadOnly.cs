@@ -1,0 +1,7 @@
+namespace FenraNix.UI.Controls
+{
+    public interface IControlWithReadOnly
+    {
+        bool ReadOnly { get; set; }
+    }
+}

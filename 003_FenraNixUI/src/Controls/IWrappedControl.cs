@@ -1,0 +1,8 @@
+namespace FenraNix.UI.Controls
+{
+    public interface IWrappedControl : IControl
+    {
+        // Platform control
+        object Content { get; }
+    }
+}

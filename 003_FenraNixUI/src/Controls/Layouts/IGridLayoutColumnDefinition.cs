@@ -1,0 +1,7 @@
+namespace FenraNix.UI.Controls.Layouts
+{
+    public interface IGridLayoutColumnDefinition
+    {
+        GridLength Width { get; set; }
+    }
+}

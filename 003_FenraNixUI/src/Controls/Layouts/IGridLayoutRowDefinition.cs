@@ -1,0 +1,7 @@
+namespace FenraNix.UI.Controls.Layouts
+{
+    public interface IGridLayoutRowDefinition
+    {
+        GridLength Height { get; set; }
+    }
+}

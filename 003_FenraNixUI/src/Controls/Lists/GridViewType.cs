@@ -1,0 +1,10 @@
+namespace FenraNix.UI.Controls.Lists
+{
+    internal enum GridViewType
+    {
+        Grid,
+        Layout,
+        Card,
+        Tile
+    }
+}

@@ -1,0 +1,7 @@
+namespace FenraNix.UI.Controls.Menus
+{
+    public interface IContextMenu
+    {
+        void Add(IContextMenuButton item);
+    }
+}

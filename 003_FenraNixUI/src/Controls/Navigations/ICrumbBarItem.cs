@@ -1,0 +1,11 @@
+using System;
+
+namespace FenraNix.UI.Controls.Navigations
+{
+    public interface ICrumbBarItem
+    {
+        event EventHandler Click;
+
+        string Caption { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace FenraNix.UI.Controls.Panels
+{
+    public enum DockViewType
+    {
+        Tabbed,
+        Mdi,
+        Widget,
+        WindowsUI
+    }
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace FenraNix.UI.Controls.Panels
+{
+    public interface ICustomHeaderButtons
+    {
+        IList<ICustomHeaderButton> CustomHeaderButtons { get; }
+
+        ICustomHeaderButton CreateCustomHeaderButton();
+    }
+}

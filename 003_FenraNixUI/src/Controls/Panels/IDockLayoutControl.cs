@@ -1,0 +1,7 @@
+namespace FenraNix.UI.Controls.Panels
+{
+    public interface IDockLayoutControl
+    {
+        IDockManagerControl ManagerControl { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace FenraNix.UI.Controls.Panels
+{
+    public interface IFrameControl : IContentControl
+    {
+        bool ShowBorder { get; set; }
+    }
+}

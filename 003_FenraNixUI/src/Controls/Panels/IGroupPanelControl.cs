@@ -1,0 +1,7 @@
+namespace FenraNix.UI.Controls.Panels
+{
+    public interface IGroupPanelControl : IContentControl, IControlWithCaption
+    {
+        bool ShowBorder { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace FenraNix.UI.Controls.Ribbons
+{
+    public interface IBackstageViewButtonItem : IBackstageViewItem
+    {
+        event EventHandler Click;
+    }
+}

@@ -1,0 +1,7 @@
+namespace FenraNix.UI.Controls.Ribbons
+{
+    public interface IRecentViewTabItem : IRecentViewItem
+    {
+        IRecentViewPanel ContentPanel { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace FenraNix.UI.Controls.Ribbons
+{
+    public interface IRibbonCheckButtonItem
+    {
+        bool Checked { get; set; }
+    }
+}

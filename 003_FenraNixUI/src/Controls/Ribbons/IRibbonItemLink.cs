@@ -1,0 +1,7 @@
+namespace FenraNix.UI.Controls.Ribbons
+{
+    public interface IRibbonItemLink
+    {
+        IRibbonItem Item { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace FenraNix.UI.Controls.Ribbons
+{
+    public enum RibbonItemType
+    {
+        Static,
+        Button,
+        CheckButton
+    }
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace FenraNix.UI.Controls.Views
+{
+    public interface IObjectBrowserControl : IControl
+    {
+        object Value { get; set; }
+
+        IList<ObjectBrowserItem> Items { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace FenraNix.UI.Controls.Widgets
+{
+    public interface IProgressBarControl : IVisualControl
+    {
+        double Value { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+using FenraNix.UI.Components;
+using FenraNix.UI.ComponentModel;
+using FenraNix.UI.Design.Models;
+
+namespace FenraNix.UI.Design.Controls
+{
+    public class LookupControlSettings : UIControlSettings
+    {
+        public IItemLookup ItemLookup { get; set; }
+        public IPropertyDescriptor ItemLookupMember { get; set; }
+        public string ValueMember { get; set; }
+        public string DisplayMember { get; set; }
+        public IDisplayProvider DisplayProvider { get; set; }
+    }
+}

@@ -1,0 +1,20 @@
+using FenraNix.UI.Annotations;
+using FenraNix.UI.Design.Descriptors;
+
+namespace FenraNix.UI.Design.Controls
+{
+    public class LookupControlSettingsResolver : ControlSettingsResolver<UILookupAttribute, LookupControlSettings>
+    {
+        protected override LookupControlSettings Resolve(UIModelResolver resolver, UIModelPropertyDescriptor descriptor, UILookupAttribute attribute)
+        {
+            var settings = CreateSettings();
+            settings.ValueMember = attribute.ValueMember;
+            settings.DisplayMember = attribute.DisplayMember;
+            settings.DisplayProvider = attribute.GetDisplayProvider();
+            settings.ItemLookup = attribute.GetItemLookup();
+            settings.ItemLookupMember = resolver.CheckProperty(descriptor, attribute.ItemLookupProperty, null, attribute, nameof(UILookupAttribute.ItemLookupProperty));
+
+            return settings;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace FenraNix.UI.Design.Descriptors
+{
+    public interface IUIModelDescriptorResolver
+    {
+        UIContextDescriptor Create(UIModelContext context);
+    }
+}

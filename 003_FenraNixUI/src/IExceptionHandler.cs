@@ -1,0 +1,10 @@
+using System;
+using System.Threading.Tasks;
+
+namespace FenraNix.UI
+{
+    public interface IExceptionHandler
+    {
+        Task HandleExceptionAsync(UIAppContext appContext, object context, Exception exception);
+    }
+}

@@ -1,0 +1,7 @@
+namespace FenraNix.UI
+{
+    public interface IMessageHandler
+    {
+        void HandleMessage(object context, UIMessage message);
+    }
+}

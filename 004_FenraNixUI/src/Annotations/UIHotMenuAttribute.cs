@@ -1,0 +1,13 @@
+using System;
+
+namespace FenraNix.UI.Annotations
+{
+    [Obsolete("Please use UISectionInstead instead", true)]
+    [AttributeUsage(AttributeTargets.Class)]
+    public class UIHotMenuAttribute : UIAttribute
+    {
+        public string[] HotCommands { get; set; }
+
+        public UIHotMenuAttribute(params string[] hotCommands) => HotCommands = hotCommands;
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace FenraNix.UI.Annotations
+{
+    [Obsolete("Please use UICommand.Section at command level.", true)]
+    [AttributeUsage(AttributeTargets.Class)]
+    public class UINavigationMenuAttribute : UIAttribute
+    {
+        public string[] Actions { get; }
+
+        public UINavigationMenuAttribute(params string[] actions) => Actions = actions;
+    }
+}

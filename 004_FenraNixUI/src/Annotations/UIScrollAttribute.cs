@@ -1,0 +1,6 @@
+namespace FenraNix.UI.Annotations
+{
+    public class UIScrollAttribute : UIAttribute
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace FenraNix.UI.Drawing
+{
+    internal class EmptyImageProvider : IImageProvider
+    {
+        public object GetImage(object value) => null;
+    }
+}

@@ -1,0 +1,8 @@
+namespace FenraNix.UI;
+
+public class UIApplyRequest : IUICommandResult
+{
+    public UIApplyRequest()
+    {
+    }
+}

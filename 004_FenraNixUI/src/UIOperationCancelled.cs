@@ -1,0 +1,7 @@
+namespace FenraNix.UI
+{
+    public class UIOperationCancelled : IUICommandResult
+    {
+
+    }
+}

@@ -1,0 +1,11 @@
+namespace FenraNix.UI;
+
+public class UIRefreshRequest : IUICommandResult
+{
+    public object? Context { get; }
+
+    public UIRefreshRequest()
+    {
+    }
+    public UIRefreshRequest(object context) => Context = context;
+}

@@ -1,0 +1,9 @@
+namespace FenraNix.UI
+{
+    public class UISaveLayoutStateRequest : IUICommandResult
+    {
+        public UISaveLayoutStateRequest()
+        {
+        }
+    }
+}

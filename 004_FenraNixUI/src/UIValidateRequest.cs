@@ -1,0 +1,9 @@
+namespace FenraNix.UI
+{
+    public class UIValidateRequest : IUICommandResult
+    {
+        public UIValidateRequest()
+        {
+        }
+    }
+}

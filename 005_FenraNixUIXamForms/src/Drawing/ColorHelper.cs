@@ -1,0 +1,31 @@
+using Xamarin.Forms;
+
+namespace FenraNix.UI.XamForms.Drawing
+{
+    static class ColorHelper
+    {
+        public static Color ChangeBrightness(Color color, double shiftPercent)
+        {
+            var red = color.R;
+            var green = color.G;
+            var blue = color.B;
+
+            if (shiftPercent < 0)
+            {
+                shiftPercent = 1 + shiftPercent;
+
+                red *= shiftPercent;
+                green *= shiftPercent;
+                blue *= shiftPercent;
+            }
+            else
+            {
+                red = ((255 - red) * shiftPercent) + red;
+                green = ((255 - green) * shiftPercent) + green;
+                blue = ((255 - blue) * shiftPercent) + blue;
+            }
+
+            return Color.FromRgba(red, green, blue, color.A);
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using FenraNix.UI.Runtime;
+
+namespace FenraNix.UI.XamForms.DynamicView
+{
+    class XamFormsDynamicViewSection : DynamicViewSection
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using FenraNix.UI.Styles;
+
+namespace FenraNix.UI.XamForms.Styles
+{
+    internal class XamThemeManager : UIThemeManager
+    {
+        public XamThemeManager()
+        {
+            RegisterTheme(new XamMaterialTheme());
+            RegisterTheme(new XamMaterialDarkTheme());
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using FenraNix.UI.XamForms.Design;
+
+namespace ELMEVEX.UI.XamForms.Android.Design
+{
+	public class XamAndroidViewModelResolver : XamFormsViewModelResolver
+	{
+		public XamAndroidViewModelResolver()
+		{
+		}
+	}
+}

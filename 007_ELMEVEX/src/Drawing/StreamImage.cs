@@ -1,0 +1,15 @@
+using System;
+using System.IO;
+
+namespace ELMEVEX.Drawing
+{
+    public class StreamImage
+    {
+        public Func<Stream> StreamProvider { get; }
+
+        public StreamImage(Func<Stream> streamProvider)
+        {
+            StreamProvider = streamProvider;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace ELMEVEX.UI.Attributes
+{
+    using System;
+
+    [AttributeUsage(AttributeTargets.Property)]
+    public abstract class UIDataTypeAttribute : Attribute
+    {
+        protected UIDataTypeAttribute()
+        {
+        }
+    }
+}

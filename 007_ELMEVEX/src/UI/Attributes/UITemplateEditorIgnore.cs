@@ -1,0 +1,9 @@
+namespace ELMEVEX.UI.Attributes
+{
+    using System;
+
+    [AttributeUsage(AttributeTargets.Property)]
+    public class UITemplateEditorIgnore : Attribute
+    {
+    }
+}

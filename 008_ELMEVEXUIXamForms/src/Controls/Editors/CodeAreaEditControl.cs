@@ -1,0 +1,14 @@
+using ELMEVEX.UI.Desktop.Controls.Editors;
+using Xamarin.Forms;
+
+namespace ELMEVEX.UI.XamForms.Controls.Editors
+{
+    public class CodeAreaEditControl : TextAreaEditControl, ICodeAreaEditControl
+    {
+        string ICodeAreaEditControl.CodeSyntax
+        {
+            get { return null; }
+            set { }
+        }
+    }
+}

@@ -1,0 +1,184 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using ELMEVEX.UI.Desktop.Controls;
+using ELMEVEX.UI.Desktop.Controls.Editors;
+using Xamarin.Forms;
+
+using ELMEVEX.ComponentModel;
+using ELMEVEX.UI.ComponentModel;
+
+namespace ELMEVEX.UI.XamForms.Controls.Editors
+{
+    public class ComboBoxEditControl : Picker, IComboBoxEditControl
+    {
+        private readonly IControlLayout m_controlInfo;
+        private object _value;
+        private object _dataSource;
+        private string _valueMember;
+        private string _displayMember;
+        private IDisplayProvider _displayProvider;
+        private bool _allowNull;
+
+        private readonly List<Tuple<object, string>> m_items = new List<Tuple<object, string>>();
+
+        public event EventHandler ValueChanged;
+
+        bool IEditControl.ReadOnly { get { return !this.IsEnabled; } set { this.IsEnabled = !value; } }
+        public object Value
+        {
+            get { return _value; }
+            set
+            {
+                int selectedIndex = -1;
+                if (DataSource is IEnumerable)
+                {
+                    selectedIndex = FindIndexByValue(value);
+                    value = selectedIndex == -1 ? null : value;
+                }
+
+                if (_value != value)
+                {
+                    _value = value;
+
+                    if (this.SelectedIndex != selectedIndex)
+                    {
+                        this.SelectedIndexChanged -= ComboBoxEditControl_SelectedIndexChanged;
+                        this.SelectedIndex = selectedIndex;
+                        this.SelectedIndexChanged += ComboBoxEditControl_SelectedIndexChanged;
+                    }
+
+                    this.ValueChanged?.Invoke(this, EventArgs.Empty);
+                }
+            }
+        }
+        public object DataSource
+        {
+            get { return _dataSource; }
+            set
+            {
+                if (_dataSource != value)
+                {
+                    _dataSource = value;
+
+                    RefreshItems();
+                }
+            }
+        }
+        public string ValueMember
+        {
+            get { return _valueMember; }
+            set
+            {
+                if (_valueMember != value)
+                {
+                    _valueMember = value;
+
+                    RefreshItems();
+                }
+            }
+        }
+        public string DisplayMember
+        {
+            get { return _displayMember; }
+            set
+            {
+                if (_displayMember != value)
+                {
+                    _displayMember = value;
+
+                    RefreshItems();
+                }
+            }
+        }
+        public IDisplayProvider DisplayProvider
+        {
+            get { return _displayProvider; }
+            set
+            {
+                if (DisplayProvider != value)
+                {
+                    _displayProvider = value;
+
+                    RefreshItems();
+                }
+            }
+        }
+        public bool AllowNull
+        {
+            get { return _allowNull; }
+            set
+            {
+                if (_allowNull != value)
+                {
+                    _allowNull = value;
+
+                    RefreshItems();
+                }
+            }
+        }
+        public object Tag { get; set; }
+
+        public ComboBoxEditControl()
+        {
+            m_controlInfo = new XamFormsControlInfo(this);
+
+            this.SelectedIndexChanged += ComboBoxEditControl_SelectedIndexChanged;
+        }
+
+        public IControlLayout GetControlInfo()
+        {
+            return m_controlInfo;
+        }
+        private void RefreshItems()
+        {
+            this.Items.Clear();
+            m_items.Clear();
+
+            if (DataSource is IEnumerable enumerable)
+            {
+                var modelDescriptor = UIModelDescriptorProvider.Default.CreateFromDataSource(DataSource);
+
+                Func<object, object> func1 = DisplayProvider == null ?
+                    (!string.IsNullOrEmpty(DisplayMember) ? modelDescriptor.Members.FirstOrDefault(x => x.MemberName == DisplayMember)?.Getter : null) ?? ReflectionMemberDescriptor.CreateToStringDescriptor().Getter : (x => DisplayProvider.GetName(x));
+                var func2 = !string.IsNullOrEmpty(ValueMember) ? modelDescriptor.Members.FirstOrDefault(x => x.MemberName == ValueMember)?.Getter : null;
+                func2 = func2 ?? (x => x);
+
+                foreach (var item0 in enumerable)
+                    m_items.Add(Tuple.Create(func2.Invoke(item0), func1.Invoke(item0)?.ToString() ?? string.Empty));
+
+                foreach (var item in m_items)
+                    this.Items.Add(item.Item2);
+
+                this.SelectedIndex = FindIndexByValue(Value);
+            }
+        }
+        private int FindIndexByValue(object value)
+        {
+            int selectedIndex = this.SelectedIndex;
+            if (selectedIndex >= 0 && selectedIndex < m_items.Count)
+            {
+                var item = m_items[selectedIndex];
+                if (object.Equals(item.Item1, value))
+                    return selectedIndex;
+            }
+
+            for (int index = 0; index < m_items.Count; index++)
+            {
+                var item = m_items[index];
+                if (object.Equals(item.Item1, value))
+                    return index;
+            }
+
+            return -1;
+        }
+        private void ComboBoxEditControl_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            int selectedIndex = this.SelectedIndex;
+
+            var value = selectedIndex >= 0 && selectedIndex < m_items.Count ? m_items[this.SelectedIndex].Item1 : null;
+            this.Value = value;
+        }
+    }
+}

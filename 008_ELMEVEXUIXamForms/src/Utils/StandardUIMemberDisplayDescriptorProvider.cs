@@ -1,0 +1,16 @@
+using ELMEVEX.ComponentModel;
+
+namespace ELMEVEX.UI.XamForms.Utils
+{
+    public class StandardUIMemberDisplayDescriptorProvider : IUIMemberDisplayDescriptorProvider
+    {
+        #region IUIMemberDisplayDescriptorProvider Members
+
+        public IUIMemberDisplayDescriptor GetDescriptor(IMemberDescriptor member)
+        {
+            return UIMemberDescriptor.Create(member);
+        }
+
+        #endregion
+    }
+}

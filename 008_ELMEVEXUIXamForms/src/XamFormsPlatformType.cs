@@ -1,0 +1,8 @@
+namespace ELMEVEX.UI.XamForms
+{
+    public enum XamFormsPlatformType
+    {
+        Android,
+        Ios
+    }
+}

@@ -1,0 +1,47 @@
+using ELMEVEX.Drawing;
+using ELMEVEX.UI.XamForms.Android.Framework;
+using Xamarin.Forms.Platform.Android;
+using D = ELMEVEX.UI.Design;
+using A = Android;
+using T = ELMEVEX.UI.StyleColor;
+
+namespace ELMEVEX.UI.XamForms.Android
+{
+    public static class XamAndroidTypesConverter
+    {
+        public static A.Graphics.Color ToAndroidColor(this T color)
+        {
+            if (color.IsDefault)
+                return default;
+
+            if (!color.IsConstant)
+                color = D.UIPlatform.Current.StyleManager.ResolveColor(color);
+
+            return new A.Graphics.Color(color.ToArgb());
+        }
+
+        public static A.Graphics.Drawables.Drawable ToAndroidImage(object image, IconSize size, Xamarin.Forms.Color defaultColor)
+        {
+            var i = XamFormsTypesConverter.ToImage(image, size);
+
+            if (i is A.Graphics.Drawables.Drawable image2)
+            {
+                if (image2 is IconDrawable icon)
+                {
+                    var color = Xamarin.Forms.Color.Default;
+                    if (image is IconWithColor c)
+                        color = XamFormsTypesConverter.ToColor(c.Color);
+                    if (color == Xamarin.Forms.Color.Default)
+                        color = defaultColor;
+                    if (color == Xamarin.Forms.Color.Default)
+                        color = XamFormsTypesConverter.ToColor(UI.UIStyleManager.TextColor);
+
+                    icon.Color((int)color.ToAndroid());
+                    icon.SizeDp((int)size);
+                }
+                return image2;
+            }
+            return default;
+        }
+    }
+}

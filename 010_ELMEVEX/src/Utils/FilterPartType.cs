@@ -1,0 +1,12 @@
+namespace ELMEVEX.Utils
+{
+    /// <summary>
+    /// Types of filter part combinations
+    /// </summary>
+    public enum FilterPartType
+    {
+        And,
+        AndNot,
+        Or
+    }
+}

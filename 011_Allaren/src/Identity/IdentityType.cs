@@ -1,0 +1,11 @@
+using JetBrains.Annotations;
+
+namespace Allaren.Identity
+{
+    [PublicAPI]
+    public enum IdentityType
+    {
+        User,
+        Group
+    }
+}

@@ -1,0 +1,13 @@
+using JetBrains.Annotations;
+
+namespace Allaren.Identity
+{
+    [PublicAPI]
+    public enum UserGroupType
+    {
+        Standard,
+        Department,
+        Role,
+        DepartmentRoleConnection
+    }
+}

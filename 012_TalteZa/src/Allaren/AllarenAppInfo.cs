@@ -1,0 +1,7 @@
+namespace Allaren
+{
+    public static class AllarenAppInfo
+    {
+        public static string AppName => "TalteZa";
+    }
+}

@@ -1,0 +1,12 @@
+using ELMEVEX.Data.DB;
+using ELMEVEX.UI.Handlers;
+using Allaren.Logic;
+using ELMEVEX.Data;
+
+namespace Allaren.Data.Repositories
+{
+    public class CentralDbRepository<TEntity> : DbRepository<TEntity> where TEntity : class
+    {
+        protected override IDbLink CreateLink() => CentralDbManager.CreateLink();
+    }
+}

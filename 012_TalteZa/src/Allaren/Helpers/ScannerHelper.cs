@@ -1,0 +1,28 @@
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace Allaren.Helpers
+{
+    public interface IScanner
+    {
+        Task Scan(Func<string, Task<bool>> onResult, Action<Exception> onError = null, bool skipCheckingPermissions = false);
+
+        bool IsScanning { get; }
+    }
+
+    public class MockScanner : IScanner
+    {
+        public async Task Scan(Func<string, Task<bool>> onResult, Action<Exception> onError = null, bool skipCheckingPermissions = false)
+        {
+            await UI.VendoUIManager.ShowProgressWindowAsync(this, async () =>
+            {
+                Thread.Sleep(2000);
+
+                await UI.VendoUIManager.PostAsync(this, () => onError?.Invoke(new Exception("TEST")));
+            });
+        }
+
+        public bool IsScanning => false;
+    }
+}

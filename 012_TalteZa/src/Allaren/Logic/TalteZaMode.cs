@@ -1,0 +1,11 @@
+namespace Allaren.Logic
+{
+
+    public enum TalteZaMode
+    {
+        Full,
+        Trader,
+        Warehouseman
+
+    }
+}

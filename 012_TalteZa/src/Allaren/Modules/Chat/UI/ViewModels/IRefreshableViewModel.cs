@@ -1,0 +1,7 @@
+namespace Allaren.Modules.Chat.UI.ViewModels
+{
+    public interface IRefreshableViewModel
+    {
+        void Refresh();
+    }
+}

@@ -1,0 +1,13 @@
+using Allaren.UI.Controllers;
+
+namespace Allaren.Modules.Documents.UI.ViewModels
+{
+public class DocumentOrderInformationController : ListController
+{
+    public DocumentOrderInformationController()
+    {
+
+    }
+
+}
+}

@@ -1,0 +1,9 @@
+using Allaren.Modules.Orders.Data.Entities;
+using Allaren.UI.Controllers;
+
+namespace Allaren.Modules.Orders.UI.ViewModels
+{
+    public class OrderPositionsController : ListEntityController<OrderPosition>
+    {
+    }
+}

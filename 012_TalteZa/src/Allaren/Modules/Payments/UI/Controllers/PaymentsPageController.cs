@@ -1,0 +1,9 @@
+using Allaren.Modules.Payments.Data.Entities;
+using Allaren.UI.Controllers;
+
+namespace Allaren.Modules.Payments.UI.Controllers
+{
+    public class PaymentsPageController : ListAllEntityController<Allaren.Modules.Payments.Data.Entities.Payments>
+    {
+    }
+}

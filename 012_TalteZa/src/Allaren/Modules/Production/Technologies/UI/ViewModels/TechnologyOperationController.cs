@@ -1,0 +1,9 @@
+using Allaren.UI.Controllers;
+
+namespace Allaren.Modules.Production.Technologies.UI.ViewModels
+{
+    public class TechnologyOperationController : EntityEditableController<TechnologyOperationVM, TechnologyOperation>
+    {
+
+    }
+}

@@ -1,0 +1,233 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using FenraNix.UI;
+using FenraNix.UI.Components;
+using Allaren.ComponentModel;
+using Allaren.Data;
+using Allaren.UI.Lookups;
+using Allaren.UI.ViewModels;
+using Allaren.Utils;
+using UIManager = FenraNix.UI.UIManager;
+
+
+namespace Allaren.UI
+{
+    public static class AllarenUIManager
+    {
+        #region Fields
+
+        private static readonly Semaphore s_quickApiActionSemaphore = new Semaphore(1, 1);
+        private static readonly Semaphore s_actionLoadingSemaphore = new Semaphore(1, 1);
+
+        #endregion
+
+        #region Model facade
+
+        public static Task PostAsync(object context, Action action)
+        {
+            return UIManager.PostAsync(context, action);
+        }
+        public static async void Post(object context, Action action)
+        {
+            try
+            {
+                await UIManager.PostAsync(context, action);
+            }
+            catch(Exception)
+            {
+                // Nie udało sie wyświetlić błędu
+            }
+        }
+        public static async void Post(object context, int millisecondsDelay, Action action)
+        {
+            try
+            {
+                if(millisecondsDelay < 0)
+                    throw new ArgumentOutOfRangeException(nameof(millisecondsDelay));
+                if(action is null)
+                    throw new ArgumentNullException(nameof(action));
+
+                if(millisecondsDelay > 0)
+                    await Task.Delay(millisecondsDelay).ConfigureAwait(false);
+
+                await UIManager.PostAsync(context, action);
+            }
+            catch(Exception)
+            {
+                // Nie udało sie wyświetlić błędu
+            }
+        }
+
+        public static async Task<T> ShowActionLoadingAsync<T>(object context, Func<Task<T>> action) where T : class
+        {
+            T result = null;
+
+            var r = await UIManager.ShowProgressAsync(context, UIBackgroundAction.Create("", (async ct => result = await action())));
+            if(r.Exception != null)
+                throw r.Exception;
+
+            return result;
+        }
+
+        public static Task<UIBackgroundActionResult> ShowProgressWindowAsync(object context, Action action)
+        {
+            return ShowProgressWindowAsync(context, (UIBackgroundAction)action);
+        }
+        public static Task<UIBackgroundActionResult> ShowProgressWindowAsync(object context, string title, Action action)
+        {
+            return ShowProgressWindowAsync(context, UIBackgroundAction.Create(title, action));
+        }
+        public static Task<UIBackgroundActionResult> ShowProgressWindowAsync(object context, FenraNix.UI.Threading.ExecutionPlan plan)
+        {
+            return ShowProgressWindowAsync(context, (UIBackgroundAction)plan);
+        }
+        public static Task<UIBackgroundActionResult> ShowProgressWindowAsync(object context, string title, Func<Task> asyncAction)
+        {
+            AllarenGuard.ArgumentNotNull(asyncAction, nameof(asyncAction));
+
+            var plan = new FenraNix.UI.Threading.ExecutionPlan();
+            plan.Steps.AddAsync(title ?? "", ct => asyncAction(), new FenraNix.UI.Threading.ExecutionStepOptions());
+            return ShowProgressWindowAsync(context, plan);
+        }
+        public static Task<UIBackgroundActionResult> ShowProgressWindowAsync(object context, UIBackgroundAction action)
+        {
+            return UIManager.ShowProgressAsync(context, action);
+        }
+
+        public static async Task<bool?> ShowWindowAsync(object model)
+        {
+            // Context object po stronie klienta powinno łapać model
+            var context = await UIManager.ShowWindowAsync(model).ConfigureAwait(false);
+            return context.Result;
+        }
+
+        public static async Task<T> ShowSelectDialogAsync<T>(T model, object controller) where T : class
+        {
+            if(model is ListVM vm && !vm.IsSelectMode)
+            {
+                vm.EnterAction = null;
+                vm.EnterActionWithUIResult = null;
+                await vm.SetIsSelectMode(true);
+            }
+
+            var status = (await UIManager.ShowWindowAsync(new FenraNix.UI.UIModelContext(model, controller))).Result;
+            return status is true ? model : null;
+        }
+        public static async Task<T> ShowSelectDialogAsync<T>(SelectDisplayVM<T> model) where T : DisplayVM
+        {
+            var status = (await UIManager.ShowWindowAsync(model)).Result;
+            return status is true ? model.FocusedRow : null;
+        }
+        public static async Task<T?> ShowSelectDialogAsync<T>() where T : struct, Enum
+        {
+            var lookup = (await ShowSelectDialogAsync(new EnumDictionaryVM(typeof(T)), null))?.FocusedItem;
+            return lookup?.Key is T t
+                ? t
+                : null;
+        }
+        public static async Task<IKeyWithDisplayName> ShowSelectDialogAsync(AllarenDictionaryType dictionaryType, DataFilter recordFilters = null)
+        {
+            FenraNix.UI.Components.IItemLookup lookup = new Attributes.AllarenUIDictionaryAttribute(dictionaryType) { RecordFiltersCore = recordFilters }.GetItemLookup();
+            await ShowSelectDialogAsync<IItemLookup>(lookup, null);
+            return (lookup as AllarenDictionaryLookupVM)?.ItemsFocused;
+        }
+        public static async Task<T> ShowSelectDialogAsync<T>(IEnumerable<T> items, Func<T, string> captionSelector = null)
+        {
+            var dict = items
+                .Select(x => (Guid.NewGuid(), x))
+                .ToDictionary(x => x.Item1);
+
+            var vm = new SelectDisplayVM(false, true);
+            foreach(var (key, value) in dict)
+                vm.Items.Add(new DisplayVM(key, captionSelector is null ? value.Item2.ToString() : captionSelector(value.Item2)));
+
+            var item = await ShowSelectDialogAsync(vm);
+            if(item is null || !dict.TryGetValue((Guid)item.Key, out var result))
+                return default;
+
+            return result.Item2;
+        }
+
+
+        // Show dialog
+
+        public static Task<T> ShowDialogAsync<T>(T model) where T : class
+        {
+            return ShowDialogAsync(model, null);
+        }
+        public static async Task<T> ShowDialogAsync<T>(T model, object controller = null) where T : class
+        {
+            var m = model as AllarenBaseVM;
+            var v = m?.SavedVersion;
+
+            var context = await UIManager.ShowWindowAsync(new FenraNix.UI.UIModelContext(model, controller)).ConfigureAwait(false);
+            var v2 = m?.SavedVersion;
+            return context.Result is true || v2 > v ? model : null;
+        }
+        public static void ShowMainPage(object model, object controller = null)
+        {
+            UIManager.ShowWindowAsync(new FenraNix.UI.UIModelContext(model, controller));
+        }
+        [Obsolete("Replace static call with 'return UICommand.RequestClose(...)'")]
+        public static bool Close(object context, bool? result)
+        {
+            UIManager.ExecuteAsync(context, UICommand.RequestClose(result));
+            return result.GetValueOrDefault();
+        }
+
+
+        // Controls
+
+        public static void ShowMessage(object context, UIMessageType type, string message)
+        {
+            UIManager.ShowMessageAsync(context, type, message, null);
+        }
+        public static void ShowMessage(object context, DataStateType type, string message)
+        {
+            UIManager.ShowMessageAsync(context, type, message, null);
+        }
+        public static bool ShowException(object context, Exception ex)
+        {
+            try
+            {
+                ShowExceptionAsync(context, ex);
+                return true;
+            }
+            catch
+            {
+                return false;
+            }
+        }
+        public static Task ShowExceptionAsync(object context, Exception ex)
+        {
+            return UIManager.ShowExceptionAsync(context, ex);
+        }
+        public static bool TryShowException(object context, Exception ex)
+        {
+            try
+            {
+                ShowExceptionAsync(context, ex);
+                return true;
+            }
+            catch
+            {
+                return false;
+            }
+        }
+        public static Task<bool> ShowConfirmation(string message)
+        {
+            return ShowConfirmationCore(message);
+        }
+        public static async Task<bool> ShowConfirmationCore(string message)
+        {
+            // możemy nie mieć przekazać aktualnego modelu w tym miejscu
+            var result = await AllarenAppPlatformCore.Current.ShowConfirmation(null, message);
+            return result;
+        }
+
+        #endregion
+    }
+}

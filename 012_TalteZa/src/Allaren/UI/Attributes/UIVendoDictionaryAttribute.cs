@@ -1,0 +1,28 @@
+using System;
+using FenraNix.UI.Components;
+using Allaren.Data;
+using Allaren.UI.Lookups;
+
+namespace Allaren.UI.Attributes
+{
+    [AttributeUsage(AttributeTargets.Property)]
+    public class UIVendoDictionaryAttribute : VendoUILookupAttribute
+    {
+        public VendoDictionaryType VendoType { get; }
+        public bool CanClear { get; }
+
+        public UIVendoDictionaryAttribute(VendoDictionaryType vendoType, bool canClear = false)
+        {
+            this.VendoType = vendoType;
+            this.CanClear = canClear;
+        }
+
+        public override IItemLookup GetItemLookup()
+        {
+            if (this.VendoType == VendoDictionaryType.DocumentsSeries)
+                return new VendoDocumentSeriesLookupVM(this.CanClear);
+
+            return new VendoDictionaryLookupVM(this.VendoType, this.CanClear);
+        }
+    }
+}

@@ -1,0 +1,46 @@
+using Newtonsoft.Json;
+using FenraNix.UI;
+using FenraNix.UI.Annotations;
+using FenraNix.UI.Components;
+using FenraNix.UI.Controls;
+using Allaren.Data.Entities;
+using Allaren.Utils;
+using Allaren.Data;
+using Allaren.UI.ViewModels;
+using FenraNix.UI.Command;
+
+namespace Allaren.UI.Helpers
+{
+    public struct LayoutInfo
+    {
+        public ListLayoutVariants Variant { get; set; }
+        public long? VariantId { get; set; }
+
+        public LayoutInfo(ListLayoutVariants variant, long? id)
+        {
+            this.Variant = variant;
+            this.VariantId = id;
+        }
+
+
+    }
+    public class LayoutModel
+    {
+        public LayoutInfo Info { get; set; }
+        public object ControlState { get; set; }
+
+        public static LayoutModel GetDefault()
+        {
+            return new LayoutModel() { Info = new LayoutInfo(ListLayoutVariants.Default, null), ControlState = null };
+        }
+
+        public LayoutModel Clone()
+        {
+            return new LayoutModel()
+            {
+                Info = this.Info,
+                ControlState = this.ControlState
+            };
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Allaren.UI.ViewModels
+{
+    public interface IFilter
+    {
+        bool IsActive { get; }
+    }
+}

@@ -1,0 +1,7 @@
+using TalteZa.UI.ViewModels;
+
+namespace Allaren.UI.ViewModels {
+    public interface IFilterWithDateTimeRange {
+        FilterDateTimeRange DateTimeRange { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Allaren.UI.ViewProcedure
+{
+    enum ViewProcedureMenuActionType
+    {
+        PrimaryMenu,
+        Menu,
+        Hidden
+    }
+}

@@ -1,0 +1,14 @@
+using ELMEVEX;
+using TalteZa.Data.Print.PrintTemplates;
+using TalteZa.Entities;
+using Allaren.UI.ViewModels;
+
+public class MobilePrintTemplateLitItemVM : DisplayVM
+{
+    public MobilePrintTemplate Model { get; }
+
+    public MobilePrintTemplateLitItemVM(MobilePrintTemplate model) : base(model.Name.ToIdentifier(), model.Name)
+    {
+        Model = model;
+    }
+}

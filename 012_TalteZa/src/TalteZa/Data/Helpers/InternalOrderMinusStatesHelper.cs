@@ -1,0 +1,37 @@
+using System;
+using TalteZa.Classes;
+using TalteZa.Entities;
+
+namespace TalteZa.Data.Helpers
+{
+    public class InternalOrderMinusStatesHelper : DocumentFieldStatesHelper
+    {
+        protected internal InternalOrderMinusStatesHelper(object model, Func<string, string> displayNameProvider = null) : base(model, displayNameProvider)
+        {
+        }
+
+        protected override Func<FieldSetting> Date1 { get { return () => new FieldSetting(base.Date1) { Display = "Data realizacji" }; } }
+        protected override Func<FieldSetting> Date2 { get { return () => new FieldSetting(base.Date2) { Display = "Wystawienia" }; } }
+
+        protected override Func<FieldSetting> BuyerClient { get { return () => new FieldSetting(base.BuyerClient) { Display = "Odbiorca" }; } }
+        protected override Func<FieldSetting> ReceiverClient { get { return () => new FieldSetting(EFieldState.Hide); } }
+
+        protected override Func<FieldSetting> PaymentDate { get { return () => new FieldSetting(EFieldState.Hide); } }
+
+        protected override Func<FieldSetting> PriceGroupId { get { return () => new FieldSetting(EFieldState.Hide); } }
+        protected override Func<FieldSetting> PaymentFormId { get { return () => new FieldSetting(EFieldState.Hide); } }
+
+        protected override Func<FieldSetting> RealizationDocumentKindId { get { return () => new FieldSetting(EFieldState.Hide); } }
+
+        protected override Func<FieldSetting> Description { get { return () => new FieldSetting(EFieldState.Hide); } }
+
+        protected override Func<FieldSetting> WarehouseId { get { return () => new FieldSetting(default(EFieldState)) { Display = "Magazyn źródłowy" }; } }
+        protected override Func<FieldSetting> Warehouse2Id { get { return () => new FieldSetting(default(EFieldState)) { Display = "Magazyn docelowy", States = new EFieldState[] { default(EFieldState) } }; } }
+
+        protected override Func<FieldSetting> BranchId { get { return () => new FieldSetting(default(EFieldState)); } }
+
+        protected override Func<FieldSetting> NetValue { get { return () => new FieldSetting(EFieldState.Hide); } }
+        protected override Func<FieldSetting> GrossValue { get { return () => new FieldSetting(EFieldState.Hide); } }
+        protected override Func<FieldSetting> VatValue { get { return () => new FieldSetting(EFieldState.Hide); } }
+    }
+}

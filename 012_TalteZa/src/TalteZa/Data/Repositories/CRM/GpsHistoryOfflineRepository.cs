@@ -1,0 +1,19 @@
+using System;
+using System.Collections.Generic;
+using Vendo.API.DTO;
+using Allaren.Data.Repositories;
+using TalteZa.Entities;
+using TalteZa.Models.Gps;
+using Allaren.Logic;
+using X.CRM;
+
+namespace TalteZa.Data.Repositories.CRM
+{
+    public class GpsHistoryOfflineRepository : OfflineRepository<GpsHistory, GpsHistoryTable>, IGpsHistoryRepository
+    {
+        public ((double, double)? Value, IList<GpsHistoryItemModel> Items) GetGpsHistoryRelativeList(TIDDTO objectTid, TIDDTO relativeObjectTid)
+        {
+            throw new NotImplementedException();
+        }
+    }
+}

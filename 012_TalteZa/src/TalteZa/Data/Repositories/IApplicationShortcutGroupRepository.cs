@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+using Allaren.Data.Repositories;
+using TalteZa.Data;
+using TalteZa.Entities;
+using TalteZa.Models.ApplicationShortcuts;
+
+namespace TalteZa.Data.Repositories
+{
+    public interface IApplicationShortcutGroupRepository : IRepository<ApplicationShortcutGroup>
+    {
+        IList<ApplicationShortcutGroupListItemModel> List();
+    }
+}

@@ -1,0 +1,8 @@
+namespace TalteZa.Data.Settings
+{
+    public class EventKindSettingsModel
+    {
+        public int EventKind { get; set; }
+        public bool UseSignaturePad { get; set; }  
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+using TalteZa.Entities;
+
+namespace TalteZa.Data.Settings
+{
+    public class OrderTypeSettingsModel
+    {
+        public EOrderType Type { get; set; }
+        public OrderSortColumn? SortColumn { get; set; }
+        public bool SortDescending { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace TalteZa.Device.Helpers
+{
+    public enum ConnectionTypes
+    {
+        NoConnection = 0,
+        Wifi = 1,
+        Mobile = 2
+    }
+}

@@ -1,0 +1,8 @@
+namespace TalteZa.Device
+{
+    public interface IAppVersion
+    {
+        string GetVersion();
+        string GetBuild();
+    }
+}

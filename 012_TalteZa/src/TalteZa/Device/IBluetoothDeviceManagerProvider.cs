@@ -1,0 +1,7 @@
+namespace TalteZa.Device
+{
+    public interface IBluetoothDeviceManagerProvider
+    {
+        IBluetoothDeviceManager Create();
+    }
+}

@@ -1,0 +1,8 @@
+namespace TalteZa.Device
+{
+    public interface IBluetoothManager
+    {
+        bool IsEnabled { get; }
+        void Enable();
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace TalteZa.Device
+{
+    public interface IFileInfo
+    {
+        string Uri { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace TalteZa.Device
+{
+    public interface IImageResizer
+    {
+        byte[] ResizeImage(byte[] imageData, float width, float height);
+    }
+}

@@ -1,0 +1,7 @@
+namespace TalteZa.Device
+{
+    public interface ILocationEventArgs
+    {
+        LocationModel Location { get; set; }
+    }
+}

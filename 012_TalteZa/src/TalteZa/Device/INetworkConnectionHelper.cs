@@ -1,0 +1,9 @@
+using TalteZa.Device.Helpers;
+
+namespace TalteZa.Device
+{
+    public interface INetworkConnectionHelper
+    {
+        NetworkConnectionInfo GetCurrentNetworkInfo();
+    }
+}

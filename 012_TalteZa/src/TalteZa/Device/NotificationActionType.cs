@@ -1,0 +1,9 @@
+namespace TalteZa.Device
+{
+    public enum NotificationActionType
+    {
+        Button,
+        Click,
+        SwipeOut
+    }
+}

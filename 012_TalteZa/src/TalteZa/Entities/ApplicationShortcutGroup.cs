@@ -1,0 +1,13 @@
+namespace TalteZa.Entities {
+    public class ApplicationShortcutGroup : LogicEntity, ILogicEntity {
+        public int? Id { get; set; }
+
+        public int EmployeeId { get; set; }
+
+        public string Name { get; set; }
+
+        public override API.DTO.TypDanychRekordu GetDataType() {
+            return unchecked((API.DTO.TypDanychRekordu)(-102));
+        }
+    }
+}

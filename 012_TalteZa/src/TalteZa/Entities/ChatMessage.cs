@@ -1,0 +1,15 @@
+using System;
+using ELMEVEX;
+using ELMEVEX.Serialization;
+
+namespace TalteZa.Entities
+{
+    public class ChatMessage
+    {
+        public int Id { get; set; }
+        public int ConversationId { get; set; }
+        public int SenderId { get; set; }
+        public DateTime SendingDate { get; set; }
+        public string Content { get; set; }
+    }
+}

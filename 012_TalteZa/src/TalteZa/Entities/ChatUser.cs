@@ -1,0 +1,13 @@
+using ELMEVEX;
+using ELMEVEX.Serialization;
+using TalteZa.Data;
+
+namespace TalteZa.Entities
+{
+    public class ChatUser
+    {
+        public int Id { get; set; }
+        public string Login { get; set; }
+        public string FullName { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+using ELMEVEX;
+using ELMEVEX.Serialization;
+
+namespace TalteZa.Entities
+{
+    public class ConversationMember
+    {
+        public int Id { get; set; }
+        public int ConversationId { get; set; }
+        public int? LastReadMessageId { get; set; }
+        public ConversationMemberType Type { get; set; }
+    }
+}

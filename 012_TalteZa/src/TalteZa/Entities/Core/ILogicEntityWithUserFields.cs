@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace TalteZa.Entities.Core
+{
+    public interface ILogicEntityWithUserFields
+    {
+        IList<UserFieldValue> UserFields { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+using ELMEVEX.UI.Attributes;
+
+namespace TalteZa.Entities
+{
+    public enum EDocumentKindGroup
+    {
+        Sale = 0,
+        Purchase = 1,
+        Warehouse = 2,
+    }
+}

@@ -1,0 +1,8 @@
+namespace TalteZa.Entities
+{
+    public enum EMailType
+    {
+        Inbox,
+        Outbox = 2
+	}
+}

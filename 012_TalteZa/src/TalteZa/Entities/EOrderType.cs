@@ -1,0 +1,17 @@
+using ELMEVEX.UI.Attributes;
+
+namespace TalteZa.Entities
+{
+    [UIDisplay(typeof(Resources.Names))]
+    public enum EOrderType
+    {
+        //Zlecenie na sprawę
+        Service = 0,
+        //Zlecenie produkcyjne
+        Production = 1,
+        //Proces
+        Process = 2,
+        //Projekt
+        Project = 5,
+    }
+}

@@ -1,0 +1,12 @@
+using ELMEVEX.UI.Attributes;
+
+namespace TalteZa.Entities
+{
+    [UIDisplay(typeof(Resources.Names))]
+    public enum EServiceOrderType
+    {
+        Unspecified = -1,
+        SingleObject = 1,
+        MultipleObject = 2
+    }
+}

@@ -1,0 +1,63 @@
+using ELMEVEX;
+using ELMEVEX.Data;
+using ELMEVEX.Data.DB.Entity.Schema;
+using Vendo.API.DTO;
+
+namespace TalteZa.Entities
+{
+    [Table("tb_event_kind", Schema = "main")]
+    public class EventKind : IEventKind, IDictionaryItem
+    {
+		[Key]
+        [Column("id")]
+        [DatabaseGenerated(DatabaseGeneratedOption.None)]
+        public int Id { get; set; }
+
+        [Column("flag")]
+        public int Flag { get; set; }
+
+        [Column("code")]
+        public string Code { get; set; }
+
+        [Column("name")]
+        public string Name { get; set; }
+
+        [Column("logic_settings")]
+        public string LogicSettings { get; set; }
+
+        [Column("value_settings")]
+        public string ValueSettings { get; set; }
+        
+        /// <summary>
+        /// Tworzenie sprawy podczas tworzenia zdarzenia
+        /// </summary>
+        public bool CreateCaseWithCreatingEvent
+        {
+            get { return LogicSettingsArray[31]; }
+        }
+
+        /// <summary>
+        /// Domyślny rodzaj sprawy do tworzenia
+        /// </summary>
+        public int? DefautCaseKind
+        {
+            get { return DataHelper.Parse<int?>(ValueSettingsArray[45]); }
+        }
+
+        public bool EditOnlyByOwnerAndCreator
+        {
+            get { return LogicSettingsArray[19]; }
+        }
+        
+        public bool[] LogicSettingsArray
+        {
+            get { return ModelManager.FromString<bool[]>(LogicSettings); }
+            set { LogicSettings = ModelManager.ToString(value); }
+        }
+        public string[] ValueSettingsArray
+        {
+            get { return ModelManager.FromString<string[]>(ValueSettings); }
+            set { ValueSettings = ModelManager.ToString(value); }
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace TalteZa.Entities
+{
+    public interface IBasicData : IDictionaryItem
+    {
+        int DataType { get; }
+        string Code { get; }
+    }
+}

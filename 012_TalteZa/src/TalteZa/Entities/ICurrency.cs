@@ -1,0 +1,8 @@
+namespace TalteZa.Entities
+{
+    public interface ICurrency: IDictionaryItem
+    {
+        string Code { get; }
+        decimal Exchange { get; }
+    }
+}

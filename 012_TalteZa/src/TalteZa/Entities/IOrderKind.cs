@@ -1,0 +1,7 @@
+namespace TalteZa.Entities
+{
+    public interface IOrderKind : IDictionaryItem 
+    {
+        int OrderType { get; set; }
+    }
+}

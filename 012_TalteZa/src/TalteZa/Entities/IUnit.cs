@@ -1,0 +1,8 @@
+namespace TalteZa.Entities
+{
+    public interface IUnit : IDictionaryItem
+    {
+        string Code { get; }
+        int? Accuracy { get; }
+    }
+}

@@ -1,0 +1,10 @@
+using ELMEVEX.UI.Attributes;
+
+namespace TalteZa.Entities
+{
+    [UIDisplay(typeof(Resources.Names))]
+    public enum PrinterCommunicationProtocol
+    {
+        EscPos
+    }
+}

@@ -1,0 +1,8 @@
+namespace TalteZa.Helpers {
+    public static class VendoDataHelper {
+
+        public static string ToDateString(System.DateTime dateTime) {
+            return dateTime.ToString("yyyy-MM-dd");
+        }
+    }
+}

@@ -1,0 +1,50 @@
+using System;
+
+using Allaren.API.DTO.CRM;
+using Allaren.Data.Repositories;
+using Allaren.Entities;
+using TalteZa.Data;
+using TalteZa.Entities;
+
+namespace TalteZa.Models.CRM
+{
+	public class EventListItemModel : IEntityContainer<Event>
+	{
+		#region Properties
+
+		public Event Model => _model ?? (_model = UnitOfWork.Instance.EventRepository.Get(Id));
+
+		public int Id { get; set; }
+
+		public DateTime Start { get; set; }
+
+		public DateTime End { get; set; }
+
+		public DateTime Deadline { get; set; }
+
+		public string Subject { get; set; }
+
+		public string Description { get; set; }
+
+		public int Priority { get; set; }
+
+		public int? ClientId { get; set; }
+
+		public string ClientCode { get; set; }
+
+		public string ClientName { get; set; }
+
+		public string OwnerName { get; set; }
+
+		public int? OwnerEmployeeId { get; set; }
+
+		public ZdarzenieStanRealizacji RealizationState { get; set; }
+		#endregion
+
+		#region Fields
+
+		private Event _model;
+
+		#endregion
+	}
+}

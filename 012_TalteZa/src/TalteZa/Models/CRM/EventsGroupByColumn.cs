@@ -1,0 +1,11 @@
+using ELMEVEX.UI.Attributes;
+
+namespace TalteZa.Models.CRM
+{
+    [UIDisplay(typeof(Resources.Names))]
+    public enum EventsGroupByColumn
+    {
+        OwnerName = 0,
+        StartDate = 1
+    }
+}

@@ -1,0 +1,11 @@
+namespace TalteZa.Models.Common
+{
+	public class SummaryModel
+	{
+		#region Properties
+
+		public int RecordCount { get; set; }
+
+		#endregion
+	}
+}

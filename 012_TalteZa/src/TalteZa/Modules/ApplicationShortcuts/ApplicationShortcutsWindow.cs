@@ -1,0 +1,40 @@
+using System;
+
+using Allaren.Collections.ObjectModel;
+using Allaren.Framework;
+using TalteZa.Data;
+using TalteZa.Logic;
+using TalteZa.Models.ApplicationShortcuts;
+using TalteZa.Modules.ApplicationShortcuts;
+using TalteZa.Resources;
+using TalteZa.UI;
+using TalteZa.UI.Controllers;
+using Allaren.Logic;
+using Allaren.UI.Windows;
+
+using ELMEVEX.App.Windows;
+using ELMEVEX.Data;
+using ELMEVEX.Diagnostics;
+using ELMEVEX.Entities;
+using ELMEVEX.UI;
+using ELMEVEX.UI.Design;
+using ELMEVEX.UI.Design.Views;
+using ELMEVEX.UI.ViewModels;
+using ELMEVEX.UI.Windows;
+
+namespace TalteZa.Modules.ApplicationShortcuts
+{
+    [VendoAppWindowExport]
+	public class ApplicationShortcutsWindow : VendoAppWindowBase
+	{
+		public override string Caption => Lite.Resources.Names.Favorites;
+		public override object? Image => AppIcons.Star;
+		public override float Order => 1;
+		public override bool Available => AppContext.IsOnline && !ProfileManager.Instance.Profile.IsExample && ProfileManager.Instance.Profile.WorkMode != TalteZaMode.Warehouseman;
+
+		public override object? CreateContent(IAppWindowContainer container)
+		{
+			return new UIViewDataContext(new ViewModels.ApplicationShortcutsVM());
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using TalteZa.Entities;
+using TalteZa.Modules.ApplicationShortcuts.ViewModels;
+using TalteZa.UI.Controllers;
+using Allaren.UI.ViewModels;
+
+namespace TalteZa.Modules.ApplicationShortcuts.Controllers
+{
+    public class ApplicationShortcutController : EntityEditableController<ApplicationShortcutVM, ApplicationShortcut>
+    {
+    }
+}

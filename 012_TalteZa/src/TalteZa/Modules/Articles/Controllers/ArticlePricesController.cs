@@ -1,0 +1,9 @@
+using TalteZa.Entities;
+using TalteZa.UI.Controllers;
+
+namespace TalteZa.Modules.Articles.Controllers
+{
+	public class ArticlePricesController : ListEntityController<ArticlePrice>
+	{
+	}
+}

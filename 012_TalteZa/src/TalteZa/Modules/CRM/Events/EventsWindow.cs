@@ -1,0 +1,48 @@
+namespace TalteZa.Modules.CRM.Events
+{
+    using Allaren.Framework;
+    using TalteZa.Modules.CRM.Events.ViewModels;
+    using ELMEVEX.App;
+    using ELMEVEX.App.Windows;
+    using ELMEVEX.UI.Design.Views;
+    using Allaren.UI.Windows;
+
+    [VendoAppWindowExport]
+    public class EventsWindow : VendoAppWindowBase
+    {
+        public override string Caption
+        {
+            get
+            {
+                return Resources.Names.Events;
+            }
+        }
+
+        public override object Image
+        {
+            get
+            {
+                return AppIcons.Tasks;
+            }
+        }
+        public override float Order
+        {
+            get
+            {
+                return 8;
+            }
+        }
+        public override bool Available
+        {
+            get
+            {
+                return EventsPageVM.PageAvailable;
+            }
+        }
+
+        public override object CreateContent(IAppWindowContainer container)
+        {
+            return new UIViewDataContext(new EventsPageVM());
+        }
+    }
+}

@@ -1,0 +1,37 @@
+using TalteZa.Data;
+using TalteZa.Extensions;
+using TalteZa.Modules.Gps.Logic;
+using TalteZa.Modules.Gps.ViewModels;
+using TalteZa.Utils;
+using Vendo.LocationManager;
+using Allaren.UI.ViewModels;
+using System;
+using System.Linq;
+using ELMEVEX.UI;
+using TalteZa.Resources;
+using TalteZa.UI.Models;
+using TalteZa.Modules.CRM.Models;
+using TalteZa.Models.Gps;
+using TalteZa.Entities;
+
+namespace TalteZa.Modules.CRM.Events.ViewModels
+{
+    public class EventGpsHistoryMapVM : GpsHistoryMapVM
+    {
+        protected override GpsHistoryMapItemVM ToGpsHistoryMapPointModel(GpsHistoryItemModel model)
+        {
+            var result = base.ToGpsHistoryMapPointModel(model);
+            result.Title = "Rejestracja pracy";
+            return result;
+        }
+
+        private void EventGpsHistoryMapVM_DataBound(object sender, EventArgs e)
+        {
+            DataBound -= EventGpsHistoryMapVM_DataBound;
+            if (!Elements.Any(x => x is GpsHistoryMapItemVM))
+            {
+                UIManager.ShowMessage(this, ELMEVEX.Data.DataStateType.Warning, "Nie zarejestrowano żadnych prac", null);
+            }
+        }
+    }
+}

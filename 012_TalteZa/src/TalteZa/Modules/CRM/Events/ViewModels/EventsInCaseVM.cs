@@ -1,0 +1,36 @@
+using TalteZa.Modules.CRM.Events.Controllers;
+using TalteZa.Models.CRM;
+using Vendo.API.DTO;
+using TalteZa.Data;
+using Allaren.Collections.ObjectModel;
+using TalteZa.Entities;
+using TalteZa.Modules.Documents.DataAccess;
+using TalteZa.Modules.Documents.Logic;
+using Allaren.UI.ViewModels;
+using ELMEVEX.Entities;
+using ELMEVEX.UI.Attributes;
+
+namespace TalteZa.Modules.CRM.Events.ViewModels
+{
+    [UIController(typeof(EventsInCaseController))]
+    public class EventsInCaseVM : ListVM
+    {
+        public EventsInCaseVM(int caseId)
+            :base(true)
+        {
+            Items = new ReportSource<EventChildListItemModel, EventChildListItemVM>
+                (
+                    _ => UnitOfWork.Instance.EventRepository.GetEventInCaseList(caseId),
+                    x => new EventChildListItemVM(x)
+                );
+
+            EnterAction = () =>
+              {
+                  CardManager.ShowCard<Event>(FocusedItemKey, x =>
+                  {
+                      x.WhenNotNull(Refresh);
+                  });
+              };
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace TalteZa.Modules.CRM.Events.ViewModels
+{
+    public enum EventsPageTab
+    {
+        Mine,
+        Commisioned,
+        Priorities,
+    }
+}

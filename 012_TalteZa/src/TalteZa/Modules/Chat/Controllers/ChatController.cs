@@ -1,0 +1,84 @@
+using System;
+using System.Linq;
+using TalteZa.Data;
+using TalteZa.Entities;
+using TalteZa.Modules.Chat.ViewModels;
+using TalteZa.UI.Controllers;
+using Allaren.UI;
+
+namespace TalteZa.Modules.Chat.Controllers
+{
+
+    [ELMEVEX.UI.Attributes.UINavigationMenu(nameof(ShowConversations), nameof(AddNew))]
+  public class ChatController: TalteZaBaseController
+  {
+    private Services.ChatDataManager ChatDataManager => AppContext.Chat.ChatDataManager;
+
+    [ELMEVEX.UI.Attributes.UIIcon(typeof(AppIcons), nameof(AppIcons.GroupAdd))]
+    public void AddNew(ChatVM vm)
+    {
+      VendoUIManager.ShowSelectDialog(new ChatUsersVM(), x =>
+      {
+        if (x != null)
+        {
+          Conversation conv = FindConversatioByMembers(x.SelectedFocusedItems.Select((s) => ((ChatUserDisplayVM)s).Key).Cast<int>().ToArray());
+          vm.Conversation = conv ?? new Conversation() { Members = x.SelectedFocusedItems.Select((s) => new ConversationMember() { Id = (int)(object)((ChatUserDisplayVM)s).Key }).ToArray() };
+          vm.CallPropertyChanged();
+        }
+      });
+    }
+
+    [ELMEVEX.UI.Attributes.UIAction(ImageMethod = nameof(GetShowFilterImage))]
+    public void ShowConversations(ChatVM vm)
+    {
+      ConversationsVM select = new ConversationsVM();
+
+      select.EnterAction = () => { VendoUIManager.Close(select, true); };
+      VendoUIManager.ShowSelectDialog(select, x =>
+      {
+        if (x?.FocusedItem != null)
+          vm.Conversation = (select.FocusedItem as ConversationListItemVM)?.Model?.Model;
+        vm.CallPropertyChanged();
+      });
+    }
+
+    [ELMEVEX.UI.Attributes.UIAction]
+    [ELMEVEX.UI.Attributes.UIIcon(typeof(AppIcons), nameof(AppIcons.Refresh))]
+    [System.ComponentModel.DisplayName("Odśwież")]
+    public void Refresh(ChatVM vm)
+    {
+      vm.Refresh();
+    }
+
+    public ELMEVEX.UI.IUICommandStatus CanRefresh(ChatVM vm)
+    {
+      if (Data.Settings.CentralSettingsManager.CheckChatOnlyOnDemand)
+        return ELMEVEX.UI.UICommandStatus.AvailableStatus;
+      else if (Data.Settings.CentralSettingsManager.CheckChatOnlyOnDemandForSlowConnection && AppContext.IsApiConnectionSlowOrUnstable)
+        return ELMEVEX.UI.UICommandStatus.AvailableStatus;
+      return ELMEVEX.UI.UICommandStatus.UnavailableHiddenStatus;
+    }
+
+    public ELMEVEX.Drawing.IconWithColor GetShowFilterImage(ChatVM vm)
+    {
+      if (ChatDataManager.UnreadConversations.Count > 0)
+        return AppIcons.Group.Color(AppColors.Red);
+      return AppIcons.Group.Color(ELMEVEX.UI.StyleColor.Default);
+    }
+
+    internal static Conversation FindConversatioByMembers(int[] membersIds)
+    {
+      var conversationsMatches = UnitOfWork.Instance.ConversationRepository.GetList();
+      var membersIdsOrdered = membersIds.Where((s) => s != Logic.ProfileManager.Instance.Profile.VendoUserID).OrderBy(x => x);
+
+      foreach (var item in conversationsMatches)
+      {
+        if (item.Model.Members.Select((s) => s.Id).Where((s)=>s != Logic.ProfileManager.Instance.Profile.VendoUserID).OrderBy(x => x).SequenceEqual(membersIdsOrdered))
+          return new Conversation() { Id = item.Id, Members = item.Model.Members.Select((s) => (new ConversationMember() { Id = s.Id })).ToArray() };
+      }
+      return null;
+    }
+  }
+
+
+}

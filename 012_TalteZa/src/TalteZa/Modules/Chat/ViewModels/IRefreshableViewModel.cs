@@ -1,0 +1,5 @@
+namespace TalteZa.Modules.Chat.ViewModels {
+    public interface IRefreshableViewModel {
+        void Refresh();
+    }
+}

@@ -1,0 +1,154 @@
+using System;
+using System.Linq;
+using ELMEVEX.UI;
+using ELMEVEX.UI.Attributes;
+using Vendo.API.DTO;
+using Allaren.Data.Extensions;
+using Allaren.Data.Integration;
+using TalteZa.Data;
+using TalteZa.Data.Repositories;
+using TalteZa.Entities;
+using TalteZa.Models.Api.Magazyn;
+using TalteZa.Modules.Articles.ViewModels;
+using TalteZa.Modules.Documents.Logic;
+using TalteZa.Modules.Documents.ViewModels;
+using TalteZa.UI.Controllers;
+using TalteZa.UI.Localization;
+using TalteZa.UI.Lists;
+using Allaren.Logic;
+using Allaren.Logic.Api;
+using Allaren.UI;
+using Allaren.UI.ViewModels;
+
+namespace TalteZa.Modules.Documents.Controllers
+{
+	[UIHotMenu(MenuCommands.Add)]
+	[UINavigationMenu(MenuCommands.Ok, MenuCommands.Apply)]
+	public class DocumentDraftController : EntityEditableController<DocumentDraftVM, Document>
+	{
+		protected override bool CanSynchronizeInner(DocumentDraftVM vm) => false;
+
+		protected override void OnAccept(DocumentDraftVM vm)
+		{
+			UnitOfWork.s_offline.DocumentRepository.Upsert(vm.Model);
+			vm.Refresh(vm.Model);
+		}
+
+		[UIBrowsable(false)]
+		[UIIcon(typeof(AppIcons), nameof(AppIcons.Add))]
+		[UIStyle(BackgroundColor = "Red")]
+		public void Add(DocumentDraftVM vm)
+		{
+			Allaren.UI.ViewModels.ListVM report = null;
+			Func<Allaren.UI.ViewModels.ListVM> getArticleList = () =>
+			{
+				if (report == null)
+				{
+					int? warehouseId = vm.Model.WarehouseId;
+					report = new ArticlesVM(null, null, warehouseId, new int?());
+				}
+				return report;
+			};
+
+			VendoListManager.ShowSelectListDialog(getArticleList(), null, false, articleId =>
+			{
+				if (ShouldInvokeSaveOnDocument(vm))
+				{
+					UnitOfWork.s_offline.DocumentRepository.Upsert(vm.Model);
+				}
+
+				DocumentPosition position = null;
+
+				VendoUIManager.ShowQuickApiActionProgress(this,
+					"Tworzenie pozycji",
+					function: () => position = DocumentHelper.CreatePosition(vm.Model, articleId),
+					onFinished: () =>
+					{
+						Action<object> finished = y => {
+							vm.Refresh(vm.Model);
+							Allaren.UI.ViewModels.ListVM v2 = getArticleList();
+							v2.Refresh();
+							if (y != null)
+							{
+								v2.Title = "Wybór kolejnego towaru";
+								v2.FocusSearch();
+							}
+						};
+						CardManager.ShowCreateDocumentDraftPositionCard(position, finished);
+					},
+					onError: () => UIManager.ShowMessage(this, ELMEVEX.Data.DataStateType.Error, "Wystąpił błąd podczas tworzenia pozycji"));
+			}, () => vm.Refresh(vm.Model));
+		}
+
+		bool ShouldInvokeSaveOnDocument(DocumentDraftVM vm) => !vm.Model.IsCreated();
+
+		public async void Delete(DocumentDraftVM vm)
+		{
+			bool confirmed = await VendoUIManager.ShowConfirmation(null, "Czy na pewno usunąć dokument?");
+			if (confirmed)
+			{
+				VendoUIManager.ShowProgressWindow(this, Names.Delete, onWorking: () => UnitOfWork.s_offline.DocumentRepository.Delete(vm.Model),
+					onFinished: () =>
+					{
+						VendoUIManager.Close(this, true);
+						UIManager.ShowMessage(this, ELMEVEX.Data.DataStateType.Information, "Usunięto");
+					});
+			}
+		}
+
+		public IUICommandStatus CanDelete(DocumentVM vm) => CreateStatus(vm.CanWrite);
+
+		public void CreateInvoiceFromDraft(DocumentDraftVM vm)
+		{
+			CreateFromFraft(vm, EDocumentKind.Invoice, "FV");
+		}
+
+		public IUICommandStatus CanCreateInvoiceFromDraft(DocumentDraftVM vm) => CreateStatus(vm.Model != null && (vm.Model.IsCreated() && vm.Model.BuyerClientId.HasValue));
+
+		public void CreateReceiptFromDraft(DocumentDraftVM vm)
+		{
+			CreateFromFraft(vm, EDocumentKind.Receipt, "PR");
+		}
+
+		public IUICommandStatus CanCreateReceiptFromDraft(DocumentDraftVM vm) => CreateStatus(vm.Model != null && vm.Model.IsCreated());
+
+		public async void CreateOrderFromDraft(DocumentDraftVM vm)
+		{
+			CreateFromFraft(vm, EDocumentKind.Order, "ZO");
+		}
+
+		public IUICommandStatus CanCreateOrderFromDraft(DocumentDraftVM vm) => CreateStatus(vm.Model != null && (vm.Model.IsCreated() && vm.Model.BuyerClientId.HasValue));
+
+		async void CreateFromFraft(DocumentDraftVM vm, EDocumentKind kind, string shortKind)
+		{
+			try
+			{
+				bool confirmed = await VendoUIManager.ShowConfirmation(string.Format("Czy na pewno utworzyć {0}?", shortKind), "");
+				if (!confirmed)
+					return;
+
+				int? id = vm.Model.Id;
+				vm.Model.Id = null;
+				vm.Model.EKindId = kind;
+				UnitOfWork.Instance.DocumentRepository.Upsert(vm.Model);
+
+				foreach (var item in UnitOfWork.s_offline.DocumentPositionRepository.GetByDocument(id.Value))
+				{
+					item.DocumentId = vm.Model.Id.Value;
+					UnitOfWork.Instance.DocumentPositionRepository.Upsert(item);
+				}
+
+				VendoUIManager.ShowProgressWindow(this, Names.Delete, onWorking: () => UnitOfWork.s_offline.DocumentRepository.Delete(new Document { Id = id }),
+				onFinished: () =>
+				{
+					VendoUIManager.Close(this, true);
+					UIManager.ShowMessage(this, ELMEVEX.Data.DataStateType.Information, "Utworzono dokument.");
+				});
+			}
+			catch (Exception ex)
+			{
+				VendoUIManager.TryShowException(this, ex);
+			}
+		}
+	}
+}

@@ -1,0 +1,7 @@
+namespace TalteZa.Modules.Documents.ViewModels
+{
+    public class DocumentOrderInformationController : TalteZa.UI.Controllers.ListController
+    {
+        public DocumentOrderInformationController() { }
+    }
+}

@@ -1,0 +1,12 @@
+using ELMEVEX.UI.Attributes;
+using TalteZa.Resources;
+
+namespace TalteZa.Modules.Documents.ViewModels
+{
+    [UIDisplay(typeof(Names))]
+    public enum ePaymentStatus
+    {
+        Paid,
+        NotPaid
+    }
+}

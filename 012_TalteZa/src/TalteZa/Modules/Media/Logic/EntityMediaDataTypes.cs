@@ -1,0 +1,8 @@
+namespace TalteZa.Modules.Media.Logic
+{
+    public enum EntityMediaDataTypes
+    {
+        Attachment,
+        ObjectFile
+    }
+}

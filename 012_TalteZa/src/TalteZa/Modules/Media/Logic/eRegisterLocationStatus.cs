@@ -1,0 +1,9 @@
+namespace TalteZa.Modules.Media.Logic
+{
+    public enum eRegisterLocationStatus
+    {
+        Waiting,
+        Ok,
+        Error
+    }
+}

@@ -1,0 +1,10 @@
+namespace TalteZa.Modules.Orders.ViewModels
+{
+    public enum OrdersPageType
+    {
+        Processes,
+        Projects,
+        ServiceOrders,
+        ProductionOrders
+    }
+}

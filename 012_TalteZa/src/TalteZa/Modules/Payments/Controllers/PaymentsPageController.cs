@@ -1,0 +1,28 @@
+using ELMEVEX.Data;
+using ELMEVEX.Logic;
+using ELMEVEX.UI;
+using ELMEVEX.UI.Attributes;
+using Allaren.Data.Repositories;
+using Vendo.Entities;
+using Allaren.Logic;
+using Allaren.UI;
+using Vendo.Entities.Reports;
+using TalteZa.Entities;
+using Allaren.Data;
+using TalteZa.UI.Controllers;
+using Allaren.UI.ViewModels;
+using TalteZa.Reporting.Models;
+using TalteZa.Modules.Payments.ViewModels;
+using TalteZa.Resources;
+
+namespace TalteZa.Modules.Payments.Controllers
+{
+    [UIDisplay(typeof(Resources.Names))]
+    public class PaymentsPageController : ListAllEntityController<TalteZa.Entities.Payments>
+    {
+        public PaymentsPageController()
+        {
+        }
+
+    }
+}

@@ -1,0 +1,31 @@
+using ELMEVEX.UI;
+using ELMEVEX.UI.Design;
+using ELMEVEX.UI.Design.Views;
+using ELMEVEX.App.Windows;
+using TalteZa.Modules.Payments.ViewModels;
+using Allaren.UI.Windows;
+using Allaren.Framework;
+using ELMEVEX.UI.Bindings;
+
+
+namespace TalteZa.Modules.Payments.Windows
+{
+	[VendoAppWindowExport]
+	public class PaymentsWindow : VendoAppWindowBase
+	{
+		public override string Caption => "Płatności";
+
+		public override object Image => AppIcons.Payments;
+
+		public override float Order => 12;
+
+		public override bool Available => PaymentsPageVM.PageAvailable;
+
+		public override object CreateContent(IAppWindowContainer container)
+		{
+			return new UIViewDataContext(
+				new PaymentsPageVM()
+			);
+		}
+	}
+}

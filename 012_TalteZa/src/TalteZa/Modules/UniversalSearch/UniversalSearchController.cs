@@ -1,0 +1,8 @@
+using TalteZa.UI.Controllers;
+
+namespace TalteZa.Modules.UniversalSearch
+{
+    public class UniversalSearchController : ListController
+    {
+    }
+}

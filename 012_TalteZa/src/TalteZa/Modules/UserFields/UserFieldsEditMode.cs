@@ -1,0 +1,6 @@
+namespace TalteZa.Modules.UserFields {
+    public enum UserFieldsEditMode {
+        All,
+        Selected
+    }
+}

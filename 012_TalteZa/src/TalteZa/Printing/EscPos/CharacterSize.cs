@@ -1,0 +1,8 @@
+namespace TalteZa.Printing.EscPos
+{
+    public enum CharacterSize
+    {
+        Normal,
+        Large
+    }
+}

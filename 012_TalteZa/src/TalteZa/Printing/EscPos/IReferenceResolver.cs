@@ -1,0 +1,10 @@
+using System;
+
+namespace TalteZa.Printing.EscPos
+{
+    public interface IReferenceResolver
+    {
+        bool IsApplicable(Type parentType, string propertyName);
+        object Resolve(object obj, string propertyName);
+    }
+}

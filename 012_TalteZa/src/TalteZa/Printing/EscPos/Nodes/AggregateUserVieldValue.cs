@@ -1,0 +1,11 @@
+using TalteZa.Entities;
+
+namespace TalteZa.Printing.EscPos.Nodes
+{
+    [PrintReferenceResolver]
+    public class AggregateUserVieldValue : UserFieldValue
+    {
+        public System.Collections.Generic.IList<UserFieldValue> Items { get; set; } = new System.Collections.Generic.List<UserFieldValue>();
+
+    }
+}

@@ -1,0 +1,7 @@
+namespace TalteZa.Printing.EscPos.Nodes
+{
+    public class VatRateInfo : DocumentValuesInfo
+    {
+        public decimal Rate { get; set; }
+    }
+}

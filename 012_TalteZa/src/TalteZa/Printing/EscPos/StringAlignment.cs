@@ -1,0 +1,9 @@
+namespace TalteZa.Printing.EscPos
+{
+    public enum StringAlignment
+    {
+        Near,
+        Center,
+        Far
+    }
+}

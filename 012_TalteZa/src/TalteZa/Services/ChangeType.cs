@@ -1,0 +1,6 @@
+namespace TalteZa.Services {
+    public enum ChangeType {
+        Added,
+        Removed
+    }
+}

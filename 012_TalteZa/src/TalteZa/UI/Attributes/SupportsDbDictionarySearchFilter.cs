@@ -1,0 +1,9 @@
+namespace TalteZa.UI.Attributes
+{
+    public enum SupportsDbDictionarySearchFilter
+    {
+        Yes,
+        No,
+        FromDbType
+    }
+}

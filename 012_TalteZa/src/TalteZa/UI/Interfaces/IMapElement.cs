@@ -1,0 +1,5 @@
+namespace TalteZa.UI.Interfaces {
+    public interface IMapElement {
+        string Uid { get; }
+    }
+}

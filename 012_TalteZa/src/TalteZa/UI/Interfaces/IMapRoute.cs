@@ -1,0 +1,6 @@
+namespace TalteZa.UI.Interfaces {
+    public interface IMapRoute : IMapElement {
+        string Name { get; set; }
+        IMapPoint[] Points { get; set; }
+    }
+}

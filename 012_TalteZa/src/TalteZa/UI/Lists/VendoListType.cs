@@ -1,0 +1,11 @@
+namespace TalteZa.UI.Lists{
+
+    public enum VendoListType {
+        Clients,
+        Articles,
+        Events,
+        Orders,
+        OrderPositions,
+        ApplicationShortcutsGroups,
+    }
+}

@@ -1,0 +1,10 @@
+namespace TalteZa.UI.Models
+{
+    public enum MapType
+    {
+        Map,
+        Satelite,
+        Hybrid,
+        Terrain
+    }
+}

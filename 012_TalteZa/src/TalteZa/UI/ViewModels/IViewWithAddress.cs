@@ -1,0 +1,6 @@
+namespace TalteZa.UI.ViewModels
+{
+    public interface IViewWithAddress {
+        string Address { get; }
+    }
+}

@@ -1,0 +1,103 @@
+using System;
+using ELMEVEX.UI.Attributes;
+using Allaren.Data.ViewModels;
+using TalteZa.Data;
+using TalteZa.Data.Repositories;
+using TalteZa.Entities;
+using TalteZa.Resources;
+using Allaren.UI.ViewModels;
+using WMS;
+using WMS.Data;
+using WMS.Entities;
+
+namespace TalteZa.UI.ViewModels
+{
+    [UIDisplay(typeof(Names))]
+    public class LogicEntityVM<T> : EntityVM<T>, IViewWithAddress
+                      where T : class, ILogicEntity
+    {
+        #region Properties
+
+        [UIBrowsable(false)]
+        public virtual string Address
+        {
+            get
+            {
+                if (!Model.Id.HasValue)
+                    return null;
+
+                return "vendo://tid/"
+                        + (int)Model.GetDataType() + ":"
+                        + Model.Id;
+            }
+        }
+
+        [UIBrowsable(false)]
+        public MobileRecord MobileRecord { get; private set; }
+
+        [UIBrowsable(false)]
+        public bool IsRecordBlocked
+        {
+            get { return MobileRecord?.IsRequestRegistered ?? false; }
+        }
+
+        #endregion
+
+        #region Ctor
+
+        public LogicEntityVM(T model)
+            : base(model)
+        {
+            RefreshRecordModelIfNeeded();
+        }
+
+        #endregion
+
+        #region Methods
+
+        [UIBrowsable(false)]
+        public void Refresh(T entity)
+        {
+            Model = entity;
+            RefreshView();
+            RefreshInner(entity);
+            RefreshRecordModelIfNeeded();
+        }
+
+        [UIBrowsable(false)]
+        public void RefreshRecordModelIfNeeded()
+        {
+            if (AppContext.IsOnline == false && Model.Id.HasValue)
+                MobileRecord = UnitOfWork.Instance.MobileRecordRepository.Get(Model.Id.Value, (int)Model.GetDataType());
+        }
+
+        [UIBrowsable(false)]
+        public void RefreshModel()
+        {
+            if (!Model.Id.HasValue)
+                return;
+
+            var model = UnitOfWork.Instance.GetRepositoryByEntity<T>().Get(Model.Id);
+            Refresh(model);
+        }
+
+        [UIBrowsable(false)]
+        public void RefreshOfflineModel()
+        {
+            if (!Model.Id.HasValue)
+                return;
+
+            var model = UnitOfWork.s_offline.GetRepositoryByEntity<T>().Get(Model.Id);
+            Refresh(model);
+        }
+        
+        [UIBrowsable(false)]
+        public void RefreshView()
+        {
+            CallPropertyChanged("");
+        }
+
+        protected virtual void RefreshInner(T entity) { }
+        #endregion
+    }
+}

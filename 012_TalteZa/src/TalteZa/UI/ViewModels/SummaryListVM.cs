@@ -1,0 +1,33 @@
+using ELMEVEX;
+using ELMEVEX.ComponentModel;
+using ELMEVEX.Data;
+using ELMEVEX.UI;
+using ELMEVEX.UI.Attributes;
+using ELMEVEX.UI.Controls.Lists;
+using ELMEVEX.UI.Databinding;
+using ELMEVEX.UI.Desktop.Controls.Lists.Items;
+using TalteZa.Data;
+using TalteZa.Resources;
+using TalteZa.UI.Attributes;
+using TalteZa.UI.Controls;
+using TalteZa.UI.Enums;
+using Allaren.UI.Attributes;
+using WMS.Entities;
+
+namespace TalteZa.UI.ViewModels
+{
+    public class SummaryListVM : TreeRelationModel
+    {
+
+
+
+        #region Ctor
+        public SummaryListVM()
+        {
+        }
+
+
+
+        #endregion
+    }
+}

@@ -1,0 +1,20 @@
+namespace TalteZa.UI.ViewModels
+{
+
+    public enum TalteZaPageType
+    {
+        Events = 206,
+        Articles = 10,
+        Clients = 1,
+        Orders = 32,
+        Documents = 8,
+
+        SaleDocuments = 1101,
+        PurchaseDocuments = 1102,
+        WarehouseDocuments = 1103,
+        Emails = 1104,
+        Reports = 1105,
+        CashRegister = 1106
+
+    }
+}

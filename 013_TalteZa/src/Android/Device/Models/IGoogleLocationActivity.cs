@@ -1,0 +1,11 @@
+using Android.App;
+using Android.Gms.Location;
+using System;
+
+namespace TalteZa.Android.Device.Models
+{
+    public interface IGoogleLocationActivity
+    {
+        event EventHandler<LocationEventArgs> LocationChanged;
+    }
+}

@@ -1,0 +1,52 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Allaren.API.DTO;
+using Allaren.API.DTO.Pracownicy.Uprawnienia;
+using Allaren.Data;
+using Allaren.Data.Settings;
+using Allaren.Device;
+using Allaren.Device.Helpers;
+using Allaren.Framework;
+using TalteZa.Device.PhoneCallReceivers;
+using Allaren.Modules.CRM.PhoneNumbers.Data.Repositories;
+using Allaren.Modules.Profiles.Logic;
+using Allaren.Modules.Profiles.Data.Repositories;
+using Allaren.Modules.Profiles.Data.Entities;
+
+namespace TalteZa.Device.PhoneCallListeners
+{
+    public class RecognizeCallerPhoneListener : IPhoneCallsListener
+    {
+        public async Task<bool> IsAvailable(PhoneCallEventArgs e)
+        {
+            var result = (e.Type == PhoneCallEventType.IncomingCallStarted ||
+                          e.Type == PhoneCallEventType.IncomingCallAnswered);
+            if (result)
+                result &= await AllarenSettingsManager.GetTryRecognizeUnknownPhoneNumbers();
+
+            return result &&
+                   (AllarenPermissionManager.HasPermission(UprawnienieTyp.KartotekaKlientow_Podglad) ||
+                    AllarenPermissionManager.HasPermission(UprawnienieTyp.KatalogPojec_Podglad));
+        }
+
+        public async Task OnCallStateChanged(PhoneCallEventArgs e)
+        {
+            var contacts = AllarenDependencyManager.Get<IContactsService>();
+
+            if (e.Type == PhoneCallEventType.IncomingCallStarted && !contacts.HasContacts(e.NormalizedNumber))
+            {
+                var powiazane = await AllarenAppContext.ExecuteDataMethodDependingOnMode(() =>
+                    AllarenUnitOfWork.Instance.GetRepository<IPhoneNumberRepository>().GetConnectedObjects(e.NormalizedNumber));
+                if (powiazane.Count == 1)
+                    NotificationsHelper.Default.Show(
+                        (string)null,
+                        NotificationKind.CallingNotification,
+                        $"Allaren - {ProfileManager.Instance.Profile.CompanyName}",
+                        $"{powiazane.First().DisplayName} dzwoni.", (NotificationOptions)null);
+            }
+            if (e.Type == PhoneCallEventType.IncomingCallAnswered)
+                NotificationsHelper.Default.Close(NotificationKind.CallingNotification);
+        }
+    }
+}
