@@ -387,7 +387,7 @@ namespace Zalledor.Algorithms.Prices {
                     delta = delta.MulDiv(przelicznikIlosciCenyZUpustem, cena.PriceAccuracy);
 
                     delta = PricesDataCache.ConvertValueBetweenCurrencies(delta, discount.CurrencyId.Value, cena.CurrencyId);
-                    cena = cena.CloneWithNewPrice(x => Math.Round(x.NetValue - delta, x.PriceAccuracy), newCurrency: x => x.CurrencyId);
+                    cena = cena.CloneWithNewPrice(x => Math.Round(x.NetValue - delta, x.PriceAccuracy), null, newCurrencyId: x => x.CurrencyId);
                 }
 
                 return;
@@ -462,9 +462,10 @@ namespace Zalledor.Algorithms.Prices {
             ref int? jednostkaAlternatywnaOpakowaniaId,
             ref bool hasMacroMultiplier
         ) {
+            PriceWithPriceGroup cena2;
             if (!discount.IsDiscountType(DiscountType.FixedPrice) || Parameters.ShouldReturnNonZeroDiscountForNonPercentDiscountType) {
                 if (discount.PricesGroupId != null && discount.PricesGroupId.Value != -7) {
-                    var cena2 = PricesDataCache.GetPrice(towarId, discount.PricesGroupId.Value, true);
+                    cena2 = PricesDataCache.GetPrice(towarId, discount.PricesGroupId.Value, true);
 
                     if (Parameters.ResultCurrencyId != null) {
                         cena2 = cena2.CloneWithNewCurrency(Parameters.ResultCurrencyId.Value, PricesDataCache);
@@ -493,7 +494,7 @@ namespace Zalledor.Algorithms.Prices {
                 return;
             }
 
-            var cena2 = new PriceWithPriceGroup(cena) { NetValue = discount.DiscountValue, PricesGroupId = -3, CurrencyId = discount.CurrencyId ?? Extensions.Extensions.WL_DEFAULT };
+            cena2 = new PriceWithPriceGroup(cena) { NetValue = discount.DiscountValue, PricesGroupId = -3, CurrencyId = discount.CurrencyId ?? Extensions.Extensions.WL_DEFAULT };
 
             if (Parameters.ResultCurrencyId != null) {
                 cena2 = cena2.CloneWithNewCurrency(Parameters.ResultCurrencyId.Value, PricesDataCache);

@@ -137,7 +137,7 @@ public abstract class UIAppContext
             ? handler.HandleExceptionAsync(this, context, exception)
             : ShowMessageAsync(null, UIMessage.CreateFromException(exception));
     }
-    internal Task<bool?> ShowConfirmationAsync(string message, bool isYesNoCancel) => ShowConfirmationAsyncCore(message, isYesNoCancel);
+    internal Task<bool?> ShowConfirmationAsync(string message, bool isYesNoCancel = false) => ShowConfirmationAsyncCore(message, isYesNoCancel);
     protected virtual async Task<bool?> ShowConfirmationAsyncCore(string message, bool isYesNoCancel)
     {
         var vm = new ConfirmationViewModel(message ?? string.Empty)
@@ -151,7 +151,7 @@ public abstract class UIAppContext
         return result.Result;
     }
 
-    internal Task ShowContextMenuAsync(object control, IList<MenuSourceItem> menuItems, string title)
+    internal Task ShowContextMenuAsync(object control, IList<MenuSourceItem> menuItems, string title = null)
     {
         menuItems = MenuSourceHelper.Resolve(menuItems).ToList();
         return ShowContextMenuAsyncCore(control, menuItems, title);

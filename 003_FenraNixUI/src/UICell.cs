@@ -42,9 +42,9 @@ public class UICell
     public object? Icon { get; set; }
     public object? Image { get; set; }
 
-    public UIFont? Font { get; set; }
-    public UIColor? Color { get; set; }
-    public UIColor? BackgroundColor { get; set; }
+    public UIFont Font { get; set; }
+    public UIColor Color { get; set; }
+    public UIColor BackgroundColor { get; set; }
 
     public UIAlignment? Alignment { get; set; }
     public UIAlignment? VerticalAlignment { get; set; }

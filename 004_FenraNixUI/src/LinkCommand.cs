@@ -102,7 +102,7 @@ namespace FenraNix.UI
                 }
                 else
                 {
-                    var property = current.GetProperty(propertyName, true);
+                    var property = TypeUtils.GetProperty(current, propertyName, true);
                     if (property is null)
                         return false;
 

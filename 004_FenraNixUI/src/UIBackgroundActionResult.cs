@@ -8,6 +8,7 @@ public class UIBackgroundActionResult
     private static readonly UIBackgroundActionResult s_success = new(true, null);
 
     public bool? Result { get; }
+    public bool? Status => Result;
     public Exception? Exception { get; }
 
     private UIBackgroundActionResult(bool? result, Exception? exception)

@@ -5,7 +5,7 @@ public class UIWindowCloseRequest : IUICommandResult
     public bool? Result { get; }
     public bool Force { get; }
 
-    public UIWindowCloseRequest(bool? result)
+    public UIWindowCloseRequest(bool? result = null)
     {
         Result = result;
     }

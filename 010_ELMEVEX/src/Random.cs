@@ -355,7 +355,7 @@ namespace ELMEVEX
                 millisecondsMax = 86400000;
 
             int millisecondsRand = NextInner(milliseconds, millisecondsMax + 1);
-            return new DateTime(year, 1, 1).AddTicks(day * TimeSpan.TicksPerDay + millisecondsRand * TimeSpan.TicksPerMillisecond);
+            return new DateTime(year, 1, 1).AddTicks((day - 1) * TimeSpan.TicksPerDay + millisecondsRand * TimeSpan.TicksPerMillisecond);
         }
 
         #endregion

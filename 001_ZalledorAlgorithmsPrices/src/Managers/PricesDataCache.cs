@@ -4,7 +4,6 @@ namespace Zalledor.Algorithms.Prices.Managers
     using System.Collections.Generic;
     using System.Linq;
 
-    using Zalledor.Algorithms.Enums;
     using Zalledor.Algorithms.Prices.Enums;
     using Zalledor.Algorithms.Prices.Extensions;
     using Zalledor.Algorithms.Prices.Helpers;

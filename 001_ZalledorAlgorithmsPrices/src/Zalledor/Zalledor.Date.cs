@@ -67,6 +67,11 @@ namespace Zalledor.Algorithms.Prices {
         Selling = 0,
 
         /// <summary>
+        /// Sprzedaż (nazwa, którą wołają wywołujący w aplikacji; to samo co Selling).
+        /// </summary>
+        Sale = Selling,
+
+        /// <summary>
         /// Rabat u¿ywany s³u¿y do naliczania cen zakupu.
         /// </summary>
         Buying = 1,

@@ -50,7 +50,7 @@ namespace FenraNix.UI.ComponentModel
             return UIAlignment.Left;
         }
 
-        internal static int GetDefaultColumnWidth(IColumnDescriptor column) => GetDefaultColumnWidth(column, column.Attributes.FirstOfTypeOrDefault<UIListColumnAttribute>());
+        internal static int GetDefaultColumnWidth(this IColumnDescriptor column) => GetDefaultColumnWidth(column, column.Attributes.FirstOfTypeOrDefault<UIListColumnAttribute>());
         internal static int GetDefaultColumnWidth(IColumnDescriptor column, UIListColumnAttribute layout)
         {
             if (layout is not null)
@@ -87,7 +87,7 @@ namespace FenraNix.UI.ComponentModel
             return 140;
         }
 
-        public static string Format(object value, string displayFormat, bool throwException = false)
+        public static string Format(object value, string displayFormat = null, bool throwException = false)
         {
             if (value is null)
                 return null;

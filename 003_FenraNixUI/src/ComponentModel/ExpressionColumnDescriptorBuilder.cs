@@ -4,6 +4,7 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Reflection;
 using FenraNix.UI.ComponentModel;
+using FenraNix.UI.Utils;
 using FenraNix.Utils;
 
 namespace FenraNix.UI.ComponentModel

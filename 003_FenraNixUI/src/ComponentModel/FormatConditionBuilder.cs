@@ -1,5 +1,6 @@
 using System;
 using System.Linq.Expressions;
+using FenraNix.UI.Utils;
 using FenraNix.Utils;
 
 namespace FenraNix.UI.ComponentModel

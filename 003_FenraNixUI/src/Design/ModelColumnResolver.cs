@@ -215,7 +215,7 @@ namespace FenraNix.UI.Design
             var style = GetElementStyle(property);
 
             if (style.FontMember != null)
-                column.AddFillCellBinding((c, v) => c.Font = v, style.FontMember);
+                column.AddFillCellBinding<UIFont>((c, v) => c.Font = v, style.FontMember);
             else if (!style.Font.IsDefault)
             {
                 var font = style.Font;
@@ -223,7 +223,7 @@ namespace FenraNix.UI.Design
             }
 
             if (style.ColorMember != null)
-                column.AddFillCellBinding((c, v) => c.Color = v, style.ColorMember);
+                column.AddFillCellBinding<UIColor>((c, v) => c.Color = v, style.ColorMember);
             else if (!style.Color.IsDefault)
             {
                 var color = style.Color;
@@ -231,7 +231,7 @@ namespace FenraNix.UI.Design
             }
 
             if (style.BackgroundColorMember != null)
-                column.AddFillCellBinding((c, v) => c.BackgroundColor = v, style.BackgroundColorMember);
+                column.AddFillCellBinding<UIColor>((c, v) => c.BackgroundColor = v, style.BackgroundColorMember);
             else if (!style.BackgroundColor.IsDefault)
             {
                 var color = style.BackgroundColor;
@@ -243,7 +243,7 @@ namespace FenraNix.UI.Design
             var alignment = GetElementAlignment(property, true);
 
             if (alignment.HorizontalProperty != null)
-                column.AddFillCellBinding((c, v) => c.Alignment = v, alignment.HorizontalProperty);
+                column.AddFillCellBinding<UIAlignment?>((c, v) => c.Alignment = v, alignment.HorizontalProperty);
             else if (alignment.Horizontal != null)
             {
                 var value = alignment.Horizontal;
@@ -251,7 +251,7 @@ namespace FenraNix.UI.Design
             }
 
             if (alignment.VerticalProperty != null)
-                column.AddFillCellBinding((c, v) => c.Alignment = v, alignment.VerticalProperty);
+                column.AddFillCellBinding<UIAlignment?>((c, v) => c.VerticalAlignment = v, alignment.VerticalProperty);
             else if (alignment.Vertical != null)
             {
                 var value = alignment.Vertical;
@@ -476,7 +476,7 @@ namespace FenraNix.UI.Design
             {
                 var icon = GetElementIcon(property);
                 if (icon?.IconMember != null)
-                    column.AddFillCellBinding((c, v) => c.Icon = v, icon.IconMember);
+                    column.AddFillCellBinding<object>((c, v) => c.Icon = v, icon.IconMember);
 
                 else if (icon?.Icon != null)
                 {

@@ -128,7 +128,7 @@ namespace FenraNix.UI.Design
             return (elementCanRead, elementCanWrite);
         }
 
-        private protected UIElementAccess CombineAccess(UIElementAccess a1, UIElementAccess a2, bool and)
+        private protected UIElementAccess CombineAccess(UIElementAccess a1, UIElementAccess a2, bool and = true)
         {
             if (a1 == null)
                 return a2;
@@ -347,7 +347,7 @@ namespace FenraNix.UI.Design
         public virtual object GetSuffixForVerticalAlignment() => "VerticalAlignment";
         public virtual object GetSuffixForIcon() => "Icon";
 
-        public virtual IPropertyDescriptor GetRelatedProperty(UIModelPropertyDescriptor descriptor, object suffix, bool allowJustSuffixName, Type requiredType)
+        public virtual IPropertyDescriptor GetRelatedProperty(UIModelPropertyDescriptor descriptor, object suffix, bool allowJustSuffixName = false, Type requiredType = null)
         {
             if (suffix == null)
                 return null;
@@ -495,7 +495,7 @@ namespace FenraNix.UI.Design
                 .WithAttribute(typeof(T), attributePropertyName);
         }
 
-        internal UIModelResolverOutputItem Output(DataStateType type, string message, string memberName)
+        internal UIModelResolverOutputItem Output(DataStateType type, string message, string memberName = null)
         {
             var output = new UIModelResolverOutputItem(type, message, memberName);
             Errors.Add(output);

@@ -1209,9 +1209,9 @@ namespace FenraNix.UI.Design
                 element.Layout.RowSizeMode = layoutAttribute.RowSizeMode;
 
                 if (layoutAttribute.HasAlignment)
-                    element.Layout.HorizontalOptions = layoutAttribute.Alignment;
+                    element.Layout.HorizontalOptions = (UILayoutAlignmentOption)layoutAttribute.Alignment;
                 if (layoutAttribute.HasVerticalAlignment)
-                    element.Layout.VerticalOptions = layoutAttribute.VerticalAlignment;
+                    element.Layout.VerticalOptions = (UILayoutAlignmentOption)layoutAttribute.VerticalAlignment;
                 if (layoutAttribute.HasScroll)
                     element.Layout.Scroll = layoutAttribute.Scroll;
             }

@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using FenraNix.UI.Security;
-using FenraNix.UI.Design.Data;
 using FenraNix.UI.Design.ViewModels;
 using FenraNix.UI.Design.Models;
 using FenraNix.UI.Design.Controls;
@@ -108,8 +106,8 @@ namespace FenraNix.UI.Design
             section.CustomViewSettings = model.CustomViewSettings;
             section.Layout = model.Layout;
 
-            if (!Settings.PartialView && model.WindowType != WindowType.None)
-                section.WindowType = model.WindowType;
+            if (!Settings.PartialView && model.WindowType != null)
+                section.WindowType = model.WindowType.Value;
 
             foreach (var sectionGroup in model.ViewElements.Where(x => !string.IsNullOrEmpty(x.SectionName)).GroupBy(x => x.SectionName))
             {

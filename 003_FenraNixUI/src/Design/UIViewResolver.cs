@@ -19,14 +19,12 @@ using FenraNix.UI.Controls.Menus;
 using FenraNix.UI.Controls.Navigations;
 using FenraNix.UI.Controls.Panels;
 using FenraNix.UI.Controls.Views;
-using FenraNix.UI.Controls.WebControls;
 using FenraNix.UI.Design.Controls;
 using FenraNix.UI.Design.Models;
 using FenraNix.UI.Design.ViewModels;
 using FenraNix.UI.Design.Views;
 using FenraNix.UI.Utils;
 using FenraNix.UI.Windows;
-using FenraNix.UI.Components.Internal;
 using FenraNix.Utils;
 using FenraNix.UI.ViewModels;
 using FenraNix.UI.Design.ViewModels.Collections;
@@ -1727,7 +1725,7 @@ namespace FenraNix.UI.Design
             #endregion
 
             #region SelectMode
-            control.SelectMode = settings.SelectMode;
+            control.SelectMode = settings.SelectMode switch { UIListSelectMode.Multi or UIListSelectMode.Multiple => GridControlSelectMode.ManyRecords, UIListSelectMode.RowSelectCheckBox or UIListSelectMode.CheckOnly => GridControlSelectMode.CheckBoxes, _ => GridControlSelectMode.OneRecord };
             #endregion
             #region ReadOnlyMember
             if (settings.ReadOnlyMember != null)
@@ -1975,7 +1973,7 @@ namespace FenraNix.UI.Design
                 WindowIdMember = settings.IdMember,
                 IsPanelMember = settings.IsPanelMember,
                 ViewMember = settings.ViewMember,
-                CanReadMember = nameof(UIView.CanRead),
+                CanReadMember = "CanRead",
                 AllowClose = settings.AllowClose
             };
 
@@ -2033,7 +2031,7 @@ namespace FenraNix.UI.Design
                 ViewIdMember = settings.ViewIdMember,
                 ViewMember = settings.ViewMember,
                 DisplayMember = settings.DisplayMember,
-                CanReadMember = nameof(UIView.CanRead)
+                CanReadMember = "CanRead"
             };
             var tabsInfo = RegisterRootControl(tabsWrapper, model.Property);
 
@@ -2053,7 +2051,7 @@ namespace FenraNix.UI.Design
                 ViewIdMember = settings.ViewIdMember,
                 ViewMember = settings.ViewMember,
                 DisplayMember = settings.DisplayMember,
-                CanReadMember = nameof(UIView.CanRead)
+                CanReadMember = "CanRead"
             };
             var sectionsInfo = RegisterRootControl(sectionsWrapper, model.Property);
 

@@ -1,5 +1,4 @@
 using System;
-using FenraNix.UI.Commands;
 
 namespace FenraNix.UI.Runtime
 {

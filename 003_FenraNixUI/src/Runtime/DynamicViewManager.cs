@@ -296,7 +296,7 @@ namespace FenraNix.UI.Runtime
             }
         }
 
-        internal async Task<bool> ExecuteApplyCoreAsync(DynamicViewSection section, bool validate)
+        internal async Task<bool> ExecuteApplyCoreAsync(DynamicViewSection section, bool validate = true)
         {
             if (!EndEditOnActiveControl())
                 return false;
@@ -318,7 +318,7 @@ namespace FenraNix.UI.Runtime
             Applied = true;
             return true;
         }
-        internal async Task<bool> ExecuteOkCoreAsync(DynamicViewSection section, bool validate)
+        internal async Task<bool> ExecuteOkCoreAsync(DynamicViewSection section, bool validate = true)
         {
             // Apply section
             if (!await ExecuteApplyCoreAsync(section, validate))
@@ -513,7 +513,7 @@ namespace FenraNix.UI.Runtime
                     _pendingRefreshSection = Root;
             }
         }
-        internal void RefreshRequestedFromBackground(DynamicViewSection section, bool rebuildRequested, object featureControllerToRebuild)
+        internal void RefreshRequestedFromBackground(DynamicViewSection section, bool rebuildRequested = false, object featureControllerToRebuild = null)
         {
             if (section == null)
                 throw new ArgumentNullException(nameof(section));
@@ -583,7 +583,7 @@ namespace FenraNix.UI.Runtime
 
             if (rebuildFeatureControllers != null)
                 foreach (var item in rebuildFeatureControllers)
-                    item.Section.RefreshFeatureController(item.FeatureController, forceRebuild: true);
+                    item.Section.RefreshFeatureController(item.FeatureController, rebuild: true);
         }
 
         internal void Post(Action action)

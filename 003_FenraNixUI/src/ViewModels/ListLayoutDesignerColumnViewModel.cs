@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using FenraNix.UI.Annotations;
 using FenraNix.UI.ComponentModel;
 using FenraNix.UI.Components.States;
-using FenraNix.UI.Helpers;
 using FenraNix.UI.Platform.Resources;
 using FenraNix.Utils;
 

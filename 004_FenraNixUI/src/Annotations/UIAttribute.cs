@@ -17,7 +17,7 @@ namespace FenraNix.UI.Annotations
 
         public UIStringAttribute() { }
 
-        public UIStringAttribute(UIStringType stringType) => StringType = stringType;
+        public UIStringAttribute(UIStringType type) => StringType = type;
 
         public UIStringAttribute(UIStringType stringType, int minimumLineCount, int maximumLineCount)
         {

@@ -1,5 +1,4 @@
 using System;
-using FenraNix.Drawing;
 using FenraNix.UI.Design;
 using FenraNix.Utils;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.CompilerServices;
-using FenraNix.Extensions;
 using FenraNix.Utils;
 
 namespace FenraNix.UI.Annotations

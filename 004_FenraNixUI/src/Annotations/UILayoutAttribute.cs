@@ -20,6 +20,7 @@ namespace FenraNix.UI.Annotations
 
         private UILayoutAlignment? _alignment;
         private UILayoutAlignment? _verticalAlignment;
+        private bool? _scroll;
 
         /// <summary>
         /// Initializes a new UILayoutAttribute instance with a new row.
@@ -96,6 +97,12 @@ namespace FenraNix.UI.Annotations
             set => _verticalAlignment = value;
         }
         public bool HasVerticalAlignment => _verticalAlignment.HasValue;
+        public bool Scroll
+        {
+            get => _scroll.GetValueOrDefault();
+            set => _scroll = value;
+        }
+        public bool HasScroll => _scroll.HasValue;
         public UILayoutEngineType LayoutType { get; set; }
 
         #region Obsolete

@@ -1,7 +1,5 @@
 using System;
 using System.ComponentModel;
-using FenraNix.UI.Controllers;
-using FenraNix.UI.Models;
 using FenraNix.UI.Design;
 using FenraNix.Utils;
 

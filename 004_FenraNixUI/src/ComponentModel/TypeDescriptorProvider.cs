@@ -77,7 +77,7 @@ namespace FenraNix.UI.ComponentModel
                     null,
                     new Attribute[]
                     {
-                        new UIListColumnAttribute(ListColumnFlags.All)
+                        new UIListColumnAttribute()
                         {
                             Order = builder.Properties.Count
                         },

@@ -52,7 +52,7 @@ namespace FenraNix.UI.Components
 
             return sb.ToString();
         }
-        public static string GetDescription(IDataState modelState, DataStateType minStatus, int limit = 3)
+        public static string GetDescription(this IDataState modelState, DataStateType minStatus, int limit = 3)
         {
             if (modelState.Type == DataStateType.None)
                 return string.Empty;

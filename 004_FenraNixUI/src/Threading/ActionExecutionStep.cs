@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
-using FenraNix.Threading;
 using FenraNix.Utils;
 
 namespace FenraNix.UI.Threading;

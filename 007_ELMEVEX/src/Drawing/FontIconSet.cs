@@ -11,6 +11,8 @@ namespace ELMEVEX.Drawing
 
         internal object FontCacheInternal { set; get; }
 
+        public System.Reflection.Assembly FontAssembly { get; set; }
+
         public FontIconSet([NotNull] string fontName, [NotNull] string fontPath)
             : this(fontName, fontPath, null)
         {

@@ -84,7 +84,7 @@ namespace ELMEVEX.Drawing
                                          .Where(x => x.GetMethod?.IsStatic == true && x.GetMethod?.IsPublic == true);
             foreach (var property in properties)
             {
-                if (PlatformUtils.Drawing.IsImageType?.Invoke(property.PropertyType) != true)
+                if (UIPlatformUtils.IsImageType?.Invoke(property.PropertyType) != true)
                     continue;
 
                 var nameSizeAndSkinning = GetNameSizeAndSkinning(property.Name);
@@ -134,7 +134,7 @@ namespace ELMEVEX.Drawing
                     continue;
 
                 var icon = this[nameSizeAndskinning.Item1] ?? Add(nameSizeAndskinning.Item1, nameSizeAndskinning.Item3);
-                Func<object> imageProvider = () => PlatformUtils.Drawing.GetImageFromEmbeddedResource(assembly, resource);
+                Func<object> imageProvider = () => UIPlatformUtils.GetImageFromEmbeddedResource(assembly, resource);
                 icon.Instances.Add(new IconInstance(icon, nameSizeAndskinning.Item2, imageProvider));
             }
         }

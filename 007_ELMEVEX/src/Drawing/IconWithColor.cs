@@ -7,8 +7,10 @@ namespace ELMEVEX.Drawing
 {
     public class IconWithColor
     {
-        [NotNull]
         public IconItem Item { get; }
+
+        [NotNull]
+        public object Icon { get; }
 
         public StyleColor Color { get; }
 
@@ -17,12 +19,22 @@ namespace ELMEVEX.Drawing
             Guard.ArgumentNotNull(item, nameof(item));
 
             Item = item;
+            Icon = item;
+            Color = color;
+        }
+
+        public IconWithColor([NotNull] object icon, StyleColor color)
+        {
+            Guard.ArgumentNotNull(icon, nameof(icon));
+
+            Item = icon as IconItem;
+            Icon = icon;
             Color = color;
         }
 
         protected bool Equals([NotNull] IconWithColor other)
         {
-            return Equals(Item, other.Item) && Color.Equals(other.Color);
+            return Equals(Icon, other.Icon) && Color.Equals(other.Color);
         }
 
         [Pure]
@@ -42,7 +54,7 @@ namespace ELMEVEX.Drawing
         {
             unchecked
             {
-                return ((Item != null ? Item.GetHashCode() : 0) * 397) ^ Color.GetHashCode();
+                return (Icon.GetHashCode() * 397) ^ Color.GetHashCode();
             }
         }
 

@@ -3,7 +3,7 @@ using System.IO;
 
 namespace ELMEVEX.Drawing
 {
-    public class StreamImage
+    public class StreamImage : UIImageSource
     {
         public Func<Stream> StreamProvider { get; }
 

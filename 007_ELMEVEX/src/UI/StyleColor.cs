@@ -161,6 +161,29 @@ namespace ELMEVEX.UI
         }
 
         /// <summary>
+        /// Returns this constant color as "#RRGGBB".
+        /// </summary>
+        public string ToHexRgb() => "#" + (ToArgb() & 0xFFFFFF).ToString("X6");
+
+        /// <summary>
+        /// Applies the modifications of a constant color to it and returns the plain constant color.
+        /// </summary>
+        public static StyleColor Resolve(ref StyleColor color) => Resolve(ref color, ref color);
+
+        /// <summary>
+        /// Applies the modifications (lightness, saturation) of <paramref name="modification"/> to the constant color <paramref name="value"/>.
+        /// </summary>
+        public static StyleColor Resolve(ref StyleColor value, ref StyleColor modification)
+        {
+            var color = Color.FromArgb(value.ToArgb());
+            if ((modification.Modifications & StyleColorModification.Lightness) == StyleColorModification.Lightness)
+                color = ChangeBrightness(color, modification.LightnessOffset);
+            if ((modification.Modifications & StyleColorModification.Saturation) == StyleColorModification.Saturation)
+                color = ChangeSaturation(color, modification.SaturationOffset);
+            return new StyleColor(color);
+        }
+
+        /// <summary>
         /// Returns an int representing this color in A8R8G8B8 format.
         /// </summary>
         /// <exception cref="InvalidOperationException"><see cref="IsConstant"/> is <c>false</c>.</exception>

@@ -116,6 +116,21 @@ namespace ELMEVEX.UI
         public static StyleColor Info => new StyleColor("Info");
 
         /// <summary>
+        /// The color that shows a data (validation) state.
+        /// </summary>
+        public static StyleColor DataStateColor(FenraNix.UI.Components.DataStateType type)
+        {
+            switch (type)
+            {
+                case FenraNix.UI.Components.DataStateType.Success: return Success;
+                case FenraNix.UI.Components.DataStateType.Information: return Info;
+                case FenraNix.UI.Components.DataStateType.Warning: return Warning;
+                case FenraNix.UI.Components.DataStateType.None: return Default;
+                default: return Danger;
+            }
+        }
+
+        /// <summary>
         /// Gets a color from the pastel color cycle.
         /// </summary>
         /// <param name="pastelColorNumber">A parameter from 0 to 1 selecting the color ranging from Red to Violet</param>

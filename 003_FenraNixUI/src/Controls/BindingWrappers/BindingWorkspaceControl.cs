@@ -8,9 +8,7 @@ using FenraNix.UI.Components;
 using FenraNix.UI.Components.Styles;
 using FenraNix.UI.Controls.Panels;
 using FenraNix.UI.Runtime;
-using FenraNix.UI.Themes;
 using FenraNix.Utils;
-using FenraNix.Utils.Converters;
 
 namespace FenraNix.UI.Controls.BindingWrappers
 {
@@ -180,7 +178,7 @@ namespace FenraNix.UI.Controls.BindingWrappers
             ManagerControl.ActivePageChanged += OnActivePageChanged;
             if (FullManagerControl is not null)
             {
-                FullManagerControl.ViewType = viewType == UIWorkspaceViewType.Form ? DockViewType.Tabs : DockViewType.MDI;
+                FullManagerControl.ViewType = viewType == UIWorkspaceViewType.Form ? DockViewType.Tabbed : DockViewType.Mdi;
                 FullManagerControl.ActivePanelChanged += OnActivePanelChanged;
             }
 

@@ -1,6 +1,6 @@
 namespace FenraNix.UI.Controls.Layouts
 {
-    public interface IWrapGridLayoutControl : ILayoutControl
+    public interface IWrapGridLayoutControl : IWrapLayoutControl
     {
         int Columns { get; set; }
         bool NoMargins { get; set; }

@@ -212,8 +212,8 @@ namespace FenraNix.UI.Controls.Ribbons
                 item =>
                 {
                     item.Alignment = status?.Items.Contains(_sourceMap[item]) == true
-                        ? RibbonItemLinkAlignment.Near
-                        : RibbonItemLinkAlignment.Far;
+                        ? RibbonItemLinkAlignment.Left
+                        : RibbonItemLinkAlignment.Right;
 
                     return _ribbon.InsertStatusItemLink(_ribbon.StatusItemLinks.Count, item);
                 });

@@ -2,7 +2,6 @@ using FenraNix.UI.Annotations;
 using FenraNix.UI.ComponentModel;
 using FenraNix.UI.Design.Models;
 using FenraNix.UI.Design.ViewModels;
-using FenraNix.UI.Designers;
 
 namespace FenraNix.UI.Design.Controls
 {

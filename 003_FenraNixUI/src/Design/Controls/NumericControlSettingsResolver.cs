@@ -65,7 +65,7 @@ namespace FenraNix.UI.Design.Controls
             if (attribute?.Minimum == null && attribute?.Maximum == null)
             {
                 var rangeAttribute = descriptor.GetAttribute<RangeAttribute>();
-                if (rangeAttribute != null && FenraNix.Utils.DataHelper.TryChangeType(rangeAttribute.Minimum, out decimal minValue) && FenraNix.Utils.DataHelper.TryChangeType(rangeAttribute.Maximum, out decimal maxValue))
+                if (rangeAttribute != null && DataHelper.TryChangeType(rangeAttribute.Minimum, out decimal minValue) && DataHelper.TryChangeType(rangeAttribute.Maximum, out decimal maxValue))
                 {
                     settings.Minimum = minValue;
                     settings.Maximum = maxValue;

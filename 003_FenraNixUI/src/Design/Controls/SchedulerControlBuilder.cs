@@ -19,18 +19,18 @@ namespace FenraNix.UI.Design.Controls
             if (settings.IntervalProperty != null)
                 uiControl.AddBinding(nameof(ISchedulerViewControl.Interval), settings.IntervalProperty, false);
             if (settings.ResourcesProperty != null)
-                uiControl.AddBinding(nameof(ISchedulerViewControl.ResourcesDataSource), settings.ResourcesProperty);
+                uiControl.AddBinding(nameof(BindingSchedulerControl.ResourcesDataSource), settings.ResourcesProperty);
             if (settings.GroupingProperty != null)
                 uiControl.AddBinding(nameof(ISchedulerViewControl.Grouping), settings.GroupingProperty);
             uiControl.AddBinding("DataSource", model.Property);
 
             // Actions
             if (settings.EnterCommand != null)
-                resolver.Builder.AddActionBinding(bindingControl, nameof(ISchedulerControl.ItemClicked), settings.EnterCommand);
+                resolver.Builder.AddActionBinding(bindingControl, nameof(BindingSchedulerControl.ItemClicked), settings.EnterCommand);
             if (settings.UpdateCommand != null)
-                resolver.Builder.AddActionBinding(bindingControl, nameof(ISchedulerControl.ItemUpdated), settings.UpdateCommand);
+                resolver.Builder.AddActionBinding(bindingControl, nameof(BindingSchedulerControl.ItemUpdated), settings.UpdateCommand);
             if (settings.CreateCommand != null)
-                resolver.Builder.AddActionBinding(bindingControl, nameof(ISchedulerControl.ItemCreated), settings.CreateCommand);
+                resolver.Builder.AddActionBinding(bindingControl, nameof(BindingSchedulerControl.ItemCreated), settings.CreateCommand);
 
             return uiControl;
         }

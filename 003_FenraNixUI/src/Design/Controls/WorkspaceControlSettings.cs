@@ -1,6 +1,5 @@
 using FenraNix.UI.Annotations;
 using FenraNix.UI.ComponentModel;
-using FenraNix.UI.Design.Common;
 using FenraNix.UI.Design.Descriptors;
 using FenraNix.UI.Design.Models;
 

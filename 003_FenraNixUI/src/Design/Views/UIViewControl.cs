@@ -41,7 +41,7 @@ namespace FenraNix.UI.Design.Views
 
         // Binding
 
-        public UIViewDataBinding AddBinding(string controlMember, IPropertyDescriptor sourceProperty, bool oneWayBinding)
+        public UIViewDataBinding AddBinding(string controlMember, IPropertyDescriptor sourceProperty, bool oneWayBinding = false)
         {
             var controlProperty = ReflectionMemberDescriptor.CreateChainProperty(Control.GetType(), controlMember);
             return AddBinding(controlProperty, sourceProperty, oneWayBinding);

@@ -5,7 +5,7 @@ namespace ELMEVEX.UI.Attributes
     using ELMEVEX.Utils;
 
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Interface | AttributeTargets.Property | AttributeTargets.Struct)]
-    public class UIEditorAttribute : Attribute
+    public class UIEditorAttribute : UIDataTypeAttribute
     {
         public UIEditorAttribute(string editorTypeName)
             : this(editorTypeName, null)
@@ -15,6 +15,7 @@ namespace ELMEVEX.UI.Attributes
         public UIEditorAttribute(string editorTypeName, string editorBindPropertyName)
             : this(editorTypeName == null ? null : Type.GetType(editorTypeName), editorBindPropertyName)
         {
+            EditorTypeName = editorTypeName;
         }
 
         public UIEditorAttribute(Type editorType)
@@ -29,6 +30,10 @@ namespace ELMEVEX.UI.Attributes
         }
 
         public Type EditorType { get; }
+
+        public string EditorTypeName { get; }
+
+        public string EditorValueProperty => EditorBindPropertyName;
 
         public string EditorBindPropertyName { get; private set; }
 

@@ -40,6 +40,10 @@ namespace ELMEVEX.UI.Attributes
 
         public HorizontalAlignment HorizontalAlignment { get; set; }
 
+        public UIAlignment Alignment { get => HorizontalAlignment; set => HorizontalAlignment = value; }
+
+        public bool HasAlignment => HorizontalAlignment != UIAlignment.Default;
+
         public virtual IDisplayProvider GetTextDisplayProvider() =>
             TextProviderType != null ? (IDisplayProvider)Activator.CreateInstance(TextProviderType) : null;
 

@@ -1,8 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
-using ELMEVEX.ComponentModel;
-using ELMEVEX.Globalization;
+using FenraNix.UI.ComponentModel;
 
 namespace ELMEVEX.UI.ComponentModel
 {

@@ -1,7 +1,7 @@
 namespace ELMEVEX.UI.ComponentModel
 {
     using System.Collections.Generic;
-    using ELMEVEX.ComponentModel;
+    using FenraNix.UI.ComponentModel;
     using ELMEVEX.Utils;
 
     public class UIControllerDescriptor : IUIControllerDescriptor

@@ -4,7 +4,7 @@ namespace ELMEVEX.UI.ComponentModel
     using System.Collections.Generic;
     using System.Reflection;
     using ELMEVEX.Collections.ObjectModel;
-    using ELMEVEX.ComponentModel;
+    using FenraNix.UI.ComponentModel;
     using ELMEVEX.Utils;
 
     public class UIModelDescriptorBuilder
@@ -38,7 +38,7 @@ namespace ELMEVEX.UI.ComponentModel
             {
                 Component = Component,
                 // prevent any changes to the members:
-                Members = new ListCollectionView<IDataMemberDescriptor>(Members),
+                Members = new ReadOnlyProxyList<IDataMemberDescriptor>(Members),
             };
         }
 

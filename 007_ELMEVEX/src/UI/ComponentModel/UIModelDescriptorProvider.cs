@@ -3,7 +3,7 @@ namespace ELMEVEX.UI.ComponentModel
     using System;
     using System.Linq;
     using System.Reflection;
-    using ELMEVEX.ComponentModel;
+    using FenraNix.UI.ComponentModel;
     using ELMEVEX.Utils;
 
     public class UIModelDescriptorProvider : IUIModelDescriptorProvider
@@ -69,7 +69,7 @@ namespace ELMEVEX.UI.ComponentModel
                 (from p in modelType.GetRuntimeProperties()
                  where p.GetIndexParameters().Length == 0 &&
                     (p.GetMethod?.IsPublic ?? false)
-                 select ReflectionMemberDescriptor.CreateDataDescriptor(p)).ToList();
+                 select ReflectionMemberDescriptor.CreateProperty(p)).ToList();
             return new UIModelDescriptorTempName(componentDescriptor, members);
         }
     }

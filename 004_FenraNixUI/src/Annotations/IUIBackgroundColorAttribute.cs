@@ -1,0 +1,7 @@
+namespace FenraNix.UI.Annotations;
+
+public interface IUIBackgroundColorAttribute
+{
+    string BackgroundColor { get; }
+    string BackgroundColorProperty { get; }
+}

@@ -1,0 +1,7 @@
+namespace FenraNix.UI.Annotations;
+
+public interface IUIColorAttribute
+{
+    string Color { get; }
+    string ColorProperty { get; }
+}

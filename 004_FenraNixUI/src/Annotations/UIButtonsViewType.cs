@@ -1,0 +1,10 @@
+namespace FenraNix.UI.Annotations;
+
+public enum UIButtonsViewType
+{
+    Default,
+    List,
+    IconList,
+    Large,
+    LargeIcon,
+}

@@ -1,0 +1,12 @@
+namespace FenraNix.UI.Annotations;
+
+public enum UIDictionaryViewType
+{
+    Default,
+    List,
+    Strict,
+    RadioList,
+    CheckList,
+    Tokens,
+    TokenList,
+}

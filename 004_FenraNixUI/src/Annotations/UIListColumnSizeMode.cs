@@ -1,0 +1,7 @@
+namespace FenraNix.UI.Annotations;
+
+public enum UIListColumnSizeMode
+{
+    Absolute,
+    Fill,
+}

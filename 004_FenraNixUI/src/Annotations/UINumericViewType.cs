@@ -1,0 +1,9 @@
+namespace FenraNix.UI.Annotations;
+
+public enum UINumericViewType
+{
+    Default,
+    SpinEdit,
+    TrackBar,
+    Rating,
+}

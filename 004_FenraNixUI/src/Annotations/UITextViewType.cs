@@ -1,0 +1,8 @@
+namespace FenraNix.UI.Annotations;
+
+public enum UITextViewType
+{
+    Default,
+    Html,
+    Badge,
+}

@@ -1,0 +1,18 @@
+namespace FenraNix.UI.Annotations;
+
+public enum UIWindowType
+{
+    Window,
+    Dialog,
+    Modal,
+    Popup,
+    Form,
+    Document,
+    Editor,
+    Card,
+    Record,
+    ContentWindow,
+    Internal,
+    SingleInstance,
+    Workspace,
+}

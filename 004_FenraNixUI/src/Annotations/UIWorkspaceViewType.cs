@@ -1,0 +1,8 @@
+namespace FenraNix.UI.Annotations;
+
+public enum UIWorkspaceViewType
+{
+    Default,
+    Tabs,
+    Form,
+}

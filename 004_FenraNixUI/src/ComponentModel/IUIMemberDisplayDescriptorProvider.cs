@@ -1,0 +1,6 @@
+namespace FenraNix.UI.ComponentModel;
+
+public interface IUIMemberDisplayDescriptorProvider
+{
+    IUIMemberDisplayDescriptor GetDescriptor(IMemberDescriptor member);
+}

@@ -1,0 +1,16 @@
+namespace FenraNix.UI.Components;
+
+/// <summary>
+/// The state of validated data; ordered, the highest entry gives the state of its parents.
+/// </summary>
+public enum DataStateType
+{
+    None,
+    OK = None,
+    Success,
+    Information,
+    Warning,
+    Error,
+    Critical,
+    Unknown,
+}

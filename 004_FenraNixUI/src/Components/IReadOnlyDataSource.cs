@@ -1,0 +1,6 @@
+namespace FenraNix.UI.Components;
+
+/// <summary>Marks a list whose items a control shows read-only.</summary>
+public interface IReadOnlyDataSource
+{
+}

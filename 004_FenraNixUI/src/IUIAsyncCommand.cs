@@ -1,0 +1,8 @@
+using System.Threading.Tasks;
+
+namespace FenraNix.UI;
+
+public interface IUIAsyncCommand : IUICommand
+{
+    Task ExecuteAsync();
+}

@@ -1,0 +1,8 @@
+namespace FenraNix.UI;
+
+public interface IUICommand : IUIMenuItem
+{
+    IUICommandStatus Status { get; }
+
+    void Execute();
+}

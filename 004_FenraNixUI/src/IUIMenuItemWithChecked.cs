@@ -1,0 +1,7 @@
+namespace FenraNix.UI;
+
+public interface IUIMenuItemWithChecked : IUIMenuItem
+{
+    bool SupportChecked { get; }
+    bool Checked { get; }
+}

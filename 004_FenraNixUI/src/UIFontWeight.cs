@@ -1,0 +1,12 @@
+namespace FenraNix.UI;
+
+public enum UIFontWeight
+{
+    Default,
+    Light,
+    Regular,
+    Normal = Regular,
+    Medium,
+    DemiBold,
+    Bold,
+}

@@ -1,0 +1,13 @@
+namespace FenraNix.UI;
+
+/// <summary>
+/// Alignment of a control inside its layout cell.
+/// </summary>
+public enum UILayoutAlignment
+{
+    Start,
+    Center,
+    End,
+    Fill,
+    Stretch = Fill,
+}

@@ -1,0 +1,11 @@
+namespace FenraNix.UI;
+
+public enum UIMessageType
+{
+    None,
+    Information,
+    Info = Information,
+    Success,
+    Warning,
+    Error,
+}

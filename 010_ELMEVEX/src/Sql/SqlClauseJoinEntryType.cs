@@ -1,0 +1,10 @@
+namespace ELMEVEX.Sql
+{
+    public enum SqlClauseJoinEntryType
+    {
+        Inner,
+        Left,
+        LeftJoin = Left,
+        LeftOuterJoin = Left
+    }
+}

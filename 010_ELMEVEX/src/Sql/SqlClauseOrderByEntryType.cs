@@ -1,0 +1,10 @@
+namespace ELMEVEX.Sql
+{
+    public enum SqlClauseOrderByEntryType
+    {
+        Asc,
+        Ascending = Asc,
+        Desc,
+        Descending = Desc
+    }
+}

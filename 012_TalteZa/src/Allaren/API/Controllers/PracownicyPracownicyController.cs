@@ -1,0 +1,21 @@
+using System.Threading;
+
+namespace Allaren.API.Controllers
+{
+    public class PracownicyPracownicyController : ApiController
+    {
+        public PracownicyPracownicyController(ApiContext context) : base(context)
+        {
+        }
+
+        public ListaDTO<Pracownik2DTO> Lista(PracownikZapytanie2DTO dto, string requestId)
+        {
+            return Call<ListaDTO<Pracownik2DTO>>("Lista", dto, requestId, null);
+        }
+
+        public ListaDTO<Pracownik2DTO> Lista(PracownikZapytanie2DTO dto, string requestId = null, CancellationToken? cancellationToken = null)
+        {
+            return Call<ListaDTO<Pracownik2DTO>>("Lista", dto, requestId, cancellationToken);
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Allaren.API.DTO.CRM
+{
+    using System;
+    using System.Collections.Generic;
+
+    public class AnkietaAktualizacjaZapytanieDTO : ListaZapytanieDTO
+    {
+        public int ID { get; set; }
+        public string Nazwa { get; set; }
+        public string PytaniaWartosci { get; set; }
+        public bool ZwrocZaktualizowanyRekord { get; set; }
+    }
+}

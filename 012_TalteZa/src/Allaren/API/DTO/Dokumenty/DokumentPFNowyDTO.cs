@@ -1,0 +1,10 @@
+namespace Allaren.API.DTO.Dokumenty
+{
+    using System;
+    using System.Collections.Generic;
+
+    public class DokumentPFNowyDTO : DokumentNowyDTO
+    {
+
+    }
+}

@@ -1,0 +1,11 @@
+namespace Allaren.API.DTO.Magazyn
+{
+    using System;
+    using System.Collections.Generic;
+
+    public class KursWalutyDTO
+    {
+        public decimal Kurs { get; set; }
+        public RekordZNazwaDTO Waluta { get; set; }
+    }
+}

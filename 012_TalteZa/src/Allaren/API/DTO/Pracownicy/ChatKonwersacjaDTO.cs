@@ -1,0 +1,15 @@
+namespace Allaren.API.DTO.Pracownicy
+{
+    using System;
+    using System.Collections.Generic;
+
+    public class ChatKonwersacjaDTO
+    {
+        public int ID { get; set; }
+        public string OstatniaOdczytanaPrzezUzytkownika { get; set; }
+        public int? OstatniaWiadomoscID { get; set; }
+        public int? PierwszaWiadomoscID { get; set; }
+        public string Tytul { get; set; }
+        public string Uczestnicy { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Allaren.API.DTO.Pracownicy
+{
+    using System;
+    using System.Collections.Generic;
+
+    public class GrupaZapytanieDTO : ListaZapytanieDTO
+    {
+
+    }
+}

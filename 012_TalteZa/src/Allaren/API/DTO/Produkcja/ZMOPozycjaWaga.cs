@@ -1,0 +1,10 @@
+namespace Allaren.API.DTO.Produkcja
+{
+    using System;
+    using System.Collections.Generic;
+
+    public enum ZMOPozycjaWaga
+    {
+        Brak
+    }
+}

@@ -1,0 +1,12 @@
+namespace Allaren.API.DTO.Program.TalteZa
+{
+    using System;
+    using System.Collections.Generic;
+
+    public class TalteZaSkrotAplikacjiGrupaEdycjaDTO
+    {
+        public int ID { get; set; }
+        public string Nazwa { get; set; }
+        public int PracownikID { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Allaren.API.DTO.Program.TalteZa
+{
+    using System;
+    using System.Collections.Generic;
+
+    public class TalteZaSkrotAplikacjiNowyDTO
+    {
+        public string Adres { get; set; }
+        public int? GrupaID { get; set; }
+        public string Nazwa { get; set; }
+        public int PracownikID { get; set; }
+    }
+}

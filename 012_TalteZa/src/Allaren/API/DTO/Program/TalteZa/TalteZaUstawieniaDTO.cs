@@ -1,0 +1,102 @@
+namespace Allaren.API.DTO.Program.TalteZa
+{
+    using System;
+    using System.Collections.Generic;
+
+    public class TalteZaUstawieniaDTO
+    {
+        public string AllarenDatabaseHash { get; set; }
+        public bool AnkietyWsparcie { get; set; }
+        public bool Brudnopis { get; set; }
+        public bool Chat { get; set; }
+        public int ClientDbHash { get; set; }
+        public TalteZaWidokDefinicjaDTO[] DefinicjeWidokow { get; set; }
+        public int DokumentLiczbaMiejscPoPrzecinku { get; set; }
+        public bool DokumentyListaPokazujWartoscNetto { get; set; }
+        public bool DokumentyOfflineNumeracja { get; set; }
+        public string DokumentyOfflineNumeracjaInfix { get; set; }
+        public bool DokumentyUzywajKontrolkiPodpisuPrzyZamknieciu { get; set; }
+        public TalteZaFirmaDTO Firma { get; set; }
+        public string FormyPlatnosci { get; set; }
+        public string GoogleMapsKluczApi { get; set; }
+        public bool IgnorujDokumentyMagazyn { get; set; }
+        public bool IgnorujDokumentySprzedaz { get; set; }
+        public bool IgnorujDokumentyZakup { get; set; }
+        public bool IgnorujKasa { get; set; }
+        public bool IgnorujKlienci { get; set; }
+        public bool IgnorujKolektor { get; set; }
+        public bool IgnorujMail { get; set; }
+        public bool IgnorujRaporty { get; set; }
+        public bool IgnorujTowary { get; set; }
+        public bool IgnorujZdarzenia { get; set; }
+        public bool IgnorujZlecenia { get; set; }
+        public string IkonaStylCiemny { get; set; }
+        public string IkonaStylJasny { get; set; }
+        public int KartaTowaruUslugiFormatowanieWymiarowElementow { get; set; }
+        public bool KasaOfflineNumeracja { get; set; }
+        public string KasaOfflineNumeracjaInfix { get; set; }
+        public bool KlienciIgnorujEdycje { get; set; }
+        public int KlienciLimitowanieListy { get; set; }
+        public bool KlientMiejsceDostawyOgraniczoneUzycie { get; set; }
+        public int ListaLiczbaMiejscPoPrzecinku { get; set; }
+        public decimal MarzaDlaProguCeny { get; set; }
+        public int? MarzaDlaProguCenyLiczonaOd { get; set; }
+        public decimal MinimalnaMarzaSprzedazy { get; set; }
+        public int? MinimalnaMarzaSprzedazyGrupaCen { get; set; }
+        public TalteZaPowiadomieniaPushTyp PowiadomieniaPushAndroidTyp { get; set; }
+        public string PowiadomieniaPushFcmAndroidApiKey { get; set; }
+        public string PowiadomieniaPushFcmAndroidApplicationId { get; set; }
+        public string PowiadomieniaPushFcmAndroidDatabaseUrl { get; set; }
+        public string PowiadomieniaPushFcmAndroidSenderId { get; set; }
+        public string PowiadomieniaPushFcmAndroidStorageBucket { get; set; }
+        public string PowiadomieniaPushFcmApiKey { get; set; }
+        public string PowiadomieniaPushFcmApplicationId { get; set; }
+        public string PowiadomieniaPushFcmDatabaseUrl { get; set; }
+        public string PowiadomieniaPushFcmIosApiKey { get; set; }
+        public string PowiadomieniaPushFcmIosBundleId { get; set; }
+        public string PowiadomieniaPushFcmIosClientId { get; set; }
+        public string PowiadomieniaPushFcmIosDatabaseUrl { get; set; }
+        public string PowiadomieniaPushFcmIosGcmSenderId { get; set; }
+        public string PowiadomieniaPushFcmIosGoogleAppId { get; set; }
+        public string PowiadomieniaPushFcmIosProjectId { get; set; }
+        public string PowiadomieniaPushFcmIosStorageBucket { get; set; }
+        public string PowiadomieniaPushFcmSenderId { get; set; }
+        public string PowiadomieniaPushFcmStorageBucket { get; set; }
+        public TalteZaPowiadomieniaPushTyp PowiadomieniaPushIosTyp { get; set; }
+        public TalteZaPracownikDTO Pracownik { get; set; }
+        public string RodzajeDokumentow { get; set; }
+        public string RodzajeZdarzen { get; set; }
+        public string RodzajeZlecen { get; set; }
+        public Dictionary<string,KluczWartoscDTO[]> Slowniki { get; set; }
+        public bool TowaryIgnorujEdycje { get; set; }
+        public int TowaryLimitowanieListy { get; set; }
+        public bool TowaryListaCenaBrutto { get; set; }
+        public int TowaryListaGrupaCen { get; set; }
+        public bool TowaryListaIgrnoujEan { get; set; }
+        public string TowaryListaStanyMagazynowe { get; set; }
+        public string TowaryListaStanyMagazynoweWartosci { get; set; }
+        public bool TowaryWartosciDowolneWymianaWww { get; set; }
+        public bool TrybOffline { get; set; }
+        public bool TrybOnline { get; set; }
+        public string TrybPracy { get; set; }
+        public string TypyMaili { get; set; }
+        public UprawnienieDTO[] Uprawnienia { get; set; }
+        public string VendoDatabaseHash { get; set; }
+        public bool WZCenyMag { get; set; }
+        public decimal WartosciDowolneIgnorujDlaTypowDanych { get; set; }
+        public bool WartosciDowolneIgnorujWyswietlanie { get; set; }
+        public int WidocznoscRejestrowKasowoBankowych { get; set; }
+        public TalteZaWidokDomyslny? WidokDomyslny { get; set; }
+        public string[] WspieraneRodzajeDokumentowUstawienia { get; set; }
+        public string[] WspieraneRodzajeZdarzenUstawienia { get; set; }
+        public string[] WspieraneRodzajeZlecenUstawienia { get; set; }
+        public bool WyborDomyslnegoOdbiorcyWsrodMiejscDostaw { get; set; }
+        public int? ZamowienieObceSynchronizacjaDomyslnyStatus { get; set; }
+        public bool ZamownieObcePrzyjmowaneZRezerwacja { get; set; }
+        public int? ZamownieObceRealizowanePrzez { get; set; }
+        public bool ZdarzeniaUzywajKontrolkiPodpisu { get; set; }
+        public bool ZdarzenieKartaNiePokazujRbh { get; set; }
+        public string ZleceniaListaSortowanieKolumna { get; set; }
+        public bool ZleceniaListaSortowanieMalejaco { get; set; }
+    }
+}

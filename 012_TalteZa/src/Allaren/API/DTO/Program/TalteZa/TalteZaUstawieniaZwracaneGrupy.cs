@@ -1,0 +1,12 @@
+namespace Allaren.API.DTO.Program.TalteZa
+{
+    using System;
+    using System.Collections.Generic;
+
+    public enum TalteZaUstawieniaZwracaneGrupy
+    {
+        Ogolne,
+        Pluginy,
+        Slowniki
+    }
+}

@@ -1,0 +1,11 @@
+namespace Allaren.API.DTO.Program.TalteZa
+{
+    using System;
+    using System.Collections.Generic;
+
+    public enum TalteZaWersjaPlatforma
+    {
+        Android,
+        Ios
+    }
+}

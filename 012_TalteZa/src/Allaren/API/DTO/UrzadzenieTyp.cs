@@ -1,0 +1,10 @@
+namespace Allaren.API.DTO
+{
+    using System;
+    using System.Collections.Generic;
+
+    public enum UrzadzenieTyp
+    {
+        Podreczne
+    }
+}

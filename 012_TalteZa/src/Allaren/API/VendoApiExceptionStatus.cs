@@ -1,0 +1,12 @@
+namespace Allaren.API
+{
+    public enum VendoApiExceptionStatus
+    {
+        NoNetworkConnection,
+        ServerConnectionTimeout,
+        ServerInternalException,
+        Preprocess,
+        InvalidApiLoginOrPassword,
+        InvalidUserLoginOrPassword
+    }
+}

@@ -1,0 +1,89 @@
+-- Example profile data 01: dictionaries (currencies, units, payment forms, warehouses, employees, regions,
+-- countries, branches, price groups, statuses) and the settings the screens read (SettingsManager.Current).
+-- Data types (tb_basic_data.data_type, tb_status.data_type): 11 employee, 14 region, 24 country, 66 branch,
+-- 20 price group, 10 document, 26 order.
+
+INSERT INTO tb_currency (id, code, name, exchange) VALUES
+    (1, 'PLN', 'Złoty polski', 1),
+    (2, 'EUR', 'Euro', 4.30),
+    (3, 'USD', 'Dolar amerykański', 3.95);
+
+INSERT INTO tb_unit (id, code, name, accuracy) VALUES
+    (1, 'szt.', 'Sztuka', 0),
+    (2, 'kg', 'Kilogram', 3),
+    (3, 'op.', 'Opakowanie', 0),
+    (4, 'godz.', 'Godzina', 2);
+
+INSERT INTO tb_payment_form (id, flag, name) VALUES
+    (1, 33, 'Gotówka'),
+    (2, 16, 'Przelew'),
+    (3, 4, 'Karta płatnicza');
+
+INSERT INTO tb_warehouse (id, flag, code, name, description, available) VALUES
+    (1, 1, 'MAG', 'Magazyn główny', 'Magazyn centralny', 1),
+    (2, 0, 'MAG2', 'Magazyn Kraków', 'Oddział Kraków', 1);
+
+INSERT INTO tb_basic_data (id, data_type, code, name) VALUES
+    (1, 11, 'JKOW', 'Jan Kowalski'),
+    (2, 11, 'ANOW', 'Anna Nowak'),
+    (3, 11, 'PWIS', 'Piotr Wiśniewski'),
+    (1, 14, 'MAZ', 'mazowieckie'),
+    (2, 14, 'MAL', 'małopolskie'),
+    (3, 14, 'WLKP', 'wielkopolskie'),
+    (1, 24, 'PL', 'Polska'),
+    (2, 24, 'DE', 'Niemcy'),
+    (1, 66, 'CEN', 'Centrala'),
+    (2, 66, 'KRK', 'Oddział Kraków'),
+    (1, 20, 'DET', 'Detaliczna'),
+    (2, 20, 'HURT', 'Hurtowa'),
+    (3, 20, 'SPEC', 'Specjalna');
+
+INSERT INTO tb_status (id, data_type, kind_id, lp, name) VALUES
+    (1, 10, 0, 1, 'Nowy'),
+    (2, 10, 0, 2, 'W realizacji'),
+    (3, 10, 0, 3, 'Zrealizowany'),
+    (4, 26, 0, 1, 'Przyjęte'),
+    (5, 26, 0, 2, 'W toku'),
+    (6, 26, 0, 3, 'Zakończone');
+
+INSERT INTO tb_setting (key, value) VALUES
+    ('Current', json_object(
+        'AllarenDatabaseHash', 'EXAMPLE',
+        'ClientDbHash', 1,
+        'BranchId', 1,
+        'WarehouseId', 1,
+        'AgentId', 1,
+        'DocumentSerie', 'MOB',
+        'MaximumDiscount', 20,
+        'EnableChat', json('false'),
+        'EnableCollector', json('true'),
+        'EnableSaleDocuments', json('true'),
+        'EnablePurchaseDocuments', json('false'),
+        'EnableWarehouseDocuments', json('true'),
+        'EnableArticles', json('true'),
+        'EnableClients', json('true'),
+        'EnableEvents', json('true'),
+        'EnableMail', json('true'),
+        'EnableOrders', json('true'),
+        'EnableReports', json('false'),
+        'EnableCashRegister', json('true'),
+        'DefaultCashRegister', 1,
+        'DefaultBank', 2,
+        'CompanyDefaultPriceGroup', 1,
+        'ClientsListLimit', 200,
+        'EnableClientsEdition', json('true'),
+        'SupportedEvents', json_array(1, 2, 3),
+        'SupportedDocuments', json_array(1, 7, 30, 34),
+        'SupportedPaymentForms', json_array(1, 2, 3),
+        'DocumentsListShowNetValue', json('true'),
+        'DocumentsOfflineNumeration', json('true'),
+        'DocumentsOfflineNumerationInfix', 'MOB',
+        'DocumentNumberOfDecimalPlaces', 2,
+        'ListNumberOfDecimalPlaces', 2,
+        'ArticlesListLimit', 200,
+        'ArticlesListPriceGroup', 1,
+        'EnableArticlesEdition', json('false'),
+        'SupportedOrders', json_array(1),
+        'UserFieldsEnableShowing', json('true'))),
+    ('PhoneNumbers_TryRecognizeUnknownPhoneNumbers', 'true'),
+    ('PhoneNumbers_AddEventAfterPhoneCall', 'false');

@@ -1,0 +1,624 @@
+-- Profile database (one per profile), version 1.
+-- The tables and columns of the [Table] entities and the *Table classes of TalteZa.Entities,
+-- and the columns that the repositories' own SQL reads (tb_article_state.mobile_used).
+-- Ids come from the server or, for records made offline, from the app (negative ids).
+
+-- AlternativeUnit, AlternativeUnitTable
+CREATE TABLE IF NOT EXISTS tb_alternative_unit (
+    id INTEGER PRIMARY KEY,
+    article_id INTEGER NOT NULL DEFAULT 0,
+    unit_id INTEGER NOT NULL DEFAULT 0,
+    numerator NUMERIC NOT NULL DEFAULT 0,
+    denominator NUMERIC NOT NULL DEFAULT 0
+);
+
+-- Article, ArticleTable
+CREATE TABLE IF NOT EXISTS tb_article (
+    id INTEGER PRIMARY KEY,
+    flag INTEGER NOT NULL DEFAULT 0,
+    code TEXT,
+    name TEXT,
+    supplier_code TEXT,
+    supplier_name TEXT,
+    kind INTEGER,
+    ean TEXT,
+    unit_id INTEGER NOT NULL DEFAULT 0,
+    group1_id INTEGER NOT NULL DEFAULT 0,
+    group2_id INTEGER NOT NULL DEFAULT 0,
+    index_type INTEGER NOT NULL DEFAULT 0,
+    index_id INTEGER,
+    index_sufix TEXT,
+    sell_vat_rate_type INTEGER NOT NULL DEFAULT 0,
+    sell_vat_rate_percent NUMERIC NOT NULL DEFAULT 0,
+    buy_vat_rate_type INTEGER NOT NULL DEFAULT 0,
+    buy_vat_rate_percent NUMERIC NOT NULL DEFAULT 0,
+    description TEXT,
+    kgo_net_price NUMERIC NOT NULL DEFAULT 0,
+    average_price NUMERIC,
+    last_purchase_price NUMERIC,
+    last_purchase_price_currency_id INTEGER,
+    last_acquire_price NUMERIC,
+    base_price NUMERIC NOT NULL DEFAULT 0,
+    base_price_currency_id INTEGER NOT NULL DEFAULT 0,
+    default_price NUMERIC NOT NULL DEFAULT 0,
+    default_price_currency_id INTEGER NOT NULL DEFAULT 0,
+    activity INTEGER
+);
+
+-- ArticleCharacteristic, ArticleCharacteristicTable
+CREATE TABLE IF NOT EXISTS tb_article_characteristic (
+    id INTEGER PRIMARY KEY,
+    article_id INTEGER NOT NULL DEFAULT 0,
+    client_id INTEGER NOT NULL DEFAULT 0,
+    unit_id INTEGER,
+    code TEXT,
+    name TEXT
+);
+
+-- ArticleGroup, ArticleGroupTable
+CREATE TABLE IF NOT EXISTS tb_article_group (
+    id INTEGER NOT NULL,
+    kind_id INTEGER NOT NULL,
+    code TEXT,
+    name TEXT,
+    parent_id INTEGER,
+    PRIMARY KEY (id, kind_id)
+);
+
+-- ArticlePrice, ArticlePriceTable
+CREATE TABLE IF NOT EXISTS tb_article_price (
+    id INTEGER PRIMARY KEY,
+    article_id INTEGER NOT NULL DEFAULT 0,
+    price_group_id INTEGER NOT NULL DEFAULT 0,
+    currency_id INTEGER,
+    net NUMERIC NOT NULL DEFAULT 0,
+    gross NUMERIC NOT NULL DEFAULT 0,
+    flag INTEGER NOT NULL DEFAULT 0
+);
+
+-- ArticleState, ArticleStateTable
+CREATE TABLE IF NOT EXISTS tb_article_state (
+    id INTEGER PRIMARY KEY,
+    article_id INTEGER NOT NULL DEFAULT 0,
+    warehouse_id INTEGER NOT NULL DEFAULT 0,
+    quantity_real NUMERIC NOT NULL DEFAULT 0,
+    quantity_trader NUMERIC NOT NULL DEFAULT 0,
+    request NUMERIC NOT NULL DEFAULT 0,
+    expected NUMERIC NOT NULL DEFAULT 0,
+    mobile_used NUMERIC NOT NULL DEFAULT 0
+);
+
+-- Attachment, AttachmentTable
+CREATE TABLE IF NOT EXISTS tb_attachment (
+    id INTEGER PRIMARY KEY,
+    flag INTEGER NOT NULL DEFAULT 0,
+    name TEXT,
+    type INTEGER NOT NULL DEFAULT 0,
+    content TEXT,
+    object_id INTEGER NOT NULL DEFAULT 0,
+    object_data_type INTEGER NOT NULL DEFAULT 0,
+    owner_id INTEGER NOT NULL DEFAULT 0,
+    owner_data_type INTEGER NOT NULL DEFAULT 0
+);
+
+-- BankRegister, BankRegisterTable
+CREATE TABLE IF NOT EXISTS tb_bankregister (
+    id INTEGER PRIMARY KEY,
+    name TEXT,
+    code TEXT,
+    type INTEGER NOT NULL DEFAULT 0,
+    default_ INTEGER NOT NULL DEFAULT 0
+);
+
+-- BasicData, BasicDataTable
+CREATE TABLE IF NOT EXISTS tb_basic_data (
+    id INTEGER NOT NULL,
+    data_type INTEGER NOT NULL,
+    code TEXT,
+    name TEXT,
+    PRIMARY KEY (id, data_type)
+);
+
+-- CashRegister, CashRegisterTable
+CREATE TABLE IF NOT EXISTS tb_cashregister (
+    id INTEGER PRIMARY KEY,
+    registryId INTEGER NOT NULL DEFAULT 0,
+    number TEXT,
+    amount NUMERIC NOT NULL DEFAULT 0,
+    entry_date DATETIME,
+    description TEXT,
+    client_id INTEGER,
+    currency_id INTEGER NOT NULL DEFAULT 0,
+    payment_form_id INTEGER NOT NULL DEFAULT 0,
+    remained NUMERIC NOT NULL DEFAULT 0,
+    document_id INTEGER,
+    synchronization_date DATETIME,
+    storno INTEGER,
+    type INTEGER NOT NULL DEFAULT 0,
+    creator_id INTEGER NOT NULL DEFAULT 0,
+    course NUMERIC NOT NULL DEFAULT 0,
+    state INTEGER NOT NULL DEFAULT 0,
+    posted INTEGER,
+    infix TEXT,
+    short_number INTEGER
+);
+
+-- ChatNotificationInfo, ChatNotificationInfoTable
+CREATE TABLE IF NOT EXISTS tb_chatnotificationinfo (
+    id INTEGER PRIMARY KEY,
+    last_checked_id INTEGER,
+    last_checked_date DATETIME
+);
+
+-- Client, ClientTable
+CREATE TABLE IF NOT EXISTS tb_client (
+    id INTEGER PRIMARY KEY,
+    flag INTEGER NOT NULL DEFAULT 0,
+    code TEXT,
+    name TEXT,
+    forename TEXT,
+    surname TEXT,
+    identity_document_number TEXT,
+    identity_document_issuer TEXT,
+    identity_document_issue_date DATETIME,
+    status INTEGER,
+    kind_id INTEGER NOT NULL DEFAULT 0,
+    nip TEXT,
+    regon TEXT,
+    address_street TEXT,
+    address_building_number TEXT,
+    address_apartment_number TEXT,
+    address_zip_or_postal_code TEXT,
+    address_city TEXT,
+    address_state_or_province_id INTEGER NOT NULL DEFAULT 0,
+    address_country_id INTEGER NOT NULL DEFAULT 0,
+    phone_number TEXT,
+    email_address TEXT,
+    website_address TEXT,
+    price_group_id INTEGER NOT NULL DEFAULT 0,
+    payment_form_id INTEGER NOT NULL DEFAULT 0,
+    discount NUMERIC,
+    credit_limit NUMERIC,
+    liabilities NUMERIC NOT NULL DEFAULT 0,
+    default_exportation INTEGER NOT NULL DEFAULT 0,
+    payment_period INTEGER NOT NULL DEFAULT 0,
+    employee_found_id INTEGER NOT NULL DEFAULT 0,
+    employee_attendant_id INTEGER NOT NULL DEFAULT 0,
+    currency_id INTEGER,
+    description TEXT,
+    credit_limit_to_use NUMERIC NOT NULL DEFAULT 0,
+    payer_id INTEGER,
+    payer_name TEXT,
+    payer_nip TEXT,
+    payer_address TEXT,
+    payer_address_city TEXT,
+    payer_address_postal_code TEXT,
+    payer_price_group_id INTEGER,
+    payer_payment_form_id INTEGER,
+    payer_payment_period INTEGER,
+    payer_currency_id INTEGER,
+    payer_discount NUMERIC,
+    payer_kind_id INTEGER,
+    receiver_id INTEGER,
+    receiver_name TEXT,
+    receiver_nip TEXT,
+    receiver_address TEXT,
+    receiver_address_city TEXT,
+    receiver_address_postal_code TEXT
+);
+
+-- ClientGroup
+CREATE TABLE IF NOT EXISTS tb_client_group (
+    id INTEGER PRIMARY KEY,
+    code TEXT,
+    name TEXT,
+    parent_id INTEGER
+);
+
+-- ClientPerson, ClientPersonTable
+CREATE TABLE IF NOT EXISTS tb_client_person (
+    id INTEGER PRIMARY KEY,
+    flag INTEGER NOT NULL DEFAULT 0,
+    default_client_id INTEGER,
+    forename TEXT,
+    surname TEXT,
+    email_address TEXT,
+    phone_number TEXT,
+    description TEXT
+);
+
+-- ClientPersonConnection, ClientPersonConnectionTable
+CREATE TABLE IF NOT EXISTS tb_client_person_connection (
+    client_id INTEGER NOT NULL,
+    client_person_id INTEGER NOT NULL,
+    flag INTEGER NOT NULL DEFAULT 0,
+    position TEXT,
+    title TEXT,
+    influence_on_decision_id INTEGER,
+    PRIMARY KEY (client_id, client_person_id)
+);
+
+-- Currency, CurrencyTable
+CREATE TABLE IF NOT EXISTS tb_currency (
+    id INTEGER PRIMARY KEY,
+    code TEXT,
+    name TEXT,
+    exchange NUMERIC NOT NULL DEFAULT 0
+);
+
+-- Document, DocumentTable
+CREATE TABLE IF NOT EXISTS tb_document (
+    id INTEGER PRIMARY KEY,
+    flag INTEGER NOT NULL DEFAULT 0,
+    full_number TEXT,
+    strange_number TEXT,
+    order_number TEXT,
+    number INTEGER,
+    series TEXT,
+    year INTEGER,
+    prefix TEXT,
+    date1 DATETIME,
+    date2 DATETIME,
+    payment_date DATETIME,
+    net_value NUMERIC NOT NULL DEFAULT 0,
+    net_value_main_currency NUMERIC GENERATED ALWAYS AS (net_value * currency_exchange) VIRTUAL,
+    gross_value NUMERIC NOT NULL DEFAULT 0,
+    vat_value NUMERIC NOT NULL DEFAULT 0,
+    paid_value NUMERIC NOT NULL DEFAULT 0,
+    kind_id INTEGER NOT NULL DEFAULT 0,
+    realization_document_kind_id INTEGER,
+    warehouse_id INTEGER NOT NULL DEFAULT 0,
+    branch_id INTEGER NOT NULL DEFAULT 0,
+    buyer_client_id INTEGER,
+    receiver_client_id INTEGER,
+    payment_form_id INTEGER NOT NULL DEFAULT 0,
+    price_group_id INTEGER NOT NULL DEFAULT 0,
+    currency_id INTEGER NOT NULL DEFAULT 0,
+    currency_exchange NUMERIC NOT NULL DEFAULT 0,
+    trader_id INTEGER NOT NULL DEFAULT 0,
+    price_correction_id INTEGER,
+    order_id INTEGER,
+    status_id INTEGER,
+    description TEXT,
+    buyer_client_name TEXT,
+    buyer_client_nip TEXT,
+    buyer_client_address TEXT,
+    buyer_client_address_city TEXT,
+    buyer_client_address_zip_or_postal_code TEXT,
+    receiver_client_name TEXT,
+    receiver_client_nip TEXT,
+    receiver_client_address TEXT,
+    receiver_client_address_city TEXT,
+    receiver_client_address_zip_or_postal_code TEXT
+);
+
+-- DocumentKind, DocumentKindTable
+CREATE TABLE IF NOT EXISTS tb_document_kind (
+    id INTEGER PRIMARY KEY,
+    flag INTEGER NOT NULL DEFAULT 0,
+    code TEXT,
+    name TEXT,
+    logic_settings TEXT,
+    value_settings TEXT
+);
+
+-- DocumentNumber, DocumentNumberTable
+CREATE TABLE IF NOT EXISTS tb_document_number (
+    pattern TEXT PRIMARY KEY,
+    first_number INTEGER NOT NULL DEFAULT 0,
+    next_number INTEGER NOT NULL DEFAULT 0
+);
+
+-- DocumentPosition, DocumentPositionTable
+CREATE TABLE IF NOT EXISTS tb_document_position (
+    id INTEGER PRIMARY KEY,
+    flag INTEGER NOT NULL DEFAULT 0,
+    document_id INTEGER NOT NULL DEFAULT 0,
+    article_id INTEGER NOT NULL DEFAULT 0,
+    name TEXT,
+    quantity NUMERIC NOT NULL DEFAULT 0,
+    unit_id INTEGER NOT NULL DEFAULT 0,
+    net_base_price NUMERIC NOT NULL DEFAULT 0,
+    discount_percent NUMERIC NOT NULL DEFAULT 0,
+    vat_rate_percent NUMERIC NOT NULL DEFAULT 0,
+    net_price NUMERIC NOT NULL DEFAULT 0,
+    gross_price NUMERIC NOT NULL DEFAULT 0,
+    net_price_document_currency NUMERIC NOT NULL DEFAULT 0,
+    gross_price_document_currency NUMERIC NOT NULL DEFAULT 0,
+    net_value NUMERIC NOT NULL DEFAULT 0,
+    gross_value NUMERIC NOT NULL DEFAULT 0,
+    net_value_document_currency NUMERIC NOT NULL DEFAULT 0,
+    gross_value_document_currency NUMERIC NOT NULL DEFAULT 0,
+    currency_id INTEGER NOT NULL DEFAULT 0,
+    currency_exchange NUMERIC NOT NULL DEFAULT 0,
+    serial_number TEXT,
+    order_number TEXT,
+    expiration_date DATETIME,
+    realization_date DATETIME,
+    status_id INTEGER,
+    source_id INTEGER,
+    description TEXT
+);
+
+-- EmailAddress, EmailAddressTable
+CREATE TABLE IF NOT EXISTS tb_email_address (
+    id INTEGER PRIMARY KEY,
+    flag INTEGER NOT NULL DEFAULT 0,
+    connected_object_data_type INTEGER NOT NULL DEFAULT 0,
+    connected_object_id INTEGER NOT NULL DEFAULT 0,
+    address TEXT,
+    notes TEXT
+);
+
+-- Event, EventTable
+CREATE TABLE IF NOT EXISTS tb_event (
+    id INTEGER PRIMARY KEY,
+    flag INTEGER NOT NULL DEFAULT 0,
+    case_id INTEGER,
+    realization_state INTEGER NOT NULL DEFAULT 0,
+    start DATETIME,
+    finish DATETIME,
+    deadline DATETIME,
+    topic TEXT,
+    description TEXT,
+    place TEXT,
+    client_id INTEGER,
+    client_person_id INTEGER,
+    order_id INTEGER,
+    kind_id INTEGER NOT NULL DEFAULT 0,
+    creator_id INTEGER NOT NULL DEFAULT 0,
+    owner_employee_id INTEGER,
+    owner_department_id INTEGER,
+    owner_role_id INTEGER,
+    owner_type INTEGER NOT NULL DEFAULT 0,
+    priority INTEGER,
+    number TEXT,
+    mail_id INTEGER
+);
+
+-- EventKind, EventKindTable
+CREATE TABLE IF NOT EXISTS tb_event_kind (
+    id INTEGER PRIMARY KEY,
+    flag INTEGER NOT NULL DEFAULT 0,
+    code TEXT,
+    name TEXT,
+    logic_settings TEXT,
+    value_settings TEXT
+);
+
+-- EventReference, EventReferenceTable
+CREATE TABLE IF NOT EXISTS tb_event_reference (
+    id INTEGER PRIMARY KEY,
+    event_id INTEGER NOT NULL DEFAULT 0,
+    ref_id INTEGER NOT NULL DEFAULT 0,
+    ref_type INTEGER NOT NULL DEFAULT 0
+);
+
+-- IgnoredPhoneNumber, IgnoredPhoneNumberTable
+CREATE TABLE IF NOT EXISTS tb_ignoredphonenumbers (
+    number TEXT PRIMARY KEY,
+    ignored INTEGER NOT NULL DEFAULT 0
+);
+
+-- IndividualPrice, IndividualPriceTable
+CREATE TABLE IF NOT EXISTS tb_individual_price (
+    id INTEGER PRIMARY KEY,
+    flag INTEGER NOT NULL DEFAULT 0,
+    article_id INTEGER,
+    client_id INTEGER,
+    group1_id INTEGER,
+    price_group_id INTEGER,
+    payment_form_id INTEGER,
+    client_kind_id INTEGER,
+    level INTEGER NOT NULL DEFAULT 0,
+    discount_cash NUMERIC NOT NULL DEFAULT 0,
+    discount_percent NUMERIC NOT NULL DEFAULT 0,
+    currency_id INTEGER NOT NULL DEFAULT 0,
+    from_date DATETIME,
+    to_date DATETIME,
+    action_id INTEGER,
+    unit_id INTEGER,
+    created_date DATETIME,
+    discount_type INTEGER NOT NULL DEFAULT 0,
+    minimal_amount NUMERIC NOT NULL DEFAULT 0,
+    discount_usage_type INTEGER NOT NULL DEFAULT 0,
+    package_unit_id INTEGER,
+    sale_or_purchase_id INTEGER,
+    application_type INTEGER,
+    creator_id INTEGER
+);
+
+-- Mail, MailTable
+CREATE TABLE IF NOT EXISTS tb_mail (
+    id INTEGER PRIMARY KEY,
+    flag INTEGER NOT NULL DEFAULT 0,
+    from_address_name TEXT,
+    to_address_name TEXT,
+    topic TEXT,
+    html_content TEXT
+);
+
+-- GpsHistory, GpsHistoryTable
+CREATE TABLE IF NOT EXISTS tb_map_gps_history (
+    id INTEGER PRIMARY KEY,
+    connected_object_data_type INTEGER NOT NULL DEFAULT 0,
+    connected_object_id INTEGER NOT NULL DEFAULT 0,
+    date_time DATETIME,
+    latitude REAL NOT NULL DEFAULT 0,
+    longitude REAL NOT NULL DEFAULT 0,
+    altitude INTEGER,
+    accuracy INTEGER,
+    altitude_accuracy INTEGER,
+    speed INTEGER,
+    direction REAL
+);
+
+-- MarketingCampaignArticleLimit, MarketingCampaignArticleLimitTable
+CREATE TABLE IF NOT EXISTS tb_marketing_campaign_article_limit (
+    id INTEGER PRIMARY KEY,
+    order_id INTEGER NOT NULL DEFAULT 0,
+    article_id INTEGER NOT NULL DEFAULT 0,
+    maximum_quantity REAL NOT NULL DEFAULT 0,
+    current_quantity REAL NOT NULL DEFAULT 0
+);
+
+-- MarketingCampaignMember, MarketingCampaignMemberTable
+CREATE TABLE IF NOT EXISTS tb_marketing_campaign_member (
+    id INTEGER PRIMARY KEY,
+    order_id INTEGER NOT NULL DEFAULT 0,
+    client_id INTEGER NOT NULL DEFAULT 0
+);
+
+-- MobileRecord, MobileRecordTable
+CREATE TABLE IF NOT EXISTS tb_mobile_record (
+    record_id INTEGER NOT NULL,
+    record_data_type INTEGER NOT NULL,
+    flag INTEGER NOT NULL DEFAULT 0,
+    modified DATETIME,
+    status INTEGER,
+    information TEXT,
+    record_identifier TEXT,
+    PRIMARY KEY (record_id, record_data_type)
+);
+
+-- MobilePrintTemplate, MobilePrintTemplateTable
+CREATE TABLE IF NOT EXISTS tb_mobileprinttemplate (
+    mpt_id INTEGER PRIMARY KEY,
+    mpt_datatype INTEGER NOT NULL DEFAULT 0,
+    mpt_kind INTEGER,
+    mpt_subkind INTEGER,
+    mpt_name TEXT,
+    mpt_content TEXT,
+    mpt_flag INTEGER NOT NULL DEFAULT 0
+);
+
+-- ObjectFile, ObjectFileTable
+CREATE TABLE IF NOT EXISTS tb_objectfile (
+    of_id INTEGER PRIMARY KEY,
+    of_name TEXT,
+    of_description TEXT,
+    of_extension TEXT,
+    of_objectdatatype INTEGER NOT NULL DEFAULT 0,
+    of_objectid INTEGER NOT NULL DEFAULT 0,
+    of_type INTEGER NOT NULL DEFAULT 0,
+    of_content TEXT
+);
+
+-- Order, OrderTable
+CREATE TABLE IF NOT EXISTS tb_order (
+    id INTEGER PRIMARY KEY,
+    flag INTEGER NOT NULL DEFAULT 0,
+    type INTEGER NOT NULL DEFAULT 0,
+    client_id INTEGER,
+    supervisor_id INTEGER,
+    project_name TEXT,
+    order_number TEXT,
+    description TEXT,
+    start_date DATETIME,
+    end_date DATETIME
+);
+
+-- PaymentForm, PaymentFormTable
+CREATE TABLE IF NOT EXISTS tb_payment_form (
+    id INTEGER PRIMARY KEY,
+    flag INTEGER NOT NULL DEFAULT 0,
+    name TEXT
+);
+
+-- PhoneNumber, PhoneNumberTable
+CREATE TABLE IF NOT EXISTS tb_phone_number (
+    id INTEGER PRIMARY KEY,
+    flag INTEGER NOT NULL DEFAULT 0,
+    connected_object_data_type INTEGER NOT NULL DEFAULT 0,
+    connected_object_id INTEGER NOT NULL DEFAULT 0,
+    number TEXT,
+    normalized_number TEXT,
+    internal_number TEXT,
+    notes TEXT
+);
+
+-- Setting, CentralSetting, SettingTable, CentralSettingTable
+CREATE TABLE IF NOT EXISTS tb_setting (
+    key TEXT PRIMARY KEY,
+    value TEXT
+);
+
+-- Status, StatusTable
+CREATE TABLE IF NOT EXISTS tb_status (
+    id INTEGER PRIMARY KEY,
+    data_type INTEGER NOT NULL DEFAULT 0,
+    kind_id INTEGER NOT NULL DEFAULT 0,
+    lp INTEGER NOT NULL DEFAULT 0,
+    name TEXT
+);
+
+-- Unit, UnitTable
+CREATE TABLE IF NOT EXISTS tb_unit (
+    id INTEGER PRIMARY KEY,
+    code TEXT,
+    name TEXT,
+    accuracy INTEGER
+);
+
+-- UserDictionary, UserDictionaryTable
+CREATE TABLE IF NOT EXISTS tb_user_dictionary (
+    id INTEGER PRIMARY KEY,
+    name TEXT
+);
+
+-- UserDictionaryElement, UserDictionaryElementTable
+CREATE TABLE IF NOT EXISTS tb_user_dictionary_element (
+    id INTEGER PRIMARY KEY,
+    flag INTEGER NOT NULL DEFAULT 0,
+    dictionary_id INTEGER,
+    text TEXT,
+    article_id INTEGER,
+    value TEXT
+);
+
+-- UserFieldDefinition, UserFieldDefinitionTable
+CREATE TABLE IF NOT EXISTS tb_user_field_definition (
+    id INTEGER PRIMARY KEY,
+    flag INTEGER NOT NULL DEFAULT 0,
+    type INTEGER NOT NULL DEFAULT 0,
+    object_data_type INTEGER NOT NULL DEFAULT 0,
+    owner_data_type INTEGER,
+    owner_kind INTEGER,
+    name TEXT,
+    internal_name TEXT,
+    dictionary_id INTEGER,
+    dictionary_sizes_id INTEGER,
+    default_value TEXT,
+    number_decimal_places INTEGER
+);
+
+-- UserFieldValue, UserFieldValueTable
+CREATE TABLE IF NOT EXISTS tb_user_field_value (
+    id INTEGER NOT NULL,
+    owner_id INTEGER NOT NULL,
+    owner_data_type INTEGER NOT NULL,
+    value TEXT,
+    description TEXT,
+    PRIMARY KEY (id, owner_id, owner_data_type)
+);
+
+-- Warehouse, WarehouseTable
+CREATE TABLE IF NOT EXISTS tb_warehouse (
+    id INTEGER PRIMARY KEY,
+    flag INTEGER NOT NULL DEFAULT 0,
+    code TEXT,
+    name TEXT,
+    description TEXT,
+    available INTEGER NOT NULL DEFAULT 0
+);
+
+-- Work, WorkTable
+CREATE TABLE IF NOT EXISTS tb_work (
+    id INTEGER PRIMARY KEY,
+    flag INTEGER NOT NULL DEFAULT 0,
+    employee_id INTEGER NOT NULL DEFAULT 0,
+    connected_object_data_type INTEGER NOT NULL DEFAULT 0,
+    connected_object_id INTEGER NOT NULL DEFAULT 0,
+    start DATETIME,
+    finish DATETIME
+);

@@ -1,0 +1,1 @@
+-- Profile database, version 15: no change to the schema; ProfileDb_v1.sql creates every table the app reads.

@@ -1,0 +1,21 @@
+namespace Vendo.API.DTO.Bazowe
+{
+    using System;
+    using System.Collections.Generic;
+
+    public class ZlecenieDTO
+    {
+        public DateTime? DataCzasRozpoczecia { get; set; }
+        public int? ID { get; set; }
+        public string Klient1Nazwa { get; set; }
+        public string MiejsceWyk { get; set; }
+        public string Opis { get; set; }
+        public PoleUzytkownikaWartoscDTO[] PolaUzytkownika { get; set; }
+        public string PracownikImieNazwisko { get; set; }
+        public decimal StanRealizacji { get; set; }
+        public int? StatusID { get; set; }
+        public string StatusNazwa { get; set; }
+        public string Typ { get; set; }
+        public string ZlecenieNumer { get; set; }
+    }
+}

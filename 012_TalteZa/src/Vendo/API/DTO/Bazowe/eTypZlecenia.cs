@@ -1,0 +1,10 @@
+namespace Vendo.API.DTO.Bazowe
+{
+    using System;
+    using System.Collections.Generic;
+
+    public enum eTypZlecenia
+    {
+        Brak
+    }
+}

@@ -1,0 +1,14 @@
+namespace Vendo.API.DTO.CRM
+{
+    using System;
+    using System.Collections.Generic;
+
+    public enum KlientZapytanieKontekstTryb
+    {
+        DokumentNabywca,
+        DokumentOdbiorca,
+        KontrahentMiejscaPrzeznaczenia,
+        Odbiorcy,
+        SprzedazMiejscaPrzeznaczenia
+    }
+}

@@ -1,0 +1,18 @@
+namespace Vendo.API.DTO.CRM
+{
+    using System;
+    using System.Collections.Generic;
+
+    public class OsobaKlientaDTO
+    {
+        public bool? CzyAktywna { get; set; }
+        public string[] Emaile { get; set; }
+        public int ID { get; set; }
+        public string Imie { get; set; }
+        public int? KlientDomyslnyID { get; set; }
+        public string Nazwisko { get; set; }
+        public string Opis { get; set; }
+        public OsobaKlientaPowiazanieDTO[] Powiazania { get; set; }
+        public string[] Telefony { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+namespace Vendo.API.DTO.CRM
+{
+    using System;
+    using System.Collections.Generic;
+
+    public class PodzdarzenieAktualizacjaDTO
+    {
+        public string Opis { get; set; }
+        public string Polecenie { get; set; }
+        public int PracownikID { get; set; }
+        public decimal StanRealizacji { get; set; }
+        public string Typ { get; set; }
+        public int ZdarzenieID { get; set; }
+    }
+}

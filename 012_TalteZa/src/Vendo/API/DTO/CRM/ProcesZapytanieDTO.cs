@@ -1,0 +1,10 @@
+namespace Vendo.API.DTO.CRM
+{
+    using System;
+    using System.Collections.Generic;
+
+    public class ProcesZapytanieDTO : ZlecenieZapytanieDTO
+    {
+
+    }
+}

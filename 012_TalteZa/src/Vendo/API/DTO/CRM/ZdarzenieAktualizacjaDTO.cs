@@ -1,0 +1,25 @@
+namespace Vendo.API.DTO.CRM
+{
+    using System;
+    using System.Collections.Generic;
+
+    public class ZdarzenieAktualizacjaDTO
+    {
+        public DateTime? DataCzasRozpoczecia { get; set; }
+        public DateTime? DataCzasZakonczenia { get; set; }
+        public bool? Dynamiczne { get; set; }
+        public int ID { get; set; }
+        public bool IgnorujSprawdzenieWymaganychPol { get; set; }
+        public int? KlientID { get; set; }
+        public string Miejsce { get; set; }
+        public string Opis { get; set; }
+        public int OsobaKlientaID { get; set; }
+        public int? PlanowanyCzasTrwaniaWMinutach { get; set; }
+        public PoleUzytkownikaWartoscDTO[] PolaUzytkownika { get; set; }
+        public PoleUzytkownikaTrybEdycji PolaUzytkownikaTrybEdycji { get; set; }
+        public string Temat { get; set; }
+        public int TypZdarzeniaID { get; set; }
+        public PracownikLubGrupa Wlasciciel { get; set; }
+        public int? ZlecenieID { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Vendo.API.DTO.CRM
+{
+    using System;
+    using System.Collections.Generic;
+
+    public class ZdarzeniePowiazanieNoweDTO
+    {
+        public int ObiektID { get; set; }
+        public TypDanychRekordu ObiektTyp { get; set; }
+        public int ZdarzenieID { get; set; }
+    }
+}

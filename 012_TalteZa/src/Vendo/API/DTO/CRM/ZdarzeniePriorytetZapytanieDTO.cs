@@ -1,0 +1,12 @@
+namespace Vendo.API.DTO.CRM
+{
+    using System;
+    using System.Collections.Generic;
+
+    public class ZdarzeniePriorytetZapytanieDTO : ListaZapytanieDTO
+    {
+        public int PriorytetDla { get; set; }
+        public ZdarzeniePriorytetTyp PriorytetTyp { get; set; }
+        public int? ZdarzeniaID { get; set; }
+    }
+}

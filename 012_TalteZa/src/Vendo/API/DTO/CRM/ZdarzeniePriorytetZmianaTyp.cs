@@ -1,0 +1,12 @@
+namespace Vendo.API.DTO.CRM
+{
+    using System;
+    using System.Collections.Generic;
+
+    public enum ZdarzeniePriorytetZmianaTyp
+    {
+        DostosujDoNajnizszego,
+        DostosujDoNajwyzszego,
+        Ustaw
+    }
+}

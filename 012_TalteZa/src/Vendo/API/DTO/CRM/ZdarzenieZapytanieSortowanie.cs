@@ -1,0 +1,13 @@
+namespace Vendo.API.DTO.CRM
+{
+    using System;
+    using System.Collections.Generic;
+
+    public enum ZdarzenieZapytanieSortowanie
+    {
+        DataCzasRozpoczecia,
+        DataCzasUtworzenia,
+        DataUtworzenia,
+        Priorytet
+    }
+}

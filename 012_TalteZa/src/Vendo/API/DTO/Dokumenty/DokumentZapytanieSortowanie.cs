@@ -1,0 +1,11 @@
+namespace Vendo.API.DTO.Dokumenty
+{
+    using System;
+    using System.Collections.Generic;
+
+    public enum DokumentZapytanieSortowanie
+    {
+        Data1,
+        Numer
+    }
+}

@@ -1,0 +1,13 @@
+namespace Vendo.API.DTO.Interfejsy.Raporty
+{
+    using System;
+    using System.Collections.Generic;
+
+    public class RaportDTO
+    {
+        public string NazwaWyswietlana { get; set; }
+        public string Paczka { get; set; }
+        public string Raport { get; set; }
+        public int? SzablonID { get; set; }
+    }
+}

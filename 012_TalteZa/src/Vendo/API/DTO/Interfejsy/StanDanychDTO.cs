@@ -1,0 +1,11 @@
+namespace Vendo.API.DTO.Interfejsy
+{
+    using System;
+    using System.Collections.Generic;
+
+    public class StanDanychDTO
+    {
+        public string Tekst { get; set; }
+        public string Typ { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Vendo.API.DTO.Magazyn
+{
+    using System;
+    using System.Collections.Generic;
+
+    public enum BezStanowZerowychWzgledem
+    {
+        StanHandlowy,
+        StanRzeczywisty
+    }
+}

@@ -1,0 +1,11 @@
+namespace Vendo.API.DTO.Magazyn
+{
+    using System;
+    using System.Collections.Generic;
+
+    public class CenaIndywidualnaZapytanieDTO : ListaZapytanieDTO
+    {
+        public DateTime DataOd { get; set; }
+        public bool DlaSprzedazy { get; set; }
+    }
+}

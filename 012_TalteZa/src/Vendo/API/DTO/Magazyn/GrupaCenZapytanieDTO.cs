@@ -1,0 +1,10 @@
+namespace Vendo.API.DTO.Magazyn
+{
+    using System;
+    using System.Collections.Generic;
+
+    public class GrupaCenZapytanieDTO : ListaZapytanieDTO
+    {
+        public bool Aktywna { get; set; }
+    }
+}

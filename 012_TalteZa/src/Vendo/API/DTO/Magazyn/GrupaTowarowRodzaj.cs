@@ -1,0 +1,14 @@
+namespace Vendo.API.DTO.Magazyn
+{
+    using System;
+    using System.Collections.Generic;
+
+    public enum GrupaTowarowRodzaj
+    {
+        TOWAR,
+        Towary,
+        USLUGA,
+        Uslugi,
+        Usługi
+    }
+}

@@ -1,0 +1,11 @@
+namespace Vendo.API.DTO.Magazyn
+{
+    using System;
+    using System.Collections.Generic;
+
+    public class TowarCenaZapytanieDTO : ListaZapytanieDTO
+    {
+        public bool Aktywne { get; set; }
+        public int[] Towary { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Vendo.API.DTO.Magazyn
+{
+    using System;
+    using System.Collections.Generic;
+
+    public class TowarCharakterystykaKlientaZapytanieDTO : ListaZapytanieDTO
+    {
+        public int[] KlienciID { get; set; }
+        public int[] TowaryID { get; set; }
+    }
+}

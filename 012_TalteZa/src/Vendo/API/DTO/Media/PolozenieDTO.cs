@@ -1,0 +1,10 @@
+namespace Vendo.API.DTO.Media
+{
+    using System;
+    using System.Collections.Generic;
+
+    public class PolozenieDTO
+    {
+
+    }
+}

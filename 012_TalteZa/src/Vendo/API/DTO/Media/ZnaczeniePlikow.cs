@@ -1,0 +1,14 @@
+namespace Vendo.API.DTO.Media
+{
+    using System;
+    using System.Collections.Generic;
+
+    public enum ZnaczeniePlikow
+    {
+        KontrahentLogo,
+        PLUjemny,
+        Zalacznik,
+        ZalacznikDokumentu,
+        Zdjecie
+    }
+}

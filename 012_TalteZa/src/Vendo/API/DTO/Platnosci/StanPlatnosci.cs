@@ -1,0 +1,12 @@
+namespace Vendo.API.DTO.Platnosci
+{
+    using System;
+    using System.Collections.Generic;
+
+    public enum StanPlatnosci
+    {
+        Anulowana,
+        Anulowany,
+        Storno
+    }
+}

@@ -1,0 +1,11 @@
+namespace Vendo.API.DTO.Platnosci
+{
+    using System;
+    using System.Collections.Generic;
+
+    public enum eTypBankKasa
+    {
+        Kasa,
+        ZawieszoneRozliczenie
+    }
+}

@@ -1,0 +1,11 @@
+namespace Vendo.API.DTO.Pracownicy
+{
+    using System;
+    using System.Collections.Generic;
+
+    public class ChatOdbiorcaWiadomosciDTO
+    {
+        public int ID { get; set; }
+        public string Typ { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Vendo.API.DTO.Pracownicy
+{
+    using System;
+    using System.Collections.Generic;
+
+    public class PracaDTO
+    {
+        public string ObiektPowiazanyDataType { get; set; }
+        public int? ObiektPowiazanyID { get; set; }
+    }
+}

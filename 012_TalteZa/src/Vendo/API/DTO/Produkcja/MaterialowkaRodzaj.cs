@@ -1,0 +1,12 @@
+namespace Vendo.API.DTO.Produkcja
+{
+    using System;
+    using System.Collections.Generic;
+
+    public enum MaterialowkaRodzaj
+    {
+        Narzedzie,
+        Przychod,
+        Rozchod
+    }
+}

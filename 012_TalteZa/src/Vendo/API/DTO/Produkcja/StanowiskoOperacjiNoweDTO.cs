@@ -1,0 +1,12 @@
+namespace Vendo.API.DTO.Produkcja
+{
+    using System;
+    using System.Collections.Generic;
+
+    public class StanowiskoOperacjiNoweDTO
+    {
+        public int OperacjaTechnologicznaID { get; set; }
+        public int StanowiskoID { get; set; }
+        public int TechnologiaID { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Vendo.API.DTO.Program.TalteZa
+{
+    using System;
+    using System.Collections.Generic;
+
+    public class TalteZaFirmaDTO
+    {
+        public string DomyslnaGrupaCen { get; set; }
+        public int ID { get; set; }
+        public string Ikona { get; set; }
+        public string Nazwa { get; set; }
+    }
+}

@@ -1,0 +1,23 @@
+namespace Vendo.API.DTO.Serwis
+{
+    using System;
+    using System.Collections.Generic;
+
+    public class ZlecenieSerwisoweDTO : ZlecenieDTO
+    {
+        public DateTime? DataRozpoczeciaRealizacji { get; set; }
+        public DateTime? DataTerminZakonczenia { get; set; }
+        public DateTime? DataUtworzenia { get; set; }
+        public DateTime? DataZakonczeniaRealizacji { get; set; }
+        public string Kontakt { get; set; }
+        public string Miejsce { get; set; }
+        public int? ModelID { get; set; }
+        public int? ObiektID { get; set; }
+        public int? OdpowiedzialnyID { get; set; }
+        public string OpisKoncowy { get; set; }
+        public int? RodzajZleceniaID { get; set; }
+        public string Temat { get; set; }
+        public string TypZleceniaSerwisowego { get; set; }
+        public int ZlecajacyID { get; set; }
+    }
+}

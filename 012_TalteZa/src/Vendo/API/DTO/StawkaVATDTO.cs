@@ -1,0 +1,11 @@
+namespace Vendo.API.DTO
+{
+    using System;
+    using System.Collections.Generic;
+
+    public class StawkaVATDTO
+    {
+        public decimal Procent { get; set; }
+        public TypVATu Typ { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Vendo.API.DTO
+{
+    using System;
+    using System.Collections.Generic;
+
+    public enum TypVATu
+    {
+        Brak
+    }
+}

@@ -1,0 +1,18 @@
+// Stands in for Android.Net.Uri (Mono.Android): a parsed URI string.
+namespace Android.Net;
+
+public class Uri : Java.Lang.Object, Android.OS.IParcelable
+{
+    private readonly string _text;
+
+    private Uri(string text)
+    {
+        _text = text;
+    }
+
+    public string Scheme => _text.IndexOf(':') is var i and > 0 ? _text.Substring(0, i) : null;
+
+    public static Uri Parse(string uriString) => new Uri(uriString);
+
+    public override string ToString() => _text;
+}

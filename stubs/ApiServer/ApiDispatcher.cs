@@ -1,0 +1,238 @@
+// Stands in for the product's remote API server: what each call does. It checks the credentials of the request's
+// context (Public: none; Secure: API login and password or key; User: a token that Autoryzacja/RefreshToken gives
+// for an employee's login and password), then answers by the method's name: Dodaj* adds a record and returns its ID,
+// Aktualizuj*/Edytuj*/*Edycja update one, Usun*/*Usun delete, Szukaj*/PobierzZ* search, and every other method reads
+// its collection, filtered by the query and paged by Strona. Test/Echo, RefreshToken, ProgramTalteZa/Ustawienia and
+// the DB reads have handlers of their own; DodajPozycjeTID adds a list of positions at once. The data file's "Metody" names a method's collection, kind or result
+// where the name alone does not tell.
+using System;
+using System.Collections.Concurrent;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
+
+namespace TalteZa.Stubs.ApiServer;
+
+public sealed class ApiDispatcher
+{
+    private const string Employees = "PracownicyPracownicy";
+    private readonly RecordStore _store;
+    private readonly ConcurrentDictionary<string, int> _tokens = new();
+
+    public ApiDispatcher(RecordStore store)
+    {
+        _store = store;
+    }
+
+    public JToken Dispatch(string controller, string method, JObject request)
+    {
+        var model = request["Model"];
+        var context = (string)request["Kontekst"] ?? "Public";
+
+        if (controller == "Test" && method == "Echo")
+        {
+            Authenticate(context, request);
+            return model;
+        }
+
+        lock (_store.SyncRoot)
+        {
+            if (controller == "Autoryzacja" && method == "RefreshToken")
+                return RefreshToken(request);
+
+            var employee = Authenticate(context, request);
+            if (context == "Public")
+                throw new ApiError(401, "Unauthorized", "Poziom publiczny udostępnia tylko Test/Echo");
+
+            switch (controller + "/" + method)
+            {
+                case "ProgramTalteZa/Ustawienia": return Settings(employee, model as JObject ?? new JObject());
+                case "DB/WyliczRekordy": return List(_store.Collection("DB.WyliczRekordy." + (string)model?["TypDanych"]), model, "DB.WyliczRekordy");
+                case "DB/SelectJson": return SelectJson((string)model);
+            }
+
+            var info = _store.Method(controller, method);
+            var kind = (string)info["Rodzaj"] ?? KindOf(method);
+            var collection = (string)info["Kolekcja"] ?? CollectionOf(controller, method, kind);
+            var result = (string)info["Wynik"];
+
+            switch (kind)
+            {
+                case "Dodaj":
+                    var id = _store.Add(collection, model as JObject ?? throw new ApiError(400, "BadRequest", "Brak rekordu"));
+                    return result == "id" ? new JValue(id) : new JObject { ["ID"] = id };
+                case "DodajWiele":
+                    return AddMany(collection, model as JObject ?? throw new ApiError(400, "BadRequest", "Brak rekordów"), info);
+                case "Aktualizuj":
+                    if (!_store.Update(collection, model as JObject ?? throw new ApiError(400, "BadRequest", "Brak rekordu")))
+                        throw new ApiError(404, "NotFound", $"Nie ma rekordu {model["ID"]} w {collection}");
+                    return null;
+                case "Usun":
+                    var removed = _store.Delete(collection, DeleteMatch(model, collection));
+                    if (removed == 0)
+                        throw new ApiError(404, "NotFound", $"Nie ma rekordu {model} w {collection}");
+                    return null;
+                default:
+                    var records = RecordQuery.Select(_store.Collection(collection), model, collection).ToList();
+                    return Shape(records, model, result ?? (kind == "Szukaj" ? "rekord" : "lista"));
+            }
+        }
+    }
+
+    /// <summary>Adds each record of the model's list ("Lista"), with the fields the model gives them all ("Wspolne"); returns their IDs.</summary>
+    private JArray AddMany(string collection, JObject model, JObject info)
+    {
+        var shared = (info["Wspolne"] as JArray)?.Select(f => (string)f).ToList() ?? new System.Collections.Generic.List<string>();
+        var ids = new JArray();
+        foreach (var record in (RecordStore.Field(model, (string)info["Lista"]) as JArray ?? new JArray()).OfType<JObject>())
+        {
+            foreach (var field in shared)
+                record[field] = RecordStore.Field(model, field)?.DeepClone();
+            ids.Add(new JObject { ["ID"] = _store.Add(collection, record) });
+        }
+        return ids;
+    }
+
+    private static string KindOf(string method)
+    {
+        if (method.StartsWith("Dodaj") || method.EndsWith("Dodaj")) return "Dodaj";
+        if (method.StartsWith("Aktualizuj") || method.StartsWith("Edytuj") || method.EndsWith("Edycja")) return "Aktualizuj";
+        if (method.StartsWith("Usun") || method.EndsWith("Usun")) return "Usun";
+        if (method.StartsWith("Szukaj") || method.StartsWith("PobierzZ")) return "Szukaj";
+        return "Czytaj";
+    }
+
+    /// <summary>Lista, Szukaj and the plain Dodaj/Aktualizuj/Usun (and DodajFV & co.) work on the controller's records;
+    /// DodajPodzdarzenie on "CRMZdarzenia.Podzdarzenie"; any other read on "Controller.Method".</summary>
+    private static string CollectionOf(string controller, string method, string kind)
+    {
+        if (method == "Lista" || kind == "Szukaj")
+            return controller;
+        if (kind == "Czytaj")
+            return controller + "." + method;
+        var rest = Regex.Replace(method, "^(Dodaj|Aktualizuj|Edytuj|Usun)|(Dodaj|Edycja|Usun)$", "").Replace("_v2", "");
+        return rest.Length == 0 || Regex.IsMatch(rest, "^[A-Z]{2}$") ? controller : controller + "." + rest;
+    }
+
+    private static Func<JObject, bool> DeleteMatch(JToken model, string collection)
+    {
+        switch (model)
+        {
+            case JValue id:
+                return r => (int?)RecordStore.Field(r, "ID") == (int)id;
+            case JArray ids:
+                return r => ids.Any(i => (int?)RecordStore.Field(r, "ID") == (int)i);
+            case JObject query when !RecordQuery.IsEmpty(query):
+                return r => RecordQuery.Select(new[] { r }, query, collection).Any();
+            default:
+                throw new ApiError(400, "BadRequest", "Brak wskazania usuwanego rekordu");
+        }
+    }
+
+    private static JToken Shape(System.Collections.Generic.List<JObject> records, JToken query, string result)
+    {
+        switch (result)
+        {
+            case "tablica":
+                return new JArray(records.Select(Public));
+            case "rekord":
+                return records.Select(Public).FirstOrDefault();
+            case var r when r.StartsWith("obiekt:"):
+                return new JObject { [r.Substring(7)] = new JArray(records.Select(Public)) };
+            case var r when r.StartsWith("pole:"):
+                return records.Select(x => RecordStore.Field(x, r.Substring(5))).FirstOrDefault();
+            default:
+                return List(records, query, null);
+        }
+    }
+
+    private static JObject List(System.Collections.Generic.List<JObject> records, JToken query, string cursorName)
+    {
+        var q = query as JObject;
+        var list = new JObject
+        {
+            ["Rekordy"] = new JArray(RecordQuery.Page(records, query).Select(Public)),
+            ["Strona"] = q?["Strona"]?.DeepClone() ?? new JObject { ["Indeks"] = 0, ["LiczbaRekordow"] = records.Count }
+        };
+        if ((bool?)q?["Cursor"] == true)
+            list["Cursor"] = new JObject { ["Nazwa"] = (string)q["CursorNazwa"] ?? cursorName ?? Guid.NewGuid().ToString("N"), ["LiczbaWszystkichRekordow"] = records.Count };
+        return list;
+    }
+
+    /// <summary>A record as the API hands it out: without the employee's password.</summary>
+    private static JObject Public(JObject record)
+    {
+        var copy = (JObject)record.DeepClone();
+        copy.Remove("Haslo");
+        return copy;
+    }
+
+    private JObject Authenticate(string context, JObject request)
+    {
+        if (context == "Public")
+            return null;
+        CheckApiCredentials(request);
+        if (context == "Secure")
+            return null;
+        var token = (string)request["Token"];
+        if (token == null || !_tokens.TryGetValue(token, out var employeeId))
+            throw new ApiError(401, "Unauthorized", "Brak lub nieważny token użytkownika");
+        return _store.Find(Employees, employeeId) ?? throw new ApiError(401, "Unauthorized", "Pracownik tokenu nie istnieje");
+    }
+
+    private void CheckApiCredentials(JObject request)
+    {
+        var s = _store.Settings;
+        var key = (string)request["ApiKey"];
+        var ok = !string.IsNullOrEmpty(key)
+            ? key == (string)s["ApiKey"]
+            : (string)request["ApiLogin"] == (string)s["ApiLogin"] && (string)request["ApiPassword"] == (string)s["ApiPassword"];
+        if (!ok)
+            throw new ApiError(403, "InvalidApiLoginOrPassword", "Nieprawidłowy login lub hasło API");
+    }
+
+    private JObject RefreshToken(JObject request)
+    {
+        CheckApiCredentials(request);
+        var login = (string)request["UserLogin"];
+        var password = (string)request["UserPassword"];
+        var employee = _store.Collection(Employees).FirstOrDefault(e =>
+            string.Equals((string)e["Login"], login, StringComparison.OrdinalIgnoreCase) && (string)e["Haslo"] == password && (bool?)e["Aktywny"] != false);
+        if (employee == null || string.IsNullOrEmpty(login))
+            throw new ApiError(403, "InvalidUserLoginOrPassword", "Nieprawidłowy login lub hasło użytkownika");
+        var token = Guid.NewGuid().ToString("N");
+        _tokens[token] = (int)employee["ID"];
+        return new JObject { ["Token"] = token };
+    }
+
+    /// <summary>The app's settings: the server's program settings, the logged-in employee, the company and the asked dictionaries.</summary>
+    private JObject Settings(JObject employee, JObject query)
+    {
+        var s = _store.Settings;
+        var result = (JObject)(s["Program"]?.DeepClone() ?? new JObject());
+        result["AllarenDatabaseHash"] = s["AllarenDatabaseHash"];
+        result["VendoDatabaseHash"] = s["AllarenDatabaseHash"];
+        result["Pracownik"] = new JObject
+        {
+            ["ID"] = employee["ID"],
+            ["DzialID"] = employee["DzialID"],
+            ["ImieNazwisko"] = employee["ImieNazwisko"] ?? $"{employee["Imie"]} {employee["Nazwisko"]}"
+        };
+        result["Firma"] = _store.Collection("ProgramFirmy").Select(Public).FirstOrDefault();
+        var dictionaries = new JObject();
+        var names = query["ZwracaneSlowniki"] as JArray;
+        foreach (var name in names?.Select(n => (string)n) ?? Enumerable.Empty<string>())
+            dictionaries[name] = new JArray(_store.Collection("Slowniki." + name).Select(Public));
+        result["Slowniki"] = dictionaries;
+        return result;
+    }
+
+    /// <summary>DB/SelectJson: the rows of the table that the query's FROM names (collection "DB.{table}").</summary>
+    private JArray SelectJson(string sql)
+    {
+        var table = Regex.Match(sql ?? "", @"\bFROM\s+(\w+)", RegexOptions.IgnoreCase);
+        if (!table.Success)
+            throw new ApiError(400, "BadRequest", "Zapytanie bez FROM");
+        return new JArray(_store.Collection("DB." + table.Groups[1].Value).Select(Public));
+    }
+}

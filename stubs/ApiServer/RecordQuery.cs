@@ -1,0 +1,103 @@
+// Stands in for the product's remote API server: how a query DTO selects records. Each field the query sets is a
+// condition: FiltrUniwersalny searches the text fields; a field the record has must be equal (or, for a list, contain
+// the record's value); a list of IDs named after the records (KlienciID on clients) or after a field of the record
+// (DokumentyID on positions: DokumentID) selects by it. Fields the records don't have, and paging, sorting and
+// return-field options, select nothing.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+namespace TalteZa.Stubs.ApiServer;
+
+public static class RecordQuery
+{
+    private static readonly HashSet<string> s_options = new(StringComparer.OrdinalIgnoreCase)
+    {
+        "Strona", "Cursor", "CursorNazwa", "Limit", "TylkoPodsumowanie", "Wersja", "TrybOnline"
+    };
+
+    public static IEnumerable<JObject> Select(IEnumerable<JObject> records, JToken query, string collection)
+    {
+        if (query is JValue id && id.Type == JTokenType.Integer)
+            return records.Where(r => (long?)RecordStore.Field(r, "ID") == (long)id);
+        if (query is not JObject q)
+            return records;
+        var conditions = q.Properties().Where(p => !IsOption(p.Name) && !IsEmpty(p.Value)).ToList();
+        return records.Where(r => conditions.All(c => Matches(r, c.Name, c.Value, collection)));
+    }
+
+    public static bool IsEmpty(JToken value) => value.Type switch
+    {
+        JTokenType.Null or JTokenType.Undefined => true,
+        JTokenType.Boolean => !(bool)value,
+        JTokenType.Integer => (long)value == 0,
+        JTokenType.Float => (double)value == 0,
+        JTokenType.String => string.IsNullOrEmpty((string)value),
+        JTokenType.Date => (DateTime)value == default,
+        JTokenType.Array => !value.HasValues,
+        JTokenType.Object => !((JObject)value).Properties().Any(p => !IsEmpty(p.Value)),
+        _ => false
+    };
+
+    private static bool IsOption(string name) =>
+        s_options.Contains(name) || name.StartsWith("Sortowanie", StringComparison.OrdinalIgnoreCase) || name.StartsWith("ZwracanePola", StringComparison.OrdinalIgnoreCase);
+
+    private static bool Matches(JObject record, string name, JToken value, string collection)
+    {
+        if (name.Equals("FiltrUniwersalny", StringComparison.OrdinalIgnoreCase))
+            return record.Properties().Any(p => p.Value.Type == JTokenType.String && ((string)p.Value).Contains((string)value, StringComparison.OrdinalIgnoreCase));
+
+        var field = RecordStore.Field(record, name);
+        if (field == null && value is JArray && name.EndsWith("ID", StringComparison.OrdinalIgnoreCase))
+            field = IdField(record, name.Substring(0, name.Length - 2), collection);
+        if (field == null && value is JArray)
+            field = IdField(record, name, collection);
+        if (field == null && value is JObject reference && RecordStore.Field(reference, "ID") is JToken refId)
+            return Matches(record, name + "ID", refId, collection)
+                && (RecordStore.Field(reference, "DataType") is not JToken type || Matches(record, name + "DataTyp", type, collection));
+        if (field == null && name.EndsWith("ID", StringComparison.OrdinalIgnoreCase) && RecordStore.Field(record, name.Substring(0, name.Length - 2)) is JObject nested)
+            field = RecordStore.Field(nested, "ID");
+        if (field == null)
+            return true;
+
+        if (value is JArray list)
+            return list.Any(v => Same(field, v));
+        return Same(field, value);
+    }
+
+    /// <summary>"Klienci" in CRMKlienci: the record's own ID; "Dokumenty" on a position: its DokumentID.</summary>
+    private static JToken IdField(JObject record, string stem, string collection)
+    {
+        var prefix = stem.Length > 5 ? stem.Substring(0, 5) : stem;
+        var own = collection.Split('.')[0];
+        if (stem.Equals("ID", StringComparison.OrdinalIgnoreCase) || stem.Length == 0)
+            return RecordStore.Field(record, "ID");
+        var related = record.Properties().FirstOrDefault(p => p.Name.StartsWith(prefix, StringComparison.OrdinalIgnoreCase) && p.Name.EndsWith("ID", StringComparison.OrdinalIgnoreCase));
+        if (related != null)
+            return related.Value;
+        if (own.Contains(prefix, StringComparison.OrdinalIgnoreCase) && !collection.Contains('.'))
+            return RecordStore.Field(record, "ID");
+        return null;
+    }
+
+    private static bool Same(JToken field, JToken value)
+    {
+        if (field is JArray values)
+            return values.Any(v => Same(v, value));
+        if (field.Type == JTokenType.String || value.Type == JTokenType.String)
+            return string.Equals(field.ToString(), value.ToString(), StringComparison.OrdinalIgnoreCase);
+        return JToken.DeepEquals(field, value) || field.Type != JTokenType.Object && value.Type != JTokenType.Object && field.ToString() == value.ToString();
+    }
+
+    /// <summary>The page that Strona asks for; the whole list when it asks for none.</summary>
+    public static List<JObject> Page(List<JObject> records, JToken query)
+    {
+        var page = (query as JObject)?["Strona"] as JObject;
+        if (page == null)
+            return records;
+        var index = (int?)page["Indeks"] ?? 0;
+        var count = (int?)page["LiczbaRekordow"] ?? 0;
+        return records.Skip(index).Take(count > 0 ? count : int.MaxValue).ToList();
+    }
+}
