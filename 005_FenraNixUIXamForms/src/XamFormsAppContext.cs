@@ -6,7 +6,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using FenraNix.UI.Controls;
 using FenraNix.UI.Controls.Menus;
-using FenraNix.UI.Logging;
 using FenraNix.UI.Runtime;
 using FenraNix.UI.Windows;
 using FenraNix.UI.XamForms.Controls.Panels;

@@ -47,22 +47,22 @@ namespace FenraNix.UI.XamForms
             return new UI.Thickness(padding.Left, padding.Top, padding.Right, padding.Bottom);
         }
 
-        public static Xamarin.Forms.GridUnitType ToGridUnitType(this UI.GridUnitType unit)
+        public static Xamarin.Forms.GridUnitType ToGridUnitType(this ELMEVEX.UI.GridUnitType unit)
         {
             switch (unit)
             {
-                case UI.GridUnitType.Auto: return Xamarin.Forms.GridUnitType.Auto;
-                case UI.GridUnitType.Star: return Xamarin.Forms.GridUnitType.Star;
+                case ELMEVEX.UI.GridUnitType.Auto: return Xamarin.Forms.GridUnitType.Auto;
+                case ELMEVEX.UI.GridUnitType.Star: return Xamarin.Forms.GridUnitType.Star;
                 default: return Xamarin.Forms.GridUnitType.Absolute;
             }
         }
-        public static UI.GridUnitType FromGridUnitType(this Xamarin.Forms.GridUnitType unit)
+        public static ELMEVEX.UI.GridUnitType FromGridUnitType(this Xamarin.Forms.GridUnitType unit)
         {
             switch (unit)
             {
-                case Xamarin.Forms.GridUnitType.Auto: return UI.GridUnitType.Auto;
-                case Xamarin.Forms.GridUnitType.Star: return UI.GridUnitType.Star;
-                default: return UI.GridUnitType.Absolute;
+                case Xamarin.Forms.GridUnitType.Auto: return ELMEVEX.UI.GridUnitType.Auto;
+                case Xamarin.Forms.GridUnitType.Star: return ELMEVEX.UI.GridUnitType.Star;
+                default: return ELMEVEX.UI.GridUnitType.Absolute;
             }
         }
 

@@ -9,6 +9,7 @@ using FenraNix.UI.Annotations;
 using FenraNix.UI.Components;
 using FenraNix.UI.ComponentModel;
 using FenraNix.UI.Design.Descriptors;
+using ELMEVEX.Reflection;
 using FenraNix.Utils;
 
 namespace FenraNix.UI.Design

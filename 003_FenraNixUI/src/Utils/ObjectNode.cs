@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using ELMEVEX.Reflection;
 using FenraNix.Utils;
 
 namespace FenraNix.UI.Utils

@@ -10,6 +10,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Page = Xamarin.Forms.Page;
+using VisualElement = Xamarin.Forms.VisualElement;
 
 namespace FenraNix.UI.XamForms.Controls.Panels
 {

@@ -107,5 +107,15 @@ namespace Allaren.API.Controllers
         {
             return Call<TalteZaUstawieniaDTO>("Ustawienia", dto, requestId, cancellationToken);
         }
+
+        public TalteZaWersjaInformacjeDTO[] WersjeAplikacji(TalteZaWersjaInformacjeZapytanieDTO dto, string requestId)
+        {
+            return Call<TalteZaWersjaInformacjeDTO[]>("WersjeAplikacji", dto, requestId, null);
+        }
+
+        public TalteZaWersjaInformacjeDTO[] WersjeAplikacji(TalteZaWersjaInformacjeZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
+        {
+            return Call<TalteZaWersjaInformacjeDTO[]>("WersjeAplikacji", dto, requestId, cancellationToken);
+        }
     }
 }

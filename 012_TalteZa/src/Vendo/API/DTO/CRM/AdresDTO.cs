@@ -12,7 +12,7 @@ namespace Vendo.API.DTO.CRM
         public string Miejscowosc { get; set; }
         public string NrDomu { get; set; }
         public string NrLokalu { get; set; }
-        public string Region { get; set; }
+        public RekordZNazwaDTO Region { get; set; }
         public string Ulica { get; set; }
     }
 }

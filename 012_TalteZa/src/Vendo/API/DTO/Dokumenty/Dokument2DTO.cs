@@ -9,7 +9,7 @@ namespace Vendo.API.DTO.Dokumenty
         public DateTime DataPlatnosci { get; set; }
         public int ID { get; set; }
         public string NumerPelny { get; set; }
-        public string Waluta { get; set; }
+        public RekordZNazwaDTO Waluta { get; set; }
         public decimal WartoscBrutto { get; set; }
         public decimal WartoscNetto { get; set; }
         public decimal Zaplacono { get; set; }

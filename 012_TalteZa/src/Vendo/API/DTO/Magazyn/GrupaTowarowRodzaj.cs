@@ -5,10 +5,10 @@ namespace Vendo.API.DTO.Magazyn
 
     public enum GrupaTowarowRodzaj
     {
-        TOWAR,
-        Towary,
-        USLUGA,
-        Uslugi,
-        Usługi
+        TOWAR = 1,
+        Towary = 1,
+        USLUGA = 2,
+        Uslugi = 2,
+        Usługi = 2
     }
 }
