@@ -44,6 +44,20 @@ global using AllarenApiLazyList = Allaren.API.VendoApiLazyList;
 global using AllarenApiException = Allaren.API.VendoApiException;
 global using AllarenApiExceptionStatus = Allaren.API.VendoApiExceptionStatus;
 
+global using ELMEVEX.Utils;
+global using FenraNix.Utils;
+// The app's data layer: entity attributes from the BCL (their callers import ELMEVEX.Data.DB.Entity.Schema), one table base
+// under its two names, the link transaction under the name its callers use, the Allaren entity interfaces.
+global using TableAttribute = System.ComponentModel.DataAnnotations.Schema.TableAttribute;
+global using ColumnAttribute = System.ComponentModel.DataAnnotations.Schema.ColumnAttribute;
+global using KeyAttribute = System.ComponentModel.DataAnnotations.KeyAttribute;
+global using DatabaseGeneratedAttribute = System.ComponentModel.DataAnnotations.Schema.DatabaseGeneratedAttribute;
+global using DatabaseGeneratedOption = System.ComponentModel.DataAnnotations.Schema.DatabaseGeneratedOption;
+global using AllarenTable = TalteZa.Data.VendoTable;
+global using IDbLinkTransaction = ELMEVEX.Data.DB.DbLinkTransaction;
+global using Allaren.Entities;
+global using AllarenListType = TalteZa.UI.Lists.VendoListType;
+
 // Namespaces of the API's DTO set that the callers import under the other name; their types are in the namespaces above.
 namespace Allaren.API.Controllers.AllarenUser.CRM { }
 namespace Allaren.API.DB.Common { }
@@ -81,3 +95,6 @@ namespace Vendo.API.DTO.TypyKontrolek { }
 namespace Vendo.API.DTO.Ustawienia { }
 namespace Vendo.API.DTO.Uzytkownicy { }
 namespace Vendo.API.DTO.WartosciDowolne { }
+// Namespaces the app's files import under the older product name; their types are in Allaren.Entities.
+namespace Vendo.Entities { }
+namespace Vendo.Entities.Core { }

@@ -31,7 +31,7 @@ namespace FenraNix.UI.Design
         {
             var attribute = property.GetAttribute<UIGroupAttribute>();
             return attribute != null && (
-                attribute.GetValue<bool>("IsDefinition") == true || string.IsNullOrEmpty(attribute["GroupName"] as string)
+                attribute.GetMemberValueAsOrDefault<bool>("IsDefinition") == true || string.IsNullOrEmpty(attribute["GroupName"] as string)
             );
         }
 

@@ -173,7 +173,7 @@ namespace FenraNix.UI.Design
                     stateBuilder.Add(DataStateType.Error, "Caption property not found");
                     return null;
                 }
-                funcCaption = x => new[] { x.GetValue(captionProperty)?.ToString(), "" }.FirstNotNullOrEmpty();
+                funcCaption = x => DataHelper.FirstNotNullOrEmpty(x.GetValue(captionProperty)?.ToString(), "");
             }
             if (funcCaption == null)
             {

@@ -245,7 +245,8 @@ static class DesignViewModelCodeProvider
     {
         // Name
         var typeName = builder.TypeName;
-        if (builder.GetAttributeType() is { } type)
+        var type = builder.GetAttributeType();
+        if (type != null)
         {
             types.Add(type);
             typeName = TypeUtils.GetFriendlyTypeName(type);

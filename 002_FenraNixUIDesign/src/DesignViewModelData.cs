@@ -159,7 +159,7 @@ namespace FenraNix.UI.Design
 
         // Cache
 
-        public object GetCacheValue(string name, object defaultValue)
+        public object GetCacheValue(string name, object defaultValue = null)
         {
             TryClearCache();
             return _cache != null && _cache.TryGetValue(name, out var value) ? value : defaultValue;
@@ -183,7 +183,7 @@ namespace FenraNix.UI.Design
 
         // Dictionary
 
-        public object GetDictionaryValue(string name, object defaultValue)
+        public object GetDictionaryValue(string name, object defaultValue = null)
         {
             var dict = Context.Dictionary;
             return dict.TryGetValue(name, out var value) ? value : defaultValue;

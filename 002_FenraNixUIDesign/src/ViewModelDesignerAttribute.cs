@@ -114,7 +114,7 @@ namespace FenraNix.UI.Design
                         var relatedPropertyAttribute = property?.GetCustomAttribute<RelatedPropertyAttribute>();
                         var isRelatedProperty = propertyType == typeof(string) && (name.EndsWith("Property", StringComparison.Ordinal) || relatedPropertyAttribute != null);
 
-                        attributes.Add(new UILayoutAttribute(UIHorizontalAlignment.Center | UIHorizontalAlignment.Fill) { Order = ++order, Row = order, Column = 0 });
+                        attributes.Add(new UILayoutAttribute { Alignment = UILayoutAlignment.Fill, VerticalAlignment = UILayoutAlignment.Center, Order = ++order, Row = order, Column = 0 });
 
                         var colorProperty = DelegatePropertyDescriptor.Create<ViewModelDesignerAttribute, UIColor>(name + "Color_", c => c.GetPropertyColor(name, isRelatedProperty), null, null);
                         tb.Properties.Add(colorProperty);
@@ -173,7 +173,7 @@ namespace FenraNix.UI.Design
             }
         }
 
-        protected UIColor GetPropertyColor(string name, bool isRelatedProperty)
+        protected UIColor GetPropertyColor(string name, bool isRelatedProperty = false)
         {
             var value = GetValue(name);
 

@@ -41,5 +41,20 @@ public enum ViewModelDesignerPropertyPrototypeKind
     /// <summary>
     /// Represents executable operation or command.
     /// </summary>
-    Action
+    Action,
+
+    /// <summary>
+    /// Represents attributes that style a view (font, colours).
+    /// </summary>
+    ViewStyle,
+
+    /// <summary>
+    /// Represents a definition of properties (a property that holds other properties).
+    /// </summary>
+    Properties,
+
+    /// <summary>
+    /// Represents a definition (group) that other properties refer to.
+    /// </summary>
+    Define
 }

@@ -37,14 +37,14 @@ class ViewModelDesignerWindowLayoutAttribute : ViewModelDesignerAttribute
     // Create
     protected override bool IncludeProperty(string propertyName)
     {
-        return !string.Equals(propertyName, nameof(CenterCardView), StringComparison.Ordinal)
+        return !string.Equals(propertyName, nameof(UIWindowLayoutAttribute.CenterCardView), StringComparison.Ordinal)
                && !string.Equals(propertyName, nameof(LayoutType), StringComparison.Ordinal)
 
 
-               && !string.Equals(propertyName, nameof(Width), StringComparison.Ordinal)
-               && !string.Equals(propertyName, nameof(Height), StringComparison.Ordinal)
-               && !string.Equals(propertyName, nameof(MinWidth), StringComparison.Ordinal)
-               && !string.Equals(propertyName, nameof(MinHeight), StringComparison.Ordinal)
+               && !string.Equals(propertyName, nameof(UIWindowLayoutAttribute.Width), StringComparison.Ordinal)
+               && !string.Equals(propertyName, nameof(UIWindowLayoutAttribute.Height), StringComparison.Ordinal)
+               && !string.Equals(propertyName, nameof(UIWindowLayoutAttribute.MinWidth), StringComparison.Ordinal)
+               && !string.Equals(propertyName, nameof(UIWindowLayoutAttribute.MinHeight), StringComparison.Ordinal)
 
             ;
     }

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
 using FenraNix.UI.Annotations;
-using FenraNix.UI.Layout;
 using FenraNix.Utils;
 
 namespace FenraNix.UI.Design

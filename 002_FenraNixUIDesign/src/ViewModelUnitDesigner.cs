@@ -9,7 +9,7 @@ using FenraNix.Utils;
 
 namespace FenraNix.UI.Design;
 
-[UIIcon(typeof(UIPlatformIcons), UIPlatformIcons.Edit)]
+[UIIcon(typeof(UIPlatformIcons), nameof(UIPlatformIcons.Edit))]
 [UIState(nameof(StateContainer), true)]
 [UIWindow(UIWindowType.Editor)]
 [UIWindowLayout(LayoutType = UILayoutEngineType.Ubuntu, Width = 1150, Height = 880)]

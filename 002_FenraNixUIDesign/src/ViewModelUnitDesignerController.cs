@@ -26,10 +26,10 @@ internal class ViewModelUnitDesignerController
         UnitDesigner = unitDesigner;
     }
 
-    [UIIcon(typeof(UIPlatformIcons), UIPlatformIcons.Save)]
+    [UIIcon(typeof(UIPlatformIcons), nameof(UIPlatformIcons.Save))]
     public void Save() => UnitDesigner.SaveAction?.Invoke();
     [UICommand(UICommandSection.File)]
-    [UIIcon(typeof(UIPlatformIcons), UIPlatformIcons.ArrowUp)]
+    [UIIcon(typeof(UIPlatformIcons), nameof(UIPlatformIcons.ArrowUp))]
     public IUICommandResult Export()
     {
         return
@@ -37,7 +37,7 @@ internal class ViewModelUnitDesignerController
                 s => DesignViewModelSerializer.UnitToStream(s, UnitDesigner.Builder)));
     }
     [UICommand(UICommandSection.File)]
-    [UIIcon(typeof(UIPlatformIcons), UIPlatformIcons.ArrowDown)]
+    [UIIcon(typeof(UIPlatformIcons), nameof(UIPlatformIcons.ArrowDown))]
     public IUICommandResult Import()
     {
         return UICommand.FileSelect(async file =>
@@ -53,7 +53,7 @@ internal class ViewModelUnitDesignerController
     }
 
     [UIGroup(nameof(EditGroup))]
-    [UICommand(UIKey.Control | UIKey.M, Order = 10), UIIcon(typeof(UIPlatformIcons), UIPlatformIcons.AddGroup)]
+    [UICommand(UIKey.Control | UIKey.M, Order = 10), UIIcon(typeof(UIPlatformIcons), nameof(UIPlatformIcons.AddGroup))]
     public void AddModel()
     {
         var builder = new DesignViewModelBuilder
@@ -63,7 +63,7 @@ internal class ViewModelUnitDesignerController
         UnitDesigner.AddModel(builder);
     }
     [UIGroup(nameof(EditGroup))]
-    [UICommand(UIKey.Control | UIKey.G, Order = 20), UIIcon(typeof(UIPlatformIcons), UIPlatformIcons.AddGroup, UIPlatformIconAccent.Gray)]
+    [UICommand(UIKey.Control | UIKey.G, Order = 20), UIIcon(typeof(UIPlatformIcons), nameof(UIPlatformIcons.AddGroup), UIPlatformIconAccent.Gray)]
     public void AddGroup()
     {
         var md = ModelDesigner;
@@ -85,7 +85,7 @@ internal class ViewModelUnitDesignerController
     }
     public bool CanAddGroup() => ModelDesigner != null;
     [UIGroup(nameof(EditGroup))]
-    [UICommand(UIKey.Control | UIKey.P, Order = 30), UIIcon(typeof(UIPlatformIcons), UIPlatformIcons.Add)]
+    [UICommand(UIKey.Control | UIKey.P, Order = 30), UIIcon(typeof(UIPlatformIcons), nameof(UIPlatformIcons.Add))]
     public IUICommandResult AddProperty()
     {
         var pg = UnitDesigner.ActiveGroupProperty;
@@ -127,7 +127,7 @@ internal class ViewModelUnitDesignerController
     }
     public bool CanAddProperty() => ModelDesigner != null;
     [UIGroup(nameof(EditGroup))]
-    [UICommand(UIKey.Control | UIKey.E, Order = 40), UIIcon(typeof(UIPlatformIcons), UIPlatformIcons.Add, UIPlatformIconAccent.Green)]
+    [UICommand(UIKey.Control | UIKey.E, Order = 40), UIIcon(typeof(UIPlatformIcons), nameof(UIPlatformIcons.Add), UIPlatformIconAccent.Green)]
     public IUICommandResult AddFromModel()
     {
         var md = ModelDesigner;
@@ -161,7 +161,7 @@ internal class ViewModelUnitDesignerController
     }
     public IUICommandStatus CanAddFromModel() => UICommandStatus.CreateAbsolute(ModelDesigner != null && UnitDesigner.Source.ModelType != null);
     [UIGroup(nameof(EditGroup))]
-    [UICommand(UIKey.Control | UIKey.E, Order = 50), UIIcon(typeof(UIPlatformIcons), UIPlatformIcons.Add, UIPlatformIconAccent.Purple)]
+    [UICommand(UIKey.Control | UIKey.E, Order = 50), UIIcon(typeof(UIPlatformIcons), nameof(UIPlatformIcons.Add), UIPlatformIconAccent.Purple)]
     public IUICommandResult AddColumn()
     {
         var md = UnitDesigner.ActiveModel;
@@ -201,7 +201,7 @@ internal class ViewModelUnitDesignerController
         return m != null && !m.IsRoot;
     }
     [UIGroup(nameof(EditGroup))]
-    [UICommand(UIKey.Control | UIKey.E, Order = 60), UIIcon(typeof(UIPlatformIcons), UIPlatformIcons.Add, UIPlatformIconAccent.Blue)]
+    [UICommand(UIKey.Control | UIKey.E, Order = 60), UIIcon(typeof(UIPlatformIcons), nameof(UIPlatformIcons.Add), UIPlatformIconAccent.Blue)]
     public IUICommandResult AddExpression()
     {
         var rp = UnitDesigner.ActiveRootProperty;
@@ -244,17 +244,17 @@ internal class ViewModelUnitDesignerController
     }
     public bool CanAddExpression() => UnitDesigner.ActiveModel != null;
     [UIGroup(nameof(EditGroup))]
-    [UICommand(UIKey.Control | UIKey.D, Order = 70), UIIcon(typeof(UIPlatformIcons), UIPlatformIcons.ContentCopy)]
+    [UICommand(UIKey.Control | UIKey.D, Order = 70), UIIcon(typeof(UIPlatformIcons), nameof(UIPlatformIcons.ContentCopy))]
     public void Duplicate() => UnitDesigner.Duplicate(UnitDesigner.ActiveElement);
     public bool CanDuplicate() => UnitDesigner.ActiveElement != null;
     [UIGroup(nameof(EditGroup))]
-    [UICommand("Elements", UICommandSection.Default | UICommandSection.Toolbar, Order = 80), UIIcon(typeof(UIPlatformIcons), UIPlatformIcons.Remove, UIPlatformIconAccent.Danger)]
+    [UICommand("Elements", UICommandSection.Default | UICommandSection.Toolbar, Order = 80), UIIcon(typeof(UIPlatformIcons), nameof(UIPlatformIcons.Remove), UIPlatformIconAccent.Danger)]
     public void Remove() => UnitDesigner.Remove(UnitDesigner.ActiveElement);
     public bool CanRemove() => UnitDesigner.ActiveProperty != null || (UnitDesigner.ActiveElement != null && UnitDesigner.ActiveModel?.IsRoot != true);
 
     [UIGroup(nameof(LayoutGroup))]
     [UICommand("Elements", UICommandSection.Default | UICommandSection.Toolbar)]
-    [UIIcon(typeof(UIPlatformIcons), UIPlatformIcons.Save)]
+    [UIIcon(typeof(UIPlatformIcons), nameof(UIPlatformIcons.Save))]
     public Task SaveModelLayout()
     {
         return UIManager.ExecuteAsync(UnitDesigner.PreviewWindow.Preview, UICommand.Then(UICommand.SaveLayoutState(), () =>
@@ -265,7 +265,7 @@ internal class ViewModelUnitDesignerController
     public bool CanSaveModelLayout() => UnitDesigner.RootModel == UnitDesigner.ActiveModel && UnitDesigner.PreviewWindow.Preview is DesignViewModel;
     [UIGroup(nameof(LayoutGroup))]
     [UICommand("Elements", UICommandSection.Default | UICommandSection.Toolbar)]
-    [UIIcon(typeof(UIPlatformIcons), UIPlatformIcons.Clear, UIPlatformIconAccent.Warning)]
+    [UIIcon(typeof(UIPlatformIcons), nameof(UIPlatformIcons.Clear), UIPlatformIconAccent.Warning)]
     public void ResetModelLayout()
     {
         UnitDesigner.Source.StateContainer = new System.Collections.Generic.Dictionary<string, object>();

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using FenraNix.UI.Controls;
@@ -101,6 +102,33 @@ namespace FenraNix.UI.XamForms
             await Share.RequestAsync(new ShareFileRequest(new ShareFile(filePath)));
             return true;
         }
+
+        protected override async Task<UIFileSource> RequestRequestFileSelectAsyncCore(UIFileSelectRequest request)
+        {
+            var result = await FilePicker.PickAsync(new PickOptions { PickerTitle = request.Title });
+            if (result == null)
+                return null;
+
+            var source = new UIFileSource(result.FullPath);
+            await request.Action(source);
+            return source;
+        }
+
+        protected override async Task<string> SelectFileAsyncCore(string filter, string fileName, string title)
+        {
+            var result = await FilePicker.PickAsync(new PickOptions { PickerTitle = title });
+            return result?.FullPath;
+        }
+
+        protected override async Task<string[]> SelectFilesAsyncCore(string filter, string initialDirectory, string title)
+        {
+            var result = await FilePicker.PickMultipleAsync(new PickOptions { PickerTitle = title });
+            return result?.Select(x => x.FullPath).ToArray();
+        }
+
+        // A phone has no save-as or folder dialog: files are saved to the app's cache and shared (RequestFileSaveAsyncCore).
+        protected override Task<string> SelectNewFileAsyncCore(string filter, string fileName, string title) => Task.FromResult(Path.Combine(FileSystem.CacheDirectory, Path.GetFileName(fileName ?? "file")));
+        protected override Task<string> SelectDirectoryAsyncCore(string directory, string description) => Task.FromResult(FileSystem.AppDataDirectory);
 
         protected override Task OpenWebsiteAsyncCore(string address, UIOpenWebsiteTarget target)
         {

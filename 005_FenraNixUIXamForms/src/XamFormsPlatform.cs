@@ -8,7 +8,7 @@ using FenraNix.UI.Runtime;
 using FenraNix.UI.Styles;
 using FenraNix.UI.XamForms.Controls;
 using FenraNix.UI.XamForms.Design;
-using ELMEVEX.UI.XamForms;
+using FenraNix.UI.XamForms.DynamicView;
 using FenraNix.UI.XamForms.Styles;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;

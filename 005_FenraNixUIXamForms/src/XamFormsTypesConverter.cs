@@ -9,6 +9,8 @@ using Xamarin.Forms;
 
 namespace FenraNix.UI.XamForms
 {
+    using TextAlignment = Xamarin.Forms.TextAlignment;
+
     public static class XamFormsTypesConverter
     {
         public static Keyboard ToKeyboard(this UIKeyboard keyboard)
@@ -117,7 +119,7 @@ namespace FenraNix.UI.XamForms
         [SuppressMessage("ReSharper", "AssignNullToNotNullAttribute")]
         public static object ToImage(object image) // 32
         {
-            return ToImage(image, UIIconSize.Size32);
+            return ToImage(image, UIIconSize.Medium);
         }
         [SuppressMessage("ReSharper", "AssignNullToNotNullAttribute")]
         public static ImageSource ToImage(object icon, UIIconSize iconSize, Color? color = null) // 32

@@ -1,23 +1,26 @@
 using System;
-using ELMEVEX.UI.Design;
-using ELMEVEX.UI.Design.Targets;
-using ELMEVEX.UI.Desktop.Controls;
+using System.Collections;
+using FenraNix.UI.Design;
+using FenraNix.UI.Controls;
 using Xamarin.Forms;
 
 namespace ELMEVEX.UI.XamForms
 {
-    public class XamFormsDynamicViewContainer : IDynamicViewContainer
+    public class XamFormsDynamicViewContainer : IDynamicViewContainer, IControlWithClose
     {
         public event EventHandler ContentChanged;
+        public event EventHandler CloseButtonClicked;
+        public event EventHandler Closed;
 
         public IDynamicViewContainer ParentContainer => null;
         public IDynamicViewManager Manager { get; }
 
         public VisualElement Content { get; private set; }
+        public IControlVisualController VisualController => Content != null ? new XamFormsControlInfo(Content) : null;
 
         public XamFormsDynamicViewContainer()
         {
-            Manager = UIViewGenerator.Default.ControlFactory.CreateDynamicViewManager(this);
+            Manager = new DynamicViewManager(this);
         }
 
         public object GetChildLayoutInfo(object child) => null;
@@ -28,8 +31,13 @@ namespace ELMEVEX.UI.XamForms
             ContentChanged?.Invoke(this, EventArgs.Empty);
         }
 
-        public void RemoveChild(object child)
+        public IList GetChildren() => Content != null ? new object[] { Content } : Array.Empty<object>();
+
+        public bool RemoveChild(object child)
         {
+            return child == Content;
         }
+
+        public void Close() => Closed?.Invoke(this, EventArgs.Empty);
     }
 }

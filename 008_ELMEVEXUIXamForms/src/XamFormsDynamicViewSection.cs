@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
 using ELMEVEX.UI.Attributes;
-using ELMEVEX.UI.Design;
-using ELMEVEX.UI.Design.Views;
+using FenraNix.UI.Design;
+using FenraNix.UI.Design.Views;
 using ELMEVEX.UI.XamForms.Controls;
 using ELMEVEX.UI.XamForms.Controls.Menu;
 using ELMEVEX.Utils;
@@ -12,7 +12,7 @@ using Xamarin.Forms;
 
 namespace ELMEVEX.UI.XamForms
 {
-    using Desktop.Controls;
+    using FenraNix.UI.Controls;
 
     public class XamFormsDynamicViewSection : DynamicViewSection
     {

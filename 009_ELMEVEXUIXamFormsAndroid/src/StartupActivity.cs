@@ -10,7 +10,6 @@ using Android.Support.V7.App;
 using Android.Views;
 using Android.Widget;
 using Java.Lang;
-using Org.Json;
 using Xamarin.Forms;
 
 namespace ELMEVEX.UI.XamForms.Android

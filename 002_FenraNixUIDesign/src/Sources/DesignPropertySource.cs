@@ -62,6 +62,8 @@ namespace FenraNix.UI.Design.Sources
                     return null;
                 }
 
+                if (lambdaExpression.ReturnType != typeof(object)) // the parser returns the result type; accessors return object
+                    lambdaExpression = System.Linq.Expressions.Expression.Lambda(System.Linq.Expressions.Expression.Convert(lambdaExpression.Body, typeof(object)), lambdaExpression.Parameters);
                 Delegate @delegate = lambdaExpression.Compile();
                 return (System.Func<DesignViewModelData, object>)@delegate;
             }
@@ -197,7 +199,7 @@ namespace FenraNix.UI.Design.Sources
                 firstDescriptor = modelTypeDescriptor.Properties.FirstOrDefault(x => x.Name == firstName);
             else  // Fallback, type was not compiled
             {
-                var firstProperty = Utils.TypeUtils.GetProperty(source.ModelType, firstName, false, false);
+                var firstProperty = TypeUtils.GetProperty(source.ModelType, firstName, false, false);
                 if (firstProperty is not null)
                     firstDescriptor = ComponentModel.ReflectionMemberDescriptor.CreateProperty(firstProperty);
             }
@@ -218,7 +220,7 @@ namespace FenraNix.UI.Design.Sources
             foreach (var fragment in expressionFragments)
             {
                 ComponentModel.IPropertyDescriptor descriptor = null;
-                var property = Utils.TypeUtils.GetProperty(type, fragment, false, false);
+                var property = TypeUtils.GetProperty(type, fragment, false, false);
                 if (property != null)
                     descriptor = ComponentModel.ReflectionMemberDescriptor.CreateProperty(property);
 
@@ -262,11 +264,11 @@ namespace FenraNix.UI.Design.Sources
             {
                 // Get value
                 var value = c.GetCacheValue(valueKey);
-                if (value is null && !Equals(c.GetCacheValue(checkKey), Utils.DataHelper.True))
+                if (value is null && !Equals(c.GetCacheValue(checkKey), DataHelper.True))
                 {
                     value = innerValueFuc.Invoke(c);
                     if (value is null)
-                        c.SetCacheValue(checkKey, Utils.DataHelper.True);
+                        c.SetCacheValue(checkKey, DataHelper.True);
                     else
                         c.SetCacheValue(valueKey, value);
                 }

@@ -13,7 +13,7 @@ namespace FenraNix.UI.Design.Sources
             if (!string.IsNullOrEmpty(context.Expression))
                 key = context.Expression;
 
-            context.Getter = c => Utils.DataHelper.TryChangeTypeDefault(c.GetDictionaryValue(key), type) ?? GetDefaultValue(type);
+            context.Getter = c => DataHelper.TryChangeTypeDefault(c.GetDictionaryValue(key), type) ?? GetDefaultValue(type);
             if (!context.IsReadOnly)
                 context.Setter = (c, v) => c.SetDictionaryValue(key, v);
 

@@ -24,4 +24,5 @@ public enum UILayoutEngineType
     Carousel,
     Workspace,
     Widgets,
+    Ubuntu,
 }

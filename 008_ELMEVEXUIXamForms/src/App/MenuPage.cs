@@ -7,9 +7,9 @@ using ELMEVEX.App.Commands;
 using ELMEVEX.App.Mobile;
 using ELMEVEX.App.Windows;
 using ELMEVEX.UI.XamForms.Controls.Editors;
-using ELMEVEX.UI.XamForms.Controls.Grids;
-using ELMEVEX.UI.XamForms.Controls.Views;
-using ELMEVEX.UI.XamForms.Extensions;
+using FenraNix.UI.XamForms.Controls.Grids;
+using FenraNix.UI.XamForms.Controls.Views;
+using FenraNix.UI.XamForms.Extensions;
 using Xamarin.Forms;
 
 namespace ELMEVEX.UI.XamForms.App

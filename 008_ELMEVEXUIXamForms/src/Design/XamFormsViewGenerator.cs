@@ -1,22 +1,21 @@
-using ELMEVEX.Core;
-using ELMEVEX.UI.Design;
-using ELMEVEX.UI.Design.Models;
+using FenraNix.UI.Design;
+using FenraNix.UI.Design.Models;
 
 namespace ELMEVEX.UI.XamForms.Design
 {
     public class XamFormsViewGenerator : UIViewGenerator
     {
-        public XamFormsViewGenerator(UIPlatform platform)
-            : base(platform)
+        public XamFormsViewGenerator(FenraNix.UI.Design.Views.UIView view, UIPlatform platform, UIViewModelResolverSettings settings)
+            : base(view, platform, settings)
         {
         }
 
-        protected override IUIViewResolver CreateViewResolver()
+        protected virtual IUIViewResolver CreateViewResolver()
         {
             return new XamFormsViewResolver();
         }
 
-        protected override IUIViewModelResolver CreateViewModelResolver()
+        protected virtual IUIViewModelResolver CreateViewModelResolver()
         {
             return new XamFormsViewModelResolver();
         }

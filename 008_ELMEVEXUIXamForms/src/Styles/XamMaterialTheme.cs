@@ -3,7 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
-using ELMEVEX.UI.XamForms.Extensions;
+using FenraNix.UI.XamForms.Extensions;
+using FenraNix.UI.Styles;
 
 namespace ELMEVEX.UI.XamForms.Styles
 {

@@ -1,4 +1,4 @@
-using ELMEVEX.ComponentModel;
+using FenraNix.UI.ComponentModel;
 
 namespace ELMEVEX.UI.XamForms.Utils
 {

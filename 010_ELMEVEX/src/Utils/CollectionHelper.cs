@@ -86,6 +86,27 @@ namespace ELMEVEX.Utils
         }
 
         /// <summary>
+        /// The index of the first item that matches <paramref name="predicate"/>; -1 when none matches.
+        /// </summary>
+        public static int IndexOf<T>(this IList<T> list, Func<T, bool> predicate)
+        {
+            for (int i = 0; i < list.Count; i++)
+                if (predicate(list[i]))
+                    return i;
+            return -1;
+        }
+
+        /// <summary>
+        /// Sorts the list in place by <paramref name="keySelector"/>; stable (items with equal keys keep their order).
+        /// </summary>
+        public static void SortBy<T, TKey>(this List<T> list, Func<T, TKey> keySelector)
+        {
+            var sorted = list.OrderBy(keySelector).ToList();
+            list.Clear();
+            list.AddRange(sorted);
+        }
+
+        /// <summary>
         /// A read-only copy of the list.
         /// </summary>
         public static IList<T> ToFastReadOnly<T>(this IList<T> list)
@@ -135,6 +156,25 @@ namespace ELMEVEX.Utils
             return Enumerable.SequenceEqual(first, second);
         }
 
+        /// <summary>
+        /// Compares two sequences item by item with <paramref name="equals"/>; two nulls are equal, null and a sequence are not.
+        /// </summary>
+        public static bool SequenceEqual<T>(this IEnumerable<T> first, IEnumerable<T> second, Func<T, T, bool> equals)
+        {
+            if (ReferenceEquals(first, second))
+                return true;
+            if (first == null || second == null)
+                return false;
+            using (var e1 = first.GetEnumerator())
+            using (var e2 = second.GetEnumerator())
+            {
+                while (e1.MoveNext())
+                    if (!e2.MoveNext() || !equals(e1.Current, e2.Current))
+                        return false;
+                return !e2.MoveNext();
+            }
+        }
+
         /// <inheritdoc cref="SequenceEqual{T}(IEnumerable{T}, IEnumerable{T})"/>
         public static bool SequenceEqual(IEnumerable first, IEnumerable second)
         {
@@ -147,6 +187,15 @@ namespace ELMEVEX.Utils
         #endregion
 
         #region Dictionaries
+        /// <summary>
+        /// Removes the entries of the given <paramref name="keys"/> from the dictionary (keys it doesn't hold are skipped).
+        /// </summary>
+        public static void RemoveRange<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, IEnumerable<TKey> keys)
+        {
+            foreach (var key in keys)
+                dictionary.Remove(key);
+        }
+
         public static TValue TryGetValueDefault<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, TValue defaultValue = default(TValue))
         {
             return dictionary != null && key != null && dictionary.TryGetValue(key, out var value) ? value : defaultValue;
@@ -235,12 +284,15 @@ namespace ELMEVEX.Utils
             }
         }
 
-        public static bool RecursiveAny<T>(T start, Func<T, T> next, Func<T, bool> predicate)
+        public static bool RecursiveAny<T>(this T start, Func<T, T> next, Func<T, bool> predicate)
         {
             return Recursive(start, next).Any(predicate);
         }
 
-        public static int RecursiveCount<T>(T start, Func<T, T> next)
+        /// <summary>
+        /// How many items the walk from <paramref name="start"/> (included) along <paramref name="next"/> gives; 0 when start is null.
+        /// </summary>
+        public static int RecursiveCount<T>(this T start, Func<T, T> next)
         {
             return Recursive(start, next).Count();
         }

@@ -93,7 +93,7 @@ namespace ELMEVEX.Utils
         /// <summary>
         /// The <see cref="TypeCode"/> of a type, of the underlying type for nullables; Empty for null.
         /// </summary>
-        public static TypeCode GetTypeCode(Type type)
+        public static TypeCode GetTypeCode(this Type type)
         {
             if (type == null)
                 return TypeCode.Empty;
@@ -399,6 +399,14 @@ namespace ELMEVEX.Utils
         public static T TryChangeTypeDefault<T>(this object value, T defaultValue = default(T))
         {
             return TryChangeType(value, out T result) ? result : defaultValue;
+        }
+
+        /// <summary>
+        /// The value changed to <paramref name="type"/>, null when it can't be (this overload keeps the two-argument call off the generic one).
+        /// </summary>
+        public static object TryChangeTypeDefault(this object value, Type type)
+        {
+            return TryChangeTypeDefault(value, type, null);
         }
 
         public static object TryChangeTypeDefault(this object value, Type type, object defaultValue = null)

@@ -69,6 +69,14 @@ namespace ELMEVEX.Utils
                 throw new ArgumentOutOfRangeException(paramName, index, "Index is out of range.");
         }
 
+        /// <summary>
+        /// Throws the <see cref="NotSupportedException"/> for an argument value that a switch has no case for.
+        /// </summary>
+        public static void ThrowNotSupportedArgumentValue(object value, [CallerArgumentExpression("value")] string paramName = null)
+        {
+            throw new NotSupportedException("Value '" + value + "' of argument '" + paramName + "' is not supported.");
+        }
+
         public static void ArgumentIsEnumType(Type type, [CallerArgumentExpression("type")] string paramName = null)
         {
             if (type == null)

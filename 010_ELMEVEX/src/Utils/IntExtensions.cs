@@ -1,3 +1,6 @@
+using System;
+using System.Text;
+
 namespace ELMEVEX.Utils
 {
     /// <summary>
@@ -30,6 +33,28 @@ namespace ELMEVEX.Utils
         {
             int mask = ((1 << count) - 1) << startBit;
             return (flag & ~mask) | ((value << startBit) & mask);
+        }
+
+        /// <summary>
+        /// The value written in base <paramref name="toBase"/> (2..36), digits 0-9 then A-Z ("-" first for negatives).
+        /// </summary>
+        public static string ConvertFromBase10ToAnotherBase(this int value, int toBase)
+        {
+            if (toBase < 2 || toBase > StringExtensions.BaseDigits.Length)
+                throw new ArgumentOutOfRangeException(nameof(toBase));
+            if (value == 0)
+                return "0";
+
+            var digits = new StringBuilder();
+            long rest = Math.Abs((long)value);
+            while (rest > 0)
+            {
+                digits.Insert(0, StringExtensions.BaseDigits[(int)(rest % toBase)]);
+                rest /= toBase;
+            }
+            if (value < 0)
+                digits.Insert(0, '-');
+            return digits.ToString();
         }
     }
 }

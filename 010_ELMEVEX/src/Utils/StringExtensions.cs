@@ -60,6 +60,67 @@ namespace ELMEVEX.Utils
         }
 
         /// <summary>
+        /// Replaces each macro written between <paramref name="open"/> and <paramref name="close"/> (e.g. "{Name}") with what
+        /// <paramref name="resolver"/> gives for the macro's text (null gives an empty text). An unclosed macro stays as written.
+        /// </summary>
+        public static string ResolveMacro(this string text, char open, char close, Func<string, string> resolver)
+        {
+            if (string.IsNullOrEmpty(text))
+                return text;
+
+            var sb = new StringBuilder(text.Length);
+            int position = 0;
+            while (position < text.Length)
+            {
+                int start = text.IndexOf(open, position);
+                int end = start < 0 ? -1 : text.IndexOf(close, start + 1);
+                if (end < 0)
+                    break;
+                sb.Append(text, position, start - position);
+                sb.Append(resolver(text.Substring(start + 1, end - start - 1)));
+                position = end + 1;
+            }
+            sb.Append(text, position, text.Length - position);
+            return sb.ToString();
+        }
+
+        internal const string BaseDigits = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ";
+
+        /// <summary>
+        /// Reads a number written in base 35 (digits 0-9 then A-Y, upper case; "-" first for negatives);
+        /// false for an empty text, another character or a value beyond <see cref="int"/>.
+        /// </summary>
+        public static bool TryConvertFromBase35ToBase10(this string text, out int value)
+        {
+            const int fromBase = 35;
+            value = 0;
+            if (string.IsNullOrEmpty(text))
+                return false;
+
+            bool negative = text[0] == '-';
+            int start = negative ? 1 : 0;
+            if (start == text.Length)
+                return false;
+
+            long result = 0;
+            for (int i = start; i < text.Length; i++)
+            {
+                int digit = BaseDigits.IndexOf(text[i]);
+                if (digit < 0 || digit >= fromBase)
+                    return false;
+                result = result * fromBase + digit;
+                if (result > (long)int.MaxValue + 1)
+                    return false;
+            }
+            if (negative)
+                result = -result;
+            if (result < int.MinValue || result > int.MaxValue)
+                return false;
+            value = (int)result;
+            return true;
+        }
+
+        /// <summary>
         /// Null for a null or empty text, else the text.
         /// </summary>
         public static string NullIfEmpty(this string text)

@@ -102,7 +102,7 @@ namespace TalteZa.Tests.UI
             var item = Assert.Single(lines.Children.OfType<IDataItemState>());
             Assert.Same(line, item.Item);
             Assert.Equal(DataStateType.Error, state.Type);
-            Assert.Contains("Quantity", state.GetDescription(DataStateType.Error, true));
+            Assert.Contains("Quantity", DataState.GetDescription(state, DataStateType.Error, true));
         }
     }
 }

@@ -3,7 +3,7 @@ using System.Runtime.CompilerServices;
 
 namespace FenraNix.Utils
 {
-    internal static class ObjectExtensions
+    public static class ObjectExtensions
     {
         /// <summary>
         /// Tests if object equal any value.

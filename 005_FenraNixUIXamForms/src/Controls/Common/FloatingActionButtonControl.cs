@@ -4,6 +4,8 @@ using Xamarin.Forms;
 
 namespace FenraNix.UI.XamForms.Controls.Common
 {
+    using Thickness = Xamarin.Forms.Thickness;
+
     public class FloatingActionButtonControl : Frame, IButton
     {
         private readonly ImageButtonControl _image;

@@ -6,6 +6,8 @@ using Xamarin.Forms;
 
 namespace FenraNix.UI.XamForms.Controls.Common
 {
+    using Thickness = Xamarin.Forms.Thickness;
+
     public class ImageButtonControl : ImageButton, IButtonControl
     {
         private object _image;
@@ -25,7 +27,7 @@ namespace FenraNix.UI.XamForms.Controls.Common
                     if (color.IsDefault)
                         color = UIColors.White;
 
-                    Source = XamFormsTypesConverter.ToImage(value, UIIconSize.ToolBarIcon, XamFormsTypesConverter.ToColor(color));
+                    Source = XamFormsTypesConverter.ToImage(value, UIIconSize.Standard, XamFormsTypesConverter.ToColor(color));
                 }
             }
         }

@@ -5,6 +5,8 @@ using Xamarin.Forms;
 
 namespace FenraNix.UI.XamForms.Controls.Editors
 {
+    using Thickness = Xamarin.Forms.Thickness;
+
     internal class DateRangeEditControlCore : StackLayout, IControl
     {
         public IControlVisualController VisualController { get; }

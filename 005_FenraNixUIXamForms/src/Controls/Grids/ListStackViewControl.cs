@@ -16,6 +16,9 @@ using Xamarin.Forms;
 
 namespace FenraNix.UI.XamForms.Controls.Grids
 {
+    using Thickness = Xamarin.Forms.Thickness;
+    using TextAlignment = Xamarin.Forms.TextAlignment;
+
     public class ListStackViewControl : StackLayout, IListBaseControl, IControlWithRefreshItems, IControlWithReadOnly, IControlWithTouchGestures
     {
         private object _dataSource;

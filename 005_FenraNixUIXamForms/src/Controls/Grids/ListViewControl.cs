@@ -13,6 +13,9 @@ using PropertyChangingEventArgs = System.ComponentModel.PropertyChangingEventArg
 
 namespace FenraNix.UI.XamForms.Controls.Grids
 {
+    using Thickness = Xamarin.Forms.Thickness;
+    using TextAlignment = Xamarin.Forms.TextAlignment;
+
     public partial class ListViewControl : ListView, IListBaseControl, IControlWithTouchGestures
     {
         #region Fields
@@ -690,7 +693,7 @@ namespace FenraNix.UI.XamForms.Controls.Grids
                     }
                     : new Image
                     {
-                        Source = XamFormsTypesConverter.ToImage(image, FenraNix.UI.Drawing.UIIconSize.IconSize24, XamFormsTypesConverter.ToColor(FenraNix.UI.Controls.UIColors.White)),
+                        Source = XamFormsTypesConverter.ToImage(image, UIIconSize.Standard, XamFormsTypesConverter.ToColor(FenraNix.UI.Controls.UIColors.White)),
                         WidthRequest = 24,
                         HeightRequest = 24,
                         VerticalOptions = LayoutOptions.Center,

@@ -6,6 +6,7 @@ using FenraNix.UI.Controls;
 using FenraNix.UI.Controls.Layouts;
 using FenraNix.Utils;
 using Xamarin.Forms;
+using GridLength = ELMEVEX.UI.GridLength;
 
 namespace FenraNix.UI.XamForms.Controls.Layouts
 {

@@ -9,6 +9,8 @@ using Xamarin.Forms;
 
 namespace FenraNix.UI.XamForms.Controls.Menus
 {
+    using Thickness = Xamarin.Forms.Thickness;
+
     public class AppBottomMenu : RelativeLayout
     {
         public static int MenuHeight { get; set; } = 84;

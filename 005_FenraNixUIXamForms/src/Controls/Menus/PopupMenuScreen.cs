@@ -8,6 +8,9 @@ using Xamarin.Forms;
 
 namespace FenraNix.UI.XamForms.Controls.Menus
 {
+    using Thickness = Xamarin.Forms.Thickness;
+    using TextAlignment = Xamarin.Forms.TextAlignment;
+
     public class PopupMenuScreen : PopupPage
     {
         private readonly Label _headerText;

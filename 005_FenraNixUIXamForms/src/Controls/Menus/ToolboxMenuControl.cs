@@ -9,6 +9,8 @@ using Xamarin.Forms;
 
 namespace FenraNix.UI.XamForms.Controls.Menus
 {
+    using Thickness = Xamarin.Forms.Thickness;
+
     internal class ToolboxMenuControl : StackLayoutControl, IToolboxMenuControl, IControlWithContextMenu
     {
         private readonly ContextMenuController _synchManager;

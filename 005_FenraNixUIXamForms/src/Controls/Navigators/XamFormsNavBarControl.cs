@@ -14,6 +14,9 @@ using Xamarin.Forms;
 
 namespace FenraNix.UI.XamForms.Controls.Navigators
 {
+    using Thickness = Xamarin.Forms.Thickness;
+    using TextAlignment = Xamarin.Forms.TextAlignment;
+
     public class XamFormsNavBarControl : ContentView, INavBarControl
     {
         internal const int GroupHeight = 48;

@@ -16,6 +16,8 @@ using System.Linq;
 
 namespace FenraNix.UI.XamForms.Controls.Pages
 {
+    using TextAlignment = Xamarin.Forms.TextAlignment;
+
     public class MasterDetailPageControl : MasterDetailPage, IPageWithCustomTitle, IMasterDetailControl
     {
         private readonly MasterPage _master;

@@ -56,7 +56,7 @@ namespace FenraNix.UI.XamForms.Controls.Panels
 
                 SetValue(IconProperty, value);
 
-                base.IconImageSource = XamFormsTypesConverter.ToImage(value, FenraNix.UI.Drawing.UIIconSize.Small, Color.White);
+                base.IconImageSource = XamFormsTypesConverter.ToImage(value, UIIconSize.Small, Color.White);
             }
         }
 

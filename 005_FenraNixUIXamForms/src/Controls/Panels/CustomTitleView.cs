@@ -5,6 +5,9 @@ using Xamarin.Forms;
 
 namespace FenraNix.UI.XamForms.Controls.Panels
 {
+    using Thickness = Xamarin.Forms.Thickness;
+    using TextAlignment = Xamarin.Forms.TextAlignment;
+
     public class CustomTitleView : StackLayout
     {
         #region Fields

@@ -9,6 +9,9 @@ using Frame = Xamarin.Forms.Frame;
 
 namespace FenraNix.UI.XamForms.Controls.Popups
 {
+	using Thickness = Xamarin.Forms.Thickness;
+	using TextAlignment = Xamarin.Forms.TextAlignment;
+
 	public class LoadingScreen : PopupPage, IExecutionPlanProgressScreen
 	{
 		public event EventHandler Completed;

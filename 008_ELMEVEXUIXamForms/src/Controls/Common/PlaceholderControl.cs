@@ -1,6 +1,6 @@
 using System;
-using ELMEVEX.UI.Desktop.Controls;
-using ELMEVEX.UI.Desktop.Controls.Common;
+using FenraNix.UI.Controls;
+using FenraNix.UI.Controls.Common;
 using Xamarin.Forms;
 
 namespace ELMEVEX.UI.XamForms.Controls.Common
@@ -13,6 +13,8 @@ namespace ELMEVEX.UI.XamForms.Controls.Common
 		{
 			m_controlInfo = new XamFormsControlInfo(this);
 		}
+
+		public IControlVisualController VisualController => m_controlInfo;
 
 		public IControlLayout GetControlInfo()
 		{

@@ -1,6 +1,6 @@
 using System;
-using ELMEVEX.UI.Desktop.Controls;
-using ELMEVEX.UI.Desktop.Controls.Common;
+using FenraNix.UI.Controls;
+using FenraNix.UI.Controls.Common;
 using Xamarin.Forms;
 
 namespace ELMEVEX.UI.XamForms.Controls.Common
@@ -19,12 +19,15 @@ namespace ELMEVEX.UI.XamForms.Controls.Common
 			HeightRequest = 50;
 		}
 		
+		public IControlVisualController VisualController => m_controlInfo;
+
 		public IControlLayout GetControlInfo()
 		{
 			return m_controlInfo;
 		}
 		
 		public object Tag { get; set; }
+		public IControl TargetControl { get; set; }
 		
 		public string Value
 		{

@@ -1,7 +1,7 @@
 using System;
-using ELMEVEX.UI.Desktop.Controls;
-using ELMEVEX.UI.Desktop.Controls.Common;
-using ELMEVEX.UI.Utils;
+using FenraNix.UI.Controls;
+using FenraNix.UI.Controls.Common;
+using FenraNix.Utils;
 using Xamarin.Forms;
 
 namespace ELMEVEX.UI.XamForms.Controls.Common
@@ -26,16 +26,16 @@ namespace ELMEVEX.UI.XamForms.Controls.Common
 		
 		#region IStaticControl
 
-		VerticalAlignment IStaticControl.VerticalAlignment
+		UIAlignment IStaticControl.VerticalTextAlignment
 		{
-			get => ((ILabelControl)this).VerticalAlignment;
-			set => ((ILabelControl)this).VerticalAlignment = value;
+			get => ((ILabelControl)this).VerticalTextAlignment;
+			set => ((ILabelControl)this).VerticalTextAlignment = value;
 		}
 
-		HorizontalAlignment IStaticControl.HorizontalAlignment
+		UIAlignment IStaticControl.HorizontalTextAlignment
 		{
-			get => ((ILabelControl)this).HorizontalAlignment;
-			set => ((ILabelControl)this).HorizontalAlignment = value;
+			get => ((ILabelControl)this).HorizontalTextAlignment;
+			set => ((ILabelControl)this).HorizontalTextAlignment = value;
 		}
 
 		public object Value
@@ -48,7 +48,7 @@ namespace ELMEVEX.UI.XamForms.Controls.Common
 				_value = value;
 				RefreshPlainText();
 				if (_linkValue == null && LinkProvider != null)
-					base.LinkValue = LinkProvider.GetLinkData(value);
+					base.LinkValue = LinkProvider.GetLink(value);
 
 				ValueChanged?.Invoke(this, EventArgs.Empty);
 			}

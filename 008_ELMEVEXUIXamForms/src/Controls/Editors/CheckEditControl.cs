@@ -1,6 +1,6 @@
 using System;
-using ELMEVEX.UI.Desktop.Controls;
-using ELMEVEX.UI.Desktop.Controls.Editors;
+using FenraNix.UI.Controls;
+using FenraNix.UI.Controls.Editors;
 using Xamarin.Forms;
 
 namespace ELMEVEX.UI.XamForms.Controls.Editors
@@ -16,7 +16,7 @@ namespace ELMEVEX.UI.XamForms.Controls.Editors
             get { return Value; }
             set { Value = (bool?)value; }
         }
-        bool IEditControl.ReadOnly { get { return !this.IsEnabled; } set { this.IsEnabled = !value; } }
+        bool IControlWithReadOnly.ReadOnly { get { return !this.IsEnabled; } set { this.IsEnabled = !value; } }
 
         public bool? Value
         {
@@ -47,6 +47,8 @@ namespace ELMEVEX.UI.XamForms.Controls.Editors
         {
             m_controlInfo = new XamFormsControlInfo(this);
         }
+
+        public IControlVisualController VisualController => m_controlInfo;
 
         public IControlLayout GetControlInfo()
         {

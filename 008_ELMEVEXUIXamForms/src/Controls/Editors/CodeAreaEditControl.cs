@@ -1,4 +1,4 @@
-using ELMEVEX.UI.Desktop.Controls.Editors;
+using FenraNix.UI.Controls.Editors;
 using Xamarin.Forms;
 
 namespace ELMEVEX.UI.XamForms.Controls.Editors

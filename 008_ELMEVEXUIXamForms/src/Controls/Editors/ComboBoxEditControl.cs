@@ -2,11 +2,11 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using ELMEVEX.UI.Desktop.Controls;
-using ELMEVEX.UI.Desktop.Controls.Editors;
+using FenraNix.UI.Controls;
+using FenraNix.UI.Controls.Editors;
 using Xamarin.Forms;
 
-using ELMEVEX.ComponentModel;
+using FenraNix.UI.Components;
 using ELMEVEX.UI.ComponentModel;
 
 namespace ELMEVEX.UI.XamForms.Controls.Editors
@@ -25,7 +25,7 @@ namespace ELMEVEX.UI.XamForms.Controls.Editors
 
         public event EventHandler ValueChanged;
 
-        bool IEditControl.ReadOnly { get { return !this.IsEnabled; } set { this.IsEnabled = !value; } }
+        bool IControlWithReadOnly.ReadOnly { get { return !this.IsEnabled; } set { this.IsEnabled = !value; } }
         public object Value
         {
             get { return _value; }
@@ -126,6 +126,8 @@ namespace ELMEVEX.UI.XamForms.Controls.Editors
 
             this.SelectedIndexChanged += ComboBoxEditControl_SelectedIndexChanged;
         }
+
+        public IControlVisualController VisualController => m_controlInfo;
 
         public IControlLayout GetControlInfo()
         {

@@ -1,6 +1,6 @@
 using System;
-using ELMEVEX.UI.Desktop.Controls;
-using ELMEVEX.UI.Desktop.Controls.Editors;
+using FenraNix.UI.Controls;
+using FenraNix.UI.Controls.Editors;
 using Xamarin.Forms;
 
 namespace ELMEVEX.UI.XamForms.Controls.Editors
@@ -35,7 +35,7 @@ namespace ELMEVEX.UI.XamForms.Controls.Editors
             get { return Value; }
             set { Value = (bool)value; }
             }
-        bool IEditControl.ReadOnly
+        bool IControlWithReadOnly.ReadOnly
             {
             get { return !IsEnabled; }
             set { IsEnabled = !value; }
@@ -54,6 +54,8 @@ namespace ELMEVEX.UI.XamForms.Controls.Editors
             }
 
         public object Tag { get; set; }
+
+        public IControlVisualController VisualController => m_controlInfo;
 
         public IControlLayout GetControlInfo()
             {

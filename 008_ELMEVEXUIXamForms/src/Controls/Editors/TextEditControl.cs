@@ -1,5 +1,6 @@
 using System;
-using ELMEVEX.UI.Desktop.Controls.Editors;
+using FenraNix.UI.Controls;
+using FenraNix.UI.Controls.Editors;
 using Xamarin.Forms;
 
 namespace ELMEVEX.UI.XamForms.Controls.Editors
@@ -21,7 +22,7 @@ namespace ELMEVEX.UI.XamForms.Controls.Editors
             get => Value;
             set => Value = (string)value;
             }
-        bool IEditControl.ReadOnly
+        bool IControlWithReadOnly.ReadOnly
             {
             get => !IsEnabled;
             set => IsEnabled = !value;
@@ -36,6 +37,12 @@ namespace ELMEVEX.UI.XamForms.Controls.Editors
             {
             get => MaxLength;
             set => MaxLength = value;
+            }
+
+        public UIAlignment Alignment
+            {
+            get => XamFormsTypesConverter.FromTextAlignment(HorizontalTextAlignment);
+            set => HorizontalTextAlignment = XamFormsTypesConverter.ToTextAlignment(value);
             }
 
         bool ITextEditControl.IsPassword

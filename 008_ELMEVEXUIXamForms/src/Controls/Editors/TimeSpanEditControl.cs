@@ -1,8 +1,8 @@
 using System;
 using System.Runtime.CompilerServices;
-using ELMEVEX.UI.Attributes;
-using ELMEVEX.UI.Desktop.Controls;
-using ELMEVEX.UI.Desktop.Controls.Editors;
+using FenraNix.UI.Annotations;
+using FenraNix.UI.Controls;
+using FenraNix.UI.Controls.Editors;
 using Xamarin.Forms;
 
 namespace ELMEVEX.UI.XamForms.Controls.Editors
@@ -30,7 +30,7 @@ namespace ELMEVEX.UI.XamForms.Controls.Editors
             get { return Value; }
             set { Value = (TimeSpan?)value; }
             }
-        bool IEditControl.ReadOnly
+        bool IControlWithReadOnly.ReadOnly
             {
             get { return !IsEnabled; }
             set { IsEnabled = !value; }
@@ -87,6 +87,8 @@ namespace ELMEVEX.UI.XamForms.Controls.Editors
             }
 
         public object Tag { get; set; }
+
+        public IControlVisualController VisualController => m_controlInfo;
 
         public IControlLayout GetControlInfo()
             {

@@ -3,11 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
-using Vendo.API.Consts;
 using Vendo.API.DTO;
-using Vendo.API.Services;
-using Vendo.Consts;
-using Vendo.Core;
 using TalteZa.Entities;
 
 namespace TalteZa.Data

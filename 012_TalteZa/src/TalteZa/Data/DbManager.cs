@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 
-using Vendo.Consts;
 using Allaren.Framework;
 using ELMEVEX.Data.DB;
-using ELMEVEX.Diagnostics;
 using ELMEVEX.Sql;
 
 namespace TalteZa.Data

@@ -1,6 +1,5 @@
 using System.Linq;
 using ELMEVEX.UI;
-using ELMEVEX.Utilities.CSV;
 using Vendo.API.DTO.Pracownicy.Uprawnienia;
 using TalteZa.Data.Settings;
 using TalteZa.Entities;

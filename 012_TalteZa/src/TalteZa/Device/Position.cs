@@ -17,8 +17,8 @@ namespace TalteZa.Device
         
         public override string ToString()
         {
-            var buildingApartmentNumber = ELMEVEX.DataHelper.JoinWithoutNullOrEmpty("/", BuildingNumber, ApartmentNumber);
-            var zipCodeAndCity = ELMEVEX.DataHelper.JoinWithoutNullOrEmpty(" ", ZipCode, City);
+            var buildingApartmentNumber = DataHelper.JoinWithoutNullOrEmpty("/", BuildingNumber, ApartmentNumber);
+            var zipCodeAndCity = DataHelper.JoinWithoutNullOrEmpty(" ", ZipCode, City);
 
             return string.Join(", ", new[]
             {

@@ -2,7 +2,6 @@ using System;
 using ELMEVEX;
 using ELMEVEX.Data.DB.Entity.Schema;
 using ELMEVEX.Sql;
-using ELMEVEX.ObjectModel.Generator;
 using TalteZa.Data;
 
 namespace TalteZa.Entities

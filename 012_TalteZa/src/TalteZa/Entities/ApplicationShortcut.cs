@@ -14,8 +14,8 @@ namespace TalteZa.Entities {
 
         public string GroupName { get; set; }
 
-        public override API.DTO.TypDanychRekordu GetDataType() {
-            return unchecked((API.DTO.TypDanychRekordu)(-101));
+        public override Allaren.API.DTO.TypDanychRekordu GetDataType() {
+            return unchecked((Allaren.API.DTO.TypDanychRekordu)(-101));
         }
 
         public override string ToString() {

@@ -6,8 +6,8 @@ namespace TalteZa.Entities {
 
         public string Name { get; set; }
 
-        public override API.DTO.TypDanychRekordu GetDataType() {
-            return unchecked((API.DTO.TypDanychRekordu)(-102));
+        public override Allaren.API.DTO.TypDanychRekordu GetDataType() {
+            return unchecked((Allaren.API.DTO.TypDanychRekordu)(-102));
         }
     }
 }

@@ -4,7 +4,7 @@ using ELMEVEX.Data.DB.Entity.Schema;
 using Vendo.API.DTO;
 using Vendo.API.DTO.Magazyn;
 using TalteZa.Entities.Core;
-using Int32Extensions = ELMEVEX.Int32Extensions;
+using Int32Extensions = ELMEVEX.Utils.IntExtensions;
 
 namespace TalteZa.Entities {
     [Table("tb_article", Schema = "main")]

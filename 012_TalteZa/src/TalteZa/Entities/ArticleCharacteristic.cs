@@ -1,7 +1,6 @@
 using ELMEVEX;
 using ELMEVEX.Data.DB.Entity.Schema;
 using ELMEVEX.Sql;
-using ELMEVEX.ObjectModel.Generator;
 using TalteZa.Data;
 
 namespace TalteZa.Entities

@@ -1,5 +1,6 @@
 using ELMEVEX.Data.DB.Entity.Schema;
 using ELMEVEX;
+using Int32Extensions = ELMEVEX.Utils.IntExtensions;
 
 namespace TalteZa.Entities {
     [Table("tb_article_price", Schema = "main")]

@@ -1,6 +1,5 @@
 using System;
 using ELMEVEX.Data.DB.Entity.Schema;
-using ELMEVEX.ObjectModel.Generator;
 using TalteZa.Data;
 
 namespace TalteZa.Entities

@@ -2,7 +2,6 @@ using System;
 using TalteZa.Entities.Core;
 using ELMEVEX.Data.DB.Entity.Schema;
 using ELMEVEX;
-using ELMEVEX.ObjectModel.Attributes;
 using TalteZa.Data;
 using ELMEVEX.Sql;
 using Vendo.API.DTO;
@@ -58,13 +57,13 @@ namespace TalteZa.Entities
 		/// <summary>Pobiera informację czy załącznik jest określony dla głównego załącznika</summary>
 		public static bool GetIsMain(int flag)
 		{
-			return ELMEVEX.Int32Extensions.FlagGetBit(flag, 0);
+			return ELMEVEX.Utils.IntExtensions.FlagGetBit(flag, 0);
 		}
 
 		/// <summary>Ustawia informację czy załącznik jest określony dla głównego załącznika</summary>
 		public static int SetIsMain(int flag, bool value)
 		{
-			return ELMEVEX.Int32Extensions.FlagSetBit(flag, 0, value);
+			return ELMEVEX.Utils.IntExtensions.FlagSetBit(flag, 0, value);
 		}
 
 		#endregion Statics

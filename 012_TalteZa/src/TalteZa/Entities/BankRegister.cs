@@ -3,10 +3,8 @@ using Vendo.API.DTO.Platnosci;
 using TalteZa.Entities.Core;
 using ELMEVEX.Data.DB.Entity.Schema;
 using ELMEVEX;
-using ELMEVEX.ObjectModel.Attributes;
 using TalteZa.Data;
 using ELMEVEX.Sql;
-using ELMEVEX.ObjectModel.Generator;
 using Vendo.API.DTO;
 
 namespace TalteZa.Entities

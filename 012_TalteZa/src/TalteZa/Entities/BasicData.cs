@@ -1,6 +1,5 @@
 using TalteZa.Data;
 using ELMEVEX.Data.DB.Entity.Schema;
-using ELMEVEX.ObjectModel.Generator;
 using ELMEVEX.Sql;
 using TalteZa.Entities.Core;
 using Vendo.API.DTO;

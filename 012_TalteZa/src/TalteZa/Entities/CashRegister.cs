@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using Vendo.API.DTO;
 using TalteZa.Entities.Core;
 using ELMEVEX.Data.DB.Entity.Schema;
-using ELMEVEX.ObjectModel.Attributes;
 using TalteZa.Data;
 using ELMEVEX.Sql;
-using ELMEVEX.ObjectModel.Generator;
 using Vendo.API.DTO.Platnosci;
 using TalteZa.Modules.CashRegisters.Controllers;
 

@@ -1,6 +1,5 @@
 using ELMEVEX.Sql;
 using ELMEVEX.Data.DB.Entity.Schema;
-using TalteZa.Data.Cache;
 using TalteZa.Data;
 using TalteZa.Entities;
 

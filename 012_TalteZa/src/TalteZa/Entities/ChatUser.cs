@@ -1,5 +1,4 @@
 using ELMEVEX;
-using ELMEVEX.Serialization;
 using TalteZa.Data;
 
 namespace TalteZa.Entities

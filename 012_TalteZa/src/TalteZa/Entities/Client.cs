@@ -8,11 +8,9 @@ using ELMEVEX.Data.DB.Entity.Schema;
 using TalteZa.Data;
 using static TalteZa.Entities.ClientPerson;
 using ELMEVEX;
-using TalteZa.Entities.UserFields;
-using System.Composition;
 using ELMEVEX.Sql.Translation.Rules.Value;
 using TalteZa.Device;
-using Int32Extensions = ELMEVEX.Int32Extensions;
+using Int32Extensions = ELMEVEX.Utils.IntExtensions;
 
 namespace TalteZa.Entities
 {

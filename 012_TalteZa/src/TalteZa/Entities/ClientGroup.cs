@@ -1,5 +1,4 @@
 using ELMEVEX.Data.DB.Entity.Schema;
-using ELMEVEX.DataTransfer.Message.ModelSynchronization;
 using TalteZa.Data;
 
 namespace TalteZa.Entities

@@ -4,7 +4,6 @@ using Allaren.API.DTO;
 using Allaren.API.DTO.CRM;
 using TalteZa.Entities.Core;
 using TalteZa.Data;
-using ELMEVEX.DataTransfer.Message.ModelSynchronization;
 using ELMEVEX.Sql;
 using ELMEVEX;
 using Allaren.API.DTO.CRM.Person;

@@ -1,6 +1,5 @@
 using System;
 using ELMEVEX;
-using ELMEVEX.Serialization;
 
 namespace TalteZa.Entities
 {

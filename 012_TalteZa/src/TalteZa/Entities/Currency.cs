@@ -1,6 +1,5 @@
 using ELMEVEX.Data.DB.Entity.Schema;
 using ELMEVEX;
-using ELMEVEX.DataTransfer.Message.ModelSynchronization;
 using TalteZa.Data;
 
 namespace TalteZa.Entities

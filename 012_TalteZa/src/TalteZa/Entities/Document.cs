@@ -6,7 +6,6 @@ using ELMEVEX;
 using ELMEVEX.Data.DB.Entity.Schema;
 using ELMEVEX.Collections;
 using TalteZa.Data;
-using TalteZa.Entities.Consts;
 using TalteZa.Entities.Core;
 
 
@@ -530,9 +529,9 @@ namespace TalteZa.Entities
         #endregion
 
         /// <inheritdoc />
-        public override API.DTO.TypDanychRekordu GetDataType()
+        public override Allaren.API.DTO.TypDanychRekordu GetDataType()
         {
-            return API.DTO.TypDanychRekordu.DokHandlowy;
+            return Allaren.API.DTO.TypDanychRekordu.DokHandlowy;
         }
 
         /// <inheritdoc />

@@ -7,7 +7,6 @@ using ELMEVEX.Data.DB.Entity.Schema;
 using ELMEVEX.Sql;
 using ELMEVEX.Data;
 using TalteZa.Data;
-using TalteZa.Entities.Consts;
 
 namespace TalteZa.Entities
 {
@@ -166,7 +165,7 @@ namespace TalteZa.Entities
         {
             get
             {
-                return ELMEVEX.DataHelper.TryParseDefault<int>((this.ValueSettingsArray != null) ? this.ValueSettingsArray[2] : null, 0);
+                return DataHelper.TryParseDefault<int>((this.ValueSettingsArray != null) ? this.ValueSettingsArray[2] : null, 0);
             }
         }
 
@@ -177,7 +176,7 @@ namespace TalteZa.Entities
         {
             get
             {
-                return ELMEVEX.DataHelper.TryChangeTypeDefault<DocumentKindIndividualPriceCalculationMode>((this.ValueSettingsArray != null) ? this.ValueSettingsArray[1] : null, DocumentKindIndividualPriceCalculationMode.Brak);
+                return DataHelper.TryChangeTypeDefault<DocumentKindIndividualPriceCalculationMode>((this.ValueSettingsArray != null) ? this.ValueSettingsArray[1] : null, DocumentKindIndividualPriceCalculationMode.Brak);
             }
         }        
     }

@@ -4,7 +4,6 @@ using ELMEVEX;
 using ELMEVEX.Data.DB.Entity.Schema;
 using ELMEVEX.Collections;
 using TalteZa.Data;
-using TalteZa.Entities.Consts;
 using TalteZa.Entities.Core;
 using TalteZa.Modules.Documents.Logic;
 
@@ -217,9 +216,9 @@ namespace TalteZa.Entities
         }
 
         /// <inheritdoc />
-        public override API.DTO.TypDanychRekordu GetDataType()
+        public override Allaren.API.DTO.TypDanychRekordu GetDataType()
         {
-            return API.DTO.TypDanychRekordu.DokHandlowyPozycja;
+            return Allaren.API.DTO.TypDanychRekordu.DokHandlowyPozycja;
         }
 
         /// <inheritdoc/>

@@ -1,4 +1,4 @@
-using ELMEVEX.UI.Attributes;
+using FenraNix.UI.Annotations;
 
 namespace TalteZa.Entities
 {

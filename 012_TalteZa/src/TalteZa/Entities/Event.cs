@@ -7,7 +7,6 @@ using ELMEVEX.Data.DB.Entity.Schema;
 using Vendo.API.DTO;
 using Vendo.API.DTO.CRM;
 using Vendo.API.DB.Common;
-using Vendo.API.Utilities;
 using System.Collections.Generic;
 
 namespace TalteZa.Entities

@@ -4,7 +4,7 @@ using ELMEVEX.Data.DB.Entity.Schema;
 using ELMEVEX.Sql;
 using Vendo.API.DTO.Pracownicy.Uprawnienia;
 using TalteZa.Entities.Core;
-using DataAPITypes = Vendo.API.DTO;
+using DataAPITypes = Allaren.API.DTO;
 
 namespace TalteZa.Entities
 {

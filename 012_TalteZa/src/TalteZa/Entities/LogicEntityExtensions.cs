@@ -7,5 +7,16 @@ namespace TalteZa.Entities
         {
             return entity.Id != null;
         }
+
+        /// <summary>Whether the record is on the server: it has the server's ID (records added offline have negative temporary IDs).</summary>
+        public static bool IsInVendo(this ILogicEntity entity)
+        {
+            return entity.Id > 0;
+        }
+
+        public static bool IsInAllaren(this ILogicEntity entity)
+        {
+            return IsInVendo(entity);
+        }
     }
 }

@@ -3,10 +3,8 @@ using ELMEVEX.Data.DB;
 using ELMEVEX.Data.DB.Entity;
 using ELMEVEX.Data.DB.Entity.Schema;
 using ELMEVEX.Sql;
-using ELMEVEX.Tools;
 using Allaren.API.DTO.Att;
 using TalteZa.Data;
-using static ELMEVEX.Shorthand;
 
 namespace TalteZa.Entities
 {

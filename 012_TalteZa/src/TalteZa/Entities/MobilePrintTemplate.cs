@@ -5,7 +5,6 @@ using ELMEVEX.Sql;
 using Allaren.API.DTO;
 using Allaren.API.DTO.Att;
 using TalteZa.Data;
-using static ELMEVEX.Shorthand;
 
 namespace TalteZa.Entities
 {

@@ -5,7 +5,6 @@ using ELMEVEX.Data.DB.Entity.Schema;
 using ELMEVEX.Sql;
 using Allaren.API.DTO.Att;
 using TalteZa.Data;
-using static ELMEVEX.Shorthand;
 
 namespace TalteZa.Entities
 {

@@ -5,8 +5,6 @@ using ELMEVEX.Data.DB.Entity.Schema;
 using ELMEVEX.Sql;
 using Allaren.API.DTO.Media;
 using TalteZa.Data;
-using TalteZa.Services;
-using static ELMEVEX.Shorthand;
 
 namespace TalteZa.Entities
 {

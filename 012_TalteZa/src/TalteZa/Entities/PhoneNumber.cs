@@ -3,7 +3,7 @@ using TalteZa.Data;
 using TalteZa.Entities.Core;
 using Vendo.API.DTO;
 using ELMEVEX.Data.DB.Entity.Schema;
-using DataAPITypes = Vendo.API.DTO;
+using DataAPITypes = Allaren.API.DTO;
 
 namespace TalteZa.Entities
 {

@@ -1,7 +1,7 @@
 using ELMEVEX.Data.DB.Entity.Schema;
 using ELMEVEX.Sql;
 using TalteZa.Entities.Core;
-using DataAPITypes = Vendo.API.DTO;
+using DataAPITypes = Allaren.API.DTO;
 
 namespace TalteZa.Entities
 {

@@ -1,5 +1,5 @@
 using System.ComponentModel;
-using ELMEVEX.UI.Attributes;
+using FenraNix.UI.Annotations;
 using TalteZa.Resources;
 
 namespace TalteZa.Entities

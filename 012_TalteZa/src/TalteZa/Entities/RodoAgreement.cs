@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Vendo.API.DTO;
 using TalteZa.Entities.Core;
-using TalteZa.Enum;
 
 namespace TalteZa.Entities
 {

@@ -11,7 +11,6 @@ using TalteZa.XamAndroid.Helpers;
 using Android.Runtime;
 using Android.Content;
 using Java.Lang;
-using Java.Util;
 using Symbol.XamarinEMDK;
 using Symbol.XamarinEMDK.Barcode;
 using ELMEVEX.App.Mobile;

@@ -6,6 +6,8 @@ namespace Allaren.API.DTO
     public enum TypDanychRekordu
     {
         ACoDzialy = 1000,
+        Brak = 0,
+        DrukarkaFiskalna = 1100,
         ANKIETA = 1001,
         Ankieta = 1002,
         Artykul = 8,

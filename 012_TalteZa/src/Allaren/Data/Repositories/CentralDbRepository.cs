@@ -1,5 +1,4 @@
 using ELMEVEX.Data.DB;
-using ELMEVEX.UI.Handlers;
 using Allaren.Logic;
 using ELMEVEX.Data;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ELMEVEX;
 using ELMEVEX.Data;
-using TalteZa.Classes;
 using TalteZa.Entities;
 
 namespace TalteZa.Data.Helpers

@@ -1,5 +1,4 @@
 using System;
-using TalteZa.Classes;
 using TalteZa.Entities;
 
 namespace TalteZa.Data.Helpers

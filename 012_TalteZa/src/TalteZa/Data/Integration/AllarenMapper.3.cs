@@ -9,7 +9,7 @@ using TalteZa.Modules.CashRegisters.ViewModels;
 using TalteZa.Models.ApplicationShortcuts;
 using TalteZa.Models.Chat;
 using TalteZa.Models.CRM;
-using ANKIETY = Ankiety2Plugin.API.DTO;
+using ANKIETY = Allaren.API.DTO.CRM;
 using Allaren.API.DTO.Pracownicy;
 using Allaren.API.DTO.Program.TalteZa;
 using Allaren.API.DTO.Platnosci;

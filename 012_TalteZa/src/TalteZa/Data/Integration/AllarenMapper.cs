@@ -5,8 +5,6 @@ using Allaren.API.DTO.PolaUzytkownika;
 using Allaren.API.DTO.Serwis;
 using TalteZa.Entities;
 using TalteZa.Models.Orders;
-using TalteZa.Models.OrderPosition;
-using TalteZa.Models.Validations;
 using ModelResourceListItem = TalteZa.Models.Orders.ResourceListItemModel;
 using Produkcja = Allaren.API.DTO.Produkcja;
 using Utils = Allaren.API.DTO.Bazowe;

@@ -8,57 +8,21 @@ namespace TalteZa.Data.Integration
 
     using ELMEVEX;
     using ELMEVEX.Data;
-    using ELMEVEX.Data.Integration;
 
     using global::Vendo.API.DB.Common;
     using global::Vendo.API.DTO;
     using global::Vendo.API.DTO.Bazowe;
     using global::Vendo.API.DTO.CRM;
     using global::Vendo.API.DTO.PolaUzytkownika;
-    using global::Vendo.API.DTO.Kategoryzacja;
-    using global::Vendo.API.DTO.Funkcje;
-    using global::Vendo.API.DTO.Handel;
-    using global::Vendo.API.DTO.Logistyka;
-    using global::Vendo.API.DTO.KSH;
-    using global::Vendo.API.DTO.ERP;
     using global::Vendo.API.DTO.Media;
 
     using global::TalteZa.Entities;
-    using global::TalteZa.Entities.Interface;
-    using global::TalteZa.Entities.Kategoryzacja;
-    using global::TalteZa.Entities.KSH;
-    using global::TalteZa.Entities.PaymentForm;
-    using global::TalteZa.Entities.PolaUzytkownika;
-    using global::TalteZa.Entities.PriceGroup;
-    using global::TalteZa.Entities.Rozliczenia;
-    using global::TalteZa.Entities.Konfiguracja.Waluta;
-    using global::TalteZa.Entities.Konfiguracja.Slownik;
-    using global::TalteZa.Entities.Sprzedaz;
-    using global::TalteZa.Entities.Produkcja;
-    using global::TalteZa.Entities.Magazyn;
-    using global::TalteZa.Entities.Konfiguracja;
-    using global::TalteZa.Entities.Stoisko;
     using global::TalteZa.Logic.Models;
 
-    using global::TalteZa.Models.MessagePanel;
-    using global::TalteZa.Models.Konfiguracja;
     using global::TalteZa.Models.CRM;
-    using global::TalteZa.Models.Produkcja;
-    using global::TalteZa.Models.Rozliczenia;
-    using global::TalteZa.Models.Kategoryzacja;
-    using global::TalteZa.Models.PolaUzytkownika;
 
-    using global::Vendo.Core;
-    using global::Vendo.Core.Print;
-    using global::Vendo.Core.Security;
 
-    using global::TalteZa.Common.KSH;
-    using global::TalteZa.Core.Print;
     using global::TalteZa.Models;
-    using global::TalteZa.Models.Focus;
-    using global::TalteZa.Models.KSH;
-    using global::TalteZa.Models.PhotoCollection;
-    using global::TalteZa.Models.Stoisko;
 
     public static partial class VendoMapper
     {

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
-using ELMEVEX.Core.Collections;
-using ELMEVEX.Core.Constants;
 using Vendo.API.DTO;
 using Vendo.API.DTO.Bazowe;
 using Vendo.API.DTO.CRM;
@@ -12,7 +10,6 @@ using Vendo.API.DTO.Produkcja;
 using Vendo.API.DTO.Serwis;
 using TalteZa.Entities;
 using TalteZa.Models.CRM;
-using TalteZa.Modules.Base.EntityCrud;
 using TalteZa.Modules.CRM.Events.ViewModels;
 
 namespace TalteZa.Data.Integration

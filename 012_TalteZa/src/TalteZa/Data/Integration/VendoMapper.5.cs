@@ -1,4 +1,3 @@
-using Zalledor.Common;
 using System;
 using System.Collections.Generic;
 using System.Linq;

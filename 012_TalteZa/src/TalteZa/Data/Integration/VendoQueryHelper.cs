@@ -546,7 +546,7 @@ namespace TalteZa.Data.Integration
                 query.DataDo = filter.End;
                 query.KlientID = filter.ClientId;
                 query.PracownikOdpowiedzialnyID = filter.SupervisorId;
-                query.RodzajID = filter.KindId?.ToSingletonArray();
+                query.RodzajID = filter.KindId;
             }
 
             if (sortSettings.HasValue)
@@ -845,8 +845,8 @@ namespace TalteZa.Data.Integration
                 DokumentyID = ids,
                 RodzajeID = kinds?.Select(x => (int)x).ToArray(),
                 Klienci1ID = buyerClient?.ToSingletonArray(),
-                ZleceniaID = orderId?.ToSingletonArray(),
-                ZdarzeniaID = eventId?.ToSingletonArray(),
+                ZleceniaID = orderId,
+                ZdarzeniaID = eventId,
                 Sortowanie = DokumentZapytanieSortowanie.Data1,
                 SortowanieRosnaco = false,
                 SortowanieDodatkowe = new[] { new DokumentZapytanieSortowanieDTO { Malejaco = true, Pole = DokumentZapytanieSortowanie.Numer } },

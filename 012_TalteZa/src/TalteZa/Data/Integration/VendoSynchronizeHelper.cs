@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using ELMEVEX.Data.DB;
-using ELMEVEX.Utilities.Object;
 using Vendo.API.DTO;
 using Allaren.Data.Integration;
 using TalteZa.Entities;

@@ -5,7 +5,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Threading;
 using ELMEVEX;
-using ELMEVEX.Threading;
+using FenraNix.UI.Threading;
 using Vendo.API.Controllers.VendoUser.CRM;
 using Vendo.API.DTO;
 using Vendo.API.DTO.CRM;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using ELMEVEX.Sql;
 using ELMEVEX.Data.DB;
-using ELMEVEX.Resource.Manager;
 using Vendo.API.DTO;
 using Allaren.Data.Repositories;
 using TalteZa.Entities;

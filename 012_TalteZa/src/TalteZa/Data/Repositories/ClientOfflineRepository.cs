@@ -110,7 +110,7 @@ namespace TalteZa.Data.Repositories
         /// <summary>
         /// Zwraca zestaw danych kontrahenta (kontrahenta, płatnika, odbiorcy).
         /// </summary>
-        public (ClientDocumentInfo payer, ClientDocumentInfo client) GetPaymentInfo(int clientID, bool isBuyer)
+        public (ClientDocumentInfo SellerInfo, ClientDocumentInfo BuyerInfo) GetPaymentInfo(int clientID, bool isBuyer)
         {
             ClientDocumentInfo GetClient()
             {

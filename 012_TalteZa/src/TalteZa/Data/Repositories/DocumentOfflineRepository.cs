@@ -15,7 +15,6 @@ using TalteZa.Modules.Documents.Logic;
 using TalteZa.Modules.Documents.ViewModels;
 using TalteZa.Models;
 using TalteZa.UI.Lists;
-using TalteZa.Entities.Extensions;
 using Allaren.Logic;
 
 namespace TalteZa.Data.Repositories
@@ -107,14 +106,14 @@ namespace TalteZa.Data.Repositories
 
             qs.OrderBy.Add(doct.Id);
 
-            return new DbCursorList<DocumentListItemModel>(this.DbManager.CursorManager.CreateCursor(qs));
+            return new DbCursorList<DocumentListItemModel>(DbManager.CursorManager.CreateCursor(qs));
         }
 
         public decimal? GetCreditLimit(int clientId, int? documentPositionId)
         {
             string documentPositionIdN = documentPositionId == null ? "NULL" : documentPositionId.ToString();
 
-            return this.DbManager.ExecuteScalar<decimal?>(string.Format(
+            return DbManager.ExecuteScalar<decimal?>(string.Format(
                 @"
    WITH payment_info(total_net_value) AS
     ( 
@@ -135,7 +134,7 @@ namespace TalteZa.Data.Repositories
 
         public bool Close(int documentID, string signatureImageBase64)
         {
-            using (var link = this.DbManager.CreateLink())
+            using (var link = DbManager.CreateLink())
             using (var trans = link.Begin())
             {
                 Document document = UnitOfWork.Instance.DocumentRepository.Get(documentID);
@@ -210,12 +209,12 @@ namespace TalteZa.Data.Repositories
         {
             base.OnDeleting(entity);
 
-            using (var link = this.DbManager.CreateLink())
+            using (var link = DbManager.CreateLink())
             using (var trans = link.Begin())
             {
                 var qd = new SqlQueryDelete("tb_document_position");
                 qd.Where.AddEquals(qd.From.Column("document_id"), SqlExpression.Argument(entity.Id));
-                this.DbManager.ExecuteNonQuery(qd);
+                DbManager.ExecuteNonQuery(qd);
 
                 trans.Commit();
             }
@@ -225,13 +224,13 @@ namespace TalteZa.Data.Repositories
         {
             base.OnDeleted(entity);
 
-            using (var link = this.DbManager.CreateLink())
+            using (var link = DbManager.CreateLink())
             using (var trans = link.Begin())
             {
                 var qu = new SqlQueryUpdate("tb_cashregister");
                 qu.Set.Add("document_id", SqlExpression.Argument(null));
                 qu.Where.AddEquals(qu.Table.Column("document_id"), SqlExpression.Argument(entity.Id));
-                this.DbManager.ExecuteNonQuery(qu);
+                DbManager.ExecuteNonQuery(qu);
 
                 if (entity.Id < 0 && entity.EKindId.In(EDocumentKind.Invoice, EDocumentKind.Receipt) && SettingsManager.Current.DocumentsOfflineNumeration)
                 {
@@ -239,7 +238,7 @@ namespace TalteZa.Data.Repositories
 
                     // analogiczny kod w rem_update
                     DocumentHelper.ResolveInfix(SettingsManager.DocumentsNumerationAdditionalInfix);
-                    var number = this.DbManager.GetByKey<DocumentNumber>(DocumentHelper.GenerateNumberPattern(entity.EKindId, entity.Infix));
+                    var number = DbManager.GetByKey<DocumentNumber>(DocumentHelper.GenerateNumberPattern(entity.EKindId, entity.Infix));
 
                     if (number != null && entity.Number == number.NextNumber - 1)
                     {
@@ -269,7 +268,7 @@ namespace TalteZa.Data.Repositories
                     qd.Where.Add(where);
             }
 
-            this.DbManager.ExecuteNonQuery(qd);
+            DbManager.ExecuteNonQuery(qd);
         }
 
         protected override void OnIdChanged(Document entity, int oldId)
@@ -279,7 +278,7 @@ namespace TalteZa.Data.Repositories
             var qu = new SqlQueryUpdate("tb_document_position");
             qu.Set.Add("document_id", SqlExpression.Argument(entity.Id));
             qu.Where.AddEquals(qu.Table.Column("document_id"), SqlExpression.Argument(oldId));
-            this.DbManager.ExecuteNonQuery(qu);
+            DbManager.ExecuteNonQuery(qu);
         }
 
         protected override void OnUpdating(Document entity)
@@ -295,7 +294,7 @@ namespace TalteZa.Data.Repositories
                 entity.Year = DateTime.Now.Year;
 
                 string numberPattern = DocumentHelper.GenerateNumberPattern(entity.EKindId, entity.Infix);
-                var number = this.DbManager.GetByKey<DocumentNumber>(numberPattern);
+                var number = DbManager.GetByKey<DocumentNumber>(numberPattern);
 
                 if (number != null)
                 {

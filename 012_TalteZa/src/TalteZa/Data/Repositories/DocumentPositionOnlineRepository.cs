@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Vendo.API.IntegrationTypes;
 using Vendo.API.DTO.Polaczenia;
 using Vendo.API.DTO.Podmioty;
 using Allaren.Data.Integration;

@@ -6,7 +6,6 @@ using ELMEVEX.Data.DB;
 using ELMEVEX.Sql;
 using Vendo.API.DTO;
 using Vendo.API.DTO.CRM;
-using TalteZa.DataModels;
 using TalteZa.Entities;
 using TalteZa.Models.CRM;
 using TalteZa.UI.Lists;

@@ -12,7 +12,7 @@ namespace TalteZa.Data.Repositories
     public interface IArticleRepository : IRepository<Article>
     {
         IList<ArticleListItemModel> GetArticleList(
-            (int DocumentId, EDocumentKind Kind)? document = null,
+            (int doc, EDocumentKind kind)? document = null,
             int? clientId = null,
             int? warhouseId  = null, 
             int? destinationWarehouse = null, 

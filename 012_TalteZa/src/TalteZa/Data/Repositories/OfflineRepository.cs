@@ -11,6 +11,8 @@ namespace TalteZa.Data.Repositories
 	{
 		private int? m_nextFakeId;
 
+		public virtual TypDanychRekordu? DataType => null;
+
 		/// <inheritdoc/>
 		protected override IDbLink CreateLink()
 		{

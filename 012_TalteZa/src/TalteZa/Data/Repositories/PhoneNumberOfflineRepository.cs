@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ELMEVEX.Data.DB;
-using ELMEVEX.UI.Process;
 using Allaren.API.DTO;
 using Allaren.API.DTO.CRM;
 using Allaren.Data.Repositories;

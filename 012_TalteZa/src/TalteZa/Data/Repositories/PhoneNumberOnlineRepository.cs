@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Allaren.API.DTO;
 using Allaren.API.DTO.CRM;
-using Allaren.API.Extensions;
 using Allaren.Data.Integration;
 using Allaren.Data.Repositories;
 using TalteZa.Data.Integration;

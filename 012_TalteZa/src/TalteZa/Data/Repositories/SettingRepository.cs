@@ -1,10 +1,8 @@
 using ELMEVEX.Sql;
 using ELMEVEX.Data.DB;
-using ELMEVEX.Resource.Manager;
 using ELMEVEX.Data;
 using ELMEVEX.Data.DB.Entity;
 using Allaren.Data.Repositories;
-using TalteZa.Settings;
 using TalteZa.Entities;
 
 namespace TalteZa.Data.Repositories

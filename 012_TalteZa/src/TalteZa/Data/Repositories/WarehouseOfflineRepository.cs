@@ -18,9 +18,7 @@ using Allaren.API.DTO.Wspolne;
 using TalteZa.Modules.CashRegisters.Controllers;
 using TalteZa.Modules.Documents.ViewModels;
 using TalteZa.Models;
-using TalteZa.Entities.Extensions;
 using System;
-using TalteZa.Exceptions;
 
 namespace TalteZa.Data.Repositories
 {

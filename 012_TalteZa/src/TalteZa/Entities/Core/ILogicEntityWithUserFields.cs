@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace TalteZa.Entities.Core
 {
-    public interface ILogicEntityWithUserFields
+    public interface ILogicEntityWithUserFields : ILogicEntity
     {
         IList<UserFieldValue> UserFields { get; set; }
     }

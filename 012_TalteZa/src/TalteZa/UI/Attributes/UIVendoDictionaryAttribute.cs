@@ -99,7 +99,7 @@ namespace TalteZa.UI.Attributes
                 {
                     if (SetValue(ref _searchFilter, value))
                     {
-                        Func<string, bool> filter = FilterBuildHelper.CreateFilter(_searchFilter ?? string.Empty, optimize: true);
+                        Func<string, bool> filter = FilterBuildHelper.CreateFilter(_searchFilter ?? string.Empty, true);
                         var filtered = m_items.Where(x => filter(x.Display ?? string.Empty) || filter(x.Tags ?? string.Empty));
 
                         Items.Clear();

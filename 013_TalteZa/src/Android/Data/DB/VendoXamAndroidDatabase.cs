@@ -1,4 +1,3 @@
-using Android.Database.Sqlite;
 using Mono.Data.Sqlite;
 using System;
 using System.Data.Common;

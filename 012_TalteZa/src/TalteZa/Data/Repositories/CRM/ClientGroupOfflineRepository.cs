@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using ELMEVEX.Data.DB;
-using ELMEVEX.Datasync.Client;
-using TalteZa.Data.Datasync;
 using TalteZa.Entities;
 
 namespace TalteZa.Data.Repositories.CRM

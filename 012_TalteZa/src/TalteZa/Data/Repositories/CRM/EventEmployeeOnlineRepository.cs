@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ELMEVEX.Core;
 using ELMEVEX.Sql;
 using Vendo.API.Controllers.VendoUser.CRM;
 using Vendo.API.DTO;

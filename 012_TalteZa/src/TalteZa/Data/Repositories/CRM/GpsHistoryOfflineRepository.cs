@@ -5,13 +5,12 @@ using Allaren.Data.Repositories;
 using TalteZa.Entities;
 using TalteZa.Models.Gps;
 using Allaren.Logic;
-using X.CRM;
 
 namespace TalteZa.Data.Repositories.CRM
 {
     public class GpsHistoryOfflineRepository : OfflineRepository<GpsHistory, GpsHistoryTable>, IGpsHistoryRepository
     {
-        public ((double, double)? Value, IList<GpsHistoryItemModel> Items) GetGpsHistoryRelativeList(TIDDTO objectTid, TIDDTO relativeObjectTid)
+        public ((double, double)? pinPosition, IList<GpsHistoryItemModel> list) GetGpsHistoryRelativeList(TIDDTO objectTid, TIDDTO relativeObjectTid)
         {
             throw new NotImplementedException();
         }

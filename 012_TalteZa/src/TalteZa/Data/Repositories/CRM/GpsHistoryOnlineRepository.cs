@@ -8,7 +8,6 @@ using TalteZa.Data.Integration;
 using TalteZa.Entities;
 using TalteZa.Models.Gps;
 using Allaren.Logic;
-using X.CRM;
 
 namespace TalteZa.Data.Repositories.CRM
 {
@@ -23,7 +22,7 @@ namespace TalteZa.Data.Repositories.CRM
             return 0;
         }
         
-        public ((double, double)? Value, IList<GpsHistoryItemModel> Items) GetGpsHistoryRelativeList(TIDDTO objectTid, TIDDTO relativeObjectTid)
+        public ((double, double)? pinPosition, IList<GpsHistoryItemModel> list) GetGpsHistoryRelativeList(TIDDTO objectTid, TIDDTO relativeObjectTid)
         {
             var result = ProfileManager.Instance.Api.VendoUserContext.MediaMapy.HistoriaPolozeniaWzgledem(new PolozenieWzgledemZapytanieDTO()
             {

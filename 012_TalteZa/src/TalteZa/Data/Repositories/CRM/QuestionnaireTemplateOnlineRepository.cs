@@ -5,7 +5,6 @@ using TalteZa.Entities;
 using System.Linq;
 using System.Linq.Expressions;
 using Ankiety2Plugin.API.DTO;
-using ELMEVEX.Core;
 using ELMEVEX.Sql;
 using TalteZa.Data.Integration;
 using TalteZa.Models.CRM;

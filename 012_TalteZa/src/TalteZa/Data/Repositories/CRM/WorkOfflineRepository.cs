@@ -5,7 +5,6 @@ using System.Linq;
 using ELMEVEX.Data.DB;
 using ELMEVEX.Sql;
 using Vendo.API.DTO;
-using TalteZa.Common;
 using Allaren.Logic;
 
 namespace TalteZa.Data.Repositories.CRM

@@ -7,7 +7,6 @@ using ELMEVEX.Data.DB;
 using ELMEVEX.Data.DB.Entity;
 using ELMEVEX.Data.DB.Utils;
 using Vendo.API.DTO.Platnosci;
-using TalteZa.Data.Mapping;
 using TalteZa.Data.Settings;
 using TalteZa.Modules.CashRegisters;
 using TalteZa.Modules.CashRegisters.Controllers;

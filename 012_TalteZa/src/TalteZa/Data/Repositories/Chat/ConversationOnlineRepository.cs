@@ -3,7 +3,6 @@ using System.Linq;
 using Vendo.API.DTO.Pracownicy;
 using Allaren.Data.Integration;
 using TalteZa.Data.Integration;
-using TalteZa.Data.Repositories.Profile;
 using TalteZa.Entities;
 using TalteZa.Models.Chat;
 using Allaren.Logic;

@@ -3,26 +3,18 @@ using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
 using Zalledor.Internal.Enums;
-using Zalledor.Internal.MIDDTO.Instancja;
-using ELMEVEX.Core;
 using ELMEVEX.Data.DB;
-using ELMEVEX.Log;
 using ELMEVEX.Sql;
 using ELMEVEX.Utils;
 using Vendo.API.Controllers.VendoUser.Media;
 using Vendo.API.DTO;
 using Vendo.API.DTO.Media;
-using Vendo.Contracts.API.VendoUser.Media;
 using Allaren.Data.Repositories;
 using Allaren.Helpers;
-using TalteZa.Common;
 using TalteZa.Data.Integration;
 using TalteZa.Entities;
 using TalteZa.Models.Media;
-using TalteZa.Models.Resource;
-using TalteZa.Modules.Media.ViewModels;
 using Allaren.Logic;
-using X.Media;
 
 namespace TalteZa.Data.Repositories.Media
 {

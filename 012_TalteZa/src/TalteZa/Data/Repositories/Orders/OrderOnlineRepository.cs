@@ -3,7 +3,6 @@ using System.Linq;
 using System.Collections.Generic;
 
 using ELMEVEX;
-using ELMEVEX.Extensions;
 
 using Allaren.Data.Integration;
 using Allaren.Data.Repositories;

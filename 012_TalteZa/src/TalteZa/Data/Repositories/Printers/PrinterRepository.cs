@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using ELMEVEX.Data.DB;
-using ELMEVEX.Data.DB.Linq;
 using ELMEVEX.Sql;
 using Allaren.Data.Repositories;
 using TalteZa.Entities;

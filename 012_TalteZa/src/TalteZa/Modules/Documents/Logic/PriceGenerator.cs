@@ -346,7 +346,7 @@ public static class PriceGenerator
 					};
 				});
 
-				return DbManager.Execute<ArticleModel>(query, filler: filler);
+				return DbManager.Execute<ArticleModel>(query, null, filler);
 			}
 
 			public IEnumerable<IDiscount> GetDiscounts(int[] articlesIds, int[] articlesGroupsIds, int? clientId, int[] clientsGroupsIds, DiscountsProviderParams parameters)
@@ -454,7 +454,7 @@ public static class PriceGenerator
 					}
 				);
 
-				return DbManager.Execute<DiscountModel>(query, filler: filler);
+				return DbManager.Execute<DiscountModel>(query, null, filler);
 			}
 
 			public IEnumerable<IPrice> GetPrices(params int[] articlesIds)

@@ -1,4 +1,4 @@
-using ELMEVEX.UI.Attributes;
+using FenraNix.UI.Annotations;
 using TalteZa.Resources;
 
 namespace TalteZa.Modules.Documents.ViewModels

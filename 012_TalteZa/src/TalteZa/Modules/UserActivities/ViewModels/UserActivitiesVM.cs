@@ -31,7 +31,7 @@ namespace TalteZa.Modules.UserActivities.ViewModels
                 }
 
                 items.AddRange(from a in UserActivitiesManager.Current.Activities
-                               where FilterBuildHelper.CreateFilter(x ?? string.Empty).Invoke(a.Item3 ?? "")
+                               where FilterBuildHelper.CreateFilter(x ?? string.Empty, true).Invoke(a.Item3 ?? "")
                                select new UserActivityItem(a));
 
                 return items;

@@ -8,6 +8,6 @@ namespace Vendo.API.DTO.Media
         public TypDanychRekordu DataType { get; set; }
         public int ID { get; set; }
         public int? Wysokosc { get; set; }
-        public string ZdjecieNumer { get; set; }
+        public int ZdjecieNumer { get; set; }
     }
 }

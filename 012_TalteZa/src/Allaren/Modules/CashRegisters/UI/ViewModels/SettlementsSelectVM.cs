@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Threading.Tasks;
 using Allaren.API.DTO.Platnosci;
-using Allaren.API.AllarenApiManager;
 using Allaren.Framework;
 using Allaren.Modules.CashRegisters.Data.Entities;
 using Allaren.UI.ViewModels;

@@ -8,7 +8,7 @@ using Allaren.Framework;
 using Allaren.Modules.Documents.Data.Entities;
 using Allaren.Modules.Documents.Logic;
 using Allaren.UI.ViewModels;
-using FenraNix.DB;
+using TalteZa.Data;
 using FenraNix.UI.Annotations;
 
 

@@ -314,7 +314,7 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
         public string Priority
         {
             get => Model.Priority?.ToString() ?? "?";
-            set => SetValue(() => Model.Priority?.ToString() ?? "?", v => Model.Priority = ELMEVEX.DataHelper.TryParse(v, out var i) ? (int?)i : null, value);
+            set => SetValue(() => Model.Priority?.ToString() ?? "?", v => Model.Priority = DataHelper.TryParse<int>(v, out var i) ? (int?)i : null, value);
         }
         public bool PriorityCanRead
         {

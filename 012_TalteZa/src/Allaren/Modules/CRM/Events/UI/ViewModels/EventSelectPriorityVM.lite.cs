@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using Allaren.UI.ViewModels;
-using FenraNix.DB;
 using FenraNix.UI;
 using FenraNix.UI.Annotations;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using Allaren.Data;
 using Allaren.UI.ViewModels;
-using FenraNix.DB;
 using FenraNix.UI;
 using FenraNix.UI.Annotations;
 using Allaren.UI.Attributes;

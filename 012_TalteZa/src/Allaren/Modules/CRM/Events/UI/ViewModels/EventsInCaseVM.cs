@@ -8,7 +8,6 @@ using Allaren.Modules.CRM.Events.Data.Repositories;
 using Allaren.Modules.CRM.Events.UI.Controllers;
 using Allaren.UI.EntityUI;
 using Allaren.UI.ViewModels;
-using FenraNix.DB;
 using FenraNix.UI.Annotations;
 using Allaren.UI.Attributes;
 using Allaren.Framework;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Threading.Tasks;
 using Allaren.Framework;
-using FenraNix.DB;
 using Allaren.Modules.CRM.Events.UI.Controllers;
 using FenraNix.UI.Annotations;
 using Allaren.UI.Controllers;

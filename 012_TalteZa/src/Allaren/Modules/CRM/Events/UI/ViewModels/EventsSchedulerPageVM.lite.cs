@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using Allaren.UI.ViewModels;
-using FenraNix.DB;
 using FenraNix.UI.Annotations;
 using Allaren.UI.Controllers;
 using Allaren.Framework;

@@ -1,0 +1,48 @@
+// Plays Android's part (the other apps of the device): an intent that names no activity of the app (a phone call, an
+// SMS, an e-mail, a map, a web page, the store) would open another app; here it is written as one line, and a start for
+// a result is answered as cancelled, as when the user comes back without choosing.
+using System.Linq;
+using Android.App;
+using Android.Content;
+using Android.Hosting;
+
+namespace AndroidHost;
+
+internal static class ImplicitIntents
+{
+    public static void Handle(ActivityRequest request)
+    {
+        Host.WriteLine("[intent] " + Describe(request.Intent));
+        if (request.RequestCode >= 0)
+            Host.DeliverResult(request, Result.Canceled);
+    }
+
+    public static string Describe(Intent intent)
+    {
+        var data = intent.Data?.ToString();
+        var scheme = intent.Data?.Scheme?.ToLowerInvariant();
+        var extras = string.Join(", ", intent.ExtraValues.Select(e => $"{ShortName(e.Key)}={Text(e.Value)}"));
+        var what = scheme switch
+        {
+            "tel" => "call " + data.Substring(4),
+            "sms" or "smsto" => "SMS to " + data.Substring(scheme.Length + 1),
+            "mailto" => "e-mail to " + data.Substring(7),
+            "geo" or "google.navigation" => "map " + data,
+            "market" => "store " + data,
+            "http" or "https" when data.Contains("maps") => "map " + data,
+            "http" or "https" => "browser " + data,
+            _ when intent.Action?.StartsWith("android.intent.action.SEND") == true => "e-mail/share" + (intent.Type != null ? $" ({intent.Type})" : ""),
+            _ => $"{intent.Action} {data}".Trim(),
+        };
+        return extras.Length == 0 ? what : $"{what} [{extras}]";
+    }
+
+    private static string ShortName(string key) => key.StartsWith("android.intent.extra.") ? key.Substring(21).ToLowerInvariant() : key;
+
+    private static string Text(object value) => value switch
+    {
+        string[] values => string.Join("; ", values),
+        System.Collections.IEnumerable values and not string => string.Join("; ", values.Cast<object>()),
+        _ => value?.ToString(),
+    };
+}

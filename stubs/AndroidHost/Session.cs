@@ -1,0 +1,223 @@
+// Plays Android's part (the user's device): runs the app's activities on its UI thread, starts the activities the app
+// asks for, shows the current screen whenever it changes, and turns the user's text commands into touches, typing and
+// keys, each run on the UI thread and followed by a wait until the screen settles.
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using Android.Hosting;
+using Xamarin.Forms;
+
+namespace AndroidHost;
+
+internal sealed class Session
+{
+    private const string Help = "commands: tap N | type N TEXT | select N ITEM | back | menu | scan CODE | wait [TEXT] | show | start | quit";
+
+    private readonly PlatformDialogs _dialogs = new();
+    private readonly ScreenReader _reader;
+    private readonly BlockingCollection<string> _input = new();
+    private Screen _shown;
+    private Action _launch;
+
+    public Session(AppManifest manifest)
+    {
+        _reader = new ScreenReader(_dialogs, manifest);
+    }
+
+    public void Run(Action launch)
+    {
+        _launch = launch;
+        Host.StartRequested += _ => Host.MainThread.Post(_ => StartActivities(), null);
+        OnUiThread("start", () =>
+        {
+            _dialogs.Subscribe();
+            launch();
+        });
+        new Thread(ReadInput) { IsBackground = true, Name = "input" }.Start();
+
+        Settle(waitForPage: true);
+        Show();
+        while (true)
+        {
+            if (!_input.TryTake(out var line, 250))
+            {
+                // Nothing typed: the app may still change its screen by itself (a page that loads, a timer).
+                if (Read().Text != _shown?.Text)
+                {
+                    Settle();
+                    Show();
+                }
+                continue;
+            }
+            if (line == null)
+                return;
+            Execute(line.Trim());
+            Settle();
+            Show();
+        }
+    }
+
+    private void Execute(string line)
+    {
+        var parts = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+        var command = parts.FirstOrDefault()?.ToLowerInvariant() ?? "show";
+        switch (command)
+        {
+            case "show":
+                return;
+            case "help":
+            case "?":
+                Host.WriteLine(Help);
+                return;
+            case "quit":
+            case "exit":
+                Console.Out.Flush();
+                Environment.Exit(0);
+                return;
+            case "start":
+                // The launcher icon: the app's launcher activity again (after back closed the last one).
+                OnUiThread(line, _launch);
+                return;
+            case "back":
+                OnUiThread(line, () =>
+                {
+                    if (!_dialogs.Cancel())
+                        Host.Back();
+                });
+                return;
+            case "menu":
+                OnUiThread(line, () =>
+                {
+                    _reader.Read();
+                    if (_reader.ToggleMenu == null)
+                        Host.WriteLine("[host] this screen has no menu");
+                    else
+                        _reader.ToggleMenu();
+                });
+                return;
+            case "scan":
+                if (parts.Length < 2)
+                    break;
+                // The scanner reports from its own thread, as the scanner SDKs do.
+                Host.Scan(line.Substring(line.IndexOf(' ') + 1).Trim());
+                return;
+            case "wait":
+                Wait(parts.Length > 1 ? line.Substring(line.IndexOf(' ') + 1).Trim() : null);
+                return;
+            case "tap":
+            case "type":
+            case "select":
+                var item = parts.Length > 1 && int.TryParse(parts[1], out var number) ? _shown?.Find(number) : null;
+                if (item == null)
+                {
+                    Host.WriteLine($"[host] no item {(parts.Length > 1 ? parts[1] : "")} on this screen");
+                    return;
+                }
+                var text = parts.Length > 2 ? parts[2] : "";
+                Action action = command switch
+                {
+                    "tap" => item.Tap,
+                    "type" => item.Type == null ? null : () => item.Type(text),
+                    _ => item.Select != null ? () => item.Select(text) : item.Type == null ? null : () => item.Type(text),
+                };
+                if (action == null)
+                    Host.WriteLine($"[host] [{item.Number}] {item.Kind} cannot be {(command == "tap" ? "tapped" : command == "type" ? "typed into" : "chosen from")}");
+                else
+                    OnUiThread(line, action);
+                return;
+        }
+        Host.WriteLine(Help);
+    }
+
+    // The app starts activities through the host; those that name an activity class are launched on the UI thread.
+    private static void StartActivities()
+    {
+        foreach (var request in Host.RunPendingStarts())
+            ImplicitIntents.Handle(request);
+    }
+
+    private static void OnUiThread(string what, Action action)
+    {
+        try
+        {
+            Host.MainThread.Invoke(action);
+        }
+        catch (Exception e)
+        {
+            while (e is TargetInvocationException or AggregateException && e.InnerException != null)
+                e = e.InnerException;
+            Host.WriteLine($"[host] {what}: {e.GetType().Name}: {e.Message}");
+        }
+    }
+
+    private Screen Read()
+    {
+        try
+        {
+            return Host.MainThread.Invoke(_reader.Read);
+        }
+        catch (Exception e)
+        {
+            var screen = new Screen();
+            screen.Line(0, $"(the screen cannot be read: {e.GetType().Name}: {e.Message})");
+            return screen;
+        }
+    }
+
+    // Waits until the UI thread has run what was posted and the screen stays the same for a moment (at most a few
+    // seconds); at the start, until the app shows its first page.
+    private void Settle(bool waitForPage = false)
+    {
+        var clock = Stopwatch.StartNew();
+        string last = null;
+        var stable = 0;
+        while (clock.ElapsedMilliseconds < (waitForPage ? 120_000 : 15_000))
+        {
+            var text = Read().Text;
+            var hasPage = Host.MainThread.Invoke(() => Host.CurrentActivity is Xamarin.Forms.Platform.Android.FormsAppCompatActivity && Application.Current?.MainPage != null);
+            if (text == last && Host.PendingStarts.IsEmpty)
+                stable++;
+            else
+                stable = 0;
+            last = text;
+            if (stable >= 3 && (!waitForPage || hasPage))
+                return;
+            Thread.Sleep(100);
+        }
+    }
+
+    // wait TEXT: until the screen shows TEXT (30 s); wait: until the screen changes (10 s).
+    private void Wait(string text)
+    {
+        var clock = Stopwatch.StartNew();
+        var before = _shown?.Text;
+        while (clock.ElapsedMilliseconds < (text != null ? 30_000 : 10_000))
+        {
+            var now = Read().Text;
+            if (text != null ? now.Contains(text, StringComparison.CurrentCultureIgnoreCase) : now != before)
+                return;
+            Thread.Sleep(100);
+        }
+        Host.WriteLine(text != null ? $"[host] \"{text}\" did not appear" : "[host] the screen did not change");
+    }
+
+    private void Show()
+    {
+        _shown = Read();
+        Console.WriteLine();
+        Console.Write(_shown.Text);
+        if (!Console.IsInputRedirected)
+            Console.Write("> ");
+    }
+
+    private void ReadInput()
+    {
+        string line;
+        while ((line = Console.ReadLine()) != null)
+            _input.Add(line);
+        _input.Add(null);
+    }
+}
