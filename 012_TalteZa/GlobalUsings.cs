@@ -58,43 +58,41 @@ global using IDbLinkTransaction = ELMEVEX.Data.DB.DbLinkTransaction;
 global using Allaren.Entities;
 global using AllarenListType = TalteZa.UI.Lists.VendoListType;
 
-// Namespaces of the API's DTO set that the callers import under the other name; their types are in the namespaces above.
-namespace Allaren.API.Controllers.AllarenUser.CRM { }
-namespace Allaren.API.DB.Common { }
-namespace Allaren.API.DTO.Att { }
-namespace Allaren.API.DTO.CRM.Kind { }
-namespace Allaren.API.DTO.CRM.Person { }
-namespace Allaren.API.DTO.Common { }
-namespace Allaren.API.DTO.Core { }
-namespace Allaren.API.DTO.Dbms { }
-namespace Allaren.API.DTO.ExWejscie { }
-namespace Allaren.API.DTO.Filter { }
-namespace Allaren.API.DTO.Handel { }
-namespace Allaren.API.DTO.Obsluga { }
-namespace Allaren.API.DTO.Produkty { }
-namespace Allaren.API.DTO.Program.Project { }
-namespace Allaren.API.DTO.Wspolne { }
-namespace Vendo.API.Controllers.VendoUser.CRM { }
-namespace Vendo.API.Controllers.VendoUser.Media { }
-namespace Vendo.API.Controllers.VendoUser.Platnosci { }
-namespace Vendo.API.DTO.BaseTypes { }
-namespace Vendo.API.DTO.CRM.Filters { }
-namespace Vendo.API.DTO.Documents { }
-namespace Vendo.API.DTO.Finance { }
-namespace Vendo.API.DTO.Media.Wydruki { }
-namespace Vendo.API.DTO.Pliki { }
-namespace Vendo.API.DTO.Podmioty { }
-namespace Vendo.API.DTO.Polaczenia { }
-namespace Vendo.API.DTO.Pracownicy.Czasozliczarka { }
-namespace Vendo.API.DTO.Program.Firmy { }
-namespace Vendo.API.DTO.Raporty { }
-namespace Vendo.API.DTO.Repositories { }
-namespace Vendo.API.DTO.Tech { }
-namespace Vendo.API.DTO.Towary { }
-namespace Vendo.API.DTO.TypyKontrolek { }
-namespace Vendo.API.DTO.Ustawienia { }
-namespace Vendo.API.DTO.Uzytkownicy { }
-namespace Vendo.API.DTO.WartosciDowolne { }
-// Namespaces the app's files import under the older product name; their types are in Allaren.Entities.
-namespace Vendo.Entities { }
-namespace Vendo.Entities.Core { }
+global using VendoGuard = ELMEVEX.Utils.Guard;
+global using AllarenGuard = ELMEVEX.Utils.Guard;
+// APPCORE: joins of the app framework (PLAN.md "Names that mean one thing"): "Lite" is TalteZa; the UI attributes the
+// files import as ELMEVEX.UI.Attributes are FenraNix.UI.Annotations'; the old synchronous core's names are FenraNix.UI's.
+global using Lite = TalteZa;
+global using FenraNix.UI.Annotations;
+global using UIManager = FenraNix.UI.UIManager;
+global using UIStyleManager = FenraNix.UI.Styles.UIStyleManager;
+global using UIViewModel = FenraNix.UI.Design.ViewModels.UIViewModel;
+global using ExecutionPlan = FenraNix.UI.Threading.ExecutionPlan;
+global using IterateProgressDelegate = FenraNix.UI.Threading.IterateProgressDelegate;
+// Allaren half (issue 9): the Allaren callers import Allaren.Modules.<M>.Data.Entities; the entities they name stand in TalteZa.Entities.
+global using TalteZa.Entities;
+global using IUICommandStatus = FenraNix.UI.IUICommandStatus;
+global using UICommandStatus = FenraNix.UI.UICommandStatus;
+global using UIAlignment = FenraNix.UI.UIAlignment;
+global using UILayoutAlignment = FenraNix.UI.UILayoutAlignment;
+global using LayoutOptions = FenraNix.UI.UILayoutAlignmentOption;
+global using UIColor = ELMEVEX.UI.StyleColor;
+global using UIColors = ELMEVEX.UI.StyleColors;
+global using UIActionBehavior = FenraNix.UI.Annotations.UICommandBehavior;
+global using IItemLookup = FenraNix.UI.Components.IItemLookup;
+global using VendoListType = TalteZa.UI.Lists.VendoListType;
+global using ILinkResolver = FenraNix.UI.ILinkResolver;
+global using AllarenDictionaryType = Allaren.Data.VendoDictionaryType;
+global using DateTimeRange = FenraNix.UI.DateTimeRange;
+global using DateTimePart = FenraNix.UI.DateTimePrecision;
+global using AppIcons = Allaren.AppIcons;
+global using AppColors = Allaren.AppColors;
+global using AllarenDependencyManager = Allaren.Framework.VendoDependencyManager;
+global using ILinkController = Allaren.Logic.ILinkController;
+global using VendoDependencyExportAttribute = Allaren.Framework.Attributes.VendoDependencyExportAttribute;
+global using AllarenAppPlatformTypes = TalteZa.VendoAppPlatformTypes;
+global using UIAction = FenraNix.UI.UIAction;
+global using AllarenAsyncClassFactory = Allaren.Framework.VendoAsyncClassFactory;
+global using AllarenDataHelper = Allaren.Utils.VendoDataHelper;
+global using UIPlatformKind = FenraNix.UI.UIPlatformKind;
+global using DataStateType = FenraNix.UI.Components.DataStateType;

@@ -353,7 +353,7 @@ namespace FenraNix.UI.Design
             Type type = Type.GetType(name);
             if (type == null)
             {
-                if (name.StartsWith("FenraNix.", StringComparison.Ordinal))
+                if (name.StartsWith("FenraNix.", StringComparison.Ordinal) || name.StartsWith("ELMEVEX.", StringComparison.Ordinal)) // FenraNix.UI also holds ELMEVEX.UI.Attributes (UIStatic)
                     type = typeof(UILayoutAttribute).Assembly.GetType(name);
                 else if (type == null && name.StartsWith("UI", StringComparison.Ordinal))
                     type = typeof(UILayoutAttribute).Assembly.GetType("FenraNix.UI.Annotations." + name);

@@ -5,9 +5,13 @@ namespace FenraNix.UI
     /// </summary>
     public enum DateTimePrecision
     {
-        Day,
-        Week,
-        Month,
-        Year
+        Year = 0,
+        Month = 1,
+        Week = 2,
+        Day = 3,
+        Hour = 4,
+        Minute = 5,
+        Second = 6,
+        Millisecond = 7
     }
 }

@@ -1,56 +1,114 @@
 using System;
-using System.Globalization;
 
 namespace FenraNix.UI
 {
     /// <summary>
-    /// A range relative to today: Size units of Precision, starting Offset units from the current one (0 = this day/week/month/year, -1 = the previous one).
+    /// A date and time range: relative to now (Size units of RangeType, Offset units from the current one: 0 = this day/week/month/year,
+    /// -1 = the previous one), optionally open at its start or end; fixed at now (the last or next Size units up to/from the current
+    /// FixedType unit); custom (two dates); or infinite both ways. GetInterval gives start (inclusive) and end (exclusive).
     /// </summary>
     public readonly struct DateTimeRange : IEquatable<DateTimeRange>
     {
-        public DateTimePrecision Precision { get; }
+        private readonly DateTime _start;
+        private readonly DateTime _end;
+        private readonly bool _isInfinite;
+
+        public DateTimePrecision RangeType { get; }
+        public DateTimePrecision Precision => RangeType;
         public int Offset { get; }
         public int Size { get; }
-
-        public DateTimeRange(DateTimePrecision precision, int offset, int size)
-        {
-            Precision = precision;
-            Offset = offset;
-            Size = Math.Max(1, size);
-        }
+        public bool IsInfinityStart { get; }
+        public bool IsInfinityEnd { get; }
+        public bool IsCustomRange { get; }
+        public bool IsFixedNow { get; }
+        public bool FixedNowForward { get; }
+        public DateTimePrecision FixedType { get; }
 
         /// <summary>
-        /// Start (inclusive) and end (exclusive) of the range for the given day.
+        /// Infinite both ways.
         /// </summary>
-        public (DateTime Start, DateTime End) GetInterval(DateTime today)
+        public DateTimeRange()
         {
-            today = today.Date;
-            DateTime start;
-            switch (Precision)
-            {
-                case DateTimePrecision.Week:
-                    var firstDay = CultureInfo.CurrentCulture.DateTimeFormat.FirstDayOfWeek;
-                    var diff = (7 + (today.DayOfWeek - firstDay)) % 7;
-                    start = today.AddDays(-diff).AddDays(7 * Offset);
-                    return (start, start.AddDays(7 * Size));
-                case DateTimePrecision.Month:
-                    start = new DateTime(today.Year, today.Month, 1).AddMonths(Offset);
-                    return (start, start.AddMonths(Size));
-                case DateTimePrecision.Year:
-                    start = new DateTime(today.Year, 1, 1).AddYears(Offset);
-                    return (start, start.AddYears(Size));
-                default:
-                    start = today.AddDays(Offset);
-                    return (start, start.AddDays(Size));
-            }
+            this = default;
+            _isInfinite = true;
+            IsInfinityStart = true;
+            IsInfinityEnd = true;
+            Size = 1;
+        }
+        public DateTimeRange(DateTimePrecision rangeType, int offset, int size = 1, bool isInfinityStart = false, bool isInfinityEnd = false)
+        {
+            this = default;
+            RangeType = rangeType;
+            Offset = offset;
+            Size = Math.Max(1, size);
+            IsInfinityStart = isInfinityStart;
+            IsInfinityEnd = isInfinityEnd;
+        }
+        public DateTimeRange(DateTime start, DateTime end)
+        {
+            this = default;
+            _start = start;
+            _end = end < start ? start : end;
+            IsCustomRange = true;
+            Size = 1;
+        }
+        public DateTimeRange(DateTimePrecision rangeType, bool fixedNowForward, int size, DateTimePrecision fixedType)
+        {
+            this = default;
+            RangeType = rangeType;
+            Size = Math.Max(1, size);
+            IsFixedNow = true;
+            FixedNowForward = fixedNowForward;
+            FixedType = fixedType;
         }
 
-        public bool Equals(DateTimeRange other) => Precision == other.Precision && Offset == other.Offset && Size == other.Size;
+        public (DateTime Start, DateTime End) GetInterval() => GetInterval(DateTime.Now);
+        public (DateTime Start, DateTime End) GetInterval(DateTime now)
+        {
+            if (IsCustomRange)
+                return (_start, _end);
+            if (_isInfinite)
+                return (DateTime.MinValue, DateTime.MaxValue);
+
+            DateTime start, end;
+            if (IsFixedNow)
+            {
+                var anchor = now.RoundTo(FixedType);
+                if (FixedNowForward)
+                {
+                    start = anchor;
+                    end = anchor.Add(RangeType, Size);
+                }
+                else
+                {
+                    end = anchor.Add(FixedType, 1);
+                    start = end.Add(RangeType, -Size);
+                }
+            }
+            else
+            {
+                start = now.RoundTo(RangeType).Add(RangeType, Offset);
+                end = start.Add(RangeType, Size);
+            }
+
+            return (IsInfinityStart ? DateTime.MinValue : start, IsInfinityEnd ? DateTime.MaxValue : end);
+        }
+
+        public bool Equals(DateTimeRange other) =>
+            RangeType == other.RangeType && Offset == other.Offset && Size == other.Size && IsInfinityStart == other.IsInfinityStart && IsInfinityEnd == other.IsInfinityEnd
+            && IsCustomRange == other.IsCustomRange && _start == other._start && _end == other._end && _isInfinite == other._isInfinite
+            && IsFixedNow == other.IsFixedNow && FixedNowForward == other.FixedNowForward && FixedType == other.FixedType;
         public override bool Equals(object obj) => obj is DateTimeRange other && Equals(other);
-        public override int GetHashCode() => ((int)Precision * 397 ^ Offset) * 397 ^ Size;
+        public override int GetHashCode() => HashCode.Combine(RangeType, Offset, Size, IsCustomRange ? _start : default, IsFixedNow, FixedType);
         public static bool operator ==(DateTimeRange left, DateTimeRange right) => left.Equals(right);
         public static bool operator !=(DateTimeRange left, DateTimeRange right) => !left.Equals(right);
 
-        public override string ToString() => $"{Precision} {Offset:+0;-0;0} x{Size}";
+        public override string ToString()
+        {
+            if (IsCustomRange) return _start + " - " + _end;
+            if (_isInfinite) return "-∞ - ∞";
+            if (IsFixedNow) return $"{(FixedNowForward ? "next" : "last")} {Size} {RangeType} ({FixedType})";
+            return $"{RangeType} {Offset:+0;-0;0} x{Size}";
+        }
     }
 }

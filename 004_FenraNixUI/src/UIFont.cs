@@ -8,6 +8,7 @@ namespace FenraNix.UI
     {
         public static readonly UIFont Default = default;
         public static readonly UIFont Bold = new UIFont(UIFontWeight.Bold);
+        public static readonly UIFont BoldFont = Bold;
         public static readonly UIFont Italic = new UIFont(0, UIFontWeight.Regular, true);
 
         public bool IsDefault => Name is null && FontSize == 0 && Weight == default && IsItalic is null;

@@ -10,4 +10,7 @@ public enum UILayoutAlignment
     End,
     Fill,
     Stretch = Fill,
+    Left = Start,
+    Right = End,
+    BottomLeft = Start,
 }

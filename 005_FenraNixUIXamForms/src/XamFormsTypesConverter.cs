@@ -163,7 +163,7 @@ namespace FenraNix.UI.XamForms
                     };
                 else
                 {
-                    var instance = iconItem.Instances.Find(iconSize, IconSizeSerachMode.NearestBiggerSize);
+                    var instance = iconItem.Instances.Find(iconSize, IconSizeSerachMode.ExactSizeOrLarger);
                     if (instance == null)
                         return null;
 

@@ -2,7 +2,6 @@ using System;
 using System.Threading;
 using Android.Content;
 using Android.Graphics.Drawables;
-using Android.Media;
 using Android.Util;
 using Android.Views;
 using ELMEVEX.UI.XamForms.Android.Themes;
@@ -11,7 +10,6 @@ using FenraNix.UI;
 using FenraNix.UI.Design;
 using FenraNix.UI.Drawing;
 using FenraNix.UI.Resources;
-using FenraNix.UI.Resources.Android;
 using FenraNix.UI.Styles;
 using FenraNix.UI.XamForms;
 using FenraNix.UI.XamForms.Styles;
@@ -35,7 +33,7 @@ namespace ELMEVEX.UI.XamForms.Android
 
         protected override SynchronizationContext GetSynchronizationContext() => global::Android.App.Application.SynchronizationContext;
 
-        protected override FenraNix.UI.Styles.UIThemeManager CreateThemeManager() => new XamAndroidThemeManager();
+        protected override UIThemeManager CreateThemeManager() => new XamAndroidThemeManager();
         protected override IMessageHandler CreateDefaultMessageHandler() => new ToastMessageHandler();
         protected override UIViewResolver CreateViewResolver() => new ELMEVEX.UI.XamForms.Android.Design.XamAndroidViewResolver();
         protected override UIViewModelResolver CreateViewModelResolver() => new ELMEVEX.UI.XamForms.Android.Design.XamAndroidViewModelResolver();

@@ -16,7 +16,7 @@ namespace ELMEVEX.UI.XamForms
         public IDynamicViewManager Manager { get; }
 
         public VisualElement Content { get; private set; }
-        public IControlVisualController VisualController => Content != null ? new XamFormsControlInfo(Content) : null;
+        public IControlVisualController VisualController { get; private set; }
 
         public XamFormsDynamicViewContainer()
         {
@@ -28,6 +28,7 @@ namespace ELMEVEX.UI.XamForms
         public void InsertChild(object child, object childLayoutInfo)
         {
             Content = child as VisualElement;
+            VisualController = Content != null ? new XamFormsControlInfo(Content) : null;
             ContentChanged?.Invoke(this, EventArgs.Empty);
         }
 

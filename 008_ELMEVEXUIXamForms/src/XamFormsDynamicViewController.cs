@@ -24,7 +24,7 @@ namespace ELMEVEX.UI.XamForms
             Guard.ArgumentNotNull(application, "application");
 
             Manager = new DynamicViewManager(this);
-            m_insertContent = x => application.MainPage = x is Page page ? page : new ContentPageControl() { Content = (View)x };
+            m_insertContent = x => application.MainPage = x is Page page ? page : new ContentPageControl(false) { Content = (View)x };
             m_removeContent = x => application.MainPage = null;
         }
 
@@ -44,7 +44,7 @@ namespace ELMEVEX.UI.XamForms
 
             Manager = new DynamicViewManager(this);
             VisualController = new XamFormsControlInfo(page);
-            m_insertContent = x => page.Detail = x is Page ? new NavigationPage((Page)x) { Title = ((Page)x).Title } : (Page)new ContentPageControl() { Content = (View)x };
+            m_insertContent = x => page.Detail = x is Page ? new NavigationPage((Page)x) { Title = ((Page)x).Title } : (Page)new ContentPageControl(false) { Content = (View)x };
             m_removeContent = x => page = null;
         }
 

@@ -3,6 +3,7 @@ namespace ELMEVEX.UI.XamForms
     public enum XamFormsPlatformType
     {
         Android,
-        Ios
+        Ios,
+        Native
     }
 }

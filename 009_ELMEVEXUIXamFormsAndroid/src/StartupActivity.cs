@@ -29,7 +29,7 @@ namespace ELMEVEX.UI.XamForms.Android
         Forms.Init(this, savedInstanceState);
         Xamarin.FormsMaps.Init(this, savedInstanceState);
 
-        XamFormsAndroidPlatform.Initialize();
+        XamFormsAndroidPlatform.Initialize(this);
         OnInitializing();
       });
 

@@ -22,12 +22,6 @@ namespace ELMEVEX.UI.XamForms.Android
             XamFormsPlatform.Initialize(new XamFormsAndroidPlatform());
         }
 
-        public static void Initialize(A.App.Activity startupActivity)
-        {
-            Initialize();
-            MainActivityContext = startupActivity;
-        }
-
         protected override void OnInitialize()
         {
             base.OnInitialize();

@@ -1,5 +1,4 @@
 using ELMEVEX;
-using TalteZa.Data.Print.PrintTemplates;
 using TalteZa.Entities;
 using Allaren.UI.ViewModels;
 

@@ -6,7 +6,7 @@ namespace FenraNix.UI.Runtime
     /// <summary>
     /// A section of a dynamic view seen from its controls: they register child sections for the items they show and run the window's actions.
     /// </summary>
-    public interface ISectionController
+    public interface ISectionController : ICommandExecutor
     {
         UIAppContext AppContext { get; }
 
@@ -15,6 +15,10 @@ namespace FenraNix.UI.Runtime
         void UnregisterSection(object section);
 
         Task<bool> ExecuteLinkAsync(object link);
+        /// <summary>
+        /// A control changed the model from outside the UI flow: the view refreshes later.
+        /// </summary>
+        void RefreshRequestedFromBackground();
 
         Task<bool> ExecuteOkAsync();
         Task<bool> ExecuteCancelAsync();

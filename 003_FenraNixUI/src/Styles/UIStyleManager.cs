@@ -52,6 +52,7 @@ namespace FenraNix.UI.Styles
         public static readonly UIFont Body2Font = new UIFont(Body2FontName);
         public static readonly UIFont Body1Font = new UIFont(Body1FontName);
         public static readonly UIFont CaptionFont = new UIFont(CaptionFontName);
+        public static readonly UIFont BoldFont = UIFont.Bold;
         public static readonly UIFont ButtonFont = new UIFont(ButtonFontName);
 
         private readonly Dictionary<string, UIColor> _knownColors = new Dictionary<string, UIColor>();

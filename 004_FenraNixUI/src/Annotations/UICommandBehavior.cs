@@ -4,6 +4,8 @@ namespace FenraNix.UI.Annotations;
 
 /// <summary>
 /// What the view does around a command: validate, apply or close the window, and whether the command runs after applying or closing.
+/// The older action behaviors (UIActionBehavior) stand here too: those that name these steps are their combinations,
+/// the others are flags of their own that the view builder does not act on.
 /// </summary>
 [Flags]
 public enum UICommandBehavior
@@ -14,4 +16,38 @@ public enum UICommandBehavior
     Close = 4,
     ExecuteAfterApply = 8,
     ExecuteAfterClose = 16,
+
+    // Older names of combinations of the steps above
+    Default = None,
+    AsApply = Apply,
+    SaveView = Apply,
+    Ok = Validate | Apply | Close,
+    OkAndClose = Validate | Apply | Close,
+    AsOkDialog = Validate | Apply | Close,
+    FinishViewModel = Validate | Apply | Close,
+    OkAndNotClose = Validate | Apply,
+    ValidateAndClose = Validate | Close,
+    CloseDialogOk = Apply | Close,
+    CloseDialogCancel = Close,
+    CloseView = Close,
+    CloseForm = Close,
+    RequestCloseForm = Close,
+    GoBack = Close,
+    SimpleCommandWithClose = Close | ExecuteAfterClose,
+
+    // Older flags of their own
+    Choosing = 1 << 5,
+    Clear = 1 << 6,
+    Dialog = 1 << 7,
+    InvokeMethod = 1 << 8,
+    InvokeOnFocusedRow = 1 << 9,
+    Modify = 1 << 10,
+    Omittable = 1 << 11,
+    ProcessData = 1 << 12,
+    ShowAsButton = 1 << 13,
+    DefaultAction = 1 << 14,
+    DefaultOnEnterOrDismissView = 1 << 15,
+    OkAfterCommandChange = 1 << 16,
+    Return = 1 << 17,
+    UseReturnValue = 1 << 18,
 }

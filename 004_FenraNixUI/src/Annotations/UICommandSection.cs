@@ -40,5 +40,22 @@ public enum UICommandSection
     StatusBar = 1 << 26,
     Primary = ToolBarPrimary,
     System = 1 << 29,
+
+    // Older section names of the app, joined to the places above
+    Right = BottomRightControls,
+    ListPage = Toolbar,
+    DefaultListActions = Toolbar,
+    Commands = Toolbar,
+    DataCommands = Toolbar,
+    Local = Toolbar,
+    Details = Toolbar,
+    Table = Node,
+    Inline = InPlace,
+    Edit = EditorFooter,
+    Main = MainMenu,
+    CommonCommands = Menu,
+    GeneralCommands = Menu,
+    Repetitional = Optional,
+    All = Toolbar | Menu | Context,
     None = 1 << 30,
 }

@@ -2,7 +2,7 @@ using System;
 
 namespace FenraNix.UI.Annotations
 {
-    [Obsolete("Please use UICommand.Section at command level.", true)]
+    [Obsolete("Please use UICommand.Section at command level.", false)]
     [AttributeUsage(AttributeTargets.Class)]
     public class UINavigationMenuAttribute : UIAttribute
     {

@@ -1,37 +1,47 @@
 namespace FenraNix.UI.Annotations;
 
+/// <summary>
+/// How a string property is edited: the view builder knows five kinds (plain text, password, e-mail, number, telephone)
+/// shown by a text editor and two (memo, code) shown by a text area; the other names are aliases of these.
+/// </summary>
 public enum UIStringType
 {
-    Default,
-    Text,
-    String = Text,
-    Normal = Text,
-    Password,
-    PasswordText = Password,
-    MultiLine,
-    Multiline = MultiLine,
-    MultiLineText = MultiLine,
-    MultilineText = MultiLine,
-    MultilineWithWordWrap,
-    Memo,
-    LongText,
-    Description,
-    Display,
-    Html,
-    HtmlSource,
-    Code,
-    CodeEditor,
-    CodeWindow,
-    Tsql,
-    Mail,
+    PlainText = 0,
+    Default = PlainText,
+    Text = PlainText,
+    String = PlainText,
+    Normal = PlainText,
+    Textbox = PlainText,
+    Small = PlainText,
+    Display = PlainText,
+    Url = PlainText,
+    Path = PlainText,
+
+    PasswordText = 1,
+    Password = PasswordText,
+
+    Mail = 2,
     EmailText = Mail,
-    Tel,
+
+    Number = 3,
+
+    Tel = 4,
     TelephoneNumberText = Tel,
-    Url,
-    Path,
-    Number,
-    Small,
-    Editor,
-    Textbox,
-    PlainText,
+
+    Memo = 5,
+    MultiLine = Memo,
+    Multiline = Memo,
+    MultiLineText = Memo,
+    MultilineText = Memo,
+    MultilineWithWordWrap = Memo,
+    LongText = Memo,
+    Description = Memo,
+    Editor = Memo,
+
+    Code = 6,
+    CodeEditor = Code,
+    CodeWindow = Code,
+    Tsql = Code,
+    Html = Code,
+    HtmlSource = Code,
 }

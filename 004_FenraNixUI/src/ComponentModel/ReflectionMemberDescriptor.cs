@@ -151,6 +151,12 @@ public abstract class ReflectionMemberDescriptor : IMemberDescriptor
 
         public bool AddValueChanged(object component, EventHandler handler)
         {
+            // The component's "<Property>Changed" event first (as ReflectPropertyDescriptor), else INotifyPropertyChanged.
+            if (component != null && GetChangedEvent(component.GetType()) is { } changedEvent)
+            {
+                changedEvent.AddEventHandler(component, handler);
+                return true;
+            }
             if (component is not INotifyPropertyChanged npc)
                 return false;
             PropertyChangedEventHandler h = (s, e) =>
@@ -166,6 +172,11 @@ public abstract class ReflectionMemberDescriptor : IMemberDescriptor
 
         public bool RemoveValueChanged(object component, EventHandler handler)
         {
+            if (component != null && GetChangedEvent(component.GetType()) is { } changedEvent)
+            {
+                changedEvent.RemoveEventHandler(component, handler);
+                return true;
+            }
             if (component is not INotifyPropertyChanged npc)
                 return false;
             PropertyChangedEventHandler h;
@@ -177,6 +188,14 @@ public abstract class ReflectionMemberDescriptor : IMemberDescriptor
             }
             npc.PropertyChanged -= h;
             return true;
+        }
+
+        private EventInfo GetChangedEvent(Type componentType)
+        {
+            var name = _property.Name + "Changed";
+            var changedEvent = componentType.GetEvent(name, BindingFlags.Public | BindingFlags.Instance)
+                ?? componentType.GetInterfaces().Select(x => x.GetEvent(name)).FirstOrDefault(x => x != null);
+            return changedEvent?.EventHandlerType == typeof(EventHandler) ? changedEvent : null;
         }
     }
 

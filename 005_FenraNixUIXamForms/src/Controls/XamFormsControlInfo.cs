@@ -67,7 +67,7 @@ namespace FenraNix.UI.XamForms.Controls
                 if (!(Control is View v))
                     return ControlLayoutAlignment.None;
                 {
-                    var alignment = new ControlLayoutAlignment(v.HorizontalOptions.Alignment, v.VerticalOptions.Alignment)
+                    var alignment = new ControlLayoutAlignment((UILayoutAlignment)v.HorizontalOptions.Alignment, (UILayoutAlignment)v.VerticalOptions.Alignment)
                     {
                         HorizontalExpands = v.HorizontalOptions.Expands,
                         VerticalExpands = v.VerticalOptions.Expands
@@ -80,8 +80,8 @@ namespace FenraNix.UI.XamForms.Controls
                 if (!(Control is View v))
                     return;
 
-                v.HorizontalOptions = new LayoutOptions(value.HorizontalAlignment, value.HorizontalExpands);
-                v.VerticalOptions = new LayoutOptions(value.VerticalAlignment, value.VerticalExpands);
+                v.HorizontalOptions = new LayoutOptions((LayoutAlignment)value.HorizontalAlignment, value.HorizontalExpands);
+                v.VerticalOptions = new LayoutOptions((LayoutAlignment)value.VerticalAlignment, value.VerticalExpands);
             }
         }
 
@@ -127,10 +127,10 @@ namespace FenraNix.UI.XamForms.Controls
         {
             get
             {
-                if (!IsVisible) return ControlVisibilityState.Unvisible;
-                if (!IsContentVisible) return ControlVisibilityState.VisibleNotFromRoot;
-                if (!IsActive) return ControlVisibilityState.VisibleParentDisabled;
-                return ControlVisibilityState.VisibleAndEnabled;
+                if (!IsVisible) return ControlVisibilityState.Hidden;
+                if (!IsContentVisible) return ControlVisibilityState.HiddenContent;
+                if (!IsActive) return ControlVisibilityState.Visible;
+                return ControlVisibilityState.Active;
             }
         }
 
@@ -182,8 +182,7 @@ namespace FenraNix.UI.XamForms.Controls
                     {
                         if (this.Control is SearchBarControl sb)
                         {
-                            var entry = sb.Children.FirstOrDefault(x => x is EntryControl);
-                            entry?.Focus();
+                            sb.Focus();
                         }
                         else
                             this.Control.Focus();

@@ -20,7 +20,7 @@ namespace FenraNix.UI.XamForms.Design
         protected override LabelPosition GetLabelPosition(UIProperty property)
         {
             if (property.Control is BooleanControlSettings s && !s.ThreeState)
-                return LabelPosition.Right;
+                return LabelPosition.Internal;
 
             return base.GetLabelPosition(property); 
         }

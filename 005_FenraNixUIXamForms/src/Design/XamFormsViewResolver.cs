@@ -70,7 +70,7 @@ namespace FenraNix.UI.XamForms.Design
                 if (Builder.Settings.Container is View)
                 {
                     var btn = new ButtonControl();
-                    var bindings = RegisterRootControl(btn);
+                    var bindings = RegisterRootControl(btn, null);
 
                     if (model.Caption != null)
                     {

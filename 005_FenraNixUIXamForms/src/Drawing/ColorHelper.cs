@@ -4,7 +4,7 @@ namespace FenraNix.UI.XamForms.Drawing
 {
     static class ColorHelper
     {
-        public static Color ChangeBrightness(Color color, double shiftPercent)
+        public static Color ChangeBrightness(this Color color, double shiftPercent)
         {
             var red = color.R;
             var green = color.G;

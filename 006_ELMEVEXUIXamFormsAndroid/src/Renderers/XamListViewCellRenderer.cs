@@ -4,7 +4,7 @@ using Android.Views;
 using FenraNix.UI.XamForms.Controls.Grids;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
-using XView = FenraNix.UI.XamForms.Controls.Grids.XamListViewCell;
+using XView = FenraNix.UI.XamForms.Controls.Grids.ListViewControl.DynamicCell;
 
 namespace ELMEVEX.UI.XamForms.Android.Renderers
 {

@@ -4,7 +4,6 @@ using Android.Text.Method;
 using Android.Views;
 using Android.Widget;
 using FenraNix.UI;
-using FenraNix.UI.UndoRedo;
 using FenraNix.UI.XamForms;
 using FenraNix.UI.XamForms.Controls.Editors;
 using Xamarin.Forms;

@@ -4,7 +4,7 @@ using ELMEVEX.UI.XamForms.Android.Utils;
 using FenraNix.UI.XamForms.Controls.Grids;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
-using XView = FenraNix.UI.XamForms.Controls.Grids.ListStackViewCell;
+using XView = FenraNix.UI.XamForms.Controls.Grids.ListStackViewControl.DynamicCell;
 
 namespace ELMEVEX.UI.XamForms.Android.Renderers
 {

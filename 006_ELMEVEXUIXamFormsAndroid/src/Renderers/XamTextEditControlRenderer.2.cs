@@ -7,7 +7,7 @@ using Android.Widget;
 using FenraNix.UI.Annotations;
 using FenraNix.UI.Controls.Editors;
 using Xamarin.Forms.Platform.Android;
-using XControl = FenraNix.UI.XamForms.Controls.Editors.TextEditControl;
+using XControl = ELMEVEX.UI.XamForms.Controls.Editors.TextEditControl;
 using XPlatform = Xamarin.Forms.Platform.Android.EntryRenderer;
 
 namespace ELMEVEX.UI.XamForms.Android.Renderers

@@ -1,7 +1,7 @@
 using Android.Content;
 using Android.Widget;
 using Xamarin.Forms.Platform.Android;
-using XControl = FenraNix.UI.XamForms.Controls.Editors.TimeSpanEditControl;
+using XControl = ELMEVEX.UI.XamForms.Controls.Editors.TimeSpanEditControl;
 using XPlatform = Xamarin.Forms.Platform.Android.TimePickerRenderer;
 
 namespace ELMEVEX.UI.XamForms.Android.Renderers

@@ -14,6 +14,8 @@ using Xamarin.Forms;
 
 namespace ELMEVEX.UI.XamForms.App
 {
+    using GridLength = Xamarin.Forms.GridLength;
+
     /// <summary>Представляет страницу главного меню</summary>
     public class MenuPage : ContentPage
     {

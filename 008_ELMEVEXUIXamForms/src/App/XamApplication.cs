@@ -10,6 +10,7 @@ using ELMEVEX.UI.XamForms.Controls.Panels;
 using ELMEVEX.Utils;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
+using VisualElement = Xamarin.Forms.VisualElement;
 
 namespace ELMEVEX.UI.XamForms.App
 {
@@ -26,7 +27,6 @@ namespace ELMEVEX.UI.XamForms.App
         private bool m_clearHistory;
 
         public XamApplication(ExportComponentManager manager)
-            : this()
         {
             CommandProvider = new ELMEVEX.App.Commands.AppCommandProvider(manager);
             WindowsProvider = new AppWindowsProvider(manager);
@@ -137,17 +137,17 @@ namespace ELMEVEX.UI.XamForms.App
             {
                 var context = content as UIViewDataContext ?? new UIViewDataContext(content);
                 container = new XamFormsDynamicViewContainer();
-                container.Manager.LinkResolver = LinkResolver;
-                container.Manager.Closing += (s, e) =>
+                if (LinkResolver != null) XamFormsPlatform.Instance.DefaultLinkResolver = LinkResolver;
+                container.Closed += (s, e) =>
                 {
-                    Close(realContent, e.ViewResult);
+                    Close(realContent, ((DynamicViewManager)container.Manager).WindowResult.Result);
                 };
-                container.Manager.Root.ViewContext = context;
+                container.Manager.Source = context;
                 content = container.Content;
                 page = content as Page;
                 container.ContentChanged += (s, e) =>
                 {
-                    var oldContent = content as Page;
+                    var oldContent = (content ?? page) as Page;
                     if (oldContent == null)
                         throw new NotSupportedException();
                     var newContent = container.Content as Page;
@@ -163,11 +163,11 @@ namespace ELMEVEX.UI.XamForms.App
                 };
             }
             if (page == null)
-                page = new ContentPageControl
+                page = new ContentPageControl(false)
                 {
                     Content = (View)content,
                     Title = realContent?.ToString() ?? string.Empty,
-                    Padding = new Thickness(10),
+                    Padding = new FenraNix.UI.Thickness(10),
                 };
             if (container != null)
                 page.SetValue(PageContainerProperty, container);
@@ -278,7 +278,7 @@ namespace ELMEVEX.UI.XamForms.App
                     if (viewContext == null)
                         return false;
                     if (viewContext == context || viewContext.Model == context) return true;
-                    return viewContext.Controller == context;
+                    return viewContext.Controllers.Contains(context);
                 });
             if (closingPageResult == null)
                 return true;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
+using FenraNix.UI.XamForms;
 using FenraNix.UI.XamForms.Extensions;
 using FenraNix.UI.Styles;
 
@@ -189,7 +190,7 @@ namespace ELMEVEX.UI.XamForms.Styles
 
             if (XamFormsPlatform.Instance.Type == XamFormsPlatformType.Ios)
             {
-                yield return new Style(typeof(ELMEVEX.UI.XamForms.Controls.Common.ButtonControl))
+                yield return new Style(typeof(FenraNix.UI.XamForms.Controls.Common.ButtonControl))
                 {
                     ApplyToDerivedTypes = false,
                     Setters =
@@ -204,7 +205,7 @@ namespace ELMEVEX.UI.XamForms.Styles
             }
             else
             {
-                yield return new Style(typeof(ELMEVEX.UI.XamForms.Controls.Common.ButtonControl))
+                yield return new Style(typeof(FenraNix.UI.XamForms.Controls.Common.ButtonControl))
                 {
                     ApplyToDerivedTypes = false,
                     Setters =
@@ -218,7 +219,7 @@ namespace ELMEVEX.UI.XamForms.Styles
                 };
             }
 
-            yield return new Style(typeof(ELMEVEX.UI.XamForms.Controls.Common.FloatingActionButtonControl))
+            yield return new Style(typeof(FenraNix.UI.XamForms.Controls.Common.FloatingActionButtonControl))
             {
                 ApplyToDerivedTypes = false,
                 Setters =
@@ -230,7 +231,7 @@ namespace ELMEVEX.UI.XamForms.Styles
                         },
                     new Setter
                     {
-                        Property = Controls.Common.ButtonControl.ColorProperty,
+                        Property = FenraNix.UI.XamForms.Controls.Common.ButtonControl.ColorProperty,
                         Value = new DynamicResource("@primary")
                     },
                 }

@@ -2,9 +2,9 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
-using ELMEVEX.ComponentModel;
+using FenraNix.UI.ComponentModel;
 using ELMEVEX.Drawing;
-using ELMEVEX.UI.Attributes;
+using FenraNix.UI.Annotations;
 using ELMEVEX.Utils;
 
 namespace ELMEVEX.UI.XamForms.Utils
@@ -25,7 +25,7 @@ namespace ELMEVEX.UI.XamForms.Utils
         string[] _groupDisplayName;
 
         public IMemberDescriptor Member { get; }
-        public string Name => Member.MemberName;
+        public string Name => Member.Name;
         public Type ResourceType
         {
             get
@@ -53,7 +53,7 @@ namespace ELMEVEX.UI.XamForms.Utils
                     if (type != null)
                     {
                         var att = Member.GetAttribute<UIDisplayAttribute>();
-                        _displayName = GetResourceValue(type, new[] { att?.CustomResourceName, Name }.FirstNotNullOrEmpty(), true);
+                        _displayName = GetResourceValue(type, DataHelper.FirstNotNullOrEmpty(att?.ResourceName, Name), true);
                     }
 
                     if (_displayName == null)
@@ -165,7 +165,7 @@ namespace ELMEVEX.UI.XamForms.Utils
             if (icon == null)
                 return null;
 
-            return icon.GetImage(Name);
+            return icon.GetIcon(Name);
         }
 
         public object GetImage(IImageProvider imageProvider)
@@ -177,7 +177,7 @@ namespace ELMEVEX.UI.XamForms.Utils
             if (icon.ResourceType == null && icon.ResourceName != null && imageProvider != null)
                 return imageProvider.GetImage(icon.ResourceName);
 
-            return icon.GetImage(Name);
+            return icon.GetIcon(Name);
         }
 
         public object GetImage(int size)
@@ -186,7 +186,7 @@ namespace ELMEVEX.UI.XamForms.Utils
             if (icon == null)
                 return null;
 
-            return icon.GetImage(Name, (IconSize)size);
+            return icon.GetIcon(Name);
         }
 
         string GetResourceValue(Type resourceType, string propertyName, bool withTypeName)

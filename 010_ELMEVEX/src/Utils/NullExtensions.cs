@@ -21,5 +21,13 @@ namespace ELMEVEX.Utils
             if (value != null)
                 action();
         }
+
+        /// <summary>
+        /// <paramref name="func"/>(<paramref name="value"/>) when the value is not null, else <paramref name="defaultValue"/>.
+        /// </summary>
+        public static TResult WhenNotNull<T, TResult>(this T value, Func<T, TResult> func, TResult defaultValue = default(TResult))
+        {
+            return value != null ? func(value) : defaultValue;
+        }
     }
 }

@@ -21,7 +21,6 @@ namespace Allaren
     using Allaren.Modules.CRM.Events.Logic;
     using Allaren.Modules.Profiles.Logic;
     using Allaren.Styles;
-    using Allaren.Styles.Dark;
     using Allaren.UI.ViewModels;
 
     public static class AllarenAppContext

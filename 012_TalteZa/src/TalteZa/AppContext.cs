@@ -7,7 +7,6 @@ using System.Linq;
 using ELMEVEX;
 using ELMEVEX.Data;
 using ELMEVEX.UI;
-using ELMEVEX.UI.Design;
 using ELMEVEX.App.Mobile;
 
 using Allaren.Data;

@@ -5,7 +5,6 @@ using Xamarin.Forms;
 using ELMEVEX.UI;
 using ELMEVEX.UI.XamForms;
 using ELMEVEX.UI.Attributes;
-using ELMEVEX.UI.Design;
 
 using Allaren.UI;
 using Allaren.UI.ViewModels;

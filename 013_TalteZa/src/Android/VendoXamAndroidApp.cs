@@ -123,9 +123,9 @@ namespace TalteZa.Android
             {
                 InitializeExceptionsEvents();
     
-                if (!XamFormsPlatform.Initialized)
+                if (!XamFormsPlatform.IsInitialized)
                 {
-                    XamFormsAndroidPlatform.Initialize();
+                    XamFormsAndroidPlatform.Initialize(null);
                 }
     
                 InitializePlatform();

@@ -3,8 +3,6 @@ using System;
 using ELMEVEX.App;
 using ELMEVEX.App.Windows;
 using ELMEVEX.ComponentModel.Composition;
-using ELMEVEX.UI.Windows;
-using Allaren.UI.States;
 using Allaren.UI.Windows;
 
 namespace Allaren

@@ -43,7 +43,7 @@ namespace FenraNix.UI.Controls.BindingWrappers
 
                 _detail = value;
                 _detailSection = Show(_detailSection, value, "Detail");
-                Control.Detail = _detailSection.Container;
+                Control.Detail = (_detailSection.Container as DetailContainer)?.Inner ?? _detailSection.Container;
             }
         }
 
@@ -60,9 +60,29 @@ namespace FenraNix.UI.Controls.BindingWrappers
             if (model == null || SectionController == null)
                 return default;
 
-            var container = Control.VisualController.Platform.ControlFactory.CreateContentControl();
+            var content = Control.VisualController.Platform.ControlFactory.CreateContentControl();
+            IContentControl container = id == "Detail" ? new DetailContainer(content) : content;
             var section = SectionController.RegisterSection(SectionRootId, container, id, model);
             return (container, section);
+        }
+
+        /// <summary>
+        /// The container of the detail view: the platform's content control, known by its type to platforms that lay the detail out differently.
+        /// </summary>
+        public sealed class DetailContainer : IContentControl
+        {
+            public IContentControl Inner { get; }
+            public IControlVisualController VisualController => Inner.VisualController;
+            public object Content
+            {
+                get => Inner.Content;
+                set => Inner.Content = value;
+            }
+
+            public DetailContainer(IContentControl inner)
+            {
+                Inner = inner ?? throw new ArgumentNullException(nameof(inner));
+            }
         }
 
         void IControlWithCleanupBindings.CleanupBindings()

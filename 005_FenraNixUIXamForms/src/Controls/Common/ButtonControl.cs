@@ -7,6 +7,8 @@ namespace FenraNix.UI.XamForms.Controls.Common
 {
     public class ButtonControl : Button, IButtonControl
     {
+        public static readonly BindableProperty ColorProperty = BindableProperty.Create("ButtonColor", typeof(Color), typeof(ButtonControl), Xamarin.Forms.Color.Default, propertyChanged: (b, o, n) => ((ButtonControl)b).BackgroundColor = (Color)n);
+
         private object _icon;
         private UIFont _font;
         private UIColor _color;

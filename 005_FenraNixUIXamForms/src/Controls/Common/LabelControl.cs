@@ -60,6 +60,7 @@ namespace FenraNix.UI.XamForms.Controls.Common
         public IDisplayProvider DisplayProvider { get; set; }
         public ILinkProvider LinkProvider { get; set; }
         public virtual object LinkValue { get; set; }
+        public bool IsLabel { get; set; } = true;
         public bool IsLink
         {
             get => _isLink;

@@ -246,7 +246,7 @@ namespace FenraNix.UI.XamForms.Controls.Grids
                         var label = new Label
                         {
                             FontAttributes = FontAttributes.Bold,
-                            TextColor = backgroundColor.Luminosity > 0.5 ? XamFormsTypesConverter.ToColor(FenraNix.UI.Controls.UIColors.Primary) : XamFormsTypesConverter.ToColor(FenraNix.UI.Styles.UIStyleManager.SecondaryTextColor),
+                            TextColor = backgroundColor.Luminosity > 0.5 ? XamFormsTypesConverter.ToColor(UIColors.Primary) : XamFormsTypesConverter.ToColor(FenraNix.UI.Styles.UIStyleManager.SecondaryTextColor),
                             VerticalTextAlignment = TextAlignment.Center,
                             HorizontalTextAlignment = TextAlignment.Center,
                             HorizontalOptions = LayoutOptions.Fill,
@@ -305,7 +305,7 @@ namespace FenraNix.UI.XamForms.Controls.Grids
         }
         private List<GroupModel> CreateGroupDataSource(object dataSource, string member)
         {
-            var p = FenraNix.Utils.TypeUtils.GetProperty(FenraNix.Utils.CollectionHelper.GetItemType(dataSource), member, false, false);
+            var p = TypeUtils.GetProperty(CollectionHelper.GetItemType(dataSource), member, false, false);
             if (p == null)
                 return null;
             if (dataSource is FenraNix.UI.Components.ILazyList lazyList)
@@ -514,7 +514,7 @@ namespace FenraNix.UI.XamForms.Controls.Grids
                         if (Equals(targetValue, sourceValue))
                             continue;
 
-                        var converted = FenraNix.Utils.DataHelper.TryChangeTypeDefault(sourceValue, viewBinding.TargetMember.Type);
+                        var converted = DataHelper.TryChangeTypeDefault(sourceValue, viewBinding.TargetMember.Type);
                         viewBinding.TargetMember.Setter?.Invoke(viewBinding.Control, converted);
                     }
                 }
@@ -685,28 +685,28 @@ namespace FenraNix.UI.XamForms.Controls.Grids
                 View view = image == null ? new FenraNix.UI.XamForms.Controls.Common.LabelControl
                     {
                         Text = text,
-                        TextColor = XamFormsTypesConverter.ToColor(FenraNix.UI.Controls.UIColors.White),
-                        VerticalTextAlignment = FenraNix.UI.Controls.UIAlignment.Center,
-                        HorizontalTextAlignment = FenraNix.UI.Controls.UIAlignment.Center,
+                        TextColor = XamFormsTypesConverter.ToColor(UIColors.White),
+                        VerticalTextAlignment = UIAlignment.Center,
+                        HorizontalTextAlignment = UIAlignment.Center,
                         VerticalOptions = LayoutOptions.Fill,
                         HorizontalOptions = LayoutOptions.Fill,
                     }
                     : new Image
                     {
-                        Source = XamFormsTypesConverter.ToImage(image, UIIconSize.Standard, XamFormsTypesConverter.ToColor(FenraNix.UI.Controls.UIColors.White)),
+                        Source = XamFormsTypesConverter.ToImage(image, UIIconSize.Standard, XamFormsTypesConverter.ToColor(UIColors.White)),
                         WidthRequest = 24,
                         HeightRequest = 24,
                         VerticalOptions = LayoutOptions.Center,
                         HorizontalOptions = LayoutOptions.Center
                     };
                 var grid = new FenraNix.UI.XamForms.Controls.Layouts.GridLayoutControl();
-                grid.RowDefinitions.Add(grid.CreateRowDefinition(GridLength.Star));
-                grid.ColumnDefinitions.Add(grid.CreateColumnDefinition(GridLength.Star));
+                grid.RowDefinitions.Add(grid.CreateRowDefinition(ELMEVEX.UI.GridLength.Star));
+                grid.ColumnDefinitions.Add(grid.CreateColumnDefinition(ELMEVEX.UI.GridLength.Star));
 
                 grid.Padding = new Thickness(image != null ? 16 : 4, 0, image != null ? 16 : 4, 0);
                 grid.BackgroundColor = XamFormsTypesConverter.ToColor(backgroundColor);
                 grid.WidthRequest = image != null ? 40 : 64;
-                grid.InsertChild(view, 0, 0);
+                grid.InsertChild(view, 0, 0, 1, 1);
                 return grid;
             }
 

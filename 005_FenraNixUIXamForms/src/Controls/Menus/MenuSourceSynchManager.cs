@@ -16,16 +16,17 @@ namespace FenraNix.UI.XamForms.Controls.Menus
     {
         private IList<MenuSourceItem> _items = Array.Empty<MenuSourceItem>();
         private readonly List<MenuSourceItem> _observed = new List<MenuSourceItem>();
-        private readonly Dictionary<MenuSourceItem, IButtonControl> _buttons = new Dictionary<MenuSourceItem, IButtonControl>();
+        private readonly Dictionary<MenuSourceItem, IButton> _buttons = new Dictionary<MenuSourceItem, IButton>();
 
         public Action RefreshAction { get; set; }
         public IList<MenuSourceItem> TopItems { get; private set; } = new List<MenuSourceItem>();
         public IList<MenuSourceItem> MoreItems { get; private set; } = new List<MenuSourceItem>();
 
-        public void Recreate(IList<MenuSourceItem> items, int minimumGroupLevel)
+        public void Recreate(IEnumerable<MenuSourceItem> items, int minimumGroupLevel)
         {
             Clear();
-            _items = minimumGroupLevel > 0 && items != null ? MenuSource.RebuildWithMinimumGroupLevel(items, minimumGroupLevel, (level, list) => new MenuSourceGroup(list)) : items ?? Array.Empty<MenuSourceItem>();
+            var list = items?.ToList() ?? new List<MenuSourceItem>();
+            _items = minimumGroupLevel > 0 ? MenuSource.RebuildWithMinimumGroupLevel(list, minimumGroupLevel, (level, group) => new MenuSourceGroup(group)) : list;
             foreach (var item in _items.Recursive(x => (x as MenuSourceGroup)?.Items ?? Enumerable.Empty<MenuSourceItem>()))
             {
                 item.PropertyChanged += Item_PropertyChanged;
@@ -78,7 +79,7 @@ namespace FenraNix.UI.XamForms.Controls.Menus
             return changed || force;
         }
 
-        public void SynchButton(MenuSourceItem item, IButtonControl button)
+        public void SynchButton(MenuSourceItem item, IButton button)
         {
             button.Icon = item.Icon;
             button.Caption = item.Caption;

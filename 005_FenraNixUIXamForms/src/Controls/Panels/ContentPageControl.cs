@@ -202,7 +202,7 @@ namespace FenraNix.UI.XamForms.Controls.Panels
 
         private class Controller : XamFormsControlInfo
         {
-            private IPageContentWrapper Control => (IPageContentWrapper)bt;
+            private IPageContentWrapper Control => (IPageContentWrapper)base.Control;
 
             public override ControlVisibilityState State => Control.Owner.VisualController.State;
 

@@ -262,7 +262,7 @@ namespace FenraNix.UI.XamForms.Controls.Panels
 
         #endregion
 
-        DockViewType IDockManagerControl.ViewType { get => DockViewType.Locked; set { } }
+        DockViewType IDockManagerControl.ViewType { get => DockViewType.Tabbed; set { } }
         bool IDockManagerControl.ViewLocked { get => true; set { } }
 
         bool IDockPagesControl.AllowPageClose { get => false; set { } }

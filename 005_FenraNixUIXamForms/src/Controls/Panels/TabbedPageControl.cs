@@ -211,7 +211,7 @@ namespace FenraNix.UI.XamForms.Controls.Panels
 
                 UIManager.Post(this, () =>
                 {
-                    foreach (var placeholder in Content.Recursive<Element>(x => ((IElementController)x)?.LogicalChildren).OfType<PlaceholderControl>())
+                    foreach (var placeholder in XamFormsTypesConverter.ToView(Content).Recursive<Element>(x => ((IElementController)x)?.LogicalChildren).OfType<PlaceholderControl>())
                     {
                         placeholder.OnVisibleChanged();
                     }

@@ -149,7 +149,7 @@ namespace FenraNix.UI.XamForms.Controls.Popups
 			}
 			finally
 			{
-				var cancel = plan?.Status == ExecutionStatus.Faulted ? (bool?)null : plan?.Status == ExecutionStatus.Canceled;
+				var cancel = plan?.Status == ExecutionStatus.Fail ? (bool?)null : plan?.Status == ExecutionStatus.Canceled;
 				Dispose();
 				Result = UIBackgroundActionResult.Create(cancel, plan?.Exception);
 				Completed?.Invoke(this, EventArgs.Empty);

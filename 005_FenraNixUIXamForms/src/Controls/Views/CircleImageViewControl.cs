@@ -1,3 +1,4 @@
+using ELMEVEX.UI.XamForms.Controls.Editors;
 using Xamarin.Forms;
 
 namespace FenraNix.UI.XamForms.Controls.Views
@@ -5,15 +6,15 @@ namespace FenraNix.UI.XamForms.Controls.Views
     /// <summary>
     /// An image drawn in a circle (the platform renderer clips it and paints the fill and the border).
     /// </summary>
-    public class CircleImageViewControl : ImageViewControl
+    public class CircleImageViewControl : ImageEditControl
     {
-        public static readonly BindableProperty BorderColorProperty = BindableProperty.Create(nameof(BorderColor), typeof(Color), typeof(CircleImageViewControl), Color.White);
+        public static readonly BindableProperty BorderColorProperty = BindableProperty.Create(nameof(BorderColor), typeof(Xamarin.Forms.Color), typeof(CircleImageViewControl), Xamarin.Forms.Color.White);
         public static readonly BindableProperty BorderThicknessProperty = BindableProperty.Create(nameof(BorderThickness), typeof(float), typeof(CircleImageViewControl), 0f);
-        public static readonly BindableProperty FillColorProperty = BindableProperty.Create(nameof(FillColor), typeof(Color), typeof(CircleImageViewControl), Color.Transparent);
+        public static readonly BindableProperty FillColorProperty = BindableProperty.Create(nameof(FillColor), typeof(Xamarin.Forms.Color), typeof(CircleImageViewControl), Xamarin.Forms.Color.Transparent);
 
-        public Color BorderColor
+        public Xamarin.Forms.Color BorderColor
         {
-            get => (Color)GetValue(BorderColorProperty);
+            get => (Xamarin.Forms.Color)GetValue(BorderColorProperty);
             set => SetValue(BorderColorProperty, value);
         }
         public float BorderThickness
@@ -21,9 +22,9 @@ namespace FenraNix.UI.XamForms.Controls.Views
             get => (float)GetValue(BorderThicknessProperty);
             set => SetValue(BorderThicknessProperty, value);
         }
-        public Color FillColor
+        public Xamarin.Forms.Color FillColor
         {
-            get => (Color)GetValue(FillColorProperty);
+            get => (Xamarin.Forms.Color)GetValue(FillColorProperty);
             set => SetValue(FillColorProperty, value);
         }
         public double Size

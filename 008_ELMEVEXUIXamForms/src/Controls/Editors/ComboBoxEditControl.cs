@@ -7,6 +7,7 @@ using FenraNix.UI.Controls.Editors;
 using Xamarin.Forms;
 
 using FenraNix.UI.Components;
+using FenraNix.UI.ComponentModel;
 using ELMEVEX.UI.ComponentModel;
 
 namespace ELMEVEX.UI.XamForms.Controls.Editors
@@ -143,8 +144,8 @@ namespace ELMEVEX.UI.XamForms.Controls.Editors
                 var modelDescriptor = UIModelDescriptorProvider.Default.CreateFromDataSource(DataSource);
 
                 Func<object, object> func1 = DisplayProvider == null ?
-                    (!string.IsNullOrEmpty(DisplayMember) ? modelDescriptor.Members.FirstOrDefault(x => x.MemberName == DisplayMember)?.Getter : null) ?? ReflectionMemberDescriptor.CreateToStringDescriptor().Getter : (x => DisplayProvider.GetName(x));
-                var func2 = !string.IsNullOrEmpty(ValueMember) ? modelDescriptor.Members.FirstOrDefault(x => x.MemberName == ValueMember)?.Getter : null;
+                    (!string.IsNullOrEmpty(DisplayMember) ? modelDescriptor.Members.FirstOrDefault(x => x.Name == DisplayMember)?.Getter : null) ?? ReflectionMemberDescriptor.CreateToStringProperty().Getter : (x => DisplayProvider.GetName(x));
+                var func2 = !string.IsNullOrEmpty(ValueMember) ? modelDescriptor.Members.FirstOrDefault(x => x.Name == ValueMember)?.Getter : null;
                 func2 = func2 ?? (x => x);
 
                 foreach (var item0 in enumerable)

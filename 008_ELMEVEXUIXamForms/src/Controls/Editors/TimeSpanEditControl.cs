@@ -75,10 +75,10 @@ namespace ELMEVEX.UI.XamForms.Controls.Editors
                 string format = Format;
                 return
                     format == null ? UITimeSpanPrecision.Minutes :
-                    format.EndsWith("fff") ? UITimeSpanPrecision.Milliseconds :
+                    format.EndsWith("fff") ? UITimeSpanPrecision.Millisecond :
                     format.EndsWith("ss") ? UITimeSpanPrecision.Seconds :
                     format.EndsWith("mm") ? UITimeSpanPrecision.Minutes :
-                    UITimeSpanPrecision.Hours;
+                    UITimeSpanPrecision.Hour;
                 }
             set
                 {

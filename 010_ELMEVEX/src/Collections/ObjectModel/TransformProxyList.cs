@@ -26,8 +26,8 @@ namespace ELMEVEX.Collections.ObjectModel
 
         /// <param name="sourceCollection">The source list.</param>
         /// <param name="toProxy">Makes the proxy of a source item.</param>
-        /// <param name="toNewSource">Makes a source item for a proxy added or set to this list.</param>
-        /// <param name="toSource">Finds the source item of a proxy (IndexOf, Contains, Remove).</param>
+        /// <param name="toNewSource">Makes a source item for a proxy added or set to this list when <paramref name="toSource"/> finds none.</param>
+        /// <param name="toSource">Finds the source item of a proxy (IndexOf, Contains, Remove, and Add/Insert/set of a proxy over a source).</param>
         public TransformProxyList(IList<TSource> sourceCollection, Func<TSource, TProxy> toProxy, Func<TProxy, TSource> toNewSource, Func<TProxy, TSource> toSource)
             : this(toProxy, toNewSource, toSource)
         {
@@ -78,6 +78,11 @@ namespace ELMEVEX.Collections.ObjectModel
             return source != null;
         }
 
+
+        private TSource GetOrCreateSource(TProxy proxy)
+        {
+            return TryGetSource(proxy, out TSource source) ? source : m_toNewSource(proxy);
+        }
         #endregion
 
         #region IList<TProxy> Members
@@ -93,7 +98,7 @@ namespace ELMEVEX.Collections.ObjectModel
             get { return m_toProxy(GetSource(index)); }
             set
             {
-                TSource source = m_toNewSource(value);
+                TSource source = GetOrCreateSource(value);
                 if (m_list != null)
                     m_list[index] = source;
                 else
@@ -108,7 +113,7 @@ namespace ELMEVEX.Collections.ObjectModel
 
         public void Insert(int index, TProxy item)
         {
-            TSource source = m_toNewSource(item);
+            TSource source = GetOrCreateSource(item);
             if (m_list != null)
                 m_list.Insert(index, source);
             else
@@ -125,7 +130,7 @@ namespace ELMEVEX.Collections.ObjectModel
 
         public void Add(TProxy item)
         {
-            TSource source = m_toNewSource(item);
+            TSource source = GetOrCreateSource(item);
             if (m_list != null)
                 m_list.Add(source);
             else

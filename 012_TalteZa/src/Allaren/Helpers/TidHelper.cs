@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using ELMEVEX;
-using Allaren.Utils;
 
 namespace Allaren.Helpers
 {

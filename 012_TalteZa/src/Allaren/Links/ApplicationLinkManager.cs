@@ -1,9 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using Zalledor.Logic.Controllers.Translations;
-using FenraNix.ComponentModel;
-using FenraNix.ComponentModel.Composition;
-using FenraNix.Diagnostics;
 using FenraNix.Utils;
 using Allaren.API.DTO;
 using Allaren.UI;

@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel.Composition;
 using Allaren.Utils;
+using Allaren.Logic;
 
 namespace Allaren.Links
 {

@@ -1,15 +1,17 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Web;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Zalledor.Logic.Controllers.Translations;
-using FenraNix.Diagnostics;
 using FenraNix.Utils;
 using Allaren.API.DTO;
 using Allaren.UI.EntityUI;
 using Allaren.Utils;
+using Allaren.Logic;
 
 namespace Allaren.Links
 {
@@ -152,7 +154,7 @@ namespace Allaren.Links
 
             private List<UriArgument> m_arguments;
 
-            public UriObjectMapper(HttpValueCollection nameValues)
+            public UriObjectMapper(NameValueCollection nameValues)
             {
                 m_arguments = new List<UriArgument>();
 

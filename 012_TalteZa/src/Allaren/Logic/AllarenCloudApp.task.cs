@@ -6,47 +6,29 @@ using Allaren.UI;
 
 using ELMEVEX;
 using ELMEVEX.Data;
-using ELMEVEX.Data.Compound;
 using ELMEVEX.Sql;
 using ELMEVEX.UI;
-using ELMEVEX.UI.Handlers;
 using ELMEVEX.UI.XamForms;
-using ELMEVEX.UI.Handlers.XamForms;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using ELMEVEX.Threading;
-using TalteZa.Sql;
-using ELMEVEX.Text;
 using System.Linq;
 using Xamarin.Forms.Internals;
 using System.Collections.Generic;
 using System.Threading;
 using TalteZa.Data.Integration;
 using TalteZa.Device.Helpers;
-using ELMEVEX.Device.Messaging.DeviceInformation;
-using TalteZa.Forms;
 using TalteZa.Data.Settings;
-using Allaren.Data.Integration;
 using Allaren.API.DTO.Program.TalteZa;
-using ELMEVEX.Data.DB.Entity.Query;
 using ELMEVEX.Data.DB.Entity.Schema;
-using ELMEVEX.Diagnostics;
 using ELMEVEX.Utils;
 using TalteZa.Resources;
 using Allaren.Data;
-using Allaren.Data.Services;
 using TalteZa.Data;
 using ELMEVEX.Data.DB;
 using System.Data;
 using Allaren.API.DTO.Program.Project;
 using System.Collections.Concurrent;
-using TalteZa.Data.Ewidencja;
-using TalteZa.Data.Rozliczenia;
-using static TalteZa.Data.Rozliczenia.RozliczenieModelIndexes;
-using TalteZa.Data.Ewidencja.FCStages;
-using Allaren.Data.Repositories.Ewidencja;
-using TalteZa.Visualizers;
 
 namespace Allaren.Logic
 {
@@ -155,6 +137,18 @@ namespace Allaren.Logic
         public string CompanyDarkIcon { get; set; }
         [Column("default_printer_id")]
         public int? DefaultPrinterId { get; set; }
+        public int? AllarenCompanyId { get; set; }
+
+        // the same values under the product's other names (not columns)
+        public int? VendoUserID { get => AllarenUserID; set => AllarenUserID = value; }
+        public int? VendoDepartmentId { get => AllarenDepartmentId; set => AllarenDepartmentId = value; }
+        public string VendoUserName { get => AllarenUserName; set => AllarenUserName = value; }
+        public string VendoUserPassword { get => AllarenUserPassword; set => AllarenUserPassword = value; }
+        public string VendoUserDisplayName { get => AllarenUserDisplayName; set => AllarenUserDisplayName = value; }
+        public string VendoDatabaseHash { get => AllarenDatabaseHash; set => AllarenDatabaseHash = value; }
+        public string VendoUserDatabaseHash { get => AllarenDatabaseHash; set => AllarenDatabaseHash = value; }
+        public string AllarenUserDatabaseHash { get => AllarenDatabaseHash; set => AllarenDatabaseHash = value; }
+
         public Profile() 
         {
             DisplayName = "Allaren";
@@ -295,12 +289,12 @@ namespace Allaren.Logic
                     if (errorCount > 0 && (float)echos.Count / (float)errorCount > 0.3)
                     {
                         Lite.AppContext.IsApiConnectionSlowOrUnstable = true;
-                        UIManager.Post(this, () => UIManager.ShowMessage(this, DataStateType.Warning, "Połączenie z Allaren API może być niestabilne"));
+                        UIManager.Post(this, () => AllarenUIManager.ShowMessage(this, DataStateType.Warning, "Połączenie z Allaren API może być niestabilne"));
                     }
                     else if (CentralSettingsManager.SlowConnectionDefinition > 0 && averageTime > CentralSettingsManager.SlowConnectionDefinition)
                     {
                         Lite.AppContext.IsApiConnectionSlowOrUnstable = true;
-                        UIManager.Post(this, () => UIManager.ShowMessage(this, DataStateType.Warning, $"Czas połączenia z Allaren API wynosi {ToFriendlyRoundtripTimeString(averageTime)}. Praca w trybie online może nie być możliwa"));
+                        UIManager.Post(this, () => AllarenUIManager.ShowMessage(this, DataStateType.Warning, $"Czas połączenia z Allaren API wynosi {ToFriendlyRoundtripTimeString(averageTime)}. Praca w trybie online może nie być możliwa"));
                     }
 
                     if (token?.IsCancellationRequested == true) return;
@@ -394,7 +388,7 @@ namespace Allaren.Logic
                 }
                 catch (Exception ex)
                 {
-                    UIManager.ShowException(this, ex);
+                    AllarenUIManager.ShowException(this, ex);
                     profile.IsMain = oldValue;
                 }
             }
@@ -457,8 +451,8 @@ namespace Allaren.Logic
 
             AllarenUIManager.ShowProgressWindow(null, plan, x =>
             {
-                if (plan.Exception != null) UIManager.Post(null, () => UIManager.ShowException(null, plan.Exception));
-                else UIManager.ShowMessage(null, DataStateType.Information, "Dane do połączenia API są poprawne");
+                if (plan.Exception != null) UIManager.Post(null, () => AllarenUIManager.ShowException(null, plan.Exception));
+                else AllarenUIManager.ShowMessage(null, DataStateType.Information, "Dane do połączenia API są poprawne");
             }
             );
         }

@@ -5,7 +5,8 @@ namespace Allaren.Logic
     {
         Full,
         Trader,
-        Warehouseman
+        Warehouseman,
+        Collector
 
     }
 }

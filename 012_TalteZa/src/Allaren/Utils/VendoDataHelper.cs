@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using Vendo.Core;
+using ELMEVEX;
 
 namespace Allaren.Utils
 {

@@ -2,7 +2,6 @@ using System;
 using ELMEVEX.App.Commands;
 using ELMEVEX.UI;
 using TalteZa.Resources;
-using ELMEVEX.UI.Commands;
 using Allaren.Framework;
 using Allaren.Modules.Profiles;
 

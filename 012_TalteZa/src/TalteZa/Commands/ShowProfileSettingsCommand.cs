@@ -1,7 +1,6 @@
 using System;
 using ELMEVEX.App.Commands;
 using TalteZa.Resources;
-using ELMEVEX.UI.Commands;
 using Allaren.Framework;
 using TalteZa.Modules.Profiles.ViewModels;
 using Allaren.UI;

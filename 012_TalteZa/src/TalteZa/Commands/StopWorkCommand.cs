@@ -2,7 +2,6 @@ using System;
 using ELMEVEX.App.Commands;
 using ELMEVEX.Drawing;
 using ELMEVEX.UI;
-using ELMEVEX.UI.Commands;
 using TalteZa.Modules.CRM.Events.Data;
 using Allaren.Framework;
 

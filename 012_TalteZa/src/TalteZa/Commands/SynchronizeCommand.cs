@@ -2,8 +2,6 @@ using System;
 using ELMEVEX.App.Commands;
 using ELMEVEX.Data;
 using ELMEVEX.UI;
-using ELMEVEX.Core.Localization;
-using ELMEVEX.UI.Commands;
 using TalteZa.Resources;
 using TalteZa.Data.Integration;
 using Allaren.Logic;

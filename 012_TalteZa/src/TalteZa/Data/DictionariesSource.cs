@@ -123,7 +123,7 @@ namespace TalteZa.Data
 
         private IEnumerable<IBasicData> GetEmployeeGroups()
         {
-            Allaren.API.Controllers.VendoUser.Pracownicy.PracownicyController lController = ProfileManager.Instance.Api.VendoUserContext.PracownicyPracownicy;
+            var lController = ProfileManager.Instance.Api.VendoUserContext.PracownicyPracownicy;
             var groups =
                 lController.Grupy(new Allaren.API.DTO.Pracownicy.GrupaZapytanieDTO {ZwracanePola = new[] {"ID", "Nazwa", "Kod"}}, null);
             return
@@ -134,7 +134,7 @@ namespace TalteZa.Data
                     .ToList();
         }
 
-        private IEnumerable<IOrderKind> GetOrderKinds(Zalledor.Internal.Enums.eTypZlecenia? type = null)
+        private IEnumerable<IOrderKind> GetOrderKinds(eTypZlecenia? type = null)
         {
             var lApi = ProfileManager.Instance.Api;
             var kinds = lApi.VendoUserContext.BazoweZlecenia.Rodzaje(new Allaren.API.DTO.Bazowe.ZlecenieRodzajZapytanieDTO { Typ = type }, null);

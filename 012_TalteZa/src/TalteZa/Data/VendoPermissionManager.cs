@@ -35,10 +35,10 @@ namespace TalteZa.Data
         #endregion
 
         #region raw helpers
-        public static bool HasPermission(UprawnienieTyp permission) => ELMEVEX.CollectionExtensions.TryGetValueDefault(SettingsManager.Current.PermissionsWithoutKinds, permission, false);
+        public static bool HasPermission(UprawnienieTyp permission) => CollectionHelper.TryGetValueDefault(SettingsManager.Current.PermissionsWithoutKinds, permission, false);
         public static bool HasPermission(UprawnienieTyp permission, int kind) => SettingsManager.Current.PermissionsWithKinds.TryGetValueDefault(permission, kind, false);
         public static bool HasPermissions(params UprawnienieTyp[] permissions) => permissions.All(HasPermission);
-        public static bool HasPermissionPrevious(UprawnienieTyp permission) => ELMEVEX.CollectionExtensions.TryGetValueDefault(SettingsManager.Previous.PermissionsWithoutKinds, permission, false);
+        public static bool HasPermissionPrevious(UprawnienieTyp permission) => CollectionHelper.TryGetValueDefault(SettingsManager.Previous.PermissionsWithoutKinds, permission, false);
         public static bool HasPermissionPrevious(UprawnienieTyp permission, int kind) => SettingsManager.Previous.PermissionsWithKinds.TryGetValueDefault(permission, kind, false);
         public static bool HasPermissionsPrevious(params UprawnienieTyp[] permissions) => permissions.All(HasPermissionPrevious); 
         #endregion

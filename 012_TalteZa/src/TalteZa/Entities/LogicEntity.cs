@@ -39,5 +39,11 @@ namespace TalteZa.Entities
         {
             m_userChanged = changed;
         }
+
+        /// <summary>Marks the record as changed by the user (the offline repository then records it for synchronization).</summary>
+        public void SetUserChanged()
+        {
+            SetUserChanged(true);
+        }
     }
 }

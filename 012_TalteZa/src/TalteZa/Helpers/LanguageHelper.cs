@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using LiczbyNaSlowaNET;
+using Currency = LiczbyNaSlowaNET.Currency;
 using ELMEVEX;
 
 namespace TalteZa.Helpers {

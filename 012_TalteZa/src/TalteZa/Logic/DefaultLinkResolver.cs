@@ -2,18 +2,16 @@ using System;
 using ELMEVEX.UI;
 using TalteZa.Entities;
 using TalteZa.Logic;
-using TalteZa.Modules.Classifications.Logic;
 using TalteZa.Modules.ObjectStatuses.ViewModels;
 using TalteZa.Modules.Documents.Logic;
+using Allaren.Links;
 using Allaren.UI;
-using ELMEVEX.Data.Validators;
-using TalteZa.Modules.Popups;
 using System.Diagnostics.Contracts;
-using TalteZa.Modules.Admin;
 using TalteZa.Modules.Chat;
 
 namespace TalteZa.Logic {
   public class DefaultLinkResolver : ILinkResolver {
+    UIAction ILinkResolver.Resolve( object linkData ) => Resolve( linkData );
     public Action Resolve( object linkData ) {
       if ( linkData is ObjectStatus ) {
         var status = (ObjectStatus)linkData;

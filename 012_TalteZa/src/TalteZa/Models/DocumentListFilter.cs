@@ -53,7 +53,7 @@ namespace TalteZa.Models
 		public DocumentListFilter()
 		{
 			FilterIntervals interval = FilterIntervals.CurrentMonth;
-			var part = new DateTimeRange(ELMEVEX.DateTimePart.Month, 0);
+			var part = new DateTimeRange(FenraNix.UI.DateTimePrecision.Month, 0);
 			DateTimePart = FilterDateTimePart.Month;
 			DateTimeOffset = 0;
 			IntervalKind = interval;

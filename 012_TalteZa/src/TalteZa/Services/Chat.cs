@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ELMEVEX;
-using ELMEVEX.UI.Infrastructure;
 using TalteZa.Models.Chat;
 using TalteZa.Modules.Chat;
 using TalteZa.Modules.Chat.ViewModels;

@@ -2,7 +2,6 @@ using SignaturePad.Forms;
 using System;
 using System.Collections.Generic;
 using ELMEVEX.UI.Attributes;
-using Allaren.Data.Types.Filter.Types;
 using TalteZa.Device;
 using TalteZa.Entities;
 using TalteZa.UI.ViewModels;

@@ -1,8 +1,6 @@
 using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
-using ELMEVEX.UI.Design;
 using ELMEVEX.App.Windows;
-using ELMEVEX.App.Controls;
 
 using TalteZa.Data.Settings;
 using Allaren.UI;

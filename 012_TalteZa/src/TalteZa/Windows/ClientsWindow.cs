@@ -1,6 +1,5 @@
 using ELMEVEX.App.Mobile;
 using ELMEVEX.App.Windows;
-using Vendo.Core.Windows;
 using TalteZa.Modules.CRM.Clients.ViewModels;
 using TalteZa.Resources;
 using Allaren.UI.Windows;
@@ -10,7 +9,7 @@ namespace TalteZa.Windows
 {
     #region ClientsWindow
 
-    [Framework.VendoAppWindowExport()]
+    [Allaren.Framework.VendoAppWindowExport()]
     public class ClientsWindow : Allaren.UI.Windows.VendoAppWindowBase
     {
         public override string Caption => Names.Clients;
@@ -21,7 +20,7 @@ namespace TalteZa.Windows
 
         public override dynamic CreateContent(IAppWindowContainer container)
         {
-            return new ELMEVEX.UI.Design.Views.UIViewDataContext(new ClientsPageVM());
+            return new FenraNix.UI.UIModelContext(new ClientsPageVM());
         }
     }
 

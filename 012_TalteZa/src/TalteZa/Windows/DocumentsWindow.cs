@@ -2,7 +2,6 @@ using ELMEVEX.App.Mobile;
 using ELMEVEX.App.Windows;
 using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
-using Vendo.Core.Windows;
 using TalteZa.Data;
 using TalteZa.Data.Settings;
 using TalteZa.Entities;
@@ -37,7 +36,7 @@ namespace TalteZa.Windows
 
     #endregion
 
-    [Framework.VendoAppWindowExport()]
+    [Allaren.Framework.VendoAppWindowExport()]
     public class SaleDocumentsWindow : DocumentsWindow
     {
         public override string Caption => Names.SaleDocuments;
@@ -46,7 +45,7 @@ namespace TalteZa.Windows
     }
 
 
-    [Framework.VendoAppWindowExport()]
+    [Allaren.Framework.VendoAppWindowExport()]
     public class PurchaseDocumentsWindow : DocumentsWindow
     {
         public override string Caption => Names.PurchaseDocuments;
@@ -55,7 +54,7 @@ namespace TalteZa.Windows
     }
 
 
-    [Framework.VendoAppWindowExport()]
+    [Allaren.Framework.VendoAppWindowExport()]
     public class WarehouseDocumentsWindow : DocumentsWindow
     {
         public override string Caption => Names.WarehouseDocuments;

@@ -266,8 +266,8 @@ namespace Allaren.Helpers
                 frame.CornerRadius = 20;
                 frame.Margin = new Thickness(20, 0, 20, 20);
                 frame.BackgroundColor = Color.FromHex("#ddd");
-                frame.VerticalOptions = LayoutOptions.End;
-                frame.HorizontalOptions = LayoutOptions.Center;
+                frame.VerticalOptions = Xamarin.Forms.LayoutOptions.End;
+                frame.HorizontalOptions = Xamarin.Forms.LayoutOptions.Center;
                 frame.HasShadow = false;
                 frame.Padding = new Thickness(15);
                 frame.Opacity = 0.8;

@@ -1,6 +1,7 @@
 using System;
 using Allaren.Framework;
 using Allaren.Utils;
+using ELMEVEX.UI.XamForms.App;
 using Xamarin.Forms;
 
 namespace TalteZa.XamForms
@@ -9,7 +10,13 @@ namespace TalteZa.XamForms
     {
         public Application App => Application.Current;
 
-        public override bool IsPhoneDevice => Device.Idiom == TargetIdiom.Phone;
+        public override bool IsPhoneDevice => Xamarin.Forms.Device.Idiom == TargetIdiom.Phone;
+
+        public override VendoAppPlatformTypes PlatformType => Xamarin.Forms.Device.RuntimePlatform == Xamarin.Forms.Device.iOS ? VendoAppPlatformTypes.Ios : VendoAppPlatformTypes.Android;
+
+        public override object ActiveViewModel => (App as XamApplication)?.ActiveViewModel;
+
+        public override bool NavigateToStartupPage() => (App as XamApplication)?.NavigateToStartupPage() ?? false;
 
         public async override System.Threading.Tasks.Task<bool> ShowConfirmation(string title, string message)
             => await App.MainPage.DisplayAlert(title, message, "Tak", "Nie");

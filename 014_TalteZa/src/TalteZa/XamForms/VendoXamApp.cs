@@ -4,21 +4,19 @@ using ELMEVEX.App.Windows;
 using ELMEVEX.UI.XamForms.App;
 using TalteZa.Logic;
 using Allaren.UI;
+using Allaren;
 using Allaren.Logic;
 using TalteZa.Data.Settings;
 using TalteZa.Services;
 using Xamarin.Forms;
-using IApplication = ELMEVEX.App.IApplication;
 using System.Linq;
 
 using EventArgs = System.EventArgs;
 using EventsWindow = TalteZa.Modules.CRM.Events.EventsWindow;
-using AppIcons = Vendo.AppIcons;
 
 using Vendo.API.DTO.Program.TalteZa;
 using TalteZa.Data;
 
-using ELMEVEX.Threading;
 
 using ELMEVEX.UI;
 using Allaren.Collector.Windows;
@@ -40,7 +38,12 @@ namespace TalteZa.XamForms
         {
             LinkResolver = new DefaultLinkResolver();
             WindowsProvider = new AppWindowsProvider(AppComponentsManager.ExportManager);          
+            ActiveViewChanged += (s, e) => VendoAppPlatformCore.Current?.OnActiveViewChanged();
             
+            // the app's themes, one for each mode (AppContext.RefreshTheme picks one)
+            foreach (var theme in new FenraNix.UI.Styles.UITheme[] { new Allaren.Styles.BlueTheme(), new Allaren.Styles.BlueLightTheme(), new Allaren.Styles.IndigoTheme(), new Allaren.Styles.BlueGreyTheme(), new Allaren.Styles.GreyTheme(),
+                new Allaren.Styles.DarkBlueTheme(), new Allaren.Styles.DarkBlueLightTheme(), new Allaren.Styles.DarkIndigoTheme(), new Allaren.Styles.DarkBlueGreyTheme(), new Allaren.Styles.DarkGreyTheme() })
+                FenraNix.UI.UIPlatform.Current.ThemeManager.RegisterTheme(theme);
             AppContext.RefreshTheme();
             AppContext.OnlineModeChanged += (s, e) => {
                 ((AppWindowsProvider)WindowsProvider).RefreshWindows();
@@ -86,7 +89,7 @@ namespace TalteZa.XamForms
                                 InitializeChat();
                                 Task.Run(() => {
                                     UIManager.Post(this, () => {
-                                        action();
+                                        action.ExecuteAsync();
                                     });
                                 });
 

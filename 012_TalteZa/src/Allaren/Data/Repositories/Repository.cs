@@ -42,5 +42,10 @@ namespace Allaren.Data.Repositories
         protected virtual void OnUpdating(TEntity entity)
         {
         }
+
+        /// <summary>Called after a record is written.</summary>
+        protected virtual void OnUpdated(TEntity entity)
+        {
+        }
     }
 }

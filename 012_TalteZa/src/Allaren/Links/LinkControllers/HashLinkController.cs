@@ -1,5 +1,6 @@
 using System.Threading.Tasks;
 using Allaren.API.DTO;
+using Allaren.Logic;
 using Allaren.Standards;
 
 namespace Allaren.Links.LinkControllers

@@ -10,7 +10,6 @@ using Allaren.Data;
 using TalteZa;
 using Allaren.UI;
 using TalteZa.Modules.Profiles.ViewModels;
-using ELMEVEX.UI.Attributes.Data;
 
 namespace Allaren.Modules.Profiles
 {
@@ -37,7 +36,7 @@ namespace Allaren.Modules.Profiles
 
         [UILayout(1)]
         [UIList(ViewType = UIListViewType.Grid,
-            SelectMode = ELMEVEX.UI.Attributes.UIListSelectMode.SelectRow,
+            SelectMode = FenraNix.UI.Annotations.UIListSelectMode.SelectRow,
             EnterCommand = nameof(Enter),
             AddCommand = nameof(ProfilesController.Add),
             DeleteCommand = nameof(ProfilesController.Delete),

@@ -7,7 +7,6 @@ using Allaren.Data.Entities;
 using Allaren.Utils;
 using Allaren.Data;
 using Allaren.UI.ViewModels;
-using FenraNix.UI.Command;
 
 namespace Allaren.UI.Helpers
 {

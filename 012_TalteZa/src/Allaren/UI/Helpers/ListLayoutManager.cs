@@ -16,8 +16,6 @@ using Allaren.UI.ViewModels;
 using Allaren.Utils;
 using FenraNix.UI;
 using FenraNix.UI.Components;
-using FenraNix.UI.ServiceClient.Validation;
-using FenraNix.UI.Themes;
 
 
 namespace Allaren.UI.Helpers

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Threading.Tasks;
 using FenraNix.UI;
 using FenraNix.UI.Annotations;
-using FenraNix.UI.Command;
 using FenraNix.UI.ComponentModel;
 using FenraNix.UI.Components;
 using FenraNix.UI.Controls;

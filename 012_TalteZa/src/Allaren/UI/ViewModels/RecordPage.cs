@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using FenraNix.UI;
 using FenraNix.UI.Annotations;
-using FenraNix.UI.Command;
 using FenraNix.UI.Components;
 using Allaren.Data;
 using Allaren.Data.Entities;

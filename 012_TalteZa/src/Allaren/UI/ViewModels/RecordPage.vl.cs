@@ -1,6 +1,5 @@
 using FenraNix.UI;
 using FenraNix.UI.Annotations;
-using FenraNix.UI.Command;
 using FenraNix.UI.Components;
 using Allaren.Data;
 using Allaren.Data.Entities;

@@ -7,7 +7,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using FenraNix.UI;
 using FenraNix.UI.Annotations;
-using Allaren.ComponentModel.TreeRelationObject;
+using static ELMEVEX.ComponentModel.TreeRelationObject;
 using Allaren.Framework;
 using Allaren.UI.Annotations;
 using Allaren.Utils;

@@ -4,10 +4,8 @@ using ELMEVEX;
 using ELMEVEX.Data;
 using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
-using ELMEVEX.UI.Components;
 using Vendo.API.DTO;
 using Vendo.API.DTO.Interfejsy;
-using TalteZa.Data.Messaging;
 using Allaren.UI.ViewModels;
 using static ELMEVEX.Utils;
 

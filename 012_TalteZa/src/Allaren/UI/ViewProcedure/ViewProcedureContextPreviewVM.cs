@@ -7,7 +7,6 @@ using ELMEVEX;
 using ELMEVEX.ComponentModel;
 using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
-using ELMEVEX.UI.Attributes.Data;
 using ELMEVEX.UI.ComponentModel;
 
 namespace Allaren.UI.ViewProcedure

@@ -2,15 +2,13 @@ using System;
 using System.Linq;
 using Zalledor.UI;
 using ELMEVEX.UI;
-using ELMEVEX.UI.Design;
-using ELMEVEX.UI.Styles;
+using FenraNix.UI.Design;
 using Vendo.API.DTO;
 using Vendo.API.DTO.Interfejsy;
 using TalteZa.Data.Settings;
-using TalteZa.Data.Settings.CentralSettings;
 using Vendo.Styles;
-using ELMEVEX.UI.Design.Models;
-using ELMEVEX.UI.Design.ViewModels.Layout;
+using FenraNix.UI.Design.Models;
+using FenraNix.UI.Design.ViewModels;
 using static ELMEVEX.DataHelper;
 using static ELMEVEX.UI.UIManager;
 

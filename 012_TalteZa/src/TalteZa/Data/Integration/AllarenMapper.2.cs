@@ -18,7 +18,7 @@ namespace TalteZa.Data.Integration
   /// <summary>
   /// Klasa służąca do mapowania obiektów DTO na modele zgodnie z definicją w Allaren.Json.Templates.Lite.
   /// </summary>
-  public static partial class AllarenMapper
+  public static partial class VendoMapper
   {
     #region Dokumenty
 

@@ -18,7 +18,7 @@ using TalteZa.Models.UniversalSearch;
 
 namespace TalteZa.Data.Integration
 {
-    public static partial class AllarenMapper
+    public static partial class VendoMapper
     {
         public static UstawianaWartoscDowolnaDTO CreateUserField((UserFieldDefinition Definition, UserFieldValue[] Values) field)
         {
@@ -161,7 +161,7 @@ namespace TalteZa.Data.Integration
             IsActive = dto.AktualnieZalogowanyAllarenPhone
         };
 
-        public static Status ReadStatus(StatusDlaTypuDanychDTO dto, TypDanychRekordu dataType) => new Status
+        public static Status ReadStatus(this StatusDlaTypuDanychDTO dto, TypDanychRekordu dataType) => new Status
         {
             Id = dto.ID,
             EDataType = dataType,

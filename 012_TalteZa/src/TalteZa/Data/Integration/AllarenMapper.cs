@@ -11,11 +11,11 @@ using Utils = Allaren.API.DTO.Bazowe;
 
 namespace TalteZa.Data.Integration
 {
-    public static partial class AllarenMapper
+    public static partial class VendoMapper
     {
         #region Orders
 
-        public static TalteZa.Models.CRM.OrderListItemModel ReadProductionOrderListItem(Produkcja.ZlecenieProdukcyjneDTO dto)
+        public static TalteZa.Models.CRM.OrderListItemModel ReadProductionOrderListItem(Vendo.API.DTO.Produkcja.ZlecenieProdukcyjneDTO dto)
         {
             return new TalteZa.Models.CRM.OrderListItemModel
             {

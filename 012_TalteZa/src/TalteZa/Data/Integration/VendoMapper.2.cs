@@ -4,7 +4,6 @@ namespace TalteZa.Data.Integration
     using System.Collections.Generic;
     using System.Linq;
 
-    using SignaturePad.Forms;
 
     using ELMEVEX;
     using ELMEVEX.Data;
@@ -58,7 +57,7 @@ namespace TalteZa.Data.Integration
             return value;
         }
 
-        public static ClientDocumentInfo ReadClientPaymentInfo(KlientDTO dto)
+        public static ClientDocumentInfo ReadClientPaymentInfo(this KlientDTO dto)
         {
             var client = new ClientDocumentInfo
             {
@@ -77,7 +76,7 @@ namespace TalteZa.Data.Integration
             return client;
         }
 
-        public static ClientDocumentInfo ReadPayerClientPaymentInfo(KlientDTO dto)
+        public static ClientDocumentInfo ReadPayerClientPaymentInfo(this KlientDTO dto)
         {
             if (dto.PlatnikID <= 0)
             {
@@ -101,7 +100,7 @@ namespace TalteZa.Data.Integration
             return client;
         }
 
-        public static ClientDocumentInfo ReadReceiverClientPaymentInfo(KlientDTO dto)
+        public static ClientDocumentInfo ReadReceiverClientPaymentInfo(this KlientDTO dto)
         {
             if (dto.OdbiorcaID <= 0)
             {
@@ -121,7 +120,7 @@ namespace TalteZa.Data.Integration
             return client;
         }
 
-        public static ClientPerson ReadClientPerson(OsobaKlientaDTO dto)
+        public static ClientPerson ReadClientPerson(this OsobaKlientaDTO dto)
         {
             var linkDto = 
                 dto.Powiazania != null && dto.KlientDomyslnyID.HasValue 
@@ -186,7 +185,7 @@ namespace TalteZa.Data.Integration
             return value;
         }
 
-        public static OsobaKlientaNowaDTO CreateClientPerson(ClientPerson entity)
+        public static OsobaKlientaNowaDTO CreateClientPerson(this ClientPerson entity)
         {
             var link = entity.Connection != null ? new[] { UpdateClientPersonConnection(entity.Connection) } : null;
 
@@ -202,7 +201,7 @@ namespace TalteZa.Data.Integration
             return value;
         }
 
-        public static OsobaKlientaAktualizacjaDTO UpdateClientPerson(ClientPerson entity)
+        public static OsobaKlientaAktualizacjaDTO UpdateClientPerson(this ClientPerson entity)
         {
             var link = entity.Connection != null ? new[] { UpdateClientPersonConnection(entity.Connection) } : null;
 
@@ -239,7 +238,7 @@ namespace TalteZa.Data.Integration
 
         #region Event // Sprawa // Wiadomość
 
-        public static RodoAgreement ReadRodoAgreement(ZgodaRodoDTO dto)
+        public static RodoAgreement ReadRodoAgreement(this ZgodaRodoDTO dto)
         {
             var model = new RodoAgreement
             {
@@ -250,7 +249,7 @@ namespace TalteZa.Data.Integration
             return model;
         }
 
-        public static ZdarzenieNoweDTO CreateEvent(Event model)
+        public static ZdarzenieNoweDTO CreateEvent(this Event model)
         {
             var value = new ZdarzenieNoweDTO
             {
@@ -274,7 +273,7 @@ namespace TalteZa.Data.Integration
             return value;
         }
 
-        public static ZdarzenieAktualizacjaDTO UpdateEvent(Event model)
+        public static ZdarzenieAktualizacjaDTO UpdateEvent(this Event model)
         {
             var value = new ZdarzenieAktualizacjaDTO
             {

@@ -207,7 +207,7 @@ namespace TalteZa.Data.Integration
             };
         }
 
-        public static EmailAddress ReadEmailAddress(AdresEmailDTO dto)
+        public static EmailAddress ReadEmailAddress(this AdresEmailDTO dto)
         {
             return new EmailAddress()
             {
@@ -230,7 +230,7 @@ namespace TalteZa.Data.Integration
             };
         }
 
-        public static AdresEmailPowiazanyNowyDTO CreateEmailAddress(EmailAddress model)
+        public static AdresEmailPowiazanyNowyDTO CreateEmailAddress(this EmailAddress model)
         {
             return new AdresEmailPowiazanyNowyDTO
             {
@@ -243,7 +243,7 @@ namespace TalteZa.Data.Integration
             };
         }
 
-        public static AdresEmailAktualizacjaDTO UpdateEmailAddress(EmailAddress model)
+        public static AdresEmailAktualizacjaDTO UpdateEmailAddress(this EmailAddress model)
         {
             return new AdresEmailAktualizacjaDTO
             {

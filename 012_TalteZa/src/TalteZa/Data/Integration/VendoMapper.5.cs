@@ -15,7 +15,6 @@ using TalteZa.Data.Settings;
 using TalteZa.Entities;
 using TalteZa.Modules.CashRegisters.Controllers;
 using BazoweEnums = Vendo.API.DTO.Bazowe;
-using DokumentySprz = Vendo.API.DTO.DokumentySprz;
 using Pracownicy = Vendo.API.DTO.Pracownicy;
 
 namespace TalteZa.Data.Integration
@@ -24,7 +23,7 @@ namespace TalteZa.Data.Integration
     {
         #region CashRegister
 
-        public static CashRegister ReadCashRegister(API.DTO.Platnosci.PlatnoscDTO dto, int? documentID = null)
+        public static CashRegister ReadCashRegister(Vendo.API.DTO.Platnosci.PlatnoscDTO dto, int? documentID = null)
         {
             dto?.Rozliczenia?.Select(x => x.DokumentID);
             return new CashRegister
@@ -32,7 +31,7 @@ namespace TalteZa.Data.Integration
                 Id = dto.ID,
                 Number = dto.Numer,
                 Amount = dto.Kwota,
-                EType = dto.Typ == API.DTO.Platnosci.PlatnosciTyp.Wplata ? eCashRegisterType.Inflow : eCashRegisterType.Outflow,
+                EType = dto.Typ == Vendo.API.DTO.Platnosci.PlatnosciTyp.Wplata ? eCashRegisterType.Inflow : eCashRegisterType.Outflow,
                 ClientId = dto.KlientID == 0 ? null : dto.KlientID,
                 Description = dto.Opis,
                 EntryDate = dto.DataOperacji,
@@ -78,8 +77,8 @@ namespace TalteZa.Data.Integration
             {
                 DataRozpoczecia = entity.Start ?? new DateTime(0),
                 IloscRBH = (decimal)(entity.Finish.GetValueOrDefault() - entity.Start.GetValueOrDefault()).TotalHours,
-                Pracownik = new API.DTO.SzukanyRekordDTO { ID = entity.EmployeeID },
-                ObiektPowiazanyTID = new API.DTO.TIDDTO { DataType = (API.DTO.TypDanychRekordu)entity.ConnectedObjectDataType, ID = entity.ConnectedObjectID }
+                Pracownik = new Vendo.API.DTO.SzukanyRekordDTO { ID = entity.EmployeeID },
+                ObiektPowiazanyTID = new Allaren.API.DTO.TIDDTO { DataType = (Allaren.API.DTO.TypDanychRekordu)entity.ConnectedObjectDataType, ID = entity.ConnectedObjectID }
             };
         }
 
@@ -99,7 +98,7 @@ namespace TalteZa.Data.Integration
                 Dokladnosc = entity.Accuracy,
                 DokladnoscWysokosci = entity.AltitudeAccuracy,
                 Data = entity.DateTime,
-                Obiekt = new API.DTO.TIDDTO { DataType = (API.DTO.TypDanychRekordu)entity.ConnectedObjectDataType, ID = entity.ConnectedObjectID }
+                Obiekt = new Allaren.API.DTO.TIDDTO { DataType = (Allaren.API.DTO.TypDanychRekordu)entity.ConnectedObjectDataType, ID = entity.ConnectedObjectID }
             };
         }
 

@@ -7,21 +7,17 @@ namespace TalteZa.Data.Integration
     // API
     using DTO = Vendo.API.DTO;
 
-    using DTO_CB = Vendo.API.DTO.CentrumBanku;
     using DTO_CRM = Vendo.API.DTO.CRM;
-    using DTO_ZN = Vendo.API.DTO.Znaki;
 
-    using ViewDef = Vendo.API.DTO.KonfiguracjaUzytkownikaAplikacji.Definicje;
 
     // Lite
     using LData = TalteZa.Data;
     using LEntities = TalteZa.Entities;
-    using MLiczby = LiczbyNaSlowaNET;
 
 
     public static partial class VendoMapper
     {
-        public static LData.Settings.SettingsModel ReadSettings(API.DTO.Program.TalteZa.TalteZaUstawieniaDTO dto)
+        public static LData.Settings.SettingsModel ReadSettings(Allaren.API.DTO.Program.TalteZa.TalteZaUstawieniaDTO dto)
         {
             // Dokumenty
             var supportedDocumentsSettings = dto.WspieraneRodzajeDokumentowUstawienia == null
@@ -78,7 +74,7 @@ namespace TalteZa.Data.Integration
 
             return new LData.Settings.SettingsModel()
             {
-                VendoDatabaseHash = dto.VendoDatabaseHash,
+                AllarenDatabaseHash = dto.AllarenDatabaseHash,
                 ClientDbHash = dto.ClientDbHash,
 
                 BranchId = dto.Pracownik.WartosciDomyslne.OddzialID,
@@ -127,8 +123,8 @@ namespace TalteZa.Data.Integration
 
                 ArticlesListPriceGroup = dto.TowaryListaGrupaCen,
                 ArticlesListGrossPrice = dto.TowaryListaCenaBrutto,
-                ArticlesListMagazineState = dto.TowaryListaStanyMagazynowe,
-                ArticlesListMagazineStateValue = dto.TowaryListaStanyMagazynoweWartosci,
+                ArticlesListMagazineState = (LData.Settings.TalteZaArticlesListMagazineState)dto.TowaryListaStanyMagazynowe,
+                ArticlesListMagazineStateValue = (LData.Settings.TalteZaArticlesListMagazineStateValues)dto.TowaryListaStanyMagazynoweWartosci,
 
                 EnableChat = dto.Chat,
                 EnableCollector = !dto.IgnorujKolektor,
@@ -162,7 +158,7 @@ namespace TalteZa.Data.Integration
                 ArticlesListEnableEan = !dto.TowaryListaIgrnoujEan,
 
                 UserFieldsEnableShowing = !dto.WartosciDowolneIgnorujWyswietlanie,
-                UserFieldsIgnoreShowingForDataTypes = dto.WartosciDowolneIgnorujDlaTypowDanych?.Select(x => (API.DTO.TypDanychRekordu)x).ToArray(),
+                UserFieldsIgnoreShowingForDataTypes = dto.WartosciDowolneIgnorujDlaTypowDanych?.Select(x => (Allaren.API.DTO.TypDanychRekordu)x).ToArray(),
                 ArticlesUserFieldsEnableOnlyWithWwwFlag = dto.TowaryWartosciDowolneWymianaWww,
                 CustomViewDefinition = dto.DefinicjeWidokow,
                 ArticleDimensionsDecimalPlaces = dto.KartaTowaruUslugiFormatowanieWymiarowElementow,
@@ -199,7 +195,7 @@ namespace TalteZa.Data.Integration
 
         }
 
-        public static LEntities.BasicData ReadBasicData(DTO.RekordZNazwaDTO dto, DTO.TypDanychRekordu type)
+        public static LEntities.BasicData ReadBasicData(DTO.RekordZNazwaDTO dto, TypDanychRekordu type)
             => new LEntities.BasicData()
             {
                 Id = dto.ID,
@@ -212,13 +208,13 @@ namespace TalteZa.Data.Integration
             => new LEntities.BasicData()
             {
                 Id = dto.ID,
-                EDataType = API.DTO.TypDanychRekordu.Pracownik,
+                EDataType = Allaren.API.DTO.TypDanychRekordu.Pracownik,
                 Code = dto.Login,
                 Name = dto.Nazwisko + " " + dto.Imie
             };
 
 
-        public static DTO_CRM.KlientNowyDTO CreateClient(LEntities.Client model)
+        public static DTO_CRM.KlientNowyDTO CreateClient(this LEntities.Client model)
             => new DTO_CRM.KlientNowyDTO()
             {
                 Kod = model.Code,
@@ -279,8 +275,8 @@ namespace TalteZa.Data.Integration
             };
 
 
-        public static DTO_CRM.ZmianaDanychKlientaDTO UpdateClient(LEntities.Client model)
-            => new DTO_CRM.ZmianaDanychKlientaDTO()
+        public static DTO.ZmianaDanychKlientaDTO UpdateClient(this LEntities.Client model)
+            => new DTO.ZmianaDanychKlientaDTO()
             {
                 ID = model.Id,
                 NowyKod = model.Code,
@@ -336,7 +332,7 @@ namespace TalteZa.Data.Integration
             };
 
 
-        public static LEntities.Client ReadClient(DTO.CRM.KlientDTO dto)
+        public static LEntities.Client ReadClient(this DTO.CRM.KlientDTO dto)
         {
             const int creditLimitNoLimitValue = 999999999;
 
@@ -404,7 +400,7 @@ namespace TalteZa.Data.Integration
                 IsCertificated = dto.Certyfikowany,
                 CreditLimitToUse = dto.LimitDoWykorzystania,
 
-                UserFields = dto.PolaUzytkownika?.Select(x => ReadUserFieldValue(x, dto.ID, DTO.TypDanychRekordu.KartaKlienta)).ToArray()
+                UserFields = dto.PolaUzytkownika?.Select(x => ReadUserFieldValue(x, dto.ID, TypDanychRekordu.KartaKlienta)).ToArray()
             };
 
             return model;

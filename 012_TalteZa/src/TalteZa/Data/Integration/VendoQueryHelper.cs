@@ -1049,7 +1049,7 @@ namespace TalteZa.Data.Integration
                 {
                     query.MagazynID = warehouseId;
                 }
-                query.BezStanowZerowychWzgledem = SettingsManager.Current.ArticlesListMagazineStateValue == ArticleMagazineStateValue.StanRzeczywisty ? BezStanowZerowychWzgledem.StanRzeczywisty : BezStanowZerowychWzgledem.StanHandlowy;
+                query.BezStanowZerowychWzgledem = SettingsManager.Current.ArticlesListMagazineStateValue == TalteZaArticlesListMagazineStateValues.Real ? BezStanowZerowychWzgledem.StanRzeczywisty : BezStanowZerowychWzgledem.StanHandlowy;
             }
 
             var fieldsToSearch = new List<string> { "Kod", "Nazwa" };
@@ -1412,6 +1412,6 @@ namespace TalteZa.Data.Integration
 
         public static WyszukiwarkaZapytanieDTO GetUniversalSearchQuery(string text) => new WyszukiwarkaZapytanieDTO { Zapytanie = text, ZwracanePolaDodatkowe = UniversalSearchFields };
 
-        public static TalteZaMobilnySzablonWydrukuZapytanieDTO GetMobilePrintTemplatesQuery(TypDanychRekordu? dataType) => new TalteZaMobilnySzablonWydrukuZapytanieDTO { TypDanych = dataType };
+        public static TalteZaMobilnySzablonWydrukuZapytanieDTO GetMobilePrintTemplatesQuery(TypDanychRekordu? dataType = null) => new TalteZaMobilnySzablonWydrukuZapytanieDTO { TypDanych = dataType };
     }
 }

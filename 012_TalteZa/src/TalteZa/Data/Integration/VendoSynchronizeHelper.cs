@@ -13,9 +13,9 @@ namespace TalteZa.Data.Integration
     {
         #region API
 
-        public static void ReadApiArray<TParameter, TResult>(TParameter parameter, Func<TParameter, TResult[]> method, Action<TResult[]> action, Action<int, int> progress = null, CancellationToken? token = null)
+        public static void ReadApiArray<TParameter, TResult>(TParameter parameter, Func<TParameter, TResult[]> method, Action<TResult[]> action, Action<int, int> progress = null, CancellationToken? cancellationToken = null, bool readArchive = false)
         {
-            if (token?.IsCancellationRequested ?? false)
+            if (cancellationToken?.IsCancellationRequested ?? false)
                 return;
 
             using (IDbLink link = DbManager.CreateLink())
@@ -37,19 +37,19 @@ namespace TalteZa.Data.Integration
             }
         }
 
-        public static void ReadApiListSimple<TParameter, TResult>(TParameter parameter, Func<TParameter, ListaDTO<TResult>> method, Action<TResult[]> action, Action<int, int> progress = null, CancellationToken? token = null, bool forceRunSynchronously = false, bool useCursor = true)
+        public static void ReadApiListSimple<TParameter, TResult>(TParameter parameter, Func<TParameter, ListaDTO<TResult>> method, Action<TResult[]> action, Action<int, int> progress = null, CancellationToken? cancellationToken = null, bool forceRunSynchronously = false, bool useCursor = true, bool readArchive = false, bool logRequest = false)
             where TParameter : ListaZapytanieDTO
         {
-            ReadApiListBase(parameter, method, action, null, progress, token, forceRunSynchronously, useCursor);
+            ReadApiListBase(parameter, method, action, null, progress, cancellationToken, forceRunSynchronously, useCursor);
         }
 
-        public static void ReadApiListComplex<TParameter, TResult>(TParameter parameter, Func<TParameter, ListaRekordowDTO<TResult>> method, Action<TResult[]> action, Action<int[]> deleteAction = null, Action<int, int> progress = null, CancellationToken? token = null, bool forceRunSynchronously = false)
+        public static void ReadApiListComplex<TParameter, TResult>(TParameter parameter, Func<TParameter, ListaRekordowDTO<TResult>> method, Action<TResult[]> action, Action<int[]> deleteAction = null, Action<int, int> progress = null, CancellationToken? cancellationToken = null, bool forceRunSynchronously = false, bool readArchive = false)
             where TParameter : ListaDostosowanaZapytanieDTO
         {
-            ReadApiListBase(parameter, method, action, deleteAction, progress, token, forceRunSynchronously, true);
+            ReadApiListBase(parameter, method, action, deleteAction, progress, cancellationToken, forceRunSynchronously, true);
         }
 
-        public static void ReadApiListBase<TParameter, TResult, TList>(TParameter parameter, Func<TParameter, TList> method, Action<TResult[]> action, Action<int[]> deleteAction = null, Action<int, int> progress = null, CancellationToken? token = null, bool forceRunSynchronously = false, bool useCursor = true)
+        public static void ReadApiListBase<TParameter, TResult, TList>(TParameter parameter, Func<TParameter, TList> method, Action<TResult[]> action, Action<int[]> deleteAction = null, Action<int, int> progress = null, CancellationToken? cancellationToken = null, bool forceRunSynchronously = false, bool useCursor = true)
             where TParameter : ListaZapytanieDTO
             where TList : ListaDTO<TResult>
         {
@@ -60,12 +60,12 @@ namespace TalteZa.Data.Integration
                     var count = 0;
                     var lockObj = new object();
 
-                    if (token?.IsCancellationRequested ?? false)
+                    if (cancellationToken?.IsCancellationRequested ?? false)
                         return;
 
                     foreach (ListaDTO<TResult> result in ReadApiListInner<TParameter, TResult>(parameter, method, useCursor))
                     {
-                        if (token?.IsCancellationRequested ?? false)
+                        if (cancellationToken?.IsCancellationRequested ?? false)
                             return;
 
                         var allRows = result.Cursor?.LiczbaWszystkichRekordow ?? 0;
@@ -81,12 +81,12 @@ namespace TalteZa.Data.Integration
                             count += result.Rekordy.Length;
                         }
 
-                        if (token?.IsCancellationRequested ?? false)
+                        if (cancellationToken?.IsCancellationRequested ?? false)
                             return;
 
                         action(result.Rekordy);
 
-                        if (token?.IsCancellationRequested ?? false)
+                        if (cancellationToken?.IsCancellationRequested ?? false)
                             return;
 
                         if (result is ListaRekordowDTO<TResult> complex && complex.BrakujaceID != null && complex.BrakujaceID.Length > 0 && deleteAction != null)
@@ -99,7 +99,7 @@ namespace TalteZa.Data.Integration
                             break;
                     }
 
-                    if (token?.IsCancellationRequested ?? false)
+                    if (cancellationToken?.IsCancellationRequested ?? false)
                         return;
 
                     tran.Commit();

@@ -30,7 +30,7 @@ using TalteZa.Data.Repositories.Statuses;
 using TalteZa.Data.Settings;
 using TalteZa.Entities;
 using TalteZa.Modules;
-using TalteZa.UI.Lists;
+using Allaren.UI;
 using Allaren.Logic;
 
 namespace TalteZa.Data.Integration
@@ -88,7 +88,7 @@ namespace TalteZa.Data.Integration
             {
                 SynchronizationInProgress = false;
 
-                if (ep.Status == ExecutionStatus.Succeeded)
+                if (ep.Status == ExecutionStatus.Success)
                 {
                     var profile = ProfileManager.Instance.Profile;
 
@@ -1630,7 +1630,7 @@ namespace TalteZa.Data.Integration
                 return;
             }
 
-            repository.DeleteDocumentsOutOfDate(maxDays: 5, synchronizedIds: ids);
+            repository.DeleteDocumentsOutOfDate(5, ids);
 
             var localChanges = repository.GetIds();
 

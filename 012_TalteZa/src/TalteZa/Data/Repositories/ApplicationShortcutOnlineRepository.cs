@@ -6,7 +6,7 @@ using Allaren.Data.Repositories;
 using TalteZa.Data.Integration;
 using TalteZa.Entities;
 using TalteZa.Models.ApplicationShortcuts;
-using TalteZa.UI.Lists;
+using Allaren.UI;
 using Allaren.Logic;
 using ELMEVEX.Utils;
 

@@ -51,7 +51,7 @@ namespace TalteZa.Data.Repositories
             query.Select.Add(article.Code, "Code").AddToSearchFilter(searchFilters);
             query.Select.Add(article.Name, "Name").AddToSearchFilter(searchFilters);
 
-            var state = SettingsManager.Current.ArticlesListMagazineStateValue == ArticlesListMagazineStateValue.Trader
+            var state = SettingsManager.Current.ArticlesListMagazineStateValue == TalteZaArticlesListMagazineStateValues.Trader
                 ? "quantity_trader"
                 : "quantity_real";
 
@@ -97,12 +97,12 @@ namespace TalteZa.Data.Repositories
                 query.Select.Add(currency.Code, "CurrencyCode");
             }
 
-            if (TidHelper.TryParseTidex(searchFilter, out int dbHash, out API.DTO.TypDanychRekordu type, out int id) && dbHash == SettingsManager.Current.ClientDbHash && type == API.DTO.TypDanychRekordu.MagazynTowar)
+            if (TidHelper.TryParseTidex(searchFilter, out int dbHash, out Allaren.API.DTO.TypDanychRekordu type, out int id) && dbHash == SettingsManager.Current.ClientDbHash && type == Allaren.API.DTO.TypDanychRekordu.MagazynTowar)
             {
                 searchFilter = string.Empty;
                 query.Where.AddEquals(article.Id, SqlExpression.Argument(id));
             }
-            else if (TidHelper.TryParseTid(searchFilter, out type, out id) && type == API.DTO.TypDanychRekordu.MagazynTowar)
+            else if (TidHelper.TryParseTid(searchFilter, out type, out id) && type == Allaren.API.DTO.TypDanychRekordu.MagazynTowar)
             {
                 searchFilter = string.Empty;
                 query.Where.AddEquals(article.Id, SqlExpression.Argument(id));
@@ -181,11 +181,11 @@ namespace TalteZa.Data.Repositories
         public Article GetByEanOrTid(string searchText)
         {
             Guard.ArgumentNotNullOrEmpty(searchText, nameof(searchText));
-            if (TidHelper.TryParseTidex(searchText, out int dbHash, out API.DTO.TypDanychRekordu type, out int id) && dbHash == SettingsManager.Current.ClientDbHash && type == API.DTO.TypDanychRekordu.MagazynTowar)
+            if (TidHelper.TryParseTidex(searchText, out int dbHash, out Allaren.API.DTO.TypDanychRekordu type, out int id) && dbHash == SettingsManager.Current.ClientDbHash && type == Allaren.API.DTO.TypDanychRekordu.MagazynTowar)
             {
                 searchText = null;
             }
-            else if (TidHelper.TryParseTid(searchText, out type, out id) && type == API.DTO.TypDanychRekordu.MagazynTowar)
+            else if (TidHelper.TryParseTid(searchText, out type, out id) && type == Allaren.API.DTO.TypDanychRekordu.MagazynTowar)
             {
                 searchText = null;
             }

@@ -41,12 +41,12 @@ namespace TalteZa.Data.Repositories
         {
             Guard.ArgumentNotNullOrEmpty(searchText, nameof(searchText));
             int? tidId = null;
-            if (TidHelper.TryParseTidex(searchText, out int dbHash, out API.DTO.TypDanychRekordu type, out int id) && dbHash == SettingsManager.Current.ClientDbHash && type == API.DTO.TypDanychRekordu.MagazynTowar)
+            if (TidHelper.TryParseTidex(searchText, out int dbHash, out Allaren.API.DTO.TypDanychRekordu type, out int id) && dbHash == SettingsManager.Current.ClientDbHash && type == Allaren.API.DTO.TypDanychRekordu.MagazynTowar)
             {
                 searchText = null;
                 tidId = id;
             }
-            else if (TidHelper.TryParseTid(searchText, out type, out id) && type == API.DTO.TypDanychRekordu.MagazynTowar)
+            else if (TidHelper.TryParseTid(searchText, out type, out id) && type == Allaren.API.DTO.TypDanychRekordu.MagazynTowar)
             {
                 searchText = null;
                 tidId = id;

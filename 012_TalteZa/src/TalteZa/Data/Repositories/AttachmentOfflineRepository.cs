@@ -40,7 +40,7 @@ namespace TalteZa.Data.Repositories
 			select.Select.Add(table.OwnerDataType, nameof(AttachmentListItemModel.OwnerDataType));
 			select.Select.Add(table.OwnerId, nameof(AttachmentListItemModel.OwnerId));
 
-			return new DbCursorList<AttachmentListItemModel>(this.DbManager.CursorManager.CreateCursor(select), true);
+			return new DbCursorList<AttachmentListItemModel>(DbManager.CursorManager.CreateCursor(select), true);
 		}
 
 		/// <inheritdoc/>

@@ -139,8 +139,8 @@ namespace TalteZa.Data.Repositories
                     {
                         if (property.Name == nameof(ClientDocumentInfo.Address))
                         {
-                            return ELMEVEX.DataHelper.JoinWithoutNullOrEmpty("/", 
-                                ELMEVEX.DataHelper.JoinWithoutNullOrEmpty(" ", data.GetValue<string>("AddressStreet"), data.GetValue<string>("AddressBuildingNumber")), 
+                            return DataHelper.JoinWithoutNullOrEmpty("/", 
+                                DataHelper.JoinWithoutNullOrEmpty(" ", data.GetValue<string>("AddressStreet"), data.GetValue<string>("AddressBuildingNumber")), 
                                 data.GetValue<string>("AddressApartmentNumber"));
                         }
                         return null;

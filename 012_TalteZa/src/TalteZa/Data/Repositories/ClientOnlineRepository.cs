@@ -111,6 +111,11 @@ namespace TalteZa.Data.Repositories
         : (item.ReadPayerClientPaymentInfo(), item.ReadClientPaymentInfo());
     }
 
+    public string GetName(int clientId)
+    {
+      return GetDisplays(clientId).FirstOrDefault()?.Name;
+    }
+
     public Client[] GetDisplays(params object[] keys)
     {
       var items = AllarenApi.CRMKlienci.Lista(AllarenQueryHelper.GetClientDisplayQuery(keys.Cast<int>().ToArray())).Rekordy;

@@ -11,11 +11,11 @@ namespace TalteZa.Data.Repositories
         public IList<Entities.Currency> GetList()
         {
             var currencies = ProfileManager.Instance.Api.SecureContext.DB
-                .WyliczRekordy(AllarenQueryHelper.GetBasicDataQuery(API.DTO.TypDanychRekordu.WALUTA));
+                .WyliczRekordy(AllarenQueryHelper.GetBasicDataQuery(Allaren.API.DTO.TypDanychRekordu.WALUTA));
 
-            var result = ProfileManager.Instance.Api.AllarenUserContext.MagazynWaluty.KursyWalut(new API.DTO.Magazyn.KursyWalutZapytanieDTO
+            var result = ProfileManager.Instance.Api.AllarenUserContext.MagazynWaluty.KursyWalut(new Vendo.API.DTO.Magazyn.KursyWalutZapytanieDTO
             {
-                Waluty = currencies.Rekordy.Select(x => new API.DTO.SzukanyRekordDTO { ID = x.ID }).ToArray(),
+                Waluty = currencies.Rekordy.Select(x => new Vendo.API.DTO.SzukanyRekordDTO { ID = x.ID }).ToArray(),
             });
 
             return result.Kursy.Select(x => AllarenMapper.ReadCurrency(x)).ToList();

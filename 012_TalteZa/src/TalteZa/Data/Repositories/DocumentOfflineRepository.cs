@@ -14,7 +14,7 @@ using TalteZa.Modules.CashRegisters.Controllers;
 using TalteZa.Modules.Documents.Logic;
 using TalteZa.Modules.Documents.ViewModels;
 using TalteZa.Models;
-using TalteZa.UI.Lists;
+using Allaren.UI;
 using Allaren.Logic;
 
 namespace TalteZa.Data.Repositories

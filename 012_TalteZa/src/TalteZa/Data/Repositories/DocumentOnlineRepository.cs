@@ -19,7 +19,7 @@ using TalteZa.Models.Documents;
 using TalteZa.Modules;
 using TalteZa.Modules.Documents.Logic;
 using TalteZa.Modules.UserFields;
-using TalteZa.UI.Lists;
+using Allaren.UI;
 
 namespace TalteZa.Data.Repositories
 {

@@ -23,6 +23,11 @@ namespace TalteZa.Data.Repositories
 				VendoMapper.ReadDocumentPositionListItem);
 		}
 
+		public IEnumerable<DocumentPosition> GetByDocument(int documentId)
+		{
+			return GetDocumentPositionList(documentId).Select(x => Get(x.Id)).ToList();
+		}
+
 		public override DocumentPosition Get(params object[] key)
 		{
 			var id = (int)key[0];

@@ -8,7 +8,7 @@ using Vendo.API.DTO;
 using Vendo.API.DTO.CRM;
 using TalteZa.Entities;
 using TalteZa.Models.CRM;
-using TalteZa.UI.Lists;
+using Allaren.UI;
 using Allaren.Logic;
 
 namespace TalteZa.Data.Repositories

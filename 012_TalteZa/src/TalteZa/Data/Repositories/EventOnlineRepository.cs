@@ -11,7 +11,7 @@ namespace TalteZa.Data.Repositories
     using TalteZa.Entities;
     using TalteZa.Models.CRM;
     using TalteZa.Modules.UserFields;
-    using TalteZa.UI.Lists;
+    using Allaren.UI;
     using Allaren.Logic;
     using ELMEVEX;
     using ELMEVEX.Utils;

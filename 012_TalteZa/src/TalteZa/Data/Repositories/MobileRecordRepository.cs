@@ -10,12 +10,21 @@ namespace TalteZa.Data.Repositories
 	public class MobileRecordRepository : OfflineRepository<MobileRecord, MobileRecordTable>
 	{
 		/// <inheritdoc/>
-		public IEnumerable<MobileRecord> GetByRecordDataType(API.DTO.TypDanychRekordu dataType)
+		public IEnumerable<MobileRecord> GetByRecordDataType(Allaren.API.DTO.TypDanychRekordu dataType)
 		{
 			var type = (int)dataType;
 			using (var link = CreateLink())
 			{
 				return link.EntityQuery<MobileRecord>().Where(x => x.RecordDataType == type).ToList();
+			}
+		}
+
+		/// <summary>Usuwa zapis zmiany rekordu o podanym ID i typie danych.</summary>
+		public bool Delete(int? recordId, int recordDataType)
+		{
+			using (var link = CreateLink())
+			{
+				return link.DeleteByKey<MobileRecord>(new object[] { recordId, recordDataType }) > 0;
 			}
 		}
 	}

@@ -1,5 +1,4 @@
 using System;
-using Vendo.Core.Helpers;
 using TalteZa.Data;
 using ELMEVEX.Utils;
 

@@ -49,7 +49,7 @@ namespace TalteZa.Models.CRM
 		public OrderListFilter()
 		{
 			FilterIntervals interval = FilterIntervals.CurrentYear;
-			var part = new DateTimeRange(ELMEVEX.DateTimePart.Year, 0);
+			var part = new DateTimeRange(FenraNix.UI.DateTimePrecision.Year, 0);
 			DateTimePart = FilterDateTimePart.Year;
 			IntervalKind = interval;
 

@@ -30,7 +30,7 @@ namespace TalteZa.Models.CashRegisters
 		public CashRegisterListsFilter()
 		{
 			DateTimePart = FilterDateTimePart.Day;
-			var range = new ELMEVEX.DateTimeRange(ELMEVEX.DateTimePart.Month, 0);
+			var range = new DateTimeRange(FenraNix.UI.DateTimePrecision.Month, 0);
 			var interval = range.GetInterval();
 			this.Start = interval.Start;
 			this.End = interval.End;

@@ -17,8 +17,8 @@ using ELMEVEX.Data;
 using ELMEVEX.Diagnostics;
 using ELMEVEX.Entities;
 using ELMEVEX.UI;
-using ELMEVEX.UI.Design;
-using ELMEVEX.UI.Design.Views;
+using FenraNix.UI.Design;
+using FenraNix.UI.Design.Views;
 using ELMEVEX.UI.ViewModels;
 using ELMEVEX.UI.Windows;
 

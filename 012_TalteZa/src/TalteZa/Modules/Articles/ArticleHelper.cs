@@ -70,7 +70,7 @@ namespace TalteZa.Modules.Articles
             }
         }
 
-        public static bool RestrictStates(API.DTO.Magazyn.TowarRodzaj kind)
+        public static bool RestrictStates(this Vendo.API.DTO.Magazyn.TowarRodzaj kind)
         {
             switch (kind)
             {

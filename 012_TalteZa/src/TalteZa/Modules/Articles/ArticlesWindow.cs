@@ -1,7 +1,7 @@
 using Allaren.Framework;
 using Allaren.UI.Windows;
 using ELMEVEX.App.Windows;
-using ELMEVEX.UI.Design;
+using FenraNix.UI.Design;
 using TalteZa.Resources;
 using TalteZa.Modules.Articles.ViewModels;
 
@@ -20,7 +20,7 @@ namespace TalteZa.Modules.Articles
 
         public override object CreateContent(IAppWindowContainer container)
         {
-            return new ELMEVEX.UI.Design.Views.UIViewDataContext(new ArticlesPageVM());
+            return new FenraNix.UI.UIModelContext(new ArticlesPageVM());
         }
     }
 }

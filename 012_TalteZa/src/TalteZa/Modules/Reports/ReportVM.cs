@@ -19,12 +19,10 @@ using ELMEVEX.Tasks;
 using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
 using ELMEVEX.UI.ComponentModel;
-using ELMEVEX.UI.Design;
-using ELMEVEX.UI.Design.Models;
-using ELMEVEX.UI.Design.Models.Controls;
-using ELMEVEX.UI.Design.ViewModels;
-using ELMEVEX.UI.Design.ViewModels.Layout;
-using ELMEVEX.UI.Design.ViewModels.Templates;
+using FenraNix.UI.Design;
+using FenraNix.UI.Design.Models;
+using FenraNix.UI.Design.Controls;
+using FenraNix.UI.Design.ViewModels;
 using ELMEVEX.Users.UserContext;
 using ELMEVEX.Utils;
 

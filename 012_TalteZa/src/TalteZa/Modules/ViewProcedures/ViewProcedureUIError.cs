@@ -1,5 +1,5 @@
-using ELMEVEX.UI.Design.Models;
-using ELMEVEX.UI.Design.ViewModels;
+using FenraNix.UI.Design.Models;
+using FenraNix.UI.Design.ViewModels;
 using ELMEVEX.Utils;
 
 namespace TalteZa.Modules.ViewProcedures

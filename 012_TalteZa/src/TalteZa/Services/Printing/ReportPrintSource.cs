@@ -3,13 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 
-using ELMEVEX.UI.Design.ViewModels;
-
+using FenraNix.UI.Design.ViewModels;
 using Vendo.API.DTO.Interfejsy.Raporty;
 using TalteZa.Data;
 using TalteZa.Entities;
 using TalteZa.Modules.Reports;
-using TalteZa.Modules.Reports.ViewModels.ReportFilterVM;
+using static TalteZa.Modules.Reports.ViewModels.ReportFilterVM;
 using TalteZa.Printing;
 using TalteZa.Printing.EscPos;
 
@@ -36,7 +35,7 @@ namespace TalteZa.Services.Printing
 					_columns[(elem.Wiersz, elem.Kolumna)] = columnModel;
 		}
 
-		public Func<Printer, ELMEVEX.Threading.IterateProgressDelegate, MobilePrintSource> GetPrintSourceProvider() => (printer, ipd) =>
+		public Func<Printer, IterateProgressDelegate, MobilePrintSource> GetPrintSourceProvider() => (printer, ipd) =>
 		{
 			var doc = PrepareTemplate(printer.LineLengthInChars, ipd);
 
@@ -48,7 +47,7 @@ namespace TalteZa.Services.Printing
 
 		public void Print() => MobilePrintingManager.Print(GetPrintSourceProvider(), null, true);
 
-		private XmlDocument PrepareTemplate(int? lineLengthInChars, ELMEVEX.Threading.IterateProgressDelegate ipd)
+		private XmlDocument PrepareTemplate(int? lineLengthInChars, IterateProgressDelegate ipd)
 		{
 			var doc = new XmlDocument();
 

@@ -1,6 +1,7 @@
 using System;
 using ELMEVEX.UI.Attributes;
 using TalteZa.Logic;
+using Allaren.Links;
 using Xamarin.Forms;
 
 namespace TalteZa.UI.Attributes

@@ -1,10 +1,7 @@
 using System;
-using Zalledor.Assembly;
 using ELMEVEX.ComponentModel;
 using ELMEVEX.Data;
-using ELMEVEX.Runtime.Reflection;
 using ELMEVEX.UI.Attributes;
-using TalteZa.UI.Lookups;
 using TalteZa.UI.ViewModels;
 
 namespace TalteZa.UI.Attributes

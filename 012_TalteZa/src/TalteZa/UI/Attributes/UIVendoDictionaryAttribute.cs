@@ -1,3 +1,4 @@
+using FenraNix.UI.Controls.Common;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,7 +7,6 @@ using ELMEVEX.Collections;
 using ELMEVEX.ComponentModel;
 using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
-using ELMEVEX.UI.Desktop.Controls.Common;
 using ELMEVEX.Utils;
 using TalteZa.Data;
 using TalteZa.Entities;

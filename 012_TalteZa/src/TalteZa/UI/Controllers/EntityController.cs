@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Composition;
-using Zalledor.Logging;
 using ELMEVEX;
 using ELMEVEX.Data;
 using ELMEVEX.Drawing;
 using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
-using ELMEVEX.UI.Desktop;
-using ELMEVEX.UI.Inputs;
 using Vendo.API.DTO;
 using Vendo.API.DTO.Program.TalteZa;
 using Allaren.Data.Integration;

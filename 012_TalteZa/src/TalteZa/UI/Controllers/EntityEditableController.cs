@@ -1,9 +1,6 @@
-using Zalledor.Logging;
-using Zalledor.Text;
 using ELMEVEX.Data;
 using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
-using ELMEVEX.UI.Desktop;
 using TalteZa.Entities;
 using TalteZa.Logic;
 using TalteZa.Resources;

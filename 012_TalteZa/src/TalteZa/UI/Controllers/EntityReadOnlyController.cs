@@ -1,10 +1,8 @@
 using System.Composition;
-using Zalledor.Logging;
 using ELMEVEX.Data;
 using ELMEVEX.Drawing;
 using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
-using ELMEVEX.UI.Inputs;
 using Vendo.API.DTO.Program.TalteZa;
 using Allaren.Data.Integration;
 using TalteZa.Data;

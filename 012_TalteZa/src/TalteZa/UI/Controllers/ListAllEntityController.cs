@@ -3,8 +3,6 @@ using ELMEVEX;
 using ELMEVEX.Drawing;
 using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
-using ELMEVEX.UI.Desktop;
-using ELMEVEX.UI.Inputs;
 using Vendo.API.DTO.Program.TalteZa;
 using TalteZa.Logic;
 using TalteZa.Modules.CustomViews;

@@ -1,11 +1,7 @@
 using System.Composition;
-using Zalledor.Logging;
-using ELMEVEX.Common;
 using ELMEVEX.Data;
 using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
-using ELMEVEX.UI.Inputs;
-using ELMEVEX.UI.ViewModels;
 using TalteZa.Data;
 using TalteZa.Entities;
 using TalteZa.Logic;

@@ -2,7 +2,6 @@ using System.Composition;
 using ELMEVEX.Data;
 using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
-using ELMEVEX.UI.Inputs;
 using Vendo.API.DTO.Program.TalteZa;
 using TalteZa.Logic;
 using TalteZa.Modules.CustomViews;

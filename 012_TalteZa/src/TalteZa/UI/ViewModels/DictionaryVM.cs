@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using ELMEVEX.ComponentModel;
 using ELMEVEX.UI;
-using ELMEVEX.UI.Design;
 using ELMEVEX.UI.Attributes;
 using ELMEVEX.Utils;
 

@@ -5,7 +5,6 @@ using System.Linq;
 using System.ComponentModel;
 
 using ELMEVEX.UI;
-using ELMEVEX.UI.Design;
 using ELMEVEX.UI.Attributes;
 
 using Allaren.UI.ViewModels;

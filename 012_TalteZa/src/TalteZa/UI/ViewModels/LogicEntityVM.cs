@@ -1,6 +1,5 @@
 using System;
 using ELMEVEX.UI.Attributes;
-using Allaren.Data.ViewModels;
 using TalteZa.Data;
 using TalteZa.Data.Repositories;
 using TalteZa.Entities;

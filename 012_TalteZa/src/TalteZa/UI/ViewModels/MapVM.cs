@@ -1,3 +1,4 @@
+using FenraNix.UI.Controls.Views;
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -7,7 +8,6 @@ using ELMEVEX;
 using ELMEVEX.ComponentModel;
 using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
-using ELMEVEX.UI.Desktop.Controls.Views;
 using TalteZa.Resources;
 using TalteZa.UI.Interfaces;
 using TalteZa.UI.Models;

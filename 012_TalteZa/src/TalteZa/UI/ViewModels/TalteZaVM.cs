@@ -1,7 +1,5 @@
 using Allaren.UI.ViewModels;
 using Allaren.UI;
-using ELMEVEX.Resources;
-using TalteZa.Data.Resources;
 using TalteZa.Resources;
 using ELMEVEX.UI.Attributes;
 using TalteZa.Data;

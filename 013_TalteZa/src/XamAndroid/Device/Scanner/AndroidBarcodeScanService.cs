@@ -23,6 +23,25 @@ namespace TalteZa.XamAndroid.Device.Scanner
 			BarcodeScanned?.Invoke(this, data);
 		}
 
+		private string m_keys;
+
+		/// <summary>
+		/// A key that a keyboard-wedge scanner typed (MainActivity.OnKeyDown): the keys up to Enter make one code.
+		/// </summary>
+		public virtual void SendKey(string key)
+		{
+			if (key != "\n")
+			{
+				m_keys += key;
+				return;
+			}
+
+			var code = m_keys;
+			m_keys = null;
+			if (!string.IsNullOrEmpty(code))
+				InvokeScannerDataReceived(code);
+		}
+
 		public void Dispose()
 		{
 			GC.SuppressFinalize(this);

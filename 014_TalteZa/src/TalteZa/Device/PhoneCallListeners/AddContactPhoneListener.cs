@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Allaren.Device.Helpers;
 using Allaren.Framework;
 using System.Threading.Tasks;
 using System.Linq;
@@ -10,11 +9,9 @@ using Allaren.Data;
 using Allaren.Data.Settings;
 using Allaren.Device;
 using TalteZa.Device.PhoneCallReceivers;
-using TalteZa.Device.ExtensionMethods;
-using Allaren.Modules.CRM.PhoneNumbers.Data.Repositories;
+using TalteZa.Device.Helpers;
+using TalteZa.Data.Repositories;
 using Allaren.Modules.Profiles.Logic;
-using Allaren.Modules.Profiles.Data.Repositories;
-using Allaren.Modules.Profiles.Data.Entities;
 
 namespace TalteZa.Device.PhoneCallListeners
 {

@@ -6,14 +6,11 @@ using Allaren.API.DTO;
 using Allaren.Data;
 using Allaren.Data.Settings;
 using Allaren.Device;
-using Allaren.Device.Helpers;
 using Allaren.Framework;
 using TalteZa.Device.PhoneCallReceivers;
-using TalteZa.Device.ExtensionMethods;
-using Allaren.Modules.CRM.PhoneNumbers.Data.Repositories;
+using TalteZa.Device.Helpers;
+using TalteZa.Data.Repositories;
 using Allaren.Modules.Profiles.Logic;
-using Allaren.Modules.Profiles.Data.Repositories;
-using Allaren.Modules.Profiles.Data.Entities;
 using Allaren.Utils;
 
 namespace TalteZa.Device.PhoneCallListeners

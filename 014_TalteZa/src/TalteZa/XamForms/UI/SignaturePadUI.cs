@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using FenraNix.UI;
 using Allaren.UI.Attributes;
-using Allaren.UI.Interfaces;
 using Allaren.Framework;
 using Allaren.Utils;
 using Xamarin.Forms;

@@ -20,7 +20,7 @@ namespace Allaren.API.DTO.Bazowe
         public PoleUzytkownikaWartoscDTO[] PolaUzytkownika { get; set; }
         public int? PozycjaNadrzedanaID { get; set; }
         public decimal? PrzelicznikDoPozycjiNadrzednej { get; set; }
-        public string RodzajPozycjiZlecenia { get; set; }
+        public StrukturaKonstrukcyjnaRodzaj? RodzajPozycjiZlecenia { get; set; }
         public int? TowarID { get; set; }
         public decimal? WymiarX { get; set; }
         public decimal? WymiarY { get; set; }

@@ -7,7 +7,7 @@ namespace Allaren.API.DTO.CRM
     {
         public int ID { get; set; }
         public string Nazwa { get; set; }
-        public string PytaniaWartosci { get; set; }
+        public PoleUzytkownikaWartoscDTO[] PytaniaWartosci { get; set; }
         public bool ZwrocZaktualizowanyRekord { get; set; }
     }
 }

@@ -7,7 +7,7 @@ namespace Allaren.API.DTO.CRM
     {
         public string Nazwa { get; set; }
         public int PracownikID { get; set; }
-        public string PytaniaWartosci { get; set; }
+        public PoleUzytkownikaWartoscDTO[] PytaniaWartosci { get; set; }
         public int SzablonID { get; set; }
         public int ZdarzenieID { get; set; }
         public bool ZwrocUtworzonyRekord { get; set; }

@@ -11,7 +11,7 @@ namespace Allaren.API.DTO.CRM
         public DateTime DataZakonczecia { get; set; }
         public int? GrupaKlientaID { get; set; }
         public int? HandlowiecID { get; set; }
-        public int? ID { get; set; }
+        public int ID { get; set; }
         public int MinimalnaLiczbaOdpowiedzi { get; set; }
         public string Nazwa { get; set; }
         public string Opis { get; set; }

@@ -6,9 +6,9 @@ namespace Allaren.API.DTO.Dokumenty
     public class DokumentAktualizacjaDTO
     {
         public DateTime Data1 { get; set; }
-        public DateTime Data2 { get; set; }
+        public DateTime? Data2 { get; set; }
         public DateTime? Data3 { get; set; }
-        public DateTime DataPlatnosci { get; set; }
+        public DateTime? DataPlatnosci { get; set; }
         public int DokumentID { get; set; }
         public SzukanyRekordDTO FormaPlatnosci { get; set; }
         public SzukanyRekordDTO GrupaCen { get; set; }

@@ -7,8 +7,8 @@ namespace Allaren.API.DTO.Dokumenty
     {
         public string Cecha { get; set; }
         public decimal CenaBrutto { get; set; }
-        public decimal CenaNetto { get; set; }
-        public decimal CenaNetto0 { get; set; }
+        public decimal? CenaNetto { get; set; }
+        public decimal? CenaNetto0 { get; set; }
         public decimal Ilosc { get; set; }
         public string Nazwa { get; set; }
         public string NumerSeryjny { get; set; }

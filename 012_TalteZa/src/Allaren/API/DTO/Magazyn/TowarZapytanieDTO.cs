@@ -3,7 +3,7 @@ namespace Allaren.API.DTO.Magazyn
     using System;
     using System.Collections.Generic;
 
-    public class TowarZapytanieDTO : ListaZapytanieDTO
+    public class TowarZapytanieDTO : ListaDostosowanaZapytanieDTO
     {
         public TowarAktywnosc[] Aktywnosci { get; set; }
         public bool BezStanowZerowych { get; set; }

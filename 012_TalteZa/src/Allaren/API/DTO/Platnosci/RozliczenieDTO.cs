@@ -6,9 +6,10 @@ namespace Allaren.API.DTO.Platnosci
     public class RozliczenieDTO
     {
         public DateTime DataRozliczenia { get; set; }
+        public int? DokumentID { get; set; }
         public int ID { get; set; }
-        public int Numer { get; set; }
-        public int NumerPlatnosci { get; set; }
+        public string Numer { get; set; }
+        public string NumerPlatnosci { get; set; }
         public string WalutaKod { get; set; }
         public decimal WartoscWal { get; set; }
     }

@@ -6,10 +6,10 @@ namespace Allaren.API.DTO.Pracownicy
     public class ChatKonwersacjaDTO
     {
         public int ID { get; set; }
-        public string OstatniaOdczytanaPrzezUzytkownika { get; set; }
+        public int? OstatniaOdczytanaPrzezUzytkownika { get; set; }
         public int? OstatniaWiadomoscID { get; set; }
         public int? PierwszaWiadomoscID { get; set; }
         public string Tytul { get; set; }
-        public string Uczestnicy { get; set; }
+        public ChatKonwersacjaUczestnikDTO[] Uczestnicy { get; set; }
     }
 }

@@ -8,6 +8,6 @@ namespace Allaren.API.DTO.Pracownicy
         public int ID { get; set; }
         public int KonwersacjaID { get; set; }
         public int? OstatniaOdczytanaWiadomoscID { get; set; }
-        public string Typ { get; set; }
+        public TalteZa.Entities.ConversationMemberType Typ { get; set; }
     }
 }

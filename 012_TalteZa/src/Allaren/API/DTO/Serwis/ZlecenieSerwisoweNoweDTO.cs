@@ -16,7 +16,7 @@ namespace Allaren.API.DTO.Serwis
         public string Opis { get; set; }
         public string OpisKoncowy { get; set; }
         public int? RodzajZleceniaID { get; set; }
-        public string TypZleceniaSerwisowego { get; set; }
+        public ZlecenieSerwisoweTyp TypZleceniaSerwisowego { get; set; }
         public int? ZlecajacyID { get; set; }
     }
 }

@@ -15,7 +15,7 @@ namespace TalteZa.Data.Repositories.CRM
 			List<ClientGroup> result = new List<ClientGroup>();
 
 			var query = VendoQueryHelper.GetClientGroupQuery();
-			var serviceCaller = new Func<API.DTO.CRM.KlientGrupaZapytanieDTO, API.DTO.ListaDTO<API.DTO.CRM.KlientGrupaDTO>>(dto => ProfileManager.Instance.Api.VendoUserContext.CRMKlienci.Grupy(dto));
+			var serviceCaller = new Func<Vendo.API.DTO.CRM.KlientGrupaZapytanieDTO, Vendo.API.DTO.ListaDTO<Vendo.API.DTO.CRM.KlientGrupaDTO>>(dto => ProfileManager.Instance.Api.VendoUserContext.CRMKlienci.Grupy(dto));
 
 			VendoSynchronizeHelper.ReadApiListSimple(query, serviceCaller, dtos => result.AddRange(dtos.Select(VendoMapper.ReadClientGroup)));
 

@@ -19,7 +19,7 @@ namespace TalteZa.Data.Repositories.CRM
     {
         public IList<EventEmployeeListItemModel> List(int eventId)
         {
-            ZdarzeniaController ctrl = ProfileManager.Instance.Api.VendoUserContext.CRMZdarzenia;
+            var ctrl = ProfileManager.Instance.Api.VendoUserContext.CRMZdarzenia;
             var query = new PodzdarzeniaZapytanieDTO();
             query.ZdarzeniaID = new int[] {eventId}; 
 
@@ -28,7 +28,7 @@ namespace TalteZa.Data.Repositories.CRM
         
         public EventEmployee GetEmployee(int eventId, int employeeId)
         {
-            ZdarzeniaController ctrl = ProfileManager.Instance.Api.VendoUserContext.CRMZdarzenia;
+            var ctrl = ProfileManager.Instance.Api.VendoUserContext.CRMZdarzenia;
             var query = new PodzdarzeniaZapytanieDTO();
             query.ZdarzeniaID = new int[] {eventId};
             query.PracownicyID = new int[] {employeeId};

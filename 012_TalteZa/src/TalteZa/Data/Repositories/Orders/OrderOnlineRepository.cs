@@ -13,7 +13,7 @@ using TalteZa.Models.Orders;
 using TalteZa.Entities;
 using TalteZa.Data.Settings;
 using TalteZa.UI;
-using TalteZa.UI.Lists;
+using Allaren.UI;
 
 using Allaren.Logic;
 
@@ -27,7 +27,7 @@ namespace TalteZa.Data.Repositories.Orders
 
             if (type.HasValue == false)
                 return VendoApiLazyList.Create(
-                    VendoQueryHelper.GetOrderListQuery<API.DTO.Bazowe.ZlecenieZapytanieDTO>(searchFilter, filter, SettingsManager.Current.GetOrdersListSortSettings(type)),
+                    VendoQueryHelper.GetOrderListQuery<Vendo.API.DTO.Bazowe.ZlecenieZapytanieDTO>(searchFilter, filter, SettingsManager.Current.GetOrdersListSortSettings(type)),
                     ProfileManager.Instance.Api.VendoUserContext.BazoweZlecenia.Lista,
                     VendoMapper.ReadOrderListItemModel);
 
@@ -35,25 +35,25 @@ namespace TalteZa.Data.Repositories.Orders
             {
                 case EOrderType.Process:
                     return VendoApiLazyList.Create(
-                        VendoQueryHelper.GetOrderListQuery<API.DTO.CRM.ProcesZapytanieDTO>(searchFilter, filter, SettingsManager.Current.GetOrdersListSortSettings(type)),
+                        VendoQueryHelper.GetOrderListQuery<Vendo.API.DTO.CRM.ProcesZapytanieDTO>(searchFilter, filter, SettingsManager.Current.GetOrdersListSortSettings(type)),
                         ProfileManager.Instance.Api.VendoUserContext.CRMProcesy.Lista,
                         VendoMapper.ReadProcessOrderListItem);
 
                 case EOrderType.Project:
                     return VendoApiLazyList.Create(
-                        VendoQueryHelper.GetOrderListQuery<API.DTO.CRM.ProjektZapytanieDTO>(searchFilter, filter, SettingsManager.Current.GetOrdersListSortSettings(type)),
+                        VendoQueryHelper.GetOrderListQuery<Vendo.API.DTO.CRM.ProjektZapytanieDTO>(searchFilter, filter, SettingsManager.Current.GetOrdersListSortSettings(type)),
                         ProfileManager.Instance.Api.VendoUserContext.CRMProjekty.Lista,
                         VendoMapper.ReadProjectOrderListItem);
 
                 case EOrderType.Service:
                     return VendoApiLazyList.Create(
-                        VendoQueryHelper.GetOrderListQuery<API.DTO.Serwis.ZlecenieSerwisoweZapytanieDTO>(searchFilter, filter, SettingsManager.Current.GetOrdersListSortSettings(type)),
+                        VendoQueryHelper.GetOrderListQuery<Vendo.API.DTO.Serwis.ZlecenieSerwisoweZapytanieDTO>(searchFilter, filter, SettingsManager.Current.GetOrdersListSortSettings(type)),
                         ProfileManager.Instance.Api.VendoUserContext.SerwisZlecenia.Lista,
                         VendoMapper.ReadServiceOrderListItem);
 
                 case EOrderType.Production:
                     return VendoApiLazyList.Create(
-                        VendoQueryHelper.GetOrderListQuery<API.DTO.Produkcja.ZlecenieProdukcyjneZapytanieDTO>(searchFilter, filter, SettingsManager.Current.GetOrdersListSortSettings(type)),
+                        VendoQueryHelper.GetOrderListQuery<Vendo.API.DTO.Produkcja.ZlecenieProdukcyjneZapytanieDTO>(searchFilter, filter, SettingsManager.Current.GetOrdersListSortSettings(type)),
                         ProfileManager.Instance.Api.VendoUserContext.ProdukcjaZlecenie.Lista,
                         VendoMapper.ReadProductionOrderListItem);
 
@@ -69,7 +69,7 @@ namespace TalteZa.Data.Repositories.Orders
             if (type.HasValue == false)
             {
                 var result = ProfileManager.Instance.Api.VendoUserContext.BazoweZlecenia.Lista(
-                    VendoQueryHelper.GetOrderSummaryQuery<API.DTO.Bazowe.ZlecenieZapytanieDTO>(searchFilter, filter),
+                    VendoQueryHelper.GetOrderSummaryQuery<Vendo.API.DTO.Bazowe.ZlecenieZapytanieDTO>(searchFilter, filter),
                     null);
 
                 return VendoMapper.ReadOrderSummaryModel(result.Podsumowanie, result.Cursor.LiczbaWszystkichRekordow);
@@ -80,7 +80,7 @@ namespace TalteZa.Data.Repositories.Orders
                 case EOrderType.Process:
                     {
                         var result = ProfileManager.Instance.Api.VendoUserContext.CRMProcesy.Lista(
-                            VendoQueryHelper.GetOrderSummaryQuery<API.DTO.CRM.ProcesZapytanieDTO>(searchFilter, filter),
+                            VendoQueryHelper.GetOrderSummaryQuery<Vendo.API.DTO.CRM.ProcesZapytanieDTO>(searchFilter, filter),
                             null);
 
                         return VendoMapper.ReadProcessOrderSummaryModel(result.Podsumowanie, result.Cursor.LiczbaWszystkichRekordow);
@@ -89,7 +89,7 @@ namespace TalteZa.Data.Repositories.Orders
                 case EOrderType.Project:
                     {
                         var result = ProfileManager.Instance.Api.VendoUserContext.CRMProjekty.Lista(
-                            VendoQueryHelper.GetOrderSummaryQuery<API.DTO.CRM.ProjektZapytanieDTO>(searchFilter, filter),
+                            VendoQueryHelper.GetOrderSummaryQuery<Vendo.API.DTO.CRM.ProjektZapytanieDTO>(searchFilter, filter),
                             null);
 
                         return VendoMapper.ReadProjectOrderSummaryModel(result.Podsumowanie, result.Cursor.LiczbaWszystkichRekordow);
@@ -98,7 +98,7 @@ namespace TalteZa.Data.Repositories.Orders
                 case EOrderType.Service:
                     {
                         var result = ProfileManager.Instance.Api.VendoUserContext.SerwisZlecenia.Lista(
-                            VendoQueryHelper.GetOrderSummaryQuery<API.DTO.Serwis.ZlecenieSerwisoweZapytanieDTO>(searchFilter, filter),
+                            VendoQueryHelper.GetOrderSummaryQuery<Vendo.API.DTO.Serwis.ZlecenieSerwisoweZapytanieDTO>(searchFilter, filter),
                             null);
 
                         return VendoMapper.ReadServiceOrderSummaryModel(result.Podsumowanie, result.Cursor.LiczbaWszystkichRekordow);
@@ -107,7 +107,7 @@ namespace TalteZa.Data.Repositories.Orders
                 case EOrderType.Production:
                     {
                         var result = ProfileManager.Instance.Api.VendoUserContext.ProdukcjaZlecenie.Lista(
-                            VendoQueryHelper.GetOrderSummaryQuery<API.DTO.Produkcja.ZlecenieProdukcyjneZapytanieDTO>(searchFilter, filter),
+                            VendoQueryHelper.GetOrderSummaryQuery<Vendo.API.DTO.Produkcja.ZlecenieProdukcyjneZapytanieDTO>(searchFilter, filter),
                             null);
 
                         return VendoMapper.ReadProductionOrderSummaryModel(result.Podsumowanie, result.Cursor.LiczbaWszystkichRekordow);
@@ -127,14 +127,14 @@ namespace TalteZa.Data.Repositories.Orders
                 var dto = ProfileManager.Instance.Api.VendoUserContext.CRMProcesy.Lista(
                     VendoQueryHelper.GetProcessCardQuery(id),
                     null)
-                    .UserFields<API.DTO.CRM.ProcesDTO, API.DTO.CRM.ProcesPodsumowanieDTO, Order>(this)
+                    .UserFields<Vendo.API.DTO.CRM.ProcesDTO, Allaren.API.DTO.CRM.ProcesPodsumowanieDTO, Order>(this)
                     .Rekordy
                     .FirstOrDefault() ?? throw new Exception($"Nie znaleziono procesu o ID {id}");
 
                 if (dto.KlientID != null)
-                    ListLookupManager.Set(API.DTO.TypDanychRekordu.Kontrahent, dto.KlientID, dto.Klient1Nazwa);
+                    ListLookupManager.Set(Allaren.API.DTO.TypDanychRekordu.Kontrahent, dto.KlientID, dto.Klient1Nazwa);
 
-                ListLookupManager.Set(API.DTO.TypDanychRekordu.ZlecenieIdentyfikator, dto.ID, dto.ZlecenieNumer);
+                ListLookupManager.Set(Allaren.API.DTO.TypDanychRekordu.ZlecenieIdentyfikator, dto.ID, dto.ZlecenieNumer);
 
                 return VendoMapper.ReadProcessOrder(dto);
             }
@@ -143,14 +143,14 @@ namespace TalteZa.Data.Repositories.Orders
                 var dto = ProfileManager.Instance.Api.VendoUserContext.CRMProjekty.Lista(
                     VendoQueryHelper.GetProjectCardQuery(id),
                     null)
-                    .UserFields<API.DTO.CRM.ProjektDTO, API.DTO.CRM.ProjektPodsumowanieDTO, Order>(this)
+                    .UserFields<Vendo.API.DTO.CRM.ProjektDTO, Allaren.API.DTO.CRM.ProjektPodsumowanieDTO, Order>(this)
                     .Rekordy
                     .FirstOrDefault() ?? throw new Exception($"Nie znaleziono projektu o ID {id}");
 
                 if (dto.KlientID != null)
-                    ListLookupManager.Set(API.DTO.TypDanychRekordu.Kontrahent, dto.KlientID, dto.Klient1Nazwa);
+                    ListLookupManager.Set(Allaren.API.DTO.TypDanychRekordu.Kontrahent, dto.KlientID, dto.Klient1Nazwa);
 
-                ListLookupManager.Set(API.DTO.TypDanychRekordu.ZlecenieIdentyfikator, dto.ID, dto.ZlecenieNumer);
+                ListLookupManager.Set(Allaren.API.DTO.TypDanychRekordu.ZlecenieIdentyfikator, dto.ID, dto.ZlecenieNumer);
 
                 return VendoMapper.ReadProjectOrder(dto);
             }
@@ -159,19 +159,19 @@ namespace TalteZa.Data.Repositories.Orders
                 var dto = ProfileManager.Instance.Api.VendoUserContext.SerwisZlecenia.Lista(
                     VendoQueryHelper.GetServiceOrderCardQuery(id),
                     null)
-                    .UserFields<API.DTO.Serwis.ZlecenieSerwisoweDTO, API.DTO.Serwis.ZlecenieSerwisowePodsumowanieDTO, Order>(this)
+                    .UserFields<Vendo.API.DTO.Serwis.ZlecenieSerwisoweDTO, Allaren.API.DTO.Serwis.ZlecenieSerwisowePodsumowanieDTO, Order>(this)
                     .Rekordy
                     .FirstOrDefault() ?? throw new Exception($"Nie znaleziono zlecenia serwisowego o ID {id}");
 
                 if (dto.ZlecajacyID != null)
-                    ListLookupManager.Set(API.DTO.TypDanychRekordu.Kontrahent, dto.ZlecajacyID, dto.Klient1Nazwa);
+                    ListLookupManager.Set(Allaren.API.DTO.TypDanychRekordu.Kontrahent, dto.ZlecajacyID, dto.Klient1Nazwa);
 
-                ListLookupManager.Set(API.DTO.TypDanychRekordu.ZlecenieIdentyfikator, dto.ID, dto.ZlecenieNumer);
+                ListLookupManager.Set(Allaren.API.DTO.TypDanychRekordu.ZlecenieIdentyfikator, dto.ID, dto.ZlecenieNumer);
 
                 if (dto.ModelID != null)
                     new[] { dto.TowarNazwa, UnitOfWork.Instance.ArticleRepository.Get(dto.ModelID.Value)?.Name }
                         .FirstNotNullOrEmpty()
-                        .When(x => !string.IsNullOrEmpty(x), x => ListLookupManager.Set(API.DTO.TypDanychRekordu.Towar, dto.ModelID.Value, x));
+                        .When(x => !string.IsNullOrEmpty(x), x => ListLookupManager.Set(Allaren.API.DTO.TypDanychRekordu.Towar, dto.ModelID.Value, x));
 
                 return VendoMapper.ReadServiceOrder(dto);
             }
@@ -180,14 +180,14 @@ namespace TalteZa.Data.Repositories.Orders
                 var dto = ProfileManager.Instance.Api.VendoUserContext.ProdukcjaZlecenie.Lista(
                     VendoQueryHelper.GetProductionOrderCardQuery(id),
                     null)
-                    .UserFields<API.DTO.Produkcja.ZlecenieProdukcyjneDTO, API.DTO.Produkcja.ZlecenieProdukcyjnePodsumowanieDTO, Order>(this)
+                    .UserFields<Vendo.API.DTO.Produkcja.ZlecenieProdukcyjneDTO, Allaren.API.DTO.Produkcja.ZlecenieProdukcyjnePodsumowanieDTO, Order>(this)
                     .Rekordy
                     .FirstOrDefault() ?? throw new Exception($"Nie znaleziono zlecenia produkcyjnego o ID {id}");
 
                 if (dto.Klient1ID != null)
-                    ListLookupManager.Set(API.DTO.TypDanychRekordu.Kontrahent, dto.Klient1ID, dto.Klient1Nazwa);
+                    ListLookupManager.Set(Allaren.API.DTO.TypDanychRekordu.Kontrahent, dto.Klient1ID, dto.Klient1Nazwa);
 
-                ListLookupManager.Set(API.DTO.TypDanychRekordu.ZlecenieIdentyfikator, dto.ID, dto.ZlecenieNumer);
+                ListLookupManager.Set(Allaren.API.DTO.TypDanychRekordu.ZlecenieIdentyfikator, dto.ID, dto.ZlecenieNumer);
 
                 return VendoMapper.ReadProductionOrder(dto);
             }
@@ -282,28 +282,28 @@ namespace TalteZa.Data.Repositories.Orders
         {
             if (entity.EType == EOrderType.Process)
             {
-                ProfileManager.Instance.Api.VendoUserContext.CRMProcesy.Usun(new API.DTO.CRM.ProcesAktualizacjaDTO
+                ProfileManager.Instance.Api.VendoUserContext.CRMProcesy.Usun(new Allaren.API.DTO.CRM.ProcesAktualizacjaDTO
                 {
                     ID = entity.Id.GetValueOrDefault()
                 }, null);
             }
             else if (entity.EType == EOrderType.Project)
             {
-                ProfileManager.Instance.Api.VendoUserContext.CRMProjekty.Usun(new API.DTO.CRM.ProjektAktualizacjaDTO
+                ProfileManager.Instance.Api.VendoUserContext.CRMProjekty.Usun(new Allaren.API.DTO.CRM.ProjektAktualizacjaDTO
                 {
                     ID = entity.Id.GetValueOrDefault()
                 }, null);
             }
             else if (entity.EType == EOrderType.Service)
             {
-                ProfileManager.Instance.Api.VendoUserContext.SerwisZlecenia.Usun(new API.DTO.Serwis.ZlecenieSerwisoweAktualizacjaDTO
+                ProfileManager.Instance.Api.VendoUserContext.SerwisZlecenia.Usun(new Allaren.API.DTO.Serwis.ZlecenieSerwisoweAktualizacjaDTO
                 {
                     ID = entity.Id.GetValueOrDefault()
                 }, null);
             }
             else if (entity.EType == EOrderType.Production)
             {
-                ProfileManager.Instance.Api.VendoUserContext.ProdukcjaZlecenie.Usun(new API.DTO.Produkcja.ZlecenieProdukcyjneAktualizacjaDTO
+                ProfileManager.Instance.Api.VendoUserContext.ProdukcjaZlecenie.Usun(new Allaren.API.DTO.Produkcja.ZlecenieProdukcyjneAktualizacjaDTO
                 {
                     ID = entity.Id.GetValueOrDefault()
                 }, null);
@@ -319,7 +319,7 @@ namespace TalteZa.Data.Repositories.Orders
             var ids = keys.Cast<int>().ToArray();
 
             var data = ProfileManager.Instance.Api.VendoUserContext.BazoweZlecenia.Lista(
-                VendoQueryHelper.GetOrderDisplayQuery<API.DTO.Bazowe.ZlecenieZapytanieDTO>(ids),
+                VendoQueryHelper.GetOrderDisplayQuery<Vendo.API.DTO.Bazowe.ZlecenieZapytanieDTO>(ids),
                 null);
 
             return data.Rekordy.Select(VendoMapper.ReadOrderDisplay).ToArray();

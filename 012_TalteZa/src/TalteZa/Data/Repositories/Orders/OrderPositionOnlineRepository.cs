@@ -10,7 +10,7 @@ using TalteZa.Data.Integration;
 using TalteZa.Entities;
 using TalteZa.Models.Orders;
 using TalteZa.Modules.UserFields;
-using TalteZa.UI.Lists;
+using Allaren.UI;
 using Allaren.Logic;
 
 namespace TalteZa.Data.Repositories.Orders

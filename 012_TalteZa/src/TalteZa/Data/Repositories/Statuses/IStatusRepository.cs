@@ -7,6 +7,6 @@ namespace TalteZa.Data.Repositories.Statuses
 {
     public interface IStatusRepository : IRepository<Status>, IDictionaryRepository<Status>
     {
-        IList<Status> GetListForDataType(TypDanychRekordu dataType, int? kind);
+        IList<Status> GetListForDataType(TypDanychRekordu dataType, int? kind = null);
     }
 }

@@ -28,7 +28,7 @@ using ELMEVEX.Entities;
 using ELMEVEX.Utilities;
 using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
-using ELMEVEX.UI.Design;
+using FenraNix.UI.Design;
 using ELMEVEX.UI.ViewModels;
 
 namespace TalteZa.Modules.Articles.Controllers

@@ -4,7 +4,7 @@ namespace TalteZa.Modules.CRM.Events
     using Allaren.Logic;
     using TalteZa.Entities;
     using TalteZa.Modules.Documents.Logic;
-    using ELMEVEX.UI.Design.Views;
+    using FenraNix.UI.Design.Views;
     using Vendo.API.DTO.CRM;
     using Allaren.UI;
 

@@ -4,7 +4,7 @@ namespace TalteZa.Modules.CRM.Events
     using TalteZa.Modules.CRM.Events.ViewModels;
     using ELMEVEX.App;
     using ELMEVEX.App.Windows;
-    using ELMEVEX.UI.Design.Views;
+    using FenraNix.UI.Design.Views;
     using Allaren.UI.Windows;
 
     [VendoAppWindowExport]

@@ -1,6 +1,6 @@
 using ELMEVEX.App.Windows;
 using ELMEVEX.UI;
-using ELMEVEX.UI.Design.Views;
+using FenraNix.UI.Design.Views;
 using Allaren.UI.Windows;
 
 namespace TalteZa.Modules.CashRegisters.Windows

@@ -1,5 +1,5 @@
 using ELMEVEX.UI;
-using ELMEVEX.UI.Design;
+using FenraNix.UI.Design;
 using ELMEVEX.App.Windows;
 using Vendo.Core;
 using Allaren.Framework;

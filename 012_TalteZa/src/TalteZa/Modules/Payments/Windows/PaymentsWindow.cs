@@ -1,6 +1,6 @@
 using ELMEVEX.UI;
-using ELMEVEX.UI.Design;
-using ELMEVEX.UI.Design.Views;
+using FenraNix.UI.Design;
+using FenraNix.UI.Design.Views;
 using ELMEVEX.App.Windows;
 using TalteZa.Modules.Payments.ViewModels;
 using Allaren.UI.Windows;

@@ -4,7 +4,7 @@ using ELMEVEX.ComponentModel;
 using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
 using ELMEVEX.UI.ComponentModel;
-using ELMEVEX.UI.Design.Models;
+using FenraNix.UI.Design.Models;
 using ELMEVEX.UI.XamForms.Mobile.UserManagement;
 using Allaren.API.DTO;
 using Allaren.API.DTO.Interfejsy.Raporty;

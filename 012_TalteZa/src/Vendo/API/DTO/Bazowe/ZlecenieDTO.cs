@@ -12,7 +12,7 @@ namespace Vendo.API.DTO.Bazowe
         public string Opis { get; set; }
         public PoleUzytkownikaWartoscDTO[] PolaUzytkownika { get; set; }
         public string PracownikImieNazwisko { get; set; }
-        public decimal StanRealizacji { get; set; }
+        public TalteZa.Entities.OrderRealizationState? StanRealizacji { get; set; }
         public int? StatusID { get; set; }
         public string StatusNazwa { get; set; }
         public string Typ { get; set; }

@@ -7,7 +7,7 @@ namespace Vendo.API.DTO.CRM
     {
         public string Adres { get; set; }
         public string KodPocztowy { get; set; }
-        public string Kraj { get; set; }
+        public SzukanyRekordDTO Kraj { get; set; }
         public string Miasto { get; set; }
         public string Miejscowosc { get; set; }
         public string NrDomu { get; set; }

@@ -3,7 +3,7 @@ namespace Vendo.API.DTO.CRM
     using System;
     using System.Collections.Generic;
 
-    public class AkcjaLimitTowaruZapytanieDTO : ListaZapytanieDTO
+    public class AkcjaLimitTowaruZapytanieDTO : ListaDostosowanaZapytanieDTO
     {
         public int[] TowaryID { get; set; }
     }

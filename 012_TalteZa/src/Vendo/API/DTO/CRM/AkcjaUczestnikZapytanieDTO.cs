@@ -3,7 +3,7 @@ namespace Vendo.API.DTO.CRM
     using System;
     using System.Collections.Generic;
 
-    public class AkcjaUczestnikZapytanieDTO : ListaZapytanieDTO
+    public class AkcjaUczestnikZapytanieDTO : ListaDostosowanaZapytanieDTO
     {
         public int[] KlienciID { get; set; }
     }

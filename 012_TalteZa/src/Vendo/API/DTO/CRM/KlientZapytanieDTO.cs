@@ -3,7 +3,7 @@ namespace Vendo.API.DTO.CRM
     using System;
     using System.Collections.Generic;
 
-    public class KlientZapytanieDTO : ListaZapytanieDTO
+    public class KlientZapytanieDTO : ListaDostosowanaZapytanieDTO
     {
         public KlientAktywnosc[] Aktywnosci { get; set; }
         public string FiltrUniwersalny { get; set; }

@@ -10,6 +10,6 @@ namespace Vendo.API.DTO.CRM
         public MailAdresDTO Od { get; set; }
         public string Temat { get; set; }
         public string TrescHtml { get; set; }
-        public string Zalaczniki { get; set; }
+        public MailZalacznikDTO[] Zalaczniki { get; set; }
     }
 }

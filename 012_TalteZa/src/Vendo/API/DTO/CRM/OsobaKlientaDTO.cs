@@ -6,13 +6,13 @@ namespace Vendo.API.DTO.CRM
     public class OsobaKlientaDTO
     {
         public bool? CzyAktywna { get; set; }
-        public string[] Emaile { get; set; }
+        public AdresEmailDTO[] Emaile { get; set; }
         public int ID { get; set; }
         public string Imie { get; set; }
         public int? KlientDomyslnyID { get; set; }
         public string Nazwisko { get; set; }
         public string Opis { get; set; }
         public OsobaKlientaPowiazanieDTO[] Powiazania { get; set; }
-        public string[] Telefony { get; set; }
+        public TelefonDTO[] Telefony { get; set; }
     }
 }

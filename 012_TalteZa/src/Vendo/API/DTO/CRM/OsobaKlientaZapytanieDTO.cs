@@ -3,7 +3,7 @@ namespace Vendo.API.DTO.CRM
     using System;
     using System.Collections.Generic;
 
-    public class OsobaKlientaZapytanieDTO : ListaZapytanieDTO
+    public class OsobaKlientaZapytanieDTO : ListaDostosowanaZapytanieDTO
     {
         public bool Aktywni { get; set; }
         public int[] KlienciID { get; set; }

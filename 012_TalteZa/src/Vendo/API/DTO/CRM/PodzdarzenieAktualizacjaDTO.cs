@@ -8,8 +8,8 @@ namespace Vendo.API.DTO.CRM
         public string Opis { get; set; }
         public string Polecenie { get; set; }
         public int PracownikID { get; set; }
-        public decimal StanRealizacji { get; set; }
-        public string Typ { get; set; }
+        public TalteZa.Entities.EventEmployeeRealizationStates StanRealizacji { get; set; }
+        public TalteZa.Entities.EventEmployeeTypes Typ { get; set; }
         public int ZdarzenieID { get; set; }
     }
 }

@@ -25,7 +25,7 @@ namespace Vendo.API.DTO.CRM
         public int? PlanowanyCzasTrwaniaWMinutach { get; set; }
         public PoleUzytkownikaWartoscDTO[] PolaUzytkownika { get; set; }
         public int? Priorytet { get; set; }
-        public string RbhZdarzeniaDziesietnie { get; set; }
+        public decimal? RbhZdarzeniaDziesietnie { get; set; }
         public int RodzajID { get; set; }
         public int? SprawaID { get; set; }
         public ZdarzenieStanRealizacji StanRealizacji { get; set; }

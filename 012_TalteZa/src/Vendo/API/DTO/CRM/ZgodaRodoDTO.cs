@@ -5,7 +5,7 @@ namespace Vendo.API.DTO.CRM
 
     public class ZgodaRodoDTO
     {
-        public int? ID { get; set; }
+        public int ID { get; set; }
         public PoleUzytkownikaWartoscDTO[] PolaUzytkownika { get; set; }
     }
 }

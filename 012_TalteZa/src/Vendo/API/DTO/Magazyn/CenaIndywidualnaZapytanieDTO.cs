@@ -3,7 +3,7 @@ namespace Vendo.API.DTO.Magazyn
     using System;
     using System.Collections.Generic;
 
-    public class CenaIndywidualnaZapytanieDTO : ListaZapytanieDTO
+    public class CenaIndywidualnaZapytanieDTO : ListaDostosowanaZapytanieDTO
     {
         public DateTime DataOd { get; set; }
         public bool DlaSprzedazy { get; set; }

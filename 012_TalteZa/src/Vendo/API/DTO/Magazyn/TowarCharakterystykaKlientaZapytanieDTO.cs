@@ -3,7 +3,7 @@ namespace Vendo.API.DTO.Magazyn
     using System;
     using System.Collections.Generic;
 
-    public class TowarCharakterystykaKlientaZapytanieDTO : ListaZapytanieDTO
+    public class TowarCharakterystykaKlientaZapytanieDTO : ListaDostosowanaZapytanieDTO
     {
         public int[] KlienciID { get; set; }
         public int[] TowaryID { get; set; }

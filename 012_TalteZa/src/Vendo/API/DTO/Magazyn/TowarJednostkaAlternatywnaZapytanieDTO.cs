@@ -3,7 +3,7 @@ namespace Vendo.API.DTO.Magazyn
     using System;
     using System.Collections.Generic;
 
-    public class TowarJednostkaAlternatywnaZapytanieDTO : ListaZapytanieDTO
+    public class TowarJednostkaAlternatywnaZapytanieDTO : ListaDostosowanaZapytanieDTO
     {
         public int[] Towary { get; set; }
     }

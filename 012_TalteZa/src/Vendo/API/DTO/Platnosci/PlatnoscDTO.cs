@@ -15,6 +15,7 @@ namespace Vendo.API.DTO.Platnosci
         public string Numer { get; set; }
         public string Opis { get; set; }
         public decimal PozostaloDoRozliczenia { get; set; }
+        public RozliczenieDTO[] Rozliczenia { get; set; }
         public int? RejestrID { get; set; }
         public int[] RozrachunkiID { get; set; }
         public StanPlatnosci Stan { get; set; }

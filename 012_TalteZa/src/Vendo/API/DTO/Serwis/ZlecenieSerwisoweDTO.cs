@@ -17,7 +17,7 @@ namespace Vendo.API.DTO.Serwis
         public string OpisKoncowy { get; set; }
         public int? RodzajZleceniaID { get; set; }
         public string Temat { get; set; }
-        public string TypZleceniaSerwisowego { get; set; }
+        public ZlecenieSerwisoweTyp? TypZleceniaSerwisowego { get; set; }
         public int ZlecajacyID { get; set; }
     }
 }

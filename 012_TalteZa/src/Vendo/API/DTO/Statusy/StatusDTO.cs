@@ -10,6 +10,6 @@ namespace Vendo.API.DTO.Statusy
         public int ID { get; set; }
         public string Nazwa { get; set; }
         public string Opis { get; set; }
-        public string Pracownik { get; set; }
+        public SzukanyRekordDTO Pracownik { get; set; }
     }
 }

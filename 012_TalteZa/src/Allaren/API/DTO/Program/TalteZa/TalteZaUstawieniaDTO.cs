@@ -17,7 +17,7 @@ namespace Allaren.API.DTO.Program.TalteZa
         public string DokumentyOfflineNumeracjaInfix { get; set; }
         public bool DokumentyUzywajKontrolkiPodpisuPrzyZamknieciu { get; set; }
         public TalteZaFirmaDTO Firma { get; set; }
-        public string FormyPlatnosci { get; set; }
+        public int[] FormyPlatnosci { get; set; }
         public string GoogleMapsKluczApi { get; set; }
         public bool IgnorujDokumentyMagazyn { get; set; }
         public bool IgnorujDokumentySprzedaz { get; set; }
@@ -64,39 +64,39 @@ namespace Allaren.API.DTO.Program.TalteZa
         public string PowiadomieniaPushFcmStorageBucket { get; set; }
         public TalteZaPowiadomieniaPushTyp PowiadomieniaPushIosTyp { get; set; }
         public TalteZaPracownikDTO Pracownik { get; set; }
-        public string RodzajeDokumentow { get; set; }
-        public string RodzajeZdarzen { get; set; }
-        public string RodzajeZlecen { get; set; }
+        public int[] RodzajeDokumentow { get; set; }
+        public int[] RodzajeZdarzen { get; set; }
+        public int[] RodzajeZlecen { get; set; }
         public Dictionary<string,KluczWartoscDTO[]> Slowniki { get; set; }
         public bool TowaryIgnorujEdycje { get; set; }
         public int TowaryLimitowanieListy { get; set; }
         public bool TowaryListaCenaBrutto { get; set; }
         public int TowaryListaGrupaCen { get; set; }
         public bool TowaryListaIgrnoujEan { get; set; }
-        public string TowaryListaStanyMagazynowe { get; set; }
-        public string TowaryListaStanyMagazynoweWartosci { get; set; }
+        public int TowaryListaStanyMagazynowe { get; set; }
+        public int TowaryListaStanyMagazynoweWartosci { get; set; }
         public bool TowaryWartosciDowolneWymianaWww { get; set; }
         public bool TrybOffline { get; set; }
         public bool TrybOnline { get; set; }
         public string TrybPracy { get; set; }
-        public string TypyMaili { get; set; }
+        public int[] TypyMaili { get; set; }
         public UprawnienieDTO[] Uprawnienia { get; set; }
         public string VendoDatabaseHash { get; set; }
         public bool WZCenyMag { get; set; }
-        public decimal WartosciDowolneIgnorujDlaTypowDanych { get; set; }
+        public int[] WartosciDowolneIgnorujDlaTypowDanych { get; set; }
         public bool WartosciDowolneIgnorujWyswietlanie { get; set; }
         public int WidocznoscRejestrowKasowoBankowych { get; set; }
         public TalteZaWidokDomyslny? WidokDomyslny { get; set; }
-        public string[] WspieraneRodzajeDokumentowUstawienia { get; set; }
-        public string[] WspieraneRodzajeZdarzenUstawienia { get; set; }
-        public string[] WspieraneRodzajeZlecenUstawienia { get; set; }
+        public TalteZaRodzajDokumentuUstawieniaDTO[] WspieraneRodzajeDokumentowUstawienia { get; set; }
+        public TalteZaRodzajZdarzeniaUstawieniaDTO[] WspieraneRodzajeZdarzenUstawienia { get; set; }
+        public TalteZaRodzajZleceniaUstawieniaDTO[] WspieraneRodzajeZlecenUstawienia { get; set; }
         public bool WyborDomyslnegoOdbiorcyWsrodMiejscDostaw { get; set; }
         public int? ZamowienieObceSynchronizacjaDomyslnyStatus { get; set; }
         public bool ZamownieObcePrzyjmowaneZRezerwacja { get; set; }
         public int? ZamownieObceRealizowanePrzez { get; set; }
         public bool ZdarzeniaUzywajKontrolkiPodpisu { get; set; }
         public bool ZdarzenieKartaNiePokazujRbh { get; set; }
-        public string ZleceniaListaSortowanieKolumna { get; set; }
+        public int? ZleceniaListaSortowanieKolumna { get; set; }
         public bool ZleceniaListaSortowanieMalejaco { get; set; }
     }
 }

@@ -5,6 +5,7 @@ using FenraNix.UI.Annotations;
 using Allaren.Modules.ApplicationShortcuts.Data.Entities;
 using Allaren.Modules.ApplicationShortcuts.UI.Controllers;
 using Allaren.UI.ViewModels;
+using TalteZa.UI.ViewModels;
 
 namespace Allaren.Modules.ApplicationShortcuts.UI.ViewModels
 {

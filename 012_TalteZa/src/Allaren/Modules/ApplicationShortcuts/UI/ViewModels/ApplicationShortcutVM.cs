@@ -16,6 +16,7 @@ using Allaren.UI.Lookups;
 using Allaren.UI.ViewModels;
 using Allaren.UI.Windows.Groups;
 using Allaren.Utils;
+using TalteZa.UI.ViewModels;
 
 namespace Allaren.Modules.ApplicationShortcuts.UI.ViewModels
 {
@@ -59,7 +60,7 @@ namespace Allaren.Modules.ApplicationShortcuts.UI.ViewModels
 
         [DisplayName("Grupa")]
         [UILayout(52)]
-        [AllarenUIListLookup(Allaren.UI.AllarenListType.ApplicationShortcutsGroups)]
+        [AllarenUIListLookup(AllarenListType.ApplicationShortcutsGroups)]
         public int? Group
         {
             get => Model.GroupId;
@@ -70,7 +71,7 @@ namespace Allaren.Modules.ApplicationShortcuts.UI.ViewModels
 
         [DisplayName("Ikona")]
         [UILayout(57)]
-        [Allaren.UI.Attributes.AllarenUILookup(nameof(IconsLookup))]
+        [Allaren.UI.Attributes.VendoUILookup(nameof(IconsLookup))]
         public object Icon
         {
             get => AppIcons.GetIcon(Model.IconName);

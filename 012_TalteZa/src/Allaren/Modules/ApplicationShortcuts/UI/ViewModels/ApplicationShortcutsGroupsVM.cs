@@ -38,7 +38,7 @@ namespace Allaren.Modules.ApplicationShortcuts.UI.ViewModels
         public override string ToString() => NetTranslationsHelper._TX("Grupy");
     }
 
-    public class ApplicationShortcutGroupListItemVM : ListItemVM<ApplicationShortcutGroupListItemModel>, Allaren.Data.Entities.Core.IEntityContainer<Data.Entities.ApplicationShortcutGroup>
+    public class ApplicationShortcutGroupListItemVM : ListItemVM<ApplicationShortcutGroupListItemModel>, Allaren.Data.Entities.Core.IEntityContainer<TalteZa.Entities.ApplicationShortcutGroup>
     {
         public override int Id => Model.Id.Value;
 
@@ -52,7 +52,7 @@ namespace Allaren.Modules.ApplicationShortcuts.UI.ViewModels
             Model = model;
         }
 
-        public System.Threading.Tasks.Task<Data.Entities.ApplicationShortcutGroup> GetModel()
+        public System.Threading.Tasks.Task<TalteZa.Entities.ApplicationShortcutGroup> GetModel()
         {
             return Model.GetModel();
         }

@@ -20,7 +20,7 @@ using Allaren.Utils;
 
 namespace Allaren.Modules.ApplicationShortcuts.UI.ViewModels
 {
-    public class PredefinedShortcutsController : Allaren.UI.Controllers.ListController
+    public class PredefinedShortcutsController : TalteZa.UI.Controllers.ListController
     {
     }
     [UIController(typeof(PredefinedShortcutsController))]
@@ -167,7 +167,7 @@ namespace Allaren.Modules.ApplicationShortcuts.UI.ViewModels
 
             [DisplayName("Grupa")]
             [UILayout(0, 0)]
-            [Allaren.UI.Attributes.AllarenUILookup(nameof(ClientPeopleDictionary))]
+            [Allaren.UI.Attributes.VendoUILookup(nameof(ClientPeopleDictionary))]
             public string Group
             {
                 get => Model.Group;

@@ -10,6 +10,7 @@ using Allaren.Modules.Documents.Data.Entities;
 using Allaren.Modules.Documents.Identificators;
 using Allaren.Modules.Documents.UI.ViewModels;
 using Allaren.UI.Controllers;
+using TalteZa.UI.Controllers;
 
 namespace Allaren.Modules.CashRegisters.UI.Controllers
 {

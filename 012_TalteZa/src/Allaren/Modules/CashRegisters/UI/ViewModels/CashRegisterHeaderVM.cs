@@ -21,6 +21,7 @@ using Allaren.UI;
 using Allaren.UI.Attributes;
 using Allaren.UI.Lookups;
 using Allaren.UI.ViewModels;
+using TalteZa.UI.ViewModels;
 
 
 namespace Allaren.Modules.CashRegisters.UI.ViewModels
@@ -29,7 +30,7 @@ namespace Allaren.Modules.CashRegisters.UI.ViewModels
     /// Nagłowek wprowadzania KP/KW.
     /// </summary>
     [UIViewEvents(OnViewCreating = nameof(OnViewCreating))]
-    public class CashRegisterHeaderVM : LogicEntityGeneralElementVM<Data.Entities.CashRegister>, IInitializeAsync
+    public class CashRegisterHeaderVM : LogicEntityGeneralElementVM<TalteZa.Entities.CashRegister>, IInitializeAsync
     {
         #region Variables
 

@@ -14,7 +14,7 @@ using FenraNix.UI.Design;
 namespace Allaren.Modules.CashRegisters.UI.ViewModels
 {
     [UIStyle(ColorProperty = nameof(SecondaryTextColor))]
-    public class CashRegisterListItemVM : ListItemVM<CashRegisterListItemModel>, IEntityContainer<Data.Entities.CashRegister>
+    public class CashRegisterListItemVM : ListItemVM<CashRegisterListItemModel>, IEntityContainer<TalteZa.Entities.CashRegister>
     {
         public UIColor PrimaryTextColor => Model.EState != Allaren.API.DTO.Platnosci.StanPlatnosci.Anulowany ? Model.EType != eCashRegisterType.Contribution ? AppColors.DarkRed : AppColors.DarkGreen : AppColors.DarkGrey;
 
@@ -86,7 +86,7 @@ namespace Allaren.Modules.CashRegisters.UI.ViewModels
             Model = model;
         }
 
-        public Task<Data.Entities.CashRegister> GetModel()
+        public Task<TalteZa.Entities.CashRegister> GetModel()
         {
             return Model.GetModel();
         }

@@ -7,6 +7,7 @@ using Allaren.UI.ValueFormatters;
 using Allaren.UI.ViewModels;
 using FenraNix.UI.Annotations;
 using FenraNix.UI.Components;
+using TalteZa.UI.ViewModels;
 
 namespace Allaren.Modules.CashRegisters.UI.ViewModels
 {

@@ -39,7 +39,7 @@ namespace Allaren.Modules.Chat.UI.Controllers
 
             vm.Refresh();
         }
-        internal static async Task<Data.Entities.Conversation> FindConversationByMembers(int[] membersIds)
+        internal static async Task<TalteZa.Entities.Conversation> FindConversationByMembers(int[] membersIds)
         {
             var list = (await AllarenUnitOfWork.Instance.GetRepository<IConversationRepository>().GetList().GetPreparedList());
             var orderedMemberIds = membersIds.Where(s => s != ProfileManager.Instance.Profile.AllarenUserID).OrderBy(x => x).ToArray();

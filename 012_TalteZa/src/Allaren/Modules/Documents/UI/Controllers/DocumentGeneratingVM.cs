@@ -3,7 +3,6 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using System.Threading.Tasks;
-using FenraNix.Data;
 using FenraNix.UI.Annotations;
 using FenraNix.UI.Components;
 using FenraNix.UI.ViewModels;
@@ -28,11 +27,11 @@ namespace Allaren.Modules.Documents.UI.Controllers
     [UIController(typeof(DocumentGeneratingController))]
     public class DocumentGeneratingVM : VendoBaseVMWithSettings, IInitializeAsync, IInitializeAsyncWithInitialParameters
     {
-        public Modules.Documents.Data.Entities.Document Source { get; private set; }
+        public TalteZa.Entities.Document Source { get; private set; }
 
         public bool ParametersInitializationDone { get; private set; }
 
-        public Data.Entities.Document Model { get; private set; }
+        public TalteZa.Entities.Document Model { get; private set; }
 
         [UIGroup(IsDefinition = true)]
         public string GroupHeader => _TX("Dane");
@@ -138,7 +137,7 @@ namespace Allaren.Modules.Documents.UI.Controllers
             Items = await VendoAsyncClassFactory.Create<DocumentGeneratingListVM>(x => x.SetInitializationParameters(Source.Id.Value));
         }
 
-        public void SetInitializationParameters(Data.Entities.Document source, EDocumentKind kind)
+        public void SetInitializationParameters(TalteZa.Entities.Document source, EDocumentKind kind)
         {
             Source = source;
             Model = source.Clone() as Data.Entities.Document;

@@ -6,7 +6,6 @@ using Allaren.Data.Settings;
 using Allaren.Modules.Documents.Data.Entities;
 using Allaren.Modules.Documents.Data.Models;
 using Allaren.UI.ViewModels;
-using FenraNix.Reflection;
 using FenraNix.UI.Annotations;
 using FenraNix.UI;
 using FenraNix.UI.Styles;

@@ -21,6 +21,7 @@ using Allaren.Modules.Warehouses.Logic;
 using Allaren.UI.Tabs;
 using Allaren.UI.ViewModels;
 using Allaren.Utils;
+using TalteZa.UI.ViewModels;
 
 namespace Allaren.Modules.Documents.UI.ViewModels
 {

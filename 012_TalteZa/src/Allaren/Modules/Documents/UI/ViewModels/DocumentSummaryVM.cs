@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using FenraNix.Utils;
 using FenraNix.UI.Annotations;
-using FenraNix.ComponentModel;
 using Allaren.Utils;
 using Allaren.UI.ViewModels;
 using Allaren.ComponentModel;

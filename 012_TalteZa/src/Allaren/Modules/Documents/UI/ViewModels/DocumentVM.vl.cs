@@ -30,7 +30,7 @@ namespace Allaren.Modules.Documents.UI.ViewModels
 	[UIController(typeof(DocumentController))]
 	[UIWindow(UIWindowType.Dialog)]
 	[UIWindowLayout(800, 600)]
-	public class DocumentVM : RecordVM<Allaren.Modules.Documents.Data.Entities.Document>
+	public class DocumentVM : RecordVM<TalteZa.Entities.Document>
 	{
 		Allaren.UI.ViewModels.RecordPage<DocumentGeneralVM> _general;
 		DocumentPositionsVM _positions;

@@ -23,7 +23,7 @@ using Allaren.Framework;
 
 namespace Allaren.Modules.Documents.UI.ViewModels
 {
-    [UIController(typeof(Controllers.DocumentsPageController))]
+    [UIController(typeof(TalteZa.Modules.Documents.Controllers.DocumentsPageController))]
     public class DocumentsPageVM : AllarenPageWithTabsVM<DocumentsPageTab>, IInitializeAsync, IInitializeAsyncWithInitialParameters
     {
         #region Fields

@@ -20,7 +20,6 @@ using FenraNix.UI;
 using FenraNix.UI.Components;
 using Allaren.UI.Lookups;
 using FenraNix.UI.Annotations;
-using FenraNix.UI.PropertyGridItemLookups;
 using Vendo.Forms.Reports;
 using Allaren.Modules.Documents.Data.Entities;
 using Allaren.Modules.Documents.UI.Controllers;

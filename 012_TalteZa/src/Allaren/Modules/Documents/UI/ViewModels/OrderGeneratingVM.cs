@@ -19,9 +19,9 @@ namespace Allaren.Modules.Documents.UI.ViewModels
 	{
 		#region Properties
 
-		public Allaren.Modules.Documents.Data.Entities.Document Source { get; private set; }
+		public TalteZa.Entities.Document Source { get; private set; }
 		public bool ParametersInitializationDone { get; private set; }
-		public Allaren.Modules.Orders.Data.Entities.Order Model { get; private set; }
+		public TalteZa.Entities.Order Model { get; private set; }
 		[UILayout(22)]
 		[UILabel(false)]
 		public DocumentGeneratingListVM Items { get; set; }

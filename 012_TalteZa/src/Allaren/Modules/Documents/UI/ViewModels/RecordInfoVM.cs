@@ -6,7 +6,7 @@ using Vendo.API.DTO;
 
 namespace Allaren.Modules.Documents.UI.ViewModels
 {
-	public class RecordInfoVM : Allaren.ComponentModel.TreeRelationObject
+	public class RecordInfoVM : ELMEVEX.ComponentModel.TreeRelationObject
 	{
 		public RecordInfoModel Model { get; }
 

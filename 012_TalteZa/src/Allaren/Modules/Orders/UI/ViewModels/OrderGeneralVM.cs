@@ -20,6 +20,7 @@ using Allaren.UI.Attributes;
 using Allaren.UI.EntityUI;
 using Allaren.UI.Lookups;
 using Allaren.UI.ViewModels;
+using TalteZa.UI.ViewModels;
 
 namespace Allaren.Modules.Orders.UI.ViewModels
 {

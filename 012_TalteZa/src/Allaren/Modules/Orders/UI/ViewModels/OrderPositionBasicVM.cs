@@ -16,6 +16,7 @@ using Allaren.Modules.UserFields.UI.ViewModels;
 using Allaren.UI;
 using Allaren.UI.Attributes;
 using Allaren.UI.ViewModels;
+using TalteZa.UI.ViewModels;
 
 namespace Allaren.Modules.Orders.UI.ViewModels
 {

@@ -12,6 +12,7 @@ using Allaren.UI;
 using Allaren.UI.Attributes;
 using Allaren.UI.Lookups;
 using Allaren.UI.ViewModels;
+using TalteZa.UI.ViewModels;
 
 namespace Allaren.Modules.Orders.UI.ViewModels
 {

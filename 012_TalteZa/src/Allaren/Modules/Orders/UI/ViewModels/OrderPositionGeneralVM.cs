@@ -5,6 +5,7 @@ using FenraNix.UI.Annotations;
 using Allaren.Framework;
 using Allaren.Modules.Orders.Data.Entities;
 using Allaren.UI.ViewModels;
+using TalteZa.UI.ViewModels;
 
 namespace Allaren.Modules.Orders.UI.ViewModels
 {

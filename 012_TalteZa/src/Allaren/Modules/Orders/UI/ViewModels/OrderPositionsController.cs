@@ -1,5 +1,6 @@
 using Allaren.Modules.Orders.Data.Entities;
 using Allaren.UI.Controllers;
+using TalteZa.UI.Controllers;
 
 namespace Allaren.Modules.Orders.UI.ViewModels
 {

@@ -159,7 +159,7 @@ namespace Allaren.Modules.Orders.UI.ViewModels
                 set => Model.Series = value?.ToList();
             }
 
-            [AllarenUIListLookup(Allaren.UI.AllarenListType.Clients)]
+            [AllarenUIListLookup(AllarenListType.Clients)]
             [DisplayName(@"Klient")]
             [UILayout(162)]
             public int? ClientId

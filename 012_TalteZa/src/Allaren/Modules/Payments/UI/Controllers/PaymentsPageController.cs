@@ -3,7 +3,7 @@ using Allaren.UI.Controllers;
 
 namespace Allaren.Modules.Payments.UI.Controllers
 {
-    public class PaymentsPageController : ListAllEntityController<Allaren.Modules.Payments.Data.Entities.Payments>
+    public class PaymentsPageController : ListAllEntityController<TalteZa.Entities.Payments>
     {
     }
 }

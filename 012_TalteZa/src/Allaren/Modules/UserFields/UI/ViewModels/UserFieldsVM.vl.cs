@@ -8,7 +8,6 @@ using System;
 using System.Linq.Expressions;
 using System.Threading.Tasks;
 using Allaren.Data;
-using FenraNix.UI.Events;
 using Allaren.Data.Entities;
 using FenraNix.UI.Annotations;
 using Allaren.UI.Historians;
@@ -39,6 +38,7 @@ using Allaren.Modules.UserFields.Logic;
 using Allaren.Modules.UserFields.Messages;
 using Allaren.Modules.UserFields.UI;
 using Allaren.Modules.UserFields.Data.Scripting;
+using TalteZa.UI.ViewModels;
 
 namespace Allaren.Modules.UserFields.UI.ViewModels;
 

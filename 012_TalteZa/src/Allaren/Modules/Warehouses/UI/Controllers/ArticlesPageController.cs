@@ -6,7 +6,6 @@ using Allaren.Modules.Shared.UI.Controllers;
 using Allaren.Modules.Warehouses.UI.ViewModels;
 using System.Linq.Expressions;
 using Allaren.Data;
-using FenraNix.UI.Events;
 using Allaren.Data.Entities;
 using FenraNix.UI.Annotations;
 using Allaren.UI.Historians;

@@ -14,6 +14,7 @@ using Allaren;
 using Allaren.Data.Entities.Core;
 using Allaren.Modules.Warehouses.Data.Repositories;
 using Allaren.Framework;
+using TalteZa.UI.ViewModels;
 
 namespace Allaren.Modules.Warehouses.UI.ViewModels;
 

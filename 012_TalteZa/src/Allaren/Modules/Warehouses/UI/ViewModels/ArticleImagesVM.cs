@@ -17,6 +17,7 @@ using Allaren.UI;
 using Allaren.UI.EntityUI;
 using Allaren.UI.ViewModels;
 using Allaren.Utils;
+using TalteZa.UI.ViewModels;
 
 namespace Allaren.Modules.Warehouses.UI.ViewModels
 {

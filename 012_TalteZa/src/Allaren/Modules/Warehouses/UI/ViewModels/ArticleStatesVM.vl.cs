@@ -15,7 +15,6 @@ using FenraNix.UI.Annotations;
 using Allaren.UI.LookupItems;
 using Allaren.Modules.Media.UI.ViewModels;
 using Allaren.UI.EntityUI;
-using FenraNix.Types;
 using System;
 using Allaren.UI.Controls;
 using Vendo.Forms.UI.Attributes;
@@ -27,7 +26,7 @@ using Vendo.Messages.UI;
 
 namespace Allaren.Modules.Warehouses.UI.ViewModels
 {
-    [UIController(typeof(Allaren.Modules.Warehouses.UI.Controllers.ArticleStatesController))]
+    [UIController(typeof(TalteZa.Modules.Articles.Controllers.ArticleStatesController))]
     public class ArticleStatesVM : Allaren.UI.ViewModels.ListVM
     {
         public override bool PersistListSettings => true;

@@ -26,8 +26,8 @@ using Allaren.Utils;
 namespace Allaren.Modules.Warehouses.UI.ViewModels;
 
 [UIWindow(UIWindowType.SingleInstance)]
-[UIController(typeof(Allaren.Modules.Warehouses.UI.Controllers.ArticleController))]
-public class ArticleVM : Allaren.UI.ViewModels.RecordVM<Allaren.Modules.Warehouses.Data.Entities.Article>
+[UIController(typeof(TalteZa.Modules.Articles.Controllers.ArticleController))]
+public class ArticleVM : Allaren.UI.ViewModels.RecordVM<TalteZa.Entities.Article>
 {
     private Allaren.UI.ViewModels.ListVM _states;
     private ArticleImagesVM _images;

@@ -16,7 +16,6 @@ using FenraNix.UI.Components;
 using Allaren.UI.LookupItems;
 using Allaren.Modules.Media.UI.ViewModels;
 using Allaren.UI.EntityUI;
-using FenraNix.Types;
 using System;
 using Allaren.UI.Controls;
 using System.ComponentModel;
@@ -30,7 +29,7 @@ using Vendo.Messages.UI;
 
 namespace Allaren.Modules.Warehouses.UI.ViewModels
 {
-    [UIController(typeof(Allaren.Modules.Warehouses.UI.Controllers.ArticlesController))]
+    [UIController(typeof(TalteZa.Modules.Articles.Controllers.ArticlesController))]
     public sealed class ArticlesVM : Allaren.UI.ViewModels.ListVM, Allaren.Framework.IInitializeAsync, Allaren.Framework.IInitializeAsyncWithInitialParameters
     {
         private (int documentType, EDocumentKind documentKind)? _document;
@@ -103,7 +102,7 @@ namespace Allaren.Modules.Warehouses.UI.ViewModels
             return NetTranslationsHelper._TX("Towary");
         }
 
-        private System.Collections.Generic.IList<Allaren.Modules.Warehouses.Data.Models.ArticleListItemModel> GetDocumentArticleList(string x, string[] selectedProperties)
+        private System.Collections.Generic.IList<TalteZa.Models.Articles.ArticleListItemModel> GetDocumentArticleList(string x, string[] selectedProperties)
         {
             return Allaren.Data.VendoUnitOfWork.Instance.GetRepository<Allaren.Modules.Warehouses.Data.Repositories.IArticleRepository>().GetList(new Allaren.Modules.Warehouses.Data.Repositories.ArticlesListArgs(_document, _clientId, _warehouseId, _destinationWarehouseId, x, ((FilterVM)this.Filter).Model, selectedProperties));
         }

@@ -13,7 +13,7 @@ using TalteZa.UI.ViewModels;
 
 namespace TalteZa.Modules.CRM.Clients.ViewModels
 {
-	using UI = ELMEVEX.UI.Attributes;
+	using UI = FenraNix.UI.Annotations;
 
 	public class ClientGeneralVM : LogicEntityGeneralElementVM<Client>
 	{

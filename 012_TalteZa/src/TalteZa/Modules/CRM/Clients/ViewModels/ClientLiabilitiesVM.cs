@@ -10,7 +10,7 @@ using Allaren.UI.ViewModels;
 
 namespace TalteZa.Modules.CRM.Clients.ViewModels
 {
-	using UI = ELMEVEX.UI.Attributes;
+	using UI = FenraNix.UI.Annotations;
 
 	[UI.UIController(typeof(ClientLiabilitiesController))]
 	public class ClientLiabilitiesVM : ListVM

@@ -5,7 +5,7 @@ using ELMEVEX.UI.Attributes;
 
 namespace TalteZa.Modules.CRM.Events.ViewModels
 {
-    using ELMEVEX.UI.Design;
+    using FenraNix.UI.Design;
     using ELMEVEX.UI.XamForms;
     using Allaren.UI.ViewModels;
     using Xamarin.Forms;

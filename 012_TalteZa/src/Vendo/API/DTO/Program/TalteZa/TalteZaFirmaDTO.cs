@@ -5,7 +5,7 @@ namespace Vendo.API.DTO.Program.TalteZa
 
     public class TalteZaFirmaDTO
     {
-        public string DomyslnaGrupaCen { get; set; }
+        public int DomyslnaGrupaCen { get; set; }
         public int ID { get; set; }
         public string Ikona { get; set; }
         public string Nazwa { get; set; }

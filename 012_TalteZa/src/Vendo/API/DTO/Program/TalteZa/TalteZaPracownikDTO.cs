@@ -8,6 +8,6 @@ namespace Vendo.API.DTO.Program.TalteZa
         public int? DzialID { get; set; }
         public int ID { get; set; }
         public string ImieNazwisko { get; set; }
-        public decimal WartosciDomyslne { get; set; }
+        public TalteZaPracownikWartosciDomyslneDTO WartosciDomyslne { get; set; }
     }
 }

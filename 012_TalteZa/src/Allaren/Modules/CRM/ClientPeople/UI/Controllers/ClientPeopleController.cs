@@ -9,6 +9,7 @@ using Allaren.Modules.CRM.ClientPeople.UI.ViewModels;
 using Allaren.Modules.CRM.Clients.UI.ViewModels;
 using Allaren.UI;
 using Allaren.UI.Controllers;
+using TalteZa.UI.Controllers;
 
 namespace Allaren.Modules.CRM.ClientPeople.UI.Controllers
 {

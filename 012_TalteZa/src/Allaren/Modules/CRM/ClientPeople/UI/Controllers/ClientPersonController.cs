@@ -10,6 +10,7 @@ using Allaren.Modules.CRM.EmailAddresses.UI.ViewModels;
 using Allaren.Modules.CRM.PhoneNumbers.UI.ViewModels;
 using Allaren.UI;
 using Allaren.UI.Controllers;
+using TalteZa.UI.Controllers;
 
 namespace Allaren.Modules.CRM.ClientPeople.UI.Controllers
 {

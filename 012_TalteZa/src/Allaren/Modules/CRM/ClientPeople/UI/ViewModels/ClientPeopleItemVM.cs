@@ -1,7 +1,6 @@
 using Zalledor.Resources.Collision;
 using System.ComponentModel;
 using System.Threading.Tasks;
-using FenraNix.ComponentModel;
 using FenraNix.UI.Annotations;
 using Allaren.Api.Users;
 using Allaren.Data.Entities.Core;

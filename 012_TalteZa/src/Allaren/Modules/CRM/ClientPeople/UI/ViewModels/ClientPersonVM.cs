@@ -15,6 +15,7 @@ using Allaren.UI.Attributes;
 using Allaren.UI.Converters;
 using Allaren.UI.Lookups;
 using Allaren.UI.ViewModels;
+using TalteZa.UI.ViewModels;
 
 namespace Allaren.Modules.CRM.ClientPeople.UI.ViewModels
 {

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Threading.Tasks;
 using FenraNix.UI;
 using FenraNix.UI.Annotations;
-using FenraNix.UI.Components.Extensions;
 using Vendo.API.DTO;
 using Vendo.API.DTO.Pracownicy.Uprawnienia;
 using Allaren.Data;

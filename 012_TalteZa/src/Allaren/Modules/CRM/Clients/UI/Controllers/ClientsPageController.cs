@@ -1,6 +1,4 @@
-using FenraNix.UI.Activities;
 using FenraNix.UI.Annotations;
-using FenraNix.UI.Components.Extensions;
 using Vendo.API.DTO;
 using Vendo.API.DTO.CRM;
 using Vendo.API.DTO.Documents;

@@ -24,6 +24,7 @@ using Allaren.Modules.UserFields.UI.ViewModels;
 using Allaren.UI.Attributes;
 using Allaren.UI.ViewModels;
 using Allaren.Utils;
+using TalteZa.UI.ViewModels;
 
 namespace Allaren.Modules.CRM.Clients.UI.ViewModels
 {

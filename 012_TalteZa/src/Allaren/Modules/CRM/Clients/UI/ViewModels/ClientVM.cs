@@ -23,7 +23,6 @@ using Allaren.Data.Entities;
 using Vendo.API.DTO;
 using Allaren.Modules.Media.UI.ViewModels;
 using Allaren.UI;
-using FenraNix.UI.Components.Extensions;
 
 namespace Allaren.Modules.CRM.Clients.UI.ViewModels
 {

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System.Threading.Tasks;
-using FenraNix.ComponentModel;
 using FenraNix.UI;
 using FenraNix.UI.Annotations;
 using Allaren.Data.Entities.Core;

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using FenraNix.UI;
 using FenraNix.UI.Annotations;
-using FenraNix.UI.Attributes;
 using FenraNix.UI.Components;
 using Vendo.API.DTO.CRM;
 using Allaren.Collections.ObjectModel;

@@ -7,6 +7,7 @@ using Allaren.Modules.CRM.EmailAddresses.UI.Controllers;
 using Allaren.UI.Controls;
 using Allaren.UI.ViewModels;
 using FenraNix.UI.Annotations;
+using TalteZa.UI.ViewModels;
 
 namespace Allaren.Modules.CRM.EmailAddresses.UI.ViewModels
 {

@@ -1,3 +1,4 @@
+using TalteZa.UI.ViewModels;
 namespace Allaren.Modules.CRM.Events.UI.ViewModels
 {
     #region Using Directives

@@ -5,7 +5,6 @@ using System.Reflection;
 using System.ComponentModel;
 using FenraNix.UI;
 using FenraNix.UI.Annotations;
-using FenraNix.UI.Controllers;
 using Allaren.Modules.CRM.Events.Data.Entities;
 using Allaren.UI;
 using Vendo.API.DTO.CRM;

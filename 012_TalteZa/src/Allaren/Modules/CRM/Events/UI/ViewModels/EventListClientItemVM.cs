@@ -10,7 +10,7 @@ namespace Allaren.Modules.CRM.Events.UI.ViewModels
         [DisplayName("Grupa")]
         public string Group => Model.Start?.Date.ToString("yyyy-MM-dd  dddd");
 
-        public EventListClientItemVM(EventsVM parent, Allaren.Modules.CRM.Events.Data.Models.EventListItemModel model)
+        public EventListClientItemVM(EventsVM parent, TalteZa.Models.CRM.EventListItemModel model)
             : base(parent, model)
         {
         }

@@ -11,7 +11,7 @@ using FenraNix.UI;
 namespace Allaren.Modules.CRM.Events.UI.ViewModels
 {
     [UIStyle(ColorProperty = nameof(SecondaryColor))]
-    public abstract class EventListItemBaseVM : ListItemVM<Data.Models.EventListItemModel>, IEntityContainer<Data.Entities.Event>
+    public abstract class EventListItemBaseVM : ListItemVM<TalteZa.Models.CRM.EventListItemModel>, IEntityContainer<TalteZa.Entities.Event>
     {
         private EventsVM.EventsFilterVM _parentFilter;
         internal EventsVM.EventsFilterVM ParentFilter => _parentFilter ?? (_parentFilter = Parent.Filter as EventsVM.EventsFilterVM);
@@ -30,13 +30,13 @@ namespace Allaren.Modules.CRM.Events.UI.ViewModels
                 Model.ERealizationState == ZdarzenieStanRealizacji.Anulowane ? AppColors.LighterGrey :
                                                                                UIStyleManager.SecondaryTextColor;
 
-        public EventListItemBaseVM(EventsVM parent, Data.Models.EventListItemModel model)
+        public EventListItemBaseVM(EventsVM parent, TalteZa.Models.CRM.EventListItemModel model)
         {
             Parent = parent;
             Model = model;
         }
 
-        public Task<Data.Entities.Event> GetModel()
+        public Task<TalteZa.Entities.Event> GetModel()
         {
             return Model.GetModel();
         }

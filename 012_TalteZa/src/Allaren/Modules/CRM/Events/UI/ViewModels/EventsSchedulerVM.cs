@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using FenraNix.ComponentModel;
 using FenraNix.UI;
 using FenraNix.UI.Annotations;
 using FenraNix.UI.Components;

@@ -8,6 +8,7 @@ using Allaren.Modules.CRM.Events.UI.Controllers;
 using Allaren.UI.Attributes;
 using Allaren.UI.ViewModels;
 using Allaren.UI.Windows;
+using TalteZa.UI.ViewModels;
 
 namespace Allaren.Modules.CRM.Events.UI.ViewModels
 {

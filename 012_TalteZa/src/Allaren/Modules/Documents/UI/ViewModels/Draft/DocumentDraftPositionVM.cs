@@ -14,6 +14,7 @@ using Allaren.Data.Entities.Core;
 using Allaren.Modules.Documents.Data.Repositories;
 using Allaren.Modules.Documents.Logic;
 using Allaren.Modules.Documents.UI.Controllers.Draft;
+using TalteZa.UI.ViewModels;
 
 namespace Allaren.Modules.Documents.UI.ViewModels.Draft
 {

@@ -20,6 +20,7 @@ using Allaren.Modules.Documents.Logic;
 using Allaren.Modules.Documents.UI.Controllers.Draft;
 using Allaren.UI;
 using Allaren.UI.ViewModels;
+using TalteZa.UI.ViewModels;
 
 namespace Allaren.Modules.Documents.UI.ViewModels.Draft
 {

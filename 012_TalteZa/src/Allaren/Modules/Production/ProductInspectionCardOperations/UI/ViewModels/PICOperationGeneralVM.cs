@@ -8,6 +8,7 @@ using Vendo.Extensions;
 using Allaren.Framework;
 using Allaren.Modules.Production.ProductInspectionCards.Data.Entities;
 using Allaren.UI.ViewModels;
+using TalteZa.UI.ViewModels;
 
 namespace Allaren.Modules.Production.ProductInspectionCardOperations.UI.ViewModels
 {

@@ -7,6 +7,7 @@ using Allaren.Modules.Production.ProductInspectionCards.Data.Repositories;
 using Allaren.UI.Controllers;
 using Allaren.UI.ViewModels;
 using Allaren.Utils;
+using TalteZa.UI.Controllers;
 
 namespace Allaren.Modules.Production.ProductInspectionCards.UI.ViewModels
 {

@@ -8,6 +8,7 @@ using Allaren.UI.Controllers;
 using Allaren.UI.Lookups;
 using Allaren.UI.ViewModels;
 using Allaren.Utils;
+using TalteZa.UI.Controllers;
 
 namespace Allaren.Modules.Production.ProductInspectionCards.UI.ViewModels
 {

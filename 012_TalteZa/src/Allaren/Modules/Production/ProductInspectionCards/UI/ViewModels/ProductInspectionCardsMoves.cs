@@ -7,6 +7,7 @@ using Allaren.Modules.Production.ProductInspectionCards.Data.Entities;
 using Allaren.Modules.Production.ProductInspectionCards.Data.Repositories;
 using Allaren.UI.Controllers;
 using Allaren.UI.ViewModels;
+using TalteZa.UI.Controllers;
 
 namespace Allaren.Modules.Production.ProductInspectionCards.UI.ViewModels
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Threading.Tasks;
-using FenraNix.ComponentModel.DataAnnotations;
 using FenraNix.UI;
 using FenraNix.UI.Annotations;
 using FenraNix.UI.Components;

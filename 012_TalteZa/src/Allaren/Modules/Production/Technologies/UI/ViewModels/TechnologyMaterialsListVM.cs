@@ -1,8 +1,6 @@
 using System.ComponentModel.Composition;
 using System.Threading.Tasks;
-using FenraNix.Collections.Generic;
 using FenraNix.UI.Annotations;
-using FenraNix.UI.Framework;
 using Vendo.API.DTO.Produkcja;
 using Allaren.Collections.ObjectModel;
 using Allaren.Data;

@@ -26,12 +26,11 @@ using FenraNix.UI;
 using FenraNix.UI.Annotations;
 using FenraNix.UI.Components;
 using FenraNix.UI.Controls;
-using FenraNix.UI.Navigator;
-using FenraNix.UI.Themes;
 using FenraNix.UI.ViewModels;
 using Allaren;
 using Allaren.Data.Contracts;
 using Allaren.Modules.Production.Technologies.Data.Structure;
+using TalteZa.UI.ViewModels;
 
 namespace Allaren.Modules.Production.Technologies.UI.ViewModels
 {

@@ -1,4 +1,5 @@
 using Allaren.UI.Controllers;
+using TalteZa.UI.Controllers;
 
 namespace Allaren.Modules.Production.Technologies.UI.ViewModels
 {

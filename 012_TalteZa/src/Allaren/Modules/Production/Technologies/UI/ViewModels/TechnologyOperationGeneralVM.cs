@@ -4,6 +4,7 @@ using System.ComponentModel;
 using FenraNix.UI.Annotations;
 using Allaren.UI.ViewModels;
 using Allaren.Framework;
+using TalteZa.UI.ViewModels;
 
 namespace Allaren.Modules.Production.Technologies.UI.ViewModels
 {

@@ -8,6 +8,7 @@ using Allaren.Modules.Production.Technologies.UI.ViewModels;
 using Allaren.UI.Controllers;
 using Allaren.UI.ViewModels;
 using Allaren.UI;
+using TalteZa.UI.ViewModels;
 
 namespace Allaren.Modules.Production.Technologies.UI.ViewModels
 {

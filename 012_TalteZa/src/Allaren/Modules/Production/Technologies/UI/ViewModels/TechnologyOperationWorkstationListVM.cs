@@ -1,6 +1,5 @@
 using FenraNix.UI.Annotations;
 using FenraNix.UI.Components;
-using FenraNix.UI.Designer.Dialogs;
 using Allaren.Collections.ObjectModel;
 using Vendo.Common.Lists;
 using Allaren.Modules.Production.Technologies.UI.Controllers;

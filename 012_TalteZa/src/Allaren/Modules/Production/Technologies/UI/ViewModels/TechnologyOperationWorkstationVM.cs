@@ -12,6 +12,7 @@ using Allaren.Modules.Production.Workstations.Data.Entities;
 using Allaren.UI.Attributes;
 using Allaren.UI.ViewModels;
 using Allaren.Utils;
+using TalteZa.UI.ViewModels;
 
 namespace Allaren.Modules.Production.Technologies.UI.ViewModels
 {

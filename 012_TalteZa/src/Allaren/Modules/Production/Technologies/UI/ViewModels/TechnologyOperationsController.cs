@@ -14,6 +14,7 @@ using Allaren.Modules.Production.Technologies.Data.Repositories;
 using Allaren.Modules.Warehouses.UI.ViewModels;
 using Allaren.UI;
 using Allaren.UI.Controllers;
+using TalteZa.UI.Controllers;
 
 #endregion
 #nullable disable

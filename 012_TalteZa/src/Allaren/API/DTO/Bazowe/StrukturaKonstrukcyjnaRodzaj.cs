@@ -1,0 +1,9 @@
+namespace Allaren.API.DTO.Bazowe
+{
+    using System;
+    using System.Collections.Generic;
+
+    public enum StrukturaKonstrukcyjnaRodzaj
+    {
+    }
+}

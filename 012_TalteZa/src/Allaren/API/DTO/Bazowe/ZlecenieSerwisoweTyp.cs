@@ -1,0 +1,10 @@
+namespace Allaren.API.DTO.Bazowe
+{
+    using System;
+    using System.Collections.Generic;
+
+    public enum ZlecenieSerwisoweTyp
+    {
+        Realizacja = 0,
+    }
+}

@@ -1,0 +1,55 @@
+using System;
+using System.Collections.Concurrent;
+using System.Linq;
+using System.Reflection;
+using Allaren.Data.Repositories;
+
+namespace Allaren.Data
+{
+    /// <summary>
+    /// The repositories of the Allaren half: one unit for online mode, one for offline mode. A repository is the class marked
+    /// [RepositoryExport] for the unit's mode that implements the interface asked for (a repository exported for one mode
+    /// only serves both, as the online-only repositories of TalteZa.Data.UnitOfWork do); one instance per unit.
+    /// </summary>
+    public class AllarenUnitOfWork
+    {
+        private static readonly AllarenUnitOfWork s_online = new AllarenUnitOfWork(true);
+        private static readonly AllarenUnitOfWork s_offline = new AllarenUnitOfWork(false);
+
+        private readonly ConcurrentDictionary<Type, object> m_repositories = new ConcurrentDictionary<Type, object>();
+
+        private AllarenUnitOfWork(bool isOnline)
+        {
+            IsOnline = isOnline;
+        }
+
+        /// <summary>The unit of the current mode (TalteZa.AppContext.IsOnline).</summary>
+        public static AllarenUnitOfWork Instance => GetUnit();
+
+        /// <summary>The unit of the given mode, or of the current mode when none is given.</summary>
+        public static AllarenUnitOfWork GetUnit(bool? online = null)
+        {
+            return (online ?? TalteZa.AppContext.IsOnline) ? s_online : s_offline;
+        }
+
+        public bool IsOnline { get; }
+
+        public TRepository GetRepository<TRepository>()
+            where TRepository : class
+        {
+            return (TRepository)m_repositories.GetOrAdd(typeof(TRepository), CreateRepository);
+        }
+
+        private object CreateRepository(Type repositoryType)
+        {
+            var exported = typeof(AllarenUnitOfWork).Assembly.GetTypes()
+                .Where(x => x.IsClass && !x.IsAbstract && repositoryType.IsAssignableFrom(x))
+                .Select(x => (type: x, export: x.GetCustomAttribute<RepositoryExportAttribute>()))
+                .Where(x => x.export != null)
+                .ToList();
+            var type = exported.FirstOrDefault(x => x.export.IsOnline == IsOnline).type ?? exported.FirstOrDefault().type
+                ?? throw new NotSupportedException($"No repository is exported for {repositoryType.Name}.");
+            return Activator.CreateInstance(type);
+        }
+    }
+}

@@ -1,0 +1,15 @@
+namespace Allaren
+{
+    /// <summary>
+    /// The translation of a text as an extension of the text ("Zapisz"._TX()); see <see cref="NetTranslationsHelper"/>.
+    /// </summary>
+    public static class TranslationExtensions
+    {
+        public static string _TX(this string text) => NetTranslationsHelper._TX(text);
+        public static string TX(this string text) => NetTranslationsHelper._TX(text);
+        public static string Tx(this string text) => NetTranslationsHelper._TX(text);
+        public static string T(this string text) => NetTranslationsHelper._TX(text);
+        public static string _Translate(this string text) => NetTranslationsHelper._TX(text);
+        public static string Translate(this string text) => NetTranslationsHelper._TX(text);
+    }
+}

@@ -1,0 +1,89 @@
+using System;
+using System.Collections.Concurrent;
+using System.Linq;
+using System.Threading.Tasks;
+using Allaren.Framework;
+
+namespace Allaren.UI.EntityUI
+{
+    /// <summary>
+    /// Opens the window of an entity (AllarenEntityUIManager is the same class): the view model of the entity is the class that
+    /// implements <see cref="IEntityViewModel{TEntity}"/> for it; an entity given by its key (or by its data type and id) is first
+    /// read by the loader registered for its type (<see cref="Register{TEntity}"/>).
+    /// </summary>
+    public static class VendoEntityUIManager
+    {
+        private static readonly ConcurrentDictionary<Type, Func<object, Task<object>>> s_loaders = new ConcurrentDictionary<Type, Func<object, Task<object>>>();
+        private static readonly ConcurrentDictionary<TypDanychRekordu, Type> s_dataTypes = new ConcurrentDictionary<TypDanychRekordu, Type>();
+        private static readonly ConcurrentDictionary<Type, Type> s_viewModels = new ConcurrentDictionary<Type, Type>();
+
+        public static void Register<TEntity>(Func<object, Task<TEntity>> loader, TypDanychRekordu? dataType = null) where TEntity : class
+        {
+            VendoGuard.ArgumentNotNull(loader, nameof(loader));
+
+            s_loaders[typeof(TEntity)] = async key => await loader(key);
+            if (dataType != null)
+                s_dataTypes[dataType.Value] = typeof(TEntity);
+        }
+
+        /// <summary>Shows the entity in its window; returns the entity as the window left it.</summary>
+        public static async Task<TEntity> ShowAsync<TEntity>(TEntity entity) where TEntity : class
+        {
+            VendoGuard.ArgumentNotNull(entity, nameof(entity));
+
+            var viewModelType = GetViewModelType(typeof(TEntity));
+            var viewModel = (IEntityViewModel<TEntity>)Activator.CreateInstance(viewModelType, true);
+            await viewModel.SetInitializationParameters(entity);
+            if (viewModel is IInitializeAsync initializeAsync)
+                await initializeAsync.InitializeAsync();
+
+            await AllarenUIManager.ShowDialogAsync((object)viewModel);
+            return viewModel.Model;
+        }
+
+        /// <summary>Reads the entity with the key and shows it (<see cref="ShowAsync{TEntity}(TEntity)"/>); null when there is none.</summary>
+        public static async Task<TEntity> ShowAsync<TEntity>(object key) where TEntity : class
+        {
+            var entity = await LoadAsync(typeof(TEntity), key) as TEntity;
+            return entity == null ? null : await ShowAsync(entity);
+        }
+
+        public static async Task ShowAsync(TypDanychRekordu dataType, int id)
+        {
+            if (!s_dataTypes.TryGetValue(dataType, out var entityType))
+                throw new NotSupportedException(NetTranslationsHelper._TX("Ten rodzaj obiektu nie jest wspierany.") + " (" + dataType + ")");
+
+            var entity = await LoadAsync(entityType, id);
+            if (entity == null)
+                return;
+
+            var show = typeof(VendoEntityUIManager).GetMethods()
+                .Single(x => x.Name == nameof(ShowAsync) && x.IsGenericMethodDefinition && x.GetParameters()[0].ParameterType.IsGenericParameter)
+                .MakeGenericMethod(entityType);
+            await (Task)show.Invoke(null, new[] { entity });
+        }
+
+        private static async Task<object> LoadAsync(Type entityType, object key)
+        {
+            if (key == null)
+                return null;
+            if (!s_loaders.TryGetValue(entityType, out var loader))
+                throw new NotSupportedException(NetTranslationsHelper._TX("Ten rodzaj obiektu nie jest wspierany.") + " (" + entityType.Name + ")");
+
+            return await loader(key);
+        }
+
+        private static Type GetViewModelType(Type entityType)
+        {
+            return s_viewModels.GetOrAdd(entityType, t =>
+            {
+                var contract = typeof(IEntityViewModel<>).MakeGenericType(t);
+                return AppDomain.CurrentDomain.GetAssemblies()
+                    .Where(x => !x.IsDynamic)
+                    .SelectMany(x => { try { return x.GetTypes(); } catch (System.Reflection.ReflectionTypeLoadException ex) { return ex.Types.Where(y => y != null).ToArray(); } })
+                    .FirstOrDefault(x => !x.IsAbstract && !x.IsGenericTypeDefinition && contract.IsAssignableFrom(x))
+                    ?? throw new NotSupportedException(NetTranslationsHelper._TX("Brak okna dla obiektu.") + " (" + t.Name + ")");
+            });
+        }
+    }
+}

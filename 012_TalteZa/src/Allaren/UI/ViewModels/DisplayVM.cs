@@ -1,0 +1,26 @@
+namespace Allaren.UI.ViewModels
+{
+    /// <summary>
+    /// A display item of a list or a dictionary: a key and its text.
+    /// </summary>
+    public class DisplayVM : VendoBaseVM
+    {
+        public DisplayVM()
+        {
+        }
+
+        public DisplayVM(object key, string display)
+        {
+            Key = key;
+            _display = display;
+        }
+
+        private string _display;
+
+        public object Key { get; }
+
+        public virtual string Display => _display;
+
+        public override string ToString() => Display;
+    }
+}

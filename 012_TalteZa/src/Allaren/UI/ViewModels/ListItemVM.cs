@@ -1,0 +1,29 @@
+namespace Allaren.UI.ViewModels
+{
+    /// <summary>
+    /// An item of a <see cref="ListVM"/>: its identifier and its text.
+    /// </summary>
+    public class ListItemVM : VendoBaseVM
+    {
+        public virtual int Id { get; }
+
+        public virtual string DisplayName => ToString();
+    }
+
+    /// <summary>
+    /// An item of a <see cref="ListVM"/> that shows a model.
+    /// </summary>
+    public class ListItemVM<TModel> : ListItemVM
+    {
+        public TModel Model { get; protected set; }
+
+        public ListItemVM()
+        {
+        }
+
+        public ListItemVM(TModel model)
+        {
+            Model = model;
+        }
+    }
+}

@@ -1,0 +1,74 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Allaren.Collections.ObjectModel;
+
+namespace Allaren.UI.ViewModels
+{
+    /// <summary>
+    /// A list of items (<see cref="ListItemVM"/>) from a source (<see cref="ReportSource{TModel,TItem}"/>), with a filter,
+    /// a search text, a focused item and a multiple selection.
+    /// </summary>
+    public class ListVM : ListSchedulerBaseVM
+    {
+        private object _items;
+        private object _focusedItem;
+        private bool _isMultipleSelectMode;
+
+        public ListVM(bool customSupportSearchFilter = true)
+        {
+            CustomSupportSearchFilter = customSupportSearchFilter;
+        }
+
+        public bool CustomSupportSearchFilter { get; protected set; }
+
+        public virtual object Items
+        {
+            get => _items ??= CreateItemsCore();
+            set => SetValue(nameof(Items), ref _items, value);
+        }
+
+        public object FocusedItem
+        {
+            get => _focusedItem;
+            set => SetValue(nameof(FocusedItem), ref _focusedItem, value);
+        }
+
+        /// <summary>The identifier of the focused item (<see cref="ListItemVM.Id"/> or an integer <see cref="DisplayVM.Key"/>), or null.</summary>
+        public int? FocusedItemKey => FocusedItem is ListItemVM item ? item.Id : (FocusedItem as DisplayVM)?.Key as int?;
+
+        public IList<object> SelectedItems { get; } = new List<object>();
+
+        /// <summary>The selected items (in the multiple select mode), or the focused one.</summary>
+        public IEnumerable<object> SelectedRows => IsMultipleSelectMode && SelectedItems.Count > 0 ? SelectedItems : (FocusedItem != null ? new[] { FocusedItem } : new object[0]);
+
+        public bool IsMultipleSelectMode
+        {
+            get => _isMultipleSelectMode;
+            set => SetValue(nameof(IsMultipleSelectMode), ref _isMultipleSelectMode, value);
+        }
+
+        /// <summary>What Enter (a tap) on an item does.</summary>
+        public Action EnterAction { get; set; }
+
+        public string Title { get; set; }
+
+        public virtual bool PersistListSettings => false;
+
+        public virtual string ListLayoutKey => GetType().FullName;
+
+        public int Count => (Items as IEnumerable)?.Cast<object>().Count() ?? 0;
+
+        protected virtual object CreateItemsCore() => null;
+
+        public void Enter() => EnterAction?.Invoke();
+
+        protected override void RefreshCore()
+        {
+            if (Items is IReportSource source)
+                source.Refresh();
+            OnPropertyChanged(nameof(Items));
+        }
+    }
+}

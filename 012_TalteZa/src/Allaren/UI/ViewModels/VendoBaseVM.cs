@@ -1,0 +1,13 @@
+using System.Threading.Tasks;
+using Allaren.Framework;
+
+namespace Allaren.UI.ViewModels
+{
+    /// <summary>
+    /// The base of the application's view models (Allaren and TalteZa halves; AllarenBaseVM is the same class).
+    /// </summary>
+    public class VendoBaseVM : VendoBaseVMWithSettings, IInitializeAsync
+    {
+        public virtual Task InitializeAsync() => Task.CompletedTask;
+    }
+}

@@ -1,0 +1,10 @@
+namespace Vendo.API.DTO.Produkcja
+{
+    using System;
+    using System.Collections.Generic;
+
+    public enum KKWOperacjaZapytanieSortowanie
+    {
+        Numer
+    }
+}

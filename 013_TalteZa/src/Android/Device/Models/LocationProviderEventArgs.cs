@@ -1,0 +1,9 @@
+using System;
+
+namespace TalteZa.Android.Device.Models
+{
+    public class LocationProviderEventArgs : EventArgs
+    {
+        public string Provider { get; set; }
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+
+namespace TalteZa.Device.PhoneCallReceivers
+{
+    /// <summary>
+    /// A change of a phone call's state that the device's call receiver hands to each <see cref="IPhoneCallsListener"/>.
+    /// </summary>
+    public class PhoneCallEventArgs : EventArgs
+    {
+        public PhoneCallEventType Type { get; set; }
+
+        /// <summary>The other party's number as the device gives it.</summary>
+        public string Number { get; set; }
+
+        /// <summary>The number in the form the app's phone book keeps (digits only, no country prefix), or null.</summary>
+        public string NormalizedNumber { get; set; }
+
+        public DateTime StartDate { get; set; }
+
+        public DateTime EndDate { get; set; }
+    }
+}

@@ -1,0 +1,76 @@
+using System.ComponentModel;
+using System.ComponentModel.Composition;
+using System.Linq;
+using ELMEVEX.App.Windows;
+using ELMEVEX.ComponentModel.Composition;
+using ELMEVEX.UI.XamForms.App;
+using FenraNix.UI.Annotations;
+using Xamarin.Forms;
+using Xunit;
+
+namespace TalteZa.Tests.XamForms
+{
+    [Collection(nameof(XamFormsTestHost))]
+    public class XamApplicationTests
+    {
+        public class HomeVM
+        {
+            [UIString, DisplayName("Welcome")]
+            public string Welcome { get; set; } = "Hello";
+            public override string ToString() => "Home";
+        }
+
+        public class DetailVM
+        {
+            [UIString]
+            public string Note { get; set; } = "Detail";
+            public override string ToString() => "Detail";
+        }
+
+        [Export(typeof(IAppWindowDefinition))]
+        public class HomeWindow : IAppWindowDefinition
+        {
+            public string Caption => "Home";
+            public object Image => null;
+            public float Order => 1;
+            public object CreateContent(IAppWindowContainer container) => new HomeVM();
+        }
+
+        [System.Composition.Export(typeof(IAppWindowDefinition))]
+        public class OrdersWindow : IAppWindowDefinition
+        {
+            public string Caption => "Orders";
+            public object Image => null;
+            public float Order => 2;
+            public object CreateContent(IAppWindowContainer container) => new DetailVM();
+        }
+
+        private static NavigationPage Detail(Application app) => (NavigationPage)((MasterDetailPage)app.MainPage).Detail;
+
+        [Fact]
+        public void XamApplication_NavigatesToWindowAndBackAndToStartupPage()
+        {
+            var steps = XamFormsTestHost.Current.Run(async () =>
+            {
+                var app = new XamApplication(new ExportComponentManager(typeof(XamApplicationTests).Assembly));
+                var log = new System.Collections.Generic.List<string>();
+                void Step() => log.Add(app.ActiveViewModel?.GetType().Name + "/" + Detail(app).Navigation.NavigationStack.Count);
+
+                app.NavigateToStartupPage();
+                Step();
+                app.Navigate(new DetailVM());
+                Step();
+                app.GoBack();
+                await XamFormsTestHost.WaitFor(() => Detail(app).Navigation.NavigationStack.Count == 1 ? app : null);
+                Step();
+                app.Navigate(app.WindowsProvider.GetIdentities().Single(x => x.Definition is OrdersWindow));
+                Step();
+                app.Close(app.ActiveViewModel);
+                Step();
+                return log;
+            });
+
+            Assert.Equal(new[] { "HomeVM/1", "DetailVM/2", "HomeVM/1", "DetailVM/1", "HomeVM/1" }, steps);
+        }
+    }
+}
