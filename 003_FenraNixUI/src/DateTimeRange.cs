@@ -35,7 +35,7 @@ namespace FenraNix.UI
             IsInfinityEnd = true;
             Size = 1;
         }
-        public DateTimeRange(DateTimePrecision rangeType, int offset, int size = 1, bool isInfinityStart = false, bool isInfinityEnd = false)
+        public DateTimeRange(DateTimePrecision rangeType, int offset = 0, int size = 1, bool isInfinityStart = false, bool isInfinityEnd = false)
         {
             this = default;
             RangeType = rangeType;

@@ -10,7 +10,6 @@ using Allaren.Data;
 using Allaren.UI.Lookups;
 using Allaren.UI.ViewModels;
 using Allaren.Utils;
-using UIManager = FenraNix.UI.UIManager;
 
 
 namespace Allaren.UI

@@ -21,6 +21,9 @@ namespace Allaren.UI.ViewModels
 
         public virtual string Display => _display;
 
+        /// <summary>The group the item is shown in (lists grouped by it).</summary>
+        public virtual string Group { get; set; }
+
         public override string ToString() => Display;
     }
 }

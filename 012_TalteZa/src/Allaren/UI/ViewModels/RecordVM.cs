@@ -22,10 +22,15 @@ namespace Allaren.UI.ViewModels
             return Task.CompletedTask;
         }
 
-        protected void SetChild(ELMEVEX.ComponentModel.TreeRelationObject child)
+        /// <summary>A page (or section) of the record was created: it becomes a child of the record's view model.</summary>
+        internal void OnPageCreatedInternal(object view)
         {
-            if (child != null)
-                child.Parent = this;
+            SetChild(view as ELMEVEX.ComponentModel.TreeRelationObject);
+            OnPageCreated(view);
+        }
+
+        protected virtual void OnPageCreated(object view)
+        {
         }
     }
 }

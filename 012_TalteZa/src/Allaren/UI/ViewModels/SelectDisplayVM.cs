@@ -134,7 +134,7 @@ namespace Allaren.UI.ViewModels
         [UILayout(1)]
         [UIList(ViewType = UIListViewType.Default, ShowFind = true, ShowMenu = false, ReadOnly = true,
             FocusedItemProperty = nameof(FocusedRow), SelectedItemsProperty = nameof(SelectedRows),
-            EnterCommand = nameof(Select), SelectMode = UIListSelectMode.RowSelectCheckBox, GroupMember = nameof(Group))]
+            EnterCommand = nameof(Select), SelectMode = UIListSelectMode.RowSelectCheckBox, GroupMember = nameof(DisplayVM.Group))]
         public IList<T> Items => GetOrCreateChildCollection(ref _items);
 
         #endregion

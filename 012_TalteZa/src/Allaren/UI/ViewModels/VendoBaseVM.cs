@@ -9,5 +9,12 @@ namespace Allaren.UI.ViewModels
     public class VendoBaseVM : VendoBaseVMWithSettings, IInitializeAsync
     {
         public virtual Task InitializeAsync() => Task.CompletedTask;
+
+        /// <summary>Makes <paramref name="child"/> (a page, a list, a section) a child of this view model.</summary>
+        protected void SetChild(ELMEVEX.ComponentModel.TreeRelationObject child)
+        {
+            if (child != null)
+                child.Parent = this;
+        }
     }
 }

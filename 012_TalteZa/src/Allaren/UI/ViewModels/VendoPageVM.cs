@@ -1,9 +1,16 @@
 namespace Allaren.UI.ViewModels
 {
     /// <summary>
-    /// The view model of a page (a window's content) of the application (AllarenPageVM is the same class).
+    /// The view model of a page (a window's content) of the application (AllarenPageVM is the same class): which page it is,
+    /// whether it is available to the user, and its active list.
     /// </summary>
     public class VendoPageVM : VendoBaseVM
     {
+        public virtual TalteZa.UI.ViewModels.TalteZaPageType PageType => default;
+
+        public virtual bool Available => true;
+
+        /// <summary>The list the page shows now (the active tab's), or null.</summary>
+        public virtual ListVM GetActiveList() => null;
     }
 }

@@ -31,7 +31,7 @@ namespace TalteZa.Data.Integration
                 Id = dto.ID,
                 Number = dto.Numer,
                 Amount = dto.Kwota,
-                EType = dto.Typ == Vendo.API.DTO.Platnosci.PlatnosciTyp.Wplata ? eCashRegisterType.Inflow : eCashRegisterType.Outflow,
+                EType = dto.Typ == Vendo.API.DTO.Platnosci.PlatnosciTyp.Wplata ? eCashRegisterType.Contribution : eCashRegisterType.Draw,
                 ClientId = dto.KlientID == 0 ? null : dto.KlientID,
                 Description = dto.Opis,
                 EntryDate = dto.DataOperacji,

@@ -551,7 +551,7 @@ namespace TalteZa.Data.Integration
 
             if (sortSettings.HasValue)
             {
-                query.Sortowanie = new[] { new ZlecenieZapytanieSortowanieDTO { Pole = sortSettings.Value.sortColumn, Malejaco = sortSettings.Value.isDescending } };
+                query.Sortowanie = new[] { new ZlecenieZapytanieSortowanieDTO { Pole = (ZlecenieZapytanieSortowanie)sortSettings.Value.sortColumn, Malejaco = sortSettings.Value.isDescending } };
             }
             else
             {

@@ -8,7 +8,7 @@ namespace TalteZa.Data.Repositories
     {
         public int Id { get; set; }
 
-        public int Type { get; set; }
+        public int? Type { get; set; }
 
         public TypDanychRekordu EType => (TypDanychRekordu)Type;
 

@@ -1,4 +1,5 @@
 using System;
+using Vendo.Core.Helpers;
 using TalteZa.Data;
 using ELMEVEX.Utils;
 

@@ -5,9 +5,6 @@ using TalteZa.Data.Repositories;
 using TalteZa.Entities;
 using TalteZa.Resources;
 using Allaren.UI.ViewModels;
-using WMS;
-using WMS.Data;
-using WMS.Entities;
 
 namespace TalteZa.UI.ViewModels
 {

@@ -8,7 +8,6 @@ using TalteZa.Resources;
 using TalteZa.UI.Attributes;
 using TalteZa.UI.Enums;
 using Allaren.UI.Attributes;
-using WMS.Entities;
 
 namespace TalteZa.UI.ViewModels
 {

@@ -6,6 +6,6 @@ namespace Allaren.API.DTO.Dokumenty
     public class DokumentPozycjeNoweDTO
     {
         public int? DokumentID { get; set; }
-        public string Pozycje { get; set; }
+        public DokumentPozycjaNowaDTO[] Pozycje { get; set; }
     }
 }

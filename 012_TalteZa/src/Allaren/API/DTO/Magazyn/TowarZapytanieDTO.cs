@@ -7,7 +7,7 @@ namespace Allaren.API.DTO.Magazyn
     {
         public TowarAktywnosc[] Aktywnosci { get; set; }
         public bool BezStanowZerowych { get; set; }
-        public string BezStanowZerowychWzgledem { get; set; }
+        public BezStanowZerowychWzgledem? BezStanowZerowychWzgledem { get; set; }
         public TowarCenyWynikoweZapytanieDTO CenyWynikoweZapytanie { get; set; }
         public int? DokumentID { get; set; }
         public string EAN { get; set; }

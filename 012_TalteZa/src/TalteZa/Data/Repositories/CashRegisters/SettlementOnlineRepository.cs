@@ -39,7 +39,7 @@ namespace TalteZa.Data.Repositories.CashRegisters
                 result.PaymentFormId = newPlatnosc.FormaPlatnosci.ID.Value;
             }
 
-            result.EType = newPlatnosc.Strona == EStrona.Wplyw ? eCashRegisterType.Contribution : eCashRegisterType.Self;
+            result.EType = newPlatnosc.Strona == EStrona.Wplyw ? eCashRegisterType.Contribution : eCashRegisterType.Draw;
             if (newPlatnosc.Waluta.ID.HasValue)
             {
                 result.CurrencyID = newPlatnosc.Waluta.ID.Value;

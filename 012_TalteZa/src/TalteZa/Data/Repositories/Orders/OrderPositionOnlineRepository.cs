@@ -31,7 +31,7 @@ namespace TalteZa.Data.Repositories.Orders
         {
             var id = (int)key[0];
 
-            var query = VendoQueryHelper.GetOrderPositionCardQuery(id);
+            var query = VendoQueryHelper.GetOrderPositionCardQuery(new[] { id });
 
             var apiResult = ProfileManager.Instance.Api.VendoUserContext.BazoweZlecenia.PozycjeLista(query).UserFields(this);
 

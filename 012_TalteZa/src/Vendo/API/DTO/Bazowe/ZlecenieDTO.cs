@@ -17,5 +17,6 @@ namespace Vendo.API.DTO.Bazowe
         public string StatusNazwa { get; set; }
         public string Typ { get; set; }
         public string ZlecenieNumer { get; set; }
+        public int? Klient1ID { get; set; }
     }
 }

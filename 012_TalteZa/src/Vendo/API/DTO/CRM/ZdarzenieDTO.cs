@@ -37,5 +37,6 @@ namespace Vendo.API.DTO.CRM
         public bool ZdarzenieWystepujeWStrukturzeZlecenia { get; set; }
         public int? ZlecenieID { get; set; }
         public int? ZlecenieTyp { get; set; }
+        public string ZlecenieNumer { get; set; }
     }
 }

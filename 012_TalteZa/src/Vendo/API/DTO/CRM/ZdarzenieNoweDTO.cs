@@ -19,5 +19,7 @@ namespace Vendo.API.DTO.CRM
         public int TypZdarzeniaID { get; set; }
         public PracownikLubGrupa Wlasciciel { get; set; }
         public int? ZlecenieID { get; set; }
+        public bool UtworzWRamachSprawy { get; set; }
+        public int? SprawaRodzajID { get; set; }
     }
 }

@@ -10,8 +10,8 @@ namespace Vendo.API.DTO.CRM
         public bool BezWRealizacji { get; set; }
         public bool BezWykonanych { get; set; }
         public bool BezZdarzenWpisujacego { get; set; }
-        public DateTime DataDo { get; set; }
-        public DateTime DataOd { get; set; }
+        public DateTime? DataDo { get; set; }
+        public DateTime? DataOd { get; set; }
         public ListaZdarzenFiltrSpraw FiltrSpraw { get; set; }
         public string FiltrUniwersalny { get; set; }
         public int? KlientID { get; set; }
@@ -24,7 +24,7 @@ namespace Vendo.API.DTO.CRM
         public bool SortowanieMalejaco { get; set; }
         public int SprawaID { get; set; }
         public bool TylkoPodsumowanie { get; set; }
-        public string Wlasciciel { get; set; }
+        public PracownikLubGrupa Wlasciciel { get; set; }
         public int? WpisujacyID { get; set; }
         public int[] ZdarzeniaID { get; set; }
         public int? ZlecenieID { get; set; }

@@ -18,9 +18,10 @@ namespace Vendo.API.DTO.Dokumenty
         public DokumentZapytanieSortowanie Sortowanie { get; set; }
         public DokumentZapytanieSortowanieDTO[] SortowanieDodatkowe { get; set; }
         public bool SortowanieRosnaco { get; set; }
-        public DokumentZapytanieStanPlatnosci StanPlatnosci { get; set; }
+        public DokumentZapytanieStanPlatnosci? StanPlatnosci { get; set; }
         public bool? Zamkniete { get; set; }
         public int? ZdarzeniaID { get; set; }
         public int? ZleceniaID { get; set; }
+        public bool TylkoPodsumowanie { get; set; }
     }
 }

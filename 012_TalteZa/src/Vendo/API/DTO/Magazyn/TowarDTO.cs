@@ -32,7 +32,7 @@ namespace Vendo.API.DTO.Magazyn
         public string PKWiU { get; set; }
         public PoleUzytkownikaWartoscDTO[] PolaUzytkownika { get; set; }
         public TowarRodzaj Rodzaj1 { get; set; }
-        public IEnumerable<TowarStanDTO> Stany { get; set; }
+        public TowarStanDTO[] Stany { get; set; }
         public StawkaVATDTO VATSprzedaz { get; set; }
         public StawkaVATDTO VATZakup { get; set; }
         public bool ZawieraExcelaProdukcyjnego { get; set; }

@@ -6,6 +6,6 @@ namespace Vendo.API.DTO.Pracownicy
     public class ChatOdbiorcaWiadomosciDTO
     {
         public int ID { get; set; }
-        public string Typ { get; set; }
+        public TalteZa.Entities.ConversationMemberType Typ { get; set; }
     }
 }

@@ -5,7 +5,7 @@ namespace Vendo.API.DTO.Pracownicy
 
     public class PracaDTO
     {
-        public string ObiektPowiazanyDataType { get; set; }
+        public int? ObiektPowiazanyDataType { get; set; }
         public int? ObiektPowiazanyID { get; set; }
     }
 }

@@ -6,7 +6,7 @@ namespace Vendo.API.DTO.Pracownicy
     public class PracaZapytanieDTO : ListaZapytanieDTO
     {
         public TypDanychRekordu ObiektPowiazanyDataTyp { get; set; }
-        public int? PracownicyID { get; set; }
+        public int[] PracownicyID { get; set; }
         public bool TylkoAktualne { get; set; }
     }
 }

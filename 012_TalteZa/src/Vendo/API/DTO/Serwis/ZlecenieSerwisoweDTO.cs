@@ -19,5 +19,6 @@ namespace Vendo.API.DTO.Serwis
         public string Temat { get; set; }
         public ZlecenieSerwisoweTyp? TypZleceniaSerwisowego { get; set; }
         public int ZlecajacyID { get; set; }
+        public string TowarNazwa { get; set; }
     }
 }

@@ -5,8 +5,8 @@ namespace Allaren.API.DTO.Pracownicy.Uprawnienia
 
     public class UprawnienieDTO
     {
-        public string Rodzaj { get; set; }
-        public string Typ { get; set; }
-        public decimal Wartosc { get; set; }
+        public int? Rodzaj { get; set; }
+        public UprawnienieTyp Typ { get; set; }
+        public bool Wartosc { get; set; }
     }
 }
