@@ -760,6 +760,30 @@ namespace FenraNix.UI
             return app.ShowExceptionAsync(context, exception);
         }
 
+        // The older synchronous forms: they start the asynchronous ones and return at once.
+        public static async void ShowMessage(object context, DataStateType type, string message, string title = null)
+        {
+            var messageType = type switch
+            {
+                DataStateType.Success => UIMessageType.Success,
+                DataStateType.Information => UIMessageType.Information,
+                DataStateType.Warning => UIMessageType.Warning,
+                DataStateType.Error or DataStateType.Critical => UIMessageType.Error,
+                _ => UIMessageType.None
+            };
+            await ShowMessageAsync(context, messageType, message, title);
+        }
+        public static bool ShowException(object context, Exception exception)
+        {
+            _ = ShowExceptionAsync(context, exception);
+            return true;
+        }
+        public static async void ShowView(object model, Action<bool?> callback = null)
+        {
+            var result = await ShowWindowAsync(model);
+            callback?.Invoke(result.Result);
+        }
+
         #endregion
         #region Select
 

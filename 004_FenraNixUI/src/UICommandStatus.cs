@@ -9,6 +9,13 @@ public static class UICommandStatus
     public static readonly IUICommandStatus Unavailable = new CommandUnavailableStatus();
     public static readonly IUICommandStatus UnavailableHidden = new CommandUnavailableHiddenStatus();
 
+    // The older names
+    public static IUICommandStatus AvailableStatus => Available;
+    public static IUICommandStatus UnavailableStatus => Unavailable;
+    public static IUICommandStatus UnavailableHiddenStatus => UnavailableHidden;
+    public static IUICommandStatus CreateStatus(bool available) => Create(available);
+    public static IUICommandStatus CreateAbsoluteStatus(bool availableAndVisible) => CreateAbsolute(availableAndVisible);
+
     public static IUICommandStatus Create(bool available)
     {
         return available ? Available : Unavailable;

@@ -156,7 +156,18 @@ public sealed class ApiDispatcher
         };
         if ((bool?)q?["Cursor"] == true)
             list["Cursor"] = new JObject { ["Nazwa"] = (string)q["CursorNazwa"] ?? cursorName ?? Guid.NewGuid().ToString("N"), ["LiczbaWszystkichRekordow"] = records.Count };
+        if ((bool?)q?["TylkoPodsumowanie"] == true)
+            list["Podsumowanie"] = Summary(records, q["ZwracanePola"] as JArray);
         return list;
+    }
+
+    /// <summary>The summary a TylkoPodsumowanie query asks for: each asked field summed over the selected records.</summary>
+    private static JObject Summary(System.Collections.Generic.List<JObject> records, JArray fields)
+    {
+        var summary = new JObject();
+        foreach (var field in fields?.Select(f => (string)f) ?? Enumerable.Empty<string>())
+            summary[field] = records.Sum(r => RecordStore.Field(r, field) is JValue v && (v.Type == JTokenType.Integer || v.Type == JTokenType.Float) ? (decimal)v : 0m);
+        return summary;
     }
 
     /// <summary>A record as the API hands it out: without the employee's password.</summary>
@@ -227,12 +238,12 @@ public sealed class ApiDispatcher
         return result;
     }
 
-    /// <summary>DB/SelectJson: the rows of the table that the query's FROM names (collection "DB.{table}").</summary>
-    private JArray SelectJson(string sql)
+    /// <summary>DB/SelectJson: the rows of the table that the query's FROM names (collection "DB.{table}"), as a JSON text.</summary>
+    private JValue SelectJson(string sql)
     {
         var table = Regex.Match(sql ?? "", @"\bFROM\s+(\w+)", RegexOptions.IgnoreCase);
         if (!table.Success)
             throw new ApiError(400, "BadRequest", "Zapytanie bez FROM");
-        return new JArray(_store.Collection("DB." + table.Groups[1].Value).Select(Public));
+        return new JValue(new JArray(_store.Collection("DB." + table.Groups[1].Value).Select(Public)).ToString(Newtonsoft.Json.Formatting.None));
     }
 }

@@ -21,6 +21,8 @@ public static class RecordQuery
     {
         if (query is JValue id && id.Type == JTokenType.Integer)
             return records.Where(r => (long?)RecordStore.Field(r, "ID") == (long)id);
+        if (query is JValue key && key.Type == JTokenType.String)
+            return records.Where(r => (string)RecordStore.Field(r, "ID") == (string)key);
         if (query is not JObject q)
             return records;
         var conditions = q.Properties().Where(p => !IsOption(p.Name) && !IsEmpty(p.Value)).ToList();

@@ -11,6 +11,7 @@ public enum SizeMode
     FitToContent = Content,
     AutoSize = Content,
     FitToWithHeader = Content,
+    Small = Content,
     Fill,
     Expand = Fill,
     Star = Fill,

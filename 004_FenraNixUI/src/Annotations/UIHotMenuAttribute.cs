@@ -2,7 +2,7 @@ using System;
 
 namespace FenraNix.UI.Annotations
 {
-    [Obsolete("Please use UISectionInstead instead", true)]
+    [Obsolete("Please use UISectionInstead instead", false)]
     [AttributeUsage(AttributeTargets.Class)]
     public class UIHotMenuAttribute : UIAttribute
     {

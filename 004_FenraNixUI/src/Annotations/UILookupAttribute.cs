@@ -21,6 +21,11 @@ namespace FenraNix.UI.Annotations
         public string DisplayMember { get; set; }
         public Type DisplayProviderType { get; set; }
 
+        // Members of the older release (ELMEVEX UILookupAttribute : UIDictionaryAttribute) that callers set
+        public string DataSourceSelectedItemMember { get; set; }
+        public string DataSourceFilterMember { get; set; }
+        public bool AllowNull { get; set; }
+
         #endregion
         #region Constructors
 
@@ -45,6 +50,10 @@ namespace FenraNix.UI.Annotations
 
             return ItemLookupType != null ? (IItemLookup)Activator.CreateInstance(ItemLookupType) : null;
         }
+        /// <summary>
+        /// The list view model the lookup opens to choose an item (none by default).
+        /// </summary>
+        public virtual object GetDataSource() => null;
         public virtual IDisplayProvider GetDisplayProvider()
         {
             return DisplayProviderType != null ? (IDisplayProvider)Activator.CreateInstance(DisplayProviderType) : null;

@@ -62,7 +62,7 @@ namespace FenraNix.UI.Annotations
 
     /// <exclude />
     [Obsolete("Please use this attributes instead: UIFontAttribute, UIColorAttribute, UIBackgroundColorAttribute.")]
-    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Property)]
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Method | AttributeTargets.Property)]
     public class UIStyleAttribute : UIAttribute, IUIFontAttribute, IUIStyleAttribute, IUIColorAttribute, IUIBackgroundColorAttribute, IUIBackgroundImageAttribute
     {
         public string Font { get; set; }

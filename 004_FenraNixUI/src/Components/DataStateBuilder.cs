@@ -51,6 +51,8 @@ namespace FenraNix.UI.Components
             _items.Add((path, entry));
         }
 
+        public void AddError(string memberName, string message) => Add(memberName, DataStateType.Error, message);
+        public void AddError(IEnumerable<string> memberNames, string message) => Add(memberNames, DataStateType.Error, message);
         public void Add(string memberName, DataStateType type, string message)
         {
             var entry = new DataStateEntry(type, message);

@@ -8,6 +8,7 @@ public enum DataStateType
     None,
     OK = None,
     Success,
+    Saved = Success,
     Information,
     Warning,
     Error,

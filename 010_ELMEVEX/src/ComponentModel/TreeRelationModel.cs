@@ -33,7 +33,7 @@ namespace ELMEVEX.ComponentModel
         }
 
         /// <inheritdoc cref="OnPropertyChanged(string)"/>
-        protected void CallPropertyChanged([CallerMemberName] string propertyName = null)
+        public void CallPropertyChanged(string propertyName = null)
         {
             OnPropertyChanged(propertyName);
         }

@@ -1,5 +1,6 @@
 namespace ELMEVEX.ComponentModel
 {
+    using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
 
@@ -96,6 +97,29 @@ namespace ELMEVEX.ComponentModel
                 field = child;
             }
             return field;
+        }
+
+        /// <summary>
+        /// The child kept in <paramref name="field"/>, made by <paramref name="create"/> (as a child of this object) on first use.
+        /// </summary>
+        protected T GetOrCreateChild<T>(ref T field, Func<T> create) where T : TreeRelationObject
+        {
+            if (field == null)
+            {
+                var child = create();
+                SetChild(child, true);
+                field = child;
+            }
+            return field;
+        }
+
+        /// <summary>
+        /// As <see cref="GetOrCreateChild{T}(ref T, Func{T})"/>, but while <paramref name="canCreate"/> is false nothing is created
+        /// and the field (null until then) is returned.
+        /// </summary>
+        protected T GetOrCreateChild<T>(ref T field, Func<T> create, bool canCreate) where T : TreeRelationObject
+        {
+            return canCreate ? GetOrCreateChild(ref field, create) : field;
         }
 
         /// <summary>

@@ -7,6 +7,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 
 using ELMEVEX.Collections.ObjectModel;
 
@@ -104,6 +105,19 @@ namespace ELMEVEX.Utils
             var sorted = list.OrderBy(keySelector).ToList();
             list.Clear();
             list.AddRange(sorted);
+        }
+
+        /// <summary>
+        /// True when <paramref name="predicate"/> (awaited item by item, in order) holds for an item; false for null or none.
+        /// </summary>
+        public static async Task<bool> AnyAsync<T>(this IEnumerable<T> items, Func<T, Task<bool>> predicate)
+        {
+            if (items == null)
+                return false;
+            foreach (var item in items)
+                if (await predicate(item).ConfigureAwait(false))
+                    return true;
+            return false;
         }
 
         /// <summary>

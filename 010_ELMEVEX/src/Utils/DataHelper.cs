@@ -29,6 +29,12 @@ namespace ELMEVEX.Utils
             return values?.FirstOrDefault(x => !string.IsNullOrEmpty(x));
         }
 
+        /// <inheritdoc cref="FirstNotNullOrEmpty(string[])"/>
+        public static string FirstNotNullOrEmpty(this IEnumerable<string> values)
+        {
+            return values?.FirstOrDefault(x => !string.IsNullOrEmpty(x));
+        }
+
         /// <summary>
         /// Returns the first value that is neither null, empty nor white space, or null.
         /// </summary>

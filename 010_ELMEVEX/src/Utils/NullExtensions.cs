@@ -29,5 +29,14 @@ namespace ELMEVEX.Utils
         {
             return value != null ? func(value) : defaultValue;
         }
+
+        /// <summary>
+        /// Runs <paramref name="action"/> with <paramref name="value"/> when <paramref name="predicate"/> holds for it.
+        /// </summary>
+        public static void When<T>(this T value, Func<T, bool> predicate, Action<T> action)
+        {
+            if (predicate(value))
+                action(value);
+        }
     }
 }

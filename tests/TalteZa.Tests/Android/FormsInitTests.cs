@@ -33,7 +33,7 @@ namespace TalteZa.Tests.Android
             model.Name = "second";
 
             Assert.Same(app, Application.Current);
-            Assert.Equal("Android", Device.RuntimePlatform);
+            Assert.Equal("Android", Xamarin.Forms.Device.RuntimePlatform);
             Assert.Equal("second", label.Text);
         }
     }

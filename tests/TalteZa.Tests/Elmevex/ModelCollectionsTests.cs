@@ -20,11 +20,21 @@ namespace TalteZa.Tests.Elmevex
             protected override int LoadCore(ref int[] collection, int index, int count)
             {
                 Calls++;
-                int k = Math.Max(0, Math.Min(count, m_total - index));
-                Array.Resize(ref collection, index + k);
-                for (int i = 0; i < k; i++)
-                    collection[index + i] = index + i;
-                return k;
+                collection ??= new int[m_total];
+                int end = Math.Min(index + count, m_total);
+                for (int i = index; i < end; i++)
+                    collection[i] = i + 1;
+                return Math.Max(0, end - index);
+            }
+        }
+
+        private class AsyncNumbers : LazyList<int>
+        {
+            protected override async System.Threading.Tasks.Task<int> LoadCoreAsync(int index, int count)
+            {
+                await System.Threading.Tasks.Task.Yield();
+                _list ??= new[] { 7, 8, 9 };
+                return 0;
             }
         }
 
@@ -53,16 +63,20 @@ namespace TalteZa.Tests.Elmevex
         }
 
         [Fact]
-        public void LazyList_LoadsWindowsOnDemand_CountLoadsAll()
+        public void LazyList_LoadsTheWindowOfAnItemOnFirstUse()
         {
             var list = new Numbers(25);
 
-            Assert.Equal(12, list[12]);
-            Assert.Equal(2, list.Calls);
             Assert.Equal(25, list.Count);
-            Assert.Equal(Enumerable.Range(0, 25), list);
+            Assert.Equal(1, list.Calls);
+            Assert.Equal(13, list[12]);
+            Assert.Equal(13, list[19]);
+            Assert.Equal(2, list.Calls);
+            Assert.Equal(Enumerable.Range(1, 25), list);
+            Assert.Equal(3, list.Calls);
             Assert.Throws<ArgumentOutOfRangeException>(() => list[25]);
             Assert.Empty(new Numbers(0));
+            Assert.Equal(new[] { 7, 8, 9 }, new AsyncNumbers());
         }
 
         [Fact]

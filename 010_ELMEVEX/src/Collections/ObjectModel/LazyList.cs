@@ -1,12 +1,15 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 
 namespace ELMEVEX.Collections.ObjectModel
 {
     /// <summary>
-    /// A read-only list whose items are loaded on first use, a window at a time, by <see cref="LoadCore"/>:
-    /// the indexer loads up to the item asked for, <see cref="Count"/> and the enumeration load all of them.
+    /// A read-only list whose items are loaded on first use, a window of <see cref="LoadWindowSize"/> items at a time, into
+    /// <see cref="_list"/> (its length is the count of the list). A derived class overrides <see cref="LoadCore"/> or
+    /// <see cref="LoadCoreAsync"/>: the first call creates the array, each call fills the items of its window; a source
+    /// that does not know its count grows the array by the window (and is then read to its end by <see cref="Count"/>).
     /// </summary>
     /// <typeparam name="T">The type of the items.</typeparam>
     public abstract class LazyList<T> : IList<T>, IList, IReadOnlyList<T>
@@ -14,9 +17,13 @@ namespace ELMEVEX.Collections.ObjectModel
         #region Fields
 
         private readonly object m_syncRoot = new object();
-        private T[] m_collection;
-        private int m_count;
-        private bool m_completed;
+        private readonly HashSet<int> m_loadedWindows = new HashSet<int>();
+        private int m_loadWindowSize;
+
+        /// <summary>
+        /// The items (null until the first load); its length is the count of the list.
+        /// </summary>
+        protected T[] _list;
 
         #endregion
 
@@ -27,12 +34,9 @@ namespace ELMEVEX.Collections.ObjectModel
         {
         }
 
-        /// <param name="loadWindowSize">How many items one <see cref="LoadCore"/> call is asked for.</param>
+        /// <param name="loadWindowSize">How many items one load is asked for.</param>
         protected LazyList(int loadWindowSize)
         {
-            if (loadWindowSize <= 0)
-                throw new ArgumentOutOfRangeException(nameof(loadWindowSize));
-
             LoadWindowSize = loadWindowSize;
         }
 
@@ -41,21 +45,42 @@ namespace ELMEVEX.Collections.ObjectModel
         #region Loading
 
         /// <summary>
-        /// How many items one <see cref="LoadCore"/> call is asked for.
+        /// How many items one load is asked for.
         /// </summary>
-        public int LoadWindowSize { get; }
+        public int LoadWindowSize
+        {
+            get { return m_loadWindowSize; }
+            protected set
+            {
+                if (value <= 0)
+                    throw new ArgumentOutOfRangeException(nameof(value));
+                m_loadWindowSize = value;
+            }
+        }
 
         /// <summary>
-        /// True when all the items are loaded.
+        /// Loads the items from <paramref name="index"/> to <paramref name="index"/> + <paramref name="count"/> (as far as the list
+        /// goes) into <paramref name="collection"/>, creating it (as long as the list) when it is null; returns how many items it loaded.
+        /// The default runs <see cref="LoadCoreAsync"/>.
         /// </summary>
-        public bool IsLoaded => m_completed;
+        protected virtual int LoadCore(ref T[] collection, int index, int count)
+        {
+            _list = collection;
+            int result = Task.Run(() => LoadCoreAsync(index, count)).GetAwaiter().GetResult();
+            collection = _list;
+            return result;
+        }
 
         /// <summary>
-        /// Loads <paramref name="count"/> items into <paramref name="collection"/> from <paramref name="index"/> on (null on the first
-        /// call: the method creates the array, and makes it larger when it needs) and returns how many new items it put there;
-        /// fewer than <paramref name="count"/> (0 at the end) means there are no more.
+        /// The asynchronous form of <see cref="LoadCore"/>, working on <see cref="_list"/>. The default runs <see cref="LoadCore"/>.
         /// </summary>
-        protected abstract int LoadCore(ref T[] collection, int index, int count);
+        protected virtual Task<int> LoadCoreAsync(int index, int count)
+        {
+            var collection = _list;
+            int result = LoadCore(ref collection, index, count);
+            _list = collection;
+            return Task.FromResult(result);
+        }
 
         /// <summary>
         /// Forgets the loaded items: the next use loads them again.
@@ -64,43 +89,29 @@ namespace ELMEVEX.Collections.ObjectModel
         {
             lock (m_syncRoot)
             {
-                m_collection = null;
-                m_count = 0;
-                m_completed = false;
+                _list = null;
+                m_loadedWindows.Clear();
             }
         }
 
-        private bool LoadNext()
+        private void EnsureWindow(int window)
         {
             lock (m_syncRoot)
             {
-                if (m_completed)
-                    return false;
+                if (!m_loadedWindows.Add(window))
+                    return;
 
-                var collection = m_collection;
-                int added = LoadCore(ref collection, m_count, LoadWindowSize);
-                m_collection = collection;
-                if (added > 0)
-                    m_count = Math.Min(m_count + added, m_collection?.Length ?? 0);
-                if (added < LoadWindowSize)
-                    m_completed = true;
-                return added > 0;
+                var collection = _list;
+                LoadCore(ref collection, window * LoadWindowSize, LoadWindowSize);
+                _list = collection;
             }
         }
 
-        private void LoadAll()
+        private void EnsureAll()
         {
-            while (LoadNext())
-            {
-            }
-        }
-
-        private bool EnsureLoaded(int index)
-        {
-            while (index >= m_count)
-                if (!LoadNext())
-                    return index < m_count;
-            return true;
+            int count = Count;
+            for (int window = 1; window * LoadWindowSize < count; window++)
+                EnsureWindow(window);
         }
 
         #endregion
@@ -111,8 +122,11 @@ namespace ELMEVEX.Collections.ObjectModel
         {
             get
             {
-                LoadAll();
-                return m_count;
+                EnsureWindow(0);
+                // A source that grows the array window by window: while a window filled it to its end, more may follow.
+                for (int window = 0; _list != null && _list.Length == (window + 1) * LoadWindowSize; window++)
+                    EnsureWindow(window + 1);
+                return _list?.Length ?? 0;
             }
         }
 
@@ -122,17 +136,18 @@ namespace ELMEVEX.Collections.ObjectModel
         {
             get
             {
-                if (index < 0 || !EnsureLoaded(index))
+                if (index < 0 || index >= Count)
                     throw new ArgumentOutOfRangeException(nameof(index));
-                return m_collection[index];
+                EnsureWindow(index / LoadWindowSize);
+                return _list[index];
             }
             set { throw new NotSupportedException(); }
         }
 
         public int IndexOf(T item)
         {
-            LoadAll();
-            return m_count == 0 ? -1 : Array.IndexOf(m_collection, item, 0, m_count);
+            EnsureAll();
+            return _list == null ? -1 : Array.IndexOf(_list, item);
         }
 
         public bool Contains(T item)
@@ -142,15 +157,14 @@ namespace ELMEVEX.Collections.ObjectModel
 
         public void CopyTo(T[] array, int arrayIndex)
         {
-            LoadAll();
-            if (m_count > 0)
-                Array.Copy(m_collection, 0, array, arrayIndex, m_count);
+            EnsureAll();
+            _list?.CopyTo(array, arrayIndex);
         }
 
         public IEnumerator<T> GetEnumerator()
         {
-            for (int i = 0; EnsureLoaded(i); i++)
-                yield return m_collection[i];
+            for (int i = 0; i < Count; i++)
+                yield return this[i];
         }
 
         IEnumerator IEnumerable.GetEnumerator()
@@ -180,11 +194,11 @@ namespace ELMEVEX.Collections.ObjectModel
 
         int IList.IndexOf(object value) => value is T item ? IndexOf(item) : (value == null && default(T) == null ? IndexOf(default(T)) : -1);
         bool IList.Contains(object value) => ((IList)this).IndexOf(value) >= 0;
+
         void ICollection.CopyTo(Array array, int index)
         {
-            LoadAll();
-            if (m_count > 0)
-                Array.Copy(m_collection, 0, array, index, m_count);
+            EnsureAll();
+            _list?.CopyTo(array, index);
         }
 
         int IList.Add(object value) { throw new NotSupportedException(); }

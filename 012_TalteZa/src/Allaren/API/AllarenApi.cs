@@ -52,5 +52,7 @@ namespace Allaren.API
         public static Controllers.StatusyStatusyController StatusyStatusy => Manager.AllarenUserContext.StatusyStatusy;
         public static Controllers.WyszukiwarkaController Wyszukiwarka => Manager.AllarenUserContext.Wyszukiwarka;
         public static Controllers.InterfejsyWidokiController InterfejsyWidoki => Manager.AllarenUserContext.InterfejsyWidoki;
+        public static Controllers.ProdukcjaTechnologieController ProdukcjaTechnologie => Manager.AllarenUserContext.ProdukcjaTechnologie;
+        public static Controllers.MediaBuforPlikowController MediaBuforPlikow => Manager.AllarenUserContext.MediaBuforPlikow;
     }
 }

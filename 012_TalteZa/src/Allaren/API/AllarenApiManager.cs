@@ -48,6 +48,11 @@ namespace Allaren.API
         public UserContext VendoUserContext => AllarenUserContext;
 
         /// <summary>
+        /// Wersja API, którą mówi ten klient (najnowsza znana); moduły porównują ją z wersją, od której jest dana funkcja.
+        /// </summary>
+        public Allaren.Data.Integration.VendoApiVersion ApiVersion => Allaren.Data.Integration.VendoApiVersion.Version20190703;
+
+        /// <summary>
         /// "{Url}:{Port}" - adres serwera API bez ścieżki.
         /// </summary>
         public string BaseAddress => Port > 0 ? $"{Url.TrimEnd('/')}:{Port}" : Url.TrimEnd('/');

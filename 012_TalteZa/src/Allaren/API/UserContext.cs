@@ -51,6 +51,8 @@ namespace Allaren.API
             StatusyStatusy = new Controllers.StatusyStatusyController(this);
             Wyszukiwarka = new Controllers.WyszukiwarkaController(this);
             InterfejsyWidoki = new Controllers.InterfejsyWidokiController(this);
+            ProdukcjaTechnologie = new Controllers.ProdukcjaTechnologieController(this);
+            MediaBuforPlikow = new Controllers.MediaBuforPlikowController(this);
         }
 
         public Controllers.BazoweZleceniaController BazoweZlecenia { get; }
@@ -90,6 +92,8 @@ namespace Allaren.API
         public Controllers.StatusyStatusyController StatusyStatusy { get; }
         public Controllers.WyszukiwarkaController Wyszukiwarka { get; }
         public Controllers.InterfejsyWidokiController InterfejsyWidoki { get; }
+        public Controllers.ProdukcjaTechnologieController ProdukcjaTechnologie { get; }
+        public Controllers.MediaBuforPlikowController MediaBuforPlikow { get; }
 
         /// <summary>
         /// Loguje pracownika (login i hasło z profilu) i zapamiętuje nowy token.

@@ -15,11 +15,11 @@ namespace Allaren.Helpers
     {
         public async Task Scan(Func<string, Task<bool>> onResult, Action<Exception> onError = null, bool skipCheckingPermissions = false)
         {
-            await UI.VendoUIManager.ShowProgressWindowAsync(this, async () =>
+            await VendoUIManager.ShowProgressWindowAsync(this, async () =>
             {
                 Thread.Sleep(2000);
 
-                await UI.VendoUIManager.PostAsync(this, () => onError?.Invoke(new Exception("TEST")));
+                await VendoUIManager.PostAsync(this, () => onError?.Invoke(new Exception("TEST")));
             });
         }
 

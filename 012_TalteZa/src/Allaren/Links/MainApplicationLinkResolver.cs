@@ -47,7 +47,7 @@ namespace Allaren.Links
 
             if (parameters[0].ParameterType == typeof(List<KeyValuePair<string, string>>))
             {
-                margs[0] = urlArguments.Select(x => new KeyValuePair<string, string>(x.Key, x.Value))
+                margs[0] = urlArguments.AllKeys.Select(x => new KeyValuePair<string, string>(x, urlArguments[x]))
                     .ToList();
             }
             else if (parameters.Length == 1

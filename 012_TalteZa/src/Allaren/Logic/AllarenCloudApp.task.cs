@@ -211,6 +211,8 @@ namespace Allaren.Logic
         public SqlColumn CompanyIcon => Column("company_icon");
         public SqlColumn CompanyDarkIcon => Column("company_dark_icon");
         public SqlColumn DefaultPrinterId => Column(DefaultPrinterIdColumn);
+        public SqlColumn VendoUserID => AllarenUserID;
+        public SqlColumn VendoDatabaseHash => AllarenDatabaseHash;
 
         public ProfileTable(string alias) : base("tb_profile", alias)
         {

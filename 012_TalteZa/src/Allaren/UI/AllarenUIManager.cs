@@ -64,7 +64,7 @@ namespace Allaren.UI
         {
             T result = null;
 
-            var r = await UIManager.ShowProgressAsync(context, UIBackgroundAction.Create("", (async ct => result = await action())));
+            var r = await UIManager.ShowProgressAsync(context, UIBackgroundAction.Create("", (Func<CancellationToken, Task>)(async ct => result = await action())));
             if(r.Exception != null)
                 throw r.Exception;
 
@@ -88,12 +88,44 @@ namespace Allaren.UI
             AllarenGuard.ArgumentNotNull(asyncAction, nameof(asyncAction));
 
             var plan = new FenraNix.UI.Threading.ExecutionPlan();
-            plan.Steps.AddAsync(title ?? "", ct => asyncAction(), new FenraNix.UI.Threading.ExecutionStepOptions());
+            plan.Steps.AddAsync(title ?? "", (Func<CancellationToken, Task>)(ct => asyncAction()), new FenraNix.UI.Threading.ExecutionStepOptions());
             return ShowProgressWindowAsync(context, plan);
         }
         public static Task<UIBackgroundActionResult> ShowProgressWindowAsync(object context, UIBackgroundAction action)
         {
             return UIManager.ShowProgressAsync(context, action);
+        }
+
+        /// <summary>
+        /// Runs <paramref name="onWorking"/> in the progress window (titled <paramref name="title"/>), then calls back on the UI
+        /// thread: <paramref name="onFinished"/> when it succeeded, <paramref name="onError"/> with its exception when it failed.
+        /// </summary>
+        public static async void ShowProgressWindow(object context, string title, Action onWorking = null, Action onFinished = null, Action<Exception> onError = null)
+        {
+            var result = await ShowProgressWindowAsync(context, title ?? "", onWorking ?? (() => { }));
+            await CallBackAsync(context, result, onFinished, onError);
+        }
+
+        /// <summary>Runs the plan in the progress window, then calls back on the UI thread (see the other form).</summary>
+        public static async void ShowProgressWindow(object context, FenraNix.UI.Threading.ExecutionPlan plan, Action onSuccess = null, Action<Exception> onFail = null, bool cancelable = false)
+        {
+            var result = await ShowProgressWindowAsync(context, plan);
+            await CallBackAsync(context, result, onSuccess, onFail);
+        }
+
+        /// <summary>Runs the plan in the progress window and hands its result to <paramref name="callback"/> on the UI thread.</summary>
+        public static async void ShowProgressWindow(object context, FenraNix.UI.Threading.ExecutionPlan plan, Action<UIBackgroundActionResult> callback)
+        {
+            var result = await ShowProgressWindowAsync(context, plan);
+            if (callback != null)
+                await UIManager.PostAsync(context, () => callback(result));
+        }
+
+        private static Task CallBackAsync(object context, UIBackgroundActionResult result, Action onSuccess, Action<Exception> onError)
+        {
+            if (result?.Exception != null)
+                return onError != null ? UIManager.PostAsync(context, () => onError(result.Exception)) : ShowExceptionAsync(context, result.Exception);
+            return onSuccess != null ? UIManager.PostAsync(context, onSuccess) : Task.CompletedTask;
         }
 
         public static async Task<bool?> ShowWindowAsync(object model)
@@ -129,7 +161,7 @@ namespace Allaren.UI
         }
         public static async Task<IKeyWithDisplayName> ShowSelectDialogAsync(AllarenDictionaryType dictionaryType, DataFilter recordFilters = null)
         {
-            FenraNix.UI.Components.IItemLookup lookup = new Attributes.AllarenUIDictionaryAttribute(dictionaryType) { RecordFiltersCore = recordFilters }.GetItemLookup();
+            FenraNix.UI.Components.IItemLookup lookup = new Attributes.VendoUIDictionaryAttribute(dictionaryType) { RecordFiltersCore = recordFilters }.GetItemLookup();
             await ShowSelectDialogAsync<IItemLookup>(lookup, null);
             return (lookup as AllarenDictionaryLookupVM)?.ItemsFocused;
         }
@@ -186,7 +218,14 @@ namespace Allaren.UI
         }
         public static void ShowMessage(object context, DataStateType type, string message)
         {
-            UIManager.ShowMessageAsync(context, type, message, null);
+            UIManager.ShowMessageAsync(context, type switch
+            {
+                DataStateType.Success => UIMessageType.Success,
+                DataStateType.Information => UIMessageType.Information,
+                DataStateType.Warning => UIMessageType.Warning,
+                DataStateType.Error or DataStateType.Critical => UIMessageType.Error,
+                _ => UIMessageType.None,
+            }, message, null);
         }
         public static bool ShowException(object context, Exception ex)
         {

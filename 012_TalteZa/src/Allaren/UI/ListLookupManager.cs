@@ -1,3 +1,4 @@
+using ELMEVEX.Collections;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -294,7 +294,7 @@ namespace Allaren.Utils
         /// <para>No exception is thrown.</para>
         /// </returns>
         /// <exception cref="ArgumentException">The specified type has no public parameterless constructor.</exception>
-        public static object TryParseCustomDefault(string value, Type destinationType, object defaultValue)
+        public static object TryParseCustomDefault(string value, Type destinationType, object defaultValue = null)
         {
             return DataHelper.TryParseDefault(value, destinationType, defaultValue);
         }

@@ -32,7 +32,7 @@ namespace TalteZa.Modules
         {
             if (string.IsNullOrWhiteSpace(cachedEmailAddresses))
             {
-                UIManager.ShowMessage(null, ELMEVEX.Data.DataStateType.Warning, "Nie zdefiniowano adresów e-mail");
+                UIManager.ShowMessage(null, DataStateType.Warning, "Nie zdefiniowano adresów e-mail");
                 return;
             }
 
@@ -57,7 +57,7 @@ namespace TalteZa.Modules
         {
             if (string.IsNullOrWhiteSpace(cachedPhoneNumbers))
             {
-                UIManager.ShowMessage(null, ELMEVEX.Data.DataStateType.Warning, "Nie zdefiniowano telefonów");
+                UIManager.ShowMessage(null, DataStateType.Warning, "Nie zdefiniowano telefonów");
                 return;
             }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using ELMEVEX.Data;
-using ELMEVEX.Data.Extensions;
 using ELMEVEX.UI;
 using Vendo.API.DTO;
 using Vendo.API.DTO.Media;
@@ -108,7 +107,7 @@ namespace TalteZa.Modules
             parts[1] = parts[1].Insert(4, "-");
             parts[2] = parts[2].Insert(2, ":");
 
-            if (!ELMEVEX.DataHelper.TryParse(parts[1] + " " + parts[2], out date))
+            if (!DataHelper.TryParse(parts[1] + " " + parts[2], out date))
             {
                 return false;
             }

@@ -1,6 +1,5 @@
 using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
-using Vendo.Core.Messages;
 using TalteZa.Data;
 using TalteZa.Entities;
 using TalteZa.UI.ViewModels;

@@ -33,7 +33,7 @@ namespace TalteZa.Printing
 
         [UILayout(0)]
         [DisplayName("Drukarka")]
-        [UILookup(nameof(SupportedMobilePrinters), DataSourceSelectedItemMember = "FocusedItem", DisplayMember = nameof(DisplayVM.DisplayName), ValueMember = "Id", ItemLookupType = typeof(PrintersLookup))]
+        [UILookup(nameof(SupportedMobilePrinters), DataSourceSelectedItemMember = "FocusedItem", DisplayMember = nameof(ListItemVM.DisplayName), ValueMember = "Id", ItemLookupType = typeof(PrintersLookup))]
         public int? PrinterId
         {
             get => Model.PrinterId;

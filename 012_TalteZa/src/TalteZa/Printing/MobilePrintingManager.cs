@@ -15,7 +15,6 @@ using TalteZa.Services.Printing;
 using Allaren.UI;
 using TalteZa.UI.ViewModels;
 using ELMEVEX.Utils;
-using ELMEVEX.Threading;
 using Allaren.Logic;
 using ELMEVEX.UI;
 

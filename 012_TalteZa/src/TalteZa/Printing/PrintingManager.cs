@@ -39,7 +39,7 @@ namespace TalteZa.Printing
                 excludedValues = new object[] { PrintMode.Mobile };
             }
 
-            VendoUIManager.ShowSelectDialog(new EnumDictionaryVM(typeof(PrintMode), false, dictionaryCondition: excludedValues), selectedPrintMode =>
+            VendoUIManager.ShowSelectDialog(new EnumDictionaryVM(typeof(PrintMode), false, excludeItems: excludedValues), selectedPrintMode =>
                     {
                         if (selectedPrintMode == null)
                             return;
@@ -81,7 +81,7 @@ namespace TalteZa.Printing
                 {
                     WydrukEksportDTO dto = new WydrukEksportDTO
                     {
-                        ObiektTID = new API.DTO.TIDDTO
+                        ObiektTID = new TIDDTO
                         {
                             ID = entity.Id.Value,
                             DataType = entity.GetDataType()
@@ -122,7 +122,7 @@ namespace TalteZa.Printing
                 }
                 catch (Exception ex)
                 {
-                    ELMEVEX.UI.UIManager.ShowException(null, ex);
+                    UIManager.ShowException(null, ex);
                 }
             });
         }

@@ -12,6 +12,10 @@ using Xamarin.Forms;
 using Allaren.Framework;
 using Allaren.Utils;
 using FenraNix.UI;
+using Vendo.Core.Helpers;
+using BarcodeFormats = Allaren.Helpers.BarcodeReaders;
+using Thickness = Xamarin.Forms.Thickness;
+using TextAlignment = Xamarin.Forms.TextAlignment;
 
 
 namespace Allaren.Helpers

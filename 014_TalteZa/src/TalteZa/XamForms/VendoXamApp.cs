@@ -30,7 +30,7 @@ using ApplicationShortcutsWindow = TalteZa.Modules.ApplicationShortcuts.Applicat
 
 namespace TalteZa.XamForms
 {
-    public abstract class VendoXamApp : XamApplication
+    public abstract class VendoXamApp : XamApplication, IVendoAppMainWindow
     {
         private static int s_navigatedToStartupPageCount;
 
@@ -182,6 +182,23 @@ namespace TalteZa.XamForms
         }
 
      
+
+        void IVendoAppMainWindow.ShowContent(object content) => Navigate(content);
+
+        Task IVendoAppMainWindow.ReloadMenu()
+        {
+            ((AppWindowsProvider)WindowsProvider).RefreshWindows();
+            return Task.CompletedTask;
+        }
+
+        Task IVendoAppMainWindow.ReloadView(bool startPage)
+        {
+            if (startPage || ActiveViewModel == null)
+                NavigateToStartupPage();
+            else
+                Navigate(ActiveViewModel);
+            return Task.CompletedTask;
+        }
 
         protected abstract void OpenStore();
 

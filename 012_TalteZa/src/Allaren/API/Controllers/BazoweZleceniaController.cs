@@ -28,14 +28,14 @@ namespace Allaren.API.Controllers
             return Call<ListaRekordowDTO<ZleceniePozycjaDTO>>("PozycjeLista", dto, requestId, cancellationToken);
         }
 
-        public ListaDTO<RekordZNazwaDTO> Rodzaje(ZlecenieRodzajZapytanieDTO dto, string requestId)
+        public ZlecenieRodzajDTO[] Rodzaje(ZlecenieRodzajZapytanieDTO dto, string requestId)
         {
-            return Call<ListaDTO<RekordZNazwaDTO>>("Rodzaje", dto, requestId, null);
+            return Call<ZlecenieRodzajDTO[]>("Rodzaje", dto, requestId, null);
         }
 
-        public ListaDTO<RekordZNazwaDTO> Rodzaje(ZlecenieRodzajZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
+        public ZlecenieRodzajDTO[] Rodzaje(ZlecenieRodzajZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
-            return Call<ListaDTO<RekordZNazwaDTO>>("Rodzaje", dto, requestId, cancellationToken);
+            return Call<ZlecenieRodzajDTO[]>("Rodzaje", dto, requestId, cancellationToken);
         }
     }
 }

@@ -8,24 +8,24 @@ namespace Allaren.API.Controllers
         {
         }
 
-        public ListaDTO<AkcjaLimitTowaruDTO> LimityTowarow(AkcjaLimitTowaruZapytanieDTO dto, string requestId)
+        public ListaRekordowDTO<AkcjaLimitTowaruDTO> LimityTowarow(AkcjaLimitTowaruZapytanieDTO dto, string requestId)
         {
-            return Call<ListaDTO<AkcjaLimitTowaruDTO>>("LimityTowarow", dto, requestId, null);
+            return Call<ListaRekordowDTO<AkcjaLimitTowaruDTO>>("LimityTowarow", dto, requestId, null);
         }
 
-        public ListaDTO<AkcjaLimitTowaruDTO> LimityTowarow(AkcjaLimitTowaruZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
+        public ListaRekordowDTO<AkcjaLimitTowaruDTO> LimityTowarow(AkcjaLimitTowaruZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
-            return Call<ListaDTO<AkcjaLimitTowaruDTO>>("LimityTowarow", dto, requestId, cancellationToken);
+            return Call<ListaRekordowDTO<AkcjaLimitTowaruDTO>>("LimityTowarow", dto, requestId, cancellationToken);
         }
 
-        public ListaDTO<AkcjaUczestnikDTO> Uczestnicy(AkcjaUczestnikZapytanieDTO dto, string requestId)
+        public ListaRekordowDTO<AkcjaUczestnikDTO> Uczestnicy(AkcjaUczestnikZapytanieDTO dto, string requestId)
         {
-            return Call<ListaDTO<AkcjaUczestnikDTO>>("Uczestnicy", dto, requestId, null);
+            return Call<ListaRekordowDTO<AkcjaUczestnikDTO>>("Uczestnicy", dto, requestId, null);
         }
 
-        public ListaDTO<AkcjaUczestnikDTO> Uczestnicy(AkcjaUczestnikZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
+        public ListaRekordowDTO<AkcjaUczestnikDTO> Uczestnicy(AkcjaUczestnikZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
-            return Call<ListaDTO<AkcjaUczestnikDTO>>("Uczestnicy", dto, requestId, cancellationToken);
+            return Call<ListaRekordowDTO<AkcjaUczestnikDTO>>("Uczestnicy", dto, requestId, cancellationToken);
         }
     }
 }

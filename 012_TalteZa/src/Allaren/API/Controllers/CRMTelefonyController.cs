@@ -38,14 +38,14 @@ namespace Allaren.API.Controllers
             return Call<ListaRekordowDTO<TelefonDTO>>("Lista", dto, requestId, cancellationToken);
         }
 
-        public TelefonSzukanyWynikDTO[] Szukaj(TelefonSzukanyDTO dto, string requestId)
+        public ListaDTO<TelefonSzukanyWynikDTO> Szukaj(TelefonSzukanyDTO dto, string requestId)
         {
-            return Call<TelefonSzukanyWynikDTO[]>("Szukaj", dto, requestId, null);
+            return Call<ListaDTO<TelefonSzukanyWynikDTO>>("Szukaj", dto, requestId, null);
         }
 
-        public TelefonSzukanyWynikDTO[] Szukaj(TelefonSzukanyDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
+        public ListaDTO<TelefonSzukanyWynikDTO> Szukaj(TelefonSzukanyDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
-            return Call<TelefonSzukanyWynikDTO[]>("Szukaj", dto, requestId, cancellationToken);
+            return Call<ListaDTO<TelefonSzukanyWynikDTO>>("Szukaj", dto, requestId, cancellationToken);
         }
 
         public void Usun(TelefonUsuniecieDTO dto, string requestId)

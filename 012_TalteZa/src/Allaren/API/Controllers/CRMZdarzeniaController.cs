@@ -88,24 +88,24 @@ namespace Allaren.API.Controllers
             return Call<ZdarzenieKontrolaDTO>("Kontrola", dto, requestId, cancellationToken);
         }
 
-        public ListaRekordowDTO<ZdarzenieDTO> Lista(ZdarzenieZapytanieDTO dto, string requestId)
+        public ZdarzenieListaDTO Lista(ZdarzenieZapytanieDTO dto, string requestId)
         {
-            return Call<ListaRekordowDTO<ZdarzenieDTO>>("Lista", dto, requestId, null);
+            return Call<ZdarzenieListaDTO>("Lista", dto, requestId, null);
         }
 
-        public ListaRekordowDTO<ZdarzenieDTO> Lista(ZdarzenieZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
+        public ZdarzenieListaDTO Lista(ZdarzenieZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
-            return Call<ListaRekordowDTO<ZdarzenieDTO>>("Lista", dto, requestId, cancellationToken);
+            return Call<ZdarzenieListaDTO>("Lista", dto, requestId, cancellationToken);
         }
 
-        public ListaDTO<KluczWartoscDTO> Priorytety(ZdarzeniePriorytetZapytanieDTO dto, string requestId)
+        public ListaDTO<ZdarzeniePriorytetDTO> Priorytety(ZdarzeniePriorytetZapytanieDTO dto, string requestId)
         {
-            return Call<ListaDTO<KluczWartoscDTO>>("Priorytety", dto, requestId, null);
+            return Call<ListaDTO<ZdarzeniePriorytetDTO>>("Priorytety", dto, requestId, null);
         }
 
-        public ListaDTO<KluczWartoscDTO> Priorytety(ZdarzeniePriorytetZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
+        public ListaDTO<ZdarzeniePriorytetDTO> Priorytety(ZdarzeniePriorytetZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
-            return Call<ListaDTO<KluczWartoscDTO>>("Priorytety", dto, requestId, cancellationToken);
+            return Call<ListaDTO<ZdarzeniePriorytetDTO>>("Priorytety", dto, requestId, cancellationToken);
         }
 
         public ListaDTO<ZdarzenieRodzajDTO> Rodzaje(ZdarzenieRodzajeZapytanieDTO dto, string requestId)
@@ -161,6 +161,16 @@ namespace Allaren.API.Controllers
         public void UsunPowiazanie(ZdarzeniePowiazanieUsuniecieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
             Call<object>("UsunPowiazanie", dto, requestId, cancellationToken);
+        }
+
+        public ListaDTO<PodzdarzenieZwracaneDTO> Podzdarzenia(PodzdarzeniaZapytanieDTO dto, string requestId)
+        {
+            return Call<ListaDTO<PodzdarzenieZwracaneDTO>>("Podzdarzenia", dto, requestId, null);
+        }
+
+        public ListaDTO<PodzdarzenieZwracaneDTO> Podzdarzenia(PodzdarzeniaZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
+        {
+            return Call<ListaDTO<PodzdarzenieZwracaneDTO>>("Podzdarzenia", dto, requestId, cancellationToken);
         }
     }
 }

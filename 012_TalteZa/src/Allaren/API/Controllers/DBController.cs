@@ -8,24 +8,24 @@ namespace Allaren.API.Controllers
         {
         }
 
-        public ListaDTO<PoleUzytkownikaDefinicjaDTO> PolaUzytkownika(PoleUzytkownikaZapytanieDTO dto, string requestId)
+        public PoleUzytkownikaDefinicjaDTO[] PolaUzytkownika(PoleUzytkownikaZapytanieDTO dto, string requestId)
         {
-            return Call<ListaDTO<PoleUzytkownikaDefinicjaDTO>>("PolaUzytkownika", dto, requestId, null);
+            return Call<PoleUzytkownikaDefinicjaDTO[]>("PolaUzytkownika", dto, requestId, null);
         }
 
-        public ListaDTO<PoleUzytkownikaDefinicjaDTO> PolaUzytkownika(PoleUzytkownikaZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
+        public PoleUzytkownikaDefinicjaDTO[] PolaUzytkownika(PoleUzytkownikaZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
-            return Call<ListaDTO<PoleUzytkownikaDefinicjaDTO>>("PolaUzytkownika", dto, requestId, cancellationToken);
+            return Call<PoleUzytkownikaDefinicjaDTO[]>("PolaUzytkownika", dto, requestId, cancellationToken);
         }
 
-        public KluczWartoscDTO[] SelectJson(string dto, string requestId)
+        public string SelectJson(string dto, string requestId)
         {
-            return Call<KluczWartoscDTO[]>("SelectJson", dto, requestId, null);
+            return Call<string>("SelectJson", dto, requestId, null);
         }
 
-        public KluczWartoscDTO[] SelectJson(string dto, string requestId = null, CancellationToken? cancellationToken = null)
+        public string SelectJson(string dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
-            return Call<KluczWartoscDTO[]>("SelectJson", dto, requestId, cancellationToken);
+            return Call<string>("SelectJson", dto, requestId, cancellationToken);
         }
 
         public SlownikUzytkownikaDTO[] SlownikiUzytkownika(SlownikUzytkownikaZapytanieDTO dto, string requestId)

@@ -188,14 +188,14 @@ namespace Allaren.API.Controllers
             return Call<UtworzonyRekordDTO[]>("DodajPozycjeTID", dto, requestId, cancellationToken);
         }
 
-        public ListaDTO<FormaPlatnosciDTO> FormyPlatnosci(FormaPlatnosciZapytanieDTO dto, string requestId)
+        public FormaPlatnosciDTO[] FormyPlatnosci(FormaPlatnosciZapytanieDTO dto, string requestId)
         {
-            return Call<ListaDTO<FormaPlatnosciDTO>>("FormyPlatnosci", dto, requestId, null);
+            return Call<FormaPlatnosciDTO[]>("FormyPlatnosci", dto, requestId, null);
         }
 
-        public ListaDTO<FormaPlatnosciDTO> FormyPlatnosci(FormaPlatnosciZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
+        public FormaPlatnosciDTO[] FormyPlatnosci(FormaPlatnosciZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
-            return Call<ListaDTO<FormaPlatnosciDTO>>("FormyPlatnosci", dto, requestId, cancellationToken);
+            return Call<FormaPlatnosciDTO[]>("FormyPlatnosci", dto, requestId, cancellationToken);
         }
 
         public ZamowienieInfoDTO[] InformacjeORealizacjiZamowien(ZamowienieInfoZapytanieDTO dto, string requestId)
@@ -208,14 +208,14 @@ namespace Allaren.API.Controllers
             return Call<ZamowienieInfoDTO[]>("InformacjeORealizacjiZamowien", dto, requestId, cancellationToken);
         }
 
-        public ListaRekordowDTO<DokumentDTO> Lista(DokumentZapytanieDTO dto, string requestId)
+        public DokumentListaDTO Lista(DokumentZapytanieDTO dto, string requestId)
         {
-            return Call<ListaRekordowDTO<DokumentDTO>>("Lista", dto, requestId, null);
+            return Call<DokumentListaDTO>("Lista", dto, requestId, null);
         }
 
-        public ListaRekordowDTO<DokumentDTO> Lista(DokumentZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
+        public DokumentListaDTO Lista(DokumentZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
-            return Call<ListaRekordowDTO<DokumentDTO>>("Lista", dto, requestId, cancellationToken);
+            return Call<DokumentListaDTO>("Lista", dto, requestId, cancellationToken);
         }
 
         public ListaRekordowDTO<DokumentPozycjaDTO> Pozycje(DokumentPozycjaZapytanieDTO dto, string requestId)

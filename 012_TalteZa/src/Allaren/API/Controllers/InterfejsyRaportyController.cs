@@ -38,14 +38,14 @@ namespace Allaren.API.Controllers
             return Call<string>("NazwaWyswietlana", dto, requestId, cancellationToken);
         }
 
-        public ListaDanychDTO WynikMobilny(RaportMobilnyZapytanieDTO dto, string requestId)
+        public RaportMobilnyWynikDTO WynikMobilny(RaportMobilnyZapytanieDTO dto, string requestId)
         {
-            return Call<ListaDanychDTO>("WynikMobilny", dto, requestId, null);
+            return Call<RaportMobilnyWynikDTO>("WynikMobilny", dto, requestId, null);
         }
 
-        public ListaDanychDTO WynikMobilny(RaportMobilnyZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
+        public RaportMobilnyWynikDTO WynikMobilny(RaportMobilnyZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
-            return Call<ListaDanychDTO>("WynikMobilny", dto, requestId, cancellationToken);
+            return Call<RaportMobilnyWynikDTO>("WynikMobilny", dto, requestId, cancellationToken);
         }
     }
 }

@@ -8,14 +8,14 @@ namespace Allaren.API.Controllers
         {
         }
 
-        public ListaDTO<JednostkaDTO> Jednostki(JednostkaZapytanieDTO dto, string requestId)
+        public JednostkaDTO[] Jednostki(JednostkaZapytanieDTO dto, string requestId)
         {
-            return Call<ListaDTO<JednostkaDTO>>("Jednostki", dto, requestId, null);
+            return Call<JednostkaDTO[]>("Jednostki", dto, requestId, null);
         }
 
-        public ListaDTO<JednostkaDTO> Jednostki(JednostkaZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
+        public JednostkaDTO[] Jednostki(JednostkaZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
-            return Call<ListaDTO<JednostkaDTO>>("Jednostki", dto, requestId, cancellationToken);
+            return Call<JednostkaDTO[]>("Jednostki", dto, requestId, cancellationToken);
         }
     }
 }

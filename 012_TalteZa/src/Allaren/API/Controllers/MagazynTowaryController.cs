@@ -28,24 +28,24 @@ namespace Allaren.API.Controllers
             return Call<ListaRekordowDTO<TowarCenaDTO>>("Ceny", dto, requestId, cancellationToken);
         }
 
-        public ListaDTO<CenaIndywidualnaDTO> CenyIndywidualne(CenaIndywidualnaZapytanieDTO dto, string requestId)
+        public ListaRekordowDTO<CenaIndywidualnaDTO> CenyIndywidualne(CenaIndywidualnaZapytanieDTO dto, string requestId)
         {
-            return Call<ListaDTO<CenaIndywidualnaDTO>>("CenyIndywidualne", dto, requestId, null);
+            return Call<ListaRekordowDTO<CenaIndywidualnaDTO>>("CenyIndywidualne", dto, requestId, null);
         }
 
-        public ListaDTO<CenaIndywidualnaDTO> CenyIndywidualne(CenaIndywidualnaZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
+        public ListaRekordowDTO<CenaIndywidualnaDTO> CenyIndywidualne(CenaIndywidualnaZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
-            return Call<ListaDTO<CenaIndywidualnaDTO>>("CenyIndywidualne", dto, requestId, cancellationToken);
+            return Call<ListaRekordowDTO<CenaIndywidualnaDTO>>("CenyIndywidualne", dto, requestId, cancellationToken);
         }
 
-        public ListaDTO<TowarCharakterystykaKlientaDTO> CharakterystykiKlientow(TowarCharakterystykaKlientaZapytanieDTO dto, string requestId)
+        public ListaRekordowDTO<TowarCharakterystykaKlientaDTO> CharakterystykiKlientow(TowarCharakterystykaKlientaZapytanieDTO dto, string requestId)
         {
-            return Call<ListaDTO<TowarCharakterystykaKlientaDTO>>("CharakterystykiKlientow", dto, requestId, null);
+            return Call<ListaRekordowDTO<TowarCharakterystykaKlientaDTO>>("CharakterystykiKlientow", dto, requestId, null);
         }
 
-        public ListaDTO<TowarCharakterystykaKlientaDTO> CharakterystykiKlientow(TowarCharakterystykaKlientaZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
+        public ListaRekordowDTO<TowarCharakterystykaKlientaDTO> CharakterystykiKlientow(TowarCharakterystykaKlientaZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
-            return Call<ListaDTO<TowarCharakterystykaKlientaDTO>>("CharakterystykiKlientow", dto, requestId, cancellationToken);
+            return Call<ListaRekordowDTO<TowarCharakterystykaKlientaDTO>>("CharakterystykiKlientow", dto, requestId, cancellationToken);
         }
 
         public UtworzonyRekordDTO Dodaj(TowarNowyDTO dto, string requestId)
@@ -58,34 +58,34 @@ namespace Allaren.API.Controllers
             return Call<UtworzonyRekordDTO>("Dodaj", dto, requestId, cancellationToken);
         }
 
-        public ListaDTO<GrupaCenDTO> GrupyCen(GrupaCenZapytanieDTO dto, string requestId)
+        public GrupaCenDTO[] GrupyCen(GrupaCenZapytanieDTO dto, string requestId)
         {
-            return Call<ListaDTO<GrupaCenDTO>>("GrupyCen", dto, requestId, null);
+            return Call<GrupaCenDTO[]>("GrupyCen", dto, requestId, null);
         }
 
-        public ListaDTO<GrupaCenDTO> GrupyCen(GrupaCenZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
+        public GrupaCenDTO[] GrupyCen(GrupaCenZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
-            return Call<ListaDTO<GrupaCenDTO>>("GrupyCen", dto, requestId, cancellationToken);
+            return Call<GrupaCenDTO[]>("GrupyCen", dto, requestId, cancellationToken);
         }
 
-        public ListaDTO<GrupaTowarowDTO> GrupyTowarow(GrupaTowarowZapytanieDTO dto, string requestId)
+        public GrupaTowarowDTO[] GrupyTowarow(GrupaTowarowZapytanieDTO dto, string requestId)
         {
-            return Call<ListaDTO<GrupaTowarowDTO>>("GrupyTowarow", dto, requestId, null);
+            return Call<GrupaTowarowDTO[]>("GrupyTowarow", dto, requestId, null);
         }
 
-        public ListaDTO<GrupaTowarowDTO> GrupyTowarow(GrupaTowarowZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
+        public GrupaTowarowDTO[] GrupyTowarow(GrupaTowarowZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
-            return Call<ListaDTO<GrupaTowarowDTO>>("GrupyTowarow", dto, requestId, cancellationToken);
+            return Call<GrupaTowarowDTO[]>("GrupyTowarow", dto, requestId, cancellationToken);
         }
 
-        public ListaDTO<TowarJednostkaAlternatywnaDTO> JednostkiAlternatywne(TowarJednostkaAlternatywnaZapytanieDTO dto, string requestId)
+        public ListaRekordowDTO<TowarJednostkaAlternatywnaDTO> JednostkiAlternatywne(TowarJednostkaAlternatywnaZapytanieDTO dto, string requestId)
         {
-            return Call<ListaDTO<TowarJednostkaAlternatywnaDTO>>("JednostkiAlternatywne", dto, requestId, null);
+            return Call<ListaRekordowDTO<TowarJednostkaAlternatywnaDTO>>("JednostkiAlternatywne", dto, requestId, null);
         }
 
-        public ListaDTO<TowarJednostkaAlternatywnaDTO> JednostkiAlternatywne(TowarJednostkaAlternatywnaZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
+        public ListaRekordowDTO<TowarJednostkaAlternatywnaDTO> JednostkiAlternatywne(TowarJednostkaAlternatywnaZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
-            return Call<ListaDTO<TowarJednostkaAlternatywnaDTO>>("JednostkiAlternatywne", dto, requestId, cancellationToken);
+            return Call<ListaRekordowDTO<TowarJednostkaAlternatywnaDTO>>("JednostkiAlternatywne", dto, requestId, cancellationToken);
         }
 
         public ListaRekordowDTO<TowarDTO> Lista(TowarZapytanieDTO dto, string requestId)

@@ -8,14 +8,14 @@ namespace Allaren.API.Controllers
         {
         }
 
-        public PolozenieDTO[] HistoriaPolozeniaWzgledem(PolozenieWzgledemZapytanieDTO dto, string requestId)
+        public PolozenieWzgledemDTO HistoriaPolozeniaWzgledem(PolozenieWzgledemZapytanieDTO dto, string requestId)
         {
-            return Call<PolozenieDTO[]>("HistoriaPolozeniaWzgledem", dto, requestId, null);
+            return Call<PolozenieWzgledemDTO>("HistoriaPolozeniaWzgledem", dto, requestId, null);
         }
 
-        public PolozenieDTO[] HistoriaPolozeniaWzgledem(PolozenieWzgledemZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
+        public PolozenieWzgledemDTO HistoriaPolozeniaWzgledem(PolozenieWzgledemZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
-            return Call<PolozenieDTO[]>("HistoriaPolozeniaWzgledem", dto, requestId, cancellationToken);
+            return Call<PolozenieWzgledemDTO>("HistoriaPolozeniaWzgledem", dto, requestId, cancellationToken);
         }
 
         public UtworzonyRekordDTO ZarejestrujPolozenie(PolozenieNoweDTO dto, string requestId)

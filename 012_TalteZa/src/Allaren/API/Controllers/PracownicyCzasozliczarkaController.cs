@@ -38,12 +38,12 @@ namespace Allaren.API.Controllers
             return Call<UtworzonyRekordDTO>("RozpocznijPrace", dto, requestId, cancellationToken);
         }
 
-        public void ZakonczPrace(PracaNowaDTO dto, string requestId)
+        public void ZakonczPrace(int dto, string requestId)
         {
             Call<object>("ZakonczPrace", dto, requestId, null);
         }
 
-        public void ZakonczPrace(PracaNowaDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
+        public void ZakonczPrace(int dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
             Call<object>("ZakonczPrace", dto, requestId, cancellationToken);
         }

@@ -117,5 +117,15 @@ namespace Allaren.API.Controllers
         {
             return Call<TalteZaWersjaInformacjeDTO[]>("WersjeAplikacji", dto, requestId, cancellationToken);
         }
+
+        public void WidokStartowyUstaw(string dto, string requestId)
+        {
+            Call<object>("WidokStartowyUstaw", dto, requestId, null);
+        }
+
+        public void WidokStartowyUstaw(string dto, string requestId = null, CancellationToken? cancellationToken = null)
+        {
+            Call<object>("WidokStartowyUstaw", dto, requestId, cancellationToken);
+        }
     }
 }

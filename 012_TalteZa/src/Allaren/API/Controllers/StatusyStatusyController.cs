@@ -18,24 +18,24 @@ namespace Allaren.API.Controllers
             return Call<StatusDlaTypuDanychDTO[]>("StatusyDlaTypuDanych", dto, requestId, cancellationToken);
         }
 
-        public StatusObiektuDTO[] StatusyObiektu(StatusObiektuZapytanieDTO dto, string requestId)
+        public ListaDTO<StatusObiektuDTO> StatusyObiektu(StatusObiektuZapytanieDTO dto, string requestId)
         {
-            return Call<StatusObiektuDTO[]>("StatusyObiektu", dto, requestId, null);
+            return Call<ListaDTO<StatusObiektuDTO>>("StatusyObiektu", dto, requestId, null);
         }
 
-        public StatusObiektuDTO[] StatusyObiektu(StatusObiektuZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
+        public ListaDTO<StatusObiektuDTO> StatusyObiektu(StatusObiektuZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
-            return Call<StatusObiektuDTO[]>("StatusyObiektu", dto, requestId, cancellationToken);
+            return Call<ListaDTO<StatusObiektuDTO>>("StatusyObiektu", dto, requestId, cancellationToken);
         }
 
-        public void UstawStatus(StatusUstawienieDTO dto, string requestId)
+        public bool UstawStatus(StatusUstawienieDTO dto, string requestId)
         {
-            Call<object>("UstawStatus", dto, requestId, null);
+            return Call<bool>("UstawStatus", dto, requestId, null);
         }
 
-        public void UstawStatus(StatusUstawienieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
+        public bool UstawStatus(StatusUstawienieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
-            Call<object>("UstawStatus", dto, requestId, cancellationToken);
+            return Call<bool>("UstawStatus", dto, requestId, cancellationToken);
         }
     }
 }

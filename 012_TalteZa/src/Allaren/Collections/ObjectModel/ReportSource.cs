@@ -1,46 +1,58 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using ELMEVEX.Collections.ObjectModel;
 
 namespace Allaren.Collections.ObjectModel
 {
     /// <summary>
     /// The items of a list: models loaded by <c>source</c> (given the search text; an asynchronous source runs off the
-    /// calling thread) and shown through items made by <c>selector</c>. The models load on first use and again on <see cref="Refresh"/>.
+    /// calling thread) and shown through items made by <c>selector</c>, window by window as the list reads them (<see cref="LazyList{T}"/>).
+    /// The models load on first use; <see cref="Refresh"/> loads them (and all their items) again.
     /// </summary>
-    public class ReportSource<TModel, TItem> : IReportSource, IReadOnlyList<TItem>
+    public class ReportSource<TModel, TItem> : LazyList<TItem>, IReportSource
     {
         private readonly Func<string, IEnumerable<TModel>> m_source;
         private readonly Func<TModel, TItem> m_selector;
-        private List<TItem> m_items;
+        private IList<TModel> m_models;
 
         public ReportSource(Func<string, IEnumerable<TModel>> source, Func<TModel, TItem> selector)
+            : this(source, selector, 100)
         {
-            m_source = source ?? throw new ArgumentNullException(nameof(source));
-            m_selector = selector ?? throw new ArgumentNullException(nameof(selector));
+        }
+
+        public ReportSource(Func<string, IList<TModel>> source, Func<TModel, TItem> selector, int maxDataLimit = 100)
+            : this(source == null ? null : (Func<string, IEnumerable<TModel>>)(x => source(x)), selector, maxDataLimit)
+        {
         }
 
         public ReportSource(Func<string, Task<IEnumerable<TModel>>> source, Func<TModel, TItem> selector)
-            : this(FromAsync(source), selector)
+            : this(FromAsync(source), selector, 100)
         {
         }
 
         public ReportSource(Func<string, Task<IList<TModel>>> source, Func<TModel, TItem> selector)
-            : this(FromAsync(source == null ? null : async x => (IEnumerable<TModel>)await source(x)), selector)
+            : this(FromAsync(source == null ? null : async x => (IEnumerable<TModel>)await source(x)), selector, 100)
         {
         }
 
         public ReportSource(Func<string, Task<List<TModel>>> source, Func<TModel, TItem> selector)
-            : this(FromAsync(source == null ? null : async x => (IEnumerable<TModel>)await source(x)), selector)
+            : this(FromAsync(source == null ? null : async x => (IEnumerable<TModel>)await source(x)), selector, 100)
         {
         }
 
         /// <summary>A source that also takes the names of the properties the list shows (null: all).</summary>
         public ReportSource(Func<string, string[], Task<IList<TModel>>> source, Func<TModel, TItem> selector)
-            : this(FromAsync(source == null ? null : async x => (IEnumerable<TModel>)await source(x, null)), selector)
+            : this(FromAsync(source == null ? null : async x => (IEnumerable<TModel>)await source(x, null)), selector, 100)
         {
+        }
+
+        private ReportSource(Func<string, IEnumerable<TModel>> source, Func<TModel, TItem> selector, int loadWindowSize)
+            : base(loadWindowSize)
+        {
+            m_source = source ?? throw new ArgumentNullException(nameof(source));
+            m_selector = selector ?? throw new ArgumentNullException(nameof(selector));
         }
 
         private static Func<string, IEnumerable<TModel>> FromAsync(Func<string, Task<IEnumerable<TModel>>> source)
@@ -52,16 +64,36 @@ namespace Allaren.Collections.ObjectModel
 
         public string SearchText { get; set; }
 
-        private List<TItem> Items => m_items ??= (m_source(SearchText) ?? Enumerable.Empty<TModel>()).Select(m_selector).ToList();
+        /// <summary>Raised when the items should be shown again (<see cref="RequestRefresh"/>).</summary>
+        public event EventHandler RefreshRequested;
 
-        public int Count => Items.Count;
+        protected override int LoadCore(ref TItem[] collection, int index, int count)
+        {
+            if (m_models == null)
+                m_models = (m_source(SearchText) ?? Enumerable.Empty<TModel>()).ToList();
 
-        public TItem this[int index] => Items[index];
+            if (collection == null || collection.Length != m_models.Count)
+                Array.Resize(ref collection, m_models.Count);
 
-        public void Refresh() => m_items = null;
+            var loaded = Math.Max(0, Math.Min(count, m_models.Count - index));
+            for (var i = 0; i < loaded; i++)
+                collection[index + i] = m_selector(m_models[index + i]);
 
-        public IEnumerator<TItem> GetEnumerator() => Items.GetEnumerator();
+            return loaded;
+        }
 
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+        /// <summary>Loads the items again with the current search text.</summary>
+        public void Refresh()
+        {
+            var models = (m_source(SearchText) ?? Enumerable.Empty<TModel>()).ToList();
+            var items = new TItem[models.Count];
+            for (var i = 0; i < items.Length; i++)
+                items[i] = m_selector(models[i]);
+
+            m_models = models;
+            _list = items;
+        }
+
+        protected void RequestRefresh() => RefreshRequested?.Invoke(this, EventArgs.Empty);
     }
 }

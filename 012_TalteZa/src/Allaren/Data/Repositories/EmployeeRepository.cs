@@ -23,7 +23,7 @@ namespace Allaren.Data.Repositories
             _ = (int)key;
 
             var query = AllarenQueryHelper.GetEmployeeQuery((int)key);
-            var pracownik = await AllarenApiManager.Services.PracownicyPracownicy.Pracownik(query, null);
+            var pracownik = await Task.Run(() => AllarenApi.PracownicyPracownicy.Pracownik(query, null));
             if (pracownik == null)
                 return null;
 

@@ -25,7 +25,7 @@ namespace Allaren.Modules.Profiles
         bool _canEditProfiles;
 
         [UIImage(200, 200)]
-        [UILayout(0, HorizontalOptions = ELMEVEX.UI.LayoutOptions.Center)]
+        [UILayout(0, HorizontalOptions = FenraNix.UI.UILayoutAlignmentOption.Center)]
         public object Icon
         {
             get => AppIcons.LogoWithText;
@@ -122,7 +122,7 @@ namespace Allaren.Modules.Profiles
             [UIBrowsable(false)]
             public int ID { get; }
             [UIListColumn]
-            [UILayout(0, HorizontalOptions = ELMEVEX.UI.LayoutOptions.Center)]
+            [UILayout(0, HorizontalOptions = FenraNix.UI.UILayoutAlignmentOption.Center)]
             public string DisplayName { get; }
 
             public ProfileItemVM(int id, string displayName)

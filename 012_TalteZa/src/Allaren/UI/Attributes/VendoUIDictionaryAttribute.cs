@@ -1,5 +1,7 @@
 using System;
+using FenraNix.UI.Components;
 using Allaren.Data;
+using Allaren.UI.Lookups;
 
 namespace Allaren.UI.Attributes
 {
@@ -12,6 +14,17 @@ namespace Allaren.UI.Attributes
     {
         public VendoUIDictionaryAttribute(VendoDictionaryType vendoType, bool canClear = false) : base(vendoType, canClear)
         {
+        }
+
+        /// <summary>Narrows the dictionary's records (see <see cref="VendoDictionaryLookupVM.RecordFiltersCore"/>).</summary>
+        public global::DataFilter RecordFiltersCore { get; set; }
+
+        public override IItemLookup GetItemLookup()
+        {
+            var lookup = base.GetItemLookup();
+            if (RecordFiltersCore != null && lookup is VendoDictionaryLookupVM dictionaryLookup)
+                dictionaryLookup.RecordFiltersCore = RecordFiltersCore;
+            return lookup;
         }
     }
 }

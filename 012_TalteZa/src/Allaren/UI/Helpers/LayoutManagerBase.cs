@@ -35,15 +35,15 @@ namespace Allaren.UI.Helpers
         /// The container of the view state for the layout: its identifier (the view's state id, the variant and its owner's id),
         /// the name of the variant, the owner's id and the variant.
         /// </summary>
-        protected (string stateContainerId, string variantName, long? id, ListLayoutVariants variant) GetContainerId(LayoutInfo layout)
+        protected (string stateContainerId, string variantName, long? variantId, ListLayoutVariants variant) GetContainerId(LayoutInfo layout)
         {
             var variant = layout.Variant;
             var id = layout.VariantId;
             var containerId = variant == ListLayoutVariants.Default ? StateContainerId : $"{StateContainerId}_{variant}_{id}";
-            return (containerId, variant.ToString(), id, variant);
+            return (containerId, variant.GetDisplayName(), id, variant);
         }
 
-        protected (string stateContainerId, string variantName, long? id, ListLayoutVariants variant) GetContainerId(ListLayoutVariants variant)
+        protected (string stateContainerId, string variantName, long? variantId, ListLayoutVariants variant) GetContainerId(ListLayoutVariants variant)
         {
             switch (variant)
             {

@@ -15,7 +15,7 @@ namespace Allaren.UI.Helpers
         public ListLayoutVariants Variant { get; set; }
         public long? VariantId { get; set; }
 
-        public LayoutInfo(ListLayoutVariants variant, long? id)
+        public LayoutInfo(ListLayoutVariants variant, long? id = null)
         {
             this.Variant = variant;
             this.VariantId = id;
@@ -27,6 +27,9 @@ namespace Allaren.UI.Helpers
     {
         public LayoutInfo Info { get; set; }
         public object ControlState { get; set; }
+
+        /// <summary>The list's part of the saved state (the same as <see cref="ControlState"/>).</summary>
+        public object ListState { get => ControlState; set => ControlState = value; }
 
         public static LayoutModel GetDefault()
         {

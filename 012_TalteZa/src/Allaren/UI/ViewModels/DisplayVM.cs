@@ -24,6 +24,12 @@ namespace Allaren.UI.ViewModels
         /// <summary>The group the item is shown in (lists grouped by it).</summary>
         public virtual string Group { get; set; }
 
+        /// <summary>More words the item is found by (a select list's search).</summary>
+        public virtual string Tags { get; set; }
+
+        /// <summary>The bold font, for items that style a column with [UIStyle(FontProperty = nameof(BoldFont))].</summary>
+        public FenraNix.UI.UIFont BoldFont => FenraNix.UI.Styles.UIStyleManager.BoldFont;
+
         public override string ToString() => Display;
     }
 }

@@ -8,5 +8,7 @@ namespace Allaren.UI.ViewModels
         bool PersistListSettings { get; }
 
         string ListLayoutKey { get; }
+
+        int? RelatedApplicationShortcutId { get; }
     }
 }

@@ -8,6 +8,11 @@ namespace Allaren.UI.ViewModels
         public virtual int Id { get; }
 
         public virtual string DisplayName => ToString();
+
+        public virtual string Code => null;
+
+        /// <summary>The bold font, for items that style a column with [UIStyle(FontProperty = nameof(BoldFont))].</summary>
+        public FenraNix.UI.UIFont BoldFont => FenraNix.UI.Styles.UIStyleManager.BoldFont;
     }
 
     /// <summary>

@@ -10,7 +10,7 @@ namespace Allaren.UI.ViewModels
     /// A list of items (<see cref="ListItemVM"/>) from a source (<see cref="ReportSource{TModel,TItem}"/>), with a filter,
     /// a search text, a focused item and a multiple selection.
     /// </summary>
-    public class ListVM : ListSchedulerBaseVM
+    public class ListVM : ListSchedulerBaseVM, IListViewModelWithSettings
     {
         private object _items;
         private object _focusedItem;
@@ -51,6 +51,18 @@ namespace Allaren.UI.ViewModels
 
         /// <summary>What Enter (a tap) on an item does.</summary>
         public Action EnterAction { get; set; }
+
+        /// <summary>What Enter does when its result closes or keeps the window (a select list).</summary>
+        public Func<System.Threading.Tasks.Task<FenraNix.UI.IUICommandResult>> EnterActionWithUIResult { get; set; }
+
+        /// <summary>The application shortcut the list was opened from, or null.</summary>
+        public int? RelatedApplicationShortcutId { get; set; }
+
+        public System.Threading.Tasks.Task SetIsSelectMode(bool isSelectMode)
+        {
+            IsSelectMode = isSelectMode;
+            return System.Threading.Tasks.Task.CompletedTask;
+        }
 
         public string Title { get; set; }
 

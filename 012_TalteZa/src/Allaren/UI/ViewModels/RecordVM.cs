@@ -32,5 +32,8 @@ namespace Allaren.UI.ViewModels
         protected virtual void OnPageCreated(object view)
         {
         }
+
+        /// <summary>Whether saving the record writes its model (false: the record's pages saved it themselves).</summary>
+        protected virtual Task<bool> ShouldUpsertModel() => Task.FromResult(true);
     }
 }

@@ -143,7 +143,7 @@ namespace Allaren.UI.ViewModels
 
         #region UI
 
-        [UICommand(UICommandSection.UICommand,Shortcut = UIKey.Control|UIKey.Oemtilde)]
+        [UICommand(UICommandSection.None,Shortcut = UIKey.Control|UIKey.Oemtilde)]
         public async Task ShowUniversalSearchWindow()
         {
             await UIManager.ShowWindowAsync(new UniversalSearchPopupWrapper(), new UIWindowOptions
@@ -181,7 +181,7 @@ namespace Allaren.UI.ViewModels
 
             try
             {
-                await VendoApiManager.Services.ProgramTalteZa.WidokStartowyUstaw(RelatedAppWindowKey, null);
+                await Task.Run(() => AllarenApi.ProgramTalteZa.WidokStartowyUstaw(RelatedAppWindowKey, null));
             }
             catch (Exception e)
             {

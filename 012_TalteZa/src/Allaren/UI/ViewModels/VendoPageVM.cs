@@ -6,11 +6,16 @@ namespace Allaren.UI.ViewModels
     /// </summary>
     public class VendoPageVM : VendoBaseVM
     {
-        public virtual TalteZa.UI.ViewModels.TalteZaPageType PageType => default;
+        public virtual global::TalteZa.UI.ViewModels.TalteZaPageType PageType => default;
 
         public virtual bool Available => true;
 
         /// <summary>The list the page shows now (the active tab's), or null.</summary>
         public virtual ListVM GetActiveList() => null;
+
+        /// <summary>Adds the page's own arguments (its tab, its kind, ...) to the arguments of the page's address.</summary>
+        protected virtual void AddAddressArguments(System.Collections.Generic.IDictionary<string, string> arguments)
+        {
+        }
     }
 }

@@ -29,9 +29,8 @@ using static ELMEVEX.DateTimeHelper;
 using static ELMEVEX.EventSystem;
 using static ELMEVEX.ExceptionHelper;
 using static ELMEVEX.TriggerSystem;
-using static ELMEVEX.Utils;
 using static ELMEVEX.UI.Components.UIMessageBox;
-using static Allaren.UI.VendoUIManager;
+using static Allaren.UI.AllarenUIManager;
 using Vendo.Styles;
 
 namespace Allaren.UI.ViewModels

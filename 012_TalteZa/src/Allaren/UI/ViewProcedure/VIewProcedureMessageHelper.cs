@@ -7,7 +7,6 @@ using ELMEVEX.UI.Attributes;
 using Vendo.API.DTO;
 using Vendo.API.DTO.Interfejsy;
 using Allaren.UI.ViewModels;
-using static ELMEVEX.Utils;
 
 namespace Allaren.UI.ViewProcedure
 {

@@ -14,7 +14,7 @@ namespace TalteZa.Data.Helpers
 
         /// <summary>Serwis informujący o wersji aplikacji zainstalowanej na urządzeniu</summary>
         private static IAppVersion AppVersionService => s_appVersionService
-            ?? (s_appVersionService = Framework.AllarenDependencyManager.Get<IAppVersion>());
+            ?? (s_appVersionService = AllarenDependencyManager.Get<IAppVersion>());
 
         /// <summary>Tworem wersji, która została pozyskana z serwera</summary>
         private static Tuple<Version, bool> s_availableVersion;

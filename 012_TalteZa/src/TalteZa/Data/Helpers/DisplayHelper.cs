@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
-using ELMEVEX.UI;
+using FenraNix.UI.ComponentModel;
 
 namespace TalteZa.Data.Helpers
 {

@@ -107,7 +107,7 @@ namespace TalteZa.Data.Helpers
                     var value = item.GetValue(model);
                     if (!ValidateIsObligatory(field, value))
                     {
-                        var displayName = ELMEVEX.UI.UIMemberDisplayDescriptorProvider.GetDescriptor(item).DisplayName
+                        var displayName = FenraNix.UI.ComponentModel.UIMemberDisplayDescriptorProvider.GetDescriptor(item).DisplayName
                             ?? item.Name;
                         modelState.AddError(item.Name, $"Pole {displayName} jest wymagane");
                         if (stopOnFirstInvalid)

@@ -53,7 +53,7 @@ namespace TalteZa.Data.Integration
             };
         }
 
-        public static UserFieldDefinition ReadUserFieldDefinition(PoleUzytkownikaDefinicjaDTO dto) => new UserFieldDefinition
+        public static UserFieldDefinition ReadUserFieldDefinition(this PoleUzytkownikaDefinicjaDTO dto) => new UserFieldDefinition
         {
             Id = dto.ID,
             EType = (PoleUzytkownikaTyp)dto.Typ,
@@ -170,7 +170,7 @@ namespace TalteZa.Data.Integration
             Name = dto.Nazwa
         };
 
-        public static ObjectStatus ReadObjectStatus(StatusObiektuDTO dto) => new ObjectStatus
+        public static ObjectStatus ReadObjectStatus(this StatusObiektuDTO dto) => new ObjectStatus
         {                                   
             ObjectDataType = dto.TypDanych,
             ObjectId = dto.ObiektID,

@@ -14,13 +14,9 @@ using Allaren.UI.Windows;
 
 using ELMEVEX.App.Windows;
 using ELMEVEX.Data;
-using ELMEVEX.Diagnostics;
-using ELMEVEX.Entities;
 using ELMEVEX.UI;
 using FenraNix.UI.Design;
 using FenraNix.UI.Design.Views;
-using ELMEVEX.UI.ViewModels;
-using ELMEVEX.UI.Windows;
 
 namespace TalteZa.Modules.ApplicationShortcuts
 {

@@ -74,10 +74,10 @@ namespace TalteZa.Modules.Articles
         {
             switch (kind)
             {
-                case API.DTO.Magazyn.TowarRodzaj.RODZAJ_TOWAR:
-                case API.DTO.Magazyn.TowarRodzaj.RODZAJ_TK:
-                case API.DTO.Magazyn.TowarRodzaj.RODZAJ_ZESTAW:
-                case (API.DTO.Magazyn.TowarRodzaj)8:
+                case Vendo.API.DTO.Magazyn.TowarRodzaj.RODZAJ_TOWAR:
+                case Vendo.API.DTO.Magazyn.TowarRodzaj.RODZAJ_TK:
+                case Vendo.API.DTO.Magazyn.TowarRodzaj.RODZAJ_ZESTAW:
+                case (Vendo.API.DTO.Magazyn.TowarRodzaj)8:
                     return true;
                 default:
                     return false;

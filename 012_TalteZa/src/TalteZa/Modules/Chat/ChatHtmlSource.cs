@@ -1,5 +1,4 @@
 using Allaren.Logic;
-using TalteZa.Assets;
 using Allaren.UI;
 using System;
 using System.Collections.Generic;
@@ -11,7 +10,6 @@ using TalteZa.Modules.Chat.ViewModels;
 using ELMEVEX.Utils;
 using System.Text.RegularExpressions;
 using Allaren.Data;
-using TalteZa.ChangeLog;
 using TalteZa.Services;
 
 namespace TalteZa.Modules.Chat
@@ -130,7 +128,7 @@ namespace TalteZa.Modules.Chat
 
             var content = $"<html><body style=\"{bodyStyle}\">{m_contentBuilder.ToString()}{ChatTemplates.ScrollDownScript}</body></html>";
 
-            ELMEVEX.UI.UIManager.Post(this, () => this.Content = content);
+            UIManager.Post(this, () => this.Content = content);
         }
 
         private string ReplaceUrlsWithLinks(string text)

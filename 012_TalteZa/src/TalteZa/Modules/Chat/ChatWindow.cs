@@ -2,25 +2,15 @@ using Allaren.UI;
 using ELMEVEX.UI;
 using Allaren.Framework;
 using Allaren.Data.Repositories;
-using Allaren.UI.UI.Styles;
-using Allaren.UI.UI;
 using TalteZa.Data;
-using ELMEVEX.Data.Common;
 using ELMEVEX.Data;
 using ELMEVEX.ComponentModel;
 using ELMEVEX.App.Windows;
 using Allaren.UI.Windows;
-using ELMEVEX.UI.Attributes.Linking;
-using ELMEVEX.UI.Definitions;
 using TalteZa.Modules.Chat;
-using TalteZa.Controls.UI.Buttons;
 using TalteZa.Modules.Chat.ViewModels;
 using TalteZa.UI;
-using FileInfo = TalteZa.Core.Services.FileDownloadService.FileInfo;
-using TalteZa.Core.Services.FileDownloadService;
-using TalteZa.Modules.Chat.Models;
 using Allaren.Logic;
-using TalteZa.Utilities.Communication;
 
 namespace TalteZa.Modules.Chat
 {

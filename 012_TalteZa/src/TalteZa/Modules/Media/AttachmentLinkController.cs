@@ -1,12 +1,9 @@
-using ELMEVEX.Threading;
 using ELMEVEX.Utils;
-using Tools;
 using Vendo.API;
 using Vendo.API.DTO;
 using Vendo.API.DTO.Media;
 using TalteZa.Data;
 using TalteZa.Entities;
-using TalteZa.Files;
 using TalteZa.Modules.Documents.Logic;
 using Allaren.Logic;
 using Vendo.Services;

@@ -2,17 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using Zalledor.Data;
-using Zalledor.Diagnostics;
 using ELMEVEX.App.Mobile;
 using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
-using ELMEVEX.Utils.Extensions;
 using Vendo.API;
 using Vendo.API.DTO;
 using Vendo.API.DTO.Media;
 using Allaren.Collections;
-using Vendo.Core.Exceptions;
 using Allaren.Data;
 using Allaren.Data.Repositories;
 using Vendo.Entities;
@@ -28,7 +24,6 @@ using Allaren.UI;
 using Allaren.UI.Attributes;
 using Allaren.UI.ViewModels;
 using ELMEVEX.Utils;
-using ELMEVEX.Services;
 using Allaren.Framework;
 
 namespace TalteZa.Modules.Media;
@@ -170,7 +165,7 @@ public class AttachmentsAndObjectFilesVM : ListVM
                     if (fails.Count == 1 && fails.FirstOrDefault().Error != null)
                         UIManager.ShowException(this, fails.FirstOrDefault().Error);
                     else if (fails.Count > 0)
-                        UIManager.ShowMessage(this, ELMEVEX.Data.DataStateType.Info,
+                        UIManager.ShowMessage(this, DataStateType.Information,
                             string.Format(Names.ObjectFilesController_DeleteItems_Blad_podczas_usuwania_0_pozycji,
                                 fails.Count));
                     this.Refresh();

@@ -1,13 +1,11 @@
 using ELMEVEX.UI;
 using TalteZa.Data;
 using TalteZa.Entities;
-using Tools;
 using System.Linq;
 using TalteZa.Device;
 using Allaren.UI.ViewModels;
 using Vendo.API.DTO.TypyKontrolek;
 using Vendo.API.DTO;
-using TalteZa.Printer;
 using SelectDisplayVM = Allaren.UI.ViewModels.SelectDisplayVM<global::MobilePrintTemplateLitItemVM>;
 using ELMEVEX.Utils;
 

@@ -3,8 +3,6 @@ using Allaren.Framework;
 using Allaren.Logic;
 using TalteZa.Services;
 using TalteZa.Entities;
-using ELMEVEX.Logic;
-using TalteZa.Performance;
 using TalteZa.Resources;
 using Allaren.UI;
 using ELMEVEX.App;

@@ -10,7 +10,6 @@ using Allaren.UI;
 using ELMEVEX.Data;
 using System.Threading.Tasks;
 using Allaren.UI.ViewModels;
-using TalteZa.UI.Bindings;
 using TalteZa.UI.Attributes;
 using Allaren.Data.Repositories;
 using System.ComponentModel.DataAnnotations;
@@ -33,7 +32,7 @@ namespace TalteZa.Modules.Printers
         }
 
         [UILayout(1), UIRelatedCommands(nameof(FindAvailablePrinters))]
-        [UIEnumLookup(typeof(PrinterInterface), displayNoneItem: true)]
+        [UIEnumLookup(typeof(PrinterInterface), canClear: true)]
         public PrinterInterface? Interface
         {
             get { return Model.EInterface; }

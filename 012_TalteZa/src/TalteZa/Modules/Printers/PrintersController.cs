@@ -1,20 +1,12 @@
 using System;
 using ELMEVEX.Data;
 using Allaren.Data;
-using TalteZa.Data.Reports;
 using TalteZa.Entities;
-using TalteZa.Models.Products;
 using TalteZa.Modules.Documents.ViewModels;
-using TalteZa.Modules.Products;
-using TalteZa.Reporting.Support;
 using TalteZa.Resources;
 using TalteZa.UI.Controllers;
-using Allaren.Modules.Assistant.ViewModels;
-using Allaren.Modules.Files.Entities;
-using Allaren.Modules.Files.ViewModels;
 using Allaren.Resources;
 using Allaren.UI;
-using Allaren.UI.ComponentModel;
 using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
 using ELMEVEX.UI.ComponentModel;
@@ -41,7 +33,7 @@ namespace TalteZa.Modules.Printers
 
         [UIIcon(typeof(AppIcons), nameof(AppIcons.Delete))]
         [UIStyle(BackgroundColor = nameof(DictionaryColors.Red))]
-        [UIAction(IsPrimary = true, ContextMember = nameof(ListVM.Items))]
+        [UIAction(IsPrimary = true, ContextMember = nameof(PrintersVM.Items))]
         [UIBrowsable(false)]
         public async void Delete(PrintersVM vm)
         {

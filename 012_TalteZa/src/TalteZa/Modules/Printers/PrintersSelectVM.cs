@@ -5,7 +5,6 @@ using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
 using Allaren.UI;
 using Allaren.UI.ViewModels;
-using ELMEVEX.UI.Windows;
 using Allaren.Logic;
 using ELMEVEX.Data;
 using TalteZa.Device;

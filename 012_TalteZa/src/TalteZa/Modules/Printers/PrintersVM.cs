@@ -1,13 +1,9 @@
 using Allaren.Data;
-using Allaren.Data.Queries;
 using TalteZa.Data;
-using TalteZa.Data.Queries;
 using TalteZa.Models.Printers;
-using TalteZa.Reporting.Support;
 using TalteZa.Resources;
 using TalteZa.UI.Controllers;
 using Allaren.UI;
-using Allaren.UI.Providers;
 using Allaren.UI.ViewModels;
 using Allaren.Collections.ObjectModel;
 using TalteZa.UI;

@@ -15,7 +15,6 @@ using Newtonsoft.Json;
 using ELMEVEX;
 using ELMEVEX.ComponentModel;
 using ELMEVEX.Reflection;
-using ELMEVEX.Tasks;
 using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
 using ELMEVEX.UI.ComponentModel;
@@ -23,33 +22,24 @@ using FenraNix.UI.Design;
 using FenraNix.UI.Design.Models;
 using FenraNix.UI.Design.Controls;
 using FenraNix.UI.Design.ViewModels;
-using ELMEVEX.Users.UserContext;
+using FenraNix.UI.Components;
+using LayoutAlignment = FenraNix.UI.UILayoutAlignmentOption;
 using ELMEVEX.Utils;
 
 using Vendo.API.DTO;
 using Vendo.API.DTO.Interfejsy.Raporty;
-using Vendo.API.Exceptions;
-using Vendo.Application;
-using Vendo.Client.Exceptions;
 using Allaren.Data;
 using Allaren.Localization;
-using TalteZa.Controls;
 using TalteZa.Data;
 using TalteZa.Entities;
-using TalteZa.Exceptions;
 using TalteZa.Modules.Documents.Logic;
 using TalteZa.Modules.Reports.ViewModels;
-using TalteZa.Notifications;
 using TalteZa.Services.Printing;
-using TalteZa.Services.Validation;
 using TalteZa.UI;
 using TalteZa.UI.ViewModels;
 using Allaren.Logic;
 using Allaren.UI;
-using Allaren.UI.Common;
 using Allaren.UI.ViewProcedure;
-using Allaren.UI.ViewProcedure.Models;
-using Allaren.UI.ViewProcedure.ViewModels;
 
 namespace TalteZa.Modules.Reports
 {

@@ -3,10 +3,9 @@ using Allaren.UI;
 using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
 using Allaren.Collections.ObjectModel;
-using DTO = Allaren.API.DTO.Interfejsy.Raporty;
+using DTO = Vendo.API.DTO.Interfejsy.Raporty;
 using Allaren.Entities;
 using Allaren.Logic;
-using Allaren.Resources.Names.UI;
 using TalteZa.Printing;
 using TalteZa.Resources;
 

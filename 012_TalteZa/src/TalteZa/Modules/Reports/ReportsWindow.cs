@@ -1,10 +1,8 @@
 using ELMEVEX.App.Windows;
 using ELMEVEX.UI;
-using ELMEVEX.UI.Windows;
 using Allaren.Framework;
 using TalteZa.Data.Settings;
 using TalteZa.Modules.Reports;
-using TalteZa.Modules.Reports.Controllers;
 using Allaren.Logic;
 using Allaren.UI.Windows;
 

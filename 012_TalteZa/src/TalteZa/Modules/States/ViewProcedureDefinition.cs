@@ -1,5 +1,4 @@
 using System;
-using TalteZa.Assets;
 
 namespace TalteZa.Modules.States
 {

@@ -4,12 +4,9 @@ using Vendo.API.DTO;
 using Allaren.UI.ViewModels;
 using Allaren.UI.Windows;
 using ELMEVEX.Utils;
-using Vendo.VendoStates;
-using Vendo.API.Requests;
 using ELMEVEX.UI;
 using ELMEVEX.App.Windows;
 using System;
-using Vendo.API.Networking;
 
 namespace TalteZa.Modules.States
 {

@@ -1,5 +1,4 @@
 using ELMEVEX.App.Windows;
-using ELMEVEX.UI.Windows;
 using Allaren.Framework;
 using Allaren.Logic;
 using Allaren.UI.Windows;

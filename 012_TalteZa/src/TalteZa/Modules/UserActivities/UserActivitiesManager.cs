@@ -8,7 +8,6 @@ using TalteZa.Modules.Documents.Logic;
 using TalteZa.UI.Lists;
 using Allaren.Logic;
 using Allaren.Data;
-using Vendo.API.Model;
 using ELMEVEX;
 
 namespace TalteZa.Modules.UserActivities

@@ -1,6 +1,4 @@
-using ELMEVEX.App.Navigation;
 using ELMEVEX.App.Windows;
-using ELMEVEX.UI.Windows;
 using Allaren.Framework;
 using TalteZa.Modules.UserActivities.ViewModels;
 using Allaren.Logic;

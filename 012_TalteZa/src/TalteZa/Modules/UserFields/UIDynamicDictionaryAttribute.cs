@@ -9,7 +9,6 @@ using ELMEVEX.Utils;
 using TalteZa.Data;
 using TalteZa.UI.ViewModels;
 using Allaren.UI.Helpers;
-using Allaren.UI.Resources;
 using Allaren.UI.ViewModels;
 
 namespace TalteZa.Modules.UserFields

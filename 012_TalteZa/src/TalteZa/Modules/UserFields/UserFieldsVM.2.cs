@@ -9,11 +9,9 @@ using System.Reflection;
 using Newtonsoft.Json;
 using ELMEVEX;
 using ELMEVEX.ComponentModel;
-using ELMEVEX.Forms;
 using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
 using ELMEVEX.UI.ComponentModel;
-using ELMEVEX.UI.Inputs;
 using Vendo.API.DTO;
 using Allaren.Framework;
 using TalteZa.Data;
@@ -543,7 +541,7 @@ namespace TalteZa.Modules.UserFields
 											}
 											catch (Exception)
 											{
-												UIManager.ShowMessage(this, ELMEVEX.Data.DataStateType.Error, "Błąd pliku");
+												UIManager.ShowMessage(this, DataStateType.Error, "Błąd pliku");
 											}
 										});
 									}
@@ -556,7 +554,7 @@ namespace TalteZa.Modules.UserFields
 							}
 							catch (Exception)
 							{
-								UIManager.ShowMessage(this, ELMEVEX.Data.DataStateType.Error, "Błąd pliku");
+								UIManager.ShowMessage(this, DataStateType.Error, "Błąd pliku");
 							}
 						},
 						x => !string.IsNullOrWhiteSpace(userField.Item2.UserFieldValue.Value));

@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ELMEVEX;
-using ELMEVEX.App.Mobile.UI;
 using ELMEVEX.UI;
 using ELMEVEX.Utils;
 using Allaren.API.DTO;
 using Allaren.API.DTO.Interfejsy;
-using TalteZa.RestServices.Member.ViewControllers;
 using Allaren.UI.ViewProcedure;
 
 namespace TalteZa.Modules.ViewProcedures

@@ -2,7 +2,6 @@ using System.ComponentModel.DataAnnotations;
 using Plugin.DeviceInfo;
 using Allaren.API.DTO;
 using Allaren.API.DTO.Interfejsy;
-using TalteZa.RestServices.Member.ViewControllers;
 
 namespace TalteZa.Modules.ViewProcedures
 {

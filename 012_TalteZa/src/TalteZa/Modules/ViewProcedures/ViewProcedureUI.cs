@@ -8,7 +8,6 @@ using ELMEVEX.Data;
 using ELMEVEX.Utils;
 using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
-using ELMEVEX.UI.Attributes.Data;
 using ELMEVEX.UI.ComponentModel;
 using FenraNix.UI.Design.Models;
 using FenraNix.UI.Design.Controls;

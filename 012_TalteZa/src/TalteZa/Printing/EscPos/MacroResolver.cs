@@ -10,6 +10,7 @@ using System.Text.RegularExpressions;
 using ELMEVEX;
 using ELMEVEX.ComponentModel;
 using ELMEVEX.UI.XamForms.Utils;
+using FenraNix.UI.ComponentModel;
 
 namespace TalteZa.Printing.EscPos
 {
@@ -30,6 +31,9 @@ namespace TalteZa.Printing.EscPos
             public string MemberName { get; }
             public Type MemberType { get; }
             public Type ComponentType { get; }
+            string IMemberDescriptor.Name => MemberName;
+            Type IMemberDescriptor.Type => MemberType;
+            IList<Attribute> IMemberDescriptor.Attributes => Array.Empty<Attribute>();
 
             public EnumMemberDescriptor(Enum @enum)
             {

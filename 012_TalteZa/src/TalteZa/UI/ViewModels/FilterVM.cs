@@ -42,6 +42,8 @@ namespace TalteZa.UI.ViewModels
             }
             private set { _model = value; }
         }
+        void IFilterVM.ChangeFilter(IFilter filter) => Model = filter as T ?? throw new InvalidOperationException();
+
         IFilter IFilterVM.Filter
         {
             get { return Model; }

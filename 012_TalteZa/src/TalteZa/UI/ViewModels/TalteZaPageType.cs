@@ -14,7 +14,16 @@ namespace TalteZa.UI.ViewModels
         WarehouseDocuments = 1103,
         Emails = 1104,
         Reports = 1105,
-        CashRegister = 1106
+        CashRegister = 1106,
+        CustomOrders = 1107,
+        EventsScheduler = 1108,
+        PICOperations = 1109,
+        ProcessOrders = 1110,
+        ProductStructure = 1111,
+        ProductionOrders = 1112,
+        ProjectOrders = 1113,
+        ServiceOrders = 1114,
+        Technology = 1115
 
     }
 }

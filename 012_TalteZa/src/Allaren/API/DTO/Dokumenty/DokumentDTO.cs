@@ -45,5 +45,6 @@ namespace Allaren.API.DTO.Dokumenty
         public bool WystawionyOdBrutto { get; set; }
         public bool Zamkniety { get; set; }
         public decimal Zaplacono { get; set; }
+        public DokumentPozycjaDTO[] Pozycje { get; set; }
     }
 }

@@ -5,7 +5,7 @@ namespace Allaren.API.DTO.Interfejsy
 
     public class WidokElementDTO
     {
-        public string CzcionkaKolor { get; set; }
+        public VendoColorName CzcionkaKolor { get; set; }
         public string CzcionkaNazwa { get; set; }
         public ListaDanychDTO Dane { get; set; }
         public string Format { get; set; }

@@ -103,7 +103,7 @@ public class FileData
                 var bufferedFileId = Link.Substring(Link.LastIndexOf(':') + 1);
                 if(!string.IsNullOrEmpty(bufferedFileId))
                 {
-                    var tmp = await AllarenApiManager.Services.MediaBuforPlikow.Pobierz(bufferedFileId).ConfigureAwait(false);
+                    var tmp = await Task.Run(() => AllarenApi.MediaBuforPlikow.Pobierz(bufferedFileId)).ConfigureAwait(false);
                     if(!string.IsNullOrEmpty(tmp))
                         return (tmp, false);
                 }

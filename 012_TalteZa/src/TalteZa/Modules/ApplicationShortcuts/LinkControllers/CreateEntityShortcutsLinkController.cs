@@ -1,4 +1,3 @@
-using ELMEVEX.Logic;
 using ELMEVEX.Utils;
 using Allaren.API.DTO;
 using Allaren.API.DTO.Magazyn;

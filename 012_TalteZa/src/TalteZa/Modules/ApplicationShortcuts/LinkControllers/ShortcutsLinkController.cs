@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using ELMEVEX.DataObject;
-using ELMEVEX.Logic;
 using ELMEVEX.Utils;
 using Allaren.API.DTO.Interfejsy.Raporty;
 using TalteZa.Entities;
@@ -77,7 +75,7 @@ namespace TalteZa.Modules.ApplicationShortcuts.LinkControllers
         public void Reports(int id)
         {
             var definition = new RaportDefinicjaZapytanieDTO { SzablonID = id };
-            AllarenUIManager.ShowDialog(new ReportVM(Logic.ProfileManager.Instance.Api.AllarenUserContext.InterfejsyRaporty.DefinicjeMobilne(definition).FirstOrDefault()));
+            AllarenUIManager.ShowDialog(new ReportVM(Allaren.Logic.ProfileManager.Instance.Api.AllarenUserContext.InterfejsyRaporty.DefinicjeMobilne(definition).FirstOrDefault()));
         }
 
         private void ShowDocuments(EDocumentKindGroup? kindGroup, string tab, string filters)
@@ -90,7 +88,7 @@ namespace TalteZa.Modules.ApplicationShortcuts.LinkControllers
             ELMEVEX.Utils.Guard.ArgumentNotNull(viewModel, nameof(viewModel));
 
             T tabParsed;
-            if (!ELMEVEX.DataHelper.TryParse(tab, out tabParsed) || !viewModel.IsTabAvailable(tabParsed))
+            if (!DataHelper.TryParse(tab, out tabParsed) || !viewModel.IsTabAvailable(tabParsed))
                 throw new Exception("Zakładka nie jest dostępna");
 
             viewModel.SetActiveTab(tabParsed);

@@ -33,6 +33,6 @@ namespace TalteZa.Modules.ApplicationShortcuts.ViewModels
 		{
 		}
 
-		public override string ToString() => ELMEVEX.DataHelper.FirstNotNullOrEmpty(Name, "Nowy skrót") !;
+		public override string ToString() => DataHelper.FirstNotNullOrEmpty(Name, "Nowy skrót") !;
 	}
 }

@@ -34,7 +34,7 @@ namespace TalteZa.Modules.ApplicationShortcuts.ViewModels
 				{
 					if (FocusedItem is ApplicationShortcutListItemVM s)
 					{
-						Logic.ApplicationLinkManager.Resolve(s.Model.Address)();
+						Allaren.Links.ApplicationLinkManager.Resolve(s.Model.Address)();
 					}
 				}
 			};

@@ -17,6 +17,8 @@ using Allaren.UI.ViewModels;
 using ELMEVEX.UI.Attributes;
 using ELMEVEX.Utils;
 using TalteZa.Data;
+using TalteZa.Modules.ApplicationShortcuts.Controllers;
+using DictionaryVM = TalteZa.UI.ViewModels.DictionaryVM;
 
 namespace TalteZa.Modules.ApplicationShortcuts.ViewModels
 {
@@ -109,7 +111,7 @@ namespace TalteZa.Modules.ApplicationShortcuts.ViewModels
             { }
         }
 
-        public class PredefinedShortcutsDefinitionsFilterVM : FilterVM<PredefinedShortcutsDefinitionsFilter>
+        public class PredefinedShortcutsDefinitionsFilterVM : TalteZa.UI.ViewModels.FilterVM<PredefinedShortcutsDefinitionsFilter>
         {
             [UILayout(0, 0)]
             [UILookup(nameof(ClientPeopleDictionary), DataSourceSelectedItemMember = nameof(FocusedItem))]

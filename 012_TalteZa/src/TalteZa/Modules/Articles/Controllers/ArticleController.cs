@@ -3,9 +3,6 @@ using System.Linq;
 
 using Allaren.Collections.ObjectModel;
 using TalteZa.Data;
-using TalteZa.Data.Providers;
-using TalteZa.Device.Media;
-using TalteZa.Device.Media.Interfaces;
 using TalteZa.Entities;
 using TalteZa.Logic;
 using TalteZa.Modules.Articles.ViewModels;
@@ -17,19 +14,13 @@ using TalteZa.Printing;
 using TalteZa.UI.Controllers;
 using TalteZa.UI.Lists;
 using TalteZa.UI.ViewModels;
-using Vendo.Printing;
 using Allaren.UI;
 using Allaren.UI.ViewModels;
 
 using ELMEVEX.Data;
-using ELMEVEX.Data.Repositories;
-using ELMEVEX.Device.Helpers;
-using ELMEVEX.Entities;
-using ELMEVEX.Utilities;
 using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
 using FenraNix.UI.Design;
-using ELMEVEX.UI.ViewModels;
 
 namespace TalteZa.Modules.Articles.Controllers
 {

@@ -8,8 +8,6 @@ using TalteZa.Entities;
 using TalteZa.Modules.Articles.ViewModels;
 using TalteZa.Modules.Documents.Logic;
 using TalteZa.UI.Controllers;
-using ELMEVEX.Device.Helpers;
-using ELMEVEX.Entities;
 using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
 
@@ -28,7 +26,7 @@ namespace TalteZa.Modules.Articles.Controllers
 					if (article != null)
 						CardManager.ShowCard(article);
 					else
-						UIManager.ShowMessage(this, ELMEVEX.Data.DataStateType.Warning, $"Nie odnaleziono towaru dla kodu: \n{code}");
+						UIManager.ShowMessage(this, DataStateType.Warning, $"Nie odnaleziono towaru dla kodu: \n{code}");
 				},
 				(ex) => UIManager.Post(this, () => UIManager.ShowException(this, ex)),
 				false);

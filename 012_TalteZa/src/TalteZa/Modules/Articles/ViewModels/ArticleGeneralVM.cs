@@ -7,6 +7,7 @@ using TalteZa.Entities;
 using TalteZa.Modules.UserFields;
 using TalteZa.UI.Attributes;
 using TalteZa.UI.ViewModels;
+using UIAllarenDictionaryAttribute = TalteZa.UI.Attributes.UIVendoDictionaryAttribute;
 
 namespace TalteZa.Modules.Articles.ViewModels
 {
@@ -16,7 +17,7 @@ namespace TalteZa.Modules.Articles.ViewModels
 
         public bool CanWrite
         {
-            get => AppContext.IsOnline && SettingsManager.Current.EnableArticlesEdition && AllarenPermissionManager.HasPermission((API.DTO.Pracownicy.Uprawnienia.UprawnienieTyp)135);
+            get => AppContext.IsOnline && SettingsManager.Current.EnableArticlesEdition && AllarenPermissionManager.HasPermission((UprawnienieTyp)135);
         }
 
         public string Percent { get => "%"; }

@@ -5,7 +5,6 @@ namespace TalteZa.Modules.Articles.ViewModels
 
     using ELMEVEX.Collections.ObjectModel;
     using ELMEVEX.UI.Attributes;
-    using ELMEVEX.UI.Attributes.Data;
     
     using Vendo.API.DTO;
     using Vendo.API.DTO.Media;
@@ -81,7 +80,7 @@ namespace TalteZa.Modules.Articles.ViewModels
                 catch (System.Exception ex)
                 {
                     this.m_items = new List<ArticleImageVM>();
-                    ELMEVEX.UI.UIManager.ShowException(this.m_context, ex);
+                    UIManager.ShowException(this.m_context, ex);
                 }
             }
         }
@@ -105,7 +104,7 @@ namespace TalteZa.Modules.Articles.ViewModels
             }
 
             [UIListColumn]
-            [UILayout(RowSizeMode = ELMEVEX.UI.SizeMode.Absolute, RowSize = 110)]
+            [UILayout(RowSizeMode = SizeMode.Absolute, RowSize = 110)]
             [UIImage]
             public object Image //Image - Pokazywany w kolumnie
             {
@@ -121,7 +120,7 @@ namespace TalteZa.Modules.Articles.ViewModels
 
             [UIListColumn]
             
-            [UILayout(HorizontalOptions = ELMEVEX.UI.LayoutOptions.End )]
+            [UILayout(HorizontalOptions = LayoutOptions.End )]
             public string Name
             { 
                 get
@@ -162,7 +161,7 @@ namespace TalteZa.Modules.Articles.ViewModels
                     {
                         DataType = TypDanychRekordu.Towary,
                         ID = this.m_articleId,
-                        ZdjecieNumer = ELMEVEX.DataHelper.TryChangeTypeDefault<int>(this.m_imageId, 0),
+                        ZdjecieNumer = DataHelper.TryChangeTypeDefault<int>(this.m_imageId, 0),
                         Wysokosc = this.m_height
                     };
 
@@ -225,7 +224,7 @@ namespace TalteZa.Modules.Articles.ViewModels
                     VendoDependencyManager.Get<Device.IMediaService>().Open(content, this.FocusedRow.Name);
                 }, () =>
                 {
-                    ELMEVEX.UI.UIManager.ShowMessage(this, ELMEVEX.Data.DataStateType.Information, "Nie można pobrać zdjęcia");
+                    UIManager.ShowMessage(this, DataStateType.Information, "Nie można pobrać zdjęcia");
                 });
             }
         }

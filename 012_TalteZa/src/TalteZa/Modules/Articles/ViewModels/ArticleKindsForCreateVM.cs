@@ -7,7 +7,7 @@ namespace TalteZa.Modules.Articles.ViewModels
         public ArticleKindsForCreateVM()
             : base(false, false)
         {
-            foreach (API.DTO.Magazyn.TowarRodzaj item in ArticleHelper.SupportedKindsForCreate)
+            foreach (Vendo.API.DTO.Magazyn.TowarRodzaj item in ArticleHelper.SupportedKindsForCreate)
             {
                 Items.Add(new DisplayVM((int)item, ArticleHelper.GetKindName(item)));
             }

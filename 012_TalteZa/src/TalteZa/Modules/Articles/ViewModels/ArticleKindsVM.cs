@@ -7,7 +7,7 @@ namespace TalteZa.Modules.Articles.ViewModels
         public ArticleKindsVM()
             : base(false, false)
         {
-            foreach (API.DTO.Magazyn.TowarRodzaj item in ArticleHelper.GetSupportedKinds())
+            foreach (Vendo.API.DTO.Magazyn.TowarRodzaj item in ArticleHelper.GetSupportedKinds())
             {
                 Items.Add(new DisplayVM((int)item, ArticleHelper.GetKindName(item)));
             }

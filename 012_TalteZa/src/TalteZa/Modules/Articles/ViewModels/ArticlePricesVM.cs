@@ -10,7 +10,7 @@ namespace TalteZa.Modules.Articles.ViewModels
     using TalteZa.Modules.Articles.Controllers;
     using Allaren.UI.ViewModels;
 
-    [ELMEVEX.UI.Attributes.UIController(typeof(ArticlePricesController))]
+    [UIController(typeof(ArticlePricesController))]
     public class ArticlePricesVM : ListVM
     {
         public ArticlePricesVM(Func<int> articleIdProvider)

@@ -10,7 +10,7 @@ namespace TalteZa.Modules.Articles.ViewModels
     using TalteZa.Modules.Articles.Controllers;
     using Allaren.UI.ViewModels;
 
-    [ELMEVEX.UI.Attributes.UIController(typeof(ArticleStatesController))]
+    [UIController(typeof(ArticleStatesController))]
     public class ArticleStatesVM : ListVM
     {
         public ArticleStatesVM(Func<int> articleIdProvider)

@@ -13,6 +13,7 @@ using TalteZa.Resources;
 using TalteZa.UI.Attributes;
 using TalteZa.UI.ViewModels;
 using Allaren.UI.ViewModels;
+using DictionaryVM = TalteZa.UI.ViewModels.DictionaryVM;
 
 namespace TalteZa.Modules.Articles.ViewModels
 {
@@ -59,12 +60,12 @@ namespace TalteZa.Modules.Articles.ViewModels
             return Names.Articles;
         }
 
-        private class FilterVM : FilterVM<ArticleListFilter>
+        private class FilterVM : TalteZa.UI.ViewModels.FilterVM<ArticleListFilter>
         {
             private EDocumentKind? _documentKind;
 
             [UILayout(0)]
-            [UIVendoDictionary(DbDictionaryType.ArticleGroupI, searchFilter: SupportsDbDictionarySearchFilter.FromDbType)]
+            [UIVendoDictionary(DbDictionaryType.ArticleGroupI, supportsFilter: SupportsDbDictionarySearchFilter.FromDbType)]
             public int? Group1
             {
                 get => Model.Group1;
@@ -72,7 +73,7 @@ namespace TalteZa.Modules.Articles.ViewModels
             }
 
             [UILayout(1)]
-            [UIVendoDictionary(DbDictionaryType.ArticleGroupII, searchFilter: SupportsDbDictionarySearchFilter.FromDbType)]
+            [UIVendoDictionary(DbDictionaryType.ArticleGroupII, supportsFilter: SupportsDbDictionarySearchFilter.FromDbType)]
             public int? Group2
             {
                 get => Model.Group2;
@@ -135,7 +136,7 @@ namespace TalteZa.Modules.Articles.ViewModels
                 return new FilterVM();
             }
 
-            private class ArticleKindsLookup : ELMEVEX.ComponentModel.IItemLookup
+            private class ArticleKindsLookup : IItemLookup
             {
                 public System.Collections.ObjectModel.ReadOnlyCollection<DisplayVM> Items { get; }
 

@@ -5,6 +5,7 @@ using System.ComponentModel;
 using Vendo.API.DTO;
 using Allaren.Collections.ObjectModel;
 using Vendo.Entities;
+using TalteZa.Data;
 using TalteZa.Data.Repositories;
 using TalteZa.Modules.CRM.PhoneNumbers.Controllers;
 using TalteZa.Models.CRM;

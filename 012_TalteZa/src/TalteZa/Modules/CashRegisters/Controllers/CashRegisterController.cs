@@ -30,11 +30,11 @@ namespace TalteZa.Modules.CashRegisters.Controllers
         {
             Action<int?> Save = selected =>
             {
-                Allaren.Logic.ProfileManager.Instance.Api.VendoUserContext.PlatnosciPlatnosci.DodajRozliczenieMaksymalne(new API.DTO.Platnosci.PlatnoscRozliczenieMaksimumNoweDTO()
+                Allaren.Logic.ProfileManager.Instance.Api.VendoUserContext.PlatnosciPlatnosci.DodajRozliczenieMaksymalne(new Vendo.API.DTO.Platnosci.PlatnoscRozliczenieMaksimumNoweDTO()
                 {
-                    MetodaRozliczenia = API.DTO.Platnosci.MetodaRozliczeniaMaksymalnego.NajdluzszaWaluta,
-                    RozrachunekLewy = new API.DTO.SzukanyRekordDTO { ID = vm.Header.Model.SettlementID },
-                    RozrachunekPrawy = new API.DTO.SzukanyRekordDTO { ID = selected }
+                    MetodaRozliczenia = MetodaRozliczeniaMaksymalnego.NajdluzszaWaluta,
+                    RozrachunekLewy = new Vendo.API.DTO.SzukanyRekordDTO { ID = vm.Header.Model.SettlementID },
+                    RozrachunekPrawy = new Vendo.API.DTO.SzukanyRekordDTO { ID = selected }
                 }, null);
 
                 vm.Settlement.Refresh();

@@ -1,7 +1,6 @@
 using System;
 using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
-using ELMEVEX.UI.ViewModels;
 using TalteZa.Entities;
 using TalteZa.Modules.CashRegisters.ViewModels;
 using TalteZa.Modules.Documents.Logic;

@@ -5,7 +5,6 @@ using TalteZa.UI.Lists;
 using TalteZa.UI.Attributes;
 using ELMEVEX.UI.Attributes;
 using System;
-using TalteZa.Data.CashRegisters.Logic;
 using System.ComponentModel;
 using System.Collections.Generic;
 using System.Linq;

@@ -31,7 +31,7 @@ namespace TalteZa.Modules.CashRegisters.ViewModels
 
         public string Currency { get; set; }
 
-        public Vendo.API.DTO.Platnosci.StanPlatnosci State { get; set; }
+        public StanPlatnosci State { get; set; }
 
         public PlatnosciTyp Type { get; set; }
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ELMEVEX.Data;
 using Allaren.Data;
-using TalteZa.Enums;
 using TalteZa.Entities;
 using TalteZa.Helpers;
 using TalteZa.Modules.CashRegisters.Controllers;
@@ -11,7 +10,6 @@ using Allaren.UI;
 using Allaren.UI.ViewModels;
 using ELMEVEX.UI.Attributes;
 using TalteZa.Resources;
-using TalteZa.UI.Wizards;
 
 namespace TalteZa.Modules.CashRegisters.ViewModels
 {

@@ -2,7 +2,6 @@ using Allaren.API.DTO.Common;
 using Allaren.Collections.ObjectModel;
 using Allaren.Data;
 using Allaren.Entities;
-using TalteZa.Enums;
 using TalteZa.Modules.CashRegisters.Controllers;
 using TalteZa.UI.Enums;
 using TalteZa.UI.ViewModels;

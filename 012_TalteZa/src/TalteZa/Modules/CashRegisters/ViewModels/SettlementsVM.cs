@@ -4,7 +4,6 @@ using Allaren.Collections.ObjectModel;
 using Allaren.Data;
 using Allaren.Entities;
 using TalteZa.Data;
-using TalteZa.Enums;
 using TalteZa.Modules.CashRegisters.Controllers;
 using TalteZa.UI.Enums;
 using TalteZa.UI.ViewModels;

@@ -9,12 +9,12 @@ using Allaren.UI;
 namespace TalteZa.Modules.Chat.Controllers
 {
 
-    [ELMEVEX.UI.Attributes.UINavigationMenu(nameof(ShowConversations), nameof(AddNew))]
+    [UINavigationMenu(nameof(ShowConversations), nameof(AddNew))]
   public class ChatController: TalteZaBaseController
   {
     private Services.ChatDataManager ChatDataManager => AppContext.Chat.ChatDataManager;
 
-    [ELMEVEX.UI.Attributes.UIIcon(typeof(AppIcons), nameof(AppIcons.GroupAdd))]
+    [UIIcon(typeof(AppIcons), nameof(AppIcons.GroupAdd))]
     public void AddNew(ChatVM vm)
     {
       VendoUIManager.ShowSelectDialog(new ChatUsersVM(), x =>
@@ -43,20 +43,20 @@ namespace TalteZa.Modules.Chat.Controllers
     }
 
     [ELMEVEX.UI.Attributes.UIAction]
-    [ELMEVEX.UI.Attributes.UIIcon(typeof(AppIcons), nameof(AppIcons.Refresh))]
+    [UIIcon(typeof(AppIcons), nameof(AppIcons.Refresh))]
     [System.ComponentModel.DisplayName("Odśwież")]
     public void Refresh(ChatVM vm)
     {
       vm.Refresh();
     }
 
-    public ELMEVEX.UI.IUICommandStatus CanRefresh(ChatVM vm)
+    public IUICommandStatus CanRefresh(ChatVM vm)
     {
       if (Data.Settings.CentralSettingsManager.CheckChatOnlyOnDemand)
-        return ELMEVEX.UI.UICommandStatus.AvailableStatus;
+        return UICommandStatus.AvailableStatus;
       else if (Data.Settings.CentralSettingsManager.CheckChatOnlyOnDemandForSlowConnection && AppContext.IsApiConnectionSlowOrUnstable)
-        return ELMEVEX.UI.UICommandStatus.AvailableStatus;
-      return ELMEVEX.UI.UICommandStatus.UnavailableHiddenStatus;
+        return UICommandStatus.AvailableStatus;
+      return UICommandStatus.UnavailableHiddenStatus;
     }
 
     public ELMEVEX.Drawing.IconWithColor GetShowFilterImage(ChatVM vm)
@@ -69,11 +69,11 @@ namespace TalteZa.Modules.Chat.Controllers
     internal static Conversation FindConversatioByMembers(int[] membersIds)
     {
       var conversationsMatches = UnitOfWork.Instance.ConversationRepository.GetList();
-      var membersIdsOrdered = membersIds.Where((s) => s != Logic.ProfileManager.Instance.Profile.VendoUserID).OrderBy(x => x);
+      var membersIdsOrdered = membersIds.Where((s) => s != Allaren.Logic.ProfileManager.Instance.Profile.VendoUserID).OrderBy(x => x);
 
       foreach (var item in conversationsMatches)
       {
-        if (item.Model.Members.Select((s) => s.Id).Where((s)=>s != Logic.ProfileManager.Instance.Profile.VendoUserID).OrderBy(x => x).SequenceEqual(membersIdsOrdered))
+        if (item.Model.Members.Select((s) => s.Id).Where((s)=>s != Allaren.Logic.ProfileManager.Instance.Profile.VendoUserID).OrderBy(x => x).SequenceEqual(membersIdsOrdered))
           return new Conversation() { Id = item.Id, Members = item.Model.Members.Select((s) => (new ConversationMember() { Id = s.Id })).ToArray() };
       }
       return null;

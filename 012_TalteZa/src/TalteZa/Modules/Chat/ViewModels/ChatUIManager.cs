@@ -6,7 +6,6 @@ using System;
 using System.Linq;
 using TalteZa.Entities;
 using TalteZa.Services;
-using TalteZa.Modules.Chat.Models;
 using TalteZa.Data.Repositories.Chat;
 using TalteZa.Models.Chat;
 
@@ -25,7 +24,7 @@ namespace TalteZa.Modules.Chat.ViewModels
         {
             Conversation conversation = null;
 
-            ELMEVEX.UI.UIManager.ShowProgress(null, ELMEVEX.UI.UIAction.Create("", () =>
+            UIManager.ShowProgress(null, ELMEVEX.UI.UIAction.Create("", () =>
             {
                 conversation = UnitOfWork.Instance.ConversationRepository.Get(conversationId);
             }),
@@ -56,12 +55,12 @@ namespace TalteZa.Modules.Chat.ViewModels
                 }
                 else
                 {
-                    ELMEVEX.UI.UIManager.ShowView(viewModel);
+                    UIManager.ShowView(viewModel);
                 }
             }
             catch (Exception ex)
             {
-                ELMEVEX.UI.UIManager.ShowException(null, ex);
+                UIManager.ShowException(null, ex);
             }
         }
 

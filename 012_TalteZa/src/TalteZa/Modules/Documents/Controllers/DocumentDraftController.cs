@@ -3,27 +3,24 @@ using System.Linq;
 using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
 using Vendo.API.DTO;
-using Allaren.Data.Extensions;
 using Allaren.Data.Integration;
 using TalteZa.Data;
 using TalteZa.Data.Repositories;
 using TalteZa.Entities;
-using TalteZa.Models.Api.Magazyn;
 using TalteZa.Modules.Articles.ViewModels;
 using TalteZa.Modules.Documents.Logic;
 using TalteZa.Modules.Documents.ViewModels;
+using TalteZa.Resources;
 using TalteZa.UI.Controllers;
-using TalteZa.UI.Localization;
 using TalteZa.UI.Lists;
 using Allaren.Logic;
-using Allaren.Logic.Api;
 using Allaren.UI;
 using Allaren.UI.ViewModels;
 
 namespace TalteZa.Modules.Documents.Controllers
 {
-	[UIHotMenu(MenuCommands.Add)]
-	[UINavigationMenu(MenuCommands.Ok, MenuCommands.Apply)]
+	[UIHotMenu("Add")]
+	[UINavigationMenu("Ok", "Apply")]
 	public class DocumentDraftController : EntityEditableController<DocumentDraftVM, Document>
 	{
 		protected override bool CanSynchronizeInner(DocumentDraftVM vm) => false;
@@ -76,7 +73,7 @@ namespace TalteZa.Modules.Documents.Controllers
 						};
 						CardManager.ShowCreateDocumentDraftPositionCard(position, finished);
 					},
-					onError: () => UIManager.ShowMessage(this, ELMEVEX.Data.DataStateType.Error, "Wystąpił błąd podczas tworzenia pozycji"));
+					onError: () => UIManager.ShowMessage(this, DataStateType.Error, "Wystąpił błąd podczas tworzenia pozycji"));
 			}, () => vm.Refresh(vm.Model));
 		}
 
@@ -91,7 +88,7 @@ namespace TalteZa.Modules.Documents.Controllers
 					onFinished: () =>
 					{
 						VendoUIManager.Close(this, true);
-						UIManager.ShowMessage(this, ELMEVEX.Data.DataStateType.Information, "Usunięto");
+						UIManager.ShowMessage(this, DataStateType.Information, "Usunięto");
 					});
 			}
 		}
@@ -142,7 +139,7 @@ namespace TalteZa.Modules.Documents.Controllers
 				onFinished: () =>
 				{
 					VendoUIManager.Close(this, true);
-					UIManager.ShowMessage(this, ELMEVEX.Data.DataStateType.Information, "Utworzono dokument.");
+					UIManager.ShowMessage(this, DataStateType.Information, "Utworzono dokument.");
 				});
 			}
 			catch (Exception ex)

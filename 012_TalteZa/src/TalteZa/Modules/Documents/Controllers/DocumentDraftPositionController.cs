@@ -1,20 +1,17 @@
 using TalteZa.Entities;
 using TalteZa.Modules.Documents.ViewModels;
-using ELMEVEX.UI.Resources;
 using TalteZa.UI.Controllers;
 using ELMEVEX.UI.Attributes;
 using TalteZa.Resources;
 using Allaren.UI;
 using ELMEVEX.Data;
-using Allaren.Data.Integration.CommonModel;
 using TalteZa.Data;
 using System;
-using ELMEVEX.UI.Validation;
 using ELMEVEX.UI;
 
 namespace TalteZa.Modules.Documents.Controllers
 {
-    [UINavigationMenu(MenuCommands.Ok)]
+    [UINavigationMenu("Ok")]
     public class DocumentDraftPositionController : EntityEditableController<DocumentDraftPositionVM, DocumentPosition>
     {
         protected override void OnAccept(DocumentDraftPositionVM vm)
@@ -32,7 +29,7 @@ namespace TalteZa.Modules.Documents.Controllers
                     onFinished: () =>
                     {
                         VendoUIManager.Close(this, true);
-                        UIManager.ShowMessage(this, ELMEVEX.Data.DataStateType.Information, "Usunięto");
+                        UIManager.ShowMessage(this, DataStateType.Information, "Usunięto");
                     });
             }
         }

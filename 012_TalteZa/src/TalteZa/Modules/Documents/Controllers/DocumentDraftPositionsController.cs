@@ -8,7 +8,6 @@ using TalteZa.Resources;
 using ELMEVEX.UI;
 using TalteZa.Data;
 using Allaren.UI;
-using ELMEVEX.UI.Requests;
 using Allaren.UI.ViewModels;
 using TalteZa.Modules.Articles.Controllers;
 

@@ -3,7 +3,6 @@ using Vendo.API.DTO;
 using Allaren.Data.Repositories;
 using TalteZa.Data;
 using TalteZa.Entities;
-using TalteZa.Models.Api.Losowania;
 using TalteZa.Modules.Articles.ViewModels;
 using TalteZa.Modules.Documents.Logic;
 using TalteZa.Modules.Documents.ViewModels;
@@ -16,7 +15,7 @@ using ELMEVEX.UI.Attributes;
 
 namespace TalteZa.Modules.Documents.Controllers
 {
-	[UINavigationMenu(MenuCommands.Ok)]
+	[UINavigationMenu("Ok")]
 	public class DocumentPositionController : EntityEditableController<DocumentPositionVM, DocumentPosition>
 	{
 		public IUICommandStatus CanApply(DocumentPositionVM vm) => CreateStatus(false);
@@ -32,7 +31,7 @@ namespace TalteZa.Modules.Documents.Controllers
 				onFinished: () =>
 				{
 					VendoUIManager.Close(this, true);
-					UIManager.ShowMessage(this, ELMEVEX.Data.DataStateType.Information, "Usunięto");
+					UIManager.ShowMessage(this, DataStateType.Information, "Usunięto");
 				});
 		}
 
@@ -48,7 +47,7 @@ namespace TalteZa.Modules.Documents.Controllers
 				var isCreated = vm.Model.IsCreated();
 				UnitOfWork.Instance.DocumentPositionRepository.Upsert(vm.Model);
 				if (!isCreated)
-					UIManager.Post(this, () => UIManager.ShowMessage(this, ELMEVEX.Data.DataStateType.Success, "Zapisano pozycję"));
+					UIManager.Post(this, () => UIManager.ShowMessage(this, DataStateType.Success, "Zapisano pozycję"));
 				newModel = UnitOfWork.Instance.DocumentPositionRepository.Get(vm.Model.Id);
 				if (newModel == null)
 					throw new Exception("Nie można pobrać rekordu");

@@ -3,26 +3,22 @@ using System.Linq;
 using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
 using Vendo.API.DTO;
-using Allaren.Data.Extensions;
 using Allaren.Data.Integration;
 using TalteZa.Data;
 using TalteZa.Data.Repositories;
 using TalteZa.Entities;
-using TalteZa.Models.Api.Magazyn;
 using TalteZa.Modules.Articles.ViewModels;
 using TalteZa.Modules.Documents.Logic;
 using TalteZa.Modules.Documents.ViewModels;
 using TalteZa.UI.Controllers;
-using TalteZa.UI.Localization;
 using TalteZa.UI.Lists;
 using Allaren.Logic;
-using Allaren.Logic.Api;
 using Allaren.UI;
 using Allaren.UI.ViewModels;
 
 namespace TalteZa.Modules.Documents.Controllers
 {
-	[UINavigationMenu(MenuCommands.Ok)]
+	[UINavigationMenu("Ok")]
 	public class DocumentValuationPriceController : TalteZaBaseController
 	{
 		[UIAction(Behavior = UIActionBehavior.OkAfterCommandChange)]

@@ -9,13 +9,9 @@ using ELMEVEX.UI.Attributes;
 using TalteZa.Resources;
 using TalteZa.Modules.Documents.Logic;
 using TalteZa.Data;
-using TalteZa.UI.Pages;
 using TalteZa.Data.Repositories;
 using TalteZa.Modules.Documents;
 using ELMEVEX.UI;
-using TalteZa.UI.Localization;
-using TalteZa.Models.Api.Magazyn;
-using TalteZa.Data.Model;
 using TalteZa.Models.Documents;
 using TalteZa.Logic;
 using TalteZa.Modules.Articles.ViewModels;
@@ -23,9 +19,7 @@ using System.Resources;
 using TalteZa.Modules.Articles.Controllers;
 using Allaren.Data.Repositories;
 using Allaren.Data.Integration;
-using TalteZa.Modules.Reports.Controllers;
 using Allaren.Logic;
-using Allaren.Data.Extensions;
 namespace TalteZa.Modules.Documents.Controllers
 {
 	public class DocumentsController : ListEntityController<Document> { }

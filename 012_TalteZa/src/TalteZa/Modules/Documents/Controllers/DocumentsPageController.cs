@@ -19,8 +19,8 @@ using Allaren.UI.ViewModels;
 namespace TalteZa.Modules.Documents.Controllers
 {
 	[UIDisplay(typeof(Names))]
-	[UINavigationMenu(MenuCommands.Filter)]
-	[UIHotMenu(MenuCommands.Add)]
+	[UINavigationMenu("Filter")]
+	[UIHotMenu("Add")]
 	public class DocumentsPageController : ListAllEntityController<Document>
 	{
 		[UIBrowsable(false)]

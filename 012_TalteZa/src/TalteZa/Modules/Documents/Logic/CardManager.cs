@@ -160,11 +160,11 @@ namespace TalteZa.Modules.Documents.Logic
 					if (entity != null)
 						ShowCardCore(entity, onOk);
 					else
-						UIManager.ShowMessage(null, ELMEVEX.Data.DataStateType.Error, "Brak dostępu do rekordu");
+						UIManager.ShowMessage(null, DataStateType.Error, "Brak dostępu do rekordu");
 				},
 				(e) =>
 				{
-					UIManager.ShowMessage(null, ELMEVEX.Data.DataStateType.Error, "Nie udało się pobrać rekordu");
+					UIManager.ShowMessage(null, DataStateType.Error, "Nie udało się pobrać rekordu");
 				}
 				, false);
 		}
@@ -263,7 +263,7 @@ namespace TalteZa.Modules.Documents.Logic
 
 			AllarenUIManager.ShowProgressWindow(null, "Pobieranie zawartości ...", () =>
 			{
-				content = ELMEVEX.DataHelper.FirstNotNullOrEmpty(file.Content, contentProvider?.Invoke());
+				content = DataHelper.FirstNotNullOrEmpty(file.Content, contentProvider?.Invoke());
 			}, async () =>
 			{
 				try
@@ -286,7 +286,7 @@ namespace TalteZa.Modules.Documents.Logic
 				}
 			}, (ex) =>
 			{
-				UIManager.ShowMessage(null, ELMEVEX.Data.DataStateType.Error, "Nie udało się pobrać rekordu");
+				UIManager.ShowMessage(null, DataStateType.Error, "Nie udało się pobrać rekordu");
 			}, false);
 		}
 
@@ -585,7 +585,7 @@ namespace TalteZa.Modules.Documents.Logic
 						},
 						(e) =>
 						{
-							UIManager.ShowMessage(null, ELMEVEX.Data.DataStateType.Error, "Nie udało się utworzyć zdarzenia");
+							UIManager.ShowMessage(null, DataStateType.Error, "Nie udało się utworzyć zdarzenia");
 						}
 						, false);
 				};
@@ -701,7 +701,7 @@ namespace TalteZa.Modules.Documents.Logic
 						{
 							var v = new ApplicationShortcut();
 							v.Address = address.ToString();
-							v.Name = ELMEVEX.DataHelper.FirstNotNullOrEmpty(displayName);
+							v.Name = DataHelper.FirstNotNullOrEmpty(displayName);
 
 							ShowCard(v, onOk);
 						}

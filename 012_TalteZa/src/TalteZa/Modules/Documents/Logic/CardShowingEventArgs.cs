@@ -3,7 +3,6 @@ using TalteZa.Data;
 using TalteZa.Modules.Articles.ViewModels;
 using TalteZa.Modules.Documents.ViewModels;
 using Allaren.UI;
-using Allaren.UI.Requests;
 using Allaren.UI.ViewModels;
 using System;
 namespace TalteZa.Modules.Documents.Logic

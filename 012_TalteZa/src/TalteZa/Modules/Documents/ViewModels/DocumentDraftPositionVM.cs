@@ -63,7 +63,7 @@ namespace TalteZa.Modules.Documents.ViewModels
 
         [UIGroup(nameof(GroupQuantityPrice))]
         [UILayout(Row = 1, Column = 0)]
-        [UIKeyboard(AcceptButtonBehavior = UIKeyboardEnterBehavior.AcceptNumericAndGoNext)]
+        [UIKeyboard(UIKeyboardEnterBehavior.AcceptNumericAndGoNext)]
         [UINumeric(UnitProperty = nameof(UnitCode), DecimalPlacesProperty = nameof(UnitDecimalPlaces))]
         public decimal Quantity
         {
@@ -84,7 +84,7 @@ namespace TalteZa.Modules.Documents.ViewModels
 
         [UIGroup(nameof(GroupQuantityPrice))]
         [UILayout(Row = 1, Column = 1)]
-        [UIKeyboard(AcceptButtonBehavior = UIKeyboardEnterBehavior.AcceptNumericAndGoNext)]
+        [UIKeyboard(UIKeyboardEnterBehavior.AcceptNumericAndGoNext)]
         [UINumeric(UnitProperty = nameof(CurrencyCode), DecimalPlacesProperty = nameof(CurrencyDecimalPlaces))]
         public decimal NetPrice
         {

@@ -2,21 +2,15 @@ using System.Collections.Generic;
 using ELMEVEX.UI.Attributes;
 using ELMEVEX.Utils;
 using Allaren.Collections.ObjectModel;
-using Vendo.Core.Utilities;
-using TalteZa.Bluetooth.Printing.Logic;
 using TalteZa.Data;
 using TalteZa.Entities;
-using TalteZa.Entities.Crm;
 using TalteZa.Models;
 using TalteZa.Models.Documents;
 using TalteZa.Modules.Documents.Controllers;
 using TalteZa.Modules.Documents.Logic;
-using TalteZa.Printing.Logic;
-using TalteZa.Printing.ViewModels;
 using TalteZa.UI.ViewModels;
 using Allaren.UI;
 using Allaren.UI.ViewModels;
-using Vendo.Utilities.Python;
 using Allaren.Utils;
 using Res = TalteZa.Resources.Names;
 
@@ -35,17 +29,17 @@ namespace TalteZa.Modules.Documents.ViewModels
         [UIBrowsable(false)]
         public string GroupTabsActiveTab { get; set; }
 
-        [UIGroup(nameof(GroupTabs), IsTab = true)]
+        [UIGroup(nameof(GroupTabs))]
         [UILayout(0)]
         [UIIcon(typeof(AppIcons), nameof(AppIcons.ThList))]
         public string GroupGeneral => Res.General;
 
-        [UIGroup(nameof(GroupTabs), IsTab = true)]
+        [UIGroup(nameof(GroupTabs))]
         [UILayout(1)]
         [UIIcon(typeof(AppIcons), nameof(AppIcons.List))]
         public string GroupPositions => Res.Positions;
 
-        [UIGroup(nameof(GroupTabs), IsTab = true)]
+        [UIGroup(nameof(GroupTabs))]
         [UILayout(2)]
         [UIIcon(typeof(AppIcons), nameof(AppIcons.Clipboard))]
         public string GroupObjectFiles => Res.Attachments;

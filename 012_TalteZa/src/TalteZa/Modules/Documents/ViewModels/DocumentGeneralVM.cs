@@ -10,14 +10,12 @@ namespace TalteZa.Modules.Documents.ViewModels
 	using UI.Attributes;
 	using Resources;
 	using UI.Lists;
-	using UnitOfWorks;
 	using UserFields;
 	using ELMEVEX;
 	using ELMEVEX.UI.Attributes;
 	using UI.ViewModels;
-	using Print;
-	using API.DTO;
-	using API.DTO.Pracownicy.Uprawnienia;
+	using Vendo.API.DTO;
+	using Vendo.API.DTO.Pracownicy.Uprawnienia;
 
 	public class DocumentGeneralVM : LogicEntityGeneralElementVM<Document>
 	{

@@ -2,14 +2,12 @@ namespace TalteZa.Modules.Documents.ViewModels
 {
 	using Data;
 	using Data.Settings;
-	using ELMEVEX.UI.ViewModels;
 	using Entities;
 	using ELMEVEX.UI.Attributes;
 	using UI.Attributes;
 	using Modules.Documents;
 	using Logic;
 	using Resources;
-	using Data.UnitOfWorks;
 	using System.Linq;
 	using UI.ViewModels;
 	using Allaren.UI.ViewModels;

@@ -3,7 +3,6 @@ using Allaren.App;
 using Allaren.Data;
 using TalteZa.Modules.Documents.Controllers;
 using TalteZa.Modules.UserFields;
-using Allaren.Utilities;
 using TalteZa.Entities;
 using TalteZa.Resources;
 using System;
@@ -219,14 +218,14 @@ namespace TalteZa.Modules.Documents.ViewModels
 
 
         [UIGroup(nameof(GroupQuantityPrice))]
-        [UILayout(position: 3, ColumnSpan = 2)]
+        [UILayout(order: 3, ColumnSpan = 2)]
         [UILabel(Show = false)]
         public UserFieldsVM UserFields => GetOrCreateChild(ref _userFields, () => UserFieldsVM.Create<DocumentPosition>(Model,
             new UserFieldsOptions { CustomKind = Document.GetKind(), CanWrite = () => this.CanWrite }));
 
 
         [UIGroup(nameof(GroupQuantityPrice))]
-        [UILayout(position: 4, ColumnSpan = 2)]
+        [UILayout(order: 4, ColumnSpan = 2)]
         [UIString(UIStringType.String)]
         public string Description
         {

@@ -6,7 +6,7 @@ using ELMEVEX.Utils;
 
 namespace TalteZa.Modules.Documents.ViewModels
 {
-    [UIDisplay(displayType: typeof(Names))]
+    [UIDisplay(resourceType: typeof(Names))]
     public class DocumentSummaryVM : TreeRelationModel
     {
         private readonly DocumentSummaryModel m_document;

@@ -1,10 +1,8 @@
 using System;
 using ELMEVEX.ComponentModel;
 using ELMEVEX.Data;
-using ELMEVEX.Exceptions;
 using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
-using ELMEVEX.UI.Collections;
 using TalteZa.Data;
 using TalteZa.Entities;
 using TalteZa.Modules.CashRegisters.ViewModels;
@@ -73,7 +71,7 @@ namespace TalteZa.Modules.Documents.ViewModels
         public bool GroupPositionsCanRead => Model.IsCreated();
 
         [UIGroup(nameof(GroupPositions))]
-        [UILayout(RowSizeMode = ELMEVEX.UI.SizeMode.Full)]
+        [UILayout(RowSizeMode = SizeMode.Fill)]
         [UILabel(Show = false)]
         public DocumentPositionsVM Positions
             => _positions ?? (_positions = new DocumentPositionsVM(() => Model.Id.GetValueOrDefault(), RefreshModel));

@@ -7,7 +7,6 @@ using ELMEVEX;
 using ELMEVEX.ComponentModel;
 using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
-using ELMEVEX.UI.Collections;
 using TalteZa.Data;
 using TalteZa.Entities;
 using TalteZa.Modules.Documents.Controllers;

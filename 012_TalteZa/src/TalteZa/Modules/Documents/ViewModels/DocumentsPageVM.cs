@@ -1,6 +1,5 @@
 using Zalledor.Common;
 using Vendo.API.DTO.Pracownicy.Uprawnienia;
-using TalteZa.Components;
 using TalteZa.Data;
 using TalteZa.Data.Settings;
 using TalteZa.Entities;

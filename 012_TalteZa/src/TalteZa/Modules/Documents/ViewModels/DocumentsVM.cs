@@ -2,12 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using ELMEVEX.Exceptions;
 using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
-using ELMEVEX.UI.CollectionView;
-using ELMEVEX.UI.Collections;
-using ELMEVEX.UI.ViewModels;
 using Allaren.Collections.ObjectModel;
 using Vendo.Entities;
 using TalteZa.Data;
@@ -19,11 +15,8 @@ using TalteZa.Resources;
 using TalteZa.UI.Attributes;
 using TalteZa.UI.Enums;
 using TalteZa.UI.Lists;
-using TalteZa.UI.Indicators;
 using TalteZa.UI.ViewModels;
-using Allaren.UI.Indicators;
 using Allaren.UI.ViewModels;
-using ELMEVEX.UI.Forms;
 
 namespace TalteZa.Modules.Documents.ViewModels
 {
@@ -34,6 +27,10 @@ namespace TalteZa.Modules.Documents.ViewModels
         internal Func<int?> BuyerClientProvider { get; }
         internal Func<int?> OrderIdProvider { get; }
         internal Func<int?> EventIdProvider { get; }
+
+        public DocumentsVM(EDocumentKind kind) : this(new[] { kind })
+        {
+        }
 
         public DocumentsVM(
             EDocumentKind[] kinds = null,
@@ -89,7 +86,7 @@ namespace TalteZa.Modules.Documents.ViewModels
             return Names.Documents;
         }
 
-        class FilterVM : FilterVM<DocumentListFilter>, IFilterWithDateTimeRange
+        class FilterVM : TalteZa.UI.ViewModels.FilterVM<DocumentListFilter>, IFilterWithDateTimeRange
         {
             private FilterIntervalVM _filterIntervalVM;
             private readonly EDocumentKind[] _supportedDocumentKinds;
@@ -266,7 +263,7 @@ namespace TalteZa.Modules.Documents.ViewModels
                 if (Model.IsClosed)
                     return UIStyleManager.PrimaryTextColor;
                 else
-                    return Settings.CentralSettingsManager.IsDarkMode ? AppColors.LightIndigo : AppColors.Indigo;
+                    return TalteZa.Data.Settings.CentralSettingsManager.IsDarkMode ? AppColors.LightIndigo : AppColors.Indigo;
             }
         }
 
@@ -277,7 +274,7 @@ namespace TalteZa.Modules.Documents.ViewModels
                 if (Model.IsClosed)
                     return UIStyleManager.SecondaryTextColor;
                 else
-                    return Settings.CentralSettingsManager.IsDarkMode ? AppColors.LightIndigo : AppColors.Indigo;
+                    return TalteZa.Data.Settings.CentralSettingsManager.IsDarkMode ? AppColors.LightIndigo : AppColors.Indigo;
             }
         }
 
@@ -330,7 +327,7 @@ namespace TalteZa.Modules.Documents.ViewModels
                 if (Model.IsClosed)
                     return UIStyleManager.SecondaryTextColor;
                 
-                return Settings.CentralSettingsManager.IsDarkMode ? AppColors.LightIndigo : AppColors.Indigo;
+                return TalteZa.Data.Settings.CentralSettingsManager.IsDarkMode ? AppColors.LightIndigo : AppColors.Indigo;
             }
         }
 

@@ -2,7 +2,6 @@ using System;
 using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
 using Allaren.API.DTO;
-using TalteZa.Assets;
 using TalteZa.UI.ViewModels;
 
 namespace TalteZa.Modules.Gps.ViewModels

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using ELMEVEX.App;
 using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
-using TalteZa.Assets;
 using TalteZa.Data;
 
 namespace TalteZa.Modules.Media.Controllers

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using ELMEVEX.Utils;
-using ELMEVEX.Utils.Dependency;
 using Vendo.API.DTO;
 using Vendo.API.DTO.Repositories;
 using TalteZa.Data;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using ELMEVEX.App;
 using ELMEVEX.Data;
-using ELMEVEX.Threading;
 using ELMEVEX.UI;
 using ELMEVEX.Utils;
 using Allaren.API.DTO;

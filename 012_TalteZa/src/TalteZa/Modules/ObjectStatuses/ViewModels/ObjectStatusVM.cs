@@ -75,7 +75,7 @@ namespace TalteZa.Modules.ObjectStatuses.ViewModels
             return "Szczegóły statusu";
         }
 
-        [UIAction(Behavior = ELMEVEX.UI.UIActionBehavior.SimpleCommandWithClose)]
+        [UIAction(Behavior = UIActionBehavior.SimpleCommandWithClose)]
         [UIIcon(typeof(AppIcons), "Ok")]
         public void Save()
         {

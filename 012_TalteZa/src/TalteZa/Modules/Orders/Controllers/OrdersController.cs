@@ -5,7 +5,6 @@ using TalteZa.Modules.Statuses.Logic;
 using TalteZa.UI;
 using TalteZa.UI.Controllers;
 using TalteZa.UI.ViewModels;
-using TalteZa.UI.ViewModels.Settings;
 using Allaren.UI.ViewModels;
 
 namespace TalteZa.Modules.Orders.Controllers

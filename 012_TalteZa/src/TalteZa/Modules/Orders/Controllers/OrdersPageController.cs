@@ -5,13 +5,11 @@ using TalteZa.Entities;
 using TalteZa.Models.CRM;
 using TalteZa.Models.Orders;
 using TalteZa.Modules.Orders.ViewModels;
-using TalteZa.Modules.Orders.ViewModels.Lists;
 using TalteZa.Modules.Statuses.Logic;
 using TalteZa.Resources;
 using TalteZa.UI;
 using TalteZa.UI.Controllers;
 using TalteZa.UI.ViewModels;
-using TalteZa.UI.ViewModels.Settings;
 using Allaren.UI;
 using Allaren.UI.ViewModels;
 
@@ -65,7 +63,7 @@ namespace TalteZa.Modules.Orders.Controllers
 		}
 		public IUICommandStatus CanShowSummary(OrdersPageVM vm)
 		{
-			return this.CreateStatus(AppContext.IsOnline && Logic.ProfileManager.Instance.Api.ApiVersion >= Data.Integration.VendoApiVersion.Version20190418);
+			return this.CreateStatus(AppContext.IsOnline && Allaren.Logic.ProfileManager.Instance.Api.ApiVersion >= Data.Integration.VendoApiVersion.Version20190418);
 		}
 	}
 }

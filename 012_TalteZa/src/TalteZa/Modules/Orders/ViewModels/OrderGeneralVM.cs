@@ -11,14 +11,13 @@ using TalteZa.Resources;
 using TalteZa.UI.Attributes;
 using TalteZa.UI.Lists;
 using TalteZa.UI.ViewModels;
-using TalteZa.UI.ViewModels.Logic;
 using Allaren.UI.Attributes;
 using Allaren.UI.ViewModels;
 using Allaren.Collections.ObjectModel;
 using Allaren.UI.Converters;
 using ELMEVEX.ComponentModel;
 using ELMEVEX.UI.Attributes;
-using Allaren.UI.ComponentModel;
+using UIAllarenDictionaryAttribute = TalteZa.UI.Attributes.UIVendoDictionaryAttribute;
 
 namespace TalteZa.Modules.Orders.ViewModels
 {
@@ -177,7 +176,7 @@ namespace TalteZa.Modules.Orders.ViewModels
 
 		[UIGroup(nameof(GroupBasic))]
 		[UILayout(Row = 11, ColumnSpan = 2)]
-		[UIDictionary(nameof(StatusDataSource), DisplayMember = nameof(Dictionary.Name), ValueMember = nameof(Dictionary.Id))]
+		[UIDictionary(nameof(StatusDataSource), DisplayMember = nameof(IDictionaryItem.Name), ValueMember = nameof(IDictionaryItem.Id))]
 		[UILabel(LinkProperty = nameof(StatusLink))]
 		public int? StatusId
 		{
@@ -200,7 +199,7 @@ namespace TalteZa.Modules.Orders.ViewModels
 
 		[UIGroup(nameof(GroupBasic))]
 		[UILayout(Row = 12, ColumnSpan = 2)]
-		[UILookup(nameof(OrderKinds), DataSourceSelectedItemMember = nameof(SelectDisplayVM.FocusedItem), ValueMember = nameof(DisplayVM.Key), DisplayMember = nameof(DisplayVM.Display), ItemLookupType = typeof(OrderKindItemLookup))]
+		[UILookup(nameof(OrderKinds), DataSourceSelectedItemMember = nameof(DictionaryBaseVM<IDictionaryItem>.FocusedItem), ValueMember = nameof(DisplayVM.Key), DisplayMember = nameof(DisplayVM.Display), ItemLookupType = typeof(OrderKindItemLookup))]
 		public int? OrderKind
 		{
 			get => Model.OrderKindId;

@@ -1,10 +1,10 @@
+using System;
 using System.Linq;
 using ELMEVEX.UI.Attributes;
 using Allaren.Data;
 using TalteZa.Data;
 using TalteZa.Data.Settings;
 using TalteZa.Entities;
-using TalteZa.Entities.ToValidate;
 using TalteZa.Modules.UserFields;
 using TalteZa.UI.Attributes;
 using TalteZa.UI.Lists;
@@ -120,7 +120,7 @@ namespace TalteZa.Modules.Orders.ViewModels
 			get
 			{
 				return ListLookupManager.Lookup(
-				    API.DTO.TypDanychRekordu.Zamówienie,
+				    TypDanychRekordu.Zamówienie,
 				    Model.OrderId).FirstOrDefault()?.DisplayName;
 			}
 		}

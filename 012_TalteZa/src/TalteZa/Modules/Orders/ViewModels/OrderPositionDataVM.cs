@@ -2,7 +2,6 @@ using ELMEVEX.UI.Attributes;
 using TalteZa.Data;
 using TalteZa.Data.Settings;
 using TalteZa.Entities;
-using TalteZa.Entities.ToValidate;
 using TalteZa.UI.Lists;
 using TalteZa.UI.ViewModels;
 

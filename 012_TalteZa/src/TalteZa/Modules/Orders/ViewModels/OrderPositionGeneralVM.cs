@@ -1,6 +1,5 @@
 using ELMEVEX.UI.Attributes;
 using TalteZa.Entities;
-using TalteZa.Entities.ToValidate;
 using TalteZa.Logic;
 using TalteZa.UI.ViewModels;
 using TalteZa.Resources;

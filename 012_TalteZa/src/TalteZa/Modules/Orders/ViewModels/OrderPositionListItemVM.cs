@@ -1,11 +1,9 @@
 using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
-using ELMEVEX.UI.ViewModels;
 using TalteZa.Data;
 using TalteZa.Entities;
 using TalteZa.Models.Orders;
 using TalteZa.UI.Attributes;
-using TalteZa.UI.ViewModels.Lists;
 using Allaren.UI.Attributes;
 using Allaren.UI.ViewModels;
 using Allaren.Collections.ObjectModel;
@@ -30,7 +28,7 @@ namespace TalteZa.Modules.Orders.ViewModels
 		[UIListColumn(1), UILayout(Column = 0, Row = 0, RowSpan = 2, ColumnSizeMode = SizeMode.Absolute, ColumnSize = 50, VerticalOptions = LayoutOptions.Start)]
 		public string StructureOrder => Model.StructureOrderNumber;
 
-		[UIListColumn(2), UILayout(Column = 1, Row = 0, HorizontalOptions = LayoutOptions.Fill), UIStyle(FontProperty = nameof(Font.BoldFont))]
+		[UIListColumn(2), UILayout(Column = 1, Row = 0, HorizontalOptions = LayoutOptions.Fill), UIStyle(FontProperty = nameof(UIStyleManager.BoldFont))]
 		public string Name => Model.Name;
 
 		[UIListColumn(3), UILayout(Column = 2, Row = 0, HorizontalOptions = LayoutOptions.End)]

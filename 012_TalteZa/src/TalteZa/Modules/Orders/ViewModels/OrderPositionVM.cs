@@ -1,16 +1,14 @@
 using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
-using ELMEVEX.UI.ViewModels;
 using TalteZa.Data;
 using TalteZa.Entities;
 using TalteZa.Resources;
 using TalteZa.UI.Attributes;
 using TalteZa.UI.ViewModels;
-using TalteZa.UI.ViewModels.Logic;
 using Allaren.UI.ViewModels;
 using TalteZa.Modules.Orders.Controllers;
 using static Allaren.API.DTO.Pracownicy.Uprawnienia.UprawnienieTyp;
-using DataHelper = ELMEVEX.DataHelper;
+using DataHelper = ELMEVEX.Utils.DataHelper;
 
 namespace TalteZa.Modules.Orders.ViewModels
 {

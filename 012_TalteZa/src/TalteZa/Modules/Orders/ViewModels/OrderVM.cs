@@ -4,10 +4,6 @@ using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
 using Vendo.API.DTO.Pracownicy.Uprawnienia;
 using Vendo.Entities;
-using TalteZa.Applications.Core.Enums;
-using TalteZa.Applications.Core.UI;
-using TalteZa.Applications.Core.UI.Messaging;
-using TalteZa.Applications.TreeView.Parsing;
 using TalteZa.Data;
 using TalteZa.Data.Settings;
 using TalteZa.Entities;
@@ -20,11 +16,9 @@ using TalteZa.Modules.Orders.Controllers;
 using TalteZa.UI.ViewModels;
 using TalteZa.Models.CRM;
 using Allaren.UI.ViewModels;
-using ELMEVEX.UI.ApplicationsServices;
 using TalteZa.Resources;
 using System;
 using ELMEVEX.App.Mobile;
-using TalteZa.Modules.Security.Controllers;
 
 namespace TalteZa.Modules.Orders.ViewModels {
     [UIController(typeof(OrderController))]

@@ -3,7 +3,6 @@ using ELMEVEX.UI.Attributes;
 using Vendo.API.DTO.Pracownicy.Uprawnienia;
 using Allaren.Data;
 using TalteZa.Data;
-using TalteZa.Data.Logger;
 using TalteZa.Data.Settings;
 using TalteZa.Entities;
 using TalteZa.Logic;
@@ -11,6 +10,7 @@ using TalteZa.Modules.Orders.Controllers;
 using TalteZa.UI;
 using TalteZa.UI.ViewModels;
 using Allaren.Logic;
+using Allaren.UI.ViewModels;
 
 namespace TalteZa.Modules.Orders.ViewModels
 {

@@ -42,7 +42,7 @@ namespace TalteZa.Modules.Orders.ViewModels {
             Filter = new FilterVM(type);
         }
 
-        private class FilterVM : FilterVM<OrderListFilter>, IFilterWithDateTimeRange {
+        private class FilterVM : TalteZa.UI.ViewModels.FilterVM<OrderListFilter>, IFilterWithDateTimeRange {
             private EOrderType? _type;
             private FilterIntervalVM _filterIntervalVM;
 

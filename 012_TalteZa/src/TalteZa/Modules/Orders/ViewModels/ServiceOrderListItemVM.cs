@@ -8,7 +8,7 @@ namespace TalteZa.Modules.Orders.ViewModels {
 
         [DisplayName("Temat")]
         [UIListColumn]
-        [UILayout(3, 0, ColumnSpan = 4, ColumnSizeMode = ELMEVEX.UI.SizeMode.Auto)]
+        [UILayout(3, 0, ColumnSpan = 4, ColumnSizeMode = SizeMode.Auto)]
         public string Subject => Model.Subject;
 
         public ServiceOrderListItemVM(OrderListItemModel model) : base(model) {

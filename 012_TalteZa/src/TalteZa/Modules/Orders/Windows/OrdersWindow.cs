@@ -3,7 +3,6 @@ using FenraNix.UI.Design;
 using ELMEVEX.App.Windows;
 using Vendo.Core;
 using Allaren.Framework;
-using ELMEVEX.UI.Bindings;
 using TalteZa.Modules.Orders.ViewModels;
 using TalteZa.Resources;
 using Allaren.UI.Windows;

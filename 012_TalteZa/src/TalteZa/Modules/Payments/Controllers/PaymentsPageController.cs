@@ -1,17 +1,14 @@
 using ELMEVEX.Data;
-using ELMEVEX.Logic;
 using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
 using Allaren.Data.Repositories;
 using Vendo.Entities;
 using Allaren.Logic;
 using Allaren.UI;
-using Vendo.Entities.Reports;
 using TalteZa.Entities;
 using Allaren.Data;
 using TalteZa.UI.Controllers;
 using Allaren.UI.ViewModels;
-using TalteZa.Reporting.Models;
 using TalteZa.Modules.Payments.ViewModels;
 using TalteZa.Resources;
 

@@ -3,7 +3,6 @@ using Vendo.Entities;
 using TalteZa.Entities;
 using TalteZa.Modules.Payments.Controllers;
 using ELMEVEX.UI.Attributes;
-using Vendo.Entities.Reports;
 using Allaren.Collections.ObjectModel;
 using TalteZa.Resources;
 using Allaren.Logic;

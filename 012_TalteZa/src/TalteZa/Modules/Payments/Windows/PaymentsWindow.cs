@@ -5,7 +5,6 @@ using ELMEVEX.App.Windows;
 using TalteZa.Modules.Payments.ViewModels;
 using Allaren.UI.Windows;
 using Allaren.Framework;
-using ELMEVEX.UI.Bindings;
 
 
 namespace TalteZa.Modules.Payments.Windows

@@ -8,7 +8,6 @@ using TalteZa.UI.Controllers;
 using Allaren.Modules.Help.UI.ViewModels;
 using Allaren.UI;
 using Allaren.UI.ViewModels;
-using ELMEVEX.Framework;
 using ELMEVEX.UI.Attributes;
 
 namespace TalteZa.Modules.Profiles.ViewModels

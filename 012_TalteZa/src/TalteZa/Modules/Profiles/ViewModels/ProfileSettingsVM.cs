@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Linq;
 using ELMEVEX.Data;
 using ELMEVEX.Data.DB;
-using ELMEVEX.Framework;
 using Allaren.Data;
 using TalteZa.Data.Settings;
 using TalteZa.Modules.Documents.ViewModels;
@@ -16,7 +15,6 @@ using Allaren.Logic;
 using Allaren.UI;
 using Allaren.UI.ViewModels;
 using ELMEVEX.ComponentModel;
-using ELMEVEX.Device;
 using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
 
@@ -48,7 +46,7 @@ namespace TalteZa.Modules.Profiles.ViewModels
             }
         }
 
-        [UILookup(nameof(SupportedMobilePrinters), DataSourceSelectedItemMember = nameof(FocusedItem), DisplayMember = "DisplayName", ValueMember = "Id", ItemLookupType = typeof(PrintersLookup))]
+        [UILookup(nameof(SupportedMobilePrinters), DataSourceSelectedItemMember = nameof(PrintersVM.FocusedItem), DisplayMember = "DisplayName", ValueMember = "Id", ItemLookupType = typeof(PrintersLookup))]
         [UIGroup(nameof(GroupBasic))]
         [UILayout(1, 0)]
         public int? MobilePrinterId

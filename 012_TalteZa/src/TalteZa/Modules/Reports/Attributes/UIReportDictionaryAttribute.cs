@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ELMEVEX;
 using ELMEVEX.ComponentModel;
-using ELMEVEX.ComponentModel.Design;
-using ELMEVEX.IO;
 using ELMEVEX.UI.Attributes;
-using ELMEVEX.UI.Attributes.Editors;
 using ELMEVEX.Utils;
 using TalteZa.Modules.Reports.ViewModels;
 using Allaren.UI.ViewModels;
@@ -14,6 +11,7 @@ using ELMEVEX.UI.XamForms;
 using Allaren.API.DTO;
 using Allaren.API.DTO.Interfejsy;
 using TalteZa.UI.ViewModels;
+using DictionaryVM = TalteZa.UI.ViewModels.DictionaryVM;
 
 namespace TalteZa.Modules.Reports.Attributes
 {

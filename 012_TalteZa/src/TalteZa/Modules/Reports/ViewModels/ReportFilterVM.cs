@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text;
 using ELMEVEX;
 using ELMEVEX.ComponentModel;
-using ELMEVEX.Parsing;
 using ELMEVEX.Reflection;
 using ELMEVEX.UI.Attributes;
 using ELMEVEX.UI.ComponentModel;

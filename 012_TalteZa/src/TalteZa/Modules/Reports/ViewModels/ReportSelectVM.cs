@@ -5,18 +5,13 @@ using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
 using ELMEVEX.UI.ComponentModel;
 using FenraNix.UI.Design.Models;
-using ELMEVEX.UI.XamForms.Mobile.UserManagement;
 using Allaren.API.DTO;
 using Allaren.API.DTO.Interfejsy.Raporty;
 using TalteZa.Data;
 using TalteZa.Helpers;
-using TalteZa.Modules.Common.Models;
 using TalteZa.Modules.Reports.Attributes;
 using TalteZa.UI.ViewModels;
-using TalteZa.UI.Views;
-using Allaren.UI.Design.ViewModels;
 using Allaren.UI.ViewModels;
-using Allaren.Utilities;
 using ELMEVEX.UI.XamForms;
 using Allaren.Logic;
 
@@ -57,7 +52,7 @@ namespace TalteZa.Modules.Reports.ViewModels
                 ReportLookupManager.Set(Definition.Raport.Raport, Display.Keys, Display);
             }, x => true, null, display: UIActionBehavior.Dialog);
 
-            return ELMEVEX.CollectionHelper.Combine(new[] {
+            return CollectionHelper.Combine(new[] {
                 baseCommands.ToArray(),
                 new[] { new UIElementCommand { Command = clear, CommandName = clear.Name, IsPrimary = true, IsMenuElement = false }, new UIElementCommand { Command = choose, CommandName = choose.Name, IsPrimary = true, IsMenuElement = false }, new UIElementCommand { Command = enter, CommandName = enter.Name, IsPrimary = false, IsMenuElement = false } },
             }).ToArray();

@@ -52,13 +52,13 @@ namespace TalteZa.Modules.Statuses.Logic
                     {
                         vm.Refresh(newEntity);
 
-                        UIManager.ShowMessage(null, ELMEVEX.Data.DataStateType.Information, "Zmieniono status");
+                        UIManager.ShowMessage(null, DataStateType.Information, "Zmieniono status");
                     },
                     failureCallback: exception => 
                     {
                         vm.Refresh(newEntity);
 
-                        UIManager.ShowMessage(null, ELMEVEX.Data.DataStateType.Error, exception.Message);
+                        UIManager.ShowMessage(null, DataStateType.Error, exception.Message);
                     });
                 });               
             });

@@ -8,7 +8,6 @@ using Vendo.Entities;
 using TalteZa.UI.ViewModels;
 using Allaren.UI.ViewModels;
 using System.ComponentModel;
-using Allaren.UI.Resources;
 
 namespace TalteZa.Modules.Statuses.ViewModels
 {

@@ -52,7 +52,7 @@ namespace TalteZa.Modules.UserActivities.ViewModels
 
         private void WorkManager_WorkChanged(object sender, System.EventArgs e)
         {
-            ELMEVEX.UI.UIManager.Post(this, Refresh);
+            UIManager.Post(this, Refresh);
         }
 
         public override string ToString() => "Aktywność";

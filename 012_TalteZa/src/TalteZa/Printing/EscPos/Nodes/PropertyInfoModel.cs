@@ -1,7 +1,5 @@
 using System;
 using System.Diagnostics;
-using ELMEVEX.Enumarations;
-using ELMEVEX.Extensions;
 using TalteZa.Printing.XML;
 using TalteZa.Printing.XML.Nodes;
 

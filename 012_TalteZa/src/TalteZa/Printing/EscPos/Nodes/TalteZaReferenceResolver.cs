@@ -437,7 +437,7 @@ namespace TalteZa.Printing.EscPos.Nodes
 				}
 			}
 
-			return new UserFieldsCollection(values.ToDictionary(x => ELMEVEX.DataHelper.FirstNotNullOrEmpty(x.Definition.InternalName, x.Definition.Id.ToString())));
+			return new UserFieldsCollection(values.ToDictionary(x => DataHelper.FirstNotNullOrEmpty(x.Definition.InternalName, x.Definition.Id.ToString())));
 		}
 
 		private object GetAggregateUserFieldValue(AggregateUserVieldValue userField)
@@ -461,12 +461,12 @@ namespace TalteZa.Printing.EscPos.Nodes
 
 			if (valueType == PoleUzytkownikaTyp.cdnl2Typ_Date)
 			{
-				return new ValueWithFormat(ELMEVEX.DataHelper.TryParseDefault<DateTime?>(stringValue), "yyyy-MM-dd");
+				return new ValueWithFormat(DataHelper.TryParseDefault<DateTime?>(stringValue), "yyyy-MM-dd");
 			}
 
 			if (valueType == PoleUzytkownikaTyp.cdnl2Typ_DateTime)
 			{
-				return new ValueWithFormat(ELMEVEX.DataHelper.TryParseDefault<DateTime?>(stringValue), "yyyy-MM-dd hh:mm");
+				return new ValueWithFormat(DataHelper.TryParseDefault<DateTime?>(stringValue), "yyyy-MM-dd hh:mm");
 			}
 
 			if (valueType == PoleUzytkownikaTyp.cdnl2Typ_Number)
@@ -475,7 +475,7 @@ namespace TalteZa.Printing.EscPos.Nodes
 					? $"0.{"".PadRight(userField.Definition.NumberDecimalPlaces.Value, '0')}"
 					: null;
 
-				double typedValue = ELMEVEX.DataHelper.TryParseDefault<double>(stringValue);
+				double typedValue = DataHelper.TryParseDefault<double>(stringValue);
 				return format == null
 					? (object)typedValue
 					: new ValueWithFormat(typedValue, format);
@@ -483,7 +483,7 @@ namespace TalteZa.Printing.EscPos.Nodes
 
 			if (valueType == PoleUzytkownikaTyp.cdnl2Typ_Bool)
 			{
-				return ELMEVEX.DataHelper.TryParseDefault<bool?>(stringValue);
+				return DataHelper.TryParseDefault<bool?>(stringValue);
 			}
 
 			if (valueType == PoleUzytkownikaTyp.cdnl2Typ_Object)
@@ -503,7 +503,7 @@ namespace TalteZa.Printing.EscPos.Nodes
 
 			if (AllarenListManager.GetListType(userField.Definition.EObjectDataType) != null)
 			{
-				var all = ListLookupManager.Lookup(userField.Definition.EObjectDataType, new List<object> { ELMEVEX.DataHelper.TryParseDefault<int>(userField.Value) });
+				var all = ListLookupManager.Lookup(userField.Definition.EObjectDataType, new List<object> { DataHelper.TryParseDefault<int>(userField.Value) });
 				return all.FirstOrDefault()?.DisplayName;
 			}
 
@@ -517,7 +517,7 @@ namespace TalteZa.Printing.EscPos.Nodes
 				var dictionary =
 					UserFieldsLookupManager.Get(userField.Definition.EOwnerDataType.Value)
 						.Item2.FirstOrDefault(x => x.Id == userField.Definition.DictionaryId);
-				return dictionary?.Items?.FirstOrDefault(x => x.Id == ELMEVEX.DataHelper.TryParseDefault<int>(userField.Value))?.Text;
+				return dictionary?.Items?.FirstOrDefault(x => x.Id == DataHelper.TryParseDefault<int>(userField.Value))?.Text;
 			}
 
 			if (userField.Definition.EObjectDataType == TypDanychRekordu.cdnSzablon)
@@ -526,7 +526,7 @@ namespace TalteZa.Printing.EscPos.Nodes
 			}
 
 			return DbDictionaries.GetDictionaryByType(userField.Definition.EObjectDataType)?
-				.FirstOrDefault(x => x.Id == ELMEVEX.DataHelper.TryParseDefault<int>(userField.Value))
+				.FirstOrDefault(x => x.Id == DataHelper.TryParseDefault<int>(userField.Value))
 				?.Name;
 		}
 

@@ -15,7 +15,7 @@ namespace Vendo.API.DTO.Bazowe
         public TalteZa.Entities.OrderRealizationState? StanRealizacji { get; set; }
         public int? StatusID { get; set; }
         public string StatusNazwa { get; set; }
-        public string Typ { get; set; }
+        public TalteZa.Entities.EOrderType? Typ { get; set; }
         public string ZlecenieNumer { get; set; }
         public int? Klient1ID { get; set; }
     }

@@ -6,7 +6,7 @@ namespace Vendo.API.DTO.CRM
     public class KlientDTO
     {
         public AdresDTO Adres { get; set; }
-        public string AdresyEmail { get; set; }
+        public AdresEmailDTO[] AdresyEmail { get; set; }
         public bool Certyfikowany { get; set; }
         public DokumentTozsamosciDTO DokumentTozsamosci { get; set; }
         public OgolnaEksportowosc DomyslnaEksportowosc { get; set; }
@@ -50,7 +50,7 @@ namespace Vendo.API.DTO.CRM
         public KlientTyp? StatusKlienta { get; set; }
         public string StronaWWW { get; set; }
         public string Telefon { get; set; }
-        public string Telefony { get; set; }
+        public TelefonDTO[] Telefony { get; set; }
         public decimal? Upust { get; set; }
         public decimal Zadluzenie { get; set; }
     }

@@ -5,6 +5,6 @@ namespace Vendo.API.DTO.CRM
 
     public class ZdarzenieKontrolaDTO
     {
-        public RekordZNazwaDTO Kontrola { get; set; }
+        public ZdarzenieDTO Kontrola { get; set; }
     }
 }

@@ -5,8 +5,8 @@ namespace Vendo.API.DTO.CRM
 
     public class ZdarzeniePriorytetZapytanieDTO : ListaZapytanieDTO
     {
-        public int PriorytetDla { get; set; }
+        public ZdarzeniePriorytetDla PriorytetDla { get; set; }
         public ZdarzeniePriorytetTyp PriorytetTyp { get; set; }
-        public int? ZdarzeniaID { get; set; }
+        public int[] ZdarzeniaID { get; set; }
     }
 }

@@ -3,7 +3,7 @@ namespace Vendo.API.DTO.Dokumenty
     using System;
     using System.Collections.Generic;
 
-    public class DokumentZapytanieDTO : ListaZapytanieDTO
+    public class DokumentZapytanieDTO : ListaDostosowanaZapytanieDTO
     {
         public DateTime? DataDo { get; set; }
         public DateTime? DataOd { get; set; }

@@ -5,7 +5,7 @@ namespace Vendo.API.DTO.Interfejsy
 
     public class ListaDanychDTO
     {
-        public ListaDanychDaneDTO Dane { get; set; }
+        public ListaDanychWierszDTO[] Dane { get; set; }
         public string KluczKolumnaID { get; set; }
         public ListaDanychKolumnaDTO[] Kolumny { get; set; }
         public bool NaglowekWidoczny { get; set; }

@@ -10,7 +10,7 @@ namespace Vendo.API.DTO.Interfejsy
         public string ID { get; set; }
         public int Indeks { get; set; }
         public string Nazwa { get; set; }
-        public string Rozpietosc { get; set; }
+        public int Rozpietosc { get; set; }
         public WidokElementStylDTO Styl { get; set; }
         public int Szerokosc { get; set; }
         public RozmiarTyp SzerokoscTyp { get; set; }

@@ -6,6 +6,6 @@ namespace Vendo.API.DTO.Interfejsy
     public class StanDanychDTO
     {
         public string Tekst { get; set; }
-        public string Typ { get; set; }
+        public StanDanychTyp Typ { get; set; }
     }
 }

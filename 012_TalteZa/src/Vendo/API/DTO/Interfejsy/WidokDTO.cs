@@ -10,8 +10,8 @@ namespace Vendo.API.DTO.Interfejsy
         public bool CzyObslugujeSkaner { get; set; }
         public int? ElementAktywnyIndeks { get; set; }
         public WidokElementDTO[] Elementy { get; set; }
-        public string[] Komunikaty { get; set; }
-        public string Kontekst { get; set; }
+        public KomunikatDTO[] Komunikaty { get; set; }
+        public KluczWartoscDTO[] Kontekst { get; set; }
         public WidokMotywKolor MotywKolor { get; set; }
         public string Tytul { get; set; }
     }

@@ -5,8 +5,8 @@ namespace Vendo.API.DTO.Interfejsy
 
     public class WidokElementStylDTO
     {
-        public string CzcionkaKolor { get; set; }
+        public VendoColorName CzcionkaKolor { get; set; }
         public bool? CzcionkaPogrubienie { get; set; }
-        public string TloKolor { get; set; }
+        public VendoColorName TloKolor { get; set; }
     }
 }

@@ -5,6 +5,9 @@ namespace Vendo.API.DTO.Media
 
     public class PolozenieDTO
     {
-
+        public DateTime? Data { get; set; }
+        public double Dlugosc { get; set; }
+        public int ID { get; set; }
+        public double Szerokosc { get; set; }
     }
 }

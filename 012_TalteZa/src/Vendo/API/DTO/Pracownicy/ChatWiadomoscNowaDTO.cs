@@ -5,7 +5,7 @@ namespace Vendo.API.DTO.Pracownicy
 
     public class ChatWiadomoscNowaDTO
     {
-        public string IdentyfikatoryOdbiorcow { get; set; }
+        public ChatOdbiorcaWiadomosciDTO[] IdentyfikatoryOdbiorcow { get; set; }
         public int? KonwersacjaID { get; set; }
         public int? NadawcaID { get; set; }
         public PracownikGrupaZapytanieDTO[] Odbiorcy { get; set; }

@@ -8,11 +8,11 @@ namespace Vendo.API.DTO.Produkcja
         public int? ID { get; set; }
         public int LiczbaPracownikow { get; set; }
         public int? OperacjaID { get; set; }
-        public string OperacjaLp { get; set; }
+        public int? OperacjaLp { get; set; }
         public string OperacjaNazwa { get; set; }
-        public decimal StanowiskoKod { get; set; }
-        public decimal StanowiskoNazwa { get; set; }
-        public string Tpz { get; set; }
-        public string Wydajnosc { get; set; }
+        public string StanowiskoKod { get; set; }
+        public string StanowiskoNazwa { get; set; }
+        public decimal? Tpz { get; set; }
+        public decimal? Wydajnosc { get; set; }
     }
 }

@@ -6,10 +6,10 @@ namespace Allaren.API.DTO.Interfejsy.Raporty
     public class RaportMobilnyDefinicjaFiltrDTO
     {
         public ArgumentTypDTO ArgumentTyp { get; set; }
-        public string Dane { get; set; }
+        public KluczWartoscDTO[] Dane { get; set; }
         public string GrupaNazwaWyswietlana { get; set; }
         public string Nazwa { get; set; }
         public string NazwaWyswietlana { get; set; }
-        public decimal Wartosc { get; set; }
+        public string Wartosc { get; set; }
     }
 }

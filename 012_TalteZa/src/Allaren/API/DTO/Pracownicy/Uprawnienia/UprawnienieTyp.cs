@@ -111,6 +111,8 @@ namespace Allaren.API.DTO.Pracownicy.Uprawnienia
         ZleceniaLista,
         ZleceniaPlanEdycja,
         ZlecenieEdycja,
-        ZmianaStatusuNaZamowieniuSprzedazy
+        ZmianaStatusuNaZamowieniuSprzedazy,
+        ZMOPozycjaWaga,
+        ZMOZlecenieWaga
     }
 }

@@ -78,7 +78,7 @@ namespace Allaren.API.DTO.Program.TalteZa
         public bool TowaryWartosciDowolneWymianaWww { get; set; }
         public bool TrybOffline { get; set; }
         public bool TrybOnline { get; set; }
-        public string TrybPracy { get; set; }
+        public Allaren.Logic.TalteZaMode TrybPracy { get; set; }
         public int[] TypyMaili { get; set; }
         public UprawnienieDTO[] Uprawnienia { get; set; }
         public string VendoDatabaseHash { get; set; }

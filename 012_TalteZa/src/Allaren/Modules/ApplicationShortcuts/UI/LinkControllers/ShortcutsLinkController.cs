@@ -97,7 +97,7 @@ namespace Allaren.Modules.ApplicationShortcuts.UI.LinkControllers
         public async Task Reports(int id)
         {
             var parameters = new RaportDefinicjaZapytanieDTO { SzablonID = id };
-            var data = await AllarenApiManager.Services.InterfejsyRaporty.DefinicjeMobilne(parameters, null);
+            var data = await Task.Run(() => AllarenApi.InterfejsyRaporty.DefinicjeMobilne(parameters, null));
             var definition = data.FirstOrDefault();
         }
 

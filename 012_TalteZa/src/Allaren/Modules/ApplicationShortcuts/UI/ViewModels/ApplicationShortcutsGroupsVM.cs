@@ -38,7 +38,7 @@ namespace Allaren.Modules.ApplicationShortcuts.UI.ViewModels
         public override string ToString() => NetTranslationsHelper._TX("Grupy");
     }
 
-    public class ApplicationShortcutGroupListItemVM : ListItemVM<ApplicationShortcutGroupListItemModel>, Allaren.Data.Entities.Core.IEntityContainer<TalteZa.Entities.ApplicationShortcutGroup>
+    public class ApplicationShortcutGroupListItemVM : ListItemVM<ApplicationShortcutGroupListItemModel>, IEntityContainer<TalteZa.Entities.ApplicationShortcutGroup>
     {
         public override int Id => Model.Id.Value;
 

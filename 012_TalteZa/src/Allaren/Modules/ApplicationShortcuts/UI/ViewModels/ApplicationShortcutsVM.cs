@@ -57,7 +57,7 @@ namespace Allaren.Modules.ApplicationShortcuts.UI.ViewModels
         public override string ToString() => NetTranslationsHelper._TX("Ulubione");
     }
 
-    public class ApplicationShortcutListItemVM : ListItemVM, Allaren.Data.Entities.Core.IEntityContainer<ApplicationShortcut>
+    public class ApplicationShortcutListItemVM : ListItemVM, IEntityContainer<ApplicationShortcut>
     {
         private object Icon => string.IsNullOrEmpty(Model.IconName) ? null : AppIcons.GetIcon(Model.IconName);
 

@@ -1,3 +1,4 @@
+using ELMEVEX.Collections.ObjectModel;
 using LiczbyNaSlowaNET;
 using Newtonsoft.Json;
 using System;
@@ -49,7 +50,7 @@ namespace Allaren.Modules.CRM.Clients.Logic
                 RaportZadluzeniaDTO response;
                 try
                 {
-                    response = await VendoApiManager.Services.CRMKlienci.RaportZadluzenia(m_query);
+                    response = await Task.Run(() => AllarenApi.CRMKlienci.RaportZadluzenia(m_query));
                 }
                 catch(Exception)
                 {

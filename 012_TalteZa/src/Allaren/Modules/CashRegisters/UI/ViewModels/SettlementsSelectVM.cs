@@ -31,7 +31,7 @@ namespace Allaren.Modules.CashRegisters.UI.ViewModels
 
             filter.Tryb = RozrachunekTryb.Nierozliczone;
 
-            var settlements = await AllarenApiManager.Services.PlatnosciRozrachunki.Lista(filter);
+            var settlements = await Task.Run(() => AllarenApi.PlatnosciRozrachunki.Lista(filter));
 
             foreach (var settlement in settlements.Rekordy)
             {

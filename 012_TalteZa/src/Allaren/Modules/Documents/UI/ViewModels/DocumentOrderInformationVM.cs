@@ -64,9 +64,9 @@ public sealed class DocumentOrderInformationListVM : ListVM
                         query,
                         async (query, requestId) =>
                         {
-                            var r = await VendoApiManager.Services.DokumentyDokumenty.InformacjeORealizacjiZamowien(
+                            var r = await Task.Run(() => AllarenApi.DokumentyDokumenty.InformacjeORealizacjiZamowien(
                                 query,
-                                requestId);
+                                requestId));
 
                             return r.ToArray<ZamowienieInfoDTO>();
                         },

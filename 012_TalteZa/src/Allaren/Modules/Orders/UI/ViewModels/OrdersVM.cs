@@ -110,7 +110,7 @@ namespace Allaren.Modules.Orders.UI.ViewModels
                 set => SetValue(() => Model.DateRange, v => Model.DateRange = v, value);
             }
 
-            [DisplayName(_tx: "Okres wg.")]
+            [DisplayName("Okres wg.")]
             [UILayout(122)]
             public OrderDateType? DateType
             {
@@ -179,7 +179,7 @@ namespace Allaren.Modules.Orders.UI.ViewModels
             }
 
             [AllarenUIDictionary(AllarenDictionaryType.OrderType, RecordFilters = new[] { "IsActive=true" })]
-            [DisplayName(_tx: "Typ")]
+            [DisplayName("Typ")]
             [UILayout(174)]
             public int? OrderType
             {
@@ -188,7 +188,7 @@ namespace Allaren.Modules.Orders.UI.ViewModels
             }
             public bool OrderTypeCanRead => _type == null;
 
-            [DisplayName(_tx: "Typ")]
+            [DisplayName("Typ")]
             public EOrderType? EOrderType
             {
                 get => Model.EOrderType;
@@ -209,7 +209,7 @@ namespace Allaren.Modules.Orders.UI.ViewModels
 
             [UILayout(188)]
             [AllarenUIDictionary(AllarenDictionaryType.Employee)]
-            [DisplayName(_tx: "Opiekun")]
+            [DisplayName("Opiekun")]
             public int? EmployeeAttendant
             {
                 get => Model.EmployeeAttendant;
@@ -232,7 +232,7 @@ namespace Allaren.Modules.Orders.UI.ViewModels
 
             [UILayout(202)]
             [UIEnumLookup(typeof(OrdersGroupByColumns))]
-            [DisplayName(_tx: "Grupuj po")]
+            [DisplayName("Grupuj po")]
             public OrdersGroupByColumns? GroupByColumn
             {
                 get => Model.GroupByColumn;

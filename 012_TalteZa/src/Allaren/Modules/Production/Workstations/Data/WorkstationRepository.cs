@@ -20,7 +20,7 @@ namespace Allaren.Modules.Production.Workstations.Data
                                                  {
                                                      StanowiskoID = new[] { (int)key }
                                                  };
-            return WorkstationModelMapper.ReadItem((await VendoApiManager.Services.ProdukcjaTechnologie.StanowiskaLista(stanowiskoOperacjiZapytanieDTO).ConfigureAwait(false)).Rekordy.FirstOrDefault());
+            return WorkstationModelMapper.ReadItem((await Task.Run(() => AllarenApi.ProdukcjaTechnologie.StanowiskaLista(stanowiskoOperacjiZapytanieDTO)).ConfigureAwait(false)).Rekordy.FirstOrDefault());
         }
 
         public IList<TechnologyWorkstationListItem> List(WorkstationListArgs listArgs)
@@ -33,7 +33,7 @@ namespace Allaren.Modules.Production.Workstations.Data
             var workstationListArgs = args as WorkstationListArgs;
 
             return VendoApiLazyList.Create(WorkstationsQueryBuilder.GetWorkstationsListQuery(args.SearchFilter, args.Filter, workstationListArgs.TechnologyId, workstationListArgs.TechnologyOperationId, args.GetMappedPropertiesNamesForQuery<TechnologyWorkstationListItem>()),
-                                           async (dto, requestId) => await VendoApiManager.Services.ProdukcjaTechnologie.StanowiskaLista(dto, requestId).ConfigureAwait(false),
+                                           async (dto, requestId) => await Task.Run(() => AllarenApi.ProdukcjaTechnologie.StanowiskaLista(dto, requestId)).ConfigureAwait(false),
                                            WorkstationModelMapper.ReadItem);
         }
 
@@ -42,19 +42,19 @@ namespace Allaren.Modules.Production.Workstations.Data
             if (entity.IsInVendo())
             {
                 var stanowiskoOperacjiAktualizacjaDTO = WorkstationModelMapper.Update(entity);
-                await VendoApiManager.Services.ProdukcjaTechnologie.AktualizujStanowisko(stanowiskoOperacjiAktualizacjaDTO).ConfigureAwait(false);
+                await Task.Run(() => AllarenApi.ProdukcjaTechnologie.AktualizujStanowisko(stanowiskoOperacjiAktualizacjaDTO)).ConfigureAwait(false);
             }
             else
             {
                 var stanowiskoOperacjiNoweDTO = WorkstationModelMapper.Create(entity);
-                entity.Id = (await VendoApiManager.Services.ProdukcjaTechnologie.DodajStanowiskoDoOperacji(stanowiskoOperacjiNoweDTO).ConfigureAwait(false)).ID;
+                entity.Id = (await Task.Run(() => AllarenApi.ProdukcjaTechnologie.DodajStanowiskoDoOperacji(stanowiskoOperacjiNoweDTO)).ConfigureAwait(false)).ID;
             }
         }
 
         public override async Task<bool> Delete(TechnologyWorkstation entity)
         {
             var stanowiskoOperacjiAktualizacjaDTO = WorkstationModelMapper.Update(entity);
-            await VendoApiManager.Services.ProdukcjaTechnologie.UsunStanowisko(stanowiskoOperacjiAktualizacjaDTO).ConfigureAwait(false);
+            await Task.Run(() => AllarenApi.ProdukcjaTechnologie.UsunStanowisko(stanowiskoOperacjiAktualizacjaDTO)).ConfigureAwait(false);
             return true;
         }
     }

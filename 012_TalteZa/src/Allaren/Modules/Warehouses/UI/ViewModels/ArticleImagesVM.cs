@@ -1,3 +1,4 @@
+using ELMEVEX.Collections.ObjectModel;
 using System;
 using System.IO;
 using System.Linq;
@@ -49,12 +50,12 @@ namespace Allaren.Modules.Warehouses.UI.ViewModels
 
                     try
                     {
-                        var pliki = await VendoApiManager.Services.MediaPliki.PlikiObiektu(new PlikObiektuZapytanieDTO
+                        var pliki = await Task.Run(() => AllarenApi.MediaPliki.PlikiObiektu(new PlikObiektuZapytanieDTO
                         {
                             ObiektID = m_articleId,
                             ObiektTypDanych = TypDanychRekordu.Towar,
                             Znaczenie = ZnaczeniePlikow.Zdjecie
-                        });
+                        }));
                         var rowid = 0;
                         _list = pliki.Select(x => new ArticleImageVM(m_articleId, (rowid++).ToString(), x.Opis + "." + x.Rozszerzenie)).ToArray();
                     }
@@ -131,7 +132,7 @@ namespace Allaren.Modules.Warehouses.UI.ViewModels
                         Wysokosc = m_height,
                     };
 
-                    var result = await VendoApiManager.Services.MediaZdjecia.Zdjecie(request);
+                    var result = await Task.Run(() => AllarenApi.MediaZdjecia.Zdjecie(request));
                     if (!IsPdf)
                         Image = VendoAppPlatform.Current.ImageFromBase64(result.Zawartosc, result.NazwaPliku);
 

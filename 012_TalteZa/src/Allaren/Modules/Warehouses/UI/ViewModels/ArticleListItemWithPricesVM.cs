@@ -1,3 +1,4 @@
+using FenraNix.UI;
 using System.ComponentModel;
 using FenraNix.UI.Annotations;
 using Allaren.Modules.Warehouses.Data.Entities;

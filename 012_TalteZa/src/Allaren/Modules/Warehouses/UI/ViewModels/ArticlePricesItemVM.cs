@@ -1,3 +1,4 @@
+using FenraNix.UI;
 using System.ComponentModel;
 using System.Threading.Tasks;
 using FenraNix.UI.Annotations;

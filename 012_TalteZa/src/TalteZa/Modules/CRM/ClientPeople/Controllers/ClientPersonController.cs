@@ -8,13 +8,10 @@ namespace TalteZa.Modules.CRM.ClientPeople.Controllers
     using TalteZa.Modules.CRM.PhoneNumbers;
     using TalteZa.Modules.Documents.Logic;
     using TalteZa.UI.Controllers;
-    using TalteZa.UI.Editors.Commands;
     using Allaren.UI;
     using Allaren.UI.ViewModels;
     using ELMEVEX.UI;
     using ELMEVEX.UI.Attributes;
-    using Allaren.UI.UI.Commands;
-    using Allaren.UI.UI.Styles;
 
     [UINavigationMenu(nameof(Ok), nameof(Apply), nameof(Synchronize))]
     public class ClientPersonController : EntityEditableController<ClientPersonVM, ClientPerson>

@@ -4,28 +4,17 @@ using Allaren.Data;
 using TalteZa.Data;
 using TalteZa.Models.CRM;
 using ELMEVEX.UI.Attributes;
-using Allaren.UI.UI.Commands;
 using Allaren.UI.ViewModels;
 using Allaren.UI;
 using TalteZa.UI.ViewModels;
 using TalteZa.Entities;
 using TalteZa.UI.Lists;
-using TalteZa.Utilities;
 using TalteZa.UI;
 using Allaren.Entities;
 using TalteZa.Resources;
-using TalteZa.Models.Reports.Utils;
 using TalteZa.Services;
-using TalteZa.Utilities.Behaviour;
-using TalteZa.Modules.Documents.Logic.Items;
 using Allaren.Collections.ObjectModel;
-using Allaren.UI.UI.Styles;
-using TalteZa.UI.Commands;
-using TalteZa.Search.ModelProviders.CRM;
-using TalteZa.Search;
 using TalteZa.Modules.Documents.Logic;
-using ELMEVEX.UI.Commands;
-using TalteZa.Json.CRM;
 
 namespace TalteZa.Modules.CRM.ClientPeople.ViewModels
 {
@@ -65,7 +54,7 @@ namespace TalteZa.Modules.CRM.ClientPeople.ViewModels
 
         #region ClientsFilterVM
 
-        internal class ClientPeopleListFilterVM : FilterVM<ClientPeopleListFilter>
+        internal class ClientPeopleListFilterVM : TalteZa.UI.ViewModels.FilterVM<ClientPeopleListFilter>
         {
             #region ctor
 

@@ -1,35 +1,21 @@
 using Allaren.Collections.ObjectModel;
 using TalteZa.Data;
-using TalteZa.Data.Services.PersonSearch;
 using TalteZa.Entities;
-using TalteZa.Json;
-using TalteZa.Json.CRM;
 using TalteZa.Resources;
 using TalteZa.UI;
 using TalteZa.UI.Lists;
-using TalteZa.UI.Modules.Reports.Filters;
-using TalteZa.UI.Search;
 using TalteZa.UI.ViewModels;
-using TalteZa.Search;
 using TalteZa.Services;
-using TalteZa.UI.Behaviours.Collections;
 using Allaren.Logic;
 using Allaren.UI;
-using Allaren.UI.Dialogs;
 using Allaren.UI.Helpers;
-using Allaren.UI.UI.Commands;
 using Allaren.UI.ViewModels;
-using ELMEVEX.Logic.BLL.Domains.Event;
 using ELMEVEX.UI.Attributes;
 using Newtonsoft.Json;
 using System;
-using TalteZa.Modules.Commercial.Documents;
 using TalteZa.Modules.CRM.ClientPeople.Controllers;
 using TalteZa.Modules.CRM.PhoneNumbers;
 using TalteZa.Modules.CRM.EmailAddresses;
-using TalteZa.Models.Reports;
-using Allaren.UI.UI;
-using Allaren.UI.UI.Styles;
 
 namespace TalteZa.Modules.CRM.ClientPeople.ViewModels
 {

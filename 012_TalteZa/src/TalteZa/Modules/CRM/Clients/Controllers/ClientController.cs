@@ -218,14 +218,14 @@ namespace TalteZa.Modules.CRM.Clients.Controllers
         [UIBrowsable(false)]
         public void ShowLiabilitiesList(ClientVM vm)
         {
-            VendoUIManager.ShowDialog(new ClientLiabilitiesVM(contractorId: () => vm.Model.Id.Value), 
+            VendoUIManager.ShowDialog(new ClientLiabilitiesVM(clientIdProvider: () => vm.Model.Id.Value), 
                                       onCompleted: null);
         }
         public bool CanShowLiabilitiesList(ClientVM vm) => vm.Model.IsInVendo();
 
         public void ShowReceivers(ClientVM vm)
         {
-            VendoUIManager.ShowDialog(new ClientReceiversVM(contractorId: vm.Model.Id.Value), 
+            VendoUIManager.ShowDialog(new ClientReceiversVM(clientId: vm.Model.Id.Value), 
                                       onCompleted: null);
         }
         public bool CanShowReceivers(ClientVM vm) => vm.Model.IsInVendo() && AppContext.IsOnline;

@@ -45,7 +45,7 @@ namespace TalteZa.Modules.CRM.Clients.Controllers
 
                 cashRegister.Description = $"Zapłata za {string.Join(", ", vm.SelectedRows.Cast<ClientLiabialitiesItemVM>().Select(x => x.FullNumber)).TrimEnd(',')}";
 
-                var confirmed = await AllarenUIManager.ShowConfirmation(text: "Czy utworzyć dokument kasowy dla zaznaczonych dokumentów?");
+                var confirmed = await AllarenUIManager.ShowConfirmation(message: "Czy utworzyć dokument kasowy dla zaznaczonych dokumentów?");
                 if (!confirmed) return;
 
                 if (vm.SelectedRows.Cast<ClientLiabialitiesItemVM>().Count() > 1)
@@ -75,7 +75,7 @@ namespace TalteZa.Modules.CRM.Clients.Controllers
         {
             try
             {
-                var confirmed = await AllarenUIManager.ShowConfirmation(text: "Czy utworzyć dokument kasowy?");
+                var confirmed = await AllarenUIManager.ShowConfirmation(message: "Czy utworzyć dokument kasowy?");
                 if (!confirmed) return;
                 var document = ((ClientLiabialitiesItemVM)vm.FocusedItem).Model.Model;
                 var cashRegister = new CashRegister();

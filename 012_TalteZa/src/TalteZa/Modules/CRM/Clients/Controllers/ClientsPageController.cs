@@ -34,7 +34,7 @@ namespace TalteZa.Modules.CRM.Clients.Controllers
 
             return UICommandStatus.CreateAbsoluteStatus(
                 SettingsManager.Current.EnableClientsEdition
-                && AllarenPermissionManager.HasPermission(API.DTO.Pracownicy.Uprawnienia.UprawnienieTyp.RejestrKontrahentow));
+                && AllarenPermissionManager.HasPermission(UprawnienieTyp.RejestrKontrahentow));
         }
         #endregion Add
 
@@ -63,12 +63,12 @@ namespace TalteZa.Modules.CRM.Clients.Controllers
                             }
                             catch (Exception)
                             {
-                                ELMEVEX.UI.UIManager.ShowMessage(this, ELMEVEX.Data.DataStateType.Warning, $"Wystąpił błąd przy tworzeniu zdarzenia dla klienta {x.Name}");
+                                UIManager.ShowMessage(this, DataStateType.Warning, $"Wystąpił błąd przy tworzeniu zdarzenia dla klienta {x.Name}");
                             }
                         }
                     }
                     vm.Clients.SelectedRows = null;
-                    if (count > 0) ELMEVEX.UI.UIManager.ShowMessage(this, ELMEVEX.Data.DataStateType.Success, $"Dodano {count} zdarzeń");
+                    if (count > 0) UIManager.ShowMessage(this, DataStateType.Success, $"Dodano {count} zdarzeń");
                 });
             });
         }

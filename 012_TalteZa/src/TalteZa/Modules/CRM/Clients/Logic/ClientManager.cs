@@ -1,20 +1,9 @@
 using Newtonsoft.Json;
 using ELMEVEX.Data;
-using ELMEVEX.Dataflow;
-using ELMEVEX.Data.SQL;
-using ELMEVEX.Logic.DAL;
-using ELMEVEX.Logic.DAL.BO;
 using Allaren.Framework;
-using ELMEVEX.Logic.BLL.Domains.Event;
-using Lite.Repositories;
-using TalteZa.Repositories.ModelProviders.Client;
 using TalteZa.Entities;
 using Allaren.API.DTO.CRM;
-using TalteZa.Json.CRM;
-using Allaren.Json;
-using TalteZa.Json;
 using Allaren.Logic;
-using TalteZa.Structures;
 
 namespace TalteZa.Modules.CRM.Clients.Logic
 {

@@ -68,7 +68,7 @@ namespace TalteZa.Modules.CRM.Clients.ViewModels
 
 		public bool CanWrite
 		{
-			get { return !this.IsRecordBlocked && AppContext.IsOnline && Data.Settings.SettingsManager.Current.EnableClientsEdition && VendoPermissionManager.HasPermission(API.DTO.Pracownicy.Uprawnienia.UprawnienieTyp.P1153_EdycjaKartyKlienta); }
+			get { return !this.IsRecordBlocked && AppContext.IsOnline && Data.Settings.SettingsManager.Current.EnableClientsEdition && VendoPermissionManager.HasPermission(UprawnienieTyp.P1153_EdycjaKartyKlienta); }
 		}
 
 		#endregion
@@ -102,7 +102,7 @@ namespace TalteZa.Modules.CRM.Clients.ViewModels
 
 		public bool GroupSaleCanRead
 		{
-			get { return VendoPermissionManager.HasPermission(API.DTO.Pracownicy.Uprawnienia.UprawnienieTyp.P1011_WidziSekcieTransakcyjne); }
+			get { return VendoPermissionManager.HasPermission(UprawnienieTyp.P1011_WidziSekcieTransakcyjne); }
 		}
 
 		[UI.UILayout(4)]
@@ -143,7 +143,7 @@ namespace TalteZa.Modules.CRM.Clients.ViewModels
 
 		public bool CodeCanWrite
 		{
-			get { return VendoPermissionManager.HasPermission(API.DTO.Pracownicy.Uprawnienia.UprawnienieTyp.P1271_KodKlientaEdycja); }
+			get { return VendoPermissionManager.HasPermission(UprawnienieTyp.P1271_KodKlientaEdycja); }
 		}
 
 		[UI.UIGroup(nameof(GroupBasic))]
@@ -276,7 +276,7 @@ namespace TalteZa.Modules.CRM.Clients.ViewModels
 
 		[UI.UIGroup(nameof(GroupAddress))]
 		[UI.UILabel(Show = false)]
-		[UI.Data.UIMap]
+		[UI.UIMap]
 		public string Map
 		{
 			get { return _map; }
@@ -357,7 +357,7 @@ namespace TalteZa.Modules.CRM.Clients.ViewModels
 
 		public bool LiabilitiesCanRead
 		{
-			get { return VendoPermissionManager.HasPermission(API.DTO.Pracownicy.Uprawnienia.UprawnienieTyp.P1246_WystawianieDokumentowZZadluzeniemKlienta); }
+			get { return VendoPermissionManager.HasPermission(UprawnienieTyp.P1246_WystawianieDokumentowZZadluzeniemKlienta); }
 		}
 
 		[UI.UIGroup(nameof(GroupSale))]
@@ -371,7 +371,7 @@ namespace TalteZa.Modules.CRM.Clients.ViewModels
 
 		public bool LiabilitiesPlaceholderCanRead
 		{
-			get { return !VendoPermissionManager.HasPermission(API.DTO.Pracownicy.Uprawnienia.UprawnienieTyp.P1246_WystawianieDokumentowZZadluzeniemKlienta); }
+			get { return !VendoPermissionManager.HasPermission(UprawnienieTyp.P1246_WystawianieDokumentowZZadluzeniemKlienta); }
 		}
 
 		[UI.UIGroup(nameof(GroupSale))]

@@ -19,7 +19,7 @@ namespace TalteZa.Modules.CRM.Clients.ViewModels
 		[UIBrowsable(false)]
         public void Add(ClientReceiversVM vm)
         {
-			Allaren.UI.VendoUIManager.ShowDialog( new ClientVM(ClientManager.CreateNewPickUpPoint(vm.Client) ), action: x => x.WhenNotNull(vm.Refresh) );
+			VendoUIManager.ShowDialog( new ClientVM(ClientManager.CreateNewPickUpPoint(vm.Client) ), callback: x => x.WhenNotNull(vm.Refresh) );
         }
 
         public IUICommandStatus CanAdd(ClientVM vm) => UICommandStatus.CreateAbsoluteStatus(SettingsManager.Current.EnableClientsEdition && VendoPermissionManager.HasPermission(UprawnienieTyp.KlienciDataEditionClients));

@@ -95,7 +95,7 @@ namespace TalteZa.Modules.CRM.Clients.ViewModels
         {
             get
             {
-                return _artlices ?? ( _artlices = new Modules.Articles.ViewModels.ArticlesVM( null, clientIdFilter: Model.Id ) );
+                return _artlices ?? ( _artlices = new Modules.Articles.ViewModels.ArticlesVM( null, clientId: Model.Id ) );
             }
         }
 

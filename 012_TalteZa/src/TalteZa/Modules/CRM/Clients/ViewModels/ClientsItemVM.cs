@@ -4,7 +4,6 @@ using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
 using Vendo.Entities;
 using TalteZa.Entities;
-using TalteZa.Integration;
 using TalteZa.Models.CRM;
 using TalteZa.UI.Attributes;
 using TalteZa.UI.ViewModels;

@@ -59,7 +59,7 @@ namespace TalteZa.Modules.CRM.Clients.ViewModels
 					client.Surname = names.ElementAtOrDefault( 1 );
 				}
 				client.Code = client.Name.ToUpper();
-                VendoUIManager.ShowDialog<ClientVM>( new ClientVM( client ), action: __ => VendoUIManager.Close( this, true ) );
+                VendoUIManager.ShowDialog<ClientVM>( new ClientVM( client ), callback: __ => VendoUIManager.Close( this, true ) );
 
 			} );
 			

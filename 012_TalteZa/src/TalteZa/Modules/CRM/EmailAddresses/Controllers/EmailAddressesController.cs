@@ -9,7 +9,7 @@ using Vendo.API.DTO;
 
 namespace TalteZa.Modules.CRM.EmailAddresses.Controllers
 {
-    [UINavigationMenu(UINavigationMenuIcons.Add)]
+    [UINavigationMenu("Add")]
     public class EmailAddressesController : ListEntityController<TalteZa.Entities.EmailAddress>
     {
         [UIIcon(typeof(AppIcons), "Email"), UIStyle(BackgroundColor = nameof(Xamarin.Forms.Color.Green)), UIAction(ContextMember = nameof(EmailAddressesVM.Items), IsPrimary = true, Order = 0)]

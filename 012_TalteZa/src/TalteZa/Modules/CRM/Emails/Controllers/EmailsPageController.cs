@@ -9,7 +9,7 @@ using Allaren.UI.ViewModels;
 
 namespace TalteZa.Modules.CRM.Emails.Controllers
 {
-    [UINavigationMenu(UINavigationMenuIcons.Filter, UINavigationMenuIcons.Add)]
+    [UINavigationMenu("Filter", "Add")]
     public class EmailsPageController : ListAllEntityController<Lite.Entities.Event>
     {
         [UIIcon(typeof(AppIcons), "Add")]

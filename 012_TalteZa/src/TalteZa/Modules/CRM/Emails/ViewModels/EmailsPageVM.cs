@@ -1,5 +1,4 @@
 using System.Linq;
-using TalteZa.Data.Factories;
 using TalteZa.Modules.CRM.Emails.Controllers;
 using TalteZa.UI.ViewModels;
 using ELMEVEX.UI.Attributes;

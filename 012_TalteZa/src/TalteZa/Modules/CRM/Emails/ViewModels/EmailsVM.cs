@@ -52,7 +52,7 @@ namespace TalteZa.Modules.CRM.Emails.ViewModels
             }
 
             bool _periodInitialized;
-            ELMEVEX.DateTimeRange _period;
+            DateTimeRange _period;
             [UILayout(0)]
             public DateTimeRange Period
             {

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using ELMEVEX.Data;
 using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
-using ELMEVEX.UI.ViewModels;
 using Vendo.API.DTO;
 using Vendo.API.DTO.CRM;
 using Allaren.Data.Repositories;
@@ -37,7 +36,7 @@ using Vendo.API.Controllers.VendoUser.CRM;
 
 namespace TalteZa.Modules.CRM.Events.Controllers
 {
-    [UIHotMenu(uiActions: new string[] { "Add", "DeleteSelectedItems" } )]
+    [UIHotMenu(hotCommands: new string[] { "Add", "DeleteSelectedItems" } )]
     public class EventController : EntityEditableController<EventVM, Event>
     {
         #region Add
@@ -190,7 +189,7 @@ namespace TalteZa.Modules.CRM.Events.Controllers
                     UnitOfWork.Instance.EventRepository.SetPriority(vm.Model.Id.GetValueOrDefault(), vm2.Priority < 1 ? 1 : vm2.Priority, false, false);
                 });
 
-                UIManager.ShowMessage(this, DataStateType.Info, "Zapisano priorytet");
+                UIManager.ShowMessage(this, DataStateType.Information, "Zapisano priorytet");
             }
             catch (Exception ex)
             {
@@ -278,7 +277,7 @@ namespace TalteZa.Modules.CRM.Events.Controllers
                     string msg = "Rozpoczęto.";
                     if (registerLocation)
                         msg += " Rejestracja lokalizacji ...";
-                    UIManager.ShowMessage(this, DataStateType.Info, msg);
+                    UIManager.ShowMessage(this, DataStateType.Information, msg);
 
                     vm.RefreshView();
 
@@ -298,7 +297,7 @@ namespace TalteZa.Modules.CRM.Events.Controllers
                     try
                     {
                         await MapManager.RegisterLocation(vm.Model.Id.Value, TypDanychRekordu.Zdarzenie);
-                        UIManager.ShowMessage(this, DataStateType.Info, "Zapisano dane o lokalizacji.");
+                        UIManager.ShowMessage(this, DataStateType.Information, "Zapisano dane o lokalizacji.");
                     }
                     catch (Exception e)
                     {
@@ -351,7 +350,7 @@ namespace TalteZa.Modules.CRM.Events.Controllers
                     string msg = "Zakończono.";
                     if (registerLocation)
                         msg += " Rejestracja lokalizacji ...";
-                    UIManager.ShowMessage(this, DataStateType.Info, msg);
+                    UIManager.ShowMessage(this, DataStateType.Information, msg);
 
                     vm.RefreshView();
 
@@ -371,7 +370,7 @@ namespace TalteZa.Modules.CRM.Events.Controllers
                     try
                     {
                         await MapManager.RegisterLocation(vm.Model.Id.Value, TypDanychRekordu.Zdarzenie);
-                        UIManager.ShowMessage(this, DataStateType.Info, "Zapisano dane o lokalizacji.");
+                        UIManager.ShowMessage(this, DataStateType.Information, "Zapisano dane o lokalizacji.");
                     }
                     catch (Exception e)
                     {
@@ -541,7 +540,7 @@ namespace TalteZa.Modules.CRM.Events.Controllers
                         vm.Refresh(newEntity);
                     }
 
-                    UIManager.ShowMessage(this, DataStateType.Info, "Zmieniono stan wykonania");
+                    UIManager.ShowMessage(this, DataStateType.Information, "Zmieniono stan wykonania");
                 }
                 catch (Exception ex)
                 {

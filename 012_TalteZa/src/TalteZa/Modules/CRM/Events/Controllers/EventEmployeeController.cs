@@ -1,7 +1,6 @@
 using ELMEVEX;
 using ELMEVEX.UI.Attributes;
 // Allaren:
-using Allaren.Logic.Forms;
 using TalteZa.Data;
 using TalteZa.Entities;
 using TalteZa.Modules.CRM.Events.ViewModels;

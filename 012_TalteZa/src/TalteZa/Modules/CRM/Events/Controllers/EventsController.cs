@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using ELMEVEX.Data;
-using ELMEVEX.Threading;
 using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
 // Allaren:

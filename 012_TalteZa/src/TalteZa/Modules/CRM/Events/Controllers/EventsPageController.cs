@@ -97,8 +97,8 @@ namespace TalteZa.Modules.CRM.Events.Controllers
             var activeTab = vm.GetActiveList() as ViewModels.EventsVM;
             if (activeTab != null)
             {
-                Allaren.UI.VendoUIManager.ShowActionLoading(vm, () => ((Data.Repositories.IEventSummaryRepository)Data.UnitOfWork.Instance.EventRepository).GetSummary(null, activeTab.ClientIdProvider?.Invoke(), activeTab.OrderIdProvider?.Invoke(), activeTab.CurrentInterval, activeTab.SearchFilter, activeTab.Filter.Filter as Models.CRM.EventListFilter),
-                    x => Allaren.UI.VendoUIManager.ShowDialog(new ViewModels.EventSummaryVM(x)));
+                VendoUIManager.ShowActionLoading(vm, () => ((Data.Repositories.IEventSummaryRepository)Data.UnitOfWork.Instance.EventRepository).GetSummary(null, activeTab.ClientIdProvider?.Invoke(), activeTab.OrderIdProvider?.Invoke(), activeTab.CurrentInterval, activeTab.SearchFilter, activeTab.Filter.Filter as Models.CRM.EventListFilter),
+                    x => VendoUIManager.ShowDialog(new ViewModels.EventSummaryVM(x)));
             }
         }
         public IUICommandStatus CanShowSummary(ViewModels.EventsPageVM vm) => CreateStatus(AppContext.IsOnline && Allaren.Logic.ProfileManager.Instance.Api.ApiVersion >= Allaren.Data.Integration.VendoApiVersion.Version20190418);
@@ -193,7 +193,7 @@ namespace TalteZa.Modules.CRM.Events.Controllers
         #region Filter
 
         [UIAction(ImageMethod = nameof(GetImage))]
-        public override void Filter(TalteZa.UI.ViewModels.VendoPageVM vm)
+        public override void Filter(Allaren.UI.ViewModels.VendoPageVM vm)
         {
             ViewModels.EventsVM activeList = vm.GetActiveList() as ViewModels.EventsVM;
 

@@ -3,7 +3,6 @@ using ELMEVEX.Utils;
 using Allaren.API.DTO;
 using Allaren.API.DTO.CRM;
 using TalteZa.Entities;
-using TalteZa.IoC;
 using Allaren.Logic;
 
 namespace TalteZa.Modules.CRM.Events.Logic

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ELMEVEX.Threading;
 using ELMEVEX.Utils;
 using Allaren.API.DTO.CRM;
 using TalteZa.Data;

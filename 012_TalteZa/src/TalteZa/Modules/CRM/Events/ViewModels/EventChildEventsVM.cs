@@ -4,10 +4,8 @@ using Vendo.API.DTO;
 using TalteZa.Data;
 using Allaren.Collections.ObjectModel;
 using TalteZa.Entities;
-using TalteZa.Modules.Documents.DataAccess;
 using TalteZa.Modules.Documents.Logic;
 using Allaren.UI.ViewModels;
-using ELMEVEX.Entities;
 using ELMEVEX.UI.Attributes;
 
 namespace TalteZa.Modules.CRM.Events.ViewModels

@@ -2,7 +2,6 @@ using TalteZa.Models.CRM;
 using TalteZa.Modules.CRM.Events.Logic;
 using TalteZa.Resources;
 using TalteZa.UI.Models;
-using TalteZa.Utils;
 using Allaren.UI.ViewModels;
 using ELMEVEX.UI.Attributes;
 using Vendo.Entities;
@@ -22,15 +21,15 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
 
         public ELMEVEX.UI.StyleColor PrimaryColor
         {
-            get => EventHelper.GetStyleColor(Model.RealizationState, ELMEVEX.UI.UIStyleManager.PrimaryTextColor);
+            get => EventHelper.GetStyleColor(Model.RealizationState, UIStyleManager.PrimaryTextColor);
         }
         public ELMEVEX.UI.StyleColor SecondaryColor
         {
-            get => EventHelper.GetStyleColor(Model.RealizationState, ELMEVEX.UI.UIStyleManager.SecondaryTextColor);
+            get => EventHelper.GetStyleColor(Model.RealizationState, UIStyleManager.SecondaryTextColor);
         }
 
         [UIListColumn]
-        [UILayout(0, 0, RowSpan = 2, ColumnSize = 50, ColumnSizeMode = ELMEVEX.UI.SizeMode.Fixed, VerticalOptions = ELMEVEX.UI.LayoutOptions.Center)]
+        [UILayout(0, 0, RowSpan = 2, ColumnSize = 50, ColumnSizeMode = SizeMode.Fixed, VerticalOptions = LayoutOptions.Center)]
         public string OrdinalNumber
         {
             get
@@ -48,13 +47,13 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
         public string Created => Model.Created.HasValue ? $"{Model.Created:yyyy-MM-dd}" : string.Empty;
 
         [UIListColumn]
-        [UILayout(0, 2, HorizontalOptions = ELMEVEX.UI.LayoutOptions.End)]
+        [UILayout(0, 2, HorizontalOptions = LayoutOptions.End)]
         [UIStyle(ColorProperty = nameof(SecondaryColor))]
         public string EmployeeName => Model.EmployeeName;
 
         [UIListColumn]
         [UILayout(1, 1, ColumnSpan = 2)]
-        [UIStyle(ColorProperty = nameof(PrimaryColor), FontProperty = nameof(ELMEVEX.UI.UIStyleManager.BoldFont))]
+        [UIStyle(ColorProperty = nameof(PrimaryColor), FontProperty = nameof(UIStyleManager.BoldFont))]
         public string Topic => Model.Subject;
 
         [UIListColumn]

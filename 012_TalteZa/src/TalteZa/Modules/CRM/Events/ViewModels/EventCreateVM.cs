@@ -6,7 +6,7 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
     using ELMEVEX.UI.Attributes;
     using TalteZa.UI.Controllers;
 
-    [UINavigationMenu(Actions.Ok)]
+    [UINavigationMenu("Ok")]
     [UIController]
     public class EventCreateVM : TalteZaVM
     {
@@ -38,7 +38,7 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
             }
         }
 
-        [UIIcon(typeof(AppIcons), AppIcons.Ok)]
+        [UIIcon(typeof(AppIcons), nameof(AppIcons.Ok))]
         [UIAction(Behavior = UIActionBehavior.Return)]
         public void Ok()
         {

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
-using ELMEVEX.UI.Resources;
 using TalteZa.Entities;
 using TalteZa.Modules.CRM.Events.Controllers;
 using TalteZa.UI.Attributes;
@@ -19,7 +18,7 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
 
         [UILayout(0)]
         [DisplayName("Pracownik")]
-        [UIVendoDictionary(Data.DbDictionaryType.Employee, false, SupportsDbDictionarySearchFilter.FromDbType)]
+        [UIVendoDictionary(TalteZa.Data.DbDictionaryType.Employee, false, SupportsDbDictionarySearchFilter.FromDbType)]
         public int? Employee
         {
             get { return Model.EmployeeId; }
@@ -107,24 +106,24 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
                     TypeCanWrite = true;
                     RealizationStateCanWrite = true;
                 }
-                else if (eventOwnerEmployeeId == Logic.ProfileManager.Instance.Profile.VendoUserID &&
-                         model.EmployeeId == Logic.ProfileManager.Instance.Profile.VendoUserID)
+                else if (eventOwnerEmployeeId == Allaren.Logic.ProfileManager.Instance.Profile.VendoUserID &&
+                         model.EmployeeId == Allaren.Logic.ProfileManager.Instance.Profile.VendoUserID)
                 {
                     InstructionCanWrite = false;
                     DescriptionCanWrite = false;
                     TypeCanWrite = false;
                     RealizationStateCanWrite = false;
                 }
-                else if (eventOwnerEmployeeId == Logic.ProfileManager.Instance.Profile.VendoUserID &&
-                         model.EmployeeId != Logic.ProfileManager.Instance.Profile.VendoUserID)
+                else if (eventOwnerEmployeeId == Allaren.Logic.ProfileManager.Instance.Profile.VendoUserID &&
+                         model.EmployeeId != Allaren.Logic.ProfileManager.Instance.Profile.VendoUserID)
                 {
                     InstructionCanWrite = true;
                     DescriptionCanWrite = true;
                     TypeCanWrite = true;
                     RealizationStateCanWrite = false;
                 }
-                else if (eventOwnerEmployeeId != Logic.ProfileManager.Instance.Profile.VendoUserID &&
-                         model.EmployeeId == Logic.ProfileManager.Instance.Profile.VendoUserID)
+                else if (eventOwnerEmployeeId != Allaren.Logic.ProfileManager.Instance.Profile.VendoUserID &&
+                         model.EmployeeId == Allaren.Logic.ProfileManager.Instance.Profile.VendoUserID)
                 {
                     InstructionCanWrite = false;
                     DescriptionCanWrite = true;

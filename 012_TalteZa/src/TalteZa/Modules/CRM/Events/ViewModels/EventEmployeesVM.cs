@@ -9,7 +9,6 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
     using Allaren.UI.ViewModels;
     using ELMEVEX.UI.Attributes;
     using Allaren.Collections.ObjectModel;
-    using Allaren.Data.Filtering;
     using Allaren.UI;
     using ELMEVEX.UI;
 

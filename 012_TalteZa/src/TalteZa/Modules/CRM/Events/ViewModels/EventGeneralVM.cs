@@ -18,6 +18,8 @@ using Allaren.UI.ViewModels;
 using Allaren.API.DTO;
 using Allaren.API.DTO.Pracownicy.Uprawnienia;
 using Allaren.Logic;
+using DictionaryVM = TalteZa.UI.ViewModels.DictionaryVM;
+using UIAllarenDictionaryAttribute = TalteZa.UI.Attributes.UIVendoDictionaryAttribute;
 
 namespace TalteZa.Modules.CRM.Events.ViewModels
 {
@@ -138,7 +140,7 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
                 {
                     if (Contractor.HasValue)
                     {
-                        _clientPeople = Data.UnitOfWork.Instance.ClientPersonRepository.GetClientPersonList(Contractor.Value, new ClientPeopleListFilter { ActiveOnly = true }).ToList();
+                        _clientPeople = TalteZa.Data.UnitOfWork.Instance.ClientPersonRepository.GetClientPersonList(Contractor.Value, new ClientPeopleListFilter { ActiveOnly = true }).ToList();
                         foreach (var person in _clientPeople)
                         {
                             ListLookupManager.Set(TypDanychRekordu.KontaktOsoba, person.Id, new ClientPerson { Surname = person.Surname, Forename = person.Forename }.ToString());
@@ -165,11 +167,11 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
 
         [UIGroup(nameof(GroupBasic))]
         [UILayout(3, 0)]
-        [UIAllarenDictionary(TalteZa.Data.DbDictionaryType.Employee, isEditable: false)]
+        [UIAllarenDictionary(TalteZa.Data.DbDictionaryType.Employee)]
         public int? Creator => Model.CreatorId;
 
         [UIGroup(nameof(GroupBasic))]
-        [UILayout(1, 1, ColumnSizeMode = ELMEVEX.UI.SizeMode.Small)]
+        [UILayout(1, 1, ColumnSizeMode = SizeMode.Small)]
         public DateTime Start
         {
             get => Model.Start.GetValueOrDefault();
@@ -238,7 +240,7 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
         [UIGroup(nameof(GroupBasic))]
         [UILayout(7, 0, ColumnSpan = 2)]
         [UIListEditor(AllarenListType.Orders, AllowNull = true)]
-        [UILabel(LinkCommandName = nameof(OrderLinkCommand))]
+        [UILabel(LinkCommandName = nameof(Controllers.EventController.OrderLinkCommand))]
         public int? Order
         {
             get => Model.OrderId;
@@ -376,7 +378,7 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
             var firstError = validator.Errors.FirstOrDefault();
             if (firstError != null)
             {
-                UIManager.ShowMessage(this, ELMEVEX.Data.DataStateType.Error, firstError.Item2);
+                UIManager.ShowMessage(this, DataStateType.Error, firstError.Item2);
                 ActiveMember = firstError.Item1;
 
                 if (modelState != null)

@@ -1,4 +1,3 @@
-using TalteZa.Modules.Gps.Logic;
 using Vendo.API.DTO;
 using TalteZa.Modules.Gps.ViewModels;
 using TalteZa.Entities;

@@ -1,16 +1,11 @@
 using TalteZa.Data;
-using TalteZa.Extensions;
-using TalteZa.Modules.Gps.Logic;
 using TalteZa.Modules.Gps.ViewModels;
-using TalteZa.Utils;
-using Vendo.LocationManager;
 using Allaren.UI.ViewModels;
 using System;
 using System.Linq;
 using ELMEVEX.UI;
 using TalteZa.Resources;
 using TalteZa.UI.Models;
-using TalteZa.Modules.CRM.Models;
 using TalteZa.Models.Gps;
 using TalteZa.Entities;
 
@@ -30,7 +25,7 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
             DataBound -= EventGpsHistoryMapVM_DataBound;
             if (!Elements.Any(x => x is GpsHistoryMapItemVM))
             {
-                UIManager.ShowMessage(this, ELMEVEX.Data.DataStateType.Warning, "Nie zarejestrowano żadnych prac", null);
+                UIManager.ShowMessage(this, DataStateType.Warning, "Nie zarejestrowano żadnych prac", null);
             }
         }
     }

@@ -1,7 +1,6 @@
 using ELMEVEX.ComponentModel;
 using TalteZa.Models.CRM;
 using ELMEVEX.UI.Attributes;
-using ELMEVEX.Collections.Generic;
 using TalteZa.Resources;
 using ELMEVEX.Utils;
 

@@ -2,28 +2,19 @@ using System;
 
 using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
-using ELMEVEX.UI.Layouts;
-using ELMEVEX.UI.ViewModels.Commands;
 
 using Allaren.API.DTO.CRM;
-using Allaren.API.TEM;
-using Allaren.API.TEM.Responses;
 using TalteZa.Data;
-using TalteZa.Models.ZadaniaNarzedziowe;
 using TalteZa.Modules.CRM.Events.Controllers;
 using TalteZa.Modules.CRM.Events.Data;
 using TalteZa.Modules.Documents.ViewModels;
 using TalteZa.Modules.Media;
 using TalteZa.Resources;
 using TalteZa.UI.ViewModels;
-using TalteZa.UI.ViewModels.Commands;
-using TalteZa.UI.Views.Commands;
 using Allaren.Logic;
 using Allaren.UI.ViewModels;
 using System.Resources;
-using TalteZa.UI.Views.Commands.Server;
 using System.Collections.Generic;
-using TalteZa.UI.ViewModels.Items;
 using TalteZa.Entities;
 using TalteZa.Models;
 
@@ -43,13 +34,13 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
         public string GroupTabsActiveTab { get; set; }
 
 
-        [UIGroup(groupName: nameof(GroupTabs), isTab: true)]
+        [UIGroup(groupName: nameof(GroupTabs))]
         [UILayout(order: 0)]
         [UIIcon(typeof(AppIcons), nameof(AppIcons.ThList))]
         public string GroupGeneral => Resources.Names.General;
 
 
-        [UIGroup(groupName: nameof(GroupTabs), isTab: true)]
+        [UIGroup(groupName: nameof(GroupTabs))]
         [UILayout(order: 1)]
         [UIIcon(typeof(AppIcons), nameof(AppIcons.Tasks))]
         public string GroupChildEvents => Resources.Names.Events;
@@ -58,7 +49,7 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
                                                this.Model.OrderId != null && this.Model.IsInOrderStructure;
 
 
-        [UIGroup(groupName: nameof(GroupTabs), isTab: true)]
+        [UIGroup(groupName: nameof(GroupTabs))]
         [UILayout(order: 2)]
         [UIIcon(typeof(AppIcons), nameof(AppIcons.Clipboard))]
         public string GroupAttachmentsAndObjectFiles => Resources.Names.Attachments;
@@ -66,7 +57,7 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
         public bool GroupAttachmentsAndObjectFilesCanRead => this.Model.IsCreated();
 
 
-        [UIGroup(groupName: nameof(GroupTabs), isTab: true)]
+        [UIGroup(groupName: nameof(GroupTabs))]
         [UILayout(order: 3)]
         [UIIcon(typeof(AppIcons), nameof(AppIcons.Email))]
         public string GroupEmail => Resources.Names.Email;
@@ -74,7 +65,7 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
         public bool GroupEmailCanRead => this.Model.IsCreated() && this.Model.MailId != null;
 
 
-        [UIGroup(groupName: nameof(GroupTabs), isTab: true)]
+        [UIGroup(groupName: nameof(GroupTabs))]
         [UILayout(order: 4)]
         [UIIcon(typeof(AppIcons), nameof(AppIcons.Paperclip))]
         public string GroupEmailAttachments => Resources.Names.EventVM_GroupEmailAttachments_Zalaczniki_Email;
@@ -82,14 +73,14 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
         public bool GroupEmailAttachmentsCanRead => this.Model.IsCreated() && this.Model.MailId != null;
 
 
-        [UIGroup(groupName: nameof(GroupTabs), isTab: true)]
+        [UIGroup(groupName: nameof(GroupTabs))]
         [UILayout(order: 5)]
         public string GroupEmployees => Resources.Names.Employees;
 
         public bool GroupEmployeesCanRead => AppContext.IsOnline && this.Model.IsCreated();
 
 
-        [UIGroup(groupName: nameof(GroupTabs), isTab: true)]
+        [UIGroup(groupName: nameof(GroupTabs))]
         [UILayout(order: 6)]
         public string GroupDocuments => Resources.Names.Documents;
 

@@ -1,5 +1,4 @@
 using TalteZa.Modules.CRM.Events.Controllers;
-using TalteZa.Modules.Realizations.Events.ViewModels;
 using TalteZa.Resources;
 using TalteZa.UI;
 using TalteZa.UI.ViewModels;
@@ -8,7 +7,6 @@ using ELMEVEX.UI.Attributes;
 using TalteZa.Data.Settings;
 using Allaren.Logic;
 using TalteZa.Data;
-using TalteZa.Modules.Realizations.Persistent.Logic;
 
 namespace TalteZa.Modules.CRM.Events.ViewModels
 {

@@ -5,13 +5,9 @@ using TalteZa.Modules.CRM.Events.Controllers;
 using TalteZa.Modules.CRM.Events.Data;
 using TalteZa.Resources;
 using TalteZa.UI.ViewModels;
-using TalteZa.UI.ViewModels.Commands;
 using TalteZa.Modules.Media;
-using TalteZa.UI.Views;
-using TalteZa.UI.Views.Components;
 using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
-using ELMEVEX.UI.Layouts;
 using Allaren.API.DTO;
 using TalteZa.Entities;
 
@@ -53,7 +49,7 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
         #region UI - Item
 
         [UIListColumn]
-        [UILayout(row: 0, columnStart: 0, ColumnSpan = 3)]
+        [UILayout(row: 0, column: 0, ColumnSpan = 3)]
         [UIStyle(ColorProperty = nameof(AppColors.SecondaryColor))]
         public virtual string Header
         {
@@ -74,37 +70,37 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
 
 
         [UIListColumn]
-        [UILayout(row: 1, columnStart: 0, ColumnSizeMode = SizeMode.Content, ColumnSize = 43)]
+        [UILayout(row: 1, column: 0, ColumnSizeMode = SizeMode.Content, ColumnSize = 43)]
         [UIStyle(ColorProperty = nameof(AppColors.SecondaryColor))]
         public string Start => Model.Start.ToString("HH:mm");
 
-        [UILayout(row: 1, columnStart: 1, HorizontalOptions = LayoutOptions.Center, ColumnSizeMode = SizeMode.Content, ColumnSize = 16)]
+        [UILayout(row: 1, column: 1, HorizontalOptions = LayoutOptions.Center, ColumnSizeMode = SizeMode.Content, ColumnSize = 16)]
         [UIStyle(ColorProperty = nameof(AppColors.SecondaryColor))]
         public string Separator1 => "|";
 
         [UIListColumn]
-        [UILayout(row: 1, columnStart: 2, ColumnSizeMode = SizeMode.AutoSize)]
+        [UILayout(row: 1, column: 2, ColumnSizeMode = SizeMode.AutoSize)]
         [UIStyle(FontProperty = nameof(AppFonts.BoldFont), ColorProperty = nameof(AppColors.PrimaryColor))]
         public string Subject => Model.Subject;
 
 
         [UIListColumn]
-        [UILayout(row: 2, columnStart: 0, ColumnSizeMode = SizeMode.Content, ColumnSize = 43)]
+        [UILayout(row: 2, column: 0, ColumnSizeMode = SizeMode.Content, ColumnSize = 43)]
         [UIStyle(ColorProperty = nameof(AppColors.SecondaryColor))]
         public string End => Model.End.ToString("HH:mm");
 
-        [UILayout(row: 2, columnStart: 1, HorizontalOptions = LayoutOptions.Center, ColumnSizeMode = SizeMode.Content, ColumnSize = 16)]
+        [UILayout(row: 2, column: 1, HorizontalOptions = LayoutOptions.Center, ColumnSizeMode = SizeMode.Content, ColumnSize = 16)]
         [UIStyle(ColorProperty = nameof(AppColors.SecondaryColor))]
         public string Separator2 => "|";
 
         [UIListColumn]
-        [UILayout(row: 2, columnStart: 2, ColumnSizeMode = SizeMode.AutoSize)]
+        [UILayout(row: 2, column: 2, ColumnSizeMode = SizeMode.AutoSize)]
         [UIStyle(ColorProperty = nameof(AppColors.SecondaryColor))]
         public string ClientName => Model.ClientName;
 
 
         [UIListColumn]
-        [UILayout(row: 3, columnStart: 0, ColumnSpan = 3)]
+        [UILayout(row: 3, column: 0, ColumnSpan = 3)]
         [UIStyle(ColorProperty = nameof(AppColors.SecondaryColor))]
         public string Description => Model.Description;
 
@@ -140,7 +136,7 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
         #region UI - Item
 
         [UIListColumn]
-        [UILayout(row: 0, columnStart: 0, RowSpan = 3, ColumnSizeMode = SizeMode.Content, ColumnSize = 43, VerticalOptions = LayoutOptions.Center)]
+        [UILayout(row: 0, column: 0, RowSpan = 3, ColumnSizeMode = SizeMode.Content, ColumnSize = 43, VerticalOptions = LayoutOptions.Center)]
         [UIStyle(Font = "@headline", ColorProperty = nameof(AppColors.SecondaryColor))]
         public string Priority
         {
@@ -156,24 +152,24 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
         }
 
         [UIListColumn]
-        [UILayout(row: 0, columnStart: 1)]
+        [UILayout(row: 0, column: 1)]
         [UIStyle(ColorProperty = nameof(AppColors.SecondaryColor))]
         public DateTime Start => Model.Start;
 
         [UIListColumn]
-        [UILayout(row: 0, columnStart: 2, HorizontalOptions = LayoutOptions.End)]
+        [UILayout(row: 0, column: 2, HorizontalOptions = LayoutOptions.End)]
         [UIStyle(ColorProperty = nameof(AppColors.SecondaryColor))]
         public string Client => Model.ClientName;
 
 
         [UIListColumn]
-        [UILayout(row: 1, columnStart: 1, ColumnSpan = 2)]
+        [UILayout(row: 1, column: 1, ColumnSpan = 2)]
         [UIStyle(FontProperty = nameof(AppFonts.BoldFont), ColorProperty = nameof(AppColors.SecondaryColor))]
         public string Subject => Model.Subject;
 
 
         [UIListColumn]
-        [UILayout(row: 2, columnStart: 1, ColumnSpan = 2)]
+        [UILayout(row: 2, column: 1, ColumnSpan = 2)]
         [UIStyle(ColorProperty = nameof(AppColors.SecondaryColor))]
         public string Description => Model.Description;
 

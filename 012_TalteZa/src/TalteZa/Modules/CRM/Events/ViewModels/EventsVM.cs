@@ -14,15 +14,13 @@ using TalteZa.UI.Lookups;
 namespace TalteZa.Modules.CRM.Events.ViewModels
 {
 	using Entities;
-	using Data;
-	using API.DTO.CRM;
-	using API.DTO;
+	using TalteZa.Data;
+	using Vendo.API.DTO.CRM;
+	using Vendo.API.DTO;
 	using Models.CRM;
 	using System.Composition;
-	using TalteZa.Modules.Documents.Controllers.Interfaces;
 	using Resources;
 	using Allaren.Collections.ObjectModel;
-	using TalteZa.Modules.Documents.Logic.Filters;
 	using TalteZa.UI.Attributes;
 	using UI.ViewModels;
 	using Modules.CRM.Events.Controllers;
@@ -309,7 +307,7 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
 			[UILookup(nameof(GroupByColumns), DataSourceSelectedItemMember = nameof(FocusedItem), ValueMember = "Key", DisplayMember = "Display", ItemLookupType = typeof(EnumLookup<EventsGroupByColumn>))]
 			public EventsGroupByColumn? GroupByColumn { get => Model.GroupByColumn; set => SetValue(() => Model.GroupByColumn, x => Model.GroupByColumn = x, value); }
 			public bool GroupByColumnCanRead => Model.IsCalendarView;
-			public EnumDictionaryVM GroupByColumns => new EnumDictionaryVM(typeof(EventsGroupByColumn), true, excludedValues: ExcludedGroupByColumns?.Cast<object>());
+			public EnumDictionaryVM GroupByColumns => new EnumDictionaryVM(typeof(EventsGroupByColumn), true, excludeItems: ExcludedGroupByColumns?.Cast<object>());
 
 
 

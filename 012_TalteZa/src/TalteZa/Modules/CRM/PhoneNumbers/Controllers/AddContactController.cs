@@ -10,11 +10,11 @@ namespace TalteZa.Modules.CRM.PhoneNumbers.Controllers
     using Allaren.Framework;
     using Allaren.UI;
 
-    [UINavigationMenu(Actions.Save)]
+    [UINavigationMenu("Save")]
     public class AddContactController : TalteZaBaseController
     {
         [UIAction(Behavior = UIActionBehavior.Default)]
-        [UIIcon(typeof(AppIcons), AppIcons.Ok)]
+        [UIIcon(typeof(AppIcons), nameof(AppIcons.Ok))]
         public async void Save(AddContactVM vm)
         {
             try

@@ -11,10 +11,10 @@ namespace TalteZa.Modules.CRM.PhoneNumbers.Controllers
     using Allaren.UI;
     using Vendo.API.DTO;
 
-    [UINavigationMenu(Actions.Add)]
+    [UINavigationMenu("Add")]
     public class PhoneNumbersController : ListEntityController<PhoneNumber>
     {
-        [UIIcon(typeof(AppIcons), AppIcons.Call)]
+        [UIIcon(typeof(AppIcons), nameof(AppIcons.Call))]
         [UIStyle(BackgroundColor = "Green")]
         [UIAction(ContextMember = "Items", IsPrimary = true, Order = 0)]
         public void Call(PhoneNumbersVM vm)
@@ -23,7 +23,7 @@ namespace TalteZa.Modules.CRM.PhoneNumbers.Controllers
             CommunicationManager.Call(item.Model.Id, (TypDanychRekordu)item.Model.Model.ConnectedObjectDataType, item.Model.Model.Number);
         }
 
-        [UIIcon(typeof(AppIcons), AppIcons.Sms)]
+        [UIIcon(typeof(AppIcons), nameof(AppIcons.Sms))]
         [UIStyle(BackgroundColor = "Orange")]
         [UIAction(ContextMember = "Items", IsPrimary = true, Order = 1)]
         public void Text(PhoneNumbersVM vm)
@@ -32,7 +32,7 @@ namespace TalteZa.Modules.CRM.PhoneNumbers.Controllers
             CommunicationManager.SendSms(item.Model.Id, (TypDanychRekordu)item.Model.Model.ConnectedObjectDataType, item.Model.Model.Number);
         }
 
-        [UIIcon(typeof(AppIcons), AppIcons.Add)]
+        [UIIcon(typeof(AppIcons), nameof(AppIcons.Add))]
         public void Add(ListVM model)
         {
             var vm = model as PhoneNumbersVM;

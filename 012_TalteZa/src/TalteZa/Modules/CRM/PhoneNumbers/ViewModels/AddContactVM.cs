@@ -10,7 +10,6 @@ using Allaren.UI;
 using System.Collections.Generic;
 using TalteZa.Data.Repositories;
 using TalteZa.UI.Controllers;
-using Vendo.Utilities;
 using TalteZa.UI.ViewModels;
 
 namespace TalteZa.Modules.CRM.PhoneNumbers.ViewModels

@@ -1,6 +1,7 @@
 using System;
 using ELMEVEX.UI.Attributes;
 using Allaren.Data.Repositories;
+using TalteZa.Data;
 using TalteZa.Data.Repositories;
 using TalteZa.Entities;
 using TalteZa.Modules.CRM.Questionnaires.ViewModels;

@@ -6,7 +6,7 @@ namespace Vendo.API.DTO.Interfejsy.Raporty
     public class RaportMobilnyDefinicjaWidokDTO
     {
         public WidokElementDTO[] Elementy { get; set; }
-        public string[] Kolumny { get; set; }
-        public string[] Wiersze { get; set; }
+        public RaportMobilnyDefinicjaWidokPolozenieDTO[] Kolumny { get; set; }
+        public RaportMobilnyDefinicjaWidokPolozenieDTO[] Wiersze { get; set; }
     }
 }

@@ -5,6 +5,6 @@ namespace Vendo.API.DTO.Interfejsy.Raporty
 
     public class RaportZapytanieDTO : ListaZapytanieDTO
     {
-        public string Typ { get; set; }
+        public RaportTyp? Typ { get; set; }
     }
 }

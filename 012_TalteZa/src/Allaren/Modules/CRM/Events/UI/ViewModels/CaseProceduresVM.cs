@@ -1,3 +1,4 @@
+using ELMEVEX;
 using System;
 using System.Threading.Tasks;
 using FenraNix.UI;
@@ -55,7 +56,7 @@ public sealed class CaseProceduresVM : ListVM
 
             await AllarenUIManager.ShowProgressWindowAsync(this, NetTranslationsHelper._TX("Tworzenie zdarzenia według procedury sprawy..."), async () =>
             {
-                var model = await AllarenApiManager.Services.CRMZdarzenia.DodajWedlugProcedury(new ZdarzenieWedlugProceduryNoweDTO
+                var model = await Task.Run(() => AllarenApi.CRMZdarzenia.DodajWedlugProcedury(new ZdarzenieWedlugProceduryNoweDTO
                 {
                     ProceduraSprawyID = item.Model.Id
                     , Wlasciciel = new PracownikLubGrupa
@@ -64,7 +65,7 @@ public sealed class CaseProceduresVM : ListVM
                     }
                     , DataCzasRozpoczecia = interval?.Start
                     , DataCzasZakonczenia = interval?.End
-                });
+                }));
 
                 eventId = model.ID;
             });

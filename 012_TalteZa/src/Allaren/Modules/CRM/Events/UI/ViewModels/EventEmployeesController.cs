@@ -87,7 +87,7 @@ namespace Allaren.Modules.CRM.Events.UI.ViewModels
             await VendoUIManager.ShowProgressWindowAsync(this, NetTranslationsHelper._TX("Usuwanie"), async () =>
             {
                 foreach (var i in employees)
-                    await VendoApiManager.Services.CRMZdarzenia.UsunPodzdarzenie(vm.Context.Model.Id.Value, (await i.Model.GetModel()).EmployeeId.Value);
+                    await Task.Run(async () => AllarenApi.CRMZdarzenia.UsunPodzdarzenie(vm.Context.Model.Id.Value, (await i.Model.GetModel()).EmployeeId.Value));
             });
 
             vm.Context?.RefreshEventEmployes();

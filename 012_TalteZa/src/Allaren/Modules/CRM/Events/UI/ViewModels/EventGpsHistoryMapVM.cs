@@ -27,7 +27,7 @@ namespace Allaren.Modules.CRM.Events.UI.ViewModels
         {
             DataBound -= EventGpsHistoryMapVM_DataBound;
             if (!Elements.Any(x => x is GpsHistoryMapItemVM))
-                Allaren.UI.VendoUIManager.ShowMessage(this, DataStateType.Error, "Nie zarejestrowano żadnych prac");
+                VendoUIManager.ShowMessage(this, DataStateType.Error, "Nie zarejestrowano żadnych prac");
         }
     }
 }

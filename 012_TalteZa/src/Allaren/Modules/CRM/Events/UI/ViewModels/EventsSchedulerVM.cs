@@ -1,3 +1,4 @@
+using ELMEVEX;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -10,22 +10,23 @@ using Allaren.UI;
 using Allaren.UI.Windows;
 using Allaren.UI.Windows.Groups;
 using Allaren.Utils;
+using ELMEVEX.App.Windows;
 
 namespace Allaren.Modules.CRM.Events.UI.Windows
 {
     [Export(typeof(IAppWindowCustomProvider))]
     public class OtherEventsWindowProvider : IAppWindowCustomProvider
     {
-        public IList<IVendoAppPage> GetIdentities()
+        public IList<AppWindowIdentity> GetIdentities()
         {
             if (!VendoPermissionManager.CanAccessEventsPages)
-                return Array.Empty<IVendoAppPage>();
+                return Array.Empty<AppWindowIdentity>();
 
             return VendoSettingsManager.Current.SupportedEventsSettings.Where(x => VendoPermissionManager.HasPermission(API.DTO.Pracownicy.Uprawnienia.UprawnienieTyp.ZdarzeniaOdczyt, x.EventKind) && x.Kind.HasSeparateWindow && !x.Kind.IsMail)
                 .Select(x => new { x.EventKind, Caption = DataHelper.FirstNotNullOrEmpty(x.Kind.WindowName, x.Kind.Name, x.Kind.Code), IconName = x.Kind.IconName })
                 .OrderBy(x => x.Caption)
                 .Select((x, i) => new OtherEventWindowDefinition(x.EventKind.Kind, x.Caption, 35 + i, x.IconName))
-                .Cast<IVendoAppPage>()
+                .Select(x => new AppWindowIdentity(x, null, Guid.Empty))
                 .ToList();
         }
     }

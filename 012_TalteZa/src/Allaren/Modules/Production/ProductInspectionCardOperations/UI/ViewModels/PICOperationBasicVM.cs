@@ -29,7 +29,7 @@ public class PICOperationBasicVM : LogicEntityGeneralElementVM<PICOperation>
 
     [UIGroup(nameof(HeaderGroup), true)]
     [UILayout(row: 0, column: 0)]
-    [UILabel(visible: false)]
+    [UILabel(false)]
     public string HeaderGroup => "Nagłówek";
 
     [UILayout(row: 0, column: 0)]
@@ -51,7 +51,7 @@ public class PICOperationBasicVM : LogicEntityGeneralElementVM<PICOperation>
 
     [UIGroup(nameof(GroupDetails1), true)]
     [UILayout(row: 1, column: 0)]
-    [UILabel(visible: false)]
+    [UILabel(false)]
     public string GroupDetails1 => "Details1";
 
     [UILayout(row: 0, column: 0, ColumnSpan = 2)]
@@ -67,7 +67,7 @@ public class PICOperationBasicVM : LogicEntityGeneralElementVM<PICOperation>
     }
 
     [UILayout(row: 1, column: 0, ColumnSpan = 2)]
-    [UIString(type: UIStringType.Editor, minLines: 3, maxLines: 12)]
+    [UIString(UIStringType.Editor, 3, 12)]
     [UIGroup(nameof(GroupDetails1))]
     public string? Opis
     {
@@ -114,7 +114,7 @@ public class PICOperationBasicVM : LogicEntityGeneralElementVM<PICOperation>
 
     [UILayout(row: 3, column: 0)]
     [UIGroup(nameof(GroupDetails1))]
-    [UILabel(visible: false)]
+    [UILabel(false)]
     public string IloscOper => "Ilość op. (Licznik/Mianownik)";
 
     [UILayout(row: 3, column: 0)]

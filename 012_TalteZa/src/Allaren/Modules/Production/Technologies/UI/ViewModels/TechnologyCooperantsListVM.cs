@@ -1,3 +1,4 @@
+using Allaren.UI.ViewModels;
 using System.Threading.Tasks;
 using FenraNix.UI.Annotations;
 using Allaren.Collections.ObjectModel;

@@ -1,4 +1,4 @@
-namespace Vendo.API.DTO.CRM
+namespace Allaren.API.DTO.CRM
 {
     using System;
     using System.Collections.Generic;

@@ -1,4 +1,4 @@
-namespace Vendo.API.DTO.Platnosci
+namespace Allaren.API.DTO.Platnosci
 {
     using System;
     using System.Collections.Generic;

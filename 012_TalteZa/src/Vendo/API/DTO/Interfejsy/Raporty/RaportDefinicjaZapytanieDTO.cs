@@ -1,4 +1,4 @@
-namespace Allaren.API.DTO.Interfejsy.Raporty
+namespace Vendo.API.DTO.Interfejsy.Raporty
 {
     using System;
     using System.Collections.Generic;

@@ -1,0 +1,7 @@
+using Allaren.UI.Controllers;
+
+namespace Allaren.Modules.Production.ProductInspectionCards.UI.Controllers;
+
+public class ProductInspectionCardController : VendoBaseController
+{
+}

@@ -1,0 +1,25 @@
+using System.ComponentModel;
+using System.Threading.Tasks;
+using FenraNix.UI;
+using FenraNix.UI.Annotations;
+using Allaren.Data;
+using Allaren.Modules.Production.ProductInspectionCards.Data.Repositories;
+using Allaren.UI.Controllers;
+
+namespace Allaren.Modules.Production.ProductInspectionCards.UI.ViewModels
+{
+    public class PICOperationController : VendoBaseController
+    {
+        [UIInject]
+        public ProductInspectionCardOperationVM VM { get; set; }
+
+        [UICommand(UICommandSection.Dialog, default(UIKey), 10, Color = "Green"), DisplayName("Zapisz"), UIIcon(typeof(AppIcons), nameof(AppIcons.Save))]
+        public async Task<IUICommandResult> Save()
+        {
+            await VendoUnitOfWork.Instance.GetRepository<IPICOperationRepository>().Upsert(VM.Model);
+            return UICommand.RequestClose(true);
+        }
+
+        public IUICommandStatus CanSave() => CreateStatus(VM?.CanWrite == true);
+    }
+}

@@ -1,0 +1,8 @@
+using Allaren.UI.Controllers;
+
+namespace Allaren.Modules.Production.ProductInspectionCards.UI.ViewModels
+{
+	public class ProductInspectionCardsController : ListController
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using Allaren.UI.Controllers;
+
+namespace Allaren.Modules.Production.Technologies.UI.ViewModels
+{
+	public class TechnologyMaterialsListController : ListController
+	{
+	}
+}

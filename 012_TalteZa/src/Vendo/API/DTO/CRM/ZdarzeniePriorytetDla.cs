@@ -1,0 +1,11 @@
+namespace Vendo.API.DTO.CRM
+{
+    using System;
+    using System.Collections.Generic;
+
+    public enum ZdarzeniePriorytetDla
+    {
+        Zdarzenie,
+        Sprawa
+    }
+}

@@ -1,0 +1,10 @@
+namespace Vendo.API.DTO.Interfejsy.Raporty
+{
+    using System;
+    using System.Collections.Generic;
+
+    public enum RaportTyp
+    {
+        Edytowalny
+    }
+}

@@ -1,0 +1,55 @@
+using Allaren;
+using Allaren.Framework;
+using Allaren.Framework.Attributes;
+using Xunit;
+
+namespace TalteZa.Tests.App
+{
+    // The app framework's service lookup: a platform service is the class that a loaded assembly exports with
+    // [VendoDependencyExport(typeof(contract))]; the app's icons are found by name.
+    public class AppFrameworkTests
+    {
+        public interface ITestClockService { int Ticks { get; } }
+
+        public interface INotExportedService { }
+
+        [VendoDependencyExport(typeof(ITestClockService))]
+        public class TestClockService : ITestClockService { public int Ticks => 42; }
+
+        private sealed class OtherClock : ITestClockService { public int Ticks => 7; }
+
+        [Fact]
+        public void DependencyManager_hands_out_the_exported_service_once()
+        {
+            var first = VendoDependencyManager.Get<ITestClockService>();
+
+            Assert.IsType<TestClockService>(first);
+            Assert.Same(first, VendoDependencyManager.Get<ITestClockService>());
+            Assert.Null(VendoDependencyManager.Get<INotExportedService>());
+        }
+
+        [Fact]
+        public void DependencyManager_registered_service_replaces_the_exported_one()
+        {
+            var own = new OtherClock();
+            VendoDependencyManager.Register<ITestClockService>(own);
+            try
+            {
+                Assert.Same(own, VendoDependencyManager.Get<ITestClockService>());
+            }
+            finally
+            {
+                VendoDependencyManager.Register<ITestClockService>(new TestClockService());
+            }
+        }
+
+        [Fact]
+        public void AppIcons_are_found_by_name()
+        {
+            Assert.Same(AppIcons.Add, AppIcons.GetIcon("add"));
+            Assert.Equal("Logout", ((ELMEVEX.Drawing.IconItem)AppIcons.GetIconByName("Logout")).Name);
+            Assert.Null(AppIcons.GetIcon("NoSuchIcon"));
+            Assert.Null(AppIcons.GetIcon(null));
+        }
+    }
+}
