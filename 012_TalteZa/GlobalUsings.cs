@@ -120,3 +120,5 @@ global using CaseProcedureModel = TalteZa.Models.CRM.CaseProcedureModel;
 global using GpsHistoryItemModel = TalteZa.Models.Gps.GpsHistoryItemModel;
 global using ChatMessageModel = TalteZa.Models.Chat.ChatMessageModel;
 global using DelegateDataMemberDescriptor = FenraNix.UI.ComponentModel.DelegatePropertyDescriptor;
+global using UIPlatform = FenraNix.UI.UIPlatform;
+global using UITheme = FenraNix.UI.Styles.UITheme;

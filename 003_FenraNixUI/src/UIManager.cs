@@ -63,7 +63,7 @@ namespace FenraNix.UI
         {
             Post(context, (int)Math.Min(int.MaxValue, Math.Max(0, delay.TotalMilliseconds)), action);
         }
-        internal static async void Post(object context, int millisecondsDelay, Action action)
+        public static async void Post(object context, int millisecondsDelay, Action action)
         {
             if (millisecondsDelay < 0)
                 throw new ArgumentOutOfRangeException(nameof(millisecondsDelay));

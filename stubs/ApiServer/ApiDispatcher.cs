@@ -166,7 +166,10 @@ public sealed class ApiDispatcher
     {
         var summary = new JObject();
         foreach (var field in fields?.Select(f => (string)f) ?? Enumerable.Empty<string>())
-            summary[field] = records.Sum(r => RecordStore.Field(r, field) is JValue v && (v.Type == JTokenType.Integer || v.Type == JTokenType.Float) ? (decimal)v : 0m);
+        {
+            var values = records.Select(r => RecordStore.Field(r, field)).OfType<JValue>().Where(v => v.Type == JTokenType.Integer || v.Type == JTokenType.Float).ToList();
+            summary[field] = values.All(v => v.Type == JTokenType.Integer) ? new JValue(values.Sum(v => (long)v)) : new JValue(values.Sum(v => (decimal)v));
+        }
         return summary;
     }
 

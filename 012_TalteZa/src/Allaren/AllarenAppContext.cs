@@ -196,7 +196,7 @@ namespace Allaren
         {
             public static void SetStartupArguments(string startupLink, string startupProfile)
             {
-                StartupProfile = Utils.DataHelper.TryParseDefault<int?>(startupProfile);
+                StartupProfile = DataHelper.TryParseDefault<int?>(startupProfile);
                 StartupLink = startupLink;
                 StartupLinkProfile = StartupProfile;
             }

@@ -35,7 +35,7 @@ namespace TalteZa
             set
             {
                 ProfileManager.Instance.Profile.IsOnline = value;
-                ((Repository<Profile>)CentralUnitOfWork.ProfileRepository).Upsert(ProfileManager.Instance.Profile);
+                CentralUnitOfWork.ProfileRepository.Upsert(ProfileManager.Instance.Profile);
                 OnlineModeChanged?.Invoke(null, EventArgs.Empty);
             }
         }
@@ -208,7 +208,7 @@ namespace TalteZa
                     }
                     catch (Exception)
                     {
-                        UIManager.Post(null, () => UIManager.ShowMessage(null, DataStateType.Failure, "Nie udało się zainicjować prac", null));
+                        UIManager.Post(null, () => UIManager.ShowMessage(null, DataStateType.Error, "Nie udało się zainicjować prac", null));
                     }
                 }
             }

@@ -6,6 +6,7 @@ using Allaren.API.DTO;
 using Vendo.API.DTO;
 using Vendo.API.DTO.CRM;
 using Vendo.API.DTO.Magazyn;
+using Vendo.API.DTO.Dokumenty;
 using Allaren.API.DTO.Magazyn;
 using Allaren.API.DTO.CRM;
 using Allaren.API.DTO.Program.TalteZa;
@@ -81,6 +82,19 @@ public class ApiClientTests : IClassFixture<ApiServerFixture>
         Assert.Equal(4, articles.Count);
         Assert.Equal(new[] { "WODA05", "SOK1", "PAP-A4", "DLUG" }, articles.ToArray());
         Assert.Equal(new[] { 0, 3 }, pages);
+    }
+
+    [Fact]
+    public void SynchronizationReadsGetArraysAndSummaries()
+    {
+        Assert.Equal(3, _user.MagazynJednostki.Jednostki(new JednostkaZapytanieDTO()).Length);
+
+        var summary = _user.DokumentyDokumenty.Lista(new DokumentZapytanieDTO
+        {
+            TylkoPodsumowanie = true, Cursor = true, ZwracanePola = new[] { "WartoscNettoWZlotych", "WartoscBruttoWZlotych" }
+        });
+        Assert.Equal(2, summary.Cursor.LiczbaWszystkichRekordow);
+        Assert.Equal(1323.8m, summary.Podsumowanie.WartoscBruttoWZlotych);
     }
 
     [Fact]

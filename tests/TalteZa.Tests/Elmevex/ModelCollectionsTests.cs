@@ -70,7 +70,7 @@ namespace TalteZa.Tests.Elmevex
             Assert.Equal(25, list.Count);
             Assert.Equal(1, list.Calls);
             Assert.Equal(13, list[12]);
-            Assert.Equal(13, list[19]);
+            Assert.Equal(20, list[19]);
             Assert.Equal(2, list.Calls);
             Assert.Equal(Enumerable.Range(1, 25), list);
             Assert.Equal(3, list.Calls);

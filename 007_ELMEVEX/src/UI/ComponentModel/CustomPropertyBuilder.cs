@@ -18,7 +18,7 @@ namespace ELMEVEX.UI.ComponentModel
         /// <param name="getter">The getter function for getting the property value from a TComponent object.</param>
         /// <param name="setter">The setter function for setting the property value to a TComponent object.</param>
         /// <param name="attributes">The attributes.</param>
-        public static IDataMemberDescriptor Create<TComponent, TProperty>(string name, Func<TComponent, TProperty> getter, Action<TComponent, TProperty> setter, IList<Attribute> attributes)
+        public static IDataMemberDescriptor Create<TComponent, TProperty>(string name, Func<TComponent, TProperty> getter, Action<TComponent, TProperty> setter = null, IList<Attribute> attributes = null)
         {
             return Create(name, (LocalizedString)(string)null, getter, setter, attributes);
         }

@@ -259,6 +259,48 @@ namespace Allaren.UI
         {
             return ShowConfirmationCore(message);
         }
+
+        public static Task<bool> ShowConfirmation(string title, string message)
+        {
+            return AllarenAppPlatformCore.Current.ShowConfirmation(title, message);
+        }
+
+        /// <summary>Shows the dialog and hands its result (the model, or null when cancelled) to <paramref name="callback"/> on the UI thread.</summary>
+        public static async void ShowDialog<T>(T model, object controller = null, Action<T> callback = null) where T : class
+        {
+            var result = await ShowDialogAsync(model, controller);
+            if (callback != null)
+                await UIManager.PostAsync(model, () => callback(result));
+        }
+
+        /// <summary>Shows the select dialog and hands its result (the dialog's model, or null when cancelled) to <paramref name="callback"/>.</summary>
+        public static async void ShowSelectDialog<T>(T model, Action<T> callback) where T : class
+        {
+            var result = await ShowSelectDialogAsync(model, null);
+            if (callback != null)
+                await UIManager.PostAsync(model, () => callback(result));
+        }
+
+        /// <summary>Runs <paramref name="function"/> with the loading indicator, then calls back on the UI thread.</summary>
+        public static async void ShowActionLoading(object context, Action function, Action onFinished = null, Action<Exception> onError = null)
+        {
+            var result = await UIManager.ShowProgressAsync(context, UIBackgroundAction.Create("", function));
+            await CallBackAsync(context, result, onFinished, onError);
+        }
+
+        /// <summary>Runs <paramref name="function"/> with the loading indicator, then hands its value to <paramref name="onFinished"/> on the UI thread.</summary>
+        public static async void ShowActionLoading<T>(object context, Func<T> function, Action<T> onFinished = null, Action<Exception> onError = null)
+        {
+            T value = default;
+            var result = await UIManager.ShowProgressAsync(context, UIBackgroundAction.Create("", () => { value = function(); }));
+            await CallBackAsync(context, result, onFinished == null ? null : () => onFinished(value), onError);
+        }
+
+        /// <summary>Runs a short API call in the progress window (titled <paramref name="title"/>), then calls back on the UI thread.</summary>
+        public static void ShowQuickApiActionProgress(object context, string title, Action function, Action onFinished = null, Action<Exception> onError = null)
+        {
+            ShowProgressWindow(context, title, function, onFinished, onError);
+        }
         public static async Task<bool> ShowConfirmationCore(string message)
         {
             // możemy nie mieć przekazać aktualnego modelu w tym miejscu

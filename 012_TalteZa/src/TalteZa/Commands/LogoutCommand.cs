@@ -46,7 +46,7 @@ namespace TalteZa.Commands
         public override void Execute()
         {
             DbDictionaries.ClearCache();
-            TalteZa.UI.Lists.ListLookupManager.ClearCache();
+            Allaren.UI.ListLookupManager.ClearCache();
             SettingsManager.Clear();
             ProfileManager.Instance.Logout();
 

@@ -6,6 +6,7 @@ namespace TalteZa.Entities
     public enum EDocumentKind
     {
         Draft = -1,
+        Unknown = -2,
         //SALES
 
         //Sprzedaż/Faktura

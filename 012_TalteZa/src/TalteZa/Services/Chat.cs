@@ -160,7 +160,7 @@ namespace TalteZa.Services
                 if (!ChatUIManager.IsChatViewOpened(out ChatVM chat))
                     return true;
 
-                if (Logic.ProfileManager.Instance.Profile != null && ProfileId != Logic.ProfileManager.Instance.Profile.Id)
+                if (Allaren.Logic.ProfileManager.Instance.Profile != null && ProfileId != Allaren.Logic.ProfileManager.Instance.Profile.Id)
                 {
                     return true;
                 }

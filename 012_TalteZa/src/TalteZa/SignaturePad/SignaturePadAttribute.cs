@@ -29,21 +29,21 @@ namespace TalteZa.SignaturePad
         protected override IEnumerable<CustomBinding> GetCustomBindings()
         {
             if (!String.IsNullOrEmpty(CaptionTextProperty))
-                yield return new CustomBinding(targetProperty: nameof(ISignaturePadControl.CaptionText), sourceProperty: CaptionTextProperty);
+                yield return new CustomBinding(nameof(ISignaturePadControl.CaptionText), CaptionTextProperty, true);
 
             if (!String.IsNullOrEmpty(ClearTextProperty))
-                yield return new CustomBinding(targetProperty: nameof(ISignaturePadControl.ClearText), sourceProperty: ClearTextProperty);
+                yield return new CustomBinding(nameof(ISignaturePadControl.ClearText), ClearTextProperty, true);
 
             if (!String.IsNullOrEmpty(BackgroundColorProperty))
-                yield return new CustomBinding(targetProperty: nameof(ISignaturePadControl.BackgroundColor), sourceProperty: BackgroundColorProperty);
+                yield return new CustomBinding(nameof(ISignaturePadControl.BackgroundColor), BackgroundColorProperty, true);
 
             if (!String.IsNullOrEmpty(ForegroundColorProperty))
             {
-                yield return new CustomBinding(targetProperty: nameof(ISignaturePadControl.SignatureLineColor), sourceProperty: ForegroundColorProperty);
-                yield return new CustomBinding(targetProperty: nameof(ISignaturePadControl.CaptionTextColor), sourceProperty: ForegroundColorProperty);
-                yield return new CustomBinding(targetProperty: nameof(ISignaturePadControl.ClearTextColor), sourceProperty: ForegroundColorProperty);
-                yield return new CustomBinding(targetProperty: nameof(ISignaturePadControl.PromptTextColor), sourceProperty: ForegroundColorProperty);
-                yield return new CustomBinding(targetProperty: nameof(ISignaturePadControl.StrokeColor), sourceProperty: ForegroundColorProperty);
+                yield return new CustomBinding(nameof(ISignaturePadControl.SignatureLineColor), ForegroundColorProperty, true);
+                yield return new CustomBinding(nameof(ISignaturePadControl.CaptionTextColor), ForegroundColorProperty, true);
+                yield return new CustomBinding(nameof(ISignaturePadControl.ClearTextColor), ForegroundColorProperty, true);
+                yield return new CustomBinding(nameof(ISignaturePadControl.PromptTextColor), ForegroundColorProperty, true);
+                yield return new CustomBinding(nameof(ISignaturePadControl.StrokeColor), ForegroundColorProperty, true);
             }
         }
     }

@@ -11,6 +11,9 @@ namespace Allaren.UI.ViewModels
 
         public virtual string Code => null;
 
+        /// <summary>The group the item is shown in (lists grouped by it).</summary>
+        public virtual string Group { get; set; }
+
         /// <summary>The bold font, for items that style a column with [UIStyle(FontProperty = nameof(BoldFont))].</summary>
         public FenraNix.UI.UIFont BoldFont => FenraNix.UI.Styles.UIStyleManager.BoldFont;
     }

@@ -16,10 +16,21 @@ namespace Allaren.UI.ViewModels
         private object _focusedItem;
         private bool _isMultipleSelectMode;
 
-        public ListVM(bool customSupportSearchFilter = true)
+        public ListVM(bool customSupportSearchFilter = true, bool autoSearch = true, bool online = false, bool autoLoad = true)
         {
-            CustomSupportSearchFilter = customSupportSearchFilter;
+            CustomSupportSearchFilter = customSupportSearchFilter && autoSearch;
+            Online = online;
+            AutoLoad = autoLoad;
         }
+
+        /// <summary>The list reads the server (online mode) only.</summary>
+        public bool Online { get; }
+
+        /// <summary>The list loads its items when shown (otherwise on the first search or refresh).</summary>
+        public bool AutoLoad { get; }
+
+        /// <summary>Chooses the focused item: closes the select dialog with it.</summary>
+        public FenraNix.UI.IUICommandResult Select() => FenraNix.UI.UICommand.RequestClose(true);
 
         public bool CustomSupportSearchFilter { get; protected set; }
 

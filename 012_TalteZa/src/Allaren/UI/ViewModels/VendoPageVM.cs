@@ -13,6 +13,21 @@ namespace Allaren.UI.ViewModels
         /// <summary>The list the page shows now (the active tab's), or null.</summary>
         public virtual ListVM GetActiveList() => null;
 
+        /// <summary>The page's address (vendo://page/{PageType}?arguments), which a shortcut opens; null for a page without a type.</summary>
+        public virtual string Address
+        {
+            get
+            {
+                if (Equals(PageType, default(global::TalteZa.UI.ViewModels.TalteZaPageType)))
+                    return null;
+
+                var arguments = new System.Collections.Generic.Dictionary<string, string>();
+                AddAddressArguments(arguments);
+                var query = string.Join("&", System.Linq.Enumerable.Select(arguments, x => x.Key + "=" + System.Uri.EscapeDataString(x.Value ?? "")));
+                return "vendo://page/" + PageType + (query.Length > 0 ? "?" + query : "");
+            }
+        }
+
         /// <summary>Adds the page's own arguments (its tab, its kind, ...) to the arguments of the page's address.</summary>
         protected virtual void AddAddressArguments(System.Collections.Generic.IDictionary<string, string> arguments)
         {

@@ -167,7 +167,7 @@ namespace TalteZa.Data.Integration
                 DefaultView = dto.WidokDomyslny,
 
                 EnableCashRegister = !dto.IgnorujKasa,
-                CashRegisterVisibility = dto.WidocznoscRejestrowKasowoBankowych,
+                CashRegisterVisibility = (LData.Settings.CashRegisterVisibility)dto.WidocznoscRejestrowKasowoBankowych,
                 CashRegisterOfflineNumeration = dto.KasaOfflineNumeracja,
                 CashRegisterOfflineNumerationInfix = dto.KasaOfflineNumeracjaInfix,
 

@@ -150,7 +150,7 @@ namespace TalteZa.Data.Settings
         /// <summary>
         /// Widoczność kasy fiskalnej w altach kwity za darmo
         /// </summary>
-        public int CashRegisterVisibility { get; set; }
+        public CashRegisterVisibility CashRegisterVisibility { get; set; }
         /// <summary>
         /// Numery tymczasowe online lub offline
         /// </summary>

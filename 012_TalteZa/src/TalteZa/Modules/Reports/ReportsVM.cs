@@ -43,14 +43,14 @@ namespace TalteZa.Modules.Reports
         {
             var item = vm.FocusedItem as ReportItemVM;
             AllarenUIManager.ShowActionLoading(
-                getFunc: () => ProfileManager.Instance.Api.AllarenUserContext.InterfejsyRaporty
+                context: this, function: () => ProfileManager.Instance.Api.AllarenUserContext.InterfejsyRaporty
                     .DefinicjeMobilne(new DTO.RaportDefinicjaZapytanieDTO()
                     {
                         Paczka = item.Model.Paczka,
                         Raport = item.Model.Raport,
                         SzablonID = item.Model.SzablonID
                     }, null).FirstOrDefault(),
-                afterAction: x => AllarenUIManager.ShowDialog(new ReportVM(x)));
+                onFinished: x => AllarenUIManager.ShowDialog(new ReportVM(x)));
         }
 
         [UIBrowsable(false)]
@@ -72,7 +72,7 @@ namespace TalteZa.Modules.Reports
             if (model == null)
                 return;
 
-            AllarenUIManager.ShowActionLoading(getFunc: () =>
+            AllarenUIManager.ShowActionLoading(context: this, function: () =>
             {
                 return ProfileManager.Instance.Api.AllarenUserContext.InterfejsyRaporty
                     .DefinicjeMobilne(new DTO.RaportDefinicjaZapytanieDTO()
@@ -81,7 +81,7 @@ namespace TalteZa.Modules.Reports
                         Raport = model.Raport,
                         SzablonID = model.SzablonID
                     }, null).FirstOrDefault();
-            }, afterAction: x =>
+            }, onFinished: x =>
               {
                   MobilePrintingManager.Print(x, (MobilePrintSettings)null, true);
               });

@@ -9,6 +9,7 @@ using TalteZa.UI.Lists;
 using Allaren.Logic;
 using Allaren.Data;
 using ELMEVEX;
+using Allaren.UI;
 
 namespace TalteZa.Modules.UserActivities
 {
@@ -65,7 +66,7 @@ namespace TalteZa.Modules.UserActivities
 
             var display = activity.Item3;
             if (string.IsNullOrEmpty(activity.Item3))
-                display = ListLookupManager.Lookup(activity.Item1, activity.Item2)?.FirstOrDefault()?.DisplayName;
+                display = ListLookupManager.Lookup(activity.Item1, activity.Item2).GetAwaiter().GetResult()?.DisplayName;
             
             lock (m_locker)
             {

@@ -448,7 +448,7 @@ namespace TalteZa.Modules.UserFields
 			{
 				var dataType = userField.Item1.EObjectDataType;
 
-				var dictionary = DbDictionaries.GetDictionaryByType(userField.Item1.EObjectDataType);
+				var dictionary = DbDictionaries.GetDictionaryByType((DbDictionaryType)userField.Item1.EObjectDataType);
 
 				if (dictionary != null)
 				{

@@ -47,7 +47,7 @@ namespace TalteZa.Data.Repositories.CashRegisters
                 query.Where.Add(ELMEVEX.Sql.SqlExpression.SearchFilter(searchFilter, searchRules));
             }
 
-            if (SettingsManager.Current.CashRegisterVisibility == eCashRegisterVisibility.Casualy)
+            if (SettingsManager.Current.CashRegisterVisibility == CashRegisterVisibility.TakenFromEmployeeProfile)
             {
                 query.Where.AddEquals(cashRegisterTable.RegistryId, ELMEVEX.Sql.SqlExpression.Argument(SettingsManager.Current.DefaultCashRegister));
             }

@@ -15,6 +15,7 @@ using TalteZa.UI.Lists;
 using TalteZa.Models.Documents;
 using Allaren.Logic;
 using ELMEVEX.Utils;
+using Allaren.UI;
 
 namespace TalteZa.Modules.Documents.Logic
 {

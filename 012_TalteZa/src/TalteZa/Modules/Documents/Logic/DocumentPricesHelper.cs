@@ -8,6 +8,7 @@ using TalteZa.Logic.Models;
 using TalteZa.Models.Documents;
 using TalteZa.Modules.Articles;
 using TalteZa.Resources;
+using Allaren.Data;
 
 namespace TalteZa.Modules.Documents.Logic
 {

@@ -10,6 +10,7 @@ using TalteZa.Resources;
 using TalteZa.UI.Lists;
 using TalteZa.UI.Models;
 using TalteZa.UI.ViewModels;
+using Allaren.UI;
 
 namespace TalteZa.Modules.Gps.ViewModels
 {
@@ -37,11 +38,11 @@ namespace TalteZa.Modules.Gps.ViewModels
                 var zIndex = 1;
                 var res = UnitOfWork.Instance.GpsHistoryRepository.GetGpsHistoryRelativeList(objectTid, relativeObjectTid);
                 var m = new List<MapElement>();
-                if (res.coordinates != null)
+                if (res.pinPosition != null)
                 {
                     m = new List<MapElement>()
                     {
-                        ToRelativeObjectMapPointModel(res.coordinates.Value, RelativeObjectTid)
+                        ToRelativeObjectMapPointModel(res.pinPosition.Value, RelativeObjectTid)
                     };
                 }
                 return m.Concat(res.list.OrderByDescending(x => x.Distance)
@@ -109,7 +110,7 @@ namespace TalteZa.Modules.Gps.ViewModels
                 TryGeocodeAddressAndAppendToInfoWindow = true,
                 EnableInfoWindow = true,
                 Description = $"<div>Długość: {coordinates.Lng}</div><div>Szerokość: {coordinates.Lat}</div>",
-                Title = ListLookupManager.Lookup(relativeObjectTid.DataType, relativeObjectTid.ID).FirstOrDefault()?.DisplayName,
+                Title = ListLookupManager.Lookup(relativeObjectTid.DataType, relativeObjectTid.ID).GetAwaiter().GetResult()?.DisplayName,
                 ZIndex = 0
             };
         }

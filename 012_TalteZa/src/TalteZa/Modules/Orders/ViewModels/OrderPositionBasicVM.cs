@@ -9,6 +9,7 @@ using TalteZa.Modules.UserFields;
 using TalteZa.UI.Attributes;
 using TalteZa.UI.Lists;
 using TalteZa.UI.ViewModels;
+using Allaren.UI;
 
 namespace TalteZa.Modules.Orders.ViewModels
 {
@@ -121,7 +122,7 @@ namespace TalteZa.Modules.Orders.ViewModels
 			{
 				return ListLookupManager.Lookup(
 				    TypDanychRekordu.Zamówienie,
-				    Model.OrderId).FirstOrDefault()?.DisplayName;
+				    Model.OrderId).GetAwaiter().GetResult()?.DisplayName;
 			}
 		}
 

@@ -38,21 +38,21 @@ namespace TalteZa.Modules.Orders.ViewModels
 
         public bool GroupProcessesCanRead => SettingsManager.Current.SupportedOrders.Any(x => x == EOrderType.Process)
                                              && VendoPermissionManager.HasPermission(UprawnienieTyp.ZamOper,
-                                                 UprawnieniaOperatorowZamowienTyp.Podgląd);
+                                                 (int)UprawnieniaOperatorowZamowienTyp.Podgląd);
         [UIGroup(nameof(GroupTabs), true), UILayout(1),
          UIIcon(typeof(AppIcons), nameof(AppIcons.Houzz))]
         public string GroupProjects => Resources.Names.Projects;
 
         public bool GroupProjectsCanRead => SettingsManager.Current.SupportedOrders.Any(x => x == EOrderType.Project)
                                             && VendoPermissionManager.HasPermission(UprawnienieTyp.ZamOper,
-                                                UprawnieniaOperatorowZamowienTyp.ZleceniaProdukcyjne);
+                                                (int)UprawnieniaOperatorowZamowienTyp.ZleceniaProdukcyjne);
         [UIGroup(nameof(GroupTabs), true), UILayout(2),
          UIIcon(typeof(AppIcons), nameof(AppIcons.Lightbulb))]
         public string GroupServiceOrders => Resources.Names.ServiceOrders;
 
         public bool GroupServiceOrdersCanRead => SettingsManager.Current.SupportedOrders.Any(x => x == EOrderType.Service)
                        && VendoPermissionManager.HasPermission(UprawnienieTyp.ZamOper,
-                           UprawnieniaOperatorowZamowienTyp.ZleceniaSerwisowe);
+                           (int)UprawnieniaOperatorowZamowienTyp.ZleceniaSerwisowe);
 
         [UIGroup(nameof(GroupTabs), true), UILayout(3),
          UIIcon(typeof(AppIcons), nameof(AppIcons.Wrench))]
@@ -60,7 +60,7 @@ namespace TalteZa.Modules.Orders.ViewModels
 
         public bool GroupProductionOrdersCanRead => SettingsManager.Current.SupportedOrders.Any(x => x == EOrderType.Production)
                                                     && VendoPermissionManager.HasPermission(UprawnienieTyp.ZamOper,
-                                                        UprawnieniaOperatorowZamowienTyp.Zamówienia);
+                                                        (int)UprawnieniaOperatorowZamowienTyp.Zamówienia);
 
         OrdersVM _processes;
         [UIGroup(nameof(GroupProcesses)), UILayout]

@@ -8,6 +8,7 @@ using TalteZa.Modules.Documents.Logic;
 using TalteZa.Modules.UserActivities.Controllers;
 using TalteZa.UI.Lists;
 using Allaren.UI.ViewModels;
+using Allaren.UI;
 
 namespace TalteZa.Modules.UserActivities.ViewModels
 {
@@ -25,7 +26,7 @@ namespace TalteZa.Modules.UserActivities.ViewModels
                 var work = WorkManager.Current;
                 if(work != null)
                 {
-                    var w = ListLookupManager.Lookup(work.DataType, work.ID).FirstOrDefault();
+                    var w = ListLookupManager.Lookup(work.DataType, work.ID).GetAwaiter().GetResult();
                     if (w != null)
                         items.Add(new UserActivityItem(work.DataType, work.ID, $"Aktualna praca: {w.DisplayName}", true));
                 }

@@ -14,6 +14,7 @@ using TalteZa.Modules.CashRegisters.ViewModels;
 using TalteZa.Modules.Documents.Logic;
 using TalteZa.Modules.UserFields;
 using TalteZa.UI.Lists;
+using Allaren.UI;
 
 namespace TalteZa.Printing.EscPos.Nodes
 {
@@ -45,11 +46,11 @@ namespace TalteZa.Printing.EscPos.Nodes
 			var resolver = new TypeReferencesResolver<Event>();
 			resolver.RegisterExtending<Event>(nameof(Event.Case), x => TryGetEntityDefault<Event>(TypDanychRekordu.cdnZdarzenie, x.CaseId));
 			resolver.RegisterExtending<Event>(nameof(Event.Parent), x => TryGetEntityDefault<Event>(TypDanychRekordu.cdnZdarzenie, x.ParentId));
-			resolver.RegisterExtending<Client>(nameof(Event.Client), x => TryGetEntityDefault<Client>(TypDanychRekordu.cdnKontrahent, x.ClientId));
-			resolver.RegisterExtending<ClientPerson>(nameof(Event.ClientPerson), x => TryGetEntityDefault<ClientPerson>(TypDanychRekordu.cdnOsobyKontakt, x.ClientPersonId));
-			resolver.RegisterExtending<IBasicData>(nameof(Event.Creator), x => DbDictionaries.GetEmployee(x.CreatorId));
-			resolver.RegisterExtending<IBasicData>(nameof(Event.OwnerEmployee), x => x.OwnerEmployeeId != null ? DbDictionaries.GetEmployee((int)x.OwnerEmployeeId) : null);
-			resolver.RegisterExtending<IEventKind>(nameof(Event.Kind), x => DbDictionaries.GetEventKind(x.KindId));
+			resolver.RegisterExtending<Client>("Client", x => TryGetEntityDefault<Client>(TypDanychRekordu.cdnKontrahent, x.ClientId));
+			resolver.RegisterExtending<ClientPerson>("ClientPerson", x => TryGetEntityDefault<ClientPerson>(TypDanychRekordu.cdnOsobyKontakt, x.ClientPersonId));
+			resolver.RegisterExtending<IBasicData>("Creator", x => DbDictionaries.GetEmployee(x.CreatorId));
+			resolver.RegisterExtending<IBasicData>("OwnerEmployee", x => x.OwnerEmployeeId != null ? DbDictionaries.GetEmployee((int)x.OwnerEmployeeId) : null);
+			resolver.RegisterExtending<IEventKind>("Kind", x => DbDictionaries.GetEventKind(x.KindId));
 
 			if (AppContext.IsOnline)
 			{
@@ -63,30 +64,30 @@ namespace TalteZa.Printing.EscPos.Nodes
 		public void RegisterDocumentResolver()
 		{
 			var resolver = new TypeReferencesResolver<Document>();
-			resolver.RegisterExtending<IDocumentKind>(nameof(Document.Kind), x => DbDictionaries.GetDocumentKind(x.KindId));
-			resolver.RegisterExtending<IWarehouse>(nameof(Document.Warehouse), x => DbDictionaries.GetWarehouse(x.WarehouseId));
-			resolver.RegisterExtending<Client>(nameof(Document.BuyerClient), x => TryGetEntityDefault<Client>(TypDanychRekordu.cdnKontrahent, x.BuyerClientId));
-			resolver.RegisterExtending<Client>(nameof(Document.ReceiverClient), x => TryGetEntityDefault<Client>(TypDanychRekordu.cdnKontrahent, x.BuyerClientId));
-			resolver.RegisterExtending(nameof(Document.PaymentForm), (Document x) => DbDictionaries.GetPaymentForm(x.PaymentFormId) as PaymentForm);
-			resolver.RegisterExtending<IBasicData>(nameof(Document.PriceGroup), x => DbDictionaries.GetDocumentPriceGroup(x.PriceGroupId));
-			resolver.RegisterExtending<ICurrency>(nameof(Document.Currency), x => DbDictionaries.GetCurrency(x.CurrencyId));
-			resolver.RegisterExtending<Order>(nameof(Document.Order), x => TryGetEntityDefault<Order>(TypDanychRekordu.cdnZamowienie, x.OrderId));
-			resolver.RegisterExtending<IStatus>(nameof(Document.Status), x => x.StatusId != null ? DbDictionaries.GetStatus(TypDanychRekordu.cdnDokument, (int)x.StatusId) : null);
-			resolver.RegisterExtending<IList<DocumentPositionListItemModel>>(nameof(Document.Positions), x => GetDocumentPositionsForDocument(x.Id.Value));
-			resolver.RegisterExtending<IBasicData>(nameof(Document.Trader), x => DbDictionaries.GetEmployee(x.TraderId));
+			resolver.RegisterExtending<IDocumentKind>("Kind", x => DbDictionaries.GetDocumentKind(x.KindId));
+			resolver.RegisterExtending<IWarehouse>("Warehouse", x => DbDictionaries.GetWarehouse(x.WarehouseId));
+			resolver.RegisterExtending<Client>("BuyerClient", x => TryGetEntityDefault<Client>(TypDanychRekordu.cdnKontrahent, x.BuyerClientId));
+			resolver.RegisterExtending<Client>("ReceiverClient", x => TryGetEntityDefault<Client>(TypDanychRekordu.cdnKontrahent, x.BuyerClientId));
+			resolver.RegisterExtending("PaymentForm", (Document x) => DbDictionaries.GetPaymentForm(x.PaymentFormId) as PaymentForm);
+			resolver.RegisterExtending<IBasicData>("PriceGroup", x => DbDictionaries.GetDocumentPriceGroup(x.PriceGroupId));
+			resolver.RegisterExtending<ICurrency>("Currency", x => DbDictionaries.GetCurrency(x.CurrencyId));
+			resolver.RegisterExtending<Order>("Order", x => TryGetEntityDefault<Order>(TypDanychRekordu.cdnZamowienie, x.OrderId));
+			resolver.RegisterExtending<IStatus>("Status", x => x.StatusId != null ? DbDictionaries.GetStatus(TypDanychRekordu.cdnDokument, (int)x.StatusId) : null);
+			resolver.RegisterExtending<IList<DocumentPositionListItemModel>>("Positions", x => GetDocumentPositionsForDocument(x.Id.Value));
+			resolver.RegisterExtending<IBasicData>("Trader", x => DbDictionaries.GetEmployee(x.TraderId));
 
 			if (AppContext.IsOnline)
 			{
 				resolver.RegisterReplacing<UserFieldsCollection>(nameof(Document.UserFields), GetOrCacheUserFieldsForParent);
 			}
 
-			resolver.RegisterExtending(nameof(Document.VatRates), (Document x) => GetVatRatesInfosForDocument(x.Id.GetValueOrDefault()));
-			resolver.RegisterExtending(nameof(Document.VatRatesSummary), (Document x) => GetVatRatesSummaryForDocument(x.Id.GetValueOrDefault()));
-			resolver.RegisterExtending(nameof(Document.PositionsSumQuantity), (Document x) => GetDocumentPositionsForDocument(x.Id.GetValueOrDefault()).Sum(p => p.Quantity));
-			resolver.RegisterExtending(nameof(Document.GrossValueInWords), (Document x) => LanguageHelper.NumberToWords(x.GrossValue, TryResolveDefault<ICurrency>(x, nameof(Document.Currency))?.Code));
-			resolver.RegisterExtending(nameof(Document.NetValueInWords), (Document x) => LanguageHelper.NumberToWords(x.NetValue, TryResolveDefault<ICurrency>(x, nameof(Document.Currency))?.Code));
-			resolver.RegisterExtending(nameof(Document.VatValueInWords), (Document x) => LanguageHelper.NumberToWords(x.VatValue, TryResolveDefault<ICurrency>(x, nameof(Document.Currency))?.Code));
-			resolver.RegisterExtending(nameof(Document.PaidValueInWords), (Document x) => LanguageHelper.NumberToWords(x.PaidValue, TryResolveDefault<ICurrency>(x, nameof(Document.Currency))?.Code));
+			resolver.RegisterExtending("VatRates", (Document x) => GetVatRatesInfosForDocument(x.Id.GetValueOrDefault()));
+			resolver.RegisterExtending("VatRatesSummary", (Document x) => GetVatRatesSummaryForDocument(x.Id.GetValueOrDefault()));
+			resolver.RegisterExtending("PositionsSumQuantity", (Document x) => GetDocumentPositionsForDocument(x.Id.GetValueOrDefault()).Sum(p => p.Quantity));
+			resolver.RegisterExtending("GrossValueInWords", (Document x) => LanguageHelper.NumberToWords(x.GrossValue, TryResolveDefault<ICurrency>(x, "Currency")?.Code));
+			resolver.RegisterExtending("NetValueInWords", (Document x) => LanguageHelper.NumberToWords(x.NetValue, TryResolveDefault<ICurrency>(x, "Currency")?.Code));
+			resolver.RegisterExtending("VatValueInWords", (Document x) => LanguageHelper.NumberToWords(x.VatValue, TryResolveDefault<ICurrency>(x, "Currency")?.Code));
+			resolver.RegisterExtending("PaidValueInWords", (Document x) => LanguageHelper.NumberToWords(x.PaidValue, TryResolveDefault<ICurrency>(x, "Currency")?.Code));
 
 			Register(resolver);
 		}
@@ -94,11 +95,11 @@ namespace TalteZa.Printing.EscPos.Nodes
 		public void RegisterDocumentPositionResolver()
 		{
 			var resolver = new TypeReferencesResolver<DocumentPosition>();
-			resolver.RegisterExtending<Document>(nameof(DocumentPosition.Document), x => TryGetEntityDefault<Document>(TypDanychRekordu.cdnDokument, x.DocumentId));
-			resolver.RegisterExtending<Article>(nameof(DocumentPosition.Article), x => TryGetEntityDefault<Article>(TypDanychRekordu.cdnTowar, x.ArticleId));
-			resolver.RegisterExtending<ICurrency>(nameof(DocumentPosition.Currency), x => DbDictionaries.GetCurrency(x.CurrencyId));
-			resolver.RegisterExtending<IStatus>(nameof(DocumentPosition.Status), x => x.StatusId != null ? DbDictionaries.GetStatus(TypDanychRekordu.cdnPozycjaDokumentu, (int)x.StatusId) : null);
-			resolver.RegisterExtending<IUnit>(nameof(DocumentPosition.Unit), x => DbDictionaries.GetUnit(x.UnitId));
+			resolver.RegisterExtending<Document>("Document", x => TryGetEntityDefault<Document>(TypDanychRekordu.cdnDokument, x.DocumentId));
+			resolver.RegisterExtending<Article>("Article", x => TryGetEntityDefault<Article>(TypDanychRekordu.cdnTowar, x.ArticleId));
+			resolver.RegisterExtending<ICurrency>("Currency", x => DbDictionaries.GetCurrency(x.CurrencyId));
+			resolver.RegisterExtending<IStatus>("Status", x => x.StatusId != null ? DbDictionaries.GetStatus(TypDanychRekordu.cdnPozycjaDokumentu, (int)x.StatusId) : null);
+			resolver.RegisterExtending<IUnit>("Unit", x => DbDictionaries.GetUnit(x.UnitId));
 
 			if (AppContext.IsOnline)
 			{
@@ -232,15 +233,15 @@ namespace TalteZa.Printing.EscPos.Nodes
 		public void RegisterClientResolver()
 		{
 			var resolver = new TypeReferencesResolver<Client>();
-			resolver.RegisterExtending<IBasicData>(nameof(Client.Country), x => DbDictionaries.GetCountry(x.AddressCountryId));
-			resolver.RegisterExtending<IBasicData>(nameof(Client.PriceGroup), x => DbDictionaries.GetClientPriceGroup(x.PriceGroupId));
-			resolver.RegisterExtending<IPaymentForm>(nameof(Client.PaymentForm), x => DbDictionaries.GetPaymentForm(x.PaymentFormId));
-			resolver.RegisterExtending<IBasicData>(nameof(Client.EmployeeFound), x => DbDictionaries.GetEmployee(x.EmployeeFoundId));
-			resolver.RegisterExtending<IBasicData>(nameof(Client.EmployeeAttendant), x => DbDictionaries.GetEmployee(x.EmployeeAttendantId));
+			resolver.RegisterExtending<IBasicData>("Country", x => DbDictionaries.GetCountry(x.AddressCountryId));
+			resolver.RegisterExtending<IBasicData>("PriceGroup", x => DbDictionaries.GetClientPriceGroup(x.PriceGroupId));
+			resolver.RegisterExtending<IPaymentForm>("PaymentForm", x => DbDictionaries.GetPaymentForm(x.PaymentFormId));
+			resolver.RegisterExtending<IBasicData>("EmployeeFound", x => DbDictionaries.GetEmployee(x.EmployeeFoundId));
+			resolver.RegisterExtending<IBasicData>("EmployeeAttendant", x => DbDictionaries.GetEmployee(x.EmployeeAttendantId));
 
-			resolver.RegisterExtending<ICurrency>(nameof(Client.Currency), x => x.CurrencyId == null ? null : DbDictionaries.GetCurrency((int)x.CurrencyId));
-			resolver.RegisterExtending<Client>(nameof(Client.Payer), x => TryGetEntityDefault<Client>(TypDanychRekordu.cdnKontrahent, x.PayerId));
-			resolver.RegisterExtending<Client>(nameof(Client.Receiver), x => TryGetEntityDefault<Client>(TypDanychRekordu.cdnKontrahent, x.ReceiverId));
+			resolver.RegisterExtending<ICurrency>("Currency", x => x.CurrencyId == null ? null : DbDictionaries.GetCurrency((int)x.CurrencyId));
+			resolver.RegisterExtending<Client>("Payer", x => TryGetEntityDefault<Client>(TypDanychRekordu.cdnKontrahent, x.PayerId));
+			resolver.RegisterExtending<Client>("Receiver", x => TryGetEntityDefault<Client>(TypDanychRekordu.cdnKontrahent, x.ReceiverId));
 
 			if (AppContext.IsOnline)
 			{
@@ -253,7 +254,7 @@ namespace TalteZa.Printing.EscPos.Nodes
 		public void RegisterClientPersonResolver()
 		{
 			var resolver = new TypeReferencesResolver<ClientPerson>();
-			resolver.RegisterExtending<Client>(nameof(ClientPerson.DefaultClient),
+			resolver.RegisterExtending<Client>("DefaultClient",
 				x => TryGetEntityDefault<Client>(TypDanychRekordu.cdnKontrahent, x.DefaultClientId));
 
 			Register(resolver);
@@ -262,9 +263,9 @@ namespace TalteZa.Printing.EscPos.Nodes
 		public void RegisterArticleResolver()
 		{
 			var resolver = new TypeReferencesResolver<Article>();
-			resolver.RegisterExtending<IUnit>(nameof(Article.Unit), x => DbDictionaries.GetUnit(x.UnitId));
-			resolver.RegisterExtending<IArticleGroup>(nameof(Article.Group1), x => DbDictionaries.GetArticleGroupI(x.Group1Id));
-			resolver.RegisterExtending<IArticleGroup>(nameof(Article.Group2), x => DbDictionaries.GetArticleGroupII(x.Group2Id));
+			resolver.RegisterExtending<IUnit>("Unit", x => DbDictionaries.GetUnit(x.UnitId));
+			resolver.RegisterExtending<IArticleGroup>("Group1", x => DbDictionaries.GetArticleGroupI(x.Group1Id));
+			resolver.RegisterExtending<IArticleGroup>("Group2", x => DbDictionaries.GetArticleGroupII(x.Group2Id));
 
 			if (AppContext.IsOnline)
 			{
@@ -277,11 +278,11 @@ namespace TalteZa.Printing.EscPos.Nodes
 		public void RegisterOrderResolver()
 		{
 			var resolver = new TypeReferencesResolver<Order>();
-			resolver.RegisterExtending<Client>(nameof(Order.Client), x => TryGetEntityDefault<Client>(TypDanychRekordu.cdnKontrahent, x.ClientId));
-			resolver.RegisterExtending<IBasicData>(nameof(Order.Supervisor), x => x.SupervisorId == null ? null : DbDictionaries.GetEmployee((int)x.SupervisorId));
-			resolver.RegisterExtending<IPaymentForm>(nameof(Order.Responsible), x => x.ResponsibleId == null ? null : DbDictionaries.GetPaymentForm((int)x.ResponsibleId));
-			resolver.RegisterExtending<IOrderKind>(nameof(Order.OrderKind), x => x.OrderKindId == null ? null : DbDictionaries.GetOrderKind((int)x.OrderKindId));
-			resolver.RegisterExtending<IStatus>(nameof(Order.Status), x => x.StatusId == null ? null : DbDictionaries.GetStatus(TypDanychRekordu.cdnZamowienie, (int)x.StatusId));
+			resolver.RegisterExtending<Client>("Client", x => TryGetEntityDefault<Client>(TypDanychRekordu.cdnKontrahent, x.ClientId));
+			resolver.RegisterExtending<IBasicData>("Supervisor", x => x.SupervisorId == null ? null : DbDictionaries.GetEmployee((int)x.SupervisorId));
+			resolver.RegisterExtending<IPaymentForm>("Responsible", x => x.ResponsibleId == null ? null : DbDictionaries.GetPaymentForm((int)x.ResponsibleId));
+			resolver.RegisterExtending<IOrderKind>("OrderKind", x => x.OrderKindId == null ? null : DbDictionaries.GetOrderKind((int)x.OrderKindId));
+			resolver.RegisterExtending<IStatus>("Status", x => x.StatusId == null ? null : DbDictionaries.GetStatus(TypDanychRekordu.cdnZamowienie, (int)x.StatusId));
 
 			if (AppContext.IsOnline)
 			{
@@ -294,12 +295,12 @@ namespace TalteZa.Printing.EscPos.Nodes
 		public void RegisterOrderPositionResolver()
 		{
 			var resolver = new TypeReferencesResolver<OrderPosition>();
-			resolver.RegisterExtending<Order>(nameof(OrderPosition.Order), x => TryGetEntityDefault<Order>(TypDanychRekordu.cdnZamowienie, x.OrderId));
-			resolver.RegisterExtending<Article>(nameof(OrderPosition.Article), x => TryGetEntityDefault<Article>(TypDanychRekordu.cdnTowar, x.ArticleId));
-			resolver.RegisterExtending<IUnit>(nameof(OrderPosition.ArticleUnit), x => DbDictionaries.GetUnit(x.ArticleUnitId.GetValueOrDefault()));
-			resolver.RegisterExtending<Client>(nameof(OrderPosition.Customer), x => TryGetEntityDefault<Client>(TypDanychRekordu.cdnKontrahent, x.CustomerId));
-			resolver.RegisterExtending<IBasicData>(nameof(OrderPosition.Supervisor), x => DbDictionaries.GetEmployee(x.SupervisorId.GetValueOrDefault()));
-			resolver.RegisterExtending<OrderPosition>(nameof(OrderPosition.ParentPosition), x => TryGetEntityDefault<OrderPosition>(TypDanychRekordu.cdnPozycjaZamowienia, x.ParentPositionId));
+			resolver.RegisterExtending<Order>("Order", x => TryGetEntityDefault<Order>(TypDanychRekordu.cdnZamowienie, x.OrderId));
+			resolver.RegisterExtending<Article>("Article", x => TryGetEntityDefault<Article>(TypDanychRekordu.cdnTowar, x.ArticleId));
+			resolver.RegisterExtending<IUnit>("ArticleUnit", x => DbDictionaries.GetUnit(x.ArticleUnitId.GetValueOrDefault()));
+			resolver.RegisterExtending<Client>("Customer", x => TryGetEntityDefault<Client>(TypDanychRekordu.cdnKontrahent, x.CustomerId));
+			resolver.RegisterExtending<IBasicData>("Supervisor", x => DbDictionaries.GetEmployee(x.SupervisorId.GetValueOrDefault()));
+			resolver.RegisterExtending<OrderPosition>("ParentPosition", x => TryGetEntityDefault<OrderPosition>(TypDanychRekordu.cdnPozycjaZamowienia, x.ParentPositionId));
 
 			if (AppContext.IsOnline)
 			{
@@ -312,12 +313,12 @@ namespace TalteZa.Printing.EscPos.Nodes
 		public void RegisterPaymentResolver()
 		{
 			var resolver = new TypeReferencesResolver<CashRegister>();
-			resolver.RegisterExtending<BankRegister>(nameof(CashRegister.Registry), x => TryGetEntityDefault<BankRegister>(TypDanychRekordu.cdnBankRejestr, x.RegistryId));
-			resolver.RegisterExtending<Client>(nameof(CashRegister.Client), x => TryGetEntityDefault<Client>(TypDanychRekordu.cdnKontrahent, x.ClientId));
-			resolver.RegisterExtending<ICurrency>(nameof(CashRegister.Currency), x => DbDictionaries.GetCurrency(x.CurrencyID));
-			resolver.RegisterExtending<IPaymentForm>(nameof(CashRegister.PaymentForm), x => DbDictionaries.GetPaymentForm(x.PaymentFormId));
-			resolver.RegisterExtending<Document>(nameof(CashRegister.Document), x => TryGetEntityDefault<Document>(TypDanychRekordu.cdnDokument, x.DocumentId));
-			resolver.RegisterExtending<IBasicData>(nameof(CashRegister.Creator), x => DbDictionaries.GetEmployee(x.CreatorId));
+			resolver.RegisterExtending<BankRegister>("Registry", x => TryGetEntityDefault<BankRegister>(TypDanychRekordu.cdnBankRejestr, x.RegistryId));
+			resolver.RegisterExtending<Client>("Client", x => TryGetEntityDefault<Client>(TypDanychRekordu.cdnKontrahent, x.ClientId));
+			resolver.RegisterExtending<ICurrency>("Currency", x => DbDictionaries.GetCurrency(x.CurrencyID));
+			resolver.RegisterExtending<IPaymentForm>("PaymentForm", x => DbDictionaries.GetPaymentForm(x.PaymentFormId));
+			resolver.RegisterExtending<Document>("Document", x => TryGetEntityDefault<Document>(TypDanychRekordu.cdnDokument, x.DocumentId));
+			resolver.RegisterExtending<IBasicData>("Creator", x => DbDictionaries.GetEmployee(x.CreatorId));
 
 			if (AppContext.IsOnline)
 			{
@@ -331,7 +332,7 @@ namespace TalteZa.Printing.EscPos.Nodes
 		public void RegisterSettlementResolver()
 		{
 			var resolver = new TypeReferencesResolver<Settlement>();
-			resolver.RegisterExtending<Document>(nameof(Settlement.Document), x => TryGetEntityDefault<Document>(TypDanychRekordu.cdnDokument, x.DocumentId));
+			resolver.RegisterExtending<Document>("Document", x => TryGetEntityDefault<Document>(TypDanychRekordu.cdnDokument, x.DocumentId));
 
 			Register(resolver);
 		}
@@ -347,7 +348,7 @@ namespace TalteZa.Printing.EscPos.Nodes
 		public void RegisterUserFieldResolver()
 		{
 			var resolver = new TypeReferencesResolver<UserFieldValue>();
-			resolver.RegisterExtending<string>(nameof(UserFieldValue.RawValue), x => x.Value);
+			resolver.RegisterExtending<string>("RawValue", x => x.Value);
 			resolver.RegisterReplacing<object>(nameof(UserFieldValue.Value), x => GetUserFieldValue(x));
 			Register(resolver);
 		}
@@ -503,7 +504,7 @@ namespace TalteZa.Printing.EscPos.Nodes
 
 			if (AllarenListManager.GetListType(userField.Definition.EObjectDataType) != null)
 			{
-				var all = ListLookupManager.Lookup(userField.Definition.EObjectDataType, new List<object> { DataHelper.TryParseDefault<int>(userField.Value) });
+				var all = ListLookupManager.Lookup(userField.Definition.EObjectDataType, new List<object> { DataHelper.TryParseDefault<int>(userField.Value) }).GetAwaiter().GetResult();
 				return all.FirstOrDefault()?.DisplayName;
 			}
 
@@ -525,7 +526,7 @@ namespace TalteZa.Printing.EscPos.Nodes
 				return null;
 			}
 
-			return DbDictionaries.GetDictionaryByType(userField.Definition.EObjectDataType)?
+			return DbDictionaries.GetDictionaryByType((DbDictionaryType)userField.Definition.EObjectDataType)?
 				.FirstOrDefault(x => x.Id == DataHelper.TryParseDefault<int>(userField.Value))
 				?.Name;
 		}

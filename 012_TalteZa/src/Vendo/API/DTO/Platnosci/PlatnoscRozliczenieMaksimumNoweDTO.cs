@@ -5,7 +5,7 @@ namespace Vendo.API.DTO.Platnosci
 
     public class PlatnoscRozliczenieMaksimumNoweDTO
     {
-        public string MetodaRozliczenia { get; set; }
+        public MetodaRozliczeniaMaksymalnego MetodaRozliczenia { get; set; }
         public SzukanyRekordDTO RozrachunekLewy { get; set; }
         public SzukanyRekordDTO RozrachunekPrawy { get; set; }
     }

@@ -87,7 +87,7 @@ namespace TalteZa.Modules.CRM.Clients.Controllers
         {
             Save(vm);
             VendoUIManager.ShowDialog(new PhoneNumbersVM(TypDanychRekordu.Kontrahent, () => vm.Model.Id.Value), 
-                                      onCompleted: (x) => vm.RefreshModel());
+                                      callback: (x) => vm.RefreshModel());
         }
 
         [UIBrowsable(false)]
@@ -109,7 +109,7 @@ namespace TalteZa.Modules.CRM.Clients.Controllers
         {
             Save(vm);
             VendoUIManager.ShowDialog(new EmailAddressesVM(TypDanychRekordu.Kontrahent, () => vm.Model.Id.Value), 
-                                      onCompleted: (x) => vm.RefreshModel());
+                                      callback: (x) => vm.RefreshModel());
         }
 
         private bool CanPhoneActions(ClientPersonVM vm)
@@ -219,14 +219,14 @@ namespace TalteZa.Modules.CRM.Clients.Controllers
         public void ShowLiabilitiesList(ClientVM vm)
         {
             VendoUIManager.ShowDialog(new ClientLiabilitiesVM(clientIdProvider: () => vm.Model.Id.Value), 
-                                      onCompleted: null);
+                                      callback: null);
         }
         public bool CanShowLiabilitiesList(ClientVM vm) => vm.Model.IsInVendo();
 
         public void ShowReceivers(ClientVM vm)
         {
             VendoUIManager.ShowDialog(new ClientReceiversVM(clientId: vm.Model.Id.Value), 
-                                      onCompleted: null);
+                                      callback: null);
         }
         public bool CanShowReceivers(ClientVM vm) => vm.Model.IsInVendo() && AppContext.IsOnline;
 

@@ -52,7 +52,7 @@ namespace TalteZa.Modules.CRM.Clients.Controllers
                     cashRegisterVM.Header.AmountCanWrite = false;
                 cashRegisterVM.Header.CurrencyCanWrite = false;
 
-                AllarenUIManager.ShowDialog(cashRegisterVM, onClose: x =>
+                AllarenUIManager.ShowDialog(cashRegisterVM, callback: x =>
                 {
                     vm.Refresh();
                 });
@@ -110,7 +110,7 @@ namespace TalteZa.Modules.CRM.Clients.Controllers
                 cashRegisterVM.Header.AmountCanWrite = true;
                 cashRegisterVM.Header.CurrencyCanWrite = false;
 
-                AllarenUIManager.ShowDialog(cashRegisterVM, onClose: x =>
+                AllarenUIManager.ShowDialog(cashRegisterVM, callback: x =>
                 {
                     vm.Refresh();
                 });

@@ -11,6 +11,7 @@ using TalteZa.Modules.CRM.Events.Logic;
 using TalteZa.Modules.CRM.Events.ViewModels;
 using TalteZa.UI.Controllers;
 using Allaren.UI;
+using Allaren.Data;
 
 namespace TalteZa.Modules.CRM.Clients.Controllers
 {
@@ -23,7 +24,7 @@ namespace TalteZa.Modules.CRM.Clients.Controllers
         [UIStyle(BackgroundColor = "Red")]
         [UIBrowsable(false)]
         public void Add(ClientsVM vm) =>
-            AllarenUIManager.ShowDialog(new ClientVM(ClientManager.CreateNew()), onClose: x => x.WhenNotNull(vm.Refresh));
+            AllarenUIManager.ShowDialog(new ClientVM(ClientManager.CreateNew()), callback: x => x.WhenNotNull(vm.Refresh));
 
         public IUICommandStatus CanAdd()
         {
@@ -41,7 +42,7 @@ namespace TalteZa.Modules.CRM.Clients.Controllers
         [UIIcon(typeof(AppIcons), "Tasks")]
         public void AddEvents(ClientsVM vm)
         {
-            AllarenUIManager.ShowDialog(new EventCreateVM() { Date = DateTime.Now }, onClose: (select) =>
+            AllarenUIManager.ShowDialog(new EventCreateVM() { Date = DateTime.Now }, callback: (select) =>
              {
                  if (select == null) return;
                  AllarenUIManager.ShowSelectDialog(new EventKindsVM(), kind =>

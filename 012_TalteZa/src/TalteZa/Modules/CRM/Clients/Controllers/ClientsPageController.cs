@@ -12,6 +12,7 @@ using TalteZa.Modules.CRM.Events.ViewModels;
 using TalteZa.Resources;
 using TalteZa.UI.Controllers;
 using Allaren.UI;
+using Allaren.Data;
 
 namespace TalteZa.Modules.CRM.Clients.Controllers
 {
@@ -25,7 +26,7 @@ namespace TalteZa.Modules.CRM.Clients.Controllers
         [UIStyle(BackgroundColor = "Red")]
         [UIBrowsable(false)]
         public void Add(ClientsPageVM vm) =>
-            AllarenUIManager.ShowDialog(new ClientVM(ClientManager.CreateNew()), onClose: x => x.WhenNotNull(vm.Clients.Refresh));
+            AllarenUIManager.ShowDialog(new ClientVM(ClientManager.CreateNew()), callback: x => x.WhenNotNull(vm.Clients.Refresh));
 
         public IUICommandStatus CanAdd(ClientsPageVM vm)
         {
@@ -43,7 +44,7 @@ namespace TalteZa.Modules.CRM.Clients.Controllers
         [UIIcon(typeof(AppIcons), "Tasks")]
         public void AddEvents(ClientsPageVM vm)
         {
-            AllarenUIManager.ShowDialog(new EventCreateVM() { Date = DateTime.Now }, onClose: (select) =>
+            AllarenUIManager.ShowDialog(new EventCreateVM() { Date = DateTime.Now }, callback: (select) =>
             {
                 if (select == null) return;
                 AllarenUIManager.ShowSelectDialog(new EventKindsVM(), kind =>

@@ -97,7 +97,7 @@ namespace TalteZa.Modules.CRM.Events.Controllers
             var activeTab = vm.GetActiveList() as ViewModels.EventsVM;
             if (activeTab != null)
             {
-                VendoUIManager.ShowActionLoading(vm, () => ((Data.Repositories.IEventSummaryRepository)Data.UnitOfWork.Instance.EventRepository).GetSummary(null, activeTab.ClientIdProvider?.Invoke(), activeTab.OrderIdProvider?.Invoke(), activeTab.CurrentInterval, activeTab.SearchFilter, activeTab.Filter.Filter as Models.CRM.EventListFilter),
+                VendoUIManager.ShowActionLoading(vm, () => ((TalteZa.Data.Repositories.IEventSummaryRepository)TalteZa.Data.UnitOfWork.Instance.EventRepository).GetSummary(null, activeTab.ClientIdProvider?.Invoke(), activeTab.OrderIdProvider?.Invoke(), activeTab.CurrentInterval, activeTab.SearchFilter, activeTab.Filter.Filter as Models.CRM.EventListFilter),
                     x => VendoUIManager.ShowDialog(new ViewModels.EventSummaryVM(x)));
             }
         }

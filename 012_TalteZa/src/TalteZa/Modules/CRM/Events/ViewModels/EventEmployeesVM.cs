@@ -84,7 +84,7 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
                     return;
                 }
 
-                VendoUIManager.ShowDialog(new EventEmployeeVM(UnitOfWork.Instance.EventEmployeeRepository.GetEmployee(eventId, item.Model.Model.EmployeeId.Value), eventOwnerEmployeeId), returnAction: (v) =>
+                VendoUIManager.ShowDialog(new EventEmployeeVM(UnitOfWork.Instance.EventEmployeeRepository.GetEmployee(eventId, item.Model.Model.EmployeeId.Value), eventOwnerEmployeeId), callback: (v) =>
                 {
                     if (v == null)
                     {
@@ -99,7 +99,7 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
 
         public void AddNew()
         {
-            VendoUIManager.ShowDialog(new EventEmployeeVM(new EventEmployee() { EventId = this._eventId }, _eventOwnerEmployeeId), returnAction: (v) =>
+            VendoUIManager.ShowDialog(new EventEmployeeVM(new EventEmployee() { EventId = this._eventId }, _eventOwnerEmployeeId), callback: (v) =>
             {
                 if (v == null)
                 {

@@ -18,6 +18,8 @@ using Allaren.UI.ViewModels;
 using Allaren.API.DTO;
 using Allaren.API.DTO.Pracownicy.Uprawnienia;
 using Allaren.Logic;
+using Allaren.Data;
+using Allaren.UI;
 using DictionaryVM = TalteZa.UI.ViewModels.DictionaryVM;
 using UIAllarenDictionaryAttribute = TalteZa.UI.Attributes.UIVendoDictionaryAttribute;
 
@@ -223,7 +225,7 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
         [UILabel(LinkProperty = nameof(CaseLink))]
         public string CaseNumber => Model.Case?.Number;
 
-        public object CaseLink => Data.DbDictionaries.GetEventKind(Model.Case.KindId) != null ? (EntityTypeAndId?)EntityTypeAndId.Create<Event>(Model.CaseId) : null;
+        public object CaseLink => TalteZa.Data.DbDictionaries.GetEventKind(Model.Case.KindId) != null ? (EntityTypeAndId?)EntityTypeAndId.Create<Event>(Model.CaseId) : null;
 
         public bool CaseNumberCanRead => Model.Case != null && FieldsStateHelper.IsVisible(eZdarzeniaKartaPole.ZKP_NUMER);
 
@@ -274,7 +276,7 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
             return new DurationsVM() { WorkedDuration = workedDuration, PlannedDuration = new DurationVM(() => Model.PlannedDurationInMinutes ?? 0, v => Model.PlannedDurationInMinutes = v) { CanWrite = true } };
         });
 
-        public bool PlannedWorkedDurationCanRead => AppContext.IsOnline && Data.Settings.SettingsManager.Current.EventCardShowWorkDuration && Model.PlannedDurationInMinutes.HasValue && Model.WorkedDurationInMinutes.HasValue;
+        public bool PlannedWorkedDurationCanRead => AppContext.IsOnline && TalteZa.Data.Settings.SettingsManager.Current.EventCardShowWorkDuration && Model.PlannedDurationInMinutes.HasValue && Model.WorkedDurationInMinutes.HasValue;
 
         [UIGroup(nameof(GroupBasic))]
         [UILayout(10, 0, ColumnSpan = 2)]
@@ -331,10 +333,10 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
                 if (!FieldsStateHelper.IsVisible(eZdarzeniaKartaPole.ZKP_PRIORYTET))
                     return false;
 
-                if (Data.AllarenPermissionManager.HasPermission(UprawnienieTyp.EdycjaDowolnegoZdarzenia))
+                if (AllarenPermissionManager.HasPermission(UprawnienieTyp.EdycjaDowolnegoZdarzenia))
                     return true;
 
-                if (Model.OwnerEmployeeId.HasValue && Model.OwnerEmployeeId == ProfileManager.Instance.Profile.AllarenUserID && Data.AllarenPermissionManager.HasPermission(UprawnienieTyp.EdycjaWlasnegoZdarzenia))
+                if (Model.OwnerEmployeeId.HasValue && Model.OwnerEmployeeId == ProfileManager.Instance.Profile.AllarenUserID && AllarenPermissionManager.HasPermission(UprawnienieTyp.EdycjaWlasnegoZdarzenia))
                     return true;
 
                 return false;

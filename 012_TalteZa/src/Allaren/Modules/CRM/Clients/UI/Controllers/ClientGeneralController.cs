@@ -52,7 +52,7 @@ using Allaren.Modules.Warehouses.UI.ViewModels;
 using Allaren.UI;
 using Allaren.UI.Controllers;
 using PermissionVisibilityManager = Allaren.Modules.Settings.Logic.PermissionVisibilityManager;
-using Client = Allaren.Modules.CRM.Clients.Data.Entities.Client;
+using Client = TalteZa.Entities.Client;
 using Allaren.Device;
 using Allaren.Utils;
 using Allaren.Device.Models;

@@ -155,7 +155,7 @@ namespace Allaren.Modules.Production.ProductInspectionCards.UI.ViewModels
             public KKWZapytanieSortowanieDTO Sorting { get; set; }
 
             [UILayout(167)]
-            [AllarenUIListLookup(AllarenListType.Orders, IsMultiple = true, ValueMember = nameof(Allaren.Modules.CRM.Orders.Data.Entities.OrderHeader.Id))]
+            [AllarenUIListLookup(AllarenListType.Orders, IsMultiple = true, ValueMember = nameof(TalteZa.Entities.Order.Id))]
             [DisplayName("Zamówienia")]
             public IList<int> OrderIds
             {
