@@ -4,7 +4,7 @@
 // Aktualizuj*/Edytuj*/*Edycja update one, Usun*/*Usun delete, Szukaj*/PobierzZ* search, and every other method reads
 // its collection, filtered by the query and paged by Strona. Test/Echo, RefreshToken, ProgramTalteZa/Ustawienia and
 // the DB reads have handlers of their own; DodajPozycjeTID adds a list of positions at once. The data file's "Metody" names a method's collection, kind or result
-// where the name alone does not tell.
+// where the name alone does not tell, and for an update the field that holds the record's ID ("Klucz").
 using System;
 using System.Collections.Concurrent;
 using System.Linq;
@@ -64,9 +64,16 @@ public sealed class ApiDispatcher
                 case "DodajWiele":
                     return AddMany(collection, model as JObject ?? throw new ApiError(400, "BadRequest", "Brak rekordów"), info);
                 case "Aktualizuj":
-                    if (!_store.Update(collection, model as JObject ?? throw new ApiError(400, "BadRequest", "Brak rekordu")))
-                        throw new ApiError(404, "NotFound", $"Nie ma rekordu {model["ID"]} w {collection}");
-                    return null;
+                    var changes = model as JObject ?? throw new ApiError(400, "BadRequest", "Brak rekordu");
+                    if ((string)info["Klucz"] is string key)
+                    {
+                        changes = (JObject)changes.DeepClone();
+                        changes["ID"] = changes[key];
+                        changes.Remove(key);
+                    }
+                    if (!_store.Update(collection, changes))
+                        throw new ApiError(404, "NotFound", $"Nie ma rekordu {changes["ID"]} w {collection}");
+                    return result == "tak" ? new JValue(true) : result == "rekord" ? Public(_store.Find(collection, (int)changes["ID"])) : null;
                 case "Usun":
                     var removed = _store.Delete(collection, DeleteMatch(model, collection));
                     if (removed == 0)

@@ -298,6 +298,15 @@ namespace ELMEVEX.Utils
             }
         }
 
+        /// <summary>
+        /// Returns each of <paramref name="items"/> followed by its descendants (depth first) given by <paramref name="children"/>.
+        /// </summary>
+        [OverloadResolutionPriority(1)]
+        public static IEnumerable<T> GetRecursive<T>(this IEnumerable<T> items, Func<T, IEnumerable<T>> children)
+        {
+            return items.RecursiveMany(children);
+        }
+
         public static bool RecursiveAny<T>(this T start, Func<T, T> next, Func<T, bool> predicate)
         {
             return Recursive(start, next).Any(predicate);

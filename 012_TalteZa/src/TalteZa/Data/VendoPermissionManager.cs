@@ -37,6 +37,7 @@ namespace TalteZa.Data
         #region raw helpers
         public static bool HasPermission(UprawnienieTyp permission) => CollectionHelper.TryGetValueDefault(SettingsManager.Current.PermissionsWithoutKinds, permission, false);
         public static bool HasPermission(UprawnienieTyp permission, int kind) => SettingsManager.Current.PermissionsWithKinds.TryGetValueDefault(permission, kind, false);
+        public static bool HasPermission(UprawnienieTyp permission, System.Enum kind) => HasPermission(permission, System.Convert.ToInt32(kind));
         public static bool HasPermissions(params UprawnienieTyp[] permissions) => permissions.All(HasPermission);
         public static bool HasPermissionPrevious(UprawnienieTyp permission) => CollectionHelper.TryGetValueDefault(SettingsManager.Previous.PermissionsWithoutKinds, permission, false);
         public static bool HasPermissionPrevious(UprawnienieTyp permission, int kind) => SettingsManager.Previous.PermissionsWithKinds.TryGetValueDefault(permission, kind, false);

@@ -9,6 +9,7 @@ namespace TalteZa.Printing
         [Description("Pobierz PDF i wyślij mailem")]
         PdfWithEmail,
         [Description("Wydruk mobilny")]
-        Mobile
+        Mobile,
+        HtmlPrintOnPrinter
     }
 }

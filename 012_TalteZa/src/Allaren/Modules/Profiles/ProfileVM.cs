@@ -149,7 +149,7 @@ namespace Allaren.Modules.Profiles
         [UIGroup(nameof(CodeGroup))]
         [UILayout(1, 0)]
         [UILabel(Show = false)]
-        [UIStatic(HorizontalAlignment = HorizontalAlignment.Fill)]
+        [UIStatic(HorizontalAlignment = FenraNix.UI.UIAlignment.Default)]
         [UIRelatedCommands(nameof(ClearIdentity))]
         public string Identity { get; private set; }
         public bool IdentityCanRead => Token != null;
@@ -316,7 +316,7 @@ namespace Allaren.Modules.Profiles
 
         [UILayout]
         [UILabel(Show = false)]
-        [UIStatic(Type = UIStaticType.LinkCommand, LinkCommandName = nameof(SwitchContextAction), HorizontalAlignment = HorizontalAlignment.Fill)]
+        [UIStatic(Type = UIStaticType.LinkCommand, LinkCommandName = nameof(SwitchContextAction), HorizontalAlignment = FenraNix.UI.UIAlignment.Default)]
         public string SwitchContext
         {
             get

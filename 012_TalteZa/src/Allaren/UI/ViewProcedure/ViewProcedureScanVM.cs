@@ -18,7 +18,7 @@ namespace Allaren.UI.ViewProcedure
             set { SetValue(nameof(Code), ref _code, value); }
         }
 
-        [UIAction(Behavior = ELMEVEX.UI.UIActionBehavior.Default | ELMEVEX.UI.UIActionBehavior.UseReturnValue)]
+        [UIAction(Behavior = UICommandBehavior.Default | UICommandBehavior.UseReturnValue)]
         [UIIcon(typeof(AppIcons), nameof(Ok))]
         public void Ok()
         { }

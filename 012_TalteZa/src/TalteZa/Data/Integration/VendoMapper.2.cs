@@ -319,7 +319,7 @@ namespace TalteZa.Data.Integration
             return value;
         }
 
-        public static Event ReadEvent(ZdarzenieDTO dto, MailDTO mail = null)
+        public static Event ReadEvent(this ZdarzenieDTO dto, MailDTO mail = null)
         {
             var value = new Event
             {

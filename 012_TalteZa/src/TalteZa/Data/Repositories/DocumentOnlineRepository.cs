@@ -202,7 +202,7 @@ namespace TalteZa.Data.Repositories
                     SignaturePadManager.CreateSignatureFileEntity(
                         signatureImageBase64,
                         TypDanychRekordu.DokumentHendel,
-                        carrierId: documentId)) };
+                        objectId: documentId)) };
             }
 
             ProfileManager.Instance.Api.AllarenUserContext.DokumentyDokumenty.Zamknij_v2(dto);

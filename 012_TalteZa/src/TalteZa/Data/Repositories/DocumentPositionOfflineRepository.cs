@@ -90,7 +90,7 @@ namespace TalteZa.Data.Repositories
             info.GrossPrice = PriceHelper.GetGrossPrice(info.NetPrice, info.VatRatePercent);
             info.DiscountPercent = PriceHelper.GetDiscountPercent(info.NetPrice, info.NetBasePrice);
 
-            var generator = PriceGenerator.GetListGenerator(documentId: documentId);
+            var generator = PriceGenerator.GetListGenerator(documentId: documentId, clientId: null);
             if (generator == null)
                 throw new InvalidOperationException();
 

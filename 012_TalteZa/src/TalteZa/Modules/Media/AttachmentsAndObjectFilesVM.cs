@@ -25,6 +25,7 @@ using Allaren.UI.Attributes;
 using Allaren.UI.ViewModels;
 using ELMEVEX.Utils;
 using Allaren.Framework;
+using Allaren.Collections.ObjectModel;
 
 namespace TalteZa.Modules.Media;
 
@@ -109,7 +110,7 @@ public class AttachmentsAndObjectFilesVM : ListVM
             {
                 IList<(AttachmentOrObjectFileItemVM VM, Exception Error)> fails =
                     new List<(AttachmentOrObjectFileItemVM, Exception)>();
-                var p = new ELMEVEX.Threading.ExecutionPlan();
+                var p = new ExecutionPlan();
                 p.Steps.Add(Names.ObjectFilesController_DeleteItems_Usuwanie, (ipd) =>
                 {
                     int i = 0;

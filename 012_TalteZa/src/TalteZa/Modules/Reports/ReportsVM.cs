@@ -33,8 +33,8 @@ namespace TalteZa.Modules.Reports
         public ReportsVM()
         {
             Items = new ReportSource<DTO.RaportDTO, ReportItemVM>(
-                getListFunc: x => ProfileManager.Instance.Api.AllarenUserContext.InterfejsyRaporty.Lista(new DTO.RaportZapytanieDTO() { Typ = DTO.RaportTyp.Edytowalny }, null).ToList(),
-                getModelFunc: x => new ReportItemVM(x)
+                source: x => ProfileManager.Instance.Api.AllarenUserContext.InterfejsyRaporty.Lista(new DTO.RaportZapytanieDTO() { Typ = DTO.RaportTyp.Edytowalny }, null).ToList(),
+                selector: x => new ReportItemVM(x)
             );
         }
 

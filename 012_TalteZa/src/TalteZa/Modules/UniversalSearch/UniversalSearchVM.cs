@@ -7,6 +7,7 @@ using TalteZa.Models.UniversalSearch;
 using Allaren.Logic;
 using Allaren.UI.ViewModels;
 using TalteZa.Resources;
+using Allaren.Links;
 
 namespace TalteZa.Modules.UniversalSearch
 {

@@ -89,7 +89,7 @@ namespace TalteZa.Modules.Articles.ViewModels
             }
 
             [UIBrowsable(false)]
-            public DictionaryVM SupportedArticleKinds => new DictionaryVM(new ArticleKindsLookup(_documentKind).Items);
+            public DictionaryVM SupportedArticleKinds => new DictionaryVM(new ArticleKindsLookup(_documentKind).Items, false);
 
             [UILayout(3)]
             public bool ShowZeroStates

@@ -68,7 +68,7 @@ namespace TalteZa.Modules.CashRegisters.Controllers
 
         public IUICommandStatus CanAddSettlement(CashRegisterVM vm)
         {
-            return CreateStatus(AppContext.IsOnline && vm.Model.IsCreated() && vm.Model.EState != Lite.eCashRegisterState.Canceled);
+            return CreateStatus(AppContext.IsOnline && vm.Model.IsCreated() && vm.Model.EState != StanPlatnosci.Anulowana);
         }
 
         public async void Storno(CashRegisterVM vm)
@@ -92,7 +92,7 @@ namespace TalteZa.Modules.CashRegisters.Controllers
 
         public IUICommandStatus CanStorno(CashRegisterVM vm)
         {
-            return CreateStatus(!vm.Model.IsPosted && vm.Model.EState != Lite.eCashRegisterState.Canceled);
+            return CreateStatus(!vm.Model.IsPosted && vm.Model.EState != StanPlatnosci.Anulowana);
         }
 
         public void Print(CashRegisterVM vm)

@@ -24,17 +24,17 @@ namespace TalteZa.Modules.Chat.ViewModels
         {
             Conversation conversation = null;
 
-            UIManager.ShowProgress(null, ELMEVEX.UI.UIAction.Create("", () =>
+            VendoUIManager.ShowProgressWindow(null, "", () =>
             {
                 conversation = UnitOfWork.Instance.ConversationRepository.Get(conversationId);
-            }),
-            ELMEVEX.UI.UIActionCallback.Create(() =>
+            },
+            () =>
             {
                 if (conversation != null)
                 {
                     Show(conversation);
                 }
-            }));
+            });
         }
 
         public static void Show(Conversation conversation)

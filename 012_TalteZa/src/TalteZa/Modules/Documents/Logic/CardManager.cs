@@ -231,7 +231,7 @@ namespace TalteZa.Modules.Documents.Logic
 
 		internal static void ShowChatConversationCard(Conversation conversation, Action<object> onOk)
 		{
-			TalteZa.Modules.Chat.ChatUIManager.Show(conversation);
+			TalteZa.Modules.Chat.ViewModels.ChatUIManager.Show(conversation);
 		}
 
 		internal static void ShowFileOpenError(Exception ex)
@@ -253,7 +253,7 @@ namespace TalteZa.Modules.Documents.Logic
 			CardManager.ShowMediaFileCard(attachment, () => UnitOfWork.Instance.AttachmentRepository.GetContent(attachment.Id.GetValueOrDefault()), onOk);
 		}
 
-		internal static void ShowObjectFileCard(ObjectFile file, Action<object> onOk)
+		internal static void ShowObjectFileCard(ObjectFile file, Action<object> onOk = null)
 		{
 			CardManager.ShowMediaFileCard(file, () => UnitOfWork.Instance.ObjectFileRepository.GetContent(file.Id.GetValueOrDefault()), onOk);
 		}

@@ -101,7 +101,7 @@ namespace TalteZa.Modules.Documents.ViewModels
 		public DateTime? Date3 => Model.Date3;
 
 		public bool Date3CanRead => IsVisible(nameof(Date3))
-		                            && Model.Id > 0 && AppContext.IsOnline
+		                            && Model.Id > 0 && TalteZa.AppContext.IsOnline
 		                            && Model.Date3 != DateTime.MinValue;
 
 		public bool Date3CanWrite => false;
@@ -255,7 +255,7 @@ namespace TalteZa.Modules.Documents.ViewModels
 
 		public bool StatusIdCanRead => IsVisible(nameof(StatusId));
 
-		public bool StatusIdCanWrite => !IsReadonly(nameof(StatusId)) && GetParent<DocumentVM>().CanWrite && !AppContext.IsOnline;
+		public bool StatusIdCanWrite => !IsReadonly(nameof(StatusId)) && GetParent<DocumentVM>().CanWrite && !TalteZa.AppContext.IsOnline;
 
 		[UIBrowsable(false)]
 		public IList<IDictionaryItem> StatusDataSource => _statuses

@@ -72,7 +72,7 @@ namespace TalteZa.Modules.Documents.ViewModels
 
             if (Kinds?.Length == 1)
             {
-                Metadata.SetValue(nameof(Document.Kind), Kinds[0]);
+                Metadata.SetValue("Kind", Kinds[0]);
             }
 
             if (AppContext.IsOnline)
@@ -218,6 +218,14 @@ namespace TalteZa.Modules.Documents.ViewModels
                 {
                     return !_supportedDocumentKinds.Except(new[] { EDocumentKind.Invoice, EDocumentKind.Receipt }).Any();
                 }
+            }
+
+            public FilterVM(EDocumentKind[] supportedDocumentKinds, int? buyerClientId, int? orderId)
+                : base(CreateKey(supportedDocumentKinds?.Length == 1 ? supportedDocumentKinds[0] : (EDocumentKind?)null, buyerClientId, orderId))
+            {
+                _supportedDocumentKinds = supportedDocumentKinds ?? (EDocumentKind[])Enum.GetValues(typeof(EDocumentKind));
+                DocumentKindCanRead = _supportedDocumentKinds.Length > 1;
+                FilterIntervalVM = new FilterIntervalVM(this);
             }
 
             protected override void ClearCore()

@@ -1,5 +1,6 @@
 using System;
 using Allaren.UI.Attributes;
+using TalteZa.Modules.CRM.Clients.ViewModels;
 using TalteZa.UI.Lists;
 
 namespace TalteZa.Modules.Documents.ViewModels
@@ -15,6 +16,13 @@ namespace TalteZa.Modules.Documents.ViewModels
 
         public UIBuyerClientListAttribute() : base(VendoListType.Clients)
         {
+        }
+
+        /// <summary>The clients list the editor opens: the clients of the buyer's context.</summary>
+        public override object GetDataSource()
+        {
+            var clients = new ClientsVM(ContextType);
+            return clients;
         }
     }
 }

@@ -163,7 +163,7 @@ namespace TalteZa.Modules.Media.Logic
         {
             switch (type)
             {
-                case EntityMediaDataTypes.Attachement:
+                case EntityMediaDataTypes.Attachment:
                     return (ownerId, ownerDataType, content, name) => CreateFileAttachmentEntity(ownerId, ownerDataType, content, name);
                 case EntityMediaDataTypes.ObjectFile:
                     return (ownerId, ownerDataType, content, name) => CreateObjectFileEntity(ownerId, ownerDataType, content, name);

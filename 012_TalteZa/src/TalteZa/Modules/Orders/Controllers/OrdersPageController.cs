@@ -63,7 +63,7 @@ namespace TalteZa.Modules.Orders.Controllers
 		}
 		public IUICommandStatus CanShowSummary(OrdersPageVM vm)
 		{
-			return this.CreateStatus(AppContext.IsOnline && Allaren.Logic.ProfileManager.Instance.Api.ApiVersion >= Data.Integration.VendoApiVersion.Version20190418);
+			return this.CreateStatus(AppContext.IsOnline && Allaren.Logic.ProfileManager.Instance.Api.ApiVersion >= Allaren.Data.Integration.VendoApiVersion.Version20190418);
 		}
 	}
 }

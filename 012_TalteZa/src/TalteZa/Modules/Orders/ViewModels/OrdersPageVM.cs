@@ -34,21 +34,21 @@ namespace TalteZa.Modules.Orders.ViewModels
 
         [UIGroup(nameof(GroupTabs), true), UILayout(0),
          UIIcon(typeof(AppIcons), nameof(AppIcons.Star))]
-        public string GroupProcesses => Resources.Names.Processes;
+        public string GroupProcesses => TalteZa.Resources.Names.Processes;
 
         public bool GroupProcessesCanRead => SettingsManager.Current.SupportedOrders.Any(x => x == EOrderType.Process)
                                              && VendoPermissionManager.HasPermission(UprawnienieTyp.ZamOper,
                                                  (int)UprawnieniaOperatorowZamowienTyp.Podgląd);
         [UIGroup(nameof(GroupTabs), true), UILayout(1),
          UIIcon(typeof(AppIcons), nameof(AppIcons.Houzz))]
-        public string GroupProjects => Resources.Names.Projects;
+        public string GroupProjects => TalteZa.Resources.Names.Projects;
 
         public bool GroupProjectsCanRead => SettingsManager.Current.SupportedOrders.Any(x => x == EOrderType.Project)
                                             && VendoPermissionManager.HasPermission(UprawnienieTyp.ZamOper,
                                                 (int)UprawnieniaOperatorowZamowienTyp.ZleceniaProdukcyjne);
         [UIGroup(nameof(GroupTabs), true), UILayout(2),
          UIIcon(typeof(AppIcons), nameof(AppIcons.Lightbulb))]
-        public string GroupServiceOrders => Resources.Names.ServiceOrders;
+        public string GroupServiceOrders => TalteZa.Resources.Names.ServiceOrders;
 
         public bool GroupServiceOrdersCanRead => SettingsManager.Current.SupportedOrders.Any(x => x == EOrderType.Service)
                        && VendoPermissionManager.HasPermission(UprawnienieTyp.ZamOper,
@@ -56,7 +56,7 @@ namespace TalteZa.Modules.Orders.ViewModels
 
         [UIGroup(nameof(GroupTabs), true), UILayout(3),
          UIIcon(typeof(AppIcons), nameof(AppIcons.Wrench))]
-        public string GroupProductionOrders => Resources.Names.ProductionOrders;
+        public string GroupProductionOrders => TalteZa.Resources.Names.ProductionOrders;
 
         public bool GroupProductionOrdersCanRead => SettingsManager.Current.SupportedOrders.Any(x => x == EOrderType.Production)
                                                     && VendoPermissionManager.HasPermission(UprawnienieTyp.ZamOper,

@@ -48,13 +48,13 @@ namespace TalteZa.Modules.Statuses.Logic
 
                         newEntity.StatusId = statusVM.StatusId;
                     },
-                    successCallback: () => 
+                    onFinished: () => 
                     {
                         vm.Refresh(newEntity);
 
                         UIManager.ShowMessage(null, DataStateType.Information, "Zmieniono status");
                     },
-                    failureCallback: exception => 
+                    onError: exception => 
                     {
                         vm.Refresh(newEntity);
 

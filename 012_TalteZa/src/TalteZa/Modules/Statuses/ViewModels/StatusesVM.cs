@@ -8,6 +8,7 @@ using Vendo.Entities;
 using TalteZa.UI.ViewModels;
 using Allaren.UI.ViewModels;
 using System.ComponentModel;
+using Allaren.Collections.ObjectModel;
 
 namespace TalteZa.Modules.Statuses.ViewModels
 {

@@ -34,7 +34,7 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
                 int? eventId = null;
 
                 VendoUIManager.ShowProgressWindow(this, "Tworzenie zdarzenia według procedury sprawy...",
-                action: () =>
+                onWorking: () =>
                 {
                     var createdEvent = ProfileManager.Instance.Api.VendoUserContext.CRMZdarzenia.DodajWedlugProcedury(new ZdarzenieWedlugProceduryNoweDTO()
                     {

@@ -13,6 +13,13 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
 {
     public class EventGpsHistoryMapVM : GpsHistoryMapVM
     {
+        public EventGpsHistoryMapVM(int eventId, int? clientId)
+            : base(new TIDDTO { DataType = TypDanychRekordu.Event_interna, ID = eventId },
+                  clientId == null ? null : new TIDDTO { DataType = TypDanychRekordu.Partner, ID = clientId.Value })
+        {
+            DataBound += EventGpsHistoryMapVM_DataBound;
+        }
+
         protected override GpsHistoryMapItemVM ToGpsHistoryMapPointModel(GpsHistoryItemModel model)
         {
             var result = base.ToGpsHistoryMapPointModel(model);

@@ -42,7 +42,7 @@ namespace TalteZa.Modules.CRM.PhoneNumbers.Controllers
                 {
                     ConnectedObjectDataType = (int)vm.ConnectedObjectDatatype,
                     ConnectedObjectID = vm.ConnectedObjectId
-                }), returnAction: (x) =>
+                }), callback: (x) =>
                 {
                     model.Refresh();
                 });

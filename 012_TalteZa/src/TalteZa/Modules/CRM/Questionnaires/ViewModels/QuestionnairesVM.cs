@@ -21,7 +21,7 @@ namespace TalteZa.Modules.CRM.Questionnaires.ViewModels
 		{
 			EventId = eventId;
 
-			Items = new Collections.ObjectModel.ReportSource<QuestionnaireListItemModel, QuestionnaireListItemVM>(x => UnitOfWork.Instance.QuestionnaireRepository.GetListForEvent(eventId), model => new QuestionnaireListItemVM(model), 100);
+			Items = new Allaren.Collections.ObjectModel.ReportSource<QuestionnaireListItemModel, QuestionnaireListItemVM>(x => UnitOfWork.Instance.QuestionnaireRepository.GetListForEvent(eventId), model => new QuestionnaireListItemVM(model), 100);
 
 			EnterAction = () =>
 			{
