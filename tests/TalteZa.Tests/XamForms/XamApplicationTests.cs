@@ -45,6 +45,13 @@ namespace TalteZa.Tests.XamForms
             public object CreateContent(IAppWindowContainer container) => new DetailVM();
         }
 
+        // The app picks its own startup window (VendoXamApp does); here it is HomeWindow, whatever else the assembly exports.
+        private class HomeApplication : XamApplication
+        {
+            public HomeApplication(ExportComponentManager exports) : base(exports) { }
+            protected override AppWindowIdentity GetStartAppPageDefinition() => WindowsProvider.GetIdentities().Single(x => x.Definition is HomeWindow);
+        }
+
         private static NavigationPage Detail(Application app) => (NavigationPage)((MasterDetailPage)app.MainPage).Detail;
 
         [Fact]
@@ -52,7 +59,7 @@ namespace TalteZa.Tests.XamForms
         {
             var steps = XamFormsTestHost.Current.Run(async () =>
             {
-                var app = new XamApplication(new ExportComponentManager(typeof(XamApplicationTests).Assembly));
+                var app = new HomeApplication(new ExportComponentManager(typeof(XamApplicationTests).Assembly));
                 var log = new System.Collections.Generic.List<string>();
                 void Step() => log.Add(app.ActiveViewModel?.GetType().Name + "/" + Detail(app).Navigation.NavigationStack.Count);
 

@@ -40,6 +40,9 @@ namespace Allaren.Data
             return (TRepository)m_repositories.GetOrAdd(typeof(TRepository), CreateRepository);
         }
 
+        /// <summary>The repository of the records of the data type (the one TalteZa.Data.UnitOfWork holds for it), or null.</summary>
+        public IRepository GetRepositoryByDataType(Allaren.API.DTO.TypDanychRekordu dataType) => (IsOnline ? TalteZa.Data.UnitOfWork.s_online : TalteZa.Data.UnitOfWork.s_offline).GetRepositoryByDataType(dataType);
+
         private object CreateRepository(Type repositoryType)
         {
             var exported = typeof(AllarenUnitOfWork).Assembly.GetTypes()

@@ -14,6 +14,9 @@ namespace TalteZa.Data
         {
         }
 
+        /// <summary>The table's key column.</summary>
+        public SqlColumn ID => Column(GetIdColumnName());
+
         /// <summary>The name of the table's key column.</summary>
         public virtual string GetIdColumnName()
         {

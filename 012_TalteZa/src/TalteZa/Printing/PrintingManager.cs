@@ -55,7 +55,7 @@ namespace TalteZa.Printing
                             MobilePrintingManager.Print(entity);
                         }
                     }
-                , null);
+                );
         }
 
         public static bool CanPrintEntityBase(ILogicEntity entity)

@@ -6,6 +6,6 @@ namespace Vendo.API.DTO.Dokumenty
     public class DokumentZamkniecieDTO
     {
         public int ID { get; set; }
-        public string PlikiDokumentuNowe { get; set; }
+        public Vendo.API.DTO.Media.PlikObiektuNowyDTO_v2[] PlikiDokumentuNowe { get; set; }
     }
 }

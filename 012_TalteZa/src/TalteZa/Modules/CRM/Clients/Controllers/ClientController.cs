@@ -58,7 +58,7 @@ namespace TalteZa.Modules.CRM.Clients.Controllers
 
         public void AddClientPerson(ClientVM vm)
         {
-            CardManager.ShowCreateClientPersonCard(clientId: vm.Model.Id.GetValueOrDefault(), onSave: (person) => {
+            CardManager.ShowCreateClientPersonCard(clientId: vm.Model.Id.GetValueOrDefault(), onOk: (person) => {
                 person.WhenNotNull((t) => vm.People.Refresh());
             });
         }

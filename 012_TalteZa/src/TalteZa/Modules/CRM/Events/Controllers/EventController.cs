@@ -130,7 +130,7 @@ namespace TalteZa.Modules.CRM.Events.Controllers
         [UIAction(Behavior = UIActionBehavior.DefaultAction)]
         public async void Delete(EventVM vm)
         {
-            const Names actionName = Names.Delete;
+            string actionName = Names.Delete;
 
             if (!await VendoUIManager.ShowConfirmation(message: "Czy na pewno usunąć zdarzenie?")) return;
 
@@ -563,7 +563,7 @@ namespace TalteZa.Modules.CRM.Events.Controllers
         }
         public IUICommandStatus CanReply(EventVM vm)
         {
-            return CreateStatus(vm.Model.KindId == ZadarzenieRodzaj.Email);
+            return CreateStatus(vm.Model.KindId == (int)ZadarzenieRodzaj.Email);
         }
 
         public async void Reply(EventVM vm)
@@ -599,7 +599,7 @@ namespace TalteZa.Modules.CRM.Events.Controllers
 
         public IUICommandStatus CanForward(EventVM vm)
         {
-            return CreateStatus(vm.Model.KindId == ZadarzenieRodzaj.Email);
+            return CreateStatus(vm.Model.KindId == (int)ZadarzenieRodzaj.Email);
         }
 
         public async void Forward(EventVM vm)

@@ -46,7 +46,7 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
                     });
                     eventId = createdEvent.ID;
                 },
-                returnAction: () =>
+                onFinished: () =>
                 {
                     if (!eventId.HasValue)
                     {

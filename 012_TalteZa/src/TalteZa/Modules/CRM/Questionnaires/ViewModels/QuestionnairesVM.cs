@@ -1,3 +1,4 @@
+using TalteZa.Data;
 using TalteZa.Data.Repositories;
 using TalteZa.Data.Settings;
 using TalteZa.Entities;
