@@ -299,3 +299,5 @@ namespace Zalledor.Resources { }
 namespace Zalledor.Resources.Collision { }
 namespace Zalledor.Common { }
 namespace Zalledor.UI { }
+// Allaren.Data.Settings: its AllarenSettingsManager is the other copy of TalteZa.Data.Settings.SettingsManager (AppExclusions.props).
+namespace Allaren.Data.Settings { }

@@ -140,3 +140,4 @@ global using BARCODE_SYSTEM = TalteZa.Printing.EscPos.BARCODE_SYSTEM;
 global using TechnologyOperationMaterial = Allaren.Modules.Production.Technologies.Data.Entities.TechnologyOperationMaterial;
 global using ILogicEntityWithUserFields = TalteZa.Entities.Core.ILogicEntityWithUserFields;
 global using LinkControllerAttribute = Allaren.Links.LinkControllerAttribute;
+global using EmailAttachment = TalteZa.Models.Media.EmailAttachmentListItemModel;

@@ -46,7 +46,7 @@ namespace TalteZa.Printing
             {
                 printSourceProvider = (printer, ipd) =>
                 {
-                    var template = UnitOfWork.Instance.MobilePrintTemplatesRepository.Find(logicEntity.GetDataType(), logicEntity.GetKind());
+                    var template = UnitOfWork.Instance.MobilePrintTemplatesRepository.Find(logicEntity.GetDataType(), logicEntity.GetKind(), null);
                     if (template == null)
                         throw new Exception("Nie znaleziono odpowiedniego szablonu");
 

@@ -101,5 +101,11 @@ namespace TalteZa.Data.Settings
             get => UnitOfWork.Instance.SettingRepository.GetValue<string>(DocumentsNumerationAdditionalInfixKey);
             set => UnitOfWork.Instance.SettingRepository.SetValue(DocumentsNumerationAdditionalInfixKey, value);
         }
+
+        // The async forms the Allaren half calls (AllarenSettingsManager/VendoSettingsManager are this class).
+        public static System.Threading.Tasks.Task<bool> GetTryRecognizeUnknownPhoneNumbers() => System.Threading.Tasks.Task.Run(() => TryRecognizeUnknownPhoneNumbers);
+        public static System.Threading.Tasks.Task<bool> GetAddEventAfterPhoneCall() => System.Threading.Tasks.Task.Run(() => AddEventAfterPhoneCall);
+        public static System.Threading.Tasks.Task<string> GetDocumentsNumerationAdditionalInfix() => System.Threading.Tasks.Task.Run(() => DocumentsNumerationAdditionalInfix);
+        public static System.Threading.Tasks.Task SetDocumentsNumerationAdditionalInfix(string value) => System.Threading.Tasks.Task.Run(() => DocumentsNumerationAdditionalInfix = value);
     }
 }

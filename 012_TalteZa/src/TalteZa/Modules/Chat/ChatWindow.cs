@@ -11,7 +11,6 @@ using TalteZa.Modules.Chat;
 using TalteZa.Modules.Chat.ViewModels;
 using TalteZa.UI;
 using Allaren.Logic;
-using Allaren.Data;
 
 namespace TalteZa.Modules.Chat
 {

@@ -21,7 +21,7 @@ public class MobilePrintTemplatesVM : SelectDisplayVM
     public MobilePrintTemplatesVM(TypDanychRekordu dataType) : base(false, false)
     {
         m_dataType = dataType;
-        foreach (var item in UnitOfWork.Instance.MobilePrintTemplatesRepository.List(dataType)
+        foreach (var item in UnitOfWork.Instance.MobilePrintTemplatesRepository.List(dataType, null, null)
             .Select(x => new MobilePrintTemplateLitItemVM(x)))
         {
             Items.Add(item);

@@ -7,7 +7,6 @@ using TalteZa.Entities;
 using TalteZa.Modules.UserFields;
 using TalteZa.UI.Attributes;
 using TalteZa.UI.ViewModels;
-using Allaren.Data;
 using UIAllarenDictionaryAttribute = TalteZa.UI.Attributes.UIVendoDictionaryAttribute;
 
 namespace TalteZa.Modules.Articles.ViewModels

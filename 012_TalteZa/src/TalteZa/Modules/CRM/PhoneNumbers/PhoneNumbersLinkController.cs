@@ -32,7 +32,7 @@ namespace TalteZa.Modules.CRM.PhoneNumbers
 		{
 			if (resultsCount == 1)
 			{
-				var connectedObjects = UnitOfWork.Instance.PhoneNumberRepository.GetConnectedObjects(number).Select((x, i) => new PhoneNumberConnectedObjectVM { Model = x, Id = i }).ToList();
+				var connectedObjects = UnitOfWork.Instance.PhoneNumberRepository.GetConnectedObjects(number, null).Select((x, i) => new PhoneNumberConnectedObjectVM { Model = x, Id = i }).ToList();
 
 				if (connectedObjects.Count == 1)
 				{

@@ -30,7 +30,6 @@ using TalteZa.UI.ViewModels;
 using Allaren.Modules.Profiles;
 using Allaren.UI;
 using Allaren.UI.ViewModels;
-using Allaren.Data;
 
 namespace TalteZa.Modules.Documents.Logic
 {

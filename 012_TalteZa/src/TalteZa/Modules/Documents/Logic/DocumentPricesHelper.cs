@@ -8,7 +8,6 @@ using TalteZa.Logic.Models;
 using TalteZa.Models.Documents;
 using TalteZa.Modules.Articles;
 using TalteZa.Resources;
-using Allaren.Data;
 
 namespace TalteZa.Modules.Documents.Logic
 {

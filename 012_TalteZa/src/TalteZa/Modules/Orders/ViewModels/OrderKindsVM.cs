@@ -3,7 +3,6 @@ using TalteZa.Data.Settings;
 using TalteZa.Entities;
 using TalteZa.Resources;
 using Allaren.UI.ViewModels;
-using Allaren.Data;
 using static Allaren.API.DTO.Pracownicy.Uprawnienia.UprawnienieTyp;
 
 namespace TalteZa.Modules.Orders.ViewModels

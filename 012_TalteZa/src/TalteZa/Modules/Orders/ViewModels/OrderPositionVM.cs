@@ -7,7 +7,6 @@ using TalteZa.UI.Attributes;
 using TalteZa.UI.ViewModels;
 using Allaren.UI.ViewModels;
 using TalteZa.Modules.Orders.Controllers;
-using Allaren.Data;
 using static Allaren.API.DTO.Pracownicy.Uprawnienia.UprawnienieTyp;
 using DataHelper = ELMEVEX.Utils.DataHelper;
 

@@ -11,7 +11,6 @@ using TalteZa.Modules.CRM.Events.Logic;
 using TalteZa.Modules.CRM.Events.ViewModels;
 using TalteZa.UI.Controllers;
 using Allaren.UI;
-using Allaren.Data;
 
 namespace TalteZa.Modules.CRM.Clients.Controllers
 {

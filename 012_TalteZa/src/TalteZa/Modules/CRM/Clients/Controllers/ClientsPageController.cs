@@ -12,7 +12,6 @@ using TalteZa.Modules.CRM.Events.ViewModels;
 using TalteZa.Resources;
 using TalteZa.UI.Controllers;
 using Allaren.UI;
-using Allaren.Data;
 
 namespace TalteZa.Modules.CRM.Clients.Controllers
 {

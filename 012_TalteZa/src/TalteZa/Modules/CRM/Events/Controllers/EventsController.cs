@@ -17,7 +17,6 @@ using TalteZa.Resources;
 using TalteZa.UI.Controllers;
 using TalteZa.Modules.Documents.Logic;
 using Allaren.UI;
-using Allaren.Data;
 
 namespace TalteZa.Modules.CRM.Events.Controllers
 {

@@ -18,7 +18,6 @@ using Allaren.UI.ViewModels;
 using Allaren.API.DTO;
 using Allaren.API.DTO.Pracownicy.Uprawnienia;
 using Allaren.Logic;
-using Allaren.Data;
 using Allaren.UI;
 using DictionaryVM = TalteZa.UI.ViewModels.DictionaryVM;
 using UIAllarenDictionaryAttribute = TalteZa.UI.Attributes.UIVendoDictionaryAttribute;

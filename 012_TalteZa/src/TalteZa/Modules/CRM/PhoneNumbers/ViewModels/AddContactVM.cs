@@ -37,7 +37,7 @@ namespace TalteZa.Modules.CRM.PhoneNumbers.ViewModels
 			{
 				if (_connectedObjects == null)
 				{
-					_connectedObjects = UnitOfWork.Instance.PhoneNumberRepository.GetConnectedObjects(this.Number).Select((x, i) => new PhoneNumberConnectedObjectVM { Model = x, Id = i }).ToList();
+					_connectedObjects = UnitOfWork.Instance.PhoneNumberRepository.GetConnectedObjects(this.Number, null).Select((x, i) => new PhoneNumberConnectedObjectVM { Model = x, Id = i }).ToList();
 
 					if (this.ConnectedObject == null)
 						this.ConnectedObject = _connectedObjects?.FirstOrDefault();

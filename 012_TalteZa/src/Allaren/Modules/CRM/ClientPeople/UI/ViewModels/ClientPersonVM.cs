@@ -93,13 +93,13 @@ namespace Allaren.Modules.CRM.ClientPeople.UI.ViewModels
 
         public bool PositionCanWrite { get; private set; }
 
-        [UILink(Link = nameof(ShowPhoneNumbers))]
+        [UILink(Link = nameof(ClientPersonController.ShowPhoneNumbers))]
         [UIGroup(nameof(GroupContact))]
         [UILayout(95, Row = 0)]
         [DisplayName("Telefon")]
         public string PhoneNumber => Model.PhoneNumber;
 
-        [UILink(Link = nameof(ShowEmailAddresses))]
+        [UILink(Link = nameof(ClientPersonController.ShowEmailAddresses))]
         [UIGroup(nameof(GroupContact))]
         [UILayout(101, Row = 1)]
         [DisplayName("Adres e-mail")]

@@ -239,6 +239,13 @@ namespace Allaren.Modules.CRM.Clients.UI.Controllers
             await vm.ClientVM.RefreshModel();
         }
 
+        [UIBrowsable(false)]
+        public async Task ShowLiabilitiesList(ClientGeneralVM vm)
+        {
+            await VendoUIManager.ShowDialogAsync(new ClientLiabilitiesVM(() => vm.Model.Id.Value));
+        }
+        public bool CanShowLiabilitiesList(ClientGeneralVM vm) => vm.Model.IsInVendo();
+
         private bool CanPhoneActions(Modules.CRM.ClientPeople.UI.ViewModels.ClientPersonVM vm)
             => !string.IsNullOrEmpty(vm.PhoneNumber);
 

@@ -284,13 +284,13 @@ namespace Allaren.Modules.CRM.Clients.UI.ViewModels
 
         [UIGroup(nameof(GroupContact))]
         [UILayout(125, Row = 0)]
-        [UILink(Link = nameof(ShowPhoneNumbers))]
+        [UILink(Link = nameof(ClientGeneralController.ShowPhoneNumbers))]
         [DisplayName("Telefon")]
         public string PhoneNumber => Model.PhoneNumber;
 
         [UIGroup(nameof(GroupContact))]
         [UILayout(131, Row = 1)]
-        [UILink(Link = nameof(ShowEmailAddresses))]
+        [UILink(Link = nameof(ClientGeneralController.ShowEmailAddresses))]
         [DisplayName("Adres e-mail")]
         public string EmailAddress => Model.EmailAddress;
 
@@ -450,7 +450,7 @@ namespace Allaren.Modules.CRM.Clients.UI.ViewModels
 
         [UIGroup(nameof(GroupSale))]
         [UILayout(1, 1)]
-        [UILink(Link = nameof(ShowLiabilitiesList))]
+        [UILink(Link = nameof(ClientGeneralController.ShowLiabilitiesList))]
         [UINumeric(UnitProperty = nameof(CurrencyUnit), DecimalPlacesProperty = nameof(CurrencyDecimalPlaces))]
         [DisplayName("Zadłużenie")]
         public decimal Liabilities

@@ -16,7 +16,7 @@ public class DurationsVM : AllarenBaseVM
     [System.ComponentModel.DisplayName("Rbh planowane")]
     public DurationVM PlannedDuration { get; set; }
 
-    [UILayout(0, 1, ColumnSizeMode = FenraNix.UI.Annotations.SizeMode.Label)]
+    [UILayout(0, 1, ColumnSizeMode = FenraNix.UI.Annotations.SizeMode.Content)]
     [UILabel(false)]
     [UIText]
     public string Splitter { get; set; } = "/";

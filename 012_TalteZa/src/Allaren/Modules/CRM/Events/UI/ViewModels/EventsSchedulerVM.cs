@@ -174,7 +174,7 @@ namespace Allaren.Modules.CRM.Events.UI.ViewModels
         }
 
         /// <remarks>NetTranslations:IGNORE</remarks>
-        private FenraNix.UI.UIColor GetEventColor(EventListItemModel item)
+        private UIColor GetEventColor(EventListItemModel item)
         {
             if (item.RealizationStateName == EventRealizationState.Finished)
                 return AppColors.Green;

@@ -193,7 +193,7 @@ namespace Allaren.Modules.Production.ProductInspectionCards.UI.ViewModels
             }
             
             [UILayout(152)]
-            [AllarenUIListLookup(AllarenListType.Orders, IsMultiple = true, ValueMember = nameof(OrderInfo.Id))]
+            [AllarenUIListLookup(AllarenListType.Orders, IsMultiple = true, ValueMember = nameof(OrderListItemModel.Id))]
             [DisplayName("Zlecenia")]
             public IList<int> OrderIds
             {

@@ -27,7 +27,7 @@ namespace Allaren.Modules.Production.ProductInspectionCards.UI.ViewModels
         [UIGroup, UILayout(4 * 11 + 8, Row = 3, Column = 0, ColumnSpan = 4), UILabel(false)]
         public string GroupKKW => null;
 
-        [UIGroup(nameof(Group0)), UILayout(0, 0), DisplayName("Numer"), UIStatic]
+        [UIGroup(nameof(Group0)), UILayout(0, 0), DisplayName("Numer"), ELMEVEX.UI.Attributes.UIStatic]
         public string Number => Model.Number;
 
         [UIGroup(nameof(Group0)), UILayout(0, 1), DisplayName("Zlecenie"), VendoUIListLookup(VendoListType.Orders)]
