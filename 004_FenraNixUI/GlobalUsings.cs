@@ -26,6 +26,7 @@ global using FontIconItem = FenraNix.UI.Drawing.FontIconItem;
 global using IImageProvider = FenraNix.UI.Drawing.IImageProvider;
 global using EmptyImageProvider = FenraNix.UI.Drawing.EmptyImageProvider;
 global using FontWeight = FenraNix.UI.UIFontWeight;
+global using StyleFont = FenraNix.UI.UIFont;
 global using HorizontalAlignment = FenraNix.UI.UIAlignment;
 global using UIAlignment = FenraNix.UI.UIAlignment;
 global using IUICommand = FenraNix.UI.IUICommand;

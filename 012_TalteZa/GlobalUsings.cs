@@ -141,3 +141,4 @@ global using TechnologyOperationMaterial = Allaren.Modules.Production.Technologi
 global using ILogicEntityWithUserFields = TalteZa.Entities.Core.ILogicEntityWithUserFields;
 global using LinkControllerAttribute = Allaren.Links.LinkControllerAttribute;
 global using EmailAttachment = TalteZa.Models.Media.EmailAttachmentListItemModel;
+global using UIIconWithColor = ELMEVEX.Drawing.IconWithColor;

@@ -23,5 +23,9 @@ global using CheckEditControl = ELMEVEX.UI.XamForms.Controls.Editors.CheckEditCo
 global using FloatingActionButtonControl = FenraNix.UI.XamForms.Controls.Common.FloatingActionButtonControl;
 global using CircleImageViewControl = FenraNix.UI.XamForms.Controls.Views.CircleImageViewControl;
 
+// The older 013 files reach the permission helper and its types (Vendo.Core.Helpers in 012) through Allaren.Helpers,
+// the other name of the same product's namespace.
+global using Vendo.Core.Helpers;
+
 namespace ELMEVEX.UI.Design { }
 namespace ELMEVEX.UI.XamForms.Controls.Views { }

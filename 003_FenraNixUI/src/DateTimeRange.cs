@@ -52,6 +52,10 @@ namespace FenraNix.UI
             IsCustomRange = true;
             Size = 1;
         }
+        public DateTimeRange(DateTimeRangeValue value)
+            : this(value.Start, value.End)
+        {
+        }
         public DateTimeRange(DateTimePrecision rangeType, bool fixedNowForward, int size, DateTimePrecision fixedType)
         {
             this = default;
@@ -102,6 +106,41 @@ namespace FenraNix.UI
         public override int GetHashCode() => HashCode.Combine(RangeType, Offset, Size, IsCustomRange ? _start : default, IsFixedNow, FixedType);
         public static bool operator ==(DateTimeRange left, DateTimeRange right) => left.Equals(right);
         public static bool operator !=(DateTimeRange left, DateTimeRange right) => !left.Equals(right);
+
+        /// <summary>
+        /// The range as text to store in settings (read back by <see cref="TryParseCodeString"/>).
+        /// </summary>
+        public string ToCodeString()
+        {
+            if (IsCustomRange) return FormattableString.Invariant($"C|{_start.Ticks}|{_end.Ticks}");
+            if (_isInfinite) return "I";
+            if (IsFixedNow) return FormattableString.Invariant($"F|{(int)RangeType}|{FixedNowForward}|{Size}|{(int)FixedType}");
+            return FormattableString.Invariant($"R|{(int)RangeType}|{Offset}|{Size}|{IsInfinityStart}|{IsInfinityEnd}");
+        }
+        public static bool TryParseCodeString(string code, out DateTimeRange range)
+        {
+            range = default;
+            var parts = code?.Split('|');
+            try
+            {
+                switch (parts?[0])
+                {
+                    case "C" when parts.Length == 3: range = new DateTimeRange(new DateTime(long.Parse(parts[1])), new DateTime(long.Parse(parts[2]))); return true;
+                    case "I" when parts.Length == 1: range = new DateTimeRange(); return true;
+                    case "F" when parts.Length == 5: range = new DateTimeRange((DateTimePrecision)int.Parse(parts[1]), bool.Parse(parts[2]), int.Parse(parts[3]), (DateTimePrecision)int.Parse(parts[4])); return true;
+                    case "R" when parts.Length == 6: range = new DateTimeRange((DateTimePrecision)int.Parse(parts[1]), int.Parse(parts[2]), int.Parse(parts[3]), bool.Parse(parts[4]), bool.Parse(parts[5])); return true;
+                    default: return false;
+                }
+            }
+            catch (FormatException)
+            {
+                return false;
+            }
+            catch (OverflowException)
+            {
+                return false;
+            }
+        }
 
         public override string ToString()
         {

@@ -118,8 +118,23 @@ namespace FenraNix.UI
             var model = CreateModelCore(contextDescriptor, settings);
             var modelGenerationTime = DateTime.UtcNow - modelTime;
 
+            // A model that builds its own view: its commands' places, then its view and members
+            var customView = settings?.PartialView == true ? null : contextDescriptor.CustomViewProvider?.CreateViewModel();
+            foreach (var command in customView?.Commands.OfType<UIElementCommand>() ?? Enumerable.Empty<UIElementCommand>())
+                foreach (var element in model.MenuElements.Where(x => command.Command != null && x.Item == command.Command || command.Name != null && x.Name == command.Name))
+                {
+                    element.IsPrimary = command.IsPrimary;
+                    element.Section = command.Section;
+                }
+
             var viewModelTime = DateTime.UtcNow;
             var viewModel = CreateViewModelCore(model, settings);
+            if (customView?.View != null)
+            {
+                viewModel.View = customView.View;
+                viewModel.StartupActiveMember = customView.StartupActiveMember ?? viewModel.StartupActiveMember;
+                viewModel.FocusedMember = customView.FocusedMember ?? viewModel.FocusedMember;
+            }
             var viewModelGenerationTime = DateTime.UtcNow - viewModelTime;
 
             var view = CreateViewCore(contextDescriptor, viewModel, settings, sectionPath);

@@ -12,6 +12,7 @@ public static class UICommandStatus
     // The older names
     public static IUICommandStatus AvailableStatus => Available;
     public static IUICommandStatus UnavailableStatus => Unavailable;
+    public static IUICommandStatus AvailableHiddenStatus => AvailableHidden;
     public static IUICommandStatus UnavailableHiddenStatus => UnavailableHidden;
     public static IUICommandStatus CreateStatus(bool available) => Create(available);
     public static IUICommandStatus CreateAbsoluteStatus(bool availableAndVisible) => CreateAbsolute(availableAndVisible);

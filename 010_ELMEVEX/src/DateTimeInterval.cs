@@ -137,6 +137,14 @@ namespace ELMEVEX
             return !left.Equals(right);
         }
 
+        /// <summary>
+        /// The interval of a (Start, End) pair, as FenraNix.UI's DateTimeRange.GetInterval() gives it.
+        /// </summary>
+        public static implicit operator DateTimeInterval((DateTime Start, DateTime End) interval)
+        {
+            return new DateTimeInterval(interval.Start, interval.End);
+        }
+
         #endregion
     }
 }

@@ -620,6 +620,11 @@ namespace FenraNix.UI.Design
                 if (command != null)
                     Model.MenuElements.Add(command);
             }
+
+            // Commands registered in code (ICustomUICommandManagerProvider)
+            if (ContextDescriptor.CommandManagers.TryGetValue(controller.Descriptor.ModelType, out var manager))
+                foreach (var command in manager.Commands.Where(x => Model.MenuElements.All(y => y.Item != x)))
+                    Model.MenuElements.Add(new UIElementCommand(controller) { Command = command, Name = (command as ELMEVEX.UI.UIDelegateCommand)?.Name ?? "$Command" + (Model.MenuElements.Count + 1), IsPrimary = (command as ELMEVEX.UI.UIDelegateCommand)?.IsPrimary == true });
         }
         protected virtual UIElementCommand CreateCommand(UIModelController controller, UIControllerMethodDescriptor method)
         {

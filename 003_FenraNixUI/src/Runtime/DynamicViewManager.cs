@@ -314,6 +314,8 @@ namespace FenraNix.UI.Runtime
             // Before apply
             if (!await ExecuteEvent(section, x => x.OnApply, nameof(UIModelEvents.OnApply), true))
                 return false;
+            foreach (var controller in section.View.Logic.Controllers)
+                (controller.Instance as ELMEVEX.UI.IDynamicController)?.OnAccept(section.ViewContext?.Model);
 
             Applied = true;
             return true;
@@ -350,6 +352,9 @@ namespace FenraNix.UI.Runtime
                 // Abort close
                 if (!ignoreEvent && !await ExecuteEvent(section, x => x.OnClosing, nameof(UIModelEvents.OnClosing), true))
                     return false;
+                if (!ignoreEvent)
+                    foreach (var controller in section.View.Logic.Controllers)
+                        (controller.Instance as ELMEVEX.UI.IDynamicController)?.OnClosing(section.ViewContext?.Model);
 
                 // Close
                 CloseReason = result;

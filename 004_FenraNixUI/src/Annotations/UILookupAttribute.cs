@@ -31,6 +31,7 @@ namespace FenraNix.UI.Annotations
 
         protected UILookupAttribute()
         { }
+        /// <param name="itemLookupProperty">The property holding the item lookup; older callers name the data source the item is chosen from (with DataSourceSelectedItemMember): such a property is not bound as the item lookup.</param>
         public UILookupAttribute(string itemLookupProperty)
         {
             this.ItemLookupProperty = itemLookupProperty;

@@ -79,6 +79,9 @@ public abstract class ReflectionMemberDescriptor : IMemberDescriptor
     /// <summary>A property "ToString" of every object: its text.</summary>
     public static IPropertyDescriptor CreateToStringProperty() => ToStringProperty.Instance;
 
+    /// <summary>Older name: the property of a model type that a control binds to.</summary>
+    public static IPropertyDescriptor CreateDataDescriptor(Type type, string name) => CreateChainProperty(type, name);
+
     /// <summary>A property reached through a path of property names, "Address.City".</summary>
     public static IPropertyDescriptor CreateChainProperty(Type type, string path)
     {

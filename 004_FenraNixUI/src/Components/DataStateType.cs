@@ -14,4 +14,7 @@ public enum DataStateType
     Error,
     Critical,
     Unknown,
+
+    // The older names
+    Ok = None, Valid = Success, Invalid = Error,
 }

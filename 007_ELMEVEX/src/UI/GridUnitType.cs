@@ -10,5 +10,6 @@ namespace ELMEVEX.UI
         Fill,
         Star = Fill,
         Absolute = Pixel,
+        Points = Pixel,
     }
 }

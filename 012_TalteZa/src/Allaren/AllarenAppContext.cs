@@ -13,6 +13,7 @@ namespace Allaren
     using Allaren.App;
     using Allaren.Data;
     using Allaren.Data.Settings;
+    using TalteZa.Data.Settings;
     using Allaren.Device;
     using Allaren.Framework;
     using Allaren.Helpers.UserModeManager;

@@ -8,6 +8,8 @@ namespace FenraNix.UI.Design.Controls
     public abstract class CollectionControlSettings : UIControlSettings
     {
         public IPropertyDescriptor FocusedItemMember { get; set; }
+        /// <summary>Older name of <see cref="FocusedItemMember"/>.</summary>
+        public IPropertyDescriptor FocusedRowMember { get => FocusedItemMember; set => FocusedItemMember = value; }
         public IPropertyDescriptor FilterViewProperty { get; set; }
 
         public string DetailsViewMember { get; set; }

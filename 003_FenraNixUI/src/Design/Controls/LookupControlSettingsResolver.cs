@@ -1,4 +1,5 @@
 using FenraNix.UI.Annotations;
+using FenraNix.UI.Components;
 using FenraNix.UI.Design.Descriptors;
 
 namespace FenraNix.UI.Design.Controls
@@ -13,6 +14,9 @@ namespace FenraNix.UI.Design.Controls
             settings.DisplayProvider = attribute.GetDisplayProvider();
             settings.ItemLookup = attribute.GetItemLookup();
             settings.ItemLookupMember = resolver.CheckProperty(descriptor, attribute.ItemLookupProperty, null, attribute, nameof(UILookupAttribute.ItemLookupProperty));
+            // Older callers name the data source the item is chosen from (a list view model, see DataSourceSelectedItemMember): only an item lookup binds as one
+            if (settings.ItemLookupMember != null && !typeof(IItemLookup).IsAssignableFrom(settings.ItemLookupMember.Type))
+                settings.ItemLookupMember = null;
 
             return settings;
         }

@@ -17,6 +17,8 @@ public class StaticControlSettings : UIControlSettings
     /// Alignment.
     /// </summary>
     public UIAlignment Alignment { get; set; }
+    /// <summary>Older name of <see cref="Alignment"/>.</summary>
+    public UIAlignment HorizontalAlignment { get => Alignment; set => Alignment = value; }
 
     /// <summary>
     /// View display.

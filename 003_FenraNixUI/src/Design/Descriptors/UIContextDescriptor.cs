@@ -13,6 +13,10 @@ namespace FenraNix.UI.Design.Descriptors
         public UIModelDescriptor Model { get; }
         public IList<UIControllerDescriptor> Controllers { get; }
         public IList<Type> DefaultFeatureControllerTypes { get; }
+        /// <summary>The commands registered in code by the model or a controller (ICustomUICommandManagerProvider), by its type.</summary>
+        public IDictionary<Type, ELMEVEX.UI.IUICommandManager> CommandManagers { get; } = new Dictionary<Type, ELMEVEX.UI.IUICommandManager>();
+        /// <summary>The model when it builds its own view (IUICustomModelViewProvider).</summary>
+        public IUICustomModelViewProvider CustomViewProvider { get; set; }
 
         public UIContextDescriptor(ITypeDescriptor model, IEnumerable<ITypeDescriptor> controllers, IList<Type> defaultFeatureControllerTypes)
         {

@@ -51,7 +51,7 @@ namespace FenraNix.UI.Design.Descriptors
 
                     ITypeDescriptor defaultControllerDescriptor = null;
 
-                    if (typeof(ICustomTypeDescriptorProvider).IsAssignableFrom(defaultControllerType))
+                    if (typeof(ICustomTypeDescriptorProvider).IsAssignableFrom(defaultControllerType) || typeof(ELMEVEX.UI.ICustomUICommandManagerProvider).IsAssignableFrom(defaultControllerType))
                     {
                         var typeDescriptorController = CreateControllerInstance(defaultControllerType, context.Model);
                         if (typeDescriptorController != null)
@@ -88,7 +88,11 @@ namespace FenraNix.UI.Design.Descriptors
 
             #endregion
 
-            return new UIContextDescriptor(modelDescriptor, controllers, defaultFeatureControllersTypes?.ToList());
+            var result = new UIContextDescriptor(modelDescriptor, controllers, defaultFeatureControllersTypes?.ToList()) { CustomViewProvider = context.Model as IUICustomModelViewProvider };
+            foreach (var provider in new[] { context.Model }.Concat(context.Controllers).Concat(context.CustomTypeDescriptorControllerInstances).OfType<ELMEVEX.UI.ICustomUICommandManagerProvider>())
+                result.CommandManagers[provider.GetType()] = provider.GetUICommandManager(modelType);
+
+            return result;
         }
 
         protected virtual IList<Type> GetCustomControllersTypes(UIModelContext context) => Array.Empty<Type>();

@@ -12,6 +12,14 @@ namespace FenraNix.UI.Design.Models
         public IPropertyDescriptor TextMember { get; set; }
         public IDisplayProvider TextProvider { get; set; }
 
+        public UIElementDisplay()
+        {
+        }
+        public UIElementDisplay(LocalizedString text)
+        {
+            Text = text;
+        }
+
         public bool IsEmpty => Text.IsEmpty && TextMember == null && TextProvider == null;
 
         /// <summary>

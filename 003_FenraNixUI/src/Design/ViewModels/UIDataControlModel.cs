@@ -15,6 +15,8 @@ namespace FenraNix.UI.Design.ViewModels
         // Properties
 
         public IPropertyDescriptor Property { get; set; }
+        /// <summary>Older name of <see cref="Property"/>.</summary>
+        public IPropertyDescriptor DataMember { get => Property; set => Property = value; }
 
         public UIControlSettings ControlSettings { get; set; }
         public UIKeyboardEnterBehavior KeyboardEnterBehavior { get; set; }

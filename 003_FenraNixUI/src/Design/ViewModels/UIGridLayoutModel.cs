@@ -32,6 +32,20 @@ namespace FenraNix.UI.Design.ViewModels
 
         // Nested
 
+        /// <summary>Older row/column definitions: a length that joins the definition lists.</summary>
+        public class RowDefinition
+        {
+            public GridLength Height { get; }
+            public RowDefinition(GridUnitType unitType, double value = 1) => Height = new GridLength(unitType, value);
+            public static implicit operator GridLength(RowDefinition definition) => definition.Height;
+        }
+        public class ColumnDefinition
+        {
+            public GridLength Width { get; }
+            public ColumnDefinition(GridUnitType unitType, double value = 1) => Width = new GridLength(unitType, value);
+            public static implicit operator GridLength(ColumnDefinition definition) => definition.Width;
+        }
+
         public class Child
         {
             public UIViewModel Content { get; }

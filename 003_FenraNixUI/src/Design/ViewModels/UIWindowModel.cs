@@ -28,6 +28,11 @@ namespace FenraNix.UI.Design.ViewModels
         public IList<UISectionShortcut> Shortcuts { get; } = new List<UISectionShortcut>();
 
         public UIElementStyle Style { get; set; }
+
+        // Older section-model members (UISectionModel): the commands of a custom view and its active/focused members
+        public IList<UIElementCommandBase> Commands { get; set; } = new List<UIElementCommandBase>();
+        public string StartupActiveMember { get => Logic.StartupActiveMemberName; set => Logic.StartupActiveMemberName = value; }
+        public ComponentModel.IPropertyDescriptor FocusedMember { get => Logic.FocusedMember; set => Logic.FocusedMember = value; }
         internal ClassAttributeValue Class { get; set; }
     }
 }

@@ -37,7 +37,7 @@ namespace TalteZa.Modules
                         UnitOfWork.Instance.ObjectFileRepository.Upsert(CreateSignatureFileEntity(signatureBase64, vm.Model.GetDataType(), vm.Model.Id.Value));
                     }
                     , () => {
-                        UIManager.ShowMessage(vm, DataStateType.Valid, "Dodano podpis");
+                        UIManager.ShowMessage(vm, DataStateType.Success, "Dodano podpis");
                         vm.RefreshModel();
                     });
             }

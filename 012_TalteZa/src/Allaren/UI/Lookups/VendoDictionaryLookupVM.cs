@@ -52,7 +52,7 @@ namespace Allaren.UI.Lookups
 
         protected virtual IEnumerable<DisplayVM> LoadItems()
         {
-            return (VendoDictionaries.GetDictionaryByType(DictionaryType, null, RecordFiltersCore) ?? new List<TalteZa.Entities.IDictionaryItem>())
+            return (VendoDictionaries.GetDictionaryByType(DictionaryType, null, RecordFiltersCore) ?? new List<global::TalteZa.Entities.IDictionaryItem>())
                 .Select(x => new DisplayVM(x.Id, x.Name));
         }
 

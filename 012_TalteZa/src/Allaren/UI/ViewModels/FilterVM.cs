@@ -51,7 +51,7 @@ namespace Allaren.UI.ViewModels
                 return s_propertiesCache;
             }
         }
-        public object Icon => IsActive ? new UIIconWithColor(AwesomeIcons.Filter, AppColors.Red) : new UIIconWithColor(AwesomeIcons.Filter);
+        public object Icon => IsActive ? new UIIconWithColor(AwesomeIcons.Filter, AppColors.Red) : (object)AwesomeIcons.Filter;
         public bool ParametersInitializationDone { get; protected set; }
 
         public T Model { get; private set; }

@@ -10,11 +10,13 @@ namespace Allaren.UI.ViewModels
     /// A list of items (<see cref="ListItemVM"/>) from a source (<see cref="ReportSource{TModel,TItem}"/>), with a filter,
     /// a search text, a focused item and a multiple selection.
     /// </summary>
+    [FenraNix.UI.Annotations.UIView(ActiveMemberProperty = nameof(ActiveMember))]
     public class ListVM : ListSchedulerBaseVM, IListViewModelWithSettings
     {
         private object _items;
         private object _focusedItem;
         private bool _isMultipleSelectMode;
+        private string _searchFilter;
 
         public ListVM(bool customSupportSearchFilter = true, bool autoSearch = true, bool online = false, bool autoLoad = true)
         {
@@ -34,6 +36,36 @@ namespace Allaren.UI.ViewModels
 
         public bool CustomSupportSearchFilter { get; protected set; }
 
+        /// <summary>The search text the items are filtered by; a change reloads the list when the list searches as one types.</summary>
+        public string SearchFilter
+        {
+            get => _searchFilter;
+            set
+            {
+                if (SetValue(nameof(SearchFilter), ref _searchFilter, value) && CustomSupportSearchFilter)
+                    Refresh();
+            }
+        }
+
+        /// <summary>Values the list keeps about itself by name (set by its creator, read by its page).</summary>
+        public ListVMMetadata Metadata { get; } = new ListVMMetadata();
+
+        /// <summary>The member the view puts the focus in (<see cref="FocusSearch"/>).</summary>
+        public string ActiveMember { get; set; }
+
+        public void FocusSearch()
+        {
+            ActiveMember = nameof(SearchFilter);
+            AllarenUIManager.Post(this, 1, () => CallPropertyChanged(nameof(ActiveMember)));
+        }
+
+        /// <summary>Shows the filter in a dialog and reloads the list with it.</summary>
+        public void ShowFilter()
+        {
+            if (Filter != null)
+                AllarenUIManager.ShowDialog(Filter, null, _ => Refresh());
+        }
+
         public virtual object Items
         {
             get => _items ??= CreateItemsCore();
@@ -52,7 +84,7 @@ namespace Allaren.UI.ViewModels
         public IList<object> SelectedItems { get; } = new List<object>();
 
         /// <summary>The selected items (in the multiple select mode), or the focused one.</summary>
-        public IEnumerable<object> SelectedRows => IsMultipleSelectMode && SelectedItems.Count > 0 ? SelectedItems : (FocusedItem != null ? new[] { FocusedItem } : new object[0]);
+        public IList<object> SelectedRows => IsMultipleSelectMode && SelectedItems.Count > 0 ? SelectedItems : (FocusedItem != null ? new[] { FocusedItem } : new object[0]);
 
         public bool IsMultipleSelectMode
         {

@@ -30,7 +30,7 @@ namespace TalteZa.Modules.ApplicationShortcuts
 
 		public override object? CreateContent(IAppWindowContainer container)
 		{
-			return new UIViewDataContext(new ViewModels.ApplicationShortcutsVM());
+			return new FenraNix.UI.UIModelContext(new ViewModels.ApplicationShortcutsVM());
 		}
 	}
 }

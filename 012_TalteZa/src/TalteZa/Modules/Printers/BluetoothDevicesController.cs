@@ -82,9 +82,9 @@ namespace TalteZa.Modules.Printers
         
         public override string DisplayName => Name;
 
-        public StyleFont Font
+        public FenraNix.UI.UIFont Font
         {
-            get { return this.Model.IsBounded ? StyleFont.Bold : StyleFont.Default; }
+            get { return this.Model.IsBounded ? FenraNix.UI.UIFont.Bold : FenraNix.UI.UIFont.Default; }
         }
 
         [UILayout(0)] [UIStyle(FontProperty = nameof(Font))]

@@ -534,10 +534,10 @@ namespace TalteZa.Modules.Reports
             var dataSource = new UIGridLayoutModel();
 
             dataSource.RowDefinitions.AddRange(Definition.Widok.Wiersze.Select(x =>
-                new UIGridLayoutModel.RowDefinition(GetGridUnitType(x.Typ), x.Wartosc)));
+                (GridLength)new UIGridLayoutModel.RowDefinition(GetGridUnitType(x.Typ), x.Wartosc)));
 
             dataSource.ColumnDefinitions.AddRange(Definition.Widok.Kolumny.Select(x =>
-                new UIGridLayoutModel.ColumnDefinition(GetGridUnitType(x.Typ), x.Wartosc)));
+                (GridLength)new UIGridLayoutModel.ColumnDefinition(GetGridUnitType(x.Typ), x.Wartosc)));
 
             foreach (var part in Definition.Widok.Elementy)
             {
@@ -619,7 +619,7 @@ namespace TalteZa.Modules.Reports
             var labelText = new DelegateDataMemberDescriptor(typeof(IReportDataSourceRecord), typeof(string), $"Text_{columnFullPath}", getTextRaw);
 
             // style
-            if (!StyleFont.TryParse(fontStyleName, out var font) || font.IsDefault)
+            if (!FenraNix.UI.UIFont.TryParse(fontStyleName, out var font) || font.IsDefault)
             {
                 font = UIStyleManager.Body1Font;
             }

@@ -266,7 +266,7 @@ namespace TalteZa.Modules.UserFields
 
 									if (!hasVisibleProperties)
 									{
-										var attributes = builder.Members.SelectMany(x => x.GetCustomAttributes<UIBrowsable>(inherit: true));
+										var attributes = builder.Members.SelectMany(x => x.Attributes.OfType<UIBrowsableAttribute>());
 
 										if (!attributes.Any() || attributes.All(x => x.Browsable))
 										{
@@ -381,6 +381,14 @@ namespace TalteZa.Modules.UserFields
 			}));
 		}
 
+		private ValueTuple<IDataMemberDescriptor, IDataMemberDescriptor> CreateDatetime(ValueTuple<UserFieldDefinition, UserFieldValueEditModel> userField, IEnumerable<Attribute> attributes = null)
+		{
+			return CreateMemberDescriptor<DateTime>(userField, CollectionHelper.Combine(attributes, new[]
+			{
+				new UIDateTimeAttribute(userField.Item1.EType == PoleUzytkownikaTyp.DataCzas ? UIDateTimeType.DateTime : UIDateTimeType.Date)
+			}));
+		}
+
 		private ValueTuple<IDataMemberDescriptor, IDataMemberDescriptor> CreateBoolean(ValueTuple<UserFieldDefinition, UserFieldValueEditModel> userField, IEnumerable<Attribute> attributes = null)
 		{
 			return CreateMemberDescriptor<bool>(userField, attributes);
@@ -435,7 +443,7 @@ namespace TalteZa.Modules.UserFields
 					attributes,
 					new[]
 					{
-					new UIDynamicDictionaryAttribute(options.OrderBy(x => x.Item2).ToArray(), allowNull: true, userField.Item1.Name),
+					new UIDynamicDictionaryAttribute(options.OrderBy(x => x.Item2).ToArray(), canClear: true, userField.Item1.Name),
 					}
 				));
 		}
@@ -452,7 +460,7 @@ namespace TalteZa.Modules.UserFields
 
 				if (dictionary != null)
 				{
-					dbDictionary = dataType;
+					dbDictionary = (DbDictionaryType)dataType;
 				}
 			}
 			catch (NotSupportedException)
@@ -463,7 +471,7 @@ namespace TalteZa.Modules.UserFields
 			{
 				return () => CreateMemberDescriptor<int?>(userField, CollectionHelper.Combine(attributes, new[]
 				{
-					new UIVendoDictionaryAttribute(userField.Item1.EObjectDataType, allowNull: true, SupportsDbDictionarySearchFilter.FromDbType)
+					new UIVendoDictionaryAttribute(dbDictionary.Value, canClear: true, SupportsDbDictionarySearchFilter.FromDbType)
 				}));
 			}
 
@@ -702,7 +710,7 @@ namespace TalteZa.Modules.UserFields
 			{
 				attributes = CollectionHelper.Combine(attributes, new[]
 				{
-					new UIBrowsable(false)
+					new UIBrowsableAttribute(false)
 				});
 			}
 
@@ -717,6 +725,13 @@ namespace TalteZa.Modules.UserFields
 					}).ToList()),
 				new DelegateDataMemberDescriptor(GetType(), typeof(bool), instanceId + "CanWrite", x => CanWrite?.Invoke() ?? true, null)
 			);
+		}
+
+		/// <summary>Drops the built model description, so that the next view is built from the current values and commands.</summary>
+		private void ResetCache()
+		{
+			_builder = null;
+			_descriptor = null;
 		}
 
 		private void RebuildView()

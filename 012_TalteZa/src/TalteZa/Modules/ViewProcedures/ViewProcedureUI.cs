@@ -135,7 +135,7 @@ namespace TalteZa.Modules.ViewProcedures
                         if (element == activeElement)
                         {
                             if (control is UIDataControlModel dataControl)
-                                StartupActiveMember = dataControl.DataMember.MemberName;
+                                StartupActiveMember = dataControl.DataMember.Name;
                         }
                         gridLayout.Children.Add(new UIGridLayoutModel.Child(control, 0, element.Kolumna));
                     }
@@ -284,7 +284,7 @@ namespace TalteZa.Modules.ViewProcedures
                 foreach (WidokElementDTO command in commands)
                 {
                     string commandName = command.Sekcja == WidokSekcja.Centralna ? $"MainCommand{i++}" : $"Command{j++}";
-                    ViewProcedureMenuActionType commandType = command.Sekcja == WidokSekcja.Centralna ? ViewProcedureMenuActionType.PrimaryMenu : command.Typ == WidokElementTyp.Polecenie ? ViewProcedureMenuActionType.OverflowMenu : ViewProcedureMenuActionType.Hidden;
+                    ViewProcedureMenuActionType commandType = command.Sekcja == WidokSekcja.Centralna ? ViewProcedureMenuActionType.PrimaryMenu : command.Typ == WidokElementTyp.Polecenie ? ViewProcedureMenuActionType.Menu : ViewProcedureMenuActionType.Hidden;
                     object commandImage = commandType == ViewProcedureMenuActionType.PrimaryMenu ? GetCommandImage(command.Odnosnik) : null;
                     UIElementCommand uiCommand = RegisterCommand(commandName, command.Wartosc, commandImage, commandType, _ =>
                     {
@@ -339,7 +339,7 @@ namespace TalteZa.Modules.ViewProcedures
             List<Attribute> attributes = new List<Attribute> { new UILayoutAttribute { Order = Commands.Count } };
             if (type == ViewProcedureMenuActionType.Hidden)
             {
-                attributes.Add(new UIBrowsable(false));
+                attributes.Add(new UIBrowsableAttribute(false));
             }
             UIDelegateCommand<ViewProcedureVM> command = new UIDelegateCommand<ViewProcedureVM>(name, displayName, execute, canExecute, attributes) { Image = icon };
             if (type == ViewProcedureMenuActionType.PrimaryMenu)
@@ -406,7 +406,7 @@ namespace TalteZa.Modules.ViewProcedures
             return new UIButtonModel
             {
                 Text = new UIElementDisplay(element.Wartosc),
-                Command = new UIElementCommand { CommandName = command.Command.Name },
+                Command = new UIElementCommand { CommandName = command.CommandName },
                 AutoSize = false,
                 Style = ViewProcedureUIHelper.GetStyle(element.Styl)
             };
@@ -519,7 +519,7 @@ namespace TalteZa.Modules.ViewProcedures
             }
             else
             {
-                itemTemplate.ColumnDefinitions.AddRange(columns.Keys.Select(x => ViewProcedureUIHelper.GetColumnDefinition(x.SzerokoscTyp, x.Szerokosc)));
+                itemTemplate.ColumnDefinitions.AddRange(columns.Keys.Select(x => (GridLength)ViewProcedureUIHelper.GetColumnDefinition(x.SzerokoscTyp, x.Szerokosc)));
                 itemTemplate.RowDefinitions.Add(new UIGridLayoutModel.RowDefinition(GridUnitType.Auto));
                 for (int i = 0; i < columnPairs.Count; i++)
                 {

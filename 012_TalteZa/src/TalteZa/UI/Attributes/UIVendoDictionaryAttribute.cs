@@ -80,7 +80,7 @@ namespace TalteZa.UI.Attributes
             [UIBrowsable(false)]
             public DisplayVM FocusedRow { get; set; }
 
-            [UILayout(contentRow: 1)]
+            [UILayout(Row = 1)]
             [UIList(ShowFind = true, ShowMenu = false, ReadOnly = true, FocusedRowProperty = nameof(FocusedRow), EnterCommand = nameof(Enter))]
             public IList<DisplayVM> Items => GetOrCreateChildCollection(ref _items);
 
@@ -88,7 +88,7 @@ namespace TalteZa.UI.Attributes
 
             private string _searchFilter;
 
-            [UILayout(contentRow: 0)]
+            [UILayout(Row = 0)]
             [UILabel(Show = false)]
             [UIAccess("SupportsSearchFilter")]
             [UIEditor(typeof(ISearchBarControl), "Value")]

@@ -28,7 +28,7 @@ namespace TalteZa.Modules.ApplicationShortcuts.LinkControllers
 
         private void ShowNewDocument(int? kind)
         {
-            CardManager.ShowCreateDocumentCard(kind.HasValue ? (EDocumentKind)kind : default(EDocumentKind?), returnToShowCreatedEntityCard: true);
+            CardManager.ShowCreateDocumentCard(kind.HasValue ? (EDocumentKind)kind : default(EDocumentKind?));
         }
 
         private void ShowNewArticle(int? kind)

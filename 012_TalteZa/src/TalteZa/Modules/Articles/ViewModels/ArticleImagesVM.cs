@@ -65,7 +65,7 @@ namespace TalteZa.Modules.Articles.ViewModels
                     {
                         ObiektID = this.m_articleId,
                         ObiektTypDanych = TypDanychRekordu.Towary,
-                        Znaczenie = Zalledor.Internal.Enums.ZnaczeniePlikow.TowaryZdjecieOpis
+                        Znaczenie = Vendo.API.DTO.Media.ZnaczeniePlikow.TowaryZdjecieOpis
                     }); 
 
                     int i = 0;
@@ -222,7 +222,7 @@ namespace TalteZa.Modules.Articles.ViewModels
                 }, () =>
                 {
                     VendoDependencyManager.Get<Device.IMediaService>().Open(content, this.FocusedRow.Name);
-                }, () =>
+                }, (e) =>
                 {
                     UIManager.ShowMessage(this, DataStateType.Information, "Nie można pobrać zdjęcia");
                 });

@@ -35,7 +35,7 @@ namespace TalteZa.Modules.Articles.ViewModels
             }
             else
             {
-                if (warehouseId == null && SettingsManager.Current.ArticlesListMagazineState == EArticlesListMagazineState.OnlyThisMagazine)
+                if (warehouseId == null && SettingsManager.Current.ArticlesListMagazineState == TalteZaArticlesListMagazineState.DefaultTraderMagazine)
                 {
                     warehouseId = SettingsManager.Current.WarehouseId;
                 }

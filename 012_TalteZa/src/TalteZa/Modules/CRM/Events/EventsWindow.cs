@@ -42,7 +42,7 @@ namespace TalteZa.Modules.CRM.Events
 
         public override object CreateContent(IAppWindowContainer container)
         {
-            return new UIViewDataContext(new EventsPageVM());
+            return new FenraNix.UI.UIModelContext(new EventsPageVM());
         }
     }
 }

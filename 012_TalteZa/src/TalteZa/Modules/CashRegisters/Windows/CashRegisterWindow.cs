@@ -43,7 +43,7 @@ namespace TalteZa.Modules.CashRegisters.Windows
 
     public override object CreateContent(IAppWindowContainer container)
     {
-      return new UIViewDataContext(new TalteZa.Modules.CashRegisters.ViewModels.CashRegisterPageVM());
+      return new FenraNix.UI.UIModelContext(new TalteZa.Modules.CashRegisters.ViewModels.CashRegisterPageVM());
     }
 
 

@@ -404,8 +404,8 @@ public static class PriceGenerator
 				query.Where.Add(SqlExpression.Or(SqlExpression.AreEquals(qTable.ClientId, SqlExpression.Argument(clientId)), SqlExpression.IsNull(qTable.ClientId)));
 				query.Where.Add(SqlExpression.Or(SqlExpression.In(qTable.ClientGroupId, clientsGroupsIds), SqlExpression.IsNull(qTable.ClientGroupId)));
 				
-			    query.Where.Add(qTable.ToDate >= SqlExpression.Argument(parameters.ForDate));
-			    query.Where.Add(qTable.FromDate <= SqlExpression.Argument(parameters.ForDate));
+			    query.Where.Add(SqlExpression.Not(SqlExpression.IsLess(qTable.ToDate, SqlExpression.Argument(parameters.ForDate))));
+			    query.Where.Add(SqlExpression.Not(SqlExpression.IsGreater(qTable.FromDate, SqlExpression.Argument(parameters.ForDate))));
 				query.Where.AddEquals(qTable.DiscountUsageType, SqlExpression.Argument(parameters.DiscountUsageType));
 
 

@@ -19,7 +19,7 @@ namespace TalteZa.Modules.Documents.ViewModels
         {
             ELMEVEX.Utils.Guard.ArgumentNotNull(documentIdProvider, nameof(documentIdProvider));
 
-            Items = new ReportSource<DocumentPositionListItemModel, DocumentPositionsItemVM>(x => UnitOfWork.s_offline.DocumentPositionRepository.GetDocumentPositionList(documentIdProvider()), x => new DocumentPositionsItemVM(x), postProcessFunc: ToDocumentPositions);
+            Items = new ReportSource<DocumentPositionListItemModel, DocumentPositionsItemVM>(x => ToDocumentPositions(UnitOfWork.s_offline.DocumentPositionRepository.GetDocumentPositionList(documentIdProvider())), x => new DocumentPositionsItemVM(x));
             
             EnterAction = () => CardManager.ShowDocumentDraftPositionCard(FocusedItemKey, o =>
             {

@@ -26,7 +26,7 @@ namespace TalteZa.Modules.Documents.ViewModels
                     ProfileManager.Instance.Api.VendoUserContext.DokumentyDokumenty.InformacjeORealizacjiZamowien,
                     VendoMapper.ReadDocumentOrderInformationModel),
                 x => new DocumentOrderInformationItemVM(x),
-                takeItems: 100);
+                maxDataLimit: 100);
         }
 
         public override string ToString() => "Raport realizacji";

@@ -21,10 +21,9 @@ namespace TalteZa.Modules.Documents.ViewModels
         {
             Guard.ArgumentNotNull(documentIdProvider, nameof(documentIdProvider));
             Items = new ReportSource<DocumentPositionListItemModel, DocumentPositionsItemVM>(
-                x => UnitOfWork.Instance.DocumentPositionRepository.GetDocumentPositionList(documentIdProvider()),
+                x => DocumentHelper.ToVisibleOnCardDocumentPositions(UnitOfWork.Instance.DocumentPositionRepository.GetDocumentPositionList(documentIdProvider())),
                 x => new DocumentPositionsItemVM(x),
-                takeItems: 100,
-                builder: DocumentHelper.ToVisibleOnCardDocumentPositions);
+                maxDataLimit: 100);
             EnterAction = () => CardManager.ShowCard<DocumentPosition>(FocusedItemKey, x =>
             {
                 x.WhenNotNull(() =>

@@ -264,7 +264,7 @@ namespace TalteZa.Modules.Media.Logic
                             throw new InvalidOperationException();
                         }
 
-                        file.SetUserChanged();
+                        file.SetUserChanged(true);
 
                         var repository = UnitOfWork.Instance.GetRepositoryByEntity(file.GetType()) as Allaren.Data.Repositories.IRepository<TFileEntity>;
                         if (repository == null)
@@ -275,8 +275,8 @@ namespace TalteZa.Modules.Media.Logic
                         repository.Upsert(file);
                     });
 
-                    UIManager.ShowProgress(null, UIAction.Create(plan),
-                        UIActionCallback.Create<bool?>(x =>
+                    UIManager.ShowProgress(null, FenraNix.UI.UIBackgroundAction.Create(plan),
+                        UIActionCallback.Create((bool? x) =>
                         {
                             if (plan.Exception != null)
                             {
@@ -329,7 +329,7 @@ namespace TalteZa.Modules.Media.Logic
                     try
                     {
                         // Rekord jeszcze niezapisany, zapisztmy
-                        vm.Model.SetUserChanged();
+                        vm.Model.SetUserChanged(true);
                         UnitOfWork.Instance.GetRepositoryByEntity<TOwner>().Upsert(vm.Model);
                         UIManager.ShowMessage(null, DataStateType.OK, $"Zapisano dane {entityName}.");
                     }

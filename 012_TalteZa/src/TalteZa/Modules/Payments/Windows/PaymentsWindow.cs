@@ -22,7 +22,7 @@ namespace TalteZa.Modules.Payments.Windows
 
 		public override object CreateContent(IAppWindowContainer container)
 		{
-			return new UIViewDataContext(
+			return new FenraNix.UI.UIModelContext(
 				new PaymentsPageVM()
 			);
 		}

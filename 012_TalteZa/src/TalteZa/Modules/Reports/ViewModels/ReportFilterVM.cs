@@ -33,7 +33,7 @@ namespace TalteZa.Modules.Reports.ViewModels
         {
             Key = "Report" + id;
             var cacheArgumentValues = UnitOfWork.Instance.SettingRepository.GetValue<IDictionary<string, string>>(Key) ?? new Dictionary<string, string>();
-            Arguments = arguments?.Select(x => new ReportViewArgument(new ReportViewArgumentType(x.ArgumentTyp.WartoscZrodlo, x.ArgumentTyp.TypNazwa, x.ArgumentTyp.CzyKolekcja), 
+            Arguments = arguments?.Select(x => new ReportViewArgument(new ReportViewArgumentType((ReportViewArgumentSource)x.ArgumentTyp.WartoscZrodlo, x.ArgumentTyp.TypNazwa, x.ArgumentTyp.CzyKolekcja), 
                                                              x.Nazwa,
                                                              x.NazwaWyswietlana,
                                                              x.GrupaNazwaWyswietlana,
@@ -168,7 +168,7 @@ namespace TalteZa.Modules.Reports.ViewModels
                     if (type.NetBaseType == typeof(DateTimeRange) && value != null)
                     {
                         var interval = ((DateTimeRange)value).GetInterval();
-                        return interval.Start.ToDateString() + " - " + interval.End.ToDateString();
+                        return VendoDataHelper.ToDateString(interval.Start) + " - " + VendoDataHelper.ToDateString(interval.End);
                     }
                     if (value == null || (value is string && ((string)value).Length == 0))
                         return null;

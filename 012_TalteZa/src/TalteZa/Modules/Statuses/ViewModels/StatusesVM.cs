@@ -20,7 +20,7 @@ namespace TalteZa.Modules.Statuses.ViewModels
 
         [UIList(ReadOnly = true, Editable = false, SelectMode = UIListSelectMode.Single, FocusedRowProperty = "FocusedItem", SelectedRowsProperty = "SelectedRows", EnterCommand = nameof(Select), GroupMember = nameof(StatusListItemVM.Group))]
         [UILayout(1, 0)]
-        public override object Items { get => m_items; set => SetValue(ref m_items, value); }
+        public override object Items { get => base.Items; set => base.Items = value; }
 
         public StatusesVM(ILogicEntity @object) : this(@object.GetDataType(), @object.GetKind())
         {

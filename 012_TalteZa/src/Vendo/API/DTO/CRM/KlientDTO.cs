@@ -18,7 +18,7 @@ namespace Vendo.API.DTO.CRM
         public string Imie { get; set; }
         public string Kod { get; set; }
         public decimal LimitDoWykorzystania { get; set; }
-        public int LimitKredytowy { get; set; }
+        public decimal LimitKredytowy { get; set; }
         public string Nazwa { get; set; }
         public string Nazwisko { get; set; }
         public string Nip { get; set; }

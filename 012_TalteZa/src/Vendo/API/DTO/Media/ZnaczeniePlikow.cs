@@ -9,6 +9,7 @@ namespace Vendo.API.DTO.Media
         PLUjemny,
         Zalacznik,
         ZalacznikDokumentu,
-        Zdjecie
+        Zdjecie,
+        TowaryZdjecieOpis
     }
 }

@@ -36,12 +36,9 @@ namespace TalteZa.Modules.CRM.Clients.Controllers
         public void AddDocument(ClientVM vm)
         {
             ListLookupManager.Set(TypDanychRekordu.Kontrahent, vm.Model.Id, vm.Model.Name);
-            CardManager.ShowCreateDocumentCard(definition  : null, 
-                                               contractorId: vm.Model.Id, 
-                                               bankAccountId: null, 
-                                               contractorPersonId: null, 
-                                               openEdit: true, 
-                                               onSave: (document) => vm.Documents.Refresh());
+            CardManager.ShowCreateDocumentCard(kind  : null, 
+                                               clientId: vm.Model.Id, 
+                                               onOk: (document) => vm.Documents.Refresh());
         }   
         public IUICommandStatus CanAddDocument(ClientVM vm) =>
             CreateStatus(vm.Model.IsCreated() && vm.GroupDocumentsCanRead);
@@ -51,7 +48,7 @@ namespace TalteZa.Modules.CRM.Clients.Controllers
         {
             ListLookupManager.Set(Allaren.API.DTO.TypDanychRekordu.Kontrahent, vm.Model.Id, vm.Model.Name);
             int? entityId = vm.Model.Id;
-            CardManager.ShowCreateEventCard(entityId: default(int?), contractorId: entityId, date: default(DateTime?), endDate: default(DateTime?), employeeId: default(int?), showSelectConrtactor: false, (x) => vm.Events.Refresh());
+            CardManager.ShowCreateEventCard(clientId: entityId, onOk: (x) => vm.Events.Refresh());
         }
         public IUICommandStatus CanAddEvent(ClientVM vm) =>
             CreateStatus(vm.Model.IsCreated() && vm.GroupEventsCanRead);

@@ -83,7 +83,7 @@ namespace TalteZa.Modules.CRM.Clients.Controllers
                 cashRegister.Amount = document.GrossValue - document.PaidValue;
                 cashRegister.ClientId = document.BuyerClientId;
                 cashRegister.EntryDate = DateTime.Now;
-                cashRegister.EType = Document.GetDocumentKindGroup(document.EKindId) == EDocumentKindGroup.Zakup ? eCashRegisterType.Expenditure : eCashRegisterType.Receipt; ;
+                cashRegister.EType = Document.GetDocumentKindGroup(document.EKindId) == EDocumentKindGroup.Purchase ? eCashRegisterType.Draw : eCashRegisterType.Contribution; ;
                 cashRegister.DocumentId = document.Id;
 
                 cashRegister.Settlements = new List<Settlement>()

@@ -116,7 +116,7 @@ namespace TalteZa.Modules.CRM.Clients.ViewModels
         {
             get
             {
-                return _events ?? (_events = new Modules.CRM.Events.ViewModels.EventsVM(() => Model.Id, sortEditStatusForUser: true, withChildren: false));
+                return _events ?? (_events = new Modules.CRM.Events.ViewModels.EventsVM(() => Model.Id));
             }
         }
 

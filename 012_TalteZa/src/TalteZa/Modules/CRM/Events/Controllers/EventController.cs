@@ -559,7 +559,7 @@ namespace TalteZa.Modules.CRM.Events.Controllers
         internal async Task ReplyInternal(EventVM vm)
         {
             var communicationService = VendoDependencyManager.Get<ICommunicationService>();
-            await communicationService.SendEmail(vm.Model.Mail.FromAddressName, $"Re: {vm.Model.Mail.Topic}");
+            await communicationService.SendEmail(vm.Model.Mail.FromAddressName, $"Re: {vm.Model.Mail.Topic}", null, false);
         }
         public IUICommandStatus CanReply(EventVM vm)
         {
@@ -762,9 +762,7 @@ namespace TalteZa.Modules.CRM.Events.Controllers
         {
             if (!vm.Model.IsInVendo()) SaveCore(vm);
 
-            var isAnonymous = UnitOfWork.Instance.ClientRepository.Get( vm.Model.ClientId ).ReceiverId != null;
-
-            CardManager.ShowCreateDocumentCard(null, vm.Model.ClientId, vm.Model.Id, vm.Model.OrderId, Anonymous: isAnonymous, done: x =>
+            CardManager.ShowCreateDocumentCard(null, vm.Model.ClientId, vm.Model.Id, vm.Model.OrderId, onOk: x =>
             {
                 if (x != null)
                     vm.Documents.Refresh();

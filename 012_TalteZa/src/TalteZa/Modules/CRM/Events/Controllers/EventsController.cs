@@ -307,7 +307,7 @@ namespace TalteZa.Modules.CRM.Events.Controllers
 				});
 				ep.Completed += (object s, EventArgs e) => UIManager.Post(this, () => vm.Refresh());
 
-				UIManager.ShowProgress(this, UIAction.Create(ep, true));
+				UIManager.ShowProgress(this, FenraNix.UI.UIBackgroundAction.Create(ep, true));
 			}
 		}
 	}

@@ -6,6 +6,7 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
     using TalteZa.Data;
     using Allaren.UI.ViewModels;
     using Logic;
+    using TalteZa.Modules.Documents.Logic;
     using System;
     using ELMEVEX.UI.Attributes;
     using Allaren.Logic;

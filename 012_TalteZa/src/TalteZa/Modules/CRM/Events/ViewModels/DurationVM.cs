@@ -6,7 +6,7 @@ using ELMEVEX.UI.Attributes;
 namespace TalteZa.Modules.CRM.Events.ViewModels
 {
     using FenraNix.UI.Design;
-    using ELMEVEX.UI.XamForms;
+    using FenraNix.UI.XamForms;
     using Allaren.UI.ViewModels;
     using Xamarin.Forms;
 

@@ -90,7 +90,7 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
             OriginalDescription = model.Description;
             OriginalInstruction = model.Instruction;
 
-            if (model.ERealizationState != EventEmployeeRealizationStates.Created)
+            if (model.ERealizationState != EventEmployeeRealizationStates.InRealization)
             {
                 InstructionCanWrite = false;
                 DescriptionCanWrite = false;

@@ -7,7 +7,7 @@ using ELMEVEX.Data;
 using ELMEVEX.UI;
 using ELMEVEX.UI.Attributes;
 using TalteZa.Modules.UserFields;
-using ELMEVEX.UI.XamForms;
+using FenraNix.UI.XamForms;
 using TalteZa.UI.Lists;
 using System.ComponentModel.DataAnnotations;
 using TalteZa.Data.Helpers;

@@ -85,13 +85,13 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
 
         [UILayout]
         [UIGroup(nameof(GroupCommisionedEvents))]
-        public ListVM CommisionedEvents => GetOrCreateChild(ref _commisionedEvents, () => new EventsVM(null, null, isMy: true, isCommisionedEvents: true) { Title = Names.Events + " - " + GroupCommisionedEvents});
+        public ListVM CommisionedEvents => GetOrCreateChild(ref _commisionedEvents, () => new EventsVM(null, null, isCalendarView: true, isCommisioned: true) { Title = Names.Events + " - " + GroupCommisionedEvents});
 
         private ListVM _prioritiesEvents;
 
         [UILayout]
         [UIGroup(nameof(GroupPriorities))]
-        public ListVM PrioritiesEvents => GetOrCreateChild(ref _prioritiesEvents, () => new EventsVM(null, null, isMy: false) { Title = Names.Events + " - " + GroupPriorities});
+        public ListVM PrioritiesEvents => GetOrCreateChild(ref _prioritiesEvents, () => new EventsVM(null, null, isCalendarView: false) { Title = Names.Events + " - " + GroupPriorities});
 
         public override ListVM GetActiveList()
         {

@@ -104,7 +104,7 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
 				return interval.Start.ToString("dd") + "-" + interval.Start.ToString("MM") + " - " + interval.End.ToString("dd") + "-" + interval.End.ToString("MM");
         }
 
-        private void ReinitializeItems() => ExecuteWithLateNotify(ReinitializeItemsCore);
+        private void ReinitializeItems() => ReinitializeItemsCore();
 
         private void ReinitializeItemsCore()
         {
@@ -362,7 +362,7 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
 				{
 					if (!vm.IsCommissioned)
 					{
-						return new EventsFilterVM("MyEventFilter", TalteZa.UI.Enums.FilterIntervals.CurrentWeek, EventsGroupByColumn.StartDate) { ExcludedGroupByColumns = new EventsGroupByColumn[] { EventsGroupByColumn.EmployeeName } };
+						return new EventsFilterVM("MyEventFilter", TalteZa.UI.Enums.FilterIntervals.CurrentWeek, EventsGroupByColumn.StartDate) { ExcludedGroupByColumns = new EventsGroupByColumn[] { EventsGroupByColumn.OwnerName } };
 					}
 					return new EventsFilterVM("CommisionedEventFilter", TalteZa.UI.Enums.FilterIntervals.CurrentMonth, EventsGroupByColumn.OwnerName);
 				}

@@ -7,6 +7,6 @@ namespace Vendo.API.DTO.Interfejsy.Raporty
     {
         public string Paczka { get; set; }
         public string Raport { get; set; }
-        public int SzablonID { get; set; }
+        public int? SzablonID { get; set; }
     }
 }

@@ -1,0 +1,17 @@
+using System;
+using System.Collections.Generic;
+
+namespace ELMEVEX.UI
+{
+    /// <summary>
+    /// The commands a controller offers for a model beside the ones its methods declare (registered in code).
+    /// </summary>
+    public interface IUICommandManager
+    {
+        object Controller { get; }
+        Type ModelType { get; }
+        IList<IUICommand> Commands { get; }
+
+        void RegisterCommand(IUICommand command);
+    }
+}
