@@ -131,6 +131,10 @@ namespace FenraNix.UI
             var viewModel = CreateViewModelCore(model, settings);
             if (customView?.View != null)
             {
+                // Commands the custom view names only (buttons, list enter commands): the model's commands of that name
+                foreach (var named in customView.View.Recursive(x => (x as IUIVisualModelTree)?.GetChildren()).SelectMany(x => new[] { (x as UIButtonModel)?.Command, ((x as UIDataControlModel)?.ControlSettings as ListControlSettings)?.EnterCommand }).Where(x => x is { Command: null, Name: not null }))
+                    named.Command = model.MenuElements.OfType<UIElementCommand>().FirstOrDefault(x => x.Name == named.Name)?.Command;
+
                 viewModel.View = customView.View;
                 viewModel.StartupActiveMember = customView.StartupActiveMember ?? viewModel.StartupActiveMember;
                 viewModel.FocusedMember = customView.FocusedMember ?? viewModel.FocusedMember;

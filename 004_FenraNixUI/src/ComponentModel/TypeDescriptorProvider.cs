@@ -44,6 +44,12 @@ namespace FenraNix.UI.ComponentModel
 
                 case ICustomTypeDescriptorProvider cTypeDescriptorProvider:
                     return cTypeDescriptorProvider.GetTypeDescriptor();
+
+                // The older form: a model that lists the data members it shows (its methods stay the type's)
+                case ELMEVEX.UI.ComponentModel.IUICustomModelDescriptorProvider cModelDescriptorProvider:
+                    var builder = new TypeDescriptorBuilder(model.GetType(), false);
+                    builder.Properties.AddRange(cModelDescriptorProvider.CreateModelDescriptor()?.Members ?? Array.Empty<IPropertyDescriptor>());
+                    return builder.Create();
             }
 
             return CreateFromType(model.GetType());

@@ -1,8 +1,8 @@
-using System;
-using System.Collections.Generic;
-
 namespace ELMEVEX.UI
 {
+    using System;
+    using System.Collections.Generic;
+
     /// <summary>
     /// The commands a controller offers for a model beside the ones its methods declare (registered in code).
     /// </summary>

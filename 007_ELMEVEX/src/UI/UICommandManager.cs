@@ -1,8 +1,8 @@
-using System;
-using System.Collections.Generic;
-
 namespace ELMEVEX.UI
 {
+    using System;
+    using System.Collections.Generic;
+
     /// <summary>
     /// The commands registered for a model type, in the order they were registered; a command stands once.
     /// </summary>

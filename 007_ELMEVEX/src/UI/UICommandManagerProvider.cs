@@ -1,7 +1,7 @@
-using System;
-
 namespace ELMEVEX.UI
 {
+    using System;
+
     public static class UICommandManagerProvider
     {
         /// <summary>

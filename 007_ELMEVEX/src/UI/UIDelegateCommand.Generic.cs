@@ -1,8 +1,8 @@
-using System;
-using System.Collections.Generic;
-
 namespace ELMEVEX.UI
 {
+    using System;
+    using System.Collections.Generic;
+
     /// <summary>
     /// A command that runs a delegate on the model (or controller) of type <typeparamref name="T"/> of the view it is shown in.
     /// </summary>

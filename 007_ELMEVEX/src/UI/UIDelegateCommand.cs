@@ -1,10 +1,10 @@
-using System;
-using System.Collections.Generic;
-using System.Linq;
-using FenraNix.UI;
-
 namespace ELMEVEX.UI
 {
+    using System;
+    using System.Collections.Generic;
+    using System.Linq;
+    using FenraNix.UI;
+
     /// <summary>
     /// A named command registered in code (see <see cref="UIDelegateCommand{T}"/>): what the model resolver reads of it.
     /// </summary>

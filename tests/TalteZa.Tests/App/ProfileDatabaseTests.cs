@@ -14,6 +14,7 @@ namespace TalteZa.Tests.App
 {
     // The profile database as the app opens it: DbManager applies ProfileDb_v1..v23 (and, for the example profile,
     // the example data) from the app's embedded resources; the lists read it through the *Table classes.
+    [Collection("ProfileDatabase")]
     public class ProfileDatabaseTests : IDisposable
     {
         private readonly string m_dir = Path.Combine(Path.GetTempPath(), "talteza-app-" + Guid.NewGuid().ToString("N"));

@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ELMEVEX.UI;
+using ELMEVEX.UI.ComponentModel;
 using FenraNix.UI;
 using FenraNix.UI.Annotations;
+using FenraNix.UI.ComponentModel;
 using FenraNix.UI.Components;
 using FenraNix.UI.Controls;
 using FenraNix.UI.Design.Controls;
@@ -49,6 +51,18 @@ namespace TalteZa.Tests.UI
             public string OtherKind { get; set; }
         }
 
+        public class UserFieldsVM : IUICustomModelDescriptorProvider
+        {
+            public string Value { get; set; } = "x";
+
+            public IUIModelDescriptor CreateModelDescriptor()
+            {
+                var builder = new UIModelDescriptorBuilder(GetType());
+                builder.Members.Add(DelegatePropertyDescriptor.Create<UserFieldsVM, string>("Field1", x => x.Value, (x, v) => x.Value = v, new Attribute[] { new UIStringAttribute() }));
+                return builder.Create();
+            }
+        }
+
         private sealed class TestPlatform : UIPlatform
         {
             public override UIPlatformKind Kind => UIPlatformKind.Mobile;
@@ -82,6 +96,14 @@ namespace TalteZa.Tests.UI
             vm.CanPrint = true;
             command.Execute();
             Assert.Equal(1, vm.Printed);
+        }
+
+        [Fact]
+        public void CustomModelDescriptor_ShowsTheMembersItLists()
+        {
+            var properties = s_platform.ResolveModel(new UserFieldsVM()).ViewElements.OfType<UIProperty>().Select(x => x.Name).ToArray();
+
+            Assert.Equal(new[] { "Field1" }, properties);
         }
 
         [Fact]

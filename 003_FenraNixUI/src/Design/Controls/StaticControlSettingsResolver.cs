@@ -18,7 +18,7 @@ public class StaticControlSettings : UIControlSettings
     /// </summary>
     public UIAlignment Alignment { get; set; }
     /// <summary>Older name of <see cref="Alignment"/>.</summary>
-    public UIAlignment HorizontalAlignment { get => Alignment; set => Alignment = value; }
+    public TextAlignment HorizontalAlignment { get => (TextAlignment)Alignment; set => Alignment = (UIAlignment)value; }
 
     /// <summary>
     /// View display.

@@ -39,6 +39,9 @@ namespace FenraNix.UI.Design.Descriptors
                 return false;
             if (ReferenceEquals(this, other))
                 return true;
+            // A view or commands built by the model instance fit that instance only
+            if (CustomViewProvider != null || other.CustomViewProvider != null || CommandManagers.Count > 0 || other.CommandManagers.Count > 0)
+                return false;
             if (Model.Model != other.Model.Model || Controllers.Count != other.Controllers.Count)
                 return false;
 

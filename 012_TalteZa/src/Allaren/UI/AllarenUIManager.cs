@@ -100,7 +100,7 @@ namespace Allaren.UI
         /// Runs <paramref name="onWorking"/> in the progress window (titled <paramref name="title"/>), then calls back on the UI
         /// thread: <paramref name="onFinished"/> when it succeeded, <paramref name="onError"/> with its exception when it failed.
         /// </summary>
-        public static async void ShowProgressWindow(object context, string title, Action onWorking = null, Action onFinished = null, Action<Exception> onError = null)
+        public static async void ShowProgressWindow(object context, string title, Action onWorking = null, Action onFinished = null, Action<Exception> onError = null, bool cancelable = false)
         {
             var result = await ShowProgressWindowAsync(context, title ?? "", onWorking ?? (() => { }));
             await CallBackAsync(context, result, onFinished, onError);
@@ -300,6 +300,13 @@ namespace Allaren.UI
         public static void ShowQuickApiActionProgress(object context, string title, Action function, Action onFinished = null, Action<Exception> onError = null)
         {
             ShowProgressWindow(context, title, function, onFinished, onError);
+        }
+
+        /// <summary>Runs a short API call in the progress window (titled <paramref name="title"/>); an error is shown.</summary>
+        public static async Task ShowQuickApiActionProgressAsync(object context, string title, Action function)
+        {
+            var result = await ShowProgressWindowAsync(context, title ?? "", function);
+            await CallBackAsync(context, result, null, null);
         }
         public static async Task<bool> ShowConfirmationCore(string message)
         {

@@ -4,6 +4,8 @@ namespace TalteZa.Device
     {
         Button,
         Click,
-        SwipeOut
+        SwipeOut,
+        Yes = Click,
+        Remove = SwipeOut
     }
 }

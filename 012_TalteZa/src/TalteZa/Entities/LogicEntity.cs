@@ -20,6 +20,9 @@ namespace TalteZa.Entities
 
         public virtual int? StatusId { get; set; }
 
+        /// <summary>A shallow copy of the record.</summary>
+        public object Clone() => MemberwiseClone();
+
         public int? GetOldId()
         {
             return m_oldId;

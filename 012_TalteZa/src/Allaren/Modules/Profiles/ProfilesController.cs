@@ -69,7 +69,7 @@ namespace Allaren.Modules.Profiles
                 return;
             if (!(await VendoUIManager.ShowConfirmation(null, "Czy na pewno usunąć profil?")))
                 return;
-            CentralUnitOfWork.ProfileRepository.Delete(profileVm.ID);
+            CentralUnitOfWork.ProfileRepository.Delete(CentralUnitOfWork.ProfileRepository.Get(profileVm.ID));
             vm.Refresh();
         }
         public IUICommandStatus CanDelete(ProfilesVM vm)

@@ -21,6 +21,9 @@ namespace Allaren.UI.Helpers
 
         protected Action<IDictionary<string, object>> ResetStateContainerDelegate { get; }
 
+        /// <summary>Puts a state read in the background into the view's container, on the view's thread.</summary>
+        protected void ResetStateContainerOnView(IDictionary<string, object> state) => AllarenUIManager.Post(VM, () => ResetStateContainerDelegate(state));
+
         protected IDictionary<string, object> StateContainer => VM.StateContainer;
 
         protected string StateContainerId => VM.StateContainerId;

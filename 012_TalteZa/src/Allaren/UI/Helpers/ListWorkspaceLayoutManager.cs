@@ -251,7 +251,7 @@ namespace Allaren.UI.Helpers
                            ? AwesomeIcons.Check
                            : null;
 
-            string caption = VendoDisplayHelper.GetDisplayName(variant);
+            string caption = variant.GetDisplayName();
 
             if (variant == ListLayoutVariants.Department)
             {
@@ -273,7 +273,7 @@ namespace Allaren.UI.Helpers
 
         private UIMenuItemBase CreateMenuItemForSave(ListLayoutVariants variant, bool beginGroup = false)
         {
-            var caption = VendoDisplayHelper.GetDisplayName(variant);
+            var caption = variant.GetDisplayName();
 
             if (variant == ListLayoutVariants.Department)
             {

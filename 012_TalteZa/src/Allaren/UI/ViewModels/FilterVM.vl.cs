@@ -51,6 +51,9 @@ namespace Allaren.UI.ViewModels
             m_filterName = name;
             m_filterKey = m_filterName + (VendoAppContext.IsOnline ? "Online" : "Offline");
         }
+
+        async void IFilterVM.Save() => await Save();
+
         void IFilterVM.ChangeFilter(IFilter filter)
         {
             if (filter is not T virginFilter)

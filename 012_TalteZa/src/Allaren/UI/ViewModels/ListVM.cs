@@ -84,7 +84,17 @@ namespace Allaren.UI.ViewModels
         public IList<object> SelectedItems { get; } = new List<object>();
 
         /// <summary>The selected items (in the multiple select mode), or the focused one.</summary>
-        public IList<object> SelectedRows => IsMultipleSelectMode && SelectedItems.Count > 0 ? SelectedItems : (FocusedItem != null ? new[] { FocusedItem } : new object[0]);
+        public IList<object> SelectedRows
+        {
+            get => IsMultipleSelectMode && SelectedItems.Count > 0 ? SelectedItems.ToList() : (FocusedItem != null ? new[] { FocusedItem } : new object[0]);
+            set
+            {
+                SelectedItems.Clear();
+                if (value != null)
+                    foreach (var item in value)
+                        SelectedItems.Add(item);
+            }
+        }
 
         public bool IsMultipleSelectMode
         {

@@ -66,7 +66,7 @@ namespace Allaren.UI.ViewModels
 
         public virtual bool PersistSettings
         {
-            get { return this is IViewWithAddress || this is ListSchedulerBaseVM || this is VendoBaseVM; }
+            get { return this is global::TalteZa.UI.ViewModels.IViewWithAddress || this is ListSchedulerBaseVM || this is VendoBaseVM; }
         }
 
         public string RelatedAppWindowKey { get; internal set; }

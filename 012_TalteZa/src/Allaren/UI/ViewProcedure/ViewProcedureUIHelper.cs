@@ -9,8 +9,8 @@ using TalteZa.Data.Settings;
 using Vendo.Styles;
 using FenraNix.UI.Design.Models;
 using FenraNix.UI.Design.ViewModels;
-using static ELMEVEX.DataHelper;
-using static ELMEVEX.UI.UIManager;
+using static ELMEVEX.Utils.DataHelper;
+using static FenraNix.UI.UIManager;
 
 namespace Allaren.UI.ViewProcedure
 {
@@ -161,7 +161,7 @@ namespace Allaren.UI.ViewProcedure
             }
         }
 
-        private static UITheme GetTheme(UIThemeManager tm, WidokMotywKolor color)
+        private static UITheme GetTheme(FenraNix.UI.UIThemeManager tm, WidokMotywKolor color)
         {
             var dm = CentralSettingsManager.IsDarkMode;
 

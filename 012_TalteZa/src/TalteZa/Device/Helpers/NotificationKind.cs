@@ -7,5 +7,8 @@ namespace TalteZa.Device.Helpers
         PhoneCalls_CallerRecognized = 3,
         PhoneCalls_AddContact = 4,
         PhoneCalls_AddEvent = 5,
+        CallingNotification = PhoneCalls_CallerRecognized,
+        ResolvedNumberNotification = PhoneCalls_AddContact,
+        EndCallNotification = PhoneCalls_AddEvent,
     }
 }

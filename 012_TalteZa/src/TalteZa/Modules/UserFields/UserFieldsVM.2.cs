@@ -176,7 +176,7 @@ namespace TalteZa.Modules.UserFields
 					m_definitions.Where(x =>
 					{
 						return x.EType == PoleUzytkownikaTyp.Obiekt && VendoListManager.GetListType(x.EObjectDataType) != null;
-					}).ForEach(x =>
+					}).ToList().ForEach(x =>
 					{
 						if (m_values.TryGetValue(x.Id, out var value) && value?.Count > 0)
 						{

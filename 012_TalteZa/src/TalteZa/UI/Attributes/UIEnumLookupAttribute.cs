@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using ELMEVEX.ComponentModel;
 using ELMEVEX.Data;
 using ELMEVEX.UI.Attributes;
@@ -38,6 +40,22 @@ namespace TalteZa.UI.Attributes
         public override IItemLookup GetItemLookup()
         {
             return new ItemLookup(m_view);
+        }
+
+        private class ItemLookup : IItemLookup
+        {
+            private readonly DictionaryBaseVM<object> m_view;
+
+            public ItemLookup(DictionaryBaseVM<object> view)
+            {
+                m_view = view;
+            }
+
+            public IList<object> Lookup(IList<object> keys)
+            {
+                if (!(m_view.Items is System.Collections.IList items)) return null;
+                return items.Cast<Allaren.UI.ViewModels.DisplayVM>().Where(x => keys.Contains(x.Key)).Cast<object>().ToList();
+            }
         }
     }
 }

@@ -120,7 +120,7 @@ namespace TalteZa.UI.Attributes
                 m_items = DbDictionaries.GetDictionaryByType(dbType)
                     .Select(x => new DisplayVM(x.Id, x.Name) { Tags = (x as IBasicData)?.Code }).OrderBy(x => x.Display).ToList();
 
-                SupportsSearchFilter = supportsFilter == SupportsDbDictionarySearchFilter.Enable || (supportsFilter == SupportsDbDictionarySearchFilter.FromDbType && dbType == DbDictionaryType.Employee);
+                SupportsSearchFilter = supportsFilter == SupportsDbDictionarySearchFilter.Yes || (supportsFilter == SupportsDbDictionarySearchFilter.FromDbType && dbType == DbDictionaryType.Employee);
 
                 Items.AddRange(m_items);
 
@@ -192,8 +192,8 @@ namespace TalteZa.UI.Attributes
                     case DbDictionaryType.Unit:
                         return Names.SelectUnit;
 
-                    case DbDictionaryType.Unknown:
-                    case DbDictionaryType.PriceGroup:
+                    case DbDictionaryType.ClientPriceGroup:
+                    case DbDictionaryType.DocumentPriceGroup:
                         return Names.SelectPriceGroup;
 
                     default:

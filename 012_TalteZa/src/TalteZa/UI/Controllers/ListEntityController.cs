@@ -23,7 +23,7 @@ namespace TalteZa.UI.Controllers
             {
                 foreach (var definition in definitions)
                 {
-                    var cmd = new UIDelegateCommand<ListVM>(ELMEVEX.RandomHelper.NextIdentity(5), definition.NazwaWyswietlana, x => ELMEVEX.UI.UIManager.ShowView(new ViewProcedureVM(definition.Adres)));
+                    var cmd = new UIDelegateCommand<ListVM>(ELMEVEX.RandomHelper.NextIdentity(5), definition.NazwaWyswietlana, x => UIManager.ShowView(new ViewProcedureVM(definition.Adres)));
 
                     commandManager.RegisterCommand(cmd);
                 }

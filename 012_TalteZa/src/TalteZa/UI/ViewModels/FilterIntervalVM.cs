@@ -22,7 +22,7 @@ namespace TalteZa.UI.ViewModels
                 if (IsInfinityStart)
                     return FilterIntervals.UntilToday;
                 else if (!Period.IsCustomRange)
-                    part = Period.RangeType;
+                    part = (FilterDateTimePart)Period.RangeType;
                 return FilterDateTimeRange.RangeToFilterKind(part, Period.Offset);
             }
             set
@@ -78,7 +78,7 @@ namespace TalteZa.UI.ViewModels
             }
             else if (range.DateTimePart != null)
             {
-                Period = new DateTimeRange(range.DateTimePart.Value, range.Offset);
+                Period = new DateTimeRange((DateTimePart)range.DateTimePart.Value, range.Offset);
             }
             else
             {
@@ -123,7 +123,7 @@ namespace TalteZa.UI.ViewModels
                 {
                     throw new InvalidOperationException();
                 }
-                SetPeriod(new DateTimeRange(range.Value.Item1, range.Value.Item2));
+                SetPeriod(new DateTimeRange((DateTimePart)range.Value.Item1, range.Value.Item2));
             }
         }
 
@@ -147,7 +147,7 @@ namespace TalteZa.UI.ViewModels
                 }
             if (Period.IsCustomRange)
             {
-                var interval = Period.GetInterval();
+                ELMEVEX.DateTimeInterval interval = Period.GetInterval();
 
                 var e = interval.IntersectDaysCount * incrementer;
 

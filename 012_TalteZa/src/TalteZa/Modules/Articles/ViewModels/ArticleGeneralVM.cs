@@ -7,10 +7,10 @@ using TalteZa.Entities;
 using TalteZa.Modules.UserFields;
 using TalteZa.UI.Attributes;
 using TalteZa.UI.ViewModels;
-using UIAllarenDictionaryAttribute = TalteZa.UI.Attributes.UIVendoDictionaryAttribute;
 
 namespace TalteZa.Modules.Articles.ViewModels
 {
+    using UIAllarenDictionaryAttribute = TalteZa.UI.Attributes.UIVendoDictionaryAttribute;
     public class ArticleGeneralVM : LogicEntityGeneralElementVM<Article>
     {
         IUnit _unit;

@@ -255,9 +255,7 @@ namespace TalteZa.Modules.Documents.Controllers
 
                                     var articleList = getArticleList();
 
-                                    (vm.Positions.Items as IRefreshableDataSource)?.Refresh();
-
-                                    (vm.Positions.Items as ReportSource<DocumentPositionListItemModel, DocumentPositionsItemVM>)?.Prepare();
+                                    (vm.Positions.Items as FenraNix.UI.Components.IRefreshableDataSource)?.Refresh();
 
                                     if (y != null)
                                     {
@@ -266,7 +264,7 @@ namespace TalteZa.Modules.Documents.Controllers
                                         articleList.FocusSearch();
                                     }
                                 }),
-                            () => UIManager.ShowMessage(this, DataStateType.Error, "Wystąpił błąd podczas tworzenia pozycji"));
+                            (e) => UIManager.ShowMessage(this, DataStateType.Error, "Wystąpił błąd podczas tworzenia pozycji"));
                     }
                     catch (Exception exc)
                     {

@@ -73,7 +73,7 @@ namespace TalteZa.Modules.Documents.Controllers
 						};
 						CardManager.ShowCreateDocumentDraftPositionCard(position, finished);
 					},
-					onError: () => UIManager.ShowMessage(this, DataStateType.Error, "Wystąpił błąd podczas tworzenia pozycji"));
+					onError: (e) => UIManager.ShowMessage(this, DataStateType.Error, "Wystąpił błąd podczas tworzenia pozycji"));
 			}, () => vm.Refresh(vm.Model));
 		}
 

@@ -17,10 +17,10 @@ using Allaren.Collections.ObjectModel;
 using Allaren.UI.Converters;
 using ELMEVEX.ComponentModel;
 using ELMEVEX.UI.Attributes;
-using UIAllarenDictionaryAttribute = TalteZa.UI.Attributes.UIVendoDictionaryAttribute;
 
 namespace TalteZa.Modules.Orders.ViewModels
 {
+    using UIAllarenDictionaryAttribute = TalteZa.UI.Attributes.UIVendoDictionaryAttribute;
 	[UIController]
 	public class OrderGeneralVM : LogicEntityGeneralElementVM<Order>
 	{

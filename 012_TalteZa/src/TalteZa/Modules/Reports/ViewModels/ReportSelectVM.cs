@@ -40,7 +40,7 @@ namespace TalteZa.Modules.Reports.ViewModels
                 var rows = SelectedRowsInternal;
                 if (rows == null || rows.Count == 0) return;
                 var response = ProfileManager.Instance.Api.AllarenUserContext.InterfejsyRaporty.NazwaWyswietlana(new RaportNazwaWyswietlanaZapytanieDTO() { Raport = Definition.Raport.Raport, Paczka = Definition.Raport.Paczka, Klucze = rows.Select(y => y.Key).ToArray() }, null);
-                Display = new ReportSelectItem(response.Klucze.Select(y => y.TryChangeTypeDefault<int>(0)).ToArray(), response.NazwaWyswietlana);
+                Display = new ReportSelectItem(rows.Select(y => y.Key.TryChangeTypeDefault<int>(0)).ToArray(), response);
                 ReportLookupManager.Set(Definition.Raport.Raport, Display.Keys, Display);
             }, x => true, null, display: UIActionBehavior.Dialog) { Image = AppIcons.Ok };
             var enter = new UIDelegateCommand<ReportSelectVM>("Enter", "Enter", x =>
@@ -48,7 +48,7 @@ namespace TalteZa.Modules.Reports.ViewModels
                 var record = FocusedRow;
                 if (record == null) return;
                 var response = ProfileManager.Instance.Api.AllarenUserContext.InterfejsyRaporty.NazwaWyswietlana(new RaportNazwaWyswietlanaZapytanieDTO() { Raport = Definition.Raport.Raport, Paczka = Definition.Raport.Paczka, Klucze = new object[] { record.Key } }, null);
-                Display = new ReportSelectItem(response.Klucze.Select(y => y.TryChangeTypeDefault<int>(0)).ToArray(), response.NazwaWyswietlana);
+                Display = new ReportSelectItem(new[] { record.Key.TryChangeTypeDefault<int>(0) }, response);
                 ReportLookupManager.Set(Definition.Raport.Raport, Display.Keys, Display);
             }, x => true, null, display: UIActionBehavior.Dialog);
 

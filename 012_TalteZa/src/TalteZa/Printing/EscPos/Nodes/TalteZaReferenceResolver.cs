@@ -502,7 +502,7 @@ namespace TalteZa.Printing.EscPos.Nodes
 				return null;
 			}
 
-			if (AllarenListManager.GetListType(userField.Definition.EObjectDataType) != null)
+			if (VendoListManager.GetListType(userField.Definition.EObjectDataType) != null)
 			{
 				var all = ListLookupManager.Lookup(userField.Definition.EObjectDataType, new List<object> { DataHelper.TryParseDefault<int>(userField.Value) }).GetAwaiter().GetResult();
 				return all.FirstOrDefault()?.DisplayName;

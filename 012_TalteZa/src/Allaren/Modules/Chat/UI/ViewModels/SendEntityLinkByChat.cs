@@ -5,7 +5,7 @@ using Allaren.Modules.Chat.Data.Repositories;
 using Allaren.Resources;
 using Allaren.UI.Attributes;
 using Allaren.UI.ViewModels;
-using Names = Allaren.Resources.Names;
+using Names = TalteZa.Resources.Names;
 
 namespace Allaren.Modules.Chat.UI.ViewModels
 {

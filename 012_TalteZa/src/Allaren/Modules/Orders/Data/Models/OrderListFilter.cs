@@ -22,7 +22,7 @@ namespace Allaren.Modules.Orders.Data.Models
         public int? ClientId { get; set; }
         public int? SupervisorId { get; set; }
         public IList<int> KindsIds { get; set; }
-        public EOrderKind? EOrderKind { get; set; }
+        public EOrderType? EOrderType { get; set; }
         public int? EmployeeAttendant { get; set; }
         public OrderDateType? DateType { get; set; }
         public IList<int> StatusesIds { get; set; }
@@ -37,7 +37,7 @@ namespace Allaren.Modules.Orders.Data.Models
 
         public OrderListFilter()
         {
-            this.DateRange = new DateTimeRange(DateTimePrecision.Day, ago: 1);
+            this.DateRange = new DateTimeRange(DateTimePrecision.Day, offset: -1);
         }
     }
 }

@@ -20,10 +20,10 @@ using Allaren.API.DTO.Pracownicy.Uprawnienia;
 using Allaren.Logic;
 using Allaren.UI;
 using DictionaryVM = TalteZa.UI.ViewModels.DictionaryVM;
-using UIAllarenDictionaryAttribute = TalteZa.UI.Attributes.UIVendoDictionaryAttribute;
 
 namespace TalteZa.Modules.CRM.Events.ViewModels
 {
+    using UIAllarenDictionaryAttribute = TalteZa.UI.Attributes.UIVendoDictionaryAttribute;
     [UIView(ActiveMemberProperty = nameof(ActiveMember))]
     public class EventGeneralVM : LogicEntityGeneralElementVM<Event>
     {

@@ -22,7 +22,7 @@ namespace Allaren.Modules.CRM.ClientPeople.UI.Controllers
 
         #endregion
 
-        [UICommand(UICommandSection.DataCommands, UIKey.None, 21, Color = UICommandColor.Green, Shortcut = UIKey.Insert)]
+        [UICommand(UICommandSection.DataCommands, UIKey.None, 21, Color = "Green", Shortcut = UIKey.Insert)]
         [UILayout(21)]
         [DisplayName("Dodaj człowieka klienta")]
         [UIIcon(AwesomeIcons.Plus)]

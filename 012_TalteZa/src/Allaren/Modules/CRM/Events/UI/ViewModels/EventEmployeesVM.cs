@@ -11,7 +11,7 @@ using Allaren.Modules.CRM.Events.Data.Entities;
 using Allaren.Modules.CRM.Events.Data.Repositories;
 using Allaren.UI;
 using Allaren.UI.ViewModels;
-using Event = Allaren.Modules.CRM.Events.Data.Entities.Event;
+using Event = TalteZa.Entities.Event;
 using Allaren.UI.Controllers;
 using Allaren.Utils;
 
