@@ -159,3 +159,4 @@ global using FontWeight = FenraNix.UI.UIFontWeight;
 global using UIThemeManager = FenraNix.UI.UIThemeManager;
 global using IControllerWithSystemBackCommandSupport = FenraNix.UI.IControllerWithSystemBackCommandSupport;
 global using XamFormsTypesConverter = FenraNix.UI.XamForms.XamFormsTypesConverter;
+global using VendoAppPlatformTypes = TalteZa.VendoAppPlatformTypes;

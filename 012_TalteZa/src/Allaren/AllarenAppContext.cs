@@ -139,6 +139,8 @@ namespace Allaren
 
         public static void ChangeApiMode(ApiRunMode mode) => ApiRunMode = mode;
 
+        public static Task<TResult> ExecuteDataMethodDependingOnMode<TResult>(Func<TResult> method) => ExecuteDataMethodDependingOnMode(() => Task.FromResult(method()));
+
         public static async Task<TResult> ExecuteDataMethodDependingOnMode<TResult>(Func<Task<TResult>> method)
         {
             if (IsAppInitialized)

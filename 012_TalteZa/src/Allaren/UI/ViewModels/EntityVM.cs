@@ -20,6 +20,9 @@ namespace Allaren.UI.ViewModels
 
         object IEntityVM.Model => Model;
 
+        /// <summary>Whether the entity is to be written on save (false skips it, e.g. when its owner record is gone).</summary>
+        protected virtual System.Threading.Tasks.Task<bool> ShouldUpsertModel() => System.Threading.Tasks.Task.FromResult(true);
+
         /// <summary>True when a property of the view model changed since it was created or last saved (<see cref="VendoBaseVM.UpdateSavedVersion"/>).</summary>
         public bool IsChanged => _changed && _changedVersion == SavedVersion;
 

@@ -24,7 +24,7 @@ using ELMEVEX.UI.ComponentModel;
 using FenraNix.UI.Design;
 using FenraNix.UI.Design.Models;
 using FenraNix.UI.Design.ViewModels;
-using static ELMEVEX.DataHelper;
+using static ELMEVEX.Utils.DataHelper;
 using static ELMEVEX.DateTimeHelper;
 using static ELMEVEX.EventSystem;
 using static ELMEVEX.ExceptionHelper;

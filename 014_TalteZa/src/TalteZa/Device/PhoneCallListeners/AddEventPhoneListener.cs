@@ -31,7 +31,7 @@ namespace TalteZa.Device.PhoneCallListeners
         {
             var contacts = AllarenDependencyManager.Get<IContactsService>();
             var powiazane = await AllarenAppContext.ExecuteDataMethodDependingOnMode(() =>
-                    AllarenUnitOfWork.Instance.GetRepository<IPhoneNumberRepository>().GetConnectedObjects(e.NormalizedNumber ?? e.Number));
+                    AllarenUnitOfWork.Instance.GetRepository<IPhoneNumberRepository>().GetConnectedObjects(e.NormalizedNumber ?? e.Number, null));
             if (powiazane.Count == 1)
                 NotificationsHelper.Default.Build(NotificationKind.EndCallNotification, $"Allaren - {ProfileManager.Instance.Profile.CompanyName}",
                         $"Zakończono rozmowę z {powiazane.FirstOrDefault().DisplayName} ({e.Number ?? e.NormalizedNumber}). Czy chcesz dodać zdarzenie?")

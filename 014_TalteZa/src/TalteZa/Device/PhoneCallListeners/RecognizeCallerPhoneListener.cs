@@ -35,7 +35,7 @@ namespace TalteZa.Device.PhoneCallListeners
             if (e.Type == PhoneCallEventType.IncomingCallStarted && !contacts.HasContacts(e.NormalizedNumber))
             {
                 var powiazane = await AllarenAppContext.ExecuteDataMethodDependingOnMode(() =>
-                    AllarenUnitOfWork.Instance.GetRepository<IPhoneNumberRepository>().GetConnectedObjects(e.NormalizedNumber));
+                    AllarenUnitOfWork.Instance.GetRepository<IPhoneNumberRepository>().GetConnectedObjects(e.NormalizedNumber, null));
                 if (powiazane.Count == 1)
                     NotificationsHelper.Default.Show(
                         (string)null,
