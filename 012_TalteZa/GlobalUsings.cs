@@ -160,3 +160,4 @@ global using UIThemeManager = FenraNix.UI.UIThemeManager;
 global using IControllerWithSystemBackCommandSupport = FenraNix.UI.IControllerWithSystemBackCommandSupport;
 global using XamFormsTypesConverter = FenraNix.UI.XamForms.XamFormsTypesConverter;
 global using VendoAppPlatformTypes = TalteZa.VendoAppPlatformTypes;
+global using TalteZaMode = Allaren.Logic.TalteZaMode;

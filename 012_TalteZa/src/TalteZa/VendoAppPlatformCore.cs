@@ -56,6 +56,9 @@ namespace TalteZa
 
         public virtual string DeviceName => Environment.MachineName;
 
+        /// <summary>The folder of the layout state files (list/window layouts) that a desktop platform keeps.</summary>
+        public virtual string LayoutsDirectory => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Layouts");
+
         /// <summary>The timeout of a request to the API, in milliseconds.</summary>
         public virtual int HttpWebRequestTimeout { get; set; } = 100000;
 

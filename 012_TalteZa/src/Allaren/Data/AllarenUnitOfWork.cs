@@ -9,7 +9,8 @@ namespace Allaren.Data
     /// <summary>
     /// The repositories of the Allaren half: one unit for online mode, one for offline mode. A repository is the class marked
     /// [RepositoryExport] for the unit's mode that implements the interface asked for (a repository exported for one mode
-    /// only serves both, as the online-only repositories of TalteZa.Data.UnitOfWork do); one instance per unit.
+    /// only serves both, as the online-only repositories of TalteZa.Data.UnitOfWork do), else the repository of TalteZa.Data.UnitOfWork
+    /// that implements it; one instance per unit.
     /// </summary>
     public class AllarenUnitOfWork
     {
@@ -50,9 +51,17 @@ namespace Allaren.Data
                 .Select(x => (type: x, export: x.GetCustomAttribute<RepositoryExportAttribute>()))
                 .Where(x => x.export != null)
                 .ToList();
-            var type = exported.FirstOrDefault(x => x.export.IsOnline == IsOnline).type ?? exported.FirstOrDefault().type
+            var type = exported.FirstOrDefault(x => x.export.IsOnline == IsOnline).type ?? exported.FirstOrDefault().type;
+            if (type != null)
+                return Activator.CreateInstance(type);
+
+            // the repositories of TalteZa.Data.UnitOfWork (the same unit of the older half) serve the interfaces they implement
+            var unit = IsOnline ? TalteZa.Data.UnitOfWork.s_online : TalteZa.Data.UnitOfWork.s_offline;
+            return typeof(TalteZa.Data.UnitOfWork).GetProperties()
+                .Where(x => x.GetIndexParameters().Length == 0 && repositoryType.IsAssignableFrom(x.PropertyType))
+                .Select(x => x.GetValue(unit))
+                .FirstOrDefault()
                 ?? throw new NotSupportedException($"No repository is exported for {repositoryType.Name}.");
-            return Activator.CreateInstance(type);
         }
     }
 }

@@ -1,5 +1,6 @@
 using System.Threading.Tasks;
 using Allaren.Utils;
+using ELMEVEX.Cryptography;
 
 namespace Allaren.Device
 {

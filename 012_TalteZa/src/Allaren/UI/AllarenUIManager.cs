@@ -155,7 +155,7 @@ namespace Allaren.UI
         public static async Task<T?> ShowSelectDialogAsync<T>() where T : struct, Enum
         {
             var lookup = (await ShowSelectDialogAsync(new EnumDictionaryVM(typeof(T)), null))?.FocusedItem;
-            return lookup?.Key is T t
+            return (lookup as DisplayVM)?.Key is T t
                 ? t
                 : null;
         }

@@ -5,6 +5,7 @@ using System.Linq;
 
 using Vendo.API.DTO;
 using TalteZa.Entities;
+using TalteZa.Data.Settings;
 
 namespace TalteZa.Data
 {
@@ -244,6 +245,56 @@ namespace TalteZa.Data
         public static IList<IDictionaryItem> GetDictionaryByType(DbDictionaryType dataType)
         {
             return GetDictionary<IDictionaryItem>(dataType);
+        }
+
+        // The forms the Allaren half calls (VendoDictionaries/AllarenDictionaries are this class; VendoDictionaryType has DbDictionaryType's values).
+        public static IList<IDictionaryItem> GetDictionaryByType(Allaren.Data.VendoDictionaryType dataType, int? kind = null, DataFilter filters = null)
+        {
+            return GetDictionaryByType((DbDictionaryType)(int)dataType)
+                .Where(x => RecordMatchesAllFilters(x, filters) && (kind == null || Equals(x.GetType().GetProperty("KindId")?.GetValue(x), kind)))
+                .ToList();
+        }
+
+        public static IList<IDocumentKind> GetDocumentKinds(DataFilter filters)
+        {
+            return GetDocumentKinds().Where(x => RecordMatchesAllFilters(x, filters)).ToList();
+        }
+
+        public static IList<BasicData> GetDepartments()
+        {
+            return UnitOfWork.Instance.DepartmentRepository.GetList();
+        }
+
+        public static BasicData GetDepartment(int id)
+        {
+            return GetDepartments().FirstOrDefault(x => x.Id == id);
+        }
+
+        /// <summary>The event kinds the settings enable (SupportedEventsSettings).</summary>
+        public static IList<IEventKind> GetEnabledEventKinds()
+        {
+            var enabled = SettingsManager.Current.SupportedEventsSettings?.Select(x => x.EventKind).ToArray() ?? new int[0];
+            return GetEventKinds().Where(x => enabled.Contains(x.Id)).ToList();
+        }
+
+        /// <summary>Whether the item's properties named by the filters hold the filters' values (no filters: true).</summary>
+        internal static bool RecordMatchesAllFilters(object item, DataFilter filters)
+        {
+            if (filters?.Filters == null || filters.Filters.Count == 0)
+                return true;
+
+            foreach (var filter in filters.Filters)
+            {
+                var property = item?.GetType().GetProperty(filter.Key);
+                if (property == null)
+                    return false;
+                var value = property.GetValue(item);
+                var type = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
+                var expected = filter.Value == null ? null : type.IsEnum ? Enum.Parse(type, filter.Value.ToString()) : Convert.ChangeType(filter.Value, type);
+                if (!Equals(value, expected))
+                    return false;
+            }
+            return true;
         }
 
         /// <summary>

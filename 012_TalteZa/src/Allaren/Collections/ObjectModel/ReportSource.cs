@@ -32,8 +32,8 @@ namespace Allaren.Collections.ObjectModel
         {
         }
 
-        public ReportSource(Func<string, Task<IList<TModel>>> source, Func<TModel, TItem> selector)
-            : this(FromAsync(source == null ? null : async x => (IEnumerable<TModel>)await source(x)), selector, 100)
+        public ReportSource(Func<string, Task<IList<TModel>>> source, Func<TModel, TItem> selector, int loadWindowSize = 100)
+            : this(FromAsync(source == null ? null : async x => (IEnumerable<TModel>)await source(x)), selector, loadWindowSize)
         {
         }
 

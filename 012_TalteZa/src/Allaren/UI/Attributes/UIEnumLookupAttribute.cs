@@ -21,5 +21,5 @@ public class UIEnumLookupAttribute : AllarenUILookupAttribute
         _enumType = enumType;
     }
 
-    public override IItemLookup GetItemLookup() => new EnumDictionaryVM(_enumType, null, null) { IsMultiple = IsMultiple };
+    public override IItemLookup GetItemLookup() => new EnumDictionaryVM(_enumType) { IsMultipleSelectMode = IsMultiple };
 }

@@ -18,6 +18,7 @@ using Allaren.UI.Forms;
 using Allaren.UI.EntityUI;
 using Allaren.Modules.ApplicationShortcuts.Data.Repositories;
 using System.ComponentModel;
+using TalteZa.Modules.Documents.Logic;
 
 namespace Allaren.UI.Controllers
 {
@@ -28,11 +29,11 @@ namespace Allaren.UI.Controllers
         [DisplayName("Kopiuj zakładkę")]
         public virtual async Task CreateShortcut(VendoPageVM vm)
         {
-            await CardManager.ShowCreateApplicationShortcutCard(vm);
+            CardManager.ShowCreateApplicationShortcutCard(vm);
         }
         public virtual IUICommandStatus CanCreateShortcut(VendoPageVM vm)
         {
-            return CreateStatus(VendoAppContext.DesignModeEnabled && VendoAppContext.IsOnline && vm is IViewWithAddress va && !string.IsNullOrEmpty(va.Address));
+            return CreateStatus(VendoAppContext.DesignModeEnabled && VendoAppContext.IsOnline && vm is global::TalteZa.UI.ViewModels.IViewWithAddress va && !string.IsNullOrEmpty(va.Address));
         }
 
         [UICommand(Order = 998), UIGroup("GroupProject")]

@@ -10,6 +10,9 @@ namespace Allaren.UI.ViewModels
 
         public virtual bool Available => true;
 
+        /// <summary>The shortcut the page was opened from (its caption and list filter came from it), or null.</summary>
+        public int? RelatedApplicationShortcutId { get; set; }
+
         /// <summary>The list the page shows now (the active tab's), or null.</summary>
         public virtual ListVM GetActiveList() => null;
 

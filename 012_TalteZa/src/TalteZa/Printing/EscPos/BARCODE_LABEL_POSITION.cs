@@ -5,6 +5,9 @@ namespace TalteZa.Printing.EscPos
         NOT_PRINT = 48,
         ABOVE = 49,
         BOTTOM = 50,
-        ABOVE_BOTTOM = 51
+        ABOVE_BOTTOM = 51,
+        /// <summary>Positions of the Sunmi printers' label (EscPosSunmiBufferBuilder); ESC/POS has none.</summary>
+        BOTTOM_LEFT = 52,
+        BOTTOM_RIGHT = 53
     }
 }

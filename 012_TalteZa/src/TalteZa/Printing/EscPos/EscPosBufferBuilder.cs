@@ -14,6 +14,9 @@ namespace TalteZa.Printing.EscPos
 
         public int? LineLengthInChars { get; }
 
+        /// <summary>The printers' protocol that this builder writes.</summary>
+        public virtual TalteZa.Entities.PrinterCommunicationProtocol? PrinterProtocol => TalteZa.Entities.PrinterCommunicationProtocol.EscPos;
+
         public EscPosBufferBuilder(bool defaultSettings = true, int? lineLengthInChars = null)
         {
             _buffer = new MemoryStream();
@@ -126,7 +129,7 @@ namespace TalteZa.Printing.EscPos
             return this;
         }
 
-        public IPrintResultBuilder PrintBarcode(string data, BARCODE_SYSTEM barcodeSystem, BARCODE_WIDTH width = BARCODE_WIDTH.DOT_375, int height = 162, BARCODE_LABEL_FONT labelFont = BARCODE_LABEL_FONT.FONT_A, BARCODE_LABEL_POSITION labelPosition = BARCODE_LABEL_POSITION.BOTTOM, int leftSpacing = 0)
+        public virtual IPrintResultBuilder PrintBarcode(string data, BARCODE_SYSTEM barcodeSystem, BARCODE_WIDTH width = BARCODE_WIDTH.DOT_375, int height = 162, BARCODE_LABEL_FONT labelFont = BARCODE_LABEL_FONT.FONT_A, BARCODE_LABEL_POSITION labelPosition = BARCODE_LABEL_POSITION.BOTTOM, int leftSpacing = 0)
         {
             Write(Command.GS_w((byte)width));
             Write(Command.GS_h((byte)height));
@@ -345,7 +348,7 @@ namespace TalteZa.Printing.EscPos
             return this;
         }
 
-        private void Write(byte[] bytes)
+        protected void Write(byte[] bytes)
         {
             _buffer.Write(bytes, 0, bytes.Length);
         }

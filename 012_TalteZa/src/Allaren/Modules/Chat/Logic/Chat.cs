@@ -35,6 +35,7 @@ namespace Allaren.Modules.Chat.Logic
         public ChatDataManager ChatDataManager { get; private set; }
         public ChatNotifier ChatNotifier { get; private set; }
         public bool ForegroundEnabled { get; private set; }
+        public string VendoUserDatabaseHash { get => AllarenUserDatabaseHash; set => AllarenUserDatabaseHash = value; }
         public string AllarenUserDatabaseHash
         {
             get => _allarenUserDatabaseHash;

@@ -90,7 +90,7 @@ namespace Allaren.Modules.Chat.UI
             if (index == 0)
             {
                 if (collection.Length == 0)
-                    m_contentBuilder.Append("<div>" + _T.X("Brak wiadomości do wyświetlenia") + "</div>");
+                    m_contentBuilder.Append("<div>" + FX._T("Brak wiadomości do wyświetlenia") + "</div>");
                 else
                 {
                     m_contentBuilder.Append(ChatTemplates.Styles);

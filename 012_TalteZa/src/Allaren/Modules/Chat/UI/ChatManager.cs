@@ -4,6 +4,7 @@ using Allaren.Data;
 using Allaren.Modules.Chat.Logic;
 using Allaren.Modules.Profiles.Data.Entities;
 using Allaren.Modules.Profiles.Logic;
+using Allaren.Logic;
 
 namespace Allaren.Modules.Chat.UI
 {

@@ -80,7 +80,7 @@ namespace Allaren.Modules.Chat.UI
             if (s_files.TryGetValue(nameWithExtension, out var resource))
                 return resource;
 
-            resource = GetResourceAsString(nameWithExtension);
+            resource = base.GetResourceAsString(nameWithExtension);
             return s_files[nameWithExtension] = processResourceDelegate != null ? processResourceDelegate(resource) : resource;
         }
 

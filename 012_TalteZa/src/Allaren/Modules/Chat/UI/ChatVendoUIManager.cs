@@ -67,8 +67,8 @@ namespace Allaren.Modules.Chat.UI
                     if (ChatVM.Current != null && ChatVM.Current.Conversation.Id == ChatDataManager.UnreadConversations?.First().Key)
                         return ChatVM.Current;
 
-                    conversationToSet = await VendoUnitOfWork.Instance.GetRepository<IConversationRepository>()
-                        .Get(ChatDataManager.UnreadConversations?.First().Key);
+                    conversationToSet = await Task.Run(() => VendoUnitOfWork.Instance.GetRepository<IConversationRepository>()
+                        .Get(ChatDataManager.UnreadConversations?.First().Key));
                 }
             }
 

@@ -8,6 +8,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Threading.Tasks;
 using Allaren.Utils;
+using ELMEVEX.Cryptography;
 
 namespace Allaren.Modules.Profiles.Logic
 {

@@ -282,7 +282,7 @@ namespace TalteZa.Modules.Documents.ViewModels
         /// </summary>
         /// <param name="kindGroup">Grupa rodzaju dokumentu, określająca jaki kontekst biznesowy dokumentu</param>
         /// <returns></returns>
-        internal static bool PageAvailable(EDocumentKindGroup? kindGroup)
+        internal static bool PageAvailable(EDocumentKindGroup? kindGroup = null)
         {
             var basicAccess = ProfileManager.Instance.Profile.WorkMode != TalteZaMode.Warehouseman &&
                 VendoPermissionManager.CanAccessDocumentsModule;

@@ -22,16 +22,16 @@ namespace Allaren.Modules.Chat.UI.Controllers
         [System.ComponentModel.DisplayName("Pracownicy")]
         public async Task AddNew(ConversationsVM vm)
         {
-            var selectedVM = await AllarenUIManager.ShowSelectDialogAsync(await AllarenAsyncClassFactory.Create<ChatUsersVM>());
+            var selectedVM = await AllarenUIManager.ShowSelectDialogAsync(await AllarenAsyncClassFactory.Create<ChatUsersVM>(), null);
             if (selectedVM == null)
                 return;
 
             var conversation = await FindConversationByMembers(selectedVM.SelectedFocusedItems.Select(s => s.Key).Cast<int>().ToArray());
             if (conversation == null)
             {
-                conversation = new Allaren.Modules.Chat.Data.Entities.Conversation
+                conversation = new TalteZa.Entities.Conversation
                 {
-                    Members = selectedVM.SelectedFocusedItems.Select(s => new Allaren.Modules.Chat.Data.Entities.ConversationMember() { Id = (int)s.Key }).ToArray()
+                    Members = selectedVM.SelectedFocusedItems.Select(s => new TalteZa.Entities.ConversationMember() { Id = (int)s.Key }).ToArray()
                 };
             }
 
@@ -48,7 +48,7 @@ namespace Allaren.Modules.Chat.UI.Controllers
                 var cOrderedMembers = c.Model.Members.Select(s => s.Id).Where(s => s != ProfileManager.Instance.Profile.AllarenUserID).OrderBy(x => x).ToArray();
 
                 if (cOrderedMembers.SequenceEqual(orderedMemberIds))
-                    return new Data.Entities.Conversation { Id = c.Id, Members = c.Model.Members.Select(s=> new ConversationMember() { Id = s.Id }).ToArray() };
+                    return new TalteZa.Entities.Conversation { Id = c.Id, Members = c.Model.Members.Select(s=> new ConversationMember() { Id = s.Id }).ToArray() };
             }
             return null;
         }

@@ -30,7 +30,7 @@ namespace Allaren.Modules.Chat.UI.ViewModels
             var m = $"{Message}\n{_address}";
 
             var repo = AllarenUnitOfWork.Instance.GetRepository<IChatMessageRepository>();
-            repo.Send(new[] { new ConversationMember { Id = Employee.Value, Type = ConversationMemberType.Person } }, m);
+            repo.Send(new[] { new ConversationMember { Id = Employee.Value, Type = ConversationMemberType.Person } }, m, null);
         }
         public SendEntityLinkByChat(string address)
         {

@@ -14,9 +14,9 @@ namespace Allaren.Modules.CRM.Events.UI.Controllers
 
         [UIGroup] public string GroupTabs => "GroupTabs";
 
-        [UILayout(20)] [UIGroup(nameof(GroupTabs), true)] public string GroupEventKinds => _T.X("Dodaj");
+        [UILayout(20)] [UIGroup(nameof(GroupTabs), true)] public string GroupEventKinds => FX._T("Dodaj");
 
-        [UILayout(24)] [UIGroup(nameof(GroupTabs), true)] public string GroupCaseProcedures => _T.X("Dodaj z procedury");
+        [UILayout(24)] [UIGroup(nameof(GroupTabs), true)] public string GroupCaseProcedures => FX._T("Dodaj z procedury");
 
         [UIGroup(nameof(GroupEventKinds))] public EventKindsVM EventKinds => GetOrCreateChild(ref _eventKinds);
 
@@ -27,6 +27,6 @@ namespace Allaren.Modules.CRM.Events.UI.Controllers
             _commisioned = commisioned;
         }
 
-        public override string ToString() => _T.X("Dodawanie zdarzenia");
+        public override string ToString() => FX._T("Dodawanie zdarzenia");
     }
 }

@@ -30,7 +30,7 @@ namespace Allaren.Modules.CRM.Events.UI.Controllers
             : base(multiple: false, addNull: false)
         {
             if (string.IsNullOrEmpty(dto.Pytanie) && !dto.Odpowiedzi.Any())
-                throw new Exception(_T.X("Etap nie zawiera pytania ani odpowiedzi"));
+                throw new Exception(FX._T("Etap nie zawiera pytania ani odpowiedzi"));
 
             QuestionText = dto.Pytanie;
             Items.AddRange(dto.Odpowiedzi.Select(x => new CaseOptionDisplayVM(x)));
