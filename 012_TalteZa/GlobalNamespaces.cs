@@ -246,7 +246,6 @@ namespace Allaren.UI.Properties { }
 namespace Allaren.UI.Results { }
 namespace Allaren.UI.Services { }
 namespace Allaren.UI.Tabs { }
-namespace Allaren.UI.TalteZa { }
 namespace Allaren.UI.ValueFormatters { }
 namespace Allaren.UI.ViewModels.Core { }
 namespace Allaren.UI.ViewModels.Displays { }

@@ -1,6 +1,6 @@
 using System;
 using System.Reflection;
-using ELMEVEX.UI.XamForms;
+using FenraNix.UI.XamForms;
 using Allaren.Framework;
 
 internal static class ChatTemplates

@@ -11,5 +11,13 @@ namespace Allaren
         public static string T(this string text) => NetTranslationsHelper._TX(text);
         public static string _Translate(this string text) => NetTranslationsHelper._TX(text);
         public static string Translate(this string text) => NetTranslationsHelper._TX(text);
+
+        /// <summary>The translation of the text in <paramref name="context"/>; <paramref name="isTranslated"/> tells whether one was found (else the text comes back as written).</summary>
+        public static string Translate(this string text, string context, out bool isTranslated)
+        {
+            var translated = NetTranslationsHelper._TX(text, context);
+            isTranslated = !string.Equals(translated, text, System.StringComparison.Ordinal);
+            return translated;
+        }
     }
 }

@@ -5,6 +5,7 @@ namespace TalteZa.Entities
     [UIDisplay(typeof(Resources.Names))]
     public enum PrinterCommunicationProtocol
     {
-        EscPos
+        EscPos,
+        EscPosSunmi
     }
 }

@@ -13,11 +13,12 @@ namespace Allaren.UI.Lookups
     /// </summary>
     public class VendoDictionaryLookupVM : SelectDisplayVM, IItemLookup
     {
-        public VendoDictionaryLookupVM(VendoDictionaryType dictionaryType, bool canClear = false)
+        public VendoDictionaryLookupVM(VendoDictionaryType dictionaryType, bool canClear = false, int? kind = null)
             : base(false, true)
         {
             DictionaryType = dictionaryType;
             CanClear = canClear;
+            Kind = kind;
 
             Reload();
         }
@@ -25,6 +26,9 @@ namespace Allaren.UI.Lookups
         private global::DataFilter _recordFilters;
 
         public VendoDictionaryType DictionaryType { get; }
+
+        /// <summary>The kind the dictionary's records are narrowed to (e.g. the statuses of one order kind), or null.</summary>
+        public int? Kind { get; }
 
         public bool CanClear { get; }
 
@@ -52,7 +56,7 @@ namespace Allaren.UI.Lookups
 
         protected virtual IEnumerable<DisplayVM> LoadItems()
         {
-            return (VendoDictionaries.GetDictionaryByType(DictionaryType, null, RecordFiltersCore) ?? new List<global::TalteZa.Entities.IDictionaryItem>())
+            return (VendoDictionaries.GetDictionaryByType(DictionaryType, Kind, RecordFiltersCore) ?? new List<global::TalteZa.Entities.IDictionaryItem>())
                 .Select(x => new DisplayVM(x.Id, x.Name));
         }
 

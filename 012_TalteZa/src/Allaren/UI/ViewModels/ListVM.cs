@@ -102,6 +102,9 @@ namespace Allaren.UI.ViewModels
             set => SetValue(nameof(IsMultipleSelectMode), ref _isMultipleSelectMode, value);
         }
 
+        /// <summary>Whether a select list offers Clear (choosing no item); off unless the list's opener allows it.</summary>
+        public bool CanClear { get; set; }
+
         /// <summary>What Enter (a tap) on an item does.</summary>
         public Action EnterAction { get; set; }
 

@@ -25,11 +25,6 @@ using FenraNix.UI.Design;
 using FenraNix.UI.Design.Models;
 using FenraNix.UI.Design.ViewModels;
 using static ELMEVEX.Utils.DataHelper;
-using static ELMEVEX.DateTimeHelper;
-using static ELMEVEX.EventSystem;
-using static ELMEVEX.ExceptionHelper;
-using static ELMEVEX.TriggerSystem;
-using static ELMEVEX.UI.Components.UIMessageBox;
 using static Allaren.UI.AllarenUIManager;
 using Vendo.Styles;
 
@@ -91,9 +86,9 @@ namespace Allaren.UI.ViewModels
         {
             try
             {
-                using (var caller = new VendoApiCaller<WidokDTO>(() => ProfileManager.Instance.Api.VendoUserContext.InterfejsyWidoki.Nawiguj(query), 60000))
+                using (new Allaren.API.AllarenApiTimeoutContext(60000))
                 {
-                    return caller.Execute();
+                    return ProfileManager.Instance.Api.VendoUserContext.InterfejsyWidoki.Nawiguj(query);
                 }
             }
             catch (Exception e)

@@ -13,5 +13,7 @@ namespace TalteZa.Models.ApplicationShortcuts {
     public string Name { get; set; }
     public string GroupName { get; set; }
     public string Address { get; set; }
+    public bool IsPage { get; set; }
+    public bool IsPublic { get; set; }
   }
 }

@@ -99,11 +99,11 @@ namespace TalteZa.Services.Printing
 						col.InnerText = (columnModel.Text.TextMember.Getter(data[i]) as string)?.RemoveDiacritics() ?? "";
 						var att1 = doc.CreateAttribute("align");
 						var att2 = doc.CreateAttribute("size");
-						if (columnModel.HorizontalOptions.In(ELMEVEX.UI.LayoutOptions.Center, ELMEVEX.UI.LayoutOptions.CenterAndExpand))
+						if (columnModel.HorizontalOptions.In(LayoutOptions.Center, LayoutOptions.CenterAndExpand))
 							att1.Value = "center";
-						else if (columnModel.HorizontalOptions.In(ELMEVEX.UI.LayoutOptions.End, ELMEVEX.UI.LayoutOptions.EndAndExpand))
+						else if (columnModel.HorizontalOptions.In(LayoutOptions.End, LayoutOptions.EndAndExpand))
 							att1.Value = "right";
-						else if (columnModel.HorizontalOptions.In(ELMEVEX.UI.LayoutOptions.Start, ELMEVEX.UI.LayoutOptions.StartAndExpand))
+						else if (columnModel.HorizontalOptions.In(LayoutOptions.Start, LayoutOptions.StartAndExpand))
 							att1.Value = "left";
 						att2.Value = elem.KolumnaRozpietosc.ToString();
 
@@ -141,7 +141,7 @@ namespace TalteZa.Services.Printing
 			var key = "Report" + _definition.Raport.SzablonID.GetValueOrDefault();
 			var cacheArgumentValues = UnitOfWork.Instance.SettingRepository.GetValue<IDictionary<string, string>>(key) ?? new Dictionary<string, string>();
 			return _definition.Filtry?.Select(x => new ReportViewArgument(
-				new ReportViewArgumentType(x.ArgumentTyp.WartoscZrodlo, x.ArgumentTyp.TypNazwa, x.ArgumentTyp.CzyKolekcja),
+				new ReportViewArgumentType((TalteZa.Modules.Reports.ViewModels.ReportFilterVM.ReportViewArgumentSource)x.ArgumentTyp.WartoscZrodlo, x.ArgumentTyp.TypNazwa, x.ArgumentTyp.CzyKolekcja),
 				x.Nazwa,
 				x.NazwaWyswietlana,
 				x.GrupaNazwaWyswietlana,

@@ -22,7 +22,7 @@ namespace TalteZa.UI.ViewModels
 
     [UIController]
     [UINavigationMenu(nameof(Clear))]
-    public class DictionaryBaseVM<TModel> : ListVM
+    public class DictionaryBaseVM<TModel> : ListVM, IItemLookup
     {
         private TreeRelationObject.ChildCollection<DisplayVM> _items;
 
@@ -65,6 +65,11 @@ namespace TalteZa.UI.ViewModels
         public void Clear()
         {
             FocusedItem = null;
+        }
+
+        public System.Collections.Generic.IList<object> Lookup(System.Collections.Generic.IList<object> keys)
+        {
+            return m_items.Where(x => keys.Contains(x.Key)).Cast<object>().ToList();
         }
 
         public IUICommandStatus CanClear()

@@ -177,7 +177,7 @@ namespace Allaren.Modules.ApplicationShortcuts.UI.ViewModels
             [UIBrowsable(false)]
             public string[] GroupDefinitions => new[] { GroupDocuments, GroupEvents, GroupOrders, GroupCardIndexes };
             [UIBrowsable(false)]
-            public IItemLookup ClientPeopleDictionary => _groupLookup ?? (_groupLookup = Allaren.UI.ViewModels.AllarenUILookup.Create(() => GroupDefinitions.Select(x => new DisplayVM(x, x)).OrderBy(x => x.Display).ToList(), false));
+            public IItemLookup ClientPeopleDictionary => _groupLookup ?? (_groupLookup = AllarenUILookup.Create(() => GroupDefinitions.Select(x => new DisplayVM(x, x)).OrderBy(x => x.Display).ToList(), false));
         }
     }
 }

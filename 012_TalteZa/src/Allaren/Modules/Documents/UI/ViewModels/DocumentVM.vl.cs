@@ -162,7 +162,7 @@ namespace Allaren.Modules.Documents.UI.ViewModels
 		#endregion
 		#region Events
 
-		private void DocumentVM_DeletingItem(object sender, AttachmentOrObjectFileDeletingEventArgs e)
+		private void DocumentVM_DeletingItem(object sender, global::TalteZa.Modules.Media.AttachmentsAndObjectFilesVM.AttachmentOrObjectFileDeletingEventArgs e)
 		{
 			if (Model.IsClosed && SignaturePadManager.IsSignatureFileName(e.Item.Name))
 				throw new Exception(TX("Nie można usunąć pliku podpisu z zamkniętego dokumentu"));
