@@ -26,6 +26,7 @@ global using CircleImageViewControl = FenraNix.UI.XamForms.Controls.Views.Circle
 // The older 013 files reach the permission helper and its types (Vendo.Core.Helpers in 012) through Allaren.Helpers,
 // the other name of the same product's namespace.
 global using Vendo.Core.Helpers;
+global using VendoGuard = ELMEVEX.Utils.Guard;
 
 namespace ELMEVEX.UI.Design { }
 namespace ELMEVEX.UI.XamForms.Controls.Views { }

@@ -160,6 +160,7 @@ namespace FenraNix.UI.Annotations
         public double Height { get; set; }
         public double MinWidth { get; set; }
         public double MinHeight { get; set; }
+        public double MaxHeight { get; set; }
 
         public bool CenterCardView { get; set; }
 

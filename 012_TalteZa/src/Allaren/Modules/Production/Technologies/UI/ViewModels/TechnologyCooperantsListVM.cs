@@ -13,7 +13,6 @@ using Allaren.UI;
 using Allaren.UI.Attributes.Structure;
 using Allaren.UI.Controllers;
 using Allaren.UI.Lookups;
-using Allaren.UI.TalteZa;
 
 namespace Allaren.Modules.Production.Technologies.UI.ViewModels
 {
@@ -37,7 +36,7 @@ namespace Allaren.Modules.Production.Technologies.UI.ViewModels
             CustomSupportSearchFilter = false;
             IsMultipleSelectMode = true;
 
-            Items = new ReportSource<TechnologyOperationCooperantListItem, CooperantItemVM>(
+            Items = new ReportSource<TechnologyOperationCooperant, CooperantItemVM>(
                 s => Task.FromResult( VendoUnitOfWork.Instance.GetRepository<ITechnologyCooperantRepository>().GetList( _model.Id.GetValueOrDefault() )), x => new CooperantItemVM(x));
         }
 
