@@ -21,7 +21,7 @@ public sealed class ApiServerFixture : IDisposable
         var port = ((IPEndPoint)probe.LocalEndpoint).Port;
         probe.Stop();
 
-        _host = new ApiServerHost(RecordStore.Load(Path.Combine(AppContext.BaseDirectory, "data", "seed.json")), port);
+        _host = new ApiServerHost(RecordStore.Load(Path.Combine(System.AppContext.BaseDirectory, "data", "seed.json")), port);
         _host.Start();
         Api = Manager(UserPassword);
     }

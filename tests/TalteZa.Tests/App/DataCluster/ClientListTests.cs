@@ -40,7 +40,7 @@ namespace TalteZa.Tests.App
             Assert.Equal(new[] { "ALFA", "BETA", "KOWALSKA" }, all.Select(x => x.Code).OrderBy(x => x));
             Assert.Equal(new[] { "BETA", "KOWALSKA" }, group1.Select(x => x.Code).OrderBy(x => x));
             Assert.Equal(new[] { "BETA" }, searched.Select(x => x.Code));
-            Assert.Same(repository.GetType(), Allaren.Data.AllarenUnitOfWork.Instance.GetRepository<TalteZa.Data.Repositories.IClientRepository>().GetType());
+            Assert.Same(repository.GetType(), global::Allaren.Data.AllarenUnitOfWork.Instance.GetRepository<TalteZa.Data.Repositories.IClientRepository>().GetType());
         }
     }
 }

@@ -39,6 +39,7 @@ namespace TalteZa.Tests.App
 
         public void Dispose()
         {
+            ProfileManager.Instance.Logout();
             Directory.Delete(m_dir, true);
         }
 

@@ -6,7 +6,7 @@ using FenraNix.UI.Design;
 using Vendo.API.DTO;
 using Vendo.API.DTO.Interfejsy;
 using TalteZa.Data.Settings;
-using Vendo.Styles;
+using Allaren.Styles;
 using FenraNix.UI.Design.Models;
 using FenraNix.UI.Design.ViewModels;
 using static ELMEVEX.Utils.DataHelper;

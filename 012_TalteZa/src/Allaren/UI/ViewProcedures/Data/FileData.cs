@@ -6,6 +6,7 @@ using Allaren.API;
 using Allaren.API.DTO.Interfejsy;
 using Allaren.Data;
 using Allaren.Modules.Media.Data.Repositories;
+using TalteZa.Data.Repositories.Media;
 using Allaren.Utils;
 using FenraNix.UI.Annotations;
 using Allaren.UI.ViewProcedures.ViewModels;
@@ -51,7 +52,7 @@ public class FileData
         get
         {
             if(IsExternalUrl)
-                return Allaren.AllarenAppPlatform.Current.IsWeb && IsImage ? UIWebSourceType.Html : UIWebSourceType.Uri;
+                return AllarenAppPlatform.Current.IsWeb && IsImage ? UIWebSourceType.Html : UIWebSourceType.Uri;
 
             return UIWebSourceType.Html;
         }
@@ -93,7 +94,7 @@ public class FileData
             if(Link?.StartsWith("allaren://tid/485:") == true || Link?.StartsWith("allaren://tid/51:") == true)
             {
                 var id = AllarenDataHelper.ChangeType<int>(Link.Substring(Link.LastIndexOf(':') + 1));
-                var tmp = await AllarenUnitOfWork.Instance.GetRepository<IObjectFileRepository>().GetContent(id).ConfigureAwait(false);
+                var tmp = await Task.Run(() => AllarenUnitOfWork.Instance.GetRepository<IObjectFileRepository>().GetContent(id)).ConfigureAwait(false);
                 if(!string.IsNullOrEmpty(tmp))
                     return (tmp, false);
             }
@@ -124,7 +125,7 @@ public class FileData
 
         if(IsExternalUrl)
         {
-            if(Allaren.AllarenAppPlatform.Current.IsWeb && IsImage)
+            if(AllarenAppPlatform.Current.IsWeb && IsImage)
                 return ViewProcedureHtmlViewManager.ImageView.Replace("{{0}}", WebUtility.HtmlEncode(DataContent));
 
             return DataContent;
@@ -132,7 +133,7 @@ public class FileData
 
         if(IsPdf)
         {
-            if(Allaren.AllarenAppPlatform.Current.IsWeb)
+            if(AllarenAppPlatform.Current.IsWeb)
             {
                 const string uri = "data:application/pdf;filename=test.pdf;base64,";
                 return $"<iframe src=\"{uri}{WebUtility.HtmlEncode(DataContent)}\" type=\"application/pdf\" style=\"width: 100%;height: 100%\" />";
