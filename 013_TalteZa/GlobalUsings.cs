@@ -27,6 +27,43 @@ global using CircleImageViewControl = FenraNix.UI.XamForms.Controls.Views.Circle
 // the other name of the same product's namespace.
 global using Vendo.Core.Helpers;
 global using VendoGuard = ELMEVEX.Utils.Guard;
+// The platform services name the export attribute with `using Allaren.Framework;` (it stands in Allaren.Framework.Attributes).
+global using VendoDependencyExportAttribute = Allaren.Framework.Attributes.VendoDependencyExportAttribute;
+
+// Names that 013, 009 and 006 take from the older ELMEVEX UI core and the app under their older names (the same joins
+// as 012's and 005's GlobalUsings.cs).
+global using Lite = TalteZa;
+global using UIManager = FenraNix.UI.UIManager;
+global using UIStyleManager = FenraNix.UI.Styles.UIStyleManager;
+global using XamFormsTypesConverter = FenraNix.UI.XamForms.XamFormsTypesConverter;
+global using ContentPageControl = FenraNix.UI.XamForms.Controls.Panels.ContentPageControl;
+global using StaticControl = ELMEVEX.UI.XamForms.Controls.Common.StaticControl;
+global using SwitchEditControl = ELMEVEX.UI.XamForms.Controls.Editors.SwitchEditControl;
+global using VendoAppContext = Allaren.AllarenAppContext;
+global using VendoSettingsManager = TalteZa.Data.Settings.SettingsManager;
+global using VendoDictionaries = TalteZa.Data.DbDictionaries;
+global using DataStateType = FenraNix.UI.Components.DataStateType;
+global using ButtonControl = FenraNix.UI.XamForms.Controls.Common.ButtonControl;
+global using XamMaterialDarkTheme = FenraNix.UI.XamForms.Styles.XamMaterialDarkTheme;
+global using ListLookupManager = Allaren.UI.ListLookupManager;
+global using DeviceHelper = Xamarin.Forms.Device;
+global using NotificationsHelper = TalteZa.Device.Helpers.NotificationsHelper;
 
 namespace ELMEVEX.UI.Design { }
 namespace ELMEVEX.UI.XamForms.Controls.Views { }
+// Namespaces that 013's files import and that hold nothing they need now (the types they use stand in the namespaces
+// above or in 012's); declared so that the using lines resolve.
+namespace Allaren.Device.Helpers { }
+namespace TalteZa.XamForms.Services { }
+namespace Allaren.Data.Weryfon { }
+namespace TalteZa.Android.Data.DB.Configuration { }
+namespace TalteZa.Android.DependencyProviders { }
+namespace TalteZa.Android.Documents.PrintPreview { }
+namespace TalteZa.Data.Documents.PrintPreview { }
+namespace TalteZa.Data.WindowsCE { }
+namespace TalteZa.XamAndroid.Weryfon { }
+namespace Allaren.Framework.DependencyServices { }
+namespace Allaren.Modules.Registers.Logic { }
+namespace ELMEVEX.Data.Framework { }
+namespace Allaren.Framework.Diagnostic { }
+namespace ELMEVEX.Data.Android.database { }

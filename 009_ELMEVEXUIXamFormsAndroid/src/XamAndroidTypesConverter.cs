@@ -15,7 +15,7 @@ namespace ELMEVEX.UI.XamForms.Android
                 return default;
 
             if (!color.IsConstant)
-                color = D.UIPlatform.Current.StyleManager.ResolveColor(color);
+                color = UIPlatform.Current.StyleManager.ResolveColor(color);
 
             return new A.Graphics.Color(color.ToArgb());
         }
@@ -34,7 +34,7 @@ namespace ELMEVEX.UI.XamForms.Android
                     if (color == Xamarin.Forms.Color.Default)
                         color = defaultColor;
                     if (color == Xamarin.Forms.Color.Default)
-                        color = XamFormsTypesConverter.ToColor(UI.UIStyleManager.TextColor);
+                        color = XamFormsTypesConverter.ToColor(UIStyleManager.TextColor);
 
                     icon.Color((int)color.ToAndroid());
                     icon.SizeDp((int)size);

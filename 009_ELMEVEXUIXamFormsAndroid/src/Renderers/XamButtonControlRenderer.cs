@@ -36,7 +36,7 @@ namespace ELMEVEX.UI.XamForms.Android.Renderers
 
         private void UpdateColor()
         {
-            var color = UI.Design.UIPlatform.Current.ThemeManager.CurrentTheme is XamMaterialDarkTheme ? UI.UIStyleManager.BackgroundColor : ((ButtonControl)Element).Color;
+            var color = UIPlatform.Current.ThemeManager.CurrentTheme is XamMaterialDarkTheme ? UIStyleManager.BackgroundColor : ((ButtonControl)Element).Color;
             if (!color.IsDefault)
                 Control.BackgroundTintList = A.Content.Res.ColorStateList.ValueOf(color.ToAndroidColor());
         }
@@ -62,7 +62,7 @@ namespace ELMEVEX.UI.XamForms.Android.Renderers
                 );
         }
 
-        protected virtual UI.StyleColor GetDefaultImageColor() => UI.UIStyleManager.SecondaryTextColor;
+        protected virtual UI.StyleColor GetDefaultImageColor() => UIStyleManager.SecondaryTextColor;
     }
 	
 	public class XamFloatingActionButtonControlRenderer : XamButtonControlRenderer
@@ -70,7 +70,7 @@ namespace ELMEVEX.UI.XamForms.Android.Renderers
 		public new FloatingActionButtonControl Element => (FloatingActionButtonControl)base.Element;
 
 		public XamFloatingActionButtonControlRenderer(A.Content.Context context) : base(context) { }
-		protected override UI.StyleColor GetDefaultImageColor() => UI.UIStyleManager.TextColor;
+		protected override UI.StyleColor GetDefaultImageColor() => UIStyleManager.TextColor;
 	}
 	
 }

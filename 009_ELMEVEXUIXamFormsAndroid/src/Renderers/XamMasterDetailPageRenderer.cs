@@ -18,7 +18,7 @@ namespace ELMEVEX.UI.XamForms.Android.Renderers
             if (oldElement != null || newElement == null)
                 return;
 
-            this.SetBackgroundColor(XamFormsTypesConverter.ToColor(UI.UIStyleManager.BackgroundColor).ToAndroid());
+            this.SetBackgroundColor(XamFormsTypesConverter.ToColor(UIStyleManager.BackgroundColor).ToAndroid());
         }
     }
 }

@@ -24,7 +24,7 @@ namespace ELMEVEX.UI.XamForms.Android.Renderers
         {
             base.OnElementChanged(e);
             if (e.OldElement != null || Element == null) return;
-            SetBackgroundColor(ELMEVEX.UI.XamForms.XamFormsTypesConverter.ToColor(ELMEVEX.UI.UIStyleManager.BackgroundColor).ToAndroid());
+            SetBackgroundColor(XamFormsTypesConverter.ToColor(UIStyleManager.BackgroundColor).ToAndroid());
         }
 
         protected override void OnAttachedToWindow()

@@ -17,7 +17,7 @@ namespace ELMEVEX.UI.XamForms.Android.Themes
             if (!(XamFormsAndroidPlatform.MainActivityContext is AppMainActivity mainActivity))
                 return;
 
-            var color = UI.UIStyleManager.DarkPrimaryColor.ToAndroidColor();
+            var color = UIStyleManager.DarkPrimaryColor.ToAndroidColor();
             if (A.OS.Build.VERSION.SdkInt >= A.OS.BuildVersionCodes.Lollipop)
                 mainActivity.Window.SetStatusBarColor(color);
         }

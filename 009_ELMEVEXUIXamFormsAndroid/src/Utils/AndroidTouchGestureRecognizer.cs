@@ -108,7 +108,7 @@ namespace ELMEVEX.UI.XamForms.Android.Utils
 				if (info == null && element != null)
 				{
 					info = CurrentTouchInfo = new TouchInfo(Controller, element);
-					UI.UIManager.Post(this, 500, () => WaitForLongTap(info));
+					UIManager.Post(this, 500, () => WaitForLongTap(info));
 				}
 				return false;
 			}

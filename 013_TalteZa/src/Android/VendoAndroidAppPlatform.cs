@@ -8,6 +8,7 @@ using TalteZa.Android.Data.DB;
 using TalteZa.Android.Helpers;
 using TalteZa.XamForms;
 using Allaren.Modules.Profiles.Logic;
+using Allaren.Logic;
 using Vendo.Services;
 using Android.Net;
 using ZXing.Net.Mobile.Forms.Android;
@@ -67,7 +68,7 @@ namespace TalteZa.Android
 
         protected override void OnInitializeDatabase()
         {
-            VendoXamAndroidDatabase.Initialize();
+            VendoXamAndroidDatabase.InitializeDatabase();
             base.OnInitializeDatabase();
         }
 

@@ -27,13 +27,10 @@ using Allaren.Logic;
 using TalteZa.XamAndroid.Device.Scanner;
 using TalteZa.XamAndroid.Weryfon;
 using Vendo.API.DTO.Program.TalteZa;
-using PaymentsPreview = TalteZa.Data.Documents.PrintPreview.PaymentsPreview;
 using Allaren.Framework.DependencyServices;
 using TalteZa.Device.PushNotifications;
 using Allaren.Modules.Registers.Logic;
 using TalteZa.Data;
-using ELMEVEX.Device;
-using ELMEVEX.Device.Android;
 using Xamarin.Forms.Platform.Android;
 using TalteZa.XamAndroid.Device.PushNotifications;
 using Allaren.Framework;
@@ -53,7 +50,7 @@ namespace TalteZa.Android
         {
             get
             {
-                Context context = MainActivity.Current;
+                Context context = Activities.MainActivity.Current;
                 if (context == null)
                     context = Xamarin.Forms.Forms.Context;
                 return context;

@@ -3,11 +3,12 @@ using System.Linq;
 using System.Net;
 using System.Threading;
 using ELMEVEX.Data.Android.database;
-using ELMEVEX.Device;
 using ELMEVEX.UI;
 using ELMEVEX.UI.XamForms.Android;
 using Vendo.API.Service;
 using Vendo.Core.Helpers;
+using Allaren.API;
+using Allaren.Api;
 using Allaren.Data.Integration;
 using Allaren.Device.Helpers;
 using Allaren.Framework;
@@ -42,9 +43,8 @@ namespace TalteZa.Android
         /// <param name="address">Address.</param>
         public override HttpWebRequest CreateWebRequest (Uri address)
         {
-            HttpWebRequest request = new HttpWebRequest (address) {
-                AllowWriteStreamBuffering = true
-            };
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create (address);
+            request.AllowWriteStreamBuffering = true;
 
             return request;
         }
@@ -93,7 +93,7 @@ namespace TalteZa.Android
                         catch (ApiException ex)
                         {
                             //Gdy status - rethrow and keep response in exception details
-                            if ((int)ex.StatusCode == 403)
+                            if (ex.HttpErrorCode == 403)
                                 throw;
 
                             throw new VendoApiException(VendoApiExceptionStatus.ServerInternalException, string.Format(@"Serwer zgłosil błąd. {0}", ex.Message));
@@ -140,7 +140,7 @@ namespace TalteZa.Android
         public override void RestoreAppFromBackground ()
         {
             var context = VendoXamAndroidApp.Context;
-            var intent = new global::Android.Content.Intent (context, typeof(MainActivity));
+            var intent = new global::Android.Content.Intent (context, typeof(Activities.MainActivity));
             intent.AddFlags (global::Android.Content.ActivityFlags.FromBackground);
             context.StartActivity (intent);
         }

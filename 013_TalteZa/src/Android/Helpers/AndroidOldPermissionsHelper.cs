@@ -99,7 +99,7 @@ namespace TalteZa.Android.Helpers
 			{
 				Permission = GetSystemPermission(x),
 				NativePermission = x,
-				Status = y
+				Status = (PermissionStatus)y
 			}).ToArray();
 		}
 

@@ -109,7 +109,7 @@ namespace TalteZa.Android.Helpers
         }
         public async Task<PermissionResult> RequestRawPermission(string permission)
         {
-            Allaren.Core.Helpers.PermissionResult[] result;
+            PermissionResult[] result;
             result = await RequestRawPermissions(new string[] { permission });
             return result?.FirstOrDefault();
         }

@@ -39,7 +39,7 @@ namespace TalteZa.XamAndroid.Device.PushNotifications
         {
             get
             {
-                return SettingsManager.Current.PushNotificationsAndroidType == API.DTO.Program.TalteZa.TalteZaPowiadomieniaPushTyp.Fcm;
+                return SettingsManager.Current.PushNotificationsAndroidType == Allaren.API.DTO.Program.TalteZa.TalteZaPowiadomieniaPushTyp.Fcm;
             }
         }
 
