@@ -24,7 +24,7 @@ namespace ELMEVEX.UI.XamForms.Android
         {
             var i = XamFormsTypesConverter.ToImage(image, size);
 
-            if (i is A.Graphics.Drawables.Drawable image2)
+            if ((object)i is A.Graphics.Drawables.Drawable image2)
             {
                 if (image2 is IconDrawable icon)
                 {

@@ -12,4 +12,6 @@ public enum UIKeyboardEnterBehavior
     Button,
     ExecuteOkAction,
     AcceptNumericAndGoNext,
+    NewLine,
+    Done,
 }

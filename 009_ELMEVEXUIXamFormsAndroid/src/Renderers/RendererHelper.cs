@@ -15,6 +15,7 @@ using ELMEVEX.UI;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using ELMEVEX.UI.XamForms.Controls.Menu;
+using FenraNix.UI.XamForms.Controls;
 
 namespace ELMEVEX.UI.XamForms.Android.Renderers
 {
@@ -83,7 +84,7 @@ namespace ELMEVEX.UI.XamForms.Android.Renderers
             {
                 if (!((item as IconToolbarItem)?.IsVisible ?? true)) continue;
                 var menuItem = toolbar.Menu.Add(item.Text);
-                menuItem.SetOnMenuItemClickListener(new MenuClickListener(item.Activate));
+                menuItem.SetOnMenuItemClickListener(new MenuClickListener(((IMenuItemController)item).Activate));
                 var icon = GetToolbarItemDrawable(page, item, toolbar.Context);
                 if (icon != null) menuItem.SetIcon(icon);
                 if (item.Order != ToolbarItemOrder.Secondary) menuItem.SetShowAsAction(ShowAsAction.Always);
@@ -97,14 +98,14 @@ namespace ELMEVEX.UI.XamForms.Android.Renderers
             var defaultIcon = toolbarItem.Icon;
             var iconColor = (toolbarItem as IconToolbarItem)?.IconColor ?? Xamarin.Forms.Color.Default;
             if (iconColor == Xamarin.Forms.Color.Default && navPage != null) iconColor = navPage.BarTextColor;
-            if (iconColor == Xamarin.Forms.Color.Default) iconColor = UIStyleManager.TextColor.ToColor();
+            if (iconColor == Xamarin.Forms.Color.Default) iconColor = XamFormsTypesConverter.ToColor(UIStyleManager.TextColor);
             return GetIcon(context, faIcon, defaultIcon, iconColor, ANDROID_ACTIONBAR_ICON_SIZE_DP);
         }
 
         public static Drawable GetIcon(Context context, object image, FileImageSource defaultImage, Xamarin.Forms.Color defaultColor, int size)
         {
             if (image == null) return ResourceManager.GetDrawable(context, defaultImage);
-            var img = image.ToImage((IconSize)size);
+            var img = XamFormsTypesConverter.ToImage(image, (IconSize)size);
             if (img is FileImageSource) return ResourceManager.GetDrawable(context, (FileImageSource)img);
             return XamAndroidTypesConverter.ToAndroidImage(img, (IconSize)size, defaultColor);
         }

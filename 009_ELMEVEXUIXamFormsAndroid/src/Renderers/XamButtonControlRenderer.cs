@@ -67,7 +67,7 @@ namespace ELMEVEX.UI.XamForms.Android.Renderers
 	
 	public class XamFloatingActionButtonControlRenderer : XamButtonControlRenderer
 	{
-		public new FloatingActionButtonControl Element => (FloatingActionButtonControl)base.Element;
+		public new FloatingActionButtonControl Element => (FloatingActionButtonControl)(object)base.Element;
 
 		public XamFloatingActionButtonControlRenderer(A.Content.Context context) : base(context) { }
 		protected override UI.StyleColor GetDefaultImageColor() => UIStyleManager.TextColor;
