@@ -300,3 +300,5 @@ namespace Zalledor.Common { }
 namespace Zalledor.UI { }
 // Allaren.Data.Settings: its AllarenSettingsManager is the other copy of TalteZa.Data.Settings.SettingsManager (AppExclusions.props).
 namespace Allaren.Data.Settings { }
+// Documents/Orders/CashRegisters/Warehouses (issue 9): namespaces their files import whose classes come in with the CRM module.
+namespace Allaren.Modules.CRM.Clients.UI.ViewModels { }

@@ -279,3 +279,7 @@ global using ReportVM = TalteZa.Modules.Reports.ReportVM;
 global using AllarenUILookup = Allaren.UI.ViewModels.VendoUILookup;
 global using VendoPageVM = Allaren.UI.ViewModels.VendoPageVM;
 global using UIListEditorAttribute = Allaren.UI.Attributes.VendoUIListLookupAttribute;
+// Documents/Orders/CashRegisters/Warehouses/ApplicationShortcuts (issue 9): the Allaren view models call the translation helpers by their bare names.
+global using static Allaren.NetTranslationsHelper;
+global using IArticlePriceRepository = TalteZa.Data.Repositories.IArticlePriceRepository;
+global using IArticleStateRepository = TalteZa.Data.Repositories.IArticleStateRepository;

@@ -14,6 +14,8 @@ namespace Allaren
 
         public static string _TX(string text) => _TX(text, null);
 
+        public static string TX(string text) => _TX(text, null);
+
         public static string _TX(string text, string context)
         {
             if (string.IsNullOrWhiteSpace(text))

@@ -19,11 +19,24 @@ namespace Allaren.UI.Attributes
         /// <summary>Narrows the dictionary's records (see <see cref="VendoDictionaryLookupVM.RecordFiltersCore"/>).</summary>
         public global::DataFilter RecordFiltersCore { get; set; }
 
+        /// <summary>Record filters written as "Property=value" (an attribute cannot take a <see cref="DataFilter"/>).</summary>
+        public string[] RecordFilters { get; set; }
+
         public override IItemLookup GetItemLookup()
         {
             var lookup = base.GetItemLookup();
-            if (RecordFiltersCore != null && lookup is VendoDictionaryLookupVM dictionaryLookup)
-                dictionaryLookup.RecordFiltersCore = RecordFiltersCore;
+            var filters = RecordFiltersCore;
+            if (RecordFilters != null)
+            {
+                filters = new global::DataFilter();
+                foreach (var filter in RecordFilters)
+                {
+                    var parts = filter.Split('=', 2);
+                    filters.Filters[parts[0].Trim()] = parts.Length > 1 ? parts[1].Trim() : null;
+                }
+            }
+            if (filters != null && lookup is VendoDictionaryLookupVM dictionaryLookup)
+                dictionaryLookup.RecordFiltersCore = filters;
             return lookup;
         }
     }

@@ -16,6 +16,9 @@ namespace Allaren.UI.ViewModels
 
         public void UpdateSavedVersion() => SavedVersion++;
 
+        /// <summary>Whether the record of the view model can be printed (the record cards set it).</summary>
+        public bool SupportsPrinting { get; protected set; }
+
         /// <summary>Adds the view model's validation errors and warnings to <paramref name="stateBuilder"/> (none by default).</summary>
         public virtual void Validate(DataStateBuilder stateBuilder)
         {

@@ -19,5 +19,8 @@ namespace TalteZa.Modules.UserFields
 
         // edit mode
         public UserFieldsEditMode EditMode { get; set; }
+
+        // further settings the record's view hands on (Allaren article and order-position views)
+        public Allaren.Modules.UserFields.UI.ViewModels.IUserFieldAdditionalSettingProvider AdditionalProvider { get; set; }
     }
 }

@@ -99,6 +99,12 @@ namespace TalteZa.Modules.UserFields
 			};
 		}
 
+		public static System.Threading.Tasks.Task<UserFieldsVM> Create<T>(Func<T> modelProvider, UserFieldsOptions options = null)
+			where T : class, ILogicEntity, ILogicEntityWithUserFields
+		{
+			return System.Threading.Tasks.Task.FromResult(Create(modelProvider(), options));
+		}
+
 		public static UserFieldsVM Create<TViewModel, TModel>(TViewModel vm)
 			where TViewModel : LogicEntityElementVM<TModel>
 			where TModel : class, ILogicEntity, ILogicEntityWithUserFields

@@ -28,7 +28,7 @@ namespace Allaren.Modules.CashRegisters.UI.ViewModels
         public CashRegistersVM() : base(true)
         {
             Initialize();
-            Items = new Collections.ObjectModel.ReportSource<CashRegisterListItemModel, CashRegisterListItemVM>((x, selectedProperties) => Task.FromResult<IList<CashRegisterListItemModel>>(AllarenUnitOfWork.Instance.GetRepository<ICashRegisterRepository>().GetList(new CashRegisterListArgs(x, Filter?.Filter as CashRegisterListsFilter, selectedProperties))), x => new CashRegisterListItemVM(x));
+            Items = new Allaren.Collections.ObjectModel.ReportSource<CashRegisterListItemModel, CashRegisterListItemVM>((x, selectedProperties) => Task.FromResult<IList<CashRegisterListItemModel>>(AllarenUnitOfWork.Instance.GetRepository<ICashRegisterRepository>().GetList(new CashRegisterListArgs(x, Filter?.Filter as CashRegisterListsFilter, selectedProperties))), x => new CashRegisterListItemVM(x));
 
             EnterAction = async () =>
             {

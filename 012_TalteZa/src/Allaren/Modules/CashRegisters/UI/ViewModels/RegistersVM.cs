@@ -20,7 +20,7 @@ namespace Allaren.Modules.CashRegisters.UI.ViewModels
         public RegistersVM() : base(false)
         {
             Initialize();
-            Items = new Collections.ObjectModel.ReportSource<RegisterModel, RegisterModelVM>(async f =>
+            Items = new Allaren.Collections.ObjectModel.ReportSource<RegisterModel, RegisterModelVM>(async f =>
             {
                 IList<RegisterModel> result = null;
 

@@ -123,7 +123,7 @@ namespace Allaren.Modules.Documents.UI.ViewModels
         [UIGroup(nameof(GroupBasic))]
         [UILayout(112, Row = 0, Column = 1)]
         [DisplayName("Stan realizacji")]
-        [UILink(Link = nameof(DocumentVM.CloseDocumentByLink))]
+        [UILink(Link = nameof(DocumentController.CloseDocument))]
         [UIStyle(ColorProperty = nameof(RealizationStateColor))]
         public DocumentRealizationState RealizationState => Model.IsClosed ? DocumentRealizationState.Closed : DocumentRealizationState.Buffer;
 
