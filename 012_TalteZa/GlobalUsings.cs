@@ -283,3 +283,8 @@ global using UIListEditorAttribute = Allaren.UI.Attributes.VendoUIListLookupAttr
 global using static Allaren.NetTranslationsHelper;
 global using IArticlePriceRepository = TalteZa.Data.Repositories.IArticlePriceRepository;
 global using IArticleStateRepository = TalteZa.Data.Repositories.IArticleStateRepository;
+global using IBankRegisterRepository = TalteZa.Data.Repositories.IDictionaryRepository<TalteZa.Entities.BankRegister>;
+global using ISettlementRepository = TalteZa.Data.Repositories.CashRegisters.ISettlementRepository;
+global using eCashRegisterType = TalteZa.Modules.CashRegisters.Controllers.eCashRegisterType;
+global using ICashRegisterRepository = TalteZa.Data.Repositories.CashRegisters.ICashRegisterRepository;
+global using ICashRegisterSummaryRepository = TalteZa.Data.Repositories.CashRegisters.ICashRegisterSummaryRepository;

@@ -33,7 +33,7 @@ namespace Allaren.Modules.CashRegisters.UI.ViewModels
         [UIListColumn(18, Alignment = UIAlignment.Center)]
         [UILayout(0, 1, Alignment = UILayoutAlignment.Center)]
         [DisplayName("Stan")]
-        public string State => Model.State.ToString("0.00") + " " + Model.Currency;
+        public string State => Model.Sate.ToString("0.00") + " " + Model.Currency;
 
         #endregion
 

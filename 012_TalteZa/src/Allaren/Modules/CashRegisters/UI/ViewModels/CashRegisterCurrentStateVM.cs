@@ -27,9 +27,9 @@ namespace Allaren.Modules.CashRegisters.UI.ViewModels
 
             // Model source
             Items = new ReportSource<CashRegisterCurrentStateModel, CashRegisterCurrentStateItemVM>(
-                async (x) => await ((ICashRegisterSummaryRepository)VendoUnitOfWork.Instance.GetRepository<ICashRegisterRepository>()).GetCurrentState(registryId),
+                x => ((ICashRegisterSummaryRepository)VendoUnitOfWork.Instance.GetRepository<ICashRegisterRepository>()).GetCurrentState(registryId),
                 x => new CashRegisterCurrentStateItemVM(x),
-                pageSize: 100);
+                maxDataLimit: 100);
         }
 
         #endregion

@@ -54,7 +54,7 @@ namespace Allaren.Modules.CashRegisters.UI.ViewModels
         /// <inheritdoc />
         public override async Task InitializeAsync()
         {
-            var registers = (await ((BankRegisterRepository)VendoUnitOfWork.Instance.GetRepository<IBankRegisterRepository>()).GetList()).ToList();
+            var registers = VendoUnitOfWork.Instance.GetRepository<IBankRegisterRepository>().GetList().ToList();
 
             if (CashRegisterVisibility == 0)
             {
@@ -204,7 +204,7 @@ namespace Allaren.Modules.CashRegisters.UI.ViewModels
                 if (_payments == null)
                 {
                     _payments = new List<RegisterModel>();
-                    Allaren.Utils.CollectionHelper.AddRange(_payments, VendoDictionaries.GetPaymentForms()
+                    ELMEVEX.Utils.CollectionHelper.AddRange(_payments, VendoDictionaries.GetPaymentForms()
                         .Where(x => x.IsCashRegister)
                         .Select(x => new RegisterModel { Id = x.Id, DisplayName = x.Name })
                         .OrderBy(x => x.Id));
@@ -289,7 +289,7 @@ namespace Allaren.Modules.CashRegisters.UI.ViewModels
         /// </summary>
         public void Initialize()
         {
-            CashRegisterVisibility = VendoSettingsManager.Current.CashRegisterVisibility;
+            CashRegisterVisibility = (int)VendoSettingsManager.Current.CashRegisterVisibility;
         }
 
         private bool DateCanWriteCore => !Model.IsCreated() || VendoPermissionManager.HasPermission(UprawnienieTyp.PlatnosciPrawoZmianyDatyKPKW);

@@ -69,9 +69,9 @@ namespace Allaren.Modules.CashRegisters.UI.ViewModels
 
             switch (Model.EType)
             {
-                case Controllers.eCashRegisterType.Draw:
+                case eCashRegisterType.Draw:
                     return _TX("Wypłata");
-                case Controllers.eCashRegisterType.Contribution:
+                case eCashRegisterType.Contribution:
                     return _TX("Wpłata");
                 default:
                     return "";

@@ -28,7 +28,7 @@ namespace Allaren.Modules.CashRegisters.UI.ViewModels
         public CashRegistersVM() : base(true)
         {
             Initialize();
-            Items = new Allaren.Collections.ObjectModel.ReportSource<CashRegisterListItemModel, CashRegisterListItemVM>((x, selectedProperties) => Task.FromResult<IList<CashRegisterListItemModel>>(AllarenUnitOfWork.Instance.GetRepository<ICashRegisterRepository>().GetList(new CashRegisterListArgs(x, Filter?.Filter as CashRegisterListsFilter, selectedProperties))), x => new CashRegisterListItemVM(x));
+            Items = new Allaren.Collections.ObjectModel.ReportSource<CashRegisterListItemModel, CashRegistersItemVM>(x => AllarenUnitOfWork.Instance.GetRepository<ICashRegisterRepository>().GetCashRegisterList(x, Filter?.Filter is CashRegisterListsFilter f ? new TalteZa.Models.CashRegisters.CashRegisterListsFilter { RegistryId = f.RegistryId, Start = f.DateRange?.GetInterval().Start, End = f.DateRange?.GetInterval().End } : null), x => new CashRegistersItemVM(x));
 
             EnterAction = async () =>
             {
@@ -77,7 +77,7 @@ namespace Allaren.Modules.CashRegisters.UI.ViewModels
             [System.ComponentModel.DisplayName("Okres od")]
             public DateTimeRange DateRange
             {
-                get => Model.DateRange;
+                get => Model.DateRange.GetValueOrDefault();
                 set => this.SetValue(() => Model.DateRange, v => Model.DateRange = v, value);
             }
 
@@ -97,9 +97,9 @@ namespace Allaren.Modules.CashRegisters.UI.ViewModels
             {
                 await base.InitializeAsync();
 
-                var registers = await AllarenUnitOfWork.Instance.GetRepository<IBankRegisterRepository>().GetList();
+                var registers = AllarenUnitOfWork.Instance.GetRepository<IBankRegisterRepository>().GetList();
 
-                CashRegisterVisibility = AllarenSettingsManager.Current.CashRegisterVisibility;
+                CashRegisterVisibility = (int)AllarenSettingsManager.Current.CashRegisterVisibility;
                 if (CashRegisterVisibility == 0)
                 {
 
@@ -117,7 +117,7 @@ namespace Allaren.Modules.CashRegisters.UI.ViewModels
 
             private void Initialize()
             {
-                CashRegisterVisibility = AllarenSettingsManager.Current.CashRegisterVisibility;
+                CashRegisterVisibility = (int)AllarenSettingsManager.Current.CashRegisterVisibility;
                 Registry = AllarenSettingsManager.Current.DefaultCashRegister;
             }
         }

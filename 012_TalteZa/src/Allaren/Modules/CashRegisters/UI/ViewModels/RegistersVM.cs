@@ -24,7 +24,7 @@ namespace Allaren.Modules.CashRegisters.UI.ViewModels
             {
                 IList<RegisterModel> result = null;
 
-                var registers = await AllarenUnitOfWork.Instance.GetRepository<IBankRegisterRepository>().GetList();
+                var registers = AllarenUnitOfWork.Instance.GetRepository<IBankRegisterRepository>().GetList();
 
                 if (CashRegisterVisibility == 0)
                 {
@@ -54,7 +54,7 @@ namespace Allaren.Modules.CashRegisters.UI.ViewModels
 
         private void Initialize()
         {
-            CashRegisterVisibility = AllarenSettingsManager.Current.CashRegisterVisibility;
+            CashRegisterVisibility = (int)AllarenSettingsManager.Current.CashRegisterVisibility;
         }
     }
 }
