@@ -288,3 +288,6 @@ global using ISettlementRepository = TalteZa.Data.Repositories.CashRegisters.ISe
 global using eCashRegisterType = TalteZa.Modules.CashRegisters.Controllers.eCashRegisterType;
 global using ICashRegisterRepository = TalteZa.Data.Repositories.CashRegisters.ICashRegisterRepository;
 global using ICashRegisterSummaryRepository = TalteZa.Data.Repositories.CashRegisters.ICashRegisterSummaryRepository;
+global using DocumentHelper = TalteZa.Modules.Documents.Logic.DocumentHelper;
+global using IDocumentRepository = TalteZa.Data.Repositories.IDocumentRepository;
+global using IDocumentPositionRepository = TalteZa.Data.Repositories.IDocumentPositionRepository;

@@ -37,6 +37,12 @@ namespace Allaren.Collections.ObjectModel
         {
         }
 
+        /// <summary>A source whose records pass <paramref name="modelsFilter"/> (null: all) before the list shows them.</summary>
+        public ReportSource(Func<string, Task<IList<TModel>>> source, Func<TModel, TItem> selector, int loadWindowSize, Func<IList<TModel>, IList<TModel>> modelsFilter)
+            : this(source == null ? null : async x => modelsFilter == null ? await source(x) : modelsFilter(await source(x)), selector, loadWindowSize)
+        {
+        }
+
         public ReportSource(Func<string, Task<List<TModel>>> source, Func<TModel, TItem> selector)
             : this(FromAsync(source == null ? null : async x => (IEnumerable<TModel>)await source(x)), selector, 100)
         {

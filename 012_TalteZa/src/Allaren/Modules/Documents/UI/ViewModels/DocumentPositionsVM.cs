@@ -36,10 +36,10 @@ namespace Allaren.Modules.Documents.UI.ViewModels
             this.Context = context;
 
             this.Items = new ReportSource<DocumentPositionListItemModel, DocumentPositionListItemVM>(
-                (x, selectedProperties) => Task.FromResult(VendoUnitOfWork.Instance.GetRepository<IDocumentPositionRepository>().GetList(new DocumentPositionsListArgs(documentIdProvider(), this.Context.Model.EKindId, x, null, selectedProperties))),
+                x => Task.FromResult(VendoUnitOfWork.Instance.GetRepository<IDocumentPositionRepository>().GetDocumentPositionList(documentIdProvider())),
                 x => new DocumentPositionListItemVM(x, this.Context.Model), 100, DocumentHelper.ToVisibleOnCardDocumentPositions);
 
-            this.EnterAction = OnEnterActionAsync;
+            this.EnterAction = async () => await OnEnterActionAsync();
         }
 
         private async Task OnEnterActionAsync()

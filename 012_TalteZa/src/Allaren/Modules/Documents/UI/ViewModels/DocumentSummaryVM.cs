@@ -53,7 +53,7 @@ namespace Allaren.Modules.Documents.UI.ViewModels
 
         public override string ToString()
         {
-            return TX.Tx("Podsumowanie");
+            return _TX("Podsumowanie");
         }
 
         #endregion

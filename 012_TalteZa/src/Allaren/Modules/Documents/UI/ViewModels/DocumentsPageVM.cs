@@ -72,13 +72,13 @@ namespace Allaren.Modules.Documents.UI.ViewModels
             {
                 string fullName = null;
                 if (!KindGroup.HasValue)
-                    fullName = TX.Tx("Dokumenty");
+                    fullName = _TX("Dokumenty");
                 else if (KindGroup.Value == EDocumentKindGroup.Sale)
-                    fullName = TX.Tx("Sprzedaż");
+                    fullName = _TX("Sprzedaż");
                 else if (KindGroup.Value == EDocumentKindGroup.Purchase)
-                    fullName = TX.Tx("Zakup");
+                    fullName = _TX("Zakup");
                 else if (KindGroup.Value == EDocumentKindGroup.Warehouse)
-                    fullName = TX.Tx("Magazyn");
+                    fullName = _TX("Magazyn");
                 else
                     throw new NotSupportedException();
 

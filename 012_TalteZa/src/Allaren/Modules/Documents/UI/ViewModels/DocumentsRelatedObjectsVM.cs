@@ -196,7 +196,7 @@ namespace Allaren.Modules.Documents.UI.ViewModels
 
         public override string ToString()
         {
-            return TX.Tx("Dokumenty skojarzone");
+            return _TX("Dokumenty skojarzone");
         }
 
         #endregion

@@ -11,7 +11,7 @@ namespace Allaren.Modules.Warehouses.UI.ViewModels
 {
     public abstract class ArticleListItemBaseVM : ListItemVM<ArticleListItemModel>, IEntityContainer<Article>
     {
-        public override int Id => Model.Id.Value;
+        public override int Id => Model.Id;
 
 
         [DisplayName("Nazwa")]
@@ -63,7 +63,7 @@ namespace Allaren.Modules.Warehouses.UI.ViewModels
 
         [UILayout(2, 0)]
         [UIStyle(Color = "@secondary-text")]
-        public string EAN => Model.Ean;
+        public string EAN => Model.EAN;
 
         [UILayout(2, 1, Alignment = UILayoutAlignment.Right)]
         [UIStyle(Color = "@secondary-text")]

@@ -47,6 +47,6 @@ namespace Allaren.Modules.Warehouses.UI.ViewModels
         [UILayout(3, 0, ColumnSpan = 2)]
         [UIStyle(Color = "@secondary-text")]
         [DisplayName("Jednostka alternatywna")]
-        public string Quantity2Unit => Model.Quantity2Unit == null ? null : $"{Model.Quantity2Unit} {Model.UnitCode}";
+        public string Quantity2Unit => Model.QuantityDestination == null ? null : $"{Model.QuantityDestination} {Model.UnitCode}";
     }
 }

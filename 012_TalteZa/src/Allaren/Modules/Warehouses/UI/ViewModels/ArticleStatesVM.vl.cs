@@ -34,7 +34,7 @@ namespace Allaren.Modules.Warehouses.UI.ViewModels
         public ArticleStatesVM(Func<int> articleIdProvider)
             : base(false)
         {
-            Allaren.Utils.VendoGuard.ArgumentNotNull(articleIdProvider, nameof(articleIdProvider));
+            VendoGuard.ArgumentNotNull(articleIdProvider, nameof(articleIdProvider));
             VendoUnitOfWork.Instance.GetRepository<IArticleStateRepository>();
 
             Items = new ReportSource<ArticleStateListItemModel, ArticleStatesItemVM>(

@@ -44,7 +44,7 @@ namespace Allaren.Modules.Warehouses.UI.ViewModels
         {
             get
             {
-                return ProfileManager.Instance.Profile.WorkMode != Profiles.Data.Entities.TalteZaMode.Warehouseman
+                return ProfileManager.Instance.Profile.WorkMode != TalteZaMode.Warehouseman
                         && VendoPermissionManager.CanAccessArticlesModule
                         && VendoSettingsManager.Current.EnableArticles;
             }
