@@ -226,7 +226,7 @@ public sealed class ApiDispatcher
         return new JObject { ["Token"] = token };
     }
 
-    /// <summary>The app's settings: the server's program settings, the logged-in employee, the company and the asked dictionaries.</summary>
+    /// <summary>The app's settings: the server's program settings, the logged-in employee with his default values, the company and the asked dictionaries.</summary>
     private JObject Settings(JObject employee, JObject query)
     {
         var s = _store.Settings;
@@ -237,7 +237,8 @@ public sealed class ApiDispatcher
         {
             ["ID"] = employee["ID"],
             ["DzialID"] = employee["DzialID"],
-            ["ImieNazwisko"] = employee["ImieNazwisko"] ?? $"{employee["Imie"]} {employee["Nazwisko"]}"
+            ["ImieNazwisko"] = employee["ImieNazwisko"] ?? $"{employee["Imie"]} {employee["Nazwisko"]}",
+            ["WartosciDomyslne"] = employee["WartosciDomyslne"]?.DeepClone()
         };
         result["Firma"] = _store.Collection("ProgramFirmy").Select(Public).FirstOrDefault();
         var dictionaries = new JObject();
