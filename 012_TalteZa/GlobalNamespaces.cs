@@ -300,3 +300,7 @@ namespace Zalledor.Common { }
 namespace Zalledor.UI { }
 // Allaren.Data.Settings: its AllarenSettingsManager is the other copy of TalteZa.Data.Settings.SettingsManager (AppExclusions.props).
 namespace Allaren.Data.Settings { }
+// CRM (issue 9): namespaces the CRM files import whose classes come in with the Warehouses module.
+namespace Allaren.Modules.Warehouses.UI.Controllers { }
+namespace Allaren.Modules.Warehouses.UI.ViewModels { }
+namespace Allaren.Modules.UserFields.UI.ViewModels { }

@@ -43,8 +43,8 @@ namespace Allaren.Collections.ObjectModel
         }
 
         /// <summary>A source that also takes the names of the properties the list shows (null: all).</summary>
-        public ReportSource(Func<string, string[], Task<IList<TModel>>> source, Func<TModel, TItem> selector)
-            : this(FromAsync(source == null ? null : async x => (IEnumerable<TModel>)await source(x, null)), selector, 100)
+        public ReportSource(Func<string, string[], Task<IList<TModel>>> source, Func<TModel, TItem> selector, int loadWindowSize = 100)
+            : this(FromAsync(source == null ? null : async x => (IEnumerable<TModel>)await source(x, null)), selector, loadWindowSize)
         {
         }
 

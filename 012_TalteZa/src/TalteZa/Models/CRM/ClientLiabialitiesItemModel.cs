@@ -24,6 +24,10 @@ namespace TalteZa.Models.CRM
 		public string NetCurrency { get; set; }
 
 		public string ToPaid { get; set; }
+
+		public decimal ToPaidRaw { get; set; }
+
+		public int OverdueDays => Math.Max(0, (DateTime.Today - PaymentDate.Date).Days);
 		#endregion
 
 		#region Fields

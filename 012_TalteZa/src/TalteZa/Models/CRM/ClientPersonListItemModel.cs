@@ -17,6 +17,10 @@ namespace TalteZa.Models.CRM
 
 		public string Surname { get; set; }
 
+		public string EmailAddress { get; set; }
+
+		public string PhoneNumber { get; set; }
+
 		public (int ClientId, int? ECLientPositionId)[] ClientsConnections { get; set; }
 		#endregion
 

@@ -9,7 +9,7 @@ using Allaren.UI.ViewModels;
 namespace TalteZa.UI.ViewModels
 {
     [UIDisplay(typeof(Names))]
-    public class LogicEntityVM<T> : EntityVM<T>, IViewWithAddress
+    public class LogicEntityVM<T> : EntityVM<T>, IViewWithAddress, Allaren.Framework.IEntityViewModel<T>
                       where T : class, ILogicEntity
     {
         #region Properties
@@ -45,6 +45,19 @@ namespace TalteZa.UI.ViewModels
             : base(model)
         {
             RefreshRecordModelIfNeeded();
+        }
+
+        /// <summary>For the view models that VendoAsyncClassFactory.CreateEntityVM creates: the model comes with <see cref="SetInitializationParameters"/>.</summary>
+        protected LogicEntityVM()
+            : base(null)
+        {
+        }
+
+        public virtual System.Threading.Tasks.Task SetInitializationParameters(T model)
+        {
+            Model = model;
+            RefreshRecordModelIfNeeded();
+            return System.Threading.Tasks.Task.CompletedTask;
         }
 
         #endregion

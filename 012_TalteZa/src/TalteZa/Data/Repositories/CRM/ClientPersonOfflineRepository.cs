@@ -24,6 +24,8 @@ namespace TalteZa.Data.Repositories.CRM
             query.Select.Add(Ent1.Id, nameof(ClientPersonListItemModel.Id));
             query.Select.Add(Ent1.Forename, nameof(ClientPersonListItemModel.Forename));
             query.Select.Add(Ent1.Surname, nameof(ClientPersonListItemModel.Surname));
+            query.Select.Add(Ent1.EmailAddress, nameof(ClientPersonListItemModel.EmailAddress));
+            query.Select.Add(Ent1.PhoneNumber, nameof(ClientPersonListItemModel.PhoneNumber));
 
             query.Where.AddEquals(Ent1.DefaultClientId, SqlExpression.Argument(clientId));
 

@@ -1,4 +1,5 @@
 using Allaren.Data.Repositories;
+using TalteZa.Data.Repositories;
 using Allaren.Modules.Warehouses.Data.Entities;
 
 namespace Allaren.Modules.CRM.ClientPeople.Data.Repositories

@@ -31,7 +31,7 @@ namespace Allaren.Modules.CRM.ClientPeople.UI.Controllers
             if (!(VM.Context is ClientVM clientVm))
                 throw new AppInvalidOperationException();
 
-            await CardManager.ShowCreateClientPersonCard(clientVm.Model.Id.GetValueOrDefault(), x => x.WhenNotNull(t => VM.TryRefresh(true)));
+            CardManager.ShowCreateClientPersonCard(clientVm.Model.Id.GetValueOrDefault(), x => x.WhenNotNull(t => VM.TryRefresh(true)));
         }
 
         public IUICommandStatus CanAddClientPerson()

@@ -23,7 +23,7 @@ namespace Allaren.Modules.CRM.ClientPeople.UI.Controllers
         [UIIcon(typeof(AppIcons), nameof(AppIcons.Call))]
         public async Task Call(ClientPersonVM vm)
         {
-            await CommunicationManager.Call(vm.Model.Id.Value, TypDanychRekordu.CzlowiekKlienta, vm.PhoneNumber);
+            CommunicationManager.Call(vm.Model.Id.Value, TypDanychRekordu.CzlowiekKlienta, vm.PhoneNumber);
         }
 
         public IUICommandStatus CanCall(ClientPersonVM vm)
@@ -36,7 +36,7 @@ namespace Allaren.Modules.CRM.ClientPeople.UI.Controllers
         [UIIcon(typeof(AppIcons), nameof(AppIcons.Sms))]
         public async Task SendSms(ClientPersonVM vm)
         {
-            await CommunicationManager.SendSms(vm.Model.Id.Value, TypDanychRekordu.CzlowiekKlienta, vm.PhoneNumber);
+            CommunicationManager.SendSms(vm.Model.Id.Value, TypDanychRekordu.CzlowiekKlienta, vm.PhoneNumber);
         }
 
         public IUICommandStatus CanSendSms(ClientPersonVM vm)
@@ -50,7 +50,7 @@ namespace Allaren.Modules.CRM.ClientPeople.UI.Controllers
         [UIIcon(typeof(AppIcons), nameof(AppIcons.Email))]
         public async Task SendEmail(ClientPersonVM vm)
         {
-            await CommunicationManager.SendEmail(vm.Model.Id.Value, TypDanychRekordu.CzlowiekKlienta, vm.EmailAddress);
+            CommunicationManager.SendEmail(vm.Model.Id.Value, TypDanychRekordu.CzlowiekKlienta, vm.EmailAddress);
         }
 
         public IUICommandStatus CanSendEmail(ClientPersonVM vm)
@@ -64,17 +64,17 @@ namespace Allaren.Modules.CRM.ClientPeople.UI.Controllers
         [UICommand(UICommandSection.None, UIKey.None, 33)]
         public async Task ShowPhoneNumbers(ClientPersonVM vm)
         {
-            await Save(vm);
+            Save(vm);
             await VendoUIManager.ShowDialogAsync(new PhoneNumbersVM(TypDanychRekordu.CzlowiekKlienta, () => vm.Model.Id.Value));
-            await vm.RefreshModel();
+            vm.RefreshModel();
         }
 
         [UICommand(UICommandSection.None, UIKey.None, 41)]
         public async Task ShowEmailAddresses(ClientPersonVM vm)
         {
-            await Save(vm);
+            Save(vm);
             await VendoUIManager.ShowDialogAsync(new EmailAddressesVM(TypDanychRekordu.CzlowiekKlienta, () => vm.Model.Id.Value));
-            await vm.RefreshModel();
+            vm.RefreshModel();
         }
 
         private IUICommandStatus CanPhoneActions(ClientPersonVM vm)

@@ -14,7 +14,7 @@ namespace Allaren.Modules.CRM.ClientPeople.UI.ViewModels
     {
         #region Properties
 
-        public override int Id => Model.Id.Value;
+        public override int Id => Model.Id;
 
         [DisplayName("Nazwa")]
         public override string DisplayName => Name;

@@ -51,7 +51,6 @@ using Allaren.Modules.Warehouses.UI.Controllers;
 using Allaren.Modules.Warehouses.UI.ViewModels;
 using Allaren.UI;
 using Allaren.UI.Controllers;
-using PermissionVisibilityManager = Allaren.Modules.Settings.Logic.PermissionVisibilityManager;
 using Client = TalteZa.Entities.Client;
 using Allaren.Device;
 using Allaren.Utils;
@@ -182,7 +181,7 @@ namespace Allaren.Modules.CRM.Clients.UI.Controllers
         [DisplayName("Zadzwoń")]
         public async Task Call(ClientGeneralVM vm)
         {
-            await CommunicationManager.Call(vm.Model.Id.Value, API.DTO.TypDanychRekordu.Klient, vm.Model.PhoneNumber);
+            CommunicationManager.Call(vm.Model.Id.Value, API.DTO.TypDanychRekordu.Klient, vm.Model.PhoneNumber);
         }
 
         public IUICommandStatus CanCall(ClientGeneralVM vm)
@@ -193,7 +192,7 @@ namespace Allaren.Modules.CRM.Clients.UI.Controllers
         [DisplayName("Wyślij SMS")]
         public async Task SendSms(ClientGeneralVM vm)
         {
-            await CommunicationManager.SendSms(vm.Model.Id.Value, API.DTO.TypDanychRekordu.Klient, vm.Model.PhoneNumber);
+            CommunicationManager.SendSms(vm.Model.Id.Value, API.DTO.TypDanychRekordu.Klient, vm.Model.PhoneNumber);
         }
 
         public IUICommandStatus CanSendSms(ClientGeneralVM vm)
@@ -214,7 +213,7 @@ namespace Allaren.Modules.CRM.Clients.UI.Controllers
         [DisplayName("Wyślij E-mail")]
         public async Task SendEmail(ClientGeneralVM vm)
         {
-            await CommunicationManager.SendEmail(vm.Model.Id.Value, API.DTO.TypDanychRekordu.Klient, vm.Model.EmailAddress);
+            CommunicationManager.SendEmail(vm.Model.Id.Value, API.DTO.TypDanychRekordu.Klient, vm.Model.EmailAddress);
         }
 
         public IUICommandStatus CanSendEmail(ClientGeneralVM vm)

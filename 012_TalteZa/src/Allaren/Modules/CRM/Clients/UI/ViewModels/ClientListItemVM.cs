@@ -13,7 +13,7 @@ namespace Allaren.Modules.CRM.Clients.UI.ViewModels
 
     public class ClientListItemVM : ListItemVM<ClientListItemModel>, IEntityContainer<Client>
     {
-        public override int Id => Model.Id.Value;
+        public override int Id => Model.Id;
 
         [System.ComponentModel.DisplayName("Nazwa")]
         public override string DisplayName => Name;

@@ -131,11 +131,11 @@ namespace Allaren.Modules.CRM.Clients.UI.ViewModels
 
             [DisplayName("Posiada zadłużenie")]
             [UILayout(3)]
-            public bool HasLiabilities { get => Model.HasLiabilities; set => Model.HasLiabilities = value; }
+            public bool HasLiabilities { get => Model.HasLiabilities == true; set => Model.HasLiabilities = value; }
 
             [DisplayName("Posiada przeterminowane zadłużenie")]
             [UILayout(4)]
-            public bool HasExpiredLiabilities { get => Model.HasExpiredLiabilities; set => Model.HasExpiredLiabilities = value; }
+            public bool HasExpiredLiabilities { get => Model.HasExpiredLiabilities == true; set => Model.HasExpiredLiabilities = value; }
 
             [Obsolete("Initalize using VendoAsyncClassFactory", true)]
             public FilterVM()
@@ -184,7 +184,7 @@ namespace Allaren.Modules.CRM.Clients.UI.ViewModels
                             _clientGroups.Add(new ClientGroupListItemVM(group, parents?.Reverse().ToArray()));
                         }
 
-                        _clientGroups = _clientGroups.OrderBy(x => x.DisplayName).ToList();
+                        _clientGroups = _clientGroups.OrderBy(x => x.Display).ToList();
                     }
 
                     return _clientGroups;

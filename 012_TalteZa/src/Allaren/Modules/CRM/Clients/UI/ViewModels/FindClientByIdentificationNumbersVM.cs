@@ -50,7 +50,7 @@ namespace Allaren.Modules.CRM.Clients.UI.ViewModels
             var rep = VendoUnitOfWork.Instance.GetRepository<IClientRepository>();
             var client = await VendoUIManager.ShowActionLoadingAsync(this, async () =>
             {
-                return await rep.FindByIdentityService(Nip, Regon);
+                return rep.FindByIdentityService(Nip, Regon);
             });
 
             if (client == null)

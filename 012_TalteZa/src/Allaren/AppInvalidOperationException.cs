@@ -1,0 +1,11 @@
+using System;
+
+namespace Allaren
+{
+  public class AppInvalidOperationException : InvalidOperationException
+  {
+    public AppInvalidOperationException()
+    {
+    }
+  }
+}
