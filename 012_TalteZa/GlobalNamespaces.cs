@@ -304,3 +304,5 @@ namespace Allaren.Data.Settings { }
 namespace Allaren.Modules.Warehouses.UI.Controllers { }
 namespace Allaren.Modules.Warehouses.UI.ViewModels { }
 namespace Allaren.Modules.UserFields.UI.ViewModels { }
+// Documents/Orders/CashRegisters/Warehouses (issue 9): namespaces their files import whose classes come in with the CRM module.
+namespace Allaren.Modules.CRM.Clients.UI.ViewModels { }

@@ -298,3 +298,7 @@ global using GpsHistoryListVM = TalteZa.Modules.Gps.ViewModels.GpsHistoryListVM;
 global using EventsGroupByColumn = TalteZa.Models.CRM.EventsGroupByColumn;
 global using UserFieldsEditMode = TalteZa.Modules.UserFields.UserFieldsEditMode;
 global using PhoneNumbersVM = TalteZa.Modules.CRM.PhoneNumbers.PhoneNumbersVM;
+// Documents/Orders/CashRegisters/Warehouses/ApplicationShortcuts (issue 9): the Allaren view models call the translation helpers by their bare names.
+global using static Allaren.NetTranslationsHelper;
+global using IArticlePriceRepository = TalteZa.Data.Repositories.IArticlePriceRepository;
+global using IArticleStateRepository = TalteZa.Data.Repositories.IArticleStateRepository;
