@@ -19,5 +19,18 @@ namespace Allaren
             isTranslated = !string.Equals(translated, text, System.StringComparison.Ordinal);
             return translated;
         }
+
+        /// <summary>The text formatted with <paramref name="args"/>; the text as it is when its placeholders do not fit them.</summary>
+        public static string SafeTranslationFormat(this string text, params object[] args)
+        {
+            try
+            {
+                return string.Format(text, args);
+            }
+            catch (System.FormatException)
+            {
+                return text;
+            }
+        }
     }
 }

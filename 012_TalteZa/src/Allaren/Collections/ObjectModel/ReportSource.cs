@@ -94,6 +94,9 @@ namespace Allaren.Collections.ObjectModel
             _list = items;
         }
 
+        /// <summary>Loads all the items (the models off the calling thread): again when <paramref name="refresh"/>, else only when not loaded yet.</summary>
+        public Task LoadAllAsync(bool refresh) => m_models != null && !refresh ? Task.CompletedTask : Task.Run(Refresh);
+
         protected void RequestRefresh() => RefreshRequested?.Invoke(this, EventArgs.Empty);
     }
 }

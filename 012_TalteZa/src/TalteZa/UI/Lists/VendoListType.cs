@@ -7,5 +7,7 @@ namespace TalteZa.UI.Lists{
         Orders,
         OrderPositions,
         ApplicationShortcutsGroups,
+        Workstations,
+        Technology,
     }
 }

@@ -5,9 +5,18 @@ namespace TalteZa.UI.ViewModels
 {
     public class LogicEntityElementVM<T> : TalteZaVM where T : class, ILogicEntity
     {
-        internal new T Model => (Parent as LogicEntityElementVM<T>)?.Model ?? (Parent as Allaren.UI.ViewModels.EntityVM<T>)?.Model;
+        private System.Func<T> _modelProvider;
+
+        internal new virtual T Model => _modelProvider?.Invoke() ?? (Parent as LogicEntityElementVM<T>)?.Model ?? (Parent as Allaren.UI.ViewModels.EntityVM<T>)?.Model;
         internal MobileRecord MobileRecord => (Parent as LogicEntityElementVM<T>)?.MobileRecord ?? (Parent as LogicEntityVM<T>)?.MobileRecord;
 
         internal bool IsRecordBlocked => (Parent as LogicEntityElementVM<T>)?.IsRecordBlocked ?? (Parent as LogicEntityVM<T>)?.IsRecordBlocked ?? false;
+
+        /// <summary>The model, given by the view model that creates this one (VendoAsyncClassFactory); without it, the parent's model.</summary>
+        public virtual System.Threading.Tasks.Task SetInitializationParameters(System.Func<T> modelProvider)
+        {
+            _modelProvider = modelProvider;
+            return System.Threading.Tasks.Task.CompletedTask;
+        }
     }
 }

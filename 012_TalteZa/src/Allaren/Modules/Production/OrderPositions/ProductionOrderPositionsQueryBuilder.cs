@@ -30,13 +30,13 @@ public class ProductionOrderPositionsQueryBuilder
                 nameof(ZleceniePozycjeDTO.DataRealizacji),
             ]
         };
-        if (filter?.Keys?.Length > 0)
+        if (filter?.Keys?.Count > 0)
             query.ZleceniePozycjeID = filter.Keys.OfType<int>().ToArray();
 
         if (filter is ProductionOrderPositionsFilter modelFilter)
         {
-            query.DataOd = modelFilter.DateRange.GetInterval().Start;
-            query.DataDo = modelFilter.DateRange.GetInterval().End;
+            query.DataOd = modelFilter.DateRange?.GetInterval().Start;
+            query.DataDo = modelFilter.DateRange?.GetInterval().End;
             query.Anulowane = modelFilter.Cancelled;
             query.Przedplanowane = modelFilter.Preplanned;
             query.Wykonane = modelFilter.Executed;

@@ -10,7 +10,7 @@ namespace Vendo.API.DTO.Bazowe
         public DateTime? DataOd { get; set; }
         public string FiltrUniwersalny { get; set; }
         public int? PozycjePodrzedneDlaPozycjiID { get; set; }
-        public string Przedplanowane { get; set; }
+        public bool? Przedplanowane { get; set; }
         public bool? Realizowane { get; set; }
         public string[] Serie { get; set; }
         public bool? Wykonane { get; set; }

@@ -140,7 +140,7 @@ namespace Allaren.Modules.Production.OrderPositions.UI
             [DisplayName("Okres od")]
             public DateTimeRange DateRange
             {
-                get => Model.DateRange;
+                get => Model.DateRange.GetValueOrDefault();
                 set => SetValue(() => Model.DateRange, v => Model.DateRange = v, value, nameof(DateRange));
             }
 
@@ -149,8 +149,8 @@ namespace Allaren.Modules.Production.OrderPositions.UI
             [AllarenUIListLookup(AllarenListType.Orders, IsMultiple = true, ValueMember = "Id")]
             public IList<int> OrderIds 
             { 
-                get => Model.OrderId is { } ? new List<int>(Model.OrderId) : null; 
-                set => Model.OrderId = value is { } ? new List<int>(value) : null;
+                get => Model.OrdersIds is { } ? new List<int>(Model.OrdersIds) : null; 
+                set => Model.OrdersIds = value is { } ? new List<int>(value) : null;
             }
 
             [UILayout(134)]

@@ -33,7 +33,7 @@ namespace Allaren.Modules.Production.Workstations.Data
             var workstationListArgs = args as WorkstationListArgs;
 
             return VendoApiLazyList.Create(WorkstationsQueryBuilder.GetWorkstationsListQuery(args.SearchFilter, args.Filter, workstationListArgs.TechnologyId, workstationListArgs.TechnologyOperationId, args.GetMappedPropertiesNamesForQuery<TechnologyWorkstationListItem>()),
-                                           async (dto, requestId) => await Task.Run(() => AllarenApi.ProdukcjaTechnologie.StanowiskaLista(dto, requestId)).ConfigureAwait(false),
+                                           (dto, requestId) => AllarenApi.ProdukcjaTechnologie.StanowiskaLista(dto, requestId),
                                            WorkstationModelMapper.ReadItem);
         }
 

@@ -18,6 +18,7 @@ namespace Allaren.Modules.Production.OrderPositions.Data.Models
         public bool? OnlyL { get; set; }
         public bool? Executed { get; set; }
         public bool? Suspended { get; set; }
+        public bool? Preplanned { get; set; }
         
         [JsonConverter(typeof(DateTimeRangeConverter))]
         [JsonProperty("DateRangeString")]

@@ -16,7 +16,7 @@ namespace Allaren.Modules.Production.ProductInspectionCards.Data.Entities
 
         public string Name { get; set; }
 
-        public int? OrderId { get; set; }
+        public int? OrderID { get; set; }
 
         public string OrderNumber { get; set; }
 
@@ -35,6 +35,28 @@ namespace Allaren.Modules.Production.ProductInspectionCards.Data.Entities
         public decimal? StandardWH { get; set; }
 
         public decimal? StandardWHDone { get; set; }
+
+        public int? WorkerID { get; set; }
+
+        public int? TechnologyID { get; set; }
+
+        public int? ProductID { get; set; }
+
+        public string ProductName { get; set; }
+
+        public int? WarehouseID { get; set; }
+
+        public string Description { get; set; }
+
+        public DateTime? CreationDate { get; set; }
+
+        public DateTime? CloseDate { get; set; }
+
+        public bool IsClosed { get; set; }
+
+        public DateTime? ProductionStart { get; set; }
+
+        public DateTime? ProductionEnd { get; set; }
 
         public override TypDanychRekordu GetDataType()
         {

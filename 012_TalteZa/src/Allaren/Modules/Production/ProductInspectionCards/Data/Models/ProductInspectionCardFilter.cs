@@ -22,6 +22,8 @@ namespace Allaren.Modules.Production.ProductInspectionCards.Data.Models
         public bool? InRealization { get; set; }
         public bool? Suspended { get; set; }
         public KKWRodzaj? ProductionInscpectionCardType { get; set; }
+        public TechnologiaRodzaj? TechnologyType { get; set; }
+        public KKWStatus State { get; set; }
 
         [JsonConverter(typeof(ObjectToCollectionConverter))]
         public IList<string> Series { get; set; }

@@ -163,7 +163,7 @@ namespace Allaren.Modules.Production.ProductInspectionCards.UI.ViewModels
             [DisplayName("Okres od")]
             public DateTimeRange DateRange
             {
-                get => Model.DateRange;
+                get => Model.DateRange.GetValueOrDefault();
                 set => SetValue(() => Model.DateRange, c => Model.DateRange = c, value);
             }
 
@@ -172,7 +172,7 @@ namespace Allaren.Modules.Production.ProductInspectionCards.UI.ViewModels
             public KKWDataTyp? DateType
             {
                 get => Model.DataType;
-                set => SetValue(nameof(DateType), () => Model.DataType, (v) => Model.DataType = v, value);
+                set => SetValue(nameof(DateType), () => Model.DataType, (v) => Model.DataType = v.GetValueOrDefault(), value);
             }
             
             [UILayout(132)]

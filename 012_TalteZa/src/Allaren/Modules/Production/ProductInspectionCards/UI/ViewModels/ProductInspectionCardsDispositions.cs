@@ -3,6 +3,7 @@ using FenraNix.UI.Annotations;
 using Allaren.Collections.ObjectModel;
 using Allaren.Data;
 using Allaren.Modules.Production.ProductInspectionCards.Data.Entities;
+using Allaren.Modules.Production.ProductInspectionCards.Data.Models;
 using Allaren.Modules.Production.ProductInspectionCards.Data.Repositories;
 using Allaren.UI.Controllers;
 using Allaren.UI.Lookups;

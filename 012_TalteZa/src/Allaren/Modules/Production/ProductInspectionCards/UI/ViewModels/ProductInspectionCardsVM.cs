@@ -72,7 +72,7 @@ namespace Allaren.Modules.Production.ProductInspectionCards.UI.ViewModels
             [DisplayName("Okres od")]
             public DateTimeRange DateRange
             {
-                get => Model.DateRange;
+                get => Model.DateRange.GetValueOrDefault();
                 set => this.SetValue(() => Model.DateRange, v => Model.DateRange = v, value);
             }
 

@@ -11,6 +11,7 @@ using Allaren.Modules.Production.Technologies.Data.Repositories;
 using Allaren.Modules.Production.Technologies.UI.Controllers;
 using Allaren.UI.EntityUI;
 using Allaren.UI.ViewModels;
+using Translations = Allaren.FX;
 
 namespace Allaren.Modules.Production.Technologies.UI.ViewModels
 {

@@ -1,5 +1,4 @@
 using Allaren.UI.Controllers;
-using TalteZa.UI.Controllers;
 
 namespace Allaren.Modules.Production.Technologies.UI.ViewModels
 {

@@ -1,6 +1,5 @@
 using Allaren.Modules.Production.Technologies.Data.Repositories;
 using Allaren.UI.Controllers;
-using TalteZa.UI.Controllers;
 
 namespace Allaren.Modules.Production.Technologies.UI.ViewModels
 {

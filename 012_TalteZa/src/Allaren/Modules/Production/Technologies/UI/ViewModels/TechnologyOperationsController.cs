@@ -11,7 +11,7 @@ using Allaren.Data;
 using Allaren.Data.Entities.Core;
 using Allaren.Framework;
 using Allaren.Modules.Production.Technologies.Data.Repositories;
-using Allaren.Modules.Warehouses.UI.ViewModels;
+using TalteZa.Modules.Articles.ViewModels;
 using Allaren.UI;
 using Allaren.UI.Controllers;
 using TalteZa.UI.Controllers;
@@ -98,7 +98,7 @@ namespace Allaren.Modules.Production.Technologies.UI.ViewModels
 
         public IUICommandStatus CanMoveDown(TechnologyOperationsListVM vm)
         {
-            return CreateStatus(vm.Items.Count > 1);
+            return CreateStatus(((System.Collections.IList)vm.Items).Count > 1);
         }
 
         [DisplayName("Kolejność")]
@@ -113,7 +113,7 @@ namespace Allaren.Modules.Production.Technologies.UI.ViewModels
 
         public IUICommandStatus CanMoveUp(TechnologyOperationsListVM vm)
         {
-            return CreateStatus(vm.Items.Count > 1);
+            return CreateStatus(((System.Collections.IList)vm.Items).Count > 1);
         }
     }
 }

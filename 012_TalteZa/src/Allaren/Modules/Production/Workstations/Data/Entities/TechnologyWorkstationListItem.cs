@@ -2,26 +2,9 @@
 namespace Allaren.Modules.Production.Workstations.Data.Entities
 {
     /// <summary>
-    /// A workstation of a technology's operation as the list of workstations shows it.
+    /// A workstation of a technology's operation as the list of workstations shows it (the lists hand it on as the workstation).
     /// </summary>
-    public class TechnologyWorkstationListItem
+    public class TechnologyWorkstationListItem : TechnologyWorkstation
     {
-        public int? Id { get; set; }
-
-        public int? OperacjaID { get; set; }
-
-        public string OperacjaNazwa { get; set; }
-
-        public int? OperacjaLp { get; set; }
-
-        public string Code { get; set; }
-
-        public string Name { get; set; }
-
-        public decimal? Efficiency { get; set; }
-
-        public decimal? Tpz { get; set; }
-
-        public decimal? PersonelCount { get; set; }
     }
 }
