@@ -49,8 +49,8 @@ namespace Allaren.Collections.ObjectModel
         }
 
         /// <summary>A source that also takes the names of the properties the list shows (null: all).</summary>
-        public ReportSource(Func<string, string[], Task<IList<TModel>>> source, Func<TModel, TItem> selector)
-            : this(FromAsync(source == null ? null : async x => (IEnumerable<TModel>)await source(x, null)), selector, 100)
+        public ReportSource(Func<string, string[], Task<IList<TModel>>> source, Func<TModel, TItem> selector, int loadWindowSize = 100)
+            : this(FromAsync(source == null ? null : async x => (IEnumerable<TModel>)await source(x, null)), selector, loadWindowSize)
         {
         }
 
@@ -99,6 +99,9 @@ namespace Allaren.Collections.ObjectModel
             m_models = models;
             _list = items;
         }
+
+        /// <summary>Loads all the items (the models off the calling thread): again when <paramref name="refresh"/>, else only when not loaded yet.</summary>
+        public Task LoadAllAsync(bool refresh) => m_models != null && !refresh ? Task.CompletedTask : Task.Run(Refresh);
 
         protected void RequestRefresh() => RefreshRequested?.Invoke(this, EventArgs.Empty);
     }
