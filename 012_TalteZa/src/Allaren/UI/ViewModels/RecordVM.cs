@@ -33,6 +33,18 @@ namespace Allaren.UI.ViewModels
         {
         }
 
+        /// <summary>Whether the record waits offline for the server (a change sent from the device not yet taken): it is not to be edited.</summary>
+        public bool IsRecordBlocked => !TalteZa.AppContext.IsOnline && Model is ILogicEntity { Id: int id } entity
+            && (TalteZa.Data.UnitOfWork.Instance.MobileRecordRepository.Get(id, (int)entity.GetDataType())?.IsRequestRegistered ?? false);
+
+        /// <summary>Reads the record again from its repository (after its pages changed it) and shows it.</summary>
+        public async Task RefreshModel()
+        {
+            if (Model is ILogicEntity { Id: int id })
+                Model = (T)await Task.Run(() => TalteZa.Data.UnitOfWork.Instance.GetRepositoryByEntity(typeof(T)).Get(id));
+            CallPropertyChanged("");
+        }
+
         /// <summary>Whether saving the record writes its model (false: the record's pages saved it themselves).</summary>
         protected virtual Task<bool> ShouldUpsertModel() => Task.FromResult(true);
     }

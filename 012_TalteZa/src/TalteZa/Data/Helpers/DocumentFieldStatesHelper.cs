@@ -51,10 +51,13 @@ namespace TalteZa.Data.Helpers
             Set(nameof(VatValue), VatValue);
             Set(nameof(GrossValue), GrossValue);
         }
-        public static DocumentFieldStatesHelper GetHelperForKind(DocumentGeneralVM model)
+        public static DocumentFieldStatesHelper GetHelperForKind(DocumentGeneralVM model) => GetHelperForKind(model, model?.Model.EKindId ?? default);
+
+        /// <summary>The field states of a document of the kind, for the document view <paramref name="model"/> (either half's).</summary>
+        public static DocumentFieldStatesHelper GetHelperForKind(object model, EDocumentKind kind)
         {
             ELMEVEX.Utils.Guard.ArgumentNotNull(model, nameof(model));
-            switch (model.Model.EKindId)
+            switch (kind)
             {
                 case EDocumentKind.Draft:
                     return new DraftFieldStatesHelper(model);

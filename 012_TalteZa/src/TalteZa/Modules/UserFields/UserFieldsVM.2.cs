@@ -123,6 +123,18 @@ namespace TalteZa.Modules.UserFields
 
 		public Func<bool> CanWrite { get; private set; } = () => true;
 
+		private bool m_hasVisibleProperties;
+
+		/// <summary>Whether one of the record's user fields is shown (the user-fields group of a card is shown only then).</summary>
+		public bool HasVisibleProperties
+		{
+			get
+			{
+				CreateModelDescriptionBuilder();
+				return m_hasVisibleProperties;
+			}
+		}
+
 
 		public Func<UserFieldDefinition, bool> IsVisibleProvider { get; set; }
 		public Func<UserFieldDefinition, bool> IsEditableProvider { get; set; }
@@ -177,7 +189,7 @@ namespace TalteZa.Modules.UserFields
 
 				if (m_definitions != null)
 				{
-					var hasVisibleProperties = false;
+					m_hasVisibleProperties = false;
 					m_dbDictionaryValues = new Dictionary<TypDanychRekordu, List<int>>();
 					m_definitions.Where(x =>
 					{
@@ -270,13 +282,13 @@ namespace TalteZa.Modules.UserFields
 
 									row++;
 
-									if (!hasVisibleProperties)
+									if (!m_hasVisibleProperties)
 									{
 										var attributes = builder.Members.SelectMany(x => x.Attributes.OfType<UIBrowsableAttribute>());
 
 										if (!attributes.Any() || attributes.All(x => x.Browsable))
 										{
-											hasVisibleProperties = true;
+											m_hasVisibleProperties = true;
 										}
 									}
 								}

@@ -66,7 +66,7 @@ namespace Allaren.Modules.Documents.UI.ViewModels
         [DisplayName("Rodzaj")]
         public IDocumentKind Kind => _kind ?? (_kind = AllarenDictionaries.GetDocumentKind(Model.KindId));
 
-        public FieldStatesHelper FieldsStateHelper => m_fieldsStateHelper ?? (m_fieldsStateHelper = Modules.Documents.UI.FieldsStates.DocumentFieldStatesHelper.GetHelperForKind(this));
+        public FieldStatesHelper FieldsStateHelper => m_fieldsStateHelper ?? (m_fieldsStateHelper = DocumentFieldStatesHelper.GetHelperForKind(this, Model.EKindId));
 
 
         #region Grupy
@@ -185,7 +185,7 @@ namespace Allaren.Modules.Documents.UI.ViewModels
             () => AllarenAsyncClassFactory.Create<ClientsVM>(x => x.SetInitializationParameters(API.DTO.CRM.KlientZapytanieKontekstTryb.DokumentNabywca))));
         public bool BuyerClientCanRead => IsVisible(nameof(BuyerClient));
         public bool BuyerClientCanWrite { get; set; }
-        public object BuyerClientLink => EntityTypeAndId.Create<Modules.CRM.Clients.Data.Entities.Client>(Model.BuyerClientId);
+        public object BuyerClientLink => EntityTypeAndId.Create<TalteZa.Entities.Client>(Model.BuyerClientId);
         public string BuyerClientName => FieldsStateHelper.DisplayName(nameof(BuyerClient));
 
 
@@ -211,7 +211,7 @@ namespace Allaren.Modules.Documents.UI.ViewModels
             () => AllarenAsyncClassFactory.Create<ClientsVM>(x => x.SetInitializationParameters(API.DTO.CRM.KlientZapytanieKontekstTryb.DokumentOdbiorca, Kind.Client2BaseOnClient1 ? BuyerClient : default))));
         public bool ReceiverClientCanRead => IsVisible(nameof(ReceiverClient));
         public bool ReceiverClientCanWrite { get; set; }
-        public object ReceiverClientLink => EntityTypeAndId.Create<Modules.CRM.Clients.Data.Entities.Client>(Model.ReceiverClientId);
+        public object ReceiverClientLink => EntityTypeAndId.Create<TalteZa.Entities.Client>(Model.ReceiverClientId);
         public string ReceiverClientName => FieldsStateHelper.DisplayName(nameof(ReceiverClient));
 
 
@@ -320,7 +320,7 @@ namespace Allaren.Modules.Documents.UI.ViewModels
         [UILayout(316, Row = 9, Column = 1)]
         [DisplayName("Wystawiający")]
         [AllarenUIDictionary(AllarenDictionaryType.Employee)]
-        public int? EmployeeId => Model.EmployeeId;
+        public int? EmployeeId => Model.TraderId;
         public bool EmployeeIdCanRead { get; private set; }
 
         #endregion
@@ -433,7 +433,7 @@ namespace Allaren.Modules.Documents.UI.ViewModels
         {
             BuyerClient = clientId;
 
-            await DocumentHelper.UpdateDocumentPaymentInfo(Model, clientId, true);
+            DocumentHelper.UpdateDocumentPaymentInfo(Model, clientId, true);
 
             SetBuyerClientCore();
 
@@ -443,7 +443,7 @@ namespace Allaren.Modules.Documents.UI.ViewModels
         {
             ReceiverClient = clientId;
 
-            await DocumentHelper.UpdateDocumentPaymentInfo(Model, clientId, false);
+            DocumentHelper.UpdateDocumentPaymentInfo(Model, clientId, false);
 
             CallPropertyChanged();
         }

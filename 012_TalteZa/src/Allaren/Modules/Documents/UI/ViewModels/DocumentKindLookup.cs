@@ -8,7 +8,7 @@ namespace Allaren.Modules.Documents.UI.ViewModels
 public class DocumentKindLookup : EnumDictionaryVM
 {
     public DocumentKindLookup(EDocumentKind[] supportedDocumentKinds)
-        : base(typeof(EDocumentKind), supportedDocumentKinds.Cast<object>())
+        : base(typeof(EDocumentKind), items: supportedDocumentKinds.Cast<object>())
     {
     }
 }

@@ -62,11 +62,11 @@ public sealed class DocumentOrderInformationListVM : ListVM
                 return await Task.FromResult(
                     VendoApiLazyArray.Create(
                         query,
-                        async (query, requestId) =>
+                        (query, requestId) =>
                         {
-                            var r = await Task.Run(() => AllarenApi.DokumentyDokumenty.InformacjeORealizacjiZamowien(
+                            var r = AllarenApi.DokumentyDokumenty.InformacjeORealizacjiZamowien(
                                 query,
-                                requestId));
+                                requestId);
 
                             return r.ToArray<ZamowienieInfoDTO>();
                         },

@@ -22,7 +22,7 @@ public class DocumentPositionListItemVM : ListItemVM<DocumentPositionListItemMod
     private Document Document { get; }
 
 
-    public override int Id => Model.Id.Value;
+    public override int Id => Model.Id;
 
     [DisplayName("Nazwa")]
     public override string DisplayName => Name;
@@ -95,12 +95,12 @@ public class DocumentPositionListItemVM : ListItemVM<DocumentPositionListItemMod
     [UILayout(2, 2, ColumnSizeMode = SizeMode.Fill, Alignment = UILayoutAlignment.End)]
     [UIStyle(Color = "@secondary-text")]
     [UISupportedOn(UIPlatformKind.Mobile)]
-    public string NetValueCurrencyMobile => Model.NetValueCurrencyMobile;
+    public string NetValueCurrencyMobile => Model.NetValue.ToString("F") + " " + Model.CurrencyCode;
 
     [UILayout(2, 2, ColumnSizeMode = SizeMode.Fill, Alignment = UILayoutAlignment.End)]
     [UIStyle(Color = "@secondary-text")]
     [UISupportedOn(UIPlatformKind.Mobile)]
-    public string GrossValueCurrencyMobile => Model.GrossValueCurrencyMobile;
+    public string GrossValueCurrencyMobile => Model.GrossValue.ToString("F") + " " + Model.CurrencyCode;
 
 
     [DisplayName("Wartość netto")]

@@ -112,7 +112,7 @@ namespace Allaren.Modules.Documents.UI.ViewModels
 		{
 			get
 			{
-				return PageFactory.Create(ref this._objectChat, x => x.SetInitializationParameters(TypDanychRekordu.Dokument, this.Model.Id.Value));
+				return new RecordPageFactory<TalteZa.Entities.Document>().Create(ref this._objectChat, x => x.SetInitializationParameters(TypDanychRekordu.Dokument, this.Model.Id.Value));
 			}
 		}
 		public bool ObjectChatCanRead
@@ -140,7 +140,7 @@ namespace Allaren.Modules.Documents.UI.ViewModels
 
 		public bool IsDraft
 		{
-			get { return Allaren.Modules.Documents.Data.Entities.Document.IsDraft(Model); }
+			get { return TalteZa.Entities.Document.IsDraft(Model); }
 		}
 		public override string ToString()
 		{
@@ -172,10 +172,10 @@ namespace Allaren.Modules.Documents.UI.ViewModels
 
 		public async System.Threading.Tasks.Task Initialize()
 		{
-			this.CanWriteCore = () => !this.IsRecordBlocked && Allaren.Modules.Documents.Data.Entities.Document.CanWrite(this.Model);
-			this.General = PageFactory.Create(ref this._general, x => x.SetInitializationParameters(() => Model));
+			this.CanWriteCore = () => !this.IsRecordBlocked && TalteZa.Entities.Document.CanWrite(this.Model);
+			this.General = new RecordPageFactory<TalteZa.Entities.Document>().Create(ref this._general, x => x.SetInitializationParameters(() => Model));
 			this.PaymentsCanReadCore = VendoAppContext.IsOnline && this.Model.EKindId.In(EDocumentKind.Invoice, EDocumentKind.Receipt);
-			((AttachmentsAndObjectFilesVM)this.AttachmentsAndObjectFiles).DeletingItem += DocumentVM_DeletingItem;
+			((global::TalteZa.Modules.Media.AttachmentsAndObjectFilesVM)this.AttachmentsAndObjectFiles).DeletingItem += DocumentVM_DeletingItem;
 			this.SupportsPrinting = true;
 		}
 

@@ -105,7 +105,7 @@ namespace Allaren.Modules.Documents.UI.ViewModels.Draft
 			await base.InitializeAsync();
 			this.Currency = VendoDictionaries.GetCurrency(Model.CurrencyId);
 			this.Unit = VendoDictionaries.GetUnit(Model.UnitId);
-			this.Document = await VendoUnitOfWork.GetUnit(false).GetRepository<IDocumentRepository>().Get(Model.DocumentId);
+			this.Document = VendoUnitOfWork.GetUnit(false).GetRepository<IDocumentRepository>().Get(Model.DocumentId);
 			this.PaymentForm = VendoDictionaries.GetPaymentForm(Document.PaymentFormId);
 			this.RefreshDocumentValues();
 		}
