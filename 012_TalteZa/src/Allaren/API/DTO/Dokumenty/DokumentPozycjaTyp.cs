@@ -5,7 +5,7 @@ namespace Allaren.API.DTO.Dokumenty
 
     public enum DokumentPozycjaTyp
     {
-        Grupa,
+        Grupa = 1,
         KosztyDodatkowe,
         Nazwa,
         Serie

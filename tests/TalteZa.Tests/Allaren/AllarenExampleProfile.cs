@@ -1,0 +1,34 @@
+using System;
+using System.IO;
+using Allaren.Data;
+using Allaren.Logic;
+using ELMEVEX.Data.DB.SQLite;
+using TalteZa.Data;
+using TalteZa.Tests.App.Jobs;
+
+namespace TalteZa.Tests.Allaren
+{
+    /// <summary>The example profile as the app opens it (its database with the example data, the central database, the profile
+    /// logged in offline and the app platform), for the Allaren modules' jobs.</summary>
+    internal sealed class AllarenExampleProfile : IDisposable
+    {
+        private readonly string m_dir = Path.Combine(Path.GetTempPath(), "talteza-allaren-" + Guid.NewGuid().ToString("N"));
+
+        public AllarenExampleProfile()
+        {
+            Directory.CreateDirectory(m_dir);
+            TestAppPlatform.EnsureInitialized();
+            DbManager.LinkProviderFactory = id => new SQLiteLinkProvider($"Data Source={Path.Combine(m_dir, $"TalteZa{id}.sqlite")};Pooling=False");
+            CentralDbManager.LinkProvider = new SQLiteLinkProvider($"Data Source={Path.Combine(m_dir, "Central.sqlite")};Pooling=False");
+            CentralDbManager.InitializeDatabase();
+            DbManager.InitializeDatabase(1, true);
+            ProfileManager.Instance.Login(new Profile { Id = 1, DisplayName = "Przykład", IsExample = true, IsLogin = true, AllarenUserID = 1 });
+        }
+
+        public void Dispose()
+        {
+            ProfileManager.Instance.Logout();
+            try { Directory.Delete(m_dir, true); } catch (IOException) { }
+        }
+    }
+}
