@@ -156,10 +156,11 @@ public sealed class ApiDispatcher
     private static JObject List(System.Collections.Generic.List<JObject> records, JToken query, string cursorName)
     {
         var q = query as JObject;
+        var page = RecordQuery.Page(records, query);
         var list = new JObject
         {
-            ["Rekordy"] = new JArray(RecordQuery.Page(records, query).Select(Public)),
-            ["Strona"] = q?["Strona"]?.DeepClone() ?? new JObject { ["Indeks"] = 0, ["LiczbaRekordow"] = records.Count }
+            ["Rekordy"] = new JArray(page.Select(Public)),
+            ["Strona"] = new JObject { ["Indeks"] = (int?)q?["Strona"]?["Indeks"] ?? 0, ["LiczbaRekordow"] = page.Count }
         };
         if ((bool?)q?["Cursor"] == true)
             list["Cursor"] = new JObject { ["Nazwa"] = (string)q["CursorNazwa"] ?? cursorName ?? Guid.NewGuid().ToString("N"), ["LiczbaWszystkichRekordow"] = records.Count };

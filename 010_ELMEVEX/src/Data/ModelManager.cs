@@ -12,6 +12,7 @@ namespace ELMEVEX.Data
         {
             PropertyNameCaseInsensitive = true,
             NumberHandling = JsonNumberHandling.AllowReadingFromString,
+            Converters = { new JsonStringEnumConverter() },
         };
 
         public static string ToString(object value) => JsonSerializer.Serialize(value, value?.GetType() ?? typeof(object), s_options);

@@ -34,6 +34,7 @@ namespace TalteZa.Tests.Api
         public void Dispose()
         {
             ProfileManager.Instance.Logout();
+            SettingsManager.Clear();
             Directory.Delete(m_dir, true);
         }
 

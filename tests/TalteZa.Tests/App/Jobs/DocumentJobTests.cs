@@ -1,0 +1,45 @@
+using System;
+using System.Collections;
+using System.Linq;
+using TalteZa.Entities;
+using TalteZa.Modules.Articles.ViewModels;
+using TalteZa.Modules.Documents.Controllers;
+using TalteZa.Modules.Documents.Logic;
+using TalteZa.Modules.Documents.ViewModels;
+using TalteZa.Tests.XamForms;
+using Xunit;
+
+namespace TalteZa.Tests.App.Jobs
+{
+    // Documents on the example profile: a new invoice for a client (CardManager), its Add position picks an article from
+    // the list, and the new position's card comes priced by the price-list algorithm (001) from the client's price group
+    // and the discounts that apply to him.
+    [Collection(nameof(XamFormsTestHost))]
+    public class DocumentJobTests : IDisposable
+    {
+        private readonly ExampleProfile m_profile = new ExampleProfile();
+
+        public void Dispose() => m_profile.Dispose();
+
+        [Fact]
+        public void NewInvoicesPosition_IsPricedFromTheClientsPriceGroupAndDiscounts()
+        {
+            var position = JobHost.Run(async () =>
+            {
+                CardManager.ShowCreateDocumentCard(EDocumentKind.Invoice, clientId: 1);
+                var document = await JobHost.Shown<DocumentVM>();
+                new DocumentController().AddPosition(document);
+                var articles = await JobHost.Shown<ArticlesVM>();
+                articles.FocusedItem = ((IEnumerable)articles.Items).Cast<global::Allaren.UI.ViewModels.ListItemVM>().Single(x => x.Id == 1);
+                await JobHost.Ok(articles);
+                return await JobHost.Shown<DocumentPositionVM>();
+            });
+
+            Assert.Equal(1, position.Model.ArticleId);
+            Assert.Equal(1.20m, position.Model.NetBasePrice);   // the client's price group (Hurtowa), not the list's first (1.50)
+            Assert.Equal(10m, position.DiscountPercent);         // the campaign the client takes part in
+            Assert.Equal(1.08m, position.NetPrice);
+            Assert.Equal(1.33m, position.GrossPrice);            // VAT 23%
+        }
+    }
+}

@@ -1,0 +1,44 @@
+using System;
+using System.Collections;
+using System.Linq;
+using TalteZa.Data;
+using TalteZa.Modules.CRM.Events.Controllers;
+using TalteZa.Modules.CRM.Events.ViewModels;
+using TalteZa.Tests.XamForms;
+using Xunit;
+
+namespace TalteZa.Tests.App.Jobs
+{
+    // Events on the example profile: the events page's Add asks for the event kind, opens the new event's card with the
+    // hour that follows, the user enters the topic and presses Ok; the event is saved offline (the next hour's start).
+    [Collection(nameof(XamFormsTestHost))]
+    public class EventJobTests : IDisposable
+    {
+        private readonly ExampleProfile m_profile = new ExampleProfile();
+
+        public void Dispose() => m_profile.Dispose();
+
+        [Fact]
+        public void Event_AddedThroughThePage_IsSavedWithItsKindAndHour()
+        {
+            var card = JobHost.Run(async () =>
+            {
+                var page = new EventsPageVM();
+                new EventsPageController().Add(page);
+                var kinds = await JobHost.Shown<EventKindsVM>();
+                kinds.FocusedRow = kinds.Items.Single(x => (int)x.Key == 2);
+                await JobHost.Ok(kinds);
+                var card = await JobHost.Shown<EventVM>();
+                card.General.Topic = "Telefon do klienta";
+                await JobHost.Ok(card);
+                return card;
+            });
+
+            var saved = UnitOfWork.Instance.EventRepository.Get(card.Model.Id);
+            Assert.True(card.Model.Id < 0);
+            Assert.Equal("Telefon do klienta", saved.Topic);
+            Assert.Equal(2, saved.KindId);
+            Assert.Equal(DateTime.Today.AddHours(DateTime.Now.Hour + 1), saved.Start);
+        }
+    }
+}

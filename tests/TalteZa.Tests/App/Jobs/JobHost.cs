@@ -1,0 +1,41 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using FenraNix.UI;
+using TalteZa.Tests.XamForms;
+using Xamarin.Forms;
+
+namespace TalteZa.Tests.App.Jobs
+{
+    /// <summary>Runs a job on the Forms platform of the tests, the way the user does it: the window a command opens is
+    /// found as the app context's active window, and it is closed by the window commands its Ok/Cancel buttons run.</summary>
+    internal static class JobHost
+    {
+        public static T Run<T>(Func<Task<T>> job) => XamFormsTestHost.Current.Run(async () =>
+        {
+            _ = new Application();
+            return await job();
+        });
+
+        private static object Active()
+        {
+            var window = UIAppContext.Current?.WindowManager.Windows.LastOrDefault(x => !x.IsClosed);
+            var model = window?.ViewContext?.Model ?? window?.Model;
+            return model is UIModelContext context ? context.Model : model;
+        }
+
+        /// <summary>The model of the active window once it is one of <typeparamref name="T"/>.</summary>
+        public static Task<T> Shown<T>() where T : class
+            => XamFormsTestHost.WaitFor(() => Active() as T);
+
+        /// <summary>Waits for what the window's callback does after it closed (a list refreshed).</summary>
+        public static Task Until(Func<bool> condition) => XamFormsTestHost.WaitFor(() => condition() ? (object)true : null);
+
+        /// <summary>Presses the window's Ok: validation, the controllers' OnAccept, closing, and the caller's callback.</summary>
+        public static async Task Ok(object model)
+        {
+            await UIManager.ExecuteAsync(model, UICommand.RequestOk());
+            await XamFormsTestHost.WaitFor(() => Active() == model ? null : model);
+        }
+    }
+}
