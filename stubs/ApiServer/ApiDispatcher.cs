@@ -2,8 +2,8 @@
 // context (Public: none; Secure: API login and password or key; User: a token that Autoryzacja/RefreshToken gives
 // for an employee's login and password), then answers by the method's name: Dodaj* adds a record and returns its ID,
 // Aktualizuj*/Edytuj*/*Edycja update one, Usun*/*Usun delete, Szukaj*/PobierzZ* search, and every other method reads
-// its collection, filtered by the query and paged by Strona. Test/Echo, RefreshToken, ProgramTalteZa/Ustawienia and
-// the DB reads have handlers of their own; DodajPozycjeTID adds a list of positions at once. The data file's "Metody" names a method's collection, kind or result
+// its collection, filtered by the query and paged by Strona. Test/Echo, RefreshToken, ProgramTalteZa/Ustawienia,
+// PlatnosciPlatnosci/Dodaj (a payment's type and codes) and the DB reads have handlers of their own; DodajPozycjeTID adds a list of positions at once. The data file's "Metody" names a method's collection, kind or result
 // where the name alone does not tell, and for an update the field that holds the record's ID ("Klucz").
 using System;
 using System.Collections.Concurrent;
@@ -49,6 +49,7 @@ public sealed class ApiDispatcher
                 case "ProgramTalteZa/Ustawienia": return Settings(employee, model as JObject ?? new JObject());
                 case "DB/WyliczRekordy": return List(_store.Collection("DB.WyliczRekordy." + (string)model?["TypDanych"]), model, "DB.WyliczRekordy");
                 case "DB/SelectJson": return SelectJson((string)model);
+                case "PlatnosciPlatnosci/Dodaj": return new JObject { ["ID"] = _store.Add("PlatnosciPlatnosci", Payment(model as JObject ?? throw new ApiError(400, "BadRequest", "Brak rekordu"))) };
             }
 
             var info = _store.Method(controller, method);
@@ -248,6 +249,19 @@ public sealed class ApiDispatcher
             dictionaries[name] = new JArray(_store.Collection("Slowniki." + name).Select(Public));
         result["Slowniki"] = dictionaries;
         return result;
+    }
+
+    /// <summary>A new payment as the lists return it: its type is its side (Strona), its payment form's and currency's codes from the store.</summary>
+    private JObject Payment(JObject model)
+    {
+        var payment = (JObject)model.DeepClone();
+        var side = model["Strona"]; // the client names it (Wplyw: 1) or gives its number (-1: an outflow)
+        payment["Typ"] = side?.Type == JTokenType.String ? ((string)side == "Wplyw" ? 1 : -1) : side?.DeepClone();
+        var formId = (int?)model["FormaPlatnosci"]?["ID"];
+        var currencyId = (int?)model["Waluta"]?["ID"];
+        payment["FormaPlatnosciKod"] = _store.Collection("DokumentyDokumenty.FormyPlatnosci").FirstOrDefault(f => (int?)f["ID"] == formId)?["Kod"]?.DeepClone();
+        payment["WalutaKod"] = _store.Collection("MagazynWaluty.KursyWalut").Select(k => k["Waluta"]).FirstOrDefault(w => (int?)w?["ID"] == currencyId)?["Kod"]?.DeepClone();
+        return payment;
     }
 
     /// <summary>DB/SelectJson: the rows of the table that the query's FROM names (collection "DB.{table}"), as a JSON text.</summary>

@@ -8,7 +8,7 @@ using Xamarin.Forms;
 namespace TalteZa.Tests.App.Jobs
 {
     /// <summary>Runs a job on the Forms platform of the tests, the way the user does it: the window a command opens is
-    /// found as the app context's active window, and it is closed by the window commands its Ok/Cancel buttons run.</summary>
+    /// found as the app context's last open window, and it is closed by the window commands its Ok/Cancel buttons run.</summary>
     internal static class JobHost
     {
         public static T Run<T>(Func<Task<T>> job) => XamFormsTestHost.Current.Run(async () =>
@@ -28,6 +28,13 @@ namespace TalteZa.Tests.App.Jobs
         public static Task<T> Shown<T>() where T : class
             => XamFormsTestHost.WaitFor(() => Active() as T);
 
+        /// <summary>Closes the window as its back button does.</summary>
+        public static async Task Close(object model)
+        {
+            await UIManager.ExecuteAsync(model, UICommand.RequestCancel());
+            await XamFormsTestHost.WaitFor(() => Active() == model ? null : model);
+        }
+
         /// <summary>Waits for what the window's callback does after it closed (a list refreshed).</summary>
         public static Task Until(Func<bool> condition) => XamFormsTestHost.WaitFor(() => condition() ? (object)true : null);
 
@@ -36,6 +43,9 @@ namespace TalteZa.Tests.App.Jobs
         {
             await UIManager.ExecuteAsync(model, UICommand.RequestOk());
             await XamFormsTestHost.WaitFor(() => Active() == model ? null : model);
+            var shown = Active();
+            if (shown?.GetType().Name == "ExceptionBoxViewModel")
+                throw new InvalidOperationException("The app showed an error: " + shown.GetType().GetProperty("Message")?.GetValue(shown));
         }
     }
 }

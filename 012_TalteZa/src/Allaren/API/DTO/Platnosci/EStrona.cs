@@ -5,6 +5,6 @@ namespace Allaren.API.DTO.Platnosci
 
     public enum EStrona
     {
-        Wplyw
+        Wplyw = 1
     }
 }

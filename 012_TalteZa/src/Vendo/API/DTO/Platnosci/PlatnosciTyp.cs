@@ -5,8 +5,8 @@ namespace Vendo.API.DTO.Platnosci
 
     public enum PlatnosciTyp
     {
-        Wplata,
-        Wplaty,
-        Wplywy
+        Wplata = 1,
+        Wplaty = Wplata,
+        Wplywy = Wplata
     }
 }

@@ -1,0 +1,78 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Allaren.Data;
+using Allaren.Logic;
+using ELMEVEX.Data.DB.SQLite;
+using TalteZa.Data;
+using TalteZa.Data.Settings;
+using TalteZa.Modules.CashRegisters.Controllers;
+using TalteZa.Modules.CashRegisters.ViewModels;
+using TalteZa.Tests.Api;
+using TalteZa.Tests.XamForms;
+using Xunit;
+
+namespace TalteZa.Tests.App.Jobs
+{
+    // The cash register's current state is the server's (only the online repository answers it): logged in online to the
+    // API stand-in, the page's CurrentState shows the register's balance per payment form and currency; a deposit added
+    // through the page's AddKP card raises it by its amount.
+    [Collection(nameof(XamFormsTestHost))]
+    public class CashRegisterOnlineJobTests : IDisposable, IClassFixture<ApiServerFixture>
+    {
+        private readonly string m_dir = Path.Combine(Path.GetTempPath(), "talteza-cash-" + Guid.NewGuid().ToString("N"));
+
+        public CashRegisterOnlineJobTests(ApiServerFixture api)
+        {
+            Directory.CreateDirectory(m_dir);
+            TestAppPlatform.EnsureInitialized();
+            DbManager.LinkProviderFactory = id => new SQLiteLinkProvider($"Data Source={Path.Combine(m_dir, $"TalteZa{id}.sqlite")};Pooling=False");
+            CentralDbManager.LinkProvider = new SQLiteLinkProvider($"Data Source={Path.Combine(m_dir, "Central.sqlite")};Pooling=False");
+            CentralDbManager.InitializeDatabase();
+            SettingsManager.Clear();
+            ProfileManager.Instance.Login(new Profile
+            {
+                IsOnline = true, Url = api.Url, Port = api.Port,
+                ApiUserName = ApiServerFixture.ApiLogin, ApiUserPassword = ApiServerFixture.ApiPassword,
+                AllarenUserName = ApiServerFixture.UserLogin, AllarenUserPassword = ApiServerFixture.UserPassword,
+            });
+        }
+
+        public void Dispose()
+        {
+            ProfileManager.Instance.Logout();
+            SettingsManager.Clear();
+            try { Directory.Delete(m_dir, true); } catch (IOException) { }
+        }
+
+        private static async Task<string[]> CurrentState(CashRegisterPageVM page)
+        {
+            new CashRegistersPageController().CurrentState(page);
+            var state = await JobHost.Shown<CashRegisterCurrentStateVM>();
+            var rows = ((IEnumerable)state.Items).Cast<CashRegisterCurrentStateItemVM>().Select(x => x.Model.PaymentForm + " " + x.Sate).ToArray();
+            await JobHost.Close(state);
+            return rows;
+        }
+
+        [Fact]
+        public void Deposit_AddedThroughThePage_RaisesTheCurrentState()
+        {
+            var (before, after) = JobHost.Run(async () =>
+            {
+                var page = new CashRegisterPageVM();
+                var before = await CurrentState(page);
+                new CashRegistersPageController().AddKP(page);
+                var card = await JobHost.Shown<CashRegisterVM>();
+                card.Header.Amount = 120.50m;
+                card.Header.PaymentFormId = 1;
+                await JobHost.Ok(card);
+                return (before, await CurrentState(page));
+            });
+
+            Assert.Equal(new[] { "GOT 500.00 PLN" }, before);
+            Assert.Equal(new[] { "GOT 620.50 PLN" }, after);
+        }
+    }
+}
