@@ -7,7 +7,9 @@ using Allaren.Data;
 using Allaren.Logic;
 using ELMEVEX.Data.DB.SQLite;
 using TalteZa.Data;
+using TalteZa.Data.Repositories.CashRegisters;
 using TalteZa.Data.Settings;
+using TalteZa.Entities;
 using TalteZa.Modules.CashRegisters.Controllers;
 using TalteZa.Modules.CashRegisters.ViewModels;
 using TalteZa.Tests.Api;
@@ -73,6 +75,22 @@ namespace TalteZa.Tests.App.Jobs
 
             Assert.Equal(new[] { "GOT 500.00 PLN" }, before);
             Assert.Equal(new[] { "GOT 620.50 PLN" }, after);
+        }
+
+        // The current state's rule: per payment form and currency, deposits less withdrawals (register 2 starts empty).
+        [Fact]
+        public void CurrentState_SumsDepositsLessWithdrawals_PerPaymentFormAndCurrency()
+        {
+            void Add(eCashRegisterType type, decimal amount, int paymentForm, int currency) => UnitOfWork.Instance.CashRegisterRepository.Upsert(
+                new CashRegister { RegistryId = 2, EType = type, Amount = amount, PaymentFormId = paymentForm, CurrencyID = currency, EntryDate = DateTime.Now, CreatorId = 1 });
+
+            Add(eCashRegisterType.Contribution, 100m, 1, 1);
+            Add(eCashRegisterType.Draw, 30m, 1, 1);
+            Add(eCashRegisterType.Contribution, 50m, 2, 1);
+            Add(eCashRegisterType.Contribution, 20m, 1, 2);
+            var state = ((ICashRegisterSummaryRepository)UnitOfWork.Instance.CashRegisterRepository).GetCurrentState(2);
+
+            Assert.Equal(new[] { "GOT PLN 70", "PRZ14 PLN 50", "GOT EUR 20" }, state.Select(x => $"{x.PaymentForm} {x.Currency} {x.Sate:0.##}"));
         }
     }
 }
