@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Linq;
+using TalteZa.Data;
 using TalteZa.Entities;
 using TalteZa.Modules.Articles.ViewModels;
 using TalteZa.Modules.Documents.Controllers;
@@ -13,7 +14,7 @@ namespace TalteZa.Tests.App.Jobs
 {
     // Documents on the example profile: a new invoice for a client (CardManager), its Add position picks an article from
     // the list, and the new position's card comes priced by the price-list algorithm (001) from the client's price group
-    // and the discounts that apply to him.
+    // and the discounts that apply to him; the user enters the quantity and presses Ok, and the position is saved.
     [Collection(nameof(XamFormsTestHost))]
     public class DocumentJobTests : IDisposable
     {
@@ -22,9 +23,9 @@ namespace TalteZa.Tests.App.Jobs
         public void Dispose() => m_profile.Dispose();
 
         [Fact]
-        public void NewInvoicesPosition_IsPricedFromTheClientsPriceGroupAndDiscounts()
+        public void NewInvoicesPosition_IsPricedFromTheClientsPriceGroupAndDiscounts_AndSaved()
         {
-            var position = JobHost.Run(async () =>
+            var (position, document) = JobHost.Run(async () =>
             {
                 CardManager.ShowCreateDocumentCard(EDocumentKind.Invoice, clientId: 1);
                 var document = await JobHost.Shown<DocumentVM>();
@@ -32,7 +33,10 @@ namespace TalteZa.Tests.App.Jobs
                 var articles = await JobHost.Shown<ArticlesVM>();
                 articles.FocusedItem = ((IEnumerable)articles.Items).Cast<global::Allaren.UI.ViewModels.ListItemVM>().Single(x => x.Id == 1);
                 await JobHost.Ok(articles);
-                return await JobHost.Shown<DocumentPositionVM>();
+                var position = await JobHost.Shown<DocumentPositionVM>();
+                position.Quantity = 10;
+                await JobHost.Ok(position);
+                return (position, document);
             });
 
             Assert.Equal(1, position.Model.ArticleId);
@@ -40,6 +44,8 @@ namespace TalteZa.Tests.App.Jobs
             Assert.Equal(10m, position.DiscountPercent);         // the campaign the client takes part in
             Assert.Equal(1.08m, position.NetPrice);
             Assert.Equal(1.33m, position.GrossPrice);            // VAT 23%
+            var saved = UnitOfWork.Instance.DocumentPositionRepository.GetByDocument(document.Model.Id.Value).Single();
+            Assert.Equal((10m, 10.80m), (saved.Quantity, saved.NetValue));
         }
     }
 }
