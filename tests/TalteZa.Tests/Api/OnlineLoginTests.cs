@@ -14,7 +14,7 @@ namespace TalteZa.Tests.Api
 {
     // The online login the way the profile list starts it: ProfileManager.Login echoes the API stand-in, reads the
     // program settings (ProgramTalteZa.Ustawienia -> VendoMapper.ReadSettings), fills the profile from the employee and
-    // company, and the online repositories then answer from the stand-in.
+    // company, and the online repositories (clients, the first screen's events) then answer from the stand-in.
     [Collection("ProfileDatabase")]
     public class OnlineLoginTests : IDisposable, IClassFixture<ApiServerFixture>
     {
@@ -53,6 +53,7 @@ namespace TalteZa.Tests.Api
             ProfileManager.Instance.Login(profile);
             var settings = SettingsManager.Current;
             var clients = UnitOfWork.Instance.ClientRepository.GetClientList();
+            var events = UnitOfWork.Instance.EventRepository.GetEventList(null, null, null, null, null, null);
 
             Assert.True(profile.IsLogin && UnitOfWork.Instance.IsOnline);
             Assert.Equal(1, profile.AllarenUserID);
@@ -63,6 +64,8 @@ namespace TalteZa.Tests.Api
             Assert.Equal(1, settings.WarehouseId);
             Assert.Equal(1, settings.CompanyDefaultPriceGroup);
             Assert.Equal(new[] { "ALFA", "BETA", "GAMMA" }, clients.Select(c => c.Code).OrderBy(c => c));
+            Assert.Equal(new[] { "ALFA: Spotkanie handlowe (Jan Kowalski)", "BETA: Telefon w sprawie dostawy (Jan Kowalski)" },
+                events.Select(e => $"{e.ClientCode}: {e.Subject} ({e.OwnerName})"));
         }
 
         [Fact]
