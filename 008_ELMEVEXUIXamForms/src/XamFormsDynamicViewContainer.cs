@@ -1,12 +1,17 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using FenraNix.UI.Annotations;
 using FenraNix.UI.Design;
 using FenraNix.UI.Controls;
+using FenraNix.UI.Controls.Menus;
+using FenraNix.UI.XamForms.Controls.Panels;
 using Xamarin.Forms;
 
 namespace ELMEVEX.UI.XamForms
 {
-    public class XamFormsDynamicViewContainer : IDynamicViewContainer, IControlWithClose
+    public class XamFormsDynamicViewContainer : IDynamicViewContainer, IControlWithClose, IControlWithMenu
     {
         public event EventHandler ContentChanged;
         public event EventHandler CloseButtonClicked;
@@ -17,10 +22,27 @@ namespace ELMEVEX.UI.XamForms
 
         public VisualElement Content { get; private set; }
         public IControlVisualController VisualController { get; private set; }
+        public MenuController MenuController { get; }
 
         public XamFormsDynamicViewContainer()
         {
+            MenuController = new MenuController();
+            MenuController.MenuChanged += (s, e) => RefreshMenu();
             Manager = new DynamicViewManager(this);
+        }
+
+        // The view's commands on its page (the view itself or the page around it), as PageWindow puts them: the navigation
+        // section, then the rest behind "more".
+        private void RefreshMenu()
+        {
+            Element element = Content;
+            while (element != null && !(element is Page))
+                element = element.Parent;
+            if (!(element is ContentPageControl page))
+                return;
+            var sections = MenuController.MergedMenu.Sections.ToList();
+            var navigation = sections.FirstOrDefault(x => x.Section == UICommandSection.Navigation);
+            page.RebuildMenu(navigation?.Items, sections.Where(x => x != navigation).SelectMany(x => x.Items).ToList());
         }
 
         public object GetChildLayoutInfo(object child) => null;
@@ -29,6 +51,9 @@ namespace ELMEVEX.UI.XamForms
         {
             Content = child as VisualElement;
             VisualController = Content != null ? new XamFormsControlInfo(Content) : null;
+            if (Content != null)
+                Content.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(Element.Parent)) RefreshMenu(); };
+            RefreshMenu();
             ContentChanged?.Invoke(this, EventArgs.Empty);
         }
 

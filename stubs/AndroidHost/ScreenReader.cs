@@ -299,6 +299,13 @@ internal sealed class ScreenReader
                     list.NotifyRowTapped(group, index, cell);
                 if (cell is SwitchCell switchCell)
                     switchCell.On = !switchCell.On;
+                // The touch lands on the row's view too: its own tap gestures fire, and a list that takes touches itself (the
+                // app's list renderer hands them to its IControlWithTouchGestures.OnTap) gets the tap on the row's view.
+                if (cell is ViewCell { View: { } rowView })
+                {
+                    rowView.GestureRecognizers.OfType<TapGestureRecognizer>().ToList().ForEach(t => t.SendTapped(rowView));
+                    list.GetType().GetInterfaces().FirstOrDefault(i => i.Name == "IControlWithTouchGestures")?.GetMethod("OnTap")?.Invoke(list, new object[] { rowView });
+                }
             },
             Type = cell is EntryCell entryCell ? value => { entryCell.Text = value; entryCell.SendCompleted(); } : null,
         });

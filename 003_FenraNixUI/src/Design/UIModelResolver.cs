@@ -393,6 +393,7 @@ namespace FenraNix.UI.Design
         {
             FillCommandsGroups(controller);
             FillCommands(controller);
+            FillOlderMenuSections(controller);
             FillCommandsParentGroups(controller);
             FillInjections(controller);
             FillEvents(controller);
@@ -626,9 +627,39 @@ namespace FenraNix.UI.Design
                 foreach (var command in manager.Commands.Where(x => Model.MenuElements.All(y => y.Item != x)))
                     Model.MenuElements.Add(new UIElementCommand(controller) { Command = command, Name = (command as ELMEVEX.UI.UIDelegateCommand)?.Name ?? "$Command" + (Model.MenuElements.Count + 1), IsPrimary = (command as ELMEVEX.UI.UIDelegateCommand)?.IsPrimary == true });
         }
+        // The older API: [UIAction] marks a command as UICommand does.
+        private static UICommandAttribute GetOlderActionCommand(UIControllerMethodDescriptor method)
+        {
+            var action = method.GetAttribute<ELMEVEX.UI.Attributes.UIActionAttribute>();
+            if (action == null)
+                return null;
+
+            var section = action.IsPrimary ? UICommandSection.Primary : UICommandSection.Default;
+            return new UICommandAttribute(action.ContextMember, section, action.Behavior, action.Order)
+            {
+                StatusMethod = action.StatusMethod,
+                DisplayNameMethod = action.DisplayNameMethod,
+                IconMethod = action.ImageMethod
+            };
+        }
+        // The older API: the controller's [UIHotMenu] and [UINavigationMenu] commands go to the navigation section (hot ones first, as primary).
+        private void FillOlderMenuSections(UIModelController controller)
+        {
+#pragma warning disable CS0618
+            var hot = controller.Descriptor.GetAttribute<UIHotMenuAttribute>()?.HotCommands ?? Array.Empty<string>();
+            var navigation = controller.Descriptor.GetAttribute<UINavigationMenuAttribute>()?.Actions ?? Array.Empty<string>();
+#pragma warning restore CS0618
+            var names = hot.Concat(navigation).ToList();
+            foreach (var command in Model.MenuElements.OfType<UIElementCommand>().Where(x => x.Controller == controller && names.Contains(x.Name)))
+            {
+                command.Section = UICommandSection.Navigation;
+                command.IsPrimary = hot.Contains(command.Name);
+                command.Order = names.IndexOf(command.Name);
+            }
+        }
         protected virtual UIElementCommand CreateCommand(UIModelController controller, UIControllerMethodDescriptor method)
         {
-            var commandAttr = method.GetAttribute<UICommandAttribute>();
+            var commandAttr = method.GetAttribute<UICommandAttribute>() ?? GetOlderActionCommand(method);
             var item = new UIElementCommand(controller);
             var commandBuilder = new UICommandBuilder();
 
@@ -639,6 +670,8 @@ namespace FenraNix.UI.Design
             commandBuilder.Behavior = commandAttr?.Behavior ?? 0;
             commandBuilder.IsForWindow = commandAttr?.HasIsForWindow == true ? commandAttr.IsForWindow : null;
             var section = commandAttr?.Section ?? UICommandSection.None;
+            if (method.GetAttribute<UIBrowsableAttribute>()?.Browsable == false)
+                section = UICommandSection.None;
             if (section == UICommandSection.Primary)
                 section |= UICommandSection.Container;
 
@@ -1294,11 +1327,10 @@ namespace FenraNix.UI.Design
             if (descriptor.MemberDescriptor.ComponentType == typeof(object))
                 return false;
 
-            if (descriptor.GetAttribute<UIAttribute>() == null)
+            if (descriptor.GetAttribute<UIAttribute>() == null && descriptor.GetAttribute<ELMEVEX.UI.Attributes.UIActionAttribute>() == null)
                 return false;
 
-            if (descriptor.GetAttribute<UIBrowsableAttribute>()?.Browsable == false)
-                return false;
+            // [UIBrowsable(false)] (the older API's hidden command) keeps the command callable by name (links, list commands), out of the menus: CreateCommand
 
             var attrSupportedOn = descriptor.GetAttribute<UISupportedOnAttribute>();
             if (attrSupportedOn != null && !IsSupportedOn(attrSupportedOn))

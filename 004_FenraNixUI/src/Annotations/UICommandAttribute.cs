@@ -76,6 +76,13 @@ namespace FenraNix.UI.Annotations
             Section = section;
             Order = order;
         }
+        public UICommandAttribute(string contextMember, UICommandSection section, UICommandBehavior behavior, int order)
+        {
+            ContextMember = contextMember;
+            Section = section;
+            Behavior = behavior;
+            Order = order;
+        }
         public UICommandAttribute(string contextMember, UICommandSection section, UIKey shortcut, [CallerLineNumber] int order = -1)
         {
             ContextMember = contextMember;

@@ -219,23 +219,8 @@ namespace ELMEVEX.UI.XamForms.Styles
                 };
             }
 
-            yield return new Style(typeof(FenraNix.UI.XamForms.Controls.Common.FloatingActionButtonControl))
-            {
-                ApplyToDerivedTypes = false,
-                Setters =
-                {
-                    new Setter
-                        {
-                            Property = Button.TextColorProperty,
-                            Value = new DynamicResource("@text")
-                        },
-                    new Setter
-                    {
-                        Property = FenraNix.UI.XamForms.Controls.Common.ButtonControl.ColorProperty,
-                        Value = new DynamicResource("@primary")
-                    },
-                }
-            };
+            // The floating action button's style (a button's text colour and colour) was written for 008's FloatingActionButtonControl,
+            // a ButtonControl; the built one (005) is a Frame that AppBottomMenu colours itself, so the style has no control here.
 
             yield return new Style(typeof(SearchBar))
             {

@@ -24,7 +24,7 @@ namespace FenraNix.UI.Controls.Menus
         public bool IsVisible { get => _isVisible; set => Set(ref _isVisible, value); }
         public bool IsEnabled { get => _isEnabled; set => Set(ref _isEnabled, value); }
         public int Order { get; set; }
-        public MenuSourceItemMetadata Metadata { get; set; }
+        public MenuSourceItemMetadata Metadata { get; set; } = new MenuSourceItemMetadata(false, null);
 
         // Helpers
 

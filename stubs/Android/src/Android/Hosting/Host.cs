@@ -68,6 +68,9 @@ public static class Host
     // start of the activity on top, comes to the top instead. Returns null for an intent that names no activity class.
     public static Activity Launch(Intent intent)
     {
+        // The app's files folder (SpecialFolder.Personal: Documents under the user's home here) is there before the app runs,
+        // as on a device; .NET gives an empty path (the current folder) for one that does not exist.
+        Directory.CreateDirectory(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal, System.Environment.SpecialFolderOption.DoNotVerify));
         var type = intent.ComponentType;
         if (type == null || !typeof(Activity).IsAssignableFrom(type))
             return null;
