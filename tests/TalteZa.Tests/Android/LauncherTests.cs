@@ -14,6 +14,7 @@ using TalteZa.Tests.XamForms;
 using TalteZa.XamForms;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
+using Vendo.Core.Helpers;
 using Xunit;
 
 namespace TalteZa.Tests.Android
@@ -85,9 +86,16 @@ namespace TalteZa.Tests.Android
 
                 Assert.True(File.Exists(Path.Combine(dir, "Documents", "TalteZaCentral.db3")));
                 Assert.Equal("Jan", Host.MainThread.Invoke(() => global::Allaren.Data.CentralUnitOfWork.ProfileRepository.List().Single().DisplayName));
+
+                // A permission the app asks for is answered by the user (the host): denied, then granted.
+                Host.AnswerPermission = _ => false;
+                Assert.Equal(PermissionsResultStatus.Denied, RequestCamera());
+                Host.AnswerPermission = _ => true;
+                Assert.Equal(PermissionsResultStatus.Granted, RequestCamera());
             }
             finally
             {
+                Host.AnswerPermission = _ => true;
                 Environment.SetEnvironmentVariable("HOME", home);
                 Directory.Delete(dir, true);
                 Host.MainThread = mainThread;
@@ -98,6 +106,13 @@ namespace TalteZa.Tests.Android
                     return Task.CompletedTask;
                 });
             }
+        }
+
+        private static PermissionsResultStatus RequestCamera()
+        {
+            var request = Host.MainThread.Invoke(() => PermissionsHelper.Current.RequestPermissions(SystemPermissions.Camera));
+            Assert.True(request.Wait(5000));
+            return request.Result.Status;
         }
 
         private static void Touch(View view)
