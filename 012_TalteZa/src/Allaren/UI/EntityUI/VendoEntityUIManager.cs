@@ -9,7 +9,7 @@ namespace Allaren.UI.EntityUI
     /// <summary>
     /// Opens the window of an entity (AllarenEntityUIManager is the same class): the view model of the entity is the class that
     /// implements <see cref="IEntityViewModel{TEntity}"/> for it; an entity given by its key (or by its data type and id) is first
-    /// read by the loader registered for its type (<see cref="Register{TEntity}"/>).
+    /// read by the loader registered for its type (<see cref="Register{TEntity}"/>), else by the repository that reads the type.
     /// </summary>
     public static class VendoEntityUIManager
     {
@@ -67,10 +67,29 @@ namespace Allaren.UI.EntityUI
         {
             if (key == null)
                 return null;
-            if (!s_loaders.TryGetValue(entityType, out var loader))
+            if (!s_loaders.TryGetValue(entityType, out var loader) && (loader = RepositoryLoader(entityType)) == null)
                 throw new NotSupportedException(NetTranslationsHelper._TX("Ten rodzaj obiektu nie jest wspierany.") + " (" + entityType.Name + ")");
 
             return await loader(key);
+        }
+
+        /// <summary>Without a registered loader: the Get(key) of the current unit's repository whose interface reads the entity type.</summary>
+        private static Func<object, Task<object>> RepositoryLoader(Type entityType)
+        {
+            var get = entityType.Assembly.GetTypes()
+                .Where(x => x.IsInterface && typeof(Allaren.Data.Repositories.IRepository).IsAssignableFrom(x))
+                .Select(x => x.GetMethod("Get", new[] { typeof(object) }))
+                .FirstOrDefault(x => x != null && x.ReturnType == typeof(Task<>).MakeGenericType(entityType));
+            if (get == null)
+                return null;
+
+            return async key =>
+            {
+                var repository = typeof(VendoUnitOfWork).GetMethod(nameof(VendoUnitOfWork.GetRepository)).MakeGenericMethod(get.DeclaringType).Invoke(VendoUnitOfWork.Instance, null);
+                var task = (Task)get.Invoke(repository, new[] { key });
+                await task;
+                return task.GetType().GetProperty(nameof(Task<object>.Result)).GetValue(task);
+            };
         }
 
         private static Type GetViewModelType(Type entityType)

@@ -537,6 +537,108 @@ CREATE TABLE IF NOT EXISTS tb_phone_number (
     notes TEXT
 );
 
+-- ProductInspectionCard, ProductInspectionCardTable
+CREATE TABLE IF NOT EXISTS tb_product_inspection_card (
+    id INTEGER PRIMARY KEY,
+    number TEXT,
+    code TEXT,
+    name TEXT,
+    order_id INTEGER,
+    order_number TEXT,
+    quantity NUMERIC,
+    quantity_received NUMERIC,
+    start DATETIME,
+    end_date DATETIME,
+    standard_mh NUMERIC,
+    standard_mh_done NUMERIC,
+    standard_wh NUMERIC,
+    standard_wh_done NUMERIC,
+    worker_id INTEGER,
+    technology_id INTEGER,
+    product_id INTEGER,
+    product_name TEXT,
+    warehouse_id INTEGER,
+    description TEXT,
+    creation_date DATETIME,
+    close_date DATETIME,
+    is_closed INTEGER NOT NULL DEFAULT 0,
+    production_start DATETIME,
+    production_end DATETIME
+);
+
+-- PICOperation, PICOperationTable
+CREATE TABLE IF NOT EXISTS tb_pic_operation (
+    id INTEGER PRIMARY KEY,
+    card_id INTEGER,
+    operation_id INTEGER,
+    tech_seq_id INTEGER,
+    lp INTEGER,
+    name TEXT,
+    description TEXT,
+    order_id INTEGER,
+    order_number TEXT,
+    unit_id INTEGER,
+    default_workstation_id INTEGER,
+    personel_count INTEGER,
+    tpz NUMERIC,
+    tj NUMERIC,
+    efficiency NUMERIC,
+    percentage_of_deficiencies NUMERIC,
+    worker_engagement NUMERIC,
+    chunk_cost NUMERIC,
+    cooperation_cost NUMERIC,
+    work_cost NUMERIC,
+    quantity_co NUMERIC,
+    quantity_counter NUMERIC,
+    quantity_denominator NUMERIC,
+    operation_from_transfer_to_warehouse INTEGER,
+    register_qty_ok INTEGER,
+    register_qty_to_verify INTEGER,
+    register_qty_deficiencies_repairable INTEGER,
+    register_qty_deficiencies_non_repairable INTEGER,
+    register_start_stop INTEGER,
+    register_tpz INTEGER,
+    register_work_hours INTEGER,
+    register_workers INTEGER,
+    register_workstations INTEGER
+);
+
+-- PICSerialNumber, PICSerialNumberTable
+CREATE TABLE IF NOT EXISTS tb_pic_serial_number (
+    id INTEGER PRIMARY KEY,
+    card_id INTEGER,
+    article_id INTEGER,
+    product_code TEXT,
+    product_name TEXT,
+    serial_number TEXT,
+    expected_qty NUMERIC
+);
+
+-- PICMaterialMove, PICMaterialMoveTable
+CREATE TABLE IF NOT EXISTS tb_pic_material_move (
+    id INTEGER PRIMARY KEY,
+    card_id INTEGER,
+    type INTEGER NOT NULL DEFAULT 0,
+    seq INTEGER,
+    component_code TEXT,
+    component_name TEXT,
+    warehouse_code TEXT,
+    qty_planned NUMERIC,
+    qty_ordered NUMERIC,
+    qty_issued NUMERIC,
+    qty_from_execution NUMERIC,
+    description TEXT
+);
+
+-- PICDisposition, PICDispositionTable
+CREATE TABLE IF NOT EXISTS tb_pic_disposition (
+    id INTEGER PRIMARY KEY,
+    card_id INTEGER,
+    number TEXT,
+    date DATETIME,
+    description TEXT
+);
+
 -- Setting, CentralSetting, SettingTable, CentralSettingTable
 CREATE TABLE IF NOT EXISTS tb_setting (
     key TEXT PRIMARY KEY,
@@ -550,6 +652,84 @@ CREATE TABLE IF NOT EXISTS tb_status (
     kind_id INTEGER NOT NULL DEFAULT 0,
     lp INTEGER NOT NULL DEFAULT 0,
     name TEXT
+);
+
+-- Technology, TechnologyTable
+CREATE TABLE IF NOT EXISTS tb_technology (
+    id INTEGER PRIMARY KEY,
+    code TEXT,
+    name TEXT,
+    technology_group_id INTEGER,
+    active INTEGER,
+    accepted INTEGER,
+    is_default INTEGER,
+    product_id INTEGER,
+    warehouse_id INTEGER,
+    conversion_counter NUMERIC,
+    conversion_counter_denominator NUMERIC,
+    optimum_batch_size NUMERIC,
+    description TEXT
+);
+
+-- TechnologyOperation, TechnologyOperationTable
+CREATE TABLE IF NOT EXISTS tb_technology_operation (
+    id INTEGER PRIMARY KEY,
+    technologia_id INTEGER NOT NULL DEFAULT 0,
+    technology_operation_id INTEGER,
+    tech_sequence_id INTEGER,
+    lp INTEGER,
+    nazwa TEXT,
+    description TEXT,
+    typ_operacji INTEGER,
+    unit_id INTEGER,
+    domyslne_stanowisko_id INTEGER,
+    domyslny_kooperant_id INTEGER,
+    ilosc_osob INTEGER,
+    tpz NUMERIC,
+    czas_produkcji NUMERIC,
+    czas_realizacji_kooperacji NUMERIC,
+    wydajnosc NUMERIC,
+    procent_brakow NUMERIC,
+    zaangazowanie_pracownikow NUMERIC,
+    koszt_akordu NUMERIC,
+    koszt_kooperacji NUMERIC,
+    koszt_pracy NUMERIC,
+    koszt_stanowiska NUMERIC,
+    usluga_pod_zw_id INTEGER,
+    usluga_pod_zw_ilosc_licznik NUMERIC,
+    usluga_pod_zw_ilosc_mianownik NUMERIC,
+    usluga_pod_zw_ilosc_wspolczynnik NUMERIC,
+    operacja_z_przeniesieniem_na_magazyn INTEGER,
+    kontrola_ilosci_dobrych INTEGER,
+    kontrola_ilosci_do_weryfikacji INTEGER,
+    kontrola_ilosci_brakow_naprawialnych INTEGER,
+    kontrola_ilosci_brakow_nienaprawialnych INTEGER,
+    rejestracja_ilosci_dobrych INTEGER,
+    rejestracja_ilosci_do_weryfikacji INTEGER,
+    rejestracja_ilosci_brakow_naprawialnych INTEGER,
+    rejestracja_ilosci_brakow_nienaprawialnych INTEGER,
+    rejestracja_pracownikow INTEGER,
+    rejestracja_rbh INTEGER,
+    rejestracja_stanowisk INTEGER,
+    rejestracja_start_stop INTEGER,
+    rejestracja_tpz INTEGER
+);
+
+-- TechnologyOperationMaterial, TechnologyOperationMaterialTable
+CREATE TABLE IF NOT EXISTS tb_technology_operation_material (
+    id INTEGER PRIMARY KEY,
+    technologia_id INTEGER NOT NULL DEFAULT 0,
+    operacja_id INTEGER,
+    typ INTEGER NOT NULL DEFAULT 0,
+    skladnik_id INTEGER,
+    magazyn_id INTEGER,
+    magazyn_pod_re_id INTEGER,
+    ilosc_licznik NUMERIC NOT NULL DEFAULT 0,
+    ilosc_mianownik NUMERIC NOT NULL DEFAULT 0,
+    ilosc_wspolczynnik NUMERIC NOT NULL DEFAULT 0,
+    ilosc_minimalna NUMERIC NOT NULL DEFAULT 0,
+    sposob_liczenia INTEGER,
+    opis TEXT
 );
 
 -- Unit, UnitTable

@@ -1,20 +1,27 @@
 using System;
+using ELMEVEX.Data.DB.Entity.Schema;
 
 namespace Allaren.Modules.Production.ProductInspectionCards.Data.Entities
 {
     /// <summary>
     /// A disposition of a product inspection card.
     /// </summary>
+    [Table("tb_pic_disposition", Schema = "main")]
     public class PICDisposition
     {
+        [Key, Column("id"), DatabaseGenerated(DatabaseGeneratedOption.None)]
         public int? Id { get; set; }
 
+        [Column("card_id")]
         public int? CardId { get; set; }
 
+        [Column("number")]
         public string Number { get; set; }
 
+        [Column("date")]
         public DateTime? Date { get; set; }
 
+        [Column("description")]
         public string Description { get; set; }
     }
 }

@@ -171,7 +171,7 @@ namespace Allaren.Modules.Production.Technologies.UI.ViewModels
         private Task ReinitializeItems()
         {
             var repo = VendoUnitOfWork.Instance.GetRepository<ITechnologyRepository>();
-            Items = new ReportSource<TechnologyListItem, TechnologyListItemVM>(x => repo.List((TechnologyFilter)Filter.Filter, x), x => new TechnologyListItemVM(x));
+            Items = new ReportSource<TechnologyListItem, TechnologyListItemVM>(x => repo.List((TechnologyFilter)Filter?.Filter, x), x => new TechnologyListItemVM(x));
 
             return Task.CompletedTask;
         }
