@@ -7,8 +7,11 @@ using Allaren;
 using Allaren.Data;
 using Allaren.Framework;
 using Allaren.Modules.Production.ProductInspectionCards.Data.Entities;
+using Allaren.Modules.Production.ProductInspectionCards.Data.Models;
+using Allaren.Modules.Production.ProductInspectionCards.Data.Repositories;
 using Allaren.Modules.Production.ProductInspectionCards.UI.ViewModels;
 using Allaren.Modules.Production.Technologies.Data.Entities;
+using Allaren.Modules.Production.Technologies.Data.Models;
 using Allaren.Modules.Production.Technologies.Data.Repositories;
 using Allaren.Modules.Production.Technologies.UI.ViewModels;
 using Allaren.UI.Windows;
@@ -18,6 +21,7 @@ using ELMEVEX.Data.DB.SQLite;
 using FenraNix.UI;
 using TalteZa;
 using TalteZa.Data;
+using TalteZa.Entities;
 using Vendo.API.DTO.Produkcja;
 using Xunit;
 
@@ -101,6 +105,76 @@ namespace TalteZa.Tests.Allaren
             technology.Operations.TryRefresh(true);
             Assert.Equal(new[] { "Gotowanie" }, Rows<TechnologyOperationListItemVM>(technology.Operations.Items, x => x.Name));
             Assert.Equal(UICommandStatus.UnavailableHidden, operations.CanMoveDown(technology.Operations));
+        }
+    
+        [Fact]
+        public async Task ProductInspectionCard_ShowsItsOperationsSerialNumbersMovesAndDispositions_AndSavesAnOperation()
+        {
+            var page = await OpenWindow<ProductInspectionCardsPageVM>("ProductInspectionCards");
+            Assert.Equal(new[] { "KKW/1/2024" }, Rows<ProductInspectionCardItemVM>(page.Items.Items, x => x.Number));
+
+            // the card as the list's Enter opens it: its item's model read by the repository, shown in ProductInspectionCardVM
+            var listItem = ((IList)page.Items.Items).Cast<ProductInspectionCardItemVM>().Single();
+            var card = await VendoAsyncClassFactory.CreateEntityVM<ProductInspectionCardVM, ProductInspectionCard>(await listItem.Model.GetModel());
+            Assert.Equal("KKW nr KKW/1/2024", card.ToString());
+            Assert.Equal(2, card.General1.Product);
+            Assert.Equal(new[] { "1 Mycie owoców KKW/1/2024", "2 Tłoczenie KKW/1/2024" }, Rows<PICOperationItemVM>(card.OperationsListVM.Items, x => x.Lp + " " + x.DisplayName + " " + x.CardNumber));
+            Assert.Equal(new[] { "SN-0001", "SN-0002" }, Rows<PICSerialNumberItemVM>(card.SerialNumbers.Items, x => x.SerialNumber));
+            Assert.Equal(new[] { "WODA-05" }, Rows<PICMaterialMoveItemVM>(card.Outgoings.Items, x => x.ComponentCode));
+            Assert.Empty(Rows<PICMaterialMoveItemVM>(card.Incomes.Items, x => x.ComponentCode));
+            Assert.Single(Rows<PICDispositionItemVM>(card.Dispositions.Items, x => x.Model.Number), "DM/1/2024");
+
+            // an operation of the card in its window, saved by PICOperationController.Save
+            var operationModel = await AllarenUnitOfWork.Instance.GetRepository<IPICOperationRepository>().Get(((PICOperationItemVM)((IList)card.OperationsListVM.Items)[1]).Id);
+            var operation = await VendoAsyncClassFactory.CreateEntityVM<ProductInspectionCardOperationVM, PICOperation>(operationModel);
+            operation.General.Basic.Nazwa = "Tłoczenie na zimno";
+            Assert.IsType<UIWindowCloseRequest>(await new PICOperationController { VM = operation }.Save());
+            Assert.Equal(new[] { "Mycie owoców", "Tłoczenie na zimno" }, AllarenUnitOfWork.Instance.GetRepository<IPICOperationRepository>().List(1).Select(x => x.Name));
+        }
+
+        [Fact]
+        public async Task TechnologyOfTheExample_HasItsCooperantsAndMaterialsOfEachKind_AndTheListFiltersAndSearches()
+        {
+            var cooperants = AllarenUnitOfWork.Instance.GetRepository<ITechnologyCooperantRepository>().GetList(1);
+            var materials = AllarenUnitOfWork.Instance.GetRepository<ITechnologyOperationMaterialRepository>();
+            var technologies = AllarenUnitOfWork.Instance.GetRepository<ITechnologyRepository>();
+            await technologies.Upsert(new Technology { Code = "TECH-OLD", Name = "Stara receptura", ProductId = 2, Active = false });
+
+            Assert.Equal(new[] { "Hurtownia Alfa Sp. z o.o.: Pasteryzacja" }, cooperants.Select(x => x.KooperantNazwa + ": " + x.OperacjaNazwa));
+            Assert.Equal(new[] { "Tłoczenie WODA-05 0.2 MAG" }, materials.GetList(MaterialowkaRodzaj.Rozchod, 1).Select(x => $"{x.OperationName} {x.ProductCode} {x.Quantity} {x.WarehouseCode}"));
+            Assert.Equal(new[] { "SOK-JAB-1" }, materials.GetList(MaterialowkaRodzaj.Przychod, 1).Select(x => x.ProductCode));
+            Assert.Empty(materials.GetList(MaterialowkaRodzaj.Narzedzie, 1));
+            Assert.Equal(new[] { "TECH-OLD", "TECH-SOK" }, technologies.List(null, null).Select(x => x.Code));
+            Assert.Equal(new[] { "TECH-SOK:SOK-JAB-1:MAG" }, technologies.List(new TechnologyFilter { ProductId = 2, Active = true }, null).Select(x => $"{x.Code}:{x.ProductCode}:{x.WarehouseCode}"));
+            Assert.Equal(new[] { "TECH-OLD" }, technologies.List(null, "receptura").Select(x => x.Code));
+        }
+
+        [Fact]
+        public async Task NewRecords_GetTemporaryNegativeIds_AndAnOperationGoesToTheEndOfItsTechnology()
+        {
+            var repository = AllarenUnitOfWork.Instance.GetRepository<ITechnologyOperationRepository>();
+            var operation = new TechnologyOperation { TechnologiaID = 1, Nazwa = "Rozlew", TypOperacji = KKWNodType.Normal };
+
+            await repository.Upsert(operation);
+
+            Assert.True(operation.Id < 0 && !operation.IsInVendo());
+            Assert.Equal(4, operation.Lp);
+            Assert.Equal(new[] { "Mycie owoców", "Tłoczenie", "Pasteryzacja", "Rozlew" }, repository.GetList(1).Select(x => x.Nazwa));
+            Assert.True(await repository.Delete(operation.Id.Value));
+            Assert.False(await repository.Delete(operation.Id.Value));
+        }
+
+        [Fact]
+        public async Task EnterOnAListRow_FindsTheRecordThroughItsRepository_WhenNoLoaderIsRegistered()
+        {
+            var show = typeof(global::Allaren.UI.EntityUI.VendoEntityUIManager).GetMethod("LoadAsync", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+
+            var technology = await (Task<object>)show.Invoke(null, new object[] { typeof(Technology), 1 });
+            var card = await (Task<object>)show.Invoke(null, new object[] { typeof(ProductInspectionCard), 1 });
+
+            Assert.Equal("TECH-SOK", ((Technology)technology).Code);
+            Assert.Equal("KKW/1/2024", ((ProductInspectionCard)card).Number);
+            await Assert.ThrowsAsync<NotSupportedException>(() => (Task<object>)show.Invoke(null, new object[] { typeof(TechnologyListItem), 1 }));
         }
     }
 }
