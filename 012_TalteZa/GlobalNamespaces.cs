@@ -300,3 +300,9 @@ namespace Zalledor.Common { }
 namespace Zalledor.UI { }
 // Allaren.Data.Settings: its AllarenSettingsManager is the other copy of TalteZa.Data.Settings.SettingsManager (AppExclusions.props).
 namespace Allaren.Data.Settings { }
+// CRM (issue 9): namespaces the CRM files import whose classes come in with the Warehouses module.
+namespace Allaren.Modules.Warehouses.UI.Controllers { }
+namespace Allaren.Modules.Warehouses.UI.ViewModels { }
+namespace Allaren.Modules.UserFields.UI.ViewModels { }
+// Documents/Orders/CashRegisters/Warehouses (issue 9): namespaces their files import whose classes come in with the CRM module.
+namespace Allaren.Modules.CRM.Clients.UI.ViewModels { }

@@ -279,3 +279,26 @@ global using ReportVM = TalteZa.Modules.Reports.ReportVM;
 global using AllarenUILookup = Allaren.UI.ViewModels.VendoUILookup;
 global using VendoPageVM = Allaren.UI.ViewModels.VendoPageVM;
 global using UIListEditorAttribute = Allaren.UI.Attributes.VendoUIListLookupAttribute;
+// CRM (issue 9): the repositories, models and helpers that the Allaren CRM files name stand in the TalteZa half.
+global using IClientRepository = TalteZa.Data.Repositories.IClientRepository;
+global using IClientPersonRepository = TalteZa.Data.Repositories.CRM.IClientPersonRepository;
+global using IEmailAddressRepository = TalteZa.Data.Repositories.IEmailAddressRepository;
+global using IEventRepository = TalteZa.Data.Repositories.IEventRepository;
+global using IEventEmployeeRepository = TalteZa.Data.Repositories.CRM.IEventEmployeeRepository;
+global using IUserFieldsDefinitionsRepository = TalteZa.Data.Repositories.UserFields.IUserFieldsDefinitionsRepository;
+global using IUserDictionariesRepository = TalteZa.Data.Repositories.UserFields.IUserDictionariesRepository;
+global using IMobilePrintTemplateRepository = TalteZa.Data.Repositories.MobilePrintTemplates.IMobilePrintTemplateRepository;
+global using IQuestionnaireRepository = TalteZa.Data.Repositories.CRM.IQuestionnaireRepository;
+global using ClientListCondition = TalteZa.Models.CRM.ClientListCondition;
+global using ICommunicationService = TalteZa.Device.ICommunicationService;
+global using CommunicationManager = TalteZa.Modules.CommunicationManager;
+global using CardManager = TalteZa.Modules.Documents.Logic.CardManager;
+global using EventHelper = TalteZa.Modules.CRM.Events.Logic.EventHelper;
+global using GpsHistoryListVM = TalteZa.Modules.Gps.ViewModels.GpsHistoryListVM;
+global using EventsGroupByColumn = TalteZa.Models.CRM.EventsGroupByColumn;
+global using UserFieldsEditMode = TalteZa.Modules.UserFields.UserFieldsEditMode;
+global using PhoneNumbersVM = TalteZa.Modules.CRM.PhoneNumbers.PhoneNumbersVM;
+// Documents/Orders/CashRegisters/Warehouses/ApplicationShortcuts (issue 9): the Allaren view models call the translation helpers by their bare names.
+global using static Allaren.NetTranslationsHelper;
+global using IArticlePriceRepository = TalteZa.Data.Repositories.IArticlePriceRepository;
+global using IArticleStateRepository = TalteZa.Data.Repositories.IArticleStateRepository;
