@@ -165,6 +165,20 @@ namespace TalteZa.Tests.Allaren
         }
 
         [Fact]
+        public async Task AnOperationEditedInItsDialog_IsSavedByApply_AndTheDialogStaysOpen()
+        {
+            var repository = AllarenUnitOfWork.Instance.GetRepository<ITechnologyOperationRepository>();
+            var operation = await VendoAsyncClassFactory.CreateEntityVM<TechnologyOperationVM, TechnologyOperation>(await repository.Get(2));
+
+            operation.General.Basic.Name = "Tłoczenie na zimno";
+            var result = await new TechnologyOperationController().Apply(operation);
+
+            Assert.Null(result);
+            Assert.Equal(1, operation.SavedVersion);
+            Assert.Equal("Tłoczenie na zimno", repository.GetList(1).Single(x => x.Lp == 2).Nazwa);
+        }
+
+        [Fact]
         public async Task EnterOnAListRow_FindsTheRecordThroughItsRepository_WhenNoLoaderIsRegistered()
         {
             var show = typeof(global::Allaren.UI.EntityUI.VendoEntityUIManager).GetMethod("LoadAsync", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
