@@ -11,9 +11,6 @@ namespace Allaren.UI.ViewModels
     {
         public virtual Task InitializeAsync() => Task.CompletedTask;
 
-        /// <summary>The translation of a text (<see cref="NetTranslationsHelper._TX(string)"/>).</summary>
-        protected static string _TX(string text) => NetTranslationsHelper._TX(text);
-
         /// <summary>Grows each time the view model's record is saved (a dialog closed after a save reports the record as changed).</summary>
         public int SavedVersion { get; private set; }
 
