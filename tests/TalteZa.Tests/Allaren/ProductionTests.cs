@@ -14,6 +14,7 @@ using Allaren.Modules.Production.Technologies.Data.Entities;
 using Allaren.Modules.Production.Technologies.Data.Models;
 using Allaren.Modules.Production.Technologies.Data.Repositories;
 using Allaren.Modules.Production.Technologies.UI.ViewModels;
+using Allaren.Modules.Production.Workstations.Data;
 using Allaren.UI.Windows;
 using Allaren.UI.Windows.Groups;
 using ELMEVEX.App.Windows;
@@ -133,7 +134,7 @@ namespace TalteZa.Tests.Allaren
         }
 
         [Fact]
-        public async Task TechnologyOfTheExample_HasItsCooperantsAndMaterialsOfEachKind_AndTheListFiltersAndSearches()
+        public async Task TechnologyOfTheExample_HasItsCooperantsWorkstationsAndMaterialsOfEachKind_AndTheListFiltersAndSearches()
         {
             var cooperants = AllarenUnitOfWork.Instance.GetRepository<ITechnologyCooperantRepository>().GetList(1);
             var materials = AllarenUnitOfWork.Instance.GetRepository<ITechnologyOperationMaterialRepository>();
@@ -141,6 +142,7 @@ namespace TalteZa.Tests.Allaren
             await technologies.Upsert(new Technology { Code = "TECH-OLD", Name = "Stara receptura", ProductId = 2, Active = false });
 
             Assert.Equal(new[] { "Hurtownia Alfa Sp. z o.o.: Pasteryzacja" }, cooperants.Select(x => x.KooperantNazwa + ": " + x.OperacjaNazwa));
+            Assert.Equal(new[] { "1 Mycie owoców MYJ-1", "2 Tłoczenie PRASA-1" }, AllarenUnitOfWork.Instance.GetRepository<IWorkstationRepository>().List(new WorkstationListArgs(1)).Select(x => $"{x.OperacjaLp} {x.OperacjaNazwa} {x.Code}"));
             Assert.Equal(new[] { "Tłoczenie WODA-05 0.2 MAG" }, materials.GetList(MaterialowkaRodzaj.Rozchod, 1).Select(x => $"{x.OperationName} {x.ProductCode} {x.Quantity} {x.WarehouseCode}"));
             Assert.Equal(new[] { "SOK-JAB-1" }, materials.GetList(MaterialowkaRodzaj.Przychod, 1).Select(x => x.ProductCode));
             Assert.Empty(materials.GetList(MaterialowkaRodzaj.Narzedzie, 1));

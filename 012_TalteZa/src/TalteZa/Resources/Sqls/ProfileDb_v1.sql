@@ -732,6 +732,19 @@ CREATE TABLE IF NOT EXISTS tb_technology_operation_material (
     opis TEXT
 );
 
+-- TechnologyWorkstation, TechnologyWorkstationTable
+CREATE TABLE IF NOT EXISTS tb_technology_workstation (
+    id INTEGER PRIMARY KEY,
+    stanowisko_id INTEGER,
+    technologia_id INTEGER,
+    operacja_id INTEGER,
+    code TEXT,
+    name TEXT,
+    efficiency NUMERIC,
+    tpz NUMERIC,
+    personel_count NUMERIC
+);
+
 -- Unit, UnitTable
 CREATE TABLE IF NOT EXISTS tb_unit (
     id INTEGER PRIMARY KEY,

@@ -12,7 +12,7 @@ INSERT INTO tb_mail (id, flag, from_address_name, to_address_name, topic, html_c
      '<p>W załączeniu przesyłam ofertę napojów na sezon letni.</p>');
 
 -- Production: a technology of the apple juice with its operations (typ_operacji 1 normal, 0 cooperation with the client
--- that performs it) and materials (typ 1 income, 2 outgoing), and a product inspection card (KKW) of the order ZLP/1/2024
+-- that performs it), workstations and materials (typ 1 income, 2 outgoing), and a product inspection card (KKW) of the order ZLP/1/2024
 -- with its operations, serial numbers, material moves (type 2 outgoing) and a disposition.
 INSERT INTO tb_technology (id, code, name, technology_group_id, active, accepted, is_default, product_id, warehouse_id,
     conversion_counter, conversion_counter_denominator, optimum_batch_size, description) VALUES
@@ -28,6 +28,10 @@ INSERT INTO tb_technology_operation_material (id, technologia_id, operacja_id, t
     ilosc_licznik, ilosc_mianownik, ilosc_wspolczynnik, ilosc_minimalna) VALUES
     (1, 1, 2, 2, 1, 1, 1, 5, 0.2, 0),
     (2, 1, 3, 1, 2, 1, 1, 1, 1, 0);
+
+INSERT INTO tb_technology_workstation (id, stanowisko_id, technologia_id, operacja_id, code, name, efficiency, tpz, personel_count) VALUES
+    (1, 11, 1, 2, 'PRASA-1', 'Prasa taśmowa', 150, 20, 2),
+    (2, 10, 1, 1, 'MYJ-1', 'Myjka owoców', 200, 10, 1);
 
 INSERT INTO tb_product_inspection_card (id, number, code, name, order_id, order_number, quantity, quantity_received,
     start, end_date, technology_id, product_id, product_name, warehouse_id, description, creation_date, is_closed) VALUES
