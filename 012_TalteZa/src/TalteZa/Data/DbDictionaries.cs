@@ -250,6 +250,10 @@ namespace TalteZa.Data
         // The forms the Allaren half calls (VendoDictionaries/AllarenDictionaries are this class; VendoDictionaryType has DbDictionaryType's values).
         public static IList<IDictionaryItem> GetDictionaryByType(Allaren.Data.VendoDictionaryType dataType, int? kind = null, DataFilter filters = null)
         {
+            // the production dictionaries come with the server's settings, which the settings model holds none of
+            if (dataType == Allaren.Data.VendoDictionaryType.TechnologyGroups || dataType == Allaren.Data.VendoDictionaryType.TechnologyOperations || dataType == Allaren.Data.VendoDictionaryType.TechnologySequence)
+                return new List<IDictionaryItem>();
+
             return GetDictionaryByType((DbDictionaryType)(int)dataType)
                 .Where(x => RecordMatchesAllFilters(x, filters) && (kind == null || Equals(x.GetType().GetProperty("KindId")?.GetValue(x), kind)))
                 .ToList();
