@@ -111,7 +111,7 @@ namespace TalteZa.Tests.Allaren
             Assert.Equal(new[] { "Gotowanie" }, Rows<TechnologyOperationListItemVM>(technology.Operations.Items, x => x.Name));
             Assert.Equal(UICommandStatus.UnavailableHidden, operations.CanMoveDown(technology.Operations));
         }
-    
+
         [Fact]
         public async Task ProductInspectionCard_ShowsItsOperationsSerialNumbersMovesAndDispositions_AndSavesAnOperation()
         {
