@@ -7,5 +7,7 @@ namespace TalteZa.Entities
         bool CreateCaseWithCreatingEvent { get; }
         int? DefautCaseKind { get; }
         bool EditOnlyByOwnerAndCreator { get; }
+        /// <summary>Whether the kind is a kind of cases (as <see cref="Event.IsCase"/>: the kinds of cases are numbered from 10000).</summary>
+        bool IsCase => Id >= 10000;
     }
 }

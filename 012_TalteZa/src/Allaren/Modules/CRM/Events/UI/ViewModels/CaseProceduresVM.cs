@@ -42,7 +42,7 @@ public sealed class CaseProceduresVM : ListVM
 
     #region Constructor
 
-    public CaseProceduresVM(bool commisioned, DateTimeInterval? interval) : base(false)
+    public CaseProceduresVM(bool commisioned = false, DateTimeInterval? interval = null) : base(false)
     {
         Items = new ReportSource<CaseProcedureModel, CaseProcedureItemVM>(_ => AllarenUnitOfWork.Instance.GetRepository<IEventRepository>().GetCaseProcedureList(), x => new CaseProcedureItemVM(x), 100);
 

@@ -20,8 +20,8 @@ namespace Allaren.Modules.CRM.Events.UI.ViewModels
         [DisplayName("Nazwa")]
         public override string DisplayName => Topic;
 
-        public UIColor PrimaryColor => EventHelper.GetUIColor(Model.RealizationState, UIStyleManager.PrimaryTextColor);
-        public UIColor SecondaryColor => EventHelper.GetUIColor(Model.RealizationState, UIStyleManager.SecondaryTextColor);
+        public UIColor PrimaryColor => EventHelper.GetStyleColor(Model.RealizationState, UIStyleManager.PrimaryTextColor);
+        public UIColor SecondaryColor => EventHelper.GetStyleColor(Model.RealizationState, UIStyleManager.SecondaryTextColor);
 
         [UIListColumn(24, Alignment = UIAlignment.Center)]
         [UILayout(0, 0, RowSpan = 2, ColumnSizeMode = SizeMode.Auto, ColumnSize = 50, Alignment = UILayoutAlignment.Center)]
