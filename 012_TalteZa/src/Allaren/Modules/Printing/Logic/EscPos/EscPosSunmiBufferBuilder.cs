@@ -6,6 +6,7 @@ using Allaren.Modules.Printing.Data.Entities;
 namespace Allaren.Modules.Printing.Logic.EscPos
 {
     using BarcodeTypes = BARCODE_SYSTEM;
+    using Command = TalteZa.Printing.EscPos.Command;
 
 
     using System.Linq;

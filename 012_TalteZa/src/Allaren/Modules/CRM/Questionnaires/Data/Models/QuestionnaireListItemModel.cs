@@ -18,7 +18,7 @@ namespace Allaren.Modules.CRM.Questionnaires.Data.Models
         public async Task<Questionnaire> GetModel()
         {
             if (_model == null)
-                _model = await AllarenUnitOfWork.Instance.GetRepository<IQuestionnaireRepository>().Get(Id);
+                _model = AllarenUnitOfWork.Instance.GetRepository<IQuestionnaireRepository>().Get(Id);
 
             return _model;
         }
