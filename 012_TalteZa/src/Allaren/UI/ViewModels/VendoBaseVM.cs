@@ -11,10 +11,16 @@ namespace Allaren.UI.ViewModels
     {
         public virtual Task InitializeAsync() => Task.CompletedTask;
 
+        /// <summary>The translation of a text (<see cref="NetTranslationsHelper._TX(string)"/>).</summary>
+        protected static string _TX(string text) => NetTranslationsHelper._TX(text);
+
         /// <summary>Grows each time the view model's record is saved (a dialog closed after a save reports the record as changed).</summary>
         public int SavedVersion { get; private set; }
 
         public void UpdateSavedVersion() => SavedVersion++;
+
+        /// <summary>Whether the record of the view model can be printed (the record cards set it).</summary>
+        public bool SupportsPrinting { get; protected set; }
 
         /// <summary>Adds the view model's validation errors and warnings to <paramref name="stateBuilder"/> (none by default).</summary>
         public virtual void Validate(DataStateBuilder stateBuilder)
