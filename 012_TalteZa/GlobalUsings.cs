@@ -302,3 +302,6 @@ global using PhoneNumbersVM = TalteZa.Modules.CRM.PhoneNumbers.PhoneNumbersVM;
 global using static Allaren.NetTranslationsHelper;
 global using IArticlePriceRepository = TalteZa.Data.Repositories.IArticlePriceRepository;
 global using IArticleStateRepository = TalteZa.Data.Repositories.IArticleStateRepository;
+global using MapManager = TalteZa.Modules.Media.Logic.MapManager;
+global using LocationModel = TalteZa.Device.LocationModel;
+global using AppPlatformType = TalteZa.VendoAppPlatformTypes;

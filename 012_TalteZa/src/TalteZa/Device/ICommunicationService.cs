@@ -12,6 +12,11 @@ namespace TalteZa.Device
         void PhoneCall(string number);
 
         /// <summary>
+        /// Whether the service places phone calls (<see cref="PhoneCall"/>).
+        /// </summary>
+        bool SupportsPhoneCalls() => true;
+
+        /// <summary>
         /// Allows you to send an SMS message.
         /// </summary>
         /// <param name="number">Phone number to send the message to.</param>

@@ -73,7 +73,7 @@ namespace Allaren.Modules.CRM.Clients.UI.Controllers
         {
             var service = await VendoAppPlatform.Current.GetGeolocationService();
             var address = vm.GetAddressData();
-            await service.OpenMap(address);
+            service.OpenMap(address);
         }
 
         public IUICommandStatus CanNavigate(ClientGeneralVM vm)
