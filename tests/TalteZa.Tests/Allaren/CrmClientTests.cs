@@ -8,7 +8,6 @@ using Allaren.Modules.CRM.ClientPeople.UI.Controllers;
 using Allaren.Modules.CRM.ClientPeople.UI.ViewModels;
 using Allaren.Modules.CRM.Clients.UI.ViewModels;
 using ELMEVEX.Data.DB.SQLite;
-using ELMEVEX.UI;
 using TalteZa.Data;
 using TalteZa.Entities;
 using TalteZa.Tests.XamForms;
@@ -34,7 +33,7 @@ namespace TalteZa.Tests.Allaren
             try { Directory.Delete(m_dir, true); } catch (IOException) { }
         }
 
-        // The app's Forms application with a page: the controllers tell "saved" in an alert on it.
+        // The app's Forms application with a page, as the controllers show their messages on it.
         private static T OnUi<T>(Func<Task<T>> job) => XamFormsTestHost.Current.Run(async () =>
         {
             _ = new Xamarin.Forms.Application { MainPage = new Xamarin.Forms.ContentPage() };
@@ -61,14 +60,14 @@ namespace TalteZa.Tests.Allaren
         [Fact]
         public void Client_person_added_through_its_card_is_saved_and_listed_with_the_client()
         {
-            OnUi(async () =>
+            var result = OnUi(async () =>
             {
                 var vm = await VendoAsyncClassFactory.CreateEntityVM<ClientPersonVM, ClientPerson>(
                     new ClientPerson { DefaultClientId = 2, Forename = "Anna", Surname = "Nowak", EmailAddress = "anna@beta.example.pl", PhoneNumber = "604 777 888" });
-                ((IDynamicController)new ClientPersonController()).OnAccept(vm);
-                return true;
+                return await new ClientPersonController().Ok(vm);
             });
 
+            Assert.IsType<FenraNix.UI.UIWindowCloseRequest>(result);
             var people = UnitOfWork.Instance.ClientPersonRepository.GetClientPersonList(2, null);
             var anna = people.Single(x => x.Surname == "Nowak");
             Assert.Equal("anna@beta.example.pl", anna.EmailAddress);

@@ -41,8 +41,15 @@ namespace Allaren.UI.Controllers
             var upsert = typeof(TEntity).Assembly.GetTypes()
                 .Where(x => x.IsInterface && typeof(IRepository).IsAssignableFrom(x))
                 .Select(x => x.GetMethod("Upsert", new[] { typeof(TEntity) }))
-                .FirstOrDefault(x => x != null && typeof(Task).IsAssignableFrom(x.ReturnType))
-                ?? throw new NotSupportedException($"No repository writes {typeof(TEntity).Name}.");
+                .FirstOrDefault(x => x != null && typeof(Task).IsAssignableFrom(x.ReturnType));
+            if (upsert == null)
+            {
+                // the entities of the TalteZa half: their repository (TalteZa.Data.UnitOfWork) writes them, marked as changed by the user
+                (model as ILogicEntity)?.SetUserChanged(true);
+                TalteZa.Data.UnitOfWork.Instance.GetRepositoryByEntity<TEntity>().Upsert(model);
+                vm.UpdateSavedVersion();
+                return;
+            }
             var repository = typeof(VendoUnitOfWork).GetMethod(nameof(VendoUnitOfWork.GetRepository)).MakeGenericMethod(upsert.DeclaringType).Invoke(VendoUnitOfWork.Instance, null);
 
             await (Task)upsert.Invoke(repository, new object[] { model });

@@ -63,7 +63,7 @@ namespace Allaren.Modules.CRM.ClientPeople.UI.Controllers
         [UICommand(UICommandSection.None, UIKey.None, 33)]
         public async Task ShowPhoneNumbers(ClientPersonVM vm)
         {
-            Save(vm);
+            await Save(vm);
             await VendoUIManager.ShowDialogAsync(new PhoneNumbersVM(TypDanychRekordu.CzlowiekKlienta, () => vm.Model.Id.Value));
             vm.RefreshModel();
         }
@@ -71,7 +71,7 @@ namespace Allaren.Modules.CRM.ClientPeople.UI.Controllers
         [UICommand(UICommandSection.None, UIKey.None, 41)]
         public async Task ShowEmailAddresses(ClientPersonVM vm)
         {
-            Save(vm);
+            await Save(vm);
             await VendoUIManager.ShowDialogAsync(new EmailAddressesVM(TypDanychRekordu.CzlowiekKlienta, () => vm.Model.Id.Value));
             vm.RefreshModel();
         }
