@@ -7,6 +7,9 @@ using Allaren.Framework;
 using Allaren.Modules.CRM.ClientPeople.UI.Controllers;
 using Allaren.Modules.CRM.ClientPeople.UI.ViewModels;
 using Allaren.Modules.CRM.Clients.UI.ViewModels;
+using Allaren.Modules.CRM.EmailAddresses.UI.Controllers;
+using Allaren.Modules.CRM.EmailAddresses.UI.ViewModels;
+using Allaren.API.DTO;
 using ELMEVEX.Data.DB.SQLite;
 using TalteZa.Data;
 using TalteZa.Entities;
@@ -73,6 +76,21 @@ namespace TalteZa.Tests.Allaren
             Assert.Equal("anna@beta.example.pl", anna.EmailAddress);
             Assert.Equal("604 777 888", new ClientPersonListItemVM(anna).PhoneNumber);
             Assert.Equal(new[] { "Nowak", "Wójcik" }, people.Select(x => x.Surname).OrderBy(x => x));
+        }
+    
+        [Fact]
+        public void Email_address_added_through_its_card_is_listed_with_the_client()
+        {
+            var listed = OnUi(async () =>
+            {
+                var vm = await VendoAsyncClassFactory.CreateEntityVM<EmailAddressVM, EmailAddress>(
+                    new EmailAddress { EConnectedObjectType = TypDanychRekordu.Klient, ConnectedObjectID = 2, Address = "zamowienia@beta.example.pl" });
+                await new EmailAddressController().Ok(vm);
+                var list = new EmailAddressesVM(TypDanychRekordu.Klient, () => 2);
+                return ((IEnumerable)list.Items).Cast<EmailAddressesItemVM>().Select(x => x.DisplayName).OrderBy(x => x).ToArray();
+            });
+
+            Assert.Equal(new[] { "sklep@beta.example.pl", "zamowienia@beta.example.pl" }, listed);
         }
     }
 }

@@ -30,7 +30,7 @@ namespace Allaren.Modules.CRM.Clients.UI.ViewModels
     /// Główny widok klienta
     /// </summary>
     [UIWindow(UIWindowType.Workspace)]
-    [UIController(typeof(ClientController))]
+    [UIController(typeof(Controllers.ClientController))]
     public class ClientVM : RecordVM<Client>
     {
         private ListVM _attachments;

@@ -11,7 +11,7 @@ using TalteZa.UI.ViewModels;
 
 namespace Allaren.Modules.CRM.EmailAddresses.UI.ViewModels
 {
-    [UIController(typeof(EmailAddressController))]
+    [UIController(typeof(Controllers.EmailAddressController))]
     public class EmailAddressVM : LogicEntityVM<EmailAddress>
     {
         [UILayout(0)]
