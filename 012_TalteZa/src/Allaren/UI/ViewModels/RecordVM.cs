@@ -35,5 +35,16 @@ namespace Allaren.UI.ViewModels
 
         /// <summary>Whether saving the record writes its model (false: the record's pages saved it themselves).</summary>
         protected virtual Task<bool> ShouldUpsertModel() => Task.FromResult(true);
+
+        /// <summary>Writes the record (when <see cref="ShouldUpsertModel"/>) through its repository, marked as changed by the user.</summary>
+        public async Task SaveCore()
+        {
+            if (await ShouldUpsertModel())
+            {
+                (Model as ILogicEntity)?.SetUserChanged(true);
+                await Task.Run(() => TalteZa.Data.UnitOfWork.Instance.GetRepositoryByEntity<T>().Upsert(Model));
+            }
+            UpdateSavedVersion();
+        }
     }
 }

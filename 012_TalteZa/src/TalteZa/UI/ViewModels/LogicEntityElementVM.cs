@@ -12,6 +12,9 @@ namespace TalteZa.UI.ViewModels
 
         internal bool IsRecordBlocked => (Parent as LogicEntityElementVM<T>)?.IsRecordBlocked ?? (Parent as LogicEntityVM<T>)?.IsRecordBlocked ?? false;
 
+        /// <summary>Shows the model's values again (as <see cref="LogicEntityVM{T}.RefreshView"/>).</summary>
+        public void RefreshView() => CallPropertyChanged("");
+
         /// <summary>The model, given by the view model that creates this one (VendoAsyncClassFactory); without it, the parent's model.</summary>
         public virtual System.Threading.Tasks.Task SetInitializationParameters(System.Func<T> modelProvider)
         {

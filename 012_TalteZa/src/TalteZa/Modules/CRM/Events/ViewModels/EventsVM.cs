@@ -41,10 +41,13 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
 			} 
 		}
 
-        internal Func<int?> ClientIdProvider { get; }
-		internal Func<int?> OrderIdProvider { get; }
+        internal Func<int?> ClientIdProvider { get; private set; }
+		internal Func<int?> OrderIdProvider { get; private set; }
 		internal bool IsCalendarView { get; private set; }
-		public bool IsCommissioned { get; }
+		public bool IsCommissioned { get; private set; }
+
+		/// <summary>The view model the list is shown in (the Allaren half's pages give it).</summary>
+		public object Context { get; private set; }
 
         public EventsVM(Func<int?> clientIdProvider = null, Func<int?> orderIdProvider = null, bool isCalendarView = true, bool isCommisioned = false) : base(true)
 		{
@@ -52,7 +55,27 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
 			OrderIdProvider = orderIdProvider;
 			IsCalendarView = isCalendarView;
 			IsCommissioned = isCommisioned;
+			Initialize();
+		}
 
+		/// <summary>For VendoAsyncClassFactory: the list is set up by <see cref="SetInitializationParameters"/>.</summary>
+		private EventsVM() : base(true)
+		{
+		}
+
+		public System.Threading.Tasks.Task SetInitializationParameters(object context, Func<int?> clientIdProvider, Func<int?> orderIdProvider, bool isCalendarView, bool isCommisioned)
+		{
+			Context = context;
+			ClientIdProvider = clientIdProvider;
+			OrderIdProvider = orderIdProvider;
+			IsCalendarView = isCalendarView;
+			IsCommissioned = isCommisioned;
+			Initialize();
+			return System.Threading.Tasks.Task.CompletedTask;
+		}
+
+		private void Initialize()
+		{
 			var clientId = ClientIdProvider?.Invoke();
 			OrderIdProvider?.Invoke();
             if (clientId == null)

@@ -537,7 +537,7 @@ namespace Allaren.Modules.CRM.Clients.UI.ViewModels
                     new UserFieldsOptions
                     {
                         CanWrite = () => false,
-                        CustomFieldDefinitions = async () => (await VendoUnitOfWork.Instance.GetRepository<IUserFieldsDefinitionsRepository>()
+                        CustomFieldDefinitions = () => (VendoUnitOfWork.Instance.GetRepository<IUserFieldsDefinitionsRepository>()
                             .List(TypDanychRekordu.ZgodaRodo), null)
                     });
                 SetChild(RodoAggrement);

@@ -93,7 +93,7 @@ namespace Allaren.Modules.CRM.Clients.UI.ViewModels
                      <ClientVM>(this, VendoDictionaries.GetDocumentKinds(PredefinedFilters.Documents.ListSelect).Select(a => a.EdocumentKind).ToArray(), () => Model.Id, default, default));
 
             Events = await VendoAsyncClassFactory.Create<EventsVM>(x =>
-                     x.SetInitializationParameters(this, () => Model.Id, default, true, false, default));
+                     x.SetInitializationParameters(this, () => Model.Id, default, true, false));
         }
 
         public override string ToString() => Model.Code;
