@@ -318,3 +318,4 @@ global using IOrderPositionRepository = TalteZa.Data.Repositories.Orders.IOrderP
 global using ShortcutsHelper = TalteZa.Modules.ApplicationShortcuts.ShortcutsHelper;
 global using DocumentsModelMapper = TalteZa.Data.Integration.VendoMapper;
 global using PriceHelper = TalteZa.Modules.Documents.Logic.PriceHelper;
+global using IArticleRepository = TalteZa.Data.Repositories.IArticleRepository;

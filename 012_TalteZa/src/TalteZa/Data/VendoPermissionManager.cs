@@ -9,6 +9,7 @@ namespace TalteZa.Data
     public static class VendoPermissionManager
     {
         public static bool CanAccessClientsModule => HasPermission(UprawnienieTyp.KATALOG_KH);
+        public static bool CanAccessOtherClientsDocuments => HasPermission(UprawnienieTyp.KlienciDostepDoNieswoichKlientowDokumenty) || HasPermission(UprawnienieTyp.KlienciDostepDoNieswoichKlientowNieograniczonyDostep);
         public static bool CanAccessArticlesModule => HasPermission(UprawnienieTyp.KATALOG_TOWARÓW);
         public static bool CanAccessEventsModule => HasPermission(UprawnienieTyp.DOSTĘP_DO_ZDARZEŃ) && SettingsManager.Current.SupportedEvents.Any(x => HasPermission(UprawnienieTyp.SZCZEGÓŁY_ZDARZEŃ, x));
         public static bool CanAccessDocumentsModule => SettingsManager.Current.SupportedDocuments?.Any(x => HasPermission(UprawnienieTyp.PODGLĄD_DOKUMENTÓW, (int)x)) ?? false;

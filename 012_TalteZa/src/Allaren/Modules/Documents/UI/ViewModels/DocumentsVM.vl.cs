@@ -120,16 +120,16 @@ namespace Allaren.Modules.Documents.UI.ViewModels
         {
             if (IsSalesDocumentsList)
             {
-                Items = new ReportSource<DocumentListItemModel, SalesDocumentListItemVM>(
+                Items = new ReportSource<DocumentListItemModel, TalteZa.Modules.Documents.ViewModels.SalesDocumentsItemVM>(
                     (x, selectedProperties) => Task.FromResult(this.GetListItems(x, selectedProperties)),
-                    (model) => new SalesDocumentListItemVM(model));
+                    (model) => new TalteZa.Modules.Documents.ViewModels.SalesDocumentsItemVM(model));
             }
             else
             {
 
-                Items = new ReportSource<DocumentListItemModel, DocumentListItemVM>(
+                Items = new ReportSource<DocumentListItemModel, TalteZa.Modules.Documents.ViewModels.DocumentsItemVM>(
                     (x, selectedProperties) => Task.FromResult(this.GetListItems(x, selectedProperties)),
-                    (model) => new DocumentListItemVM(model));
+                    (model) => new TalteZa.Modules.Documents.ViewModels.DocumentsItemVM(model));
 
             }
 
@@ -160,7 +160,7 @@ namespace Allaren.Modules.Documents.UI.ViewModels
         public override String ToString()
         {
             return Kinds?.Length == 1
-                ? Logic.DocumentHelper.GetKindShortName(this.Kinds.First()) ?? NetTranslationsHelper._TX("Dokumenty")
+                ? DocumentHelper.GetKindName(this.Kinds.First()) ?? NetTranslationsHelper._TX("Dokumenty")
                 : NetTranslationsHelper._TX("Dokumenty");
         }
 
@@ -211,7 +211,7 @@ namespace Allaren.Modules.Documents.UI.ViewModels
             [DisplayName("Okres od")]
             public DateTimeRange DateRange
             {
-                get => this.Model.DateRange;
+                get => this.Model.DateRange.GetValueOrDefault();
                 set => this.SetValue(() => this.Model.DateRange, x => this.Model.DateRange = x, value);
             }
 

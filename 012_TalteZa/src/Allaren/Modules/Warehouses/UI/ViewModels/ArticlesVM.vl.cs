@@ -65,20 +65,20 @@ namespace Allaren.Modules.Warehouses.UI.ViewModels
             if (_document != null || _clientId != null)
             {
                 this.Items = _destinationWarehouseId == null ? new ReportSource<ArticleListItemModel, ArticleListItemWithPricesVM>(
-                                                                        GetDocumentArticleList,
+                                                                        (x, s) => Task.FromResult(GetDocumentArticleList(x, s)),
                                                                         x => new ArticleListItemWithPricesVM(x)) :
 
                                                                 new ReportSource<ArticleListItemModel, ArticleListItemWithPricesTwoWarehousesVM>(
-                                                                        GetDocumentArticleList,
+                                                                        (x, s) => Task.FromResult(GetDocumentArticleList(x, s)),
                                                                         x => new ArticleListItemWithPricesTwoWarehousesVM(x));
             }
             else
             {
-                if (_warehouseId == null && Allaren.Data.Settings.VendoSettingsManager.Current.ArticlesListMagazineState == Allaren.Data.Settings.SettingControlUrlState.OpenMain)
-                    _warehouseId = Allaren.Data.Settings.VendoSettingsManager.Current.WarehouseId;
+                if (_warehouseId == null && VendoSettingsManager.Current.ArticlesListMagazineState == TalteZa.Data.Settings.TalteZaArticlesListMagazineState.DefaultTraderMagazine)
+                    _warehouseId = VendoSettingsManager.Current.WarehouseId;
 
                 Items = new ReportSource<ArticleListItemModel, ArticleListItemVM>(
-                             (x, selectedProperties) => VendoUnitOfWork.Instance.GetRepository<IArticleRepository>().GetList(new ArticlesListArgs(null, null, _warehouseId, null, x, ((FilterVM)Filter).Model, selectedProperties)),
+                             (x, selectedProperties) => Task.FromResult(VendoUnitOfWork.Instance.GetRepository<IArticleRepository>().GetList(new ArticlesListArgs(null, null, _warehouseId, null, x, ((FilterVM)Filter).Model, selectedProperties))),
                             x => new ArticleListItemVM(x));
             }
 
@@ -87,7 +87,7 @@ namespace Allaren.Modules.Warehouses.UI.ViewModels
             EnterAction = async () =>
             {
                 // ReSharper disable once AccessToDisposedClosure
-                await VendoEntityUIManager.ShowAsync<Allaren.Modules.Warehouses.Data.Entities.Article>(FocusedItemKey);
+                await VendoEntityUIManager.ShowAsync<TalteZa.Entities.Article>(FocusedItemKey);
                 TryRefresh(true);
             };
         }
@@ -104,7 +104,7 @@ namespace Allaren.Modules.Warehouses.UI.ViewModels
 
         private System.Collections.Generic.IList<TalteZa.Models.Articles.ArticleListItemModel> GetDocumentArticleList(string x, string[] selectedProperties)
         {
-            return Allaren.Data.VendoUnitOfWork.Instance.GetRepository<Allaren.Modules.Warehouses.Data.Repositories.IArticleRepository>().GetList(new Allaren.Modules.Warehouses.Data.Repositories.ArticlesListArgs(_document, _clientId, _warehouseId, _destinationWarehouseId, x, ((FilterVM)this.Filter).Model, selectedProperties));
+            return VendoUnitOfWork.Instance.GetRepository<IArticleRepository>().GetList(new ArticlesListArgs(_document, _clientId, _warehouseId, _destinationWarehouseId, x, ((FilterVM)this.Filter).Model, selectedProperties));
         }
 
         private class FilterVM : Allaren.UI.ViewModels.FilterVM<Allaren.Modules.Warehouses.Data.Models.ArticleListFilter>
