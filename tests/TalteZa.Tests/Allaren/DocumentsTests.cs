@@ -5,6 +5,7 @@ using System.Linq;
 using Allaren.Framework;
 using Allaren.Modules.Documents.UI.ViewModels;
 using TalteZa.Data;
+using TalteZa.Entities;
 using TalteZa.Models.Documents;
 using TalteZa.Modules.Documents.Logic;
 using TalteZa.Tests.XamForms;
@@ -13,8 +14,8 @@ using Xunit;
 
 namespace TalteZa.Tests.Allaren
 {
-    // Documents (Allaren half) on the example profile: the document card built the way the entity UI manager builds it, and its
-    // positions page over the document's positions; then the rule the page rests on (which rows a card shows, how it numbers them).
+    // Documents (Allaren half) on the example profile: a documents list of one kind, the document card built the way the entity UI
+    // manager builds it, and its positions page over the document's positions; then the rule the page rests on (which rows a card shows, how it numbers them).
     [Collection(nameof(XamFormsTestHost))]
     public class DocumentsTests : IDisposable
     {
@@ -35,6 +36,20 @@ namespace TalteZa.Tests.Allaren
 
             Assert.Equal("FV/1/MOB/2024", number);
             Assert.Equal(new[] { "Sok jabłkowy 1 l: 240.00 PLN", "Woda mineralna 0,5 l: 60.00 PLN" }, positions);
+        }
+
+        [Fact]
+        public void DocumentsList_OfAKind_ListsTheDocumentsOfThatKind()
+        {
+            string[] List(EDocumentKind kind) => XamFormsTestHost.Current.Run(async () =>
+            {
+                var list = await VendoAsyncClassFactory.Create<DocumentsVM>(x => x.SetInitializationParameters<object>(this, new[] { kind }));
+                await list.OnViewCreating();
+                return ((IEnumerable)list.Items).Cast<TalteZa.Modules.Documents.ViewModels.DocumentsItemVM>().Select(x => x.FullNumber).ToArray();
+            });
+
+            Assert.Equal(new[] { "FV/1/MOB/2024", "FV/2/MOB/2024" }, List(EDocumentKind.Invoice));
+            Assert.Equal(new[] { "ZO/1/MOB/2024" }, List(EDocumentKind.Order));
         }
 
         [Fact]

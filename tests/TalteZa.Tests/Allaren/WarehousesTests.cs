@@ -1,20 +1,49 @@
 using System;
 using System.Collections;
 using System.Linq;
+using Allaren.Framework;
 using Allaren.Modules.Warehouses.UI.ViewModels;
+using TalteZa.Entities;
 using TalteZa.Tests.XamForms;
 using Xunit;
 
 namespace TalteZa.Tests.Allaren
 {
-    // Warehouses (Allaren half) on the example profile: an article card's prices and stocks pages list the article's prices per
-    // price group and its stock per warehouse, through the TalteZa repositories the Allaren unit of work hands out.
+    // Warehouses (Allaren half) on the example profile: the articles page lists the articles (filtered by the list's filter), an
+    // article card's prices and stocks pages list the article's prices per price group and its stock per warehouse, through the
+    // TalteZa repositories the Allaren unit of work hands out; the article kinds a document's article list offers.
     [Collection(nameof(XamFormsTestHost))]
     public class WarehousesTests : IDisposable
     {
         private readonly AllarenExampleProfile m_profile = new AllarenExampleProfile();
 
         public void Dispose() => m_profile.Dispose();
+
+        [Fact]
+        public void ArticlesPage_ListsTheArticles_AndItsFilterNarrowsThem()
+        {
+            var (all, ofGroup) = XamFormsTestHost.Current.Run(async () =>
+            {
+                var page = await VendoAsyncClassFactory.Create<ArticlesPageVM>();
+                var all = ((IEnumerable)page.Articles.Items).Cast<ArticleListItemVM>().Select(x => x.Code).ToList();
+                ((global::Allaren.Modules.Warehouses.Data.Models.ArticleListFilter)page.Articles.Filter.Filter).Group1 = 1;
+                page.Articles.TryRefresh(true);
+                return (all, ((IEnumerable)page.Articles.Items).Cast<ArticleListItemVM>().Select(x => x.Code).ToList());
+            });
+
+            Assert.Equal(new[] { "CZEK-100", "DOSTAWA", "KAWA-1KG", "SOK-JAB-1", "WODA-05" }, all);
+            Assert.Equal(new[] { "KAWA-1KG", "WODA-05" }, ofGroup);
+        }
+
+        [Fact]
+        public void ArticleKinds_OfferedForADocument_AreTheKindsTheDocumentTakes()
+        {
+            var kinds = XamFormsTestHost.Current.Run(() => System.Threading.Tasks.Task.FromResult(
+                (new ArticleKindsLookup(null).Items.Select(x => x.ToString()).ToList(), new ArticleKindsLookup(EDocumentKind.InterWarehouseShift).Items.Select(x => x.ToString()).ToList())));
+
+            Assert.Equal(new[] { "Towar", "Usługa", "Koszt", "Czynność", "Bilet", "Rozmiarówka", "TK", "Zestaw" }, kinds.Item1);
+            Assert.Equal(new[] { "Towar" }, kinds.Item2);
+        }
 
         [Fact]
         public void ArticlePages_ListThePricesAndStocksOfTheArticle()
