@@ -14,7 +14,7 @@ using Xunit;
 
 namespace TalteZa.Tests.Allaren
 {
-    // Documents (Allaren half) on the example profile: a documents list of one kind, the document card built the way the entity UI
+    // Documents (Allaren half) on the example profile: the documents page with a tab per kind, a documents list of one kind, the document card built the way the entity UI
     // manager builds it, and its positions page over the document's positions; then the rule the page rests on (which rows a card shows, how it numbers them).
     [Collection(nameof(XamFormsTestHost))]
     public class DocumentsTests : IDisposable
@@ -36,6 +36,19 @@ namespace TalteZa.Tests.Allaren
 
             Assert.Equal("FV/1/MOB/2024", number);
             Assert.Equal(new[] { "Sok jabłkowy 1 l: 240.00 PLN", "Woda mineralna 0,5 l: 60.00 PLN" }, positions);
+        }
+
+        [Fact]
+        public void DocumentsPage_HasATabPerDocumentKind()
+        {
+            var tabs = XamFormsTestHost.Current.Run(async () =>
+            {
+                var page = await VendoAsyncClassFactory.Create<DocumentsPageVM>(x => x.SetInitializationParameters(EDocumentKindGroup.Sale));
+                return page.Tabs.Select(x => x.ToString()).ToArray();
+            });
+
+            // the example profile reads every kind of its dictionary; the drafts tab comes last
+            Assert.Equal(new[] { "Invoice", "Offer", "Receipt", "Order", "Draft" }, tabs);
         }
 
         [Fact]

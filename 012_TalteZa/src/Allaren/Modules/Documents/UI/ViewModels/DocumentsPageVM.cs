@@ -83,7 +83,7 @@ namespace Allaren.Modules.Documents.UI.ViewModels
                     throw new NotSupportedException();
 
                 if (_initializers.Count == 1)
-                    fullName = _initializers.First().Item1.GetKindShortName();
+                    fullName = DocumentHelper.GetKindName(_initializers.First().Item1);
 
                 return fullName;
             }
@@ -219,7 +219,7 @@ namespace Allaren.Modules.Documents.UI.ViewModels
                     dictionary.Add((documentKind.EdocumentKind, async (context) => await AllarenAsyncClassFactory.Create<DocumentsVM>(x => x.SetInitializationParameters(context, new[] { documentKind.EdocumentKind }))));
             }
             if (!AllarenAppPlatform.Current.IsWeb && AllarenSettingsManager.Current.Draft)
-                dictionary.Add((EDocumentKind.Draft, (context) => Task.FromResult<object>(new Modules.Documents.UI.ViewModels.Draft.DocumentsDraftVM())));
+                dictionary.Add((EDocumentKind.Draft, (context) => Task.FromResult<object>(new TalteZa.Modules.Documents.ViewModels.DocumentsDraftVM())));
 
             return dictionary;
         }
