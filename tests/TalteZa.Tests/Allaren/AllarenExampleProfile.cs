@@ -1,36 +1,21 @@
 using System;
-using System.IO;
-using Allaren.Data;
-using Allaren.Logic;
-using ELMEVEX.Data.DB.SQLite;
-using TalteZa;
-using TalteZa.Data;
 using TalteZa.Tests.App.Jobs;
 
 namespace TalteZa.Tests.Allaren
 {
-    /// <summary>The example profile as the app opens it (its database with the example data, the central database, the profile
-    /// logged in offline and the app platform), for the Allaren modules' jobs.</summary>
+    /// <summary>The example profile of the app jobs (<see cref="ExampleProfile"/>) on an app platform the Allaren view models can read
+    /// (VendoAppPlatform.Current): another test may have left a platform of its own.</summary>
     internal sealed class AllarenExampleProfile : IDisposable
     {
-        private readonly string m_dir = Path.Combine(Path.GetTempPath(), "talteza-allaren-" + Guid.NewGuid().ToString("N"));
+        private readonly ExampleProfile m_profile;
 
         public AllarenExampleProfile()
         {
-            Directory.CreateDirectory(m_dir);
-            if (!(VendoAppPlatformCore.Current is VendoAppPlatform)) // another test may have left a platform of its own
+            if (!(VendoAppPlatformCore.Current is VendoAppPlatform))
                 VendoAppPlatformCore.Initialize(new TestAppPlatform());
-            DbManager.LinkProviderFactory = id => new SQLiteLinkProvider($"Data Source={Path.Combine(m_dir, $"TalteZa{id}.sqlite")};Pooling=False");
-            CentralDbManager.LinkProvider = new SQLiteLinkProvider($"Data Source={Path.Combine(m_dir, "Central.sqlite")};Pooling=False");
-            CentralDbManager.InitializeDatabase();
-            DbManager.InitializeDatabase(1, true);
-            ProfileManager.Instance.Login(new Profile { Id = 1, DisplayName = "Przykład", IsExample = true, IsLogin = true, AllarenUserID = 1 });
+            m_profile = new ExampleProfile();
         }
 
-        public void Dispose()
-        {
-            ProfileManager.Instance.Logout();
-            try { Directory.Delete(m_dir, true); } catch (IOException) { }
-        }
+        public void Dispose() => m_profile.Dispose();
     }
 }

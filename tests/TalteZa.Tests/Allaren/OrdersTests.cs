@@ -8,6 +8,7 @@ using Allaren.Modules.Orders.UI.ViewModels;
 using ELMEVEX.Data.DB.SQLite;
 using TalteZa;
 using TalteZa.Data;
+using TalteZa.Data.Settings;
 using TalteZa.Tests.Api;
 using TalteZa.Tests.App.Jobs;
 using TalteZa.Tests.XamForms;
@@ -30,6 +31,7 @@ namespace TalteZa.Tests.Allaren
             DbManager.LinkProviderFactory = id => new SQLiteLinkProvider($"Data Source={Path.Combine(m_dir, $"TalteZa{id}.sqlite")};Pooling=False");
             CentralDbManager.LinkProvider = new SQLiteLinkProvider($"Data Source={Path.Combine(m_dir, "Central.sqlite")};Pooling=False");
             CentralDbManager.InitializeDatabase();
+            SettingsManager.Clear();
             ProfileManager.Instance.Login(new Profile
             {
                 DisplayName = "Online", IsOnline = true, Url = api.Url, Port = api.Port,
@@ -41,6 +43,7 @@ namespace TalteZa.Tests.Allaren
         public void Dispose()
         {
             ProfileManager.Instance.Logout();
+            SettingsManager.Clear();
             try { Directory.Delete(m_dir, true); } catch (IOException) { }
         }
 
