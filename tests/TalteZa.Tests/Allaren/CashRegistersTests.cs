@@ -6,14 +6,17 @@ using Allaren.Modules.CashRegisters.UI.ViewModels;
 using FenraNix.UI.Components;
 using TalteZa.Entities;
 using TalteZa.Modules.CashRegisters.Controllers;
+using TalteZa.Tests.App.Jobs;
 using TalteZa.Tests.XamForms;
+using Allaren.UI.EntityUI;
+using FenraNix.UI;
 using Xunit;
 
 namespace TalteZa.Tests.Allaren
 {
-    // Cash register (Allaren half) on the example profile: the page lists the cash documents, a new deposit card (built the way the
-    // entity UI manager builds it) offers the profile's register and takes the amount; then the card's rules: a register and an
-    // amount are required, and a card without a number is named by its kind.
+    // Cash register (Allaren half) on the example profile: a new deposit opened in its card by the entity UI manager, its register and
+    // amount entered and Ok pressed, is saved and the cash page lists it; then the card's rules: a register and an amount are
+    // required, and a card without a number is named by its kind.
     [Collection(nameof(XamFormsTestHost))]
     public class CashRegistersTests : IDisposable
     {
@@ -32,24 +35,33 @@ namespace TalteZa.Tests.Allaren
         }
 
         [Fact]
-        public void Deposit_OnThePage_ListsTheCashDocuments_AndANewCardTakesRegisterAndAmount()
+        public void Deposit_EnteredOnItsCard_IsSavedByOk_AndThePageListsIt()
         {
-            var listed = XamFormsTestHost.Current.Run(async () =>
+            var (before, after, saved) = JobHost.Run(async () =>
             {
                 var page = await VendoAsyncClassFactory.Create<CashRegisterPageVM>();
-                return ((IEnumerable)page.CashRegisters.Items).Cast<CashRegistersItemVM>().Select(x => x.Number + " " + x.Amount).ToList();
+                var before = Numbers(page);
+
+                var shown = VendoEntityUIManager.ShowAsync(new CashRegister { EType = eCashRegisterType.Contribution, EntryDate = DateTime.Today });
+                var card = await JobHost.Shown<CashRegisterVM>();
+                card.Header.Registry = card.Header.Registers.Single().Id;
+                card.Header.Amount = 120.50m;
+                card.Header.Currency = 1;
+                await UIManager.ExecuteAsync(card, UICommand.Link("Ok")); // the card's Ok button: its controller's Ok command
+                var saved = await shown;
+
+                page.CashRegisters.TryRefresh(true);
+                return (before, Numbers(page), saved);
             });
-            var card = NewCard(eCashRegisterType.Contribution);
 
-            card.Header.Registry = card.Header.Registers.Single().Id;
-            card.Header.Amount = 120.50m;
-
-            Assert.Equal(new[] { "KP/1/2024 325.80 PLN", "KW/1/2024 50.00 PLN" }, listed);
-            Assert.Equal("Wpłata", card.ToString());
-            Assert.Equal("KASA", card.Header.Registers.Single().DisplayName);
-            Assert.Equal((1, 120.50m), (card.Model.RegistryId, card.Model.Amount));
-            Assert.NotEqual(DataStateType.Invalid, Validate(card));
+            Assert.Equal(new[] { "KP/1/2024 325.80 PLN", "KW/1/2024 50.00 PLN" }, before);
+            Assert.True(saved.Id.HasValue);
+            Assert.Equal(3, after.Length);
+            Assert.EndsWith(" 120.50 PLN", after.Single(x => !before.Contains(x)));
         }
+
+        private static string[] Numbers(CashRegisterPageVM page)
+            => ((IEnumerable)page.CashRegisters.Items).Cast<CashRegistersItemVM>().Select(x => x.Number + " " + x.Amount).ToArray();
 
         [Fact]
         public void Card_RequiresARegisterAndAnAmount_AndIsNamedByItsKindUntilNumbered()

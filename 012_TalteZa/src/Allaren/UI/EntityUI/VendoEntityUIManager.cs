@@ -96,11 +96,16 @@ namespace Allaren.UI.EntityUI
         {
             return s_viewModels.GetOrAdd(entityType, t =>
             {
+                // The Allaren half asks here (the TalteZa half opens its records through CardManager): the record's own card ("<Entity>VM")
+                // before other views of it (a draft position's card), and of the two halves' cards the Allaren one where it stands.
                 var contract = typeof(IEntityViewModel<>).MakeGenericType(t);
                 return AppDomain.CurrentDomain.GetAssemblies()
                     .Where(x => !x.IsDynamic)
                     .SelectMany(x => { try { return x.GetTypes(); } catch (System.Reflection.ReflectionTypeLoadException ex) { return ex.Types.Where(y => y != null).ToArray(); } })
-                    .FirstOrDefault(x => !x.IsAbstract && !x.IsGenericTypeDefinition && contract.IsAssignableFrom(x))
+                    .Where(x => !x.IsAbstract && !x.IsGenericTypeDefinition && contract.IsAssignableFrom(x))
+                    .OrderBy(x => x.Name == t.Name + "VM" ? 0 : 1)
+                    .ThenBy(x => x.Namespace?.StartsWith("Allaren.") == true ? 0 : 1)
+                    .FirstOrDefault()
                     ?? throw new NotSupportedException(NetTranslationsHelper._TX("Brak okna dla obiektu.") + " (" + t.Name + ")");
             });
         }

@@ -9,7 +9,7 @@ using TalteZa.UI.ViewModels;
 
 namespace Allaren.Modules.ApplicationShortcuts.UI.ViewModels
 {
-    [UIController(typeof(ApplicationShortcutGroupController))]
+    [UIController(typeof(Controllers.ApplicationShortcutGroupController))]
     public class ApplicationShortcutGroupVM : LogicEntityVM<ApplicationShortcutGroup>
     {
         [Obsolete("Initalize using AllarenAsyncClassFactory", true)]

@@ -12,7 +12,7 @@ using TalteZa.UI.ViewModels;
 namespace Allaren.Modules.CashRegisters.UI.ViewModels
 {
     [UIWindow(UIWindowType.Dialog)]
-    [UIController(typeof(CashRegisterController))]
+    [UIController(typeof(Controllers.CashRegisterController))]
     public class CashRegisterVM : LogicEntityVM<CashRegister>
     {
         private SettlementsVM _cashRegisterSettlement;

@@ -27,7 +27,7 @@ using Allaren.Data.Entities.Core;
 
 namespace Allaren.Modules.Documents.UI.ViewModels
 {
-	[UIController(typeof(DocumentController))]
+	[UIController(typeof(Controllers.DocumentController))]
 	[UIWindow(UIWindowType.Dialog)]
 	[UIWindowLayout(800, 600)]
 	public class DocumentVM : RecordVM<TalteZa.Entities.Document>

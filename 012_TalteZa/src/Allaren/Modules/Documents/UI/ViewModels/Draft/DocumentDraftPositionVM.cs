@@ -19,7 +19,7 @@ using TalteZa.UI.ViewModels;
 namespace Allaren.Modules.Documents.UI.ViewModels.Draft
 {
 	[UIWindow(UIWindowType.Dialog)]
-	[UIController(typeof(DocumentDraftPositionController))]
+	[UIController(typeof(Controllers.Draft.DocumentDraftPositionController))]
 	public class DocumentDraftPositionVM : LogicEntityVM<DocumentPosition>
 	{
 		#region Properties
