@@ -14,8 +14,8 @@ using Xunit;
 
 namespace TalteZa.Tests.Allaren
 {
-    // Cash register (Allaren half) on the example profile: a new deposit opened in its card by the entity UI manager, its register and
-    // amount entered and Ok pressed, is saved and the cash page lists it; then the card's rules: a register and an amount are
+    // Cash register (Allaren half) on the example profile: the page's "KP" opens a new deposit in its card (the settings' register, PLN),
+    // the amount entered and Ok pressed, it is saved and the page lists it; then the card's rules: a register and an amount are
     // required, and a card without a number is named by its kind.
     [Collection(nameof(XamFormsTestHost))]
     public class CashRegistersTests : IDisposable
@@ -35,29 +35,27 @@ namespace TalteZa.Tests.Allaren
         }
 
         [Fact]
-        public void Deposit_EnteredOnItsCard_IsSavedByOk_AndThePageListsIt()
+        public void Deposit_AddedOnThePage_IsSavedByItsCardsOk_AndListed()
         {
-            var (before, after, saved) = JobHost.Run(async () =>
+            var (before, after, card) = JobHost.Run(async () =>
             {
                 var page = await VendoAsyncClassFactory.Create<CashRegisterPageVM>();
                 var before = Numbers(page);
 
-                var shown = VendoEntityUIManager.ShowAsync(new CashRegister { EType = eCashRegisterType.Contribution, EntryDate = DateTime.Today });
+                var adding = new global::Allaren.Modules.CashRegisters.UI.Controllers.CashRegistersPageController().AddKP(page);
                 var card = await JobHost.Shown<CashRegisterVM>();
-                card.Header.Registry = card.Header.Registers.Single().Id;
                 card.Header.Amount = 120.50m;
-                card.Header.Currency = 1;
                 await UIManager.ExecuteAsync(card, UICommand.Link("Ok")); // the card's Ok button: its controller's Ok command
-                var saved = await shown;
+                await adding;
 
-                page.CashRegisters.TryRefresh(true);
-                return (before, Numbers(page), saved);
+                return (before, Numbers(page), card);
             });
 
             Assert.Equal(new[] { "KP/1/2024 325.80 PLN", "KW/1/2024 50.00 PLN" }, before);
-            Assert.True(saved.Id.HasValue);
+            Assert.Equal((1, eCashRegisterType.Contribution), (card.Model.RegistryId, card.Model.EType));
+            Assert.True(card.Model.IsCreated());
             Assert.Equal(3, after.Length);
-            Assert.EndsWith(" 120.50 PLN", after.Single(x => !before.Contains(x)));
+            Assert.Equal(card.Model.Number + " 120.50 PLN", after.Single(x => !before.Contains(x)));
         }
 
         private static string[] Numbers(CashRegisterPageVM page)

@@ -11,7 +11,7 @@ using FenraNix.UI.Annotations;
 
 namespace Allaren.Modules.CashRegisters.UI.ViewModels
 {
-    [UIController(typeof(CashRegistersPageController))]
+    [UIController(typeof(Controllers.CashRegistersPageController))]
 	public class CashRegisterPageVM : AllarenPageVM, IInitializeAsync
     {
         private ListVM _cashRegister;
