@@ -46,21 +46,26 @@ namespace TalteZa.Tests.Allaren
     {
         private readonly string m_dir = Path.Combine(Path.GetTempPath(), "talteza-production-" + Guid.NewGuid().ToString("N"));
 
-        private sealed class ConfirmingPlatform : VendoAppPlatformCore
+        // the platform answers the confirmations (yes); it is current for the test only, the one before it comes back after
+        private sealed class ConfirmingPlatform : VendoAppPlatform
         {
             public override Task<bool> ShowConfirmation(string title, string message) => Task.FromResult(true);
         }
+
+        private static readonly System.Reflection.PropertyInfo s_currentPlatform = typeof(VendoAppPlatformCore).GetProperty(nameof(VendoAppPlatformCore.Current));
+        private readonly VendoAppPlatformCore m_platform = VendoAppPlatformCore.Current;
 
         public ProductionTests()
         {
             Directory.CreateDirectory(m_dir);
             DbManager.LinkProviderFactory = id => new SQLiteLinkProvider($"Data Source={Path.Combine(m_dir, $"TalteZa{id}.sqlite")};Pooling=False");
             DbManager.InitializeDatabase(1, true);
-            VendoAppPlatformCore.Initialize(new ConfirmingPlatform());
+            s_currentPlatform.SetValue(null, new ConfirmingPlatform());
         }
 
         public void Dispose()
         {
+            s_currentPlatform.SetValue(null, m_platform);
             Directory.Delete(m_dir, true);
         }
 
