@@ -145,6 +145,14 @@ namespace ELMEVEX.UI.XamForms.App
                 container.Manager.Source = context;
                 content = container.Content;
                 page = content as Page;
+                // The view resolver puts a window's page into a NavigationPage of its own; this application keeps one
+                // NavigationPage for all its pages, so the page comes out of it.
+                if (page is NavigationPage wrap && wrap.Navigation.NavigationStack.Count == 1)
+                {
+                    page = wrap.CurrentPage;
+                    page.Parent = null;
+                    content = page;
+                }
                 container.ContentChanged += (s, e) =>
                 {
                     var oldContent = (content ?? page) as Page;

@@ -9,29 +9,32 @@ using Android.Hosting;
 using Allaren.Modules.Profiles;
 using FenraNix.UI;
 using FenraNix.UI.XamForms;
+using Rg.Plugins.Popup.Services;
 using TalteZa.Android.Activities;
+using TalteZa.Modules.CRM.Events.ViewModels;
 using TalteZa.Tests.XamForms;
 using TalteZa.XamForms;
-using Rg.Plugins.Popup.Services;
-using Xamarin.Forms;
 using Vendo.Core.Helpers;
+using Xamarin.Forms;
+using ELMEVEX.Utils;
 using Xunit;
 
 namespace TalteZa.Tests.Android
 {
     // The app's start as Android runs it: the manifest's launcher (SplashActivity) is launched on the UI thread, starts
-    // MainActivity, and the app shows its first page: with no profile stored, the new-profile form; a user switches it to
-    // manual data (its link), fills it and saves it from the page's menu, and the profile is in the central database in
-    // the app's files folder under the home folder (HOME is a temporary folder here). The app sets up its
-    // own Forms platform (which may be set up once), so the test host's platform steps aside and comes back after; Forms,
-    // set up already by other tests, is told its flags are set (SetFlags must come before Init, as in a new process).
+    // MainActivity, and the app shows its first page, the profile list (a new central database, in the app's files folder
+    // under the home folder - HOME is a temporary folder here - holds the example profile). Then, touching the screen
+    // as the host does: the list's Add button opens the new-profile form, its link switches it to manual data, it is filled
+    // and saved from the page's menu; tapping the example profile's row enters it: the home screen (events). The app
+    // sets up its own Forms platform (which may be set up once), so the test host's platform steps aside and comes back
+    // after; Forms, set up already by other tests, is told its flags are set (SetFlags must come before Init).
     [Collection(nameof(XamFormsTestHost))]
     public class LauncherTests
     {
         private static readonly PropertyInfo s_instance = typeof(XamFormsPlatform).GetProperty(nameof(XamFormsPlatform.Instance));
 
         [Fact]
-        public void Launcher_StartsMainActivity_WhoseNewProfileFormAddsAProfile()
+        public void Launcher_ShowsTheProfileList_WhereAProfileIsAddedAndTheExampleEntered()
         {
             var testHost = XamFormsTestHost.Current;
             var dir = Path.Combine(Path.GetTempPath(), "talteza-launch-" + Guid.NewGuid().ToString("N"));
@@ -46,46 +49,49 @@ namespace TalteZa.Tests.Android
                 Host.MainThread = UiThread.Start();
                 Host.MainThread.Invoke(() => Host.Launch(new Intent(global::Android.App.Application.Context, typeof(SplashActivity))));
 
-                object page = null;
-                for (var i = 0; i < 400 && page == null; i++)
+                var list = WaitFor<ProfilesVM>();
+                Assert.IsType<MainActivity>(Host.CurrentActivity);
+                Assert.True(File.Exists(Path.Combine(dir, "Documents", "TalteZaCentral.db3")));
+                var listPage = CurrentPage();
+
+                // Add: the round button of the list's menu.
+                Host.MainThread.Invoke(() => XamFormsTestHost.Descendants(listPage).OfType<ImageButton>().First().SendClicked());
+                Page formPage = null;
+                for (var i = 0; i < 400 && formPage?.Title != "Nowy Profil"; i++)
                 {
                     Thread.Sleep(25);
-                    Host.MainThread.Invoke(() =>
-                    {
-                        Host.RunPendingStarts();
-                        page = (Xamarin.Forms.Application.Current as VendoXamApp)?.ActiveViewModel as ProfileVM;
-                    });
+                    formPage = Host.MainThread.Invoke(() => Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() is NavigationPage dialog ? dialog.CurrentPage : null);
                 }
-
-                Assert.IsType<MainActivity>(Host.CurrentActivity);
-                var form = Assert.IsType<ProfileVM>(page);
-                Assert.Equal("Nowy Profil", form.ToString());
-
-                var formPage = Host.MainThread.Invoke(() => ((NavigationPage)Application.Current.MainPage).CurrentPage);
                 Touch(Host.MainThread.Invoke(() => XamFormsTestHost.Descendants(formPage).OfType<Label>().First(x => x.GestureRecognizers.Count > 0)));
-                Assert.False(form.IsTokenContext);
+                // The manual form's fields, as the screen shows them after the code field: name, address, port, API login
+                // and password, user and password.
                 Host.MainThread.Invoke(() =>
                 {
-                    form.DisplayName = "Jan";
-                    form.Url = "http://127.0.0.1";
-                    form.Port = 5080;
-                    form.ApiUserName = "api";
-                    form.ApiUserPassword = "api-haslo";
-                    form.VendoUserName = "jan";
-                    form.VendoUserPassword = "tajne";
+                    var fields = XamFormsTestHost.Descendants(formPage).OfType<Entry>().Where(x => x.Recursive<Element>(e => e.Parent).OfType<VisualElement>().All(e => e.IsVisible)).ToList();
+                    var values = new[] { "Jan", "http://127.0.0.1", "5080", "api", "api-haslo", "jan", "tajne" };
+                    for (var i = 0; i < values.Length; i++)
+                    {
+                        fields[i + 1].Text = values[i];
+                        fields[i + 1].SendCompleted();
+                    }
                 });
                 // The page's menu (its last button, "more") lists Save, Test Api and Login.
                 Host.MainThread.Invoke(() => XamFormsTestHost.Descendants(formPage).OfType<ImageButton>().Last().SendClicked());
-                var menu = Host.MainThread.Invoke(() => PopupNavigation.Instance.PopupStack.Last());
-                Touch(Host.MainThread.Invoke(() =>
-                {
-                    var rows = ((ITemplatedItemsView<Cell>)XamFormsTestHost.Descendants(menu).OfType<ListView>().Single()).TemplatedItems;
-                    return Enumerable.Range(0, rows.Count).SelectMany(g => rows.GetGroup(g)).OfType<ViewCell>().Select(x => x.View)
-                        .First(x => XamFormsTestHost.Descendants(x).OfType<Label>().Any(l => l.Text == "Save"));
-                }));
+                Touch(Row(Host.MainThread.Invoke(() => PopupNavigation.Instance.PopupStack.Last()), "Save"));
+                var profiles = Host.MainThread.Invoke(() => global::Allaren.Data.CentralUnitOfWork.ProfileRepository.List());
+                Assert.Equal(new[] { "Jan", "Przykład" }, profiles.Select(x => x.DisplayName).OrderBy(x => x).ToArray());
+                Assert.Equal(5080, profiles.Single(x => x.DisplayName == "Jan").Port);
 
-                Assert.True(File.Exists(Path.Combine(dir, "Documents", "TalteZaCentral.db3")));
-                Assert.Equal("Jan", Host.MainThread.Invoke(() => global::Allaren.Data.CentralUnitOfWork.ProfileRepository.List().Single().DisplayName));
+                // Entering the example profile: a tap on its row, handed to the list as its renderer hands touches.
+                WaitFor<ProfilesVM>();
+                Host.MainThread.Invoke(() =>
+                {
+                    var rows = XamFormsTestHost.Descendants(CurrentPage()).OfType<ListView>().Single();
+                    var row = ((ITemplatedItemsView<Cell>)rows).TemplatedItems.OfType<ViewCell>().First(x => XamFormsTestHost.Descendants(x.View).OfType<Entry>().Any(e => e.Text == "Przykład"));
+                    rows.GetType().GetInterfaces().Single(i => i.Name == "IControlWithTouchGestures").GetMethod("OnTap").Invoke(rows, new object[] { row.View });
+                });
+                WaitFor<EventsPageVM>();
+                Assert.True(global::Allaren.Logic.ProfileManager.Instance.Profile.IsExample);
 
                 // A permission the app asks for is answered by the user (the host): denied, then granted.
                 Host.AnswerPermission = _ => false;
@@ -95,6 +101,8 @@ namespace TalteZa.Tests.Android
             }
             finally
             {
+                if (global::Allaren.Logic.ProfileManager.Instance.Profile != null)
+                    Host.MainThread.Invoke(global::Allaren.Logic.ProfileManager.Instance.Logout);
                 Host.AnswerPermission = _ => true;
                 Environment.SetEnvironmentVariable("HOME", home);
                 Directory.Delete(dir, true);
@@ -107,6 +115,38 @@ namespace TalteZa.Tests.Android
                 });
             }
         }
+
+        private static T WaitFor<T>() where T : class
+        {
+            T model = null;
+            for (var i = 0; i < 400 && model == null; i++)
+            {
+                Thread.Sleep(25);
+                Host.MainThread.Invoke(() =>
+                {
+                    Host.RunPendingStarts();
+                    model = (Xamarin.Forms.Application.Current as VendoXamApp)?.ActiveViewModel as T;
+                });
+            }
+            return Assert.IsType<T>(model);
+        }
+
+        private static Page CurrentPage() => Host.MainThread.Invoke(() =>
+        {
+            var root = Xamarin.Forms.Application.Current.MainPage;
+#pragma warning disable CS0618
+            if (root is MasterDetailPage md)
+                root = md.Detail;
+#pragma warning restore CS0618
+            return root is NavigationPage nav ? nav.CurrentPage : root;
+        });
+
+        private static View Row(Page menu, string caption) => Host.MainThread.Invoke(() =>
+        {
+            var rows = ((ITemplatedItemsView<Cell>)XamFormsTestHost.Descendants(menu).OfType<ListView>().Single()).TemplatedItems;
+            return Enumerable.Range(0, rows.Count).SelectMany(g => rows.GetGroup(g)).OfType<ViewCell>().Select(x => x.View)
+                .First(x => XamFormsTestHost.Descendants(x).OfType<Label>().Any(l => l.Text == caption));
+        });
 
         private static PermissionsResultStatus RequestCamera()
         {

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
 using Allaren.Data;
 using Allaren.Logic;
@@ -12,7 +13,8 @@ using Xunit;
 namespace TalteZa.Tests.App.Start
 {
     // The start of the app: VendoXamApp is created with the real AppComponentsManager (over the app's assembly) and its
-    // OnStart shows the profile list when the central database holds a profile, the new-profile form when it holds none.
+    // OnStart shows the profile list when the central database holds a profile (a new one holds the example profile), the
+    // new-profile form when it holds none.
     [Collection(nameof(XamFormsTestHost))]
     public class StartTests : IDisposable
     {
@@ -45,11 +47,12 @@ namespace TalteZa.Tests.App.Start
         [Fact]
         public void OnStart_ShowsTheProfileList_OrTheNewProfileForm()
         {
-            Assert.IsType<ProfileVM>(StartApp());
-
-            CentralUnitOfWork.ProfileRepository.Upsert(new Profile { DisplayName = "Example", IsExample = true });
-
             Assert.IsType<ProfilesVM>(StartApp());
+            Assert.True(CentralUnitOfWork.ProfileRepository.List().Single().IsExample);
+
+            CentralUnitOfWork.ProfileRepository.Delete(CentralUnitOfWork.ProfileRepository.List().Single());
+
+            Assert.IsType<ProfileVM>(StartApp());
         }
     }
 }

@@ -39,3 +39,7 @@ CREATE TABLE IF NOT EXISTS tb_setting (
     key TEXT PRIMARY KEY,
     value TEXT
 );
+
+-- The example profile (Profile.IsExample, flag bit 6): it runs the app offline on the example data
+-- (Example/ProfileDb_Example_*.sql), so the app starts on the profile list.
+INSERT INTO tb_profile (flag, display_name, company_name) VALUES (64, 'Przykład', 'Firma przykładowa');

@@ -84,6 +84,11 @@ INSERT INTO tb_setting (key, value) VALUES
         'ArticlesListPriceGroup', 1,
         'EnableArticlesEdition', json('false'),
         'SupportedOrders', json_array(1),
-        'UserFieldsEnableShowing', json('true'))),
+        'UserFieldsEnableShowing', json('true'),
+        -- the example user may do everything: each UprawnienieTyp (0 .. 108, by its value) granted, on its own and for
+        -- each kind of event, document and order above (Rodzaj)
+        'Permissions', json((WITH RECURSIVE t(typ) AS (SELECT 0 UNION ALL SELECT typ + 1 FROM t WHERE typ < 108),
+                k(rodzaj) AS (VALUES (NULL), (1), (2), (3), (7), (30), (34))
+            SELECT json_group_array(json_object('Rodzaj', rodzaj, 'Typ', typ, 'Wartosc', json('true'))) FROM t, k)))),
     ('PhoneNumbers_TryRecognizeUnknownPhoneNumbers', 'true'),
     ('PhoneNumbers_AddEventAfterPhoneCall', 'false');
