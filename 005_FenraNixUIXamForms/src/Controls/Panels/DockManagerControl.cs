@@ -69,7 +69,7 @@ namespace FenraNix.UI.XamForms.Controls.Panels
             if (ActivePage != element)
             {
                 var oldActive = ActivePage;
-                _container.Master = element?.Content;
+                _container.Detail = element?.Content;
                 ActivePage = element;
 
                 (oldActive as DockDocument)?.OnStateChanged();
@@ -81,7 +81,7 @@ namespace FenraNix.UI.XamForms.Controls.Panels
             if (ActivePanel != element)
             {
                 var oldActive = ActivePanel;
-                _container.Detail = element?.Content;
+                _container.Master = element?.Content;
                 ActivePanel = element;
 
                 (oldActive as DockPanel)?.OnStateChanged();
