@@ -149,9 +149,9 @@ namespace FenraNix.UI.XamForms.Controls.Popups
 			}
 			finally
 			{
-				var cancel = plan?.Status == ExecutionStatus.Fail ? (bool?)null : plan?.Status == ExecutionStatus.Canceled;
+				var success = plan?.Status == ExecutionStatus.Canceled ? (bool?)null : plan?.Status == ExecutionStatus.Success;
 				Dispose();
-				Result = UIBackgroundActionResult.Create(cancel, plan?.Exception);
+				Result = UIBackgroundActionResult.Create(success, plan?.Exception);
 				Completed?.Invoke(this, EventArgs.Empty);
 			}
 		}
