@@ -23,6 +23,7 @@ namespace ELMEVEX.UI.XamForms
         public VisualElement Content { get; private set; }
         public IControlVisualController VisualController { get; private set; }
         public MenuController MenuController { get; }
+        private ContentPageControl _menuPage;
 
         public XamFormsDynamicViewContainer()
         {
@@ -31,19 +32,32 @@ namespace ELMEVEX.UI.XamForms
             Manager = new DynamicViewManager(this);
         }
 
-        // The view's commands on its page (the view itself or the page around it), as PageWindow puts them: the navigation
-        // section, then the rest behind "more".
+        // The view's commands on its page (the view itself, the page around it, or a tabbed view's current tab), as
+        // PageWindow puts them: the navigation section, then the rest behind "more".
         private void RefreshMenu()
         {
             Element element = Content;
             while (element != null && !(element is Page))
                 element = element.Parent;
+            if (element is NavigationPage wrap)
+                element = wrap.CurrentPage;
+            if (element is TabbedPage tabs)
+            {
+                tabs.CurrentPageChanged -= Tabs_CurrentPageChanged;
+                tabs.CurrentPageChanged += Tabs_CurrentPageChanged;
+                element = tabs.CurrentPage;
+            }
             if (!(element is ContentPageControl page))
                 return;
+            if (_menuPage != null && _menuPage != page)
+                _menuPage.RebuildMenu(null, null);
+            _menuPage = page;
             var sections = MenuController.MergedMenu.Sections.ToList();
             var navigation = sections.FirstOrDefault(x => x.Section == UICommandSection.Navigation);
             page.RebuildMenu(navigation?.Items, sections.Where(x => x != navigation).SelectMany(x => x.Items).ToList());
         }
+
+        private void Tabs_CurrentPageChanged(object sender, EventArgs e) => RefreshMenu();
 
         public object GetChildLayoutInfo(object child) => null;
 
