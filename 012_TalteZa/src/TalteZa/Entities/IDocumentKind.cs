@@ -22,5 +22,8 @@ namespace TalteZa.Entities
         DocumentKindIndividualPriceCalculationMode IndividualPriceCalculationMode { get; }
 
         int DefaultPriceGroupID { get; }
+
+        /// <summary>The kind as the document enum (as <see cref="Document.EKindId"/> reads <see cref="Document.KindId"/>).</summary>
+        EDocumentKind EdocumentKind => (EDocumentKind)Id;
     }
 }
