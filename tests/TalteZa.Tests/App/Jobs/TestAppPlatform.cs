@@ -4,7 +4,7 @@ namespace TalteZa.Tests.App.Jobs
 {
     /// <summary>The app platform of the tests: the base's HTTP transport, initialized once the way the app's start does it
     /// (unless the Android platform of the launcher test is current already).</summary>
-    internal sealed class TestAppPlatform : VendoAppPlatformCore
+    internal sealed class TestAppPlatform : VendoAppPlatform
     {
         private static readonly object s_lock = new object();
 
@@ -13,6 +13,13 @@ namespace TalteZa.Tests.App.Jobs
             lock (s_lock)
                 if (Current == null)
                     Initialize(new TestAppPlatform());
+        }
+
+        /// <summary>Each test opens its own central database; a profile's database is opened when the profile is
+        /// initialized, as the Android platform's database does.</summary>
+        protected override void OnInitializeDatabase()
+        {
+            global::Allaren.Logic.ProfileManager.Instance.ProfileInitialized += (s, e) => TalteZa.Data.DbManager.InitializeDatabase(e.profileId, e.isExample);
         }
     }
 }
