@@ -1,0 +1,96 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Allaren.Data;
+using Allaren.Logic;
+using ELMEVEX.Data.DB.SQLite;
+using TalteZa.Data;
+using TalteZa.Data.Repositories.CashRegisters;
+using TalteZa.Data.Settings;
+using TalteZa.Entities;
+using TalteZa.Modules.CashRegisters.Controllers;
+using TalteZa.Modules.CashRegisters.ViewModels;
+using TalteZa.Tests.Api;
+using TalteZa.Tests.XamForms;
+using Xunit;
+
+namespace TalteZa.Tests.App.Jobs
+{
+    // The cash register's current state is the server's (only the online repository answers it): logged in online to the
+    // API stand-in, the page's CurrentState shows the register's balance per payment form and currency; a deposit added
+    // through the page's AddKP card raises it by its amount.
+    [Collection(nameof(XamFormsTestHost))]
+    public class CashRegisterOnlineJobTests : IDisposable, IClassFixture<ApiServerFixture>
+    {
+        private readonly string m_dir = Path.Combine(Path.GetTempPath(), "talteza-cash-" + Guid.NewGuid().ToString("N"));
+
+        public CashRegisterOnlineJobTests(ApiServerFixture api)
+        {
+            Directory.CreateDirectory(m_dir);
+            TestAppPlatform.EnsureInitialized();
+            DbManager.LinkProviderFactory = id => new SQLiteLinkProvider($"Data Source={Path.Combine(m_dir, $"TalteZa{id}.sqlite")};Pooling=False");
+            CentralDbManager.LinkProvider = new SQLiteLinkProvider($"Data Source={Path.Combine(m_dir, "Central.sqlite")};Pooling=False");
+            CentralDbManager.InitializeDatabase();
+            SettingsManager.Clear();
+            ProfileManager.Instance.Login(new Profile
+            {
+                IsOnline = true, Url = api.Url, Port = api.Port,
+                ApiUserName = ApiServerFixture.ApiLogin, ApiUserPassword = ApiServerFixture.ApiPassword,
+                AllarenUserName = ApiServerFixture.UserLogin, AllarenUserPassword = ApiServerFixture.UserPassword,
+            });
+        }
+
+        public void Dispose()
+        {
+            ProfileManager.Instance.Logout();
+            SettingsManager.Clear();
+            try { Directory.Delete(m_dir, true); } catch (IOException) { }
+        }
+
+        private static async Task<string[]> CurrentState(CashRegisterPageVM page)
+        {
+            new CashRegistersPageController().CurrentState(page);
+            var state = await JobHost.Shown<CashRegisterCurrentStateVM>();
+            var rows = ((IEnumerable)state.Items).Cast<CashRegisterCurrentStateItemVM>().Select(x => x.Model.PaymentForm + " " + x.Sate).ToArray();
+            await JobHost.Close(state);
+            return rows;
+        }
+
+        [Fact]
+        public void Deposit_AddedThroughThePage_RaisesTheCurrentState()
+        {
+            var (before, after) = JobHost.Run(async () =>
+            {
+                var page = new CashRegisterPageVM();
+                var before = await CurrentState(page);
+                new CashRegistersPageController().AddKP(page);
+                var card = await JobHost.Shown<CashRegisterVM>();
+                card.Header.Amount = 120.50m;
+                card.Header.PaymentFormId = 1;
+                await JobHost.Ok(card);
+                return (before, await CurrentState(page));
+            });
+
+            Assert.Equal(new[] { "GOT 500.00 PLN" }, before);
+            Assert.Equal(new[] { "GOT 620.50 PLN" }, after);
+        }
+
+        // The current state's rule: per payment form and currency, deposits less withdrawals (register 2 starts empty).
+        [Fact]
+        public void CurrentState_SumsDepositsLessWithdrawals_PerPaymentFormAndCurrency()
+        {
+            void Add(eCashRegisterType type, decimal amount, int paymentForm, int currency) => UnitOfWork.Instance.CashRegisterRepository.Upsert(
+                new CashRegister { RegistryId = 2, EType = type, Amount = amount, PaymentFormId = paymentForm, CurrencyID = currency, EntryDate = DateTime.Now, CreatorId = 1 });
+
+            Add(eCashRegisterType.Contribution, 100m, 1, 1);
+            Add(eCashRegisterType.Draw, 30m, 1, 1);
+            Add(eCashRegisterType.Contribution, 50m, 2, 1);
+            Add(eCashRegisterType.Contribution, 20m, 1, 2);
+            var state = ((ICashRegisterSummaryRepository)UnitOfWork.Instance.CashRegisterRepository).GetCurrentState(2);
+
+            Assert.Equal(new[] { "GOT PLN 70", "PRZ14 PLN 50", "GOT EUR 20" }, state.Select(x => $"{x.PaymentForm} {x.Currency} {x.Sate:0.##}"));
+        }
+    }
+}
