@@ -21,6 +21,8 @@ namespace TalteZa.Tests.App.Jobs
         [Fact]
         public void Event_AddedThroughThePage_IsSavedWithItsKindAndHour()
         {
+            DateTime? NextHour(DateTime t) => t.Date.AddHours(t.Hour + 1);
+            var started = DateTime.Now;
             var card = JobHost.Run(async () =>
             {
                 var page = new EventsPageVM();
@@ -38,7 +40,7 @@ namespace TalteZa.Tests.App.Jobs
             Assert.True(card.Model.Id < 0);
             Assert.Equal("Telefon do klienta", saved.Topic);
             Assert.Equal(2, saved.KindId);
-            Assert.Equal(DateTime.Today.AddHours(DateTime.Now.Hour + 1), saved.Start);
+            Assert.Contains(saved.Start, new[] { NextHour(started), NextHour(DateTime.Now) });
         }
     }
 }
