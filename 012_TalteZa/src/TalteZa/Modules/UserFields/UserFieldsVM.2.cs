@@ -99,6 +99,12 @@ namespace TalteZa.Modules.UserFields
 			};
 		}
 
+		public static System.Threading.Tasks.Task<UserFieldsVM> Create<T>(Func<T> modelProvider, UserFieldsOptions options = null)
+			where T : class, ILogicEntity, ILogicEntityWithUserFields
+		{
+			return System.Threading.Tasks.Task.FromResult(Create(modelProvider(), options));
+		}
+
 		public static UserFieldsVM Create<TViewModel, TModel>(TViewModel vm)
 			where TViewModel : LogicEntityElementVM<TModel>
 			where TModel : class, ILogicEntity, ILogicEntityWithUserFields
@@ -116,6 +122,18 @@ namespace TalteZa.Modules.UserFields
 		private readonly IDictionary<int, string> m_filesContentCache = new ConcurrentDictionary<int, string>();
 
 		public Func<bool> CanWrite { get; private set; } = () => true;
+
+		private bool m_hasVisibleProperties;
+
+		/// <summary>Whether one of the record's user fields is shown (the user-fields group of a card is shown only then).</summary>
+		public bool HasVisibleProperties
+		{
+			get
+			{
+				CreateModelDescriptionBuilder();
+				return m_hasVisibleProperties;
+			}
+		}
 
 
 		public Func<UserFieldDefinition, bool> IsVisibleProvider { get; set; }
@@ -171,7 +189,7 @@ namespace TalteZa.Modules.UserFields
 
 				if (m_definitions != null)
 				{
-					var hasVisibleProperties = false;
+					m_hasVisibleProperties = false;
 					m_dbDictionaryValues = new Dictionary<TypDanychRekordu, List<int>>();
 					m_definitions.Where(x =>
 					{
@@ -264,13 +282,13 @@ namespace TalteZa.Modules.UserFields
 
 									row++;
 
-									if (!hasVisibleProperties)
+									if (!m_hasVisibleProperties)
 									{
 										var attributes = builder.Members.SelectMany(x => x.Attributes.OfType<UIBrowsableAttribute>());
 
 										if (!attributes.Any() || attributes.All(x => x.Browsable))
 										{
-											hasVisibleProperties = true;
+											m_hasVisibleProperties = true;
 										}
 									}
 								}

@@ -20,11 +20,11 @@ namespace Allaren.Modules.CashRegisters.UI.ViewModels
         public RegistersVM() : base(false)
         {
             Initialize();
-            Items = new Collections.ObjectModel.ReportSource<RegisterModel, RegisterModelVM>(async f =>
+            Items = new Allaren.Collections.ObjectModel.ReportSource<RegisterModel, RegisterModelVM>(async f =>
             {
                 IList<RegisterModel> result = null;
 
-                var registers = await AllarenUnitOfWork.Instance.GetRepository<IBankRegisterRepository>().GetList();
+                var registers = AllarenUnitOfWork.Instance.GetRepository<IBankRegisterRepository>().GetList();
 
                 if (CashRegisterVisibility == 0)
                 {
@@ -54,7 +54,7 @@ namespace Allaren.Modules.CashRegisters.UI.ViewModels
 
         private void Initialize()
         {
-            CashRegisterVisibility = AllarenSettingsManager.Current.CashRegisterVisibility;
+            CashRegisterVisibility = (int)AllarenSettingsManager.Current.CashRegisterVisibility;
         }
     }
 }
