@@ -3,6 +3,7 @@ using System.IO;
 using System.Threading.Tasks;
 using Allaren.Api;
 using Allaren.Data;
+using TalteZa.Data;
 using Allaren.Logic;
 using ELMEVEX.Data.DB.SQLite;
 using TalteZa.Tests.Api;
@@ -26,6 +27,7 @@ namespace TalteZa.Tests.Android
             Directory.CreateDirectory(m_dir);
             CentralDbManager.LinkProvider = new SQLiteLinkProvider($"Data Source={Path.Combine(m_dir, "TalteZaCentral.db3")};Pooling=False");
             CentralDbManager.InitializeDatabase();
+            DbManager.LinkProviderFactory = id => new SQLiteLinkProvider($"Data Source={Path.Combine(m_dir, $"TalteZa{id}.db3")};Pooling=False"); // a profile's database, should the login open one
         }
 
         public void Dispose()
