@@ -8,13 +8,14 @@ using TalteZa.Data;
 using TalteZa.Entities;
 using TalteZa.Models.Documents;
 using TalteZa.Modules.Documents.Logic;
+using TalteZa.Tests.App.Jobs;
 using TalteZa.Tests.XamForms;
 using Allaren.API.DTO.Dokumenty;
 using Xunit;
 
 namespace TalteZa.Tests.Allaren
 {
-    // Documents (Allaren half) on the example profile: the documents page with a tab per kind, a documents list of one kind, the document card built the way the entity UI
+    // Documents (Allaren half) on the example profile: the documents page with a tab per kind, a documents list of one kind whose Enter opens the document card, the document card built the way the entity UI
     // manager builds it, and its positions page over the document's positions; then the rule the page rests on (which rows a card shows, how it numbers them).
     [Collection(nameof(XamFormsTestHost))]
     public class DocumentsTests : IDisposable
@@ -52,17 +53,29 @@ namespace TalteZa.Tests.Allaren
         }
 
         [Fact]
-        public void DocumentsList_OfAKind_ListsTheDocumentsOfThatKind()
+        public void DocumentsList_OfAKind_ListsItsDocuments_AndEnterOpensTheDocumentsCard()
         {
-            string[] List(EDocumentKind kind) => XamFormsTestHost.Current.Run(async () =>
+            DocumentsVM List(EDocumentKind kind) => XamFormsTestHost.Current.Run(async () =>
             {
                 var list = await VendoAsyncClassFactory.Create<DocumentsVM>(x => x.SetInitializationParameters<object>(this, new[] { kind }));
                 await list.OnViewCreating();
-                return ((IEnumerable)list.Items).Cast<TalteZa.Modules.Documents.ViewModels.DocumentsItemVM>().Select(x => x.FullNumber).ToArray();
+                return list;
+            });
+            string[] Numbers(DocumentsVM list) => ((IEnumerable)list.Items).Cast<TalteZa.Modules.Documents.ViewModels.DocumentsItemVM>().Select(x => x.FullNumber).ToArray();
+
+            var invoices = List(EDocumentKind.Invoice);
+            var opened = JobHost.Run(async () =>
+            {
+                invoices.FocusedItem = ((IEnumerable)invoices.Items).Cast<TalteZa.Modules.Documents.ViewModels.DocumentsItemVM>().Last();
+                invoices.Enter();
+                var card = await JobHost.Shown<DocumentVM>();
+                await JobHost.Close(card);
+                return card.Model.FullNumber;
             });
 
-            Assert.Equal(new[] { "FV/1/MOB/2024", "FV/2/MOB/2024" }, List(EDocumentKind.Invoice));
-            Assert.Equal(new[] { "ZO/1/MOB/2024" }, List(EDocumentKind.Order));
+            Assert.Equal(new[] { "FV/1/MOB/2024", "FV/2/MOB/2024" }, Numbers(invoices));
+            Assert.Equal(new[] { "ZO/1/MOB/2024" }, Numbers(List(EDocumentKind.Order)));
+            Assert.Equal("FV/2/MOB/2024", opened);
         }
 
         [Fact]

@@ -67,7 +67,7 @@ namespace Allaren.UI.EntityUI
         {
             if (key == null)
                 return null;
-            if (!s_loaders.TryGetValue(entityType, out var loader) && (loader = RepositoryLoader(entityType)) == null)
+            if (!s_loaders.TryGetValue(entityType, out var loader) && (loader = RepositoryLoader(entityType) ?? TalteZaRepositoryLoader(entityType)) == null)
                 throw new NotSupportedException(NetTranslationsHelper._TX("Ten rodzaj obiektu nie jest wspierany.") + " (" + entityType.Name + ")");
 
             return await loader(key);
@@ -90,6 +90,13 @@ namespace Allaren.UI.EntityUI
                 await task;
                 return task.GetType().GetProperty(nameof(Task<object>.Result)).GetValue(task);
             };
+        }
+
+        /// <summary>The entities of the TalteZa half: the Get(key) of their repository in TalteZa.Data.UnitOfWork (as the Allaren controllers save them there).</summary>
+        private static Func<object, Task<object>> TalteZaRepositoryLoader(Type entityType)
+        {
+            var repository = TalteZa.Data.UnitOfWork.Instance.GetRepositoryByEntity(entityType);
+            return repository == null ? null : key => Task.Run(() => repository.Get(key));
         }
 
         private static Type GetViewModelType(Type entityType)
