@@ -25,6 +25,7 @@ namespace TalteZa.Tests.Android
             m_api = api;
             Directory.CreateDirectory(m_dir);
             CentralDbManager.LinkProvider = new SQLiteLinkProvider($"Data Source={Path.Combine(m_dir, "TalteZaCentral.db3")};Pooling=False");
+            TalteZa.Data.DbManager.LinkProviderFactory = id => new SQLiteLinkProvider($"Data Source={Path.Combine(m_dir, $"TalteZa{id}.sqlite")};Pooling=False");
             CentralDbManager.InitializeDatabase();
         }
 

@@ -24,7 +24,14 @@ public sealed class ApiServerFixture : IDisposable
         _host = new ApiServerHost(RecordStore.Load(Path.Combine(System.AppContext.BaseDirectory, "data", "seed.json")), port);
         _host.Start();
         Api = Manager(UserPassword);
+
+        // a failed call reads the central settings (SaveApiErrorDetails) where the app's platform posts: a central database of its own
+        Directory.CreateDirectory(_dir);
+        global::Allaren.Data.CentralDbManager.LinkProvider = new ELMEVEX.Data.DB.SQLite.SQLiteLinkProvider($"Data Source={Path.Combine(_dir, "Central.sqlite")};Pooling=False");
+        global::Allaren.Data.CentralDbManager.InitializeDatabase();
     }
+
+    private readonly string _dir = Path.Combine(Path.GetTempPath(), "talteza-api-" + Guid.NewGuid().ToString("N"));
 
     public string Url => "http://127.0.0.1";
     public int Port => _host.Port;
@@ -33,5 +40,9 @@ public sealed class ApiServerFixture : IDisposable
     public AllarenApiManager Manager(string userPassword, string apiPassword = ApiPassword) =>
         new(Url, Port, ApiLogin, apiPassword, UserLogin, userPassword);
 
-    public void Dispose() => _host.Dispose();
+    public void Dispose()
+    {
+        _host.Dispose();
+        Directory.Delete(_dir, true);
+    }
 }

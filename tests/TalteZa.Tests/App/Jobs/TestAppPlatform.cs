@@ -19,7 +19,11 @@ namespace TalteZa.Tests.App.Jobs
         /// initialized, as the Android platform's database does.</summary>
         protected override void OnInitializeDatabase()
         {
-            global::Allaren.Logic.ProfileManager.Instance.ProfileInitialized += (s, e) => TalteZa.Data.DbManager.InitializeDatabase(e.profileId, e.isExample);
+            global::Allaren.Logic.ProfileManager.Instance.ProfileInitialized += (s, e) =>
+            {
+                if (Current == this) // not once the launcher test's Android platform has taken over
+                    TalteZa.Data.DbManager.InitializeDatabase(e.profileId, e.isExample);
+            };
         }
     }
 }
