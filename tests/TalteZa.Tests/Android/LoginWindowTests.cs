@@ -3,7 +3,6 @@ using System.IO;
 using System.Threading.Tasks;
 using Allaren.Api;
 using Allaren.Data;
-using TalteZa.Data;
 using Allaren.Logic;
 using ELMEVEX.Data.DB.SQLite;
 using TalteZa.Tests.Api;
@@ -28,7 +27,6 @@ namespace TalteZa.Tests.Android
             CentralDbManager.LinkProvider = new SQLiteLinkProvider($"Data Source={Path.Combine(m_dir, "TalteZaCentral.db3")};Pooling=False");
             TalteZa.Data.DbManager.LinkProviderFactory = id => new SQLiteLinkProvider($"Data Source={Path.Combine(m_dir, $"TalteZa{id}.sqlite")};Pooling=False");
             CentralDbManager.InitializeDatabase();
-            DbManager.LinkProviderFactory = id => new SQLiteLinkProvider($"Data Source={Path.Combine(m_dir, $"TalteZa{id}.db3")};Pooling=False"); // a profile's database, should the login open one
         }
 
         public void Dispose()
