@@ -25,18 +25,27 @@ namespace TalteZa.Tests.Allaren
         public void Dispose() => m_profile.Dispose();
 
         [Fact]
-        public void DocumentCard_OfTheExampleInvoice_ListsItsPositions()
+        public void DocumentCard_OfTheExampleInvoice_ListsItsPositions_AndEnterOpensThePositionsOwnCard()
         {
-            var (number, positions) = XamFormsTestHost.Current.Run(async () =>
+            var (number, positions, opened) = JobHost.Run(async () =>
             {
                 var document = UnitOfWork.Instance.DocumentRepository.Get(1);
                 var card = await VendoAsyncClassFactory.CreateEntityVM<DocumentVM, TalteZa.Entities.Document>(document);
-                var items = ((IEnumerable)card.Positions.Items).Cast<DocumentPositionListItemVM>();
-                return (card.Model.FullNumber, items.Select(x => x.Name + ": " + x.NetValueCurrencyMobile).ToList());
+                var items = ((IEnumerable)card.Positions.Items).Cast<DocumentPositionListItemVM>().ToList();
+
+                card.Positions.FocusedItem = items.First();
+                card.Positions.Enter();
+                var position = await JobHost.Shown<TalteZa.UI.ViewModels.LogicEntityVM<TalteZa.Entities.DocumentPosition>>();
+                await JobHost.Close(position);
+
+                return (card.Model.FullNumber, items.Select(x => x.Name + ": " + x.NetValueCurrencyMobile).ToList(), position);
             });
 
             Assert.Equal("FV/1/MOB/2024", number);
             Assert.Equal(new[] { "Sok jabłkowy 1 l: 240.00 PLN", "Woda mineralna 0,5 l: 60.00 PLN" }, positions);
+            // the record's own card (TalteZa's, Allaren's stays out), not the Allaren card of a draft's position
+            Assert.IsType<TalteZa.Modules.Documents.ViewModels.DocumentPositionVM>(opened);
+            Assert.Equal("Sok jabłkowy 1 l", opened.Model.Name);
         }
 
         [Fact]

@@ -32,7 +32,10 @@ namespace Allaren.UI.EntityUI
             VendoGuard.ArgumentNotNull(entity, nameof(entity));
 
             var viewModelType = GetViewModelType(typeof(TEntity));
-            var viewModel = (IEntityViewModel<TEntity>)Activator.CreateInstance(viewModelType, true);
+            // the TalteZa half's cards take their record in the constructor
+            var viewModel = (IEntityViewModel<TEntity>)(viewModelType.GetConstructor(new[] { typeof(TEntity) }) != null
+                ? Activator.CreateInstance(viewModelType, entity)
+                : Activator.CreateInstance(viewModelType, true));
             await viewModel.SetInitializationParameters(entity);
             if (viewModel is IInitializeAsync initializeAsync)
                 await initializeAsync.InitializeAsync();
