@@ -4,12 +4,13 @@ using System.Linq;
 using Allaren.Framework;
 using Allaren.Modules.Warehouses.UI.ViewModels;
 using TalteZa.Entities;
+using TalteZa.Tests.App.Jobs;
 using TalteZa.Tests.XamForms;
 using Xunit;
 
 namespace TalteZa.Tests.Allaren
 {
-    // Warehouses (Allaren half) on the example profile: the articles page lists the articles (filtered by the list's filter), an
+    // Warehouses (Allaren half) on the example profile: the articles page lists the articles (filtered by the list's filter) and opens an article's card, an
     // article card's prices and stocks pages list the article's prices per price group and its stock per warehouse, through the
     // TalteZa repositories the Allaren unit of work hands out; the article kinds a document's article list offers.
     [Collection(nameof(XamFormsTestHost))]
@@ -20,20 +21,29 @@ namespace TalteZa.Tests.Allaren
         public void Dispose() => m_profile.Dispose();
 
         [Fact]
-        public void ArticlesPage_ListsTheArticles_AndItsFilterNarrowsThem()
+        public void ArticlesPage_ListsTheArticles_ItsFilterNarrowsThem_AndEnterOpensTheArticlesCard()
         {
-            var (all, ofGroup) = XamFormsTestHost.Current.Run(async () =>
+            var (all, ofGroup, opened) = JobHost.Run(async () =>
             {
                 var page = await VendoAsyncClassFactory.Create<ArticlesPageVM>();
-                var all = ((IEnumerable)page.Articles.Items).Cast<ArticleListItemVM>().Select(x => x.Code).ToList();
+                var all = Codes(page);
                 ((global::Allaren.Modules.Warehouses.Data.Models.ArticleListFilter)page.Articles.Filter.Filter).Group1 = 1;
                 page.Articles.TryRefresh(true);
-                return (all, ((IEnumerable)page.Articles.Items).Cast<ArticleListItemVM>().Select(x => x.Code).ToList());
+                var ofGroup = Codes(page);
+
+                page.Articles.FocusedItem = ((IEnumerable)page.Articles.Items).Cast<ArticleListItemVM>().First();
+                page.Articles.Enter();
+                var card = await JobHost.Shown<TalteZa.Modules.Articles.ViewModels.ArticleVM>();
+                await JobHost.Close(card);
+                return (all, ofGroup, card.Model.Code);
             });
 
             Assert.Equal(new[] { "CZEK-100", "DOSTAWA", "KAWA-1KG", "SOK-JAB-1", "WODA-05" }, all);
             Assert.Equal(new[] { "KAWA-1KG", "WODA-05" }, ofGroup);
+            Assert.Equal("KAWA-1KG", opened);
         }
+
+        private static string[] Codes(ArticlesPageVM page) => ((IEnumerable)page.Articles.Items).Cast<ArticleListItemVM>().Select(x => x.Code).ToArray();
 
         [Fact]
         public void ArticleKinds_OfferedForADocument_AreTheKindsTheDocumentTakes()
