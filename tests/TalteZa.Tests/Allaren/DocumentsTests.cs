@@ -33,10 +33,12 @@ namespace TalteZa.Tests.Allaren
                 var card = await VendoAsyncClassFactory.CreateEntityVM<DocumentVM, TalteZa.Entities.Document>(document);
                 var items = ((IEnumerable)card.Positions.Items).Cast<DocumentPositionListItemVM>().ToList();
 
+                var read = card.Model;
                 card.Positions.FocusedItem = items.First();
                 card.Positions.Enter();
                 var position = await JobHost.Shown<TalteZa.UI.ViewModels.LogicEntityVM<TalteZa.Entities.DocumentPosition>>();
                 await JobHost.Close(position);
+                await JobHost.Until(() => card.Model != read); // the positions page reads the document again after its position's card closed
 
                 return (card.Model.FullNumber, items.Select(x => x.Name + ": " + x.NetValueCurrencyMobile).ToList(), position);
             });
