@@ -6,6 +6,7 @@ using Allaren.Data;
 using Allaren.Logic;
 using Allaren.Modules.Orders.UI.ViewModels;
 using ELMEVEX.Data.DB.SQLite;
+using TalteZa;
 using TalteZa.Data;
 using TalteZa.Tests.Api;
 using TalteZa.Tests.App.Jobs;
@@ -23,7 +24,8 @@ namespace TalteZa.Tests.Allaren
 
         public OrdersTests(ApiServerFixture api)
         {
-            TestAppPlatform.EnsureInitialized();
+            if (!(VendoAppPlatformCore.Current is VendoAppPlatform)) // another test may have left a platform of its own
+                VendoAppPlatformCore.Initialize(new TestAppPlatform());
             Directory.CreateDirectory(m_dir);
             DbManager.LinkProviderFactory = id => new SQLiteLinkProvider($"Data Source={Path.Combine(m_dir, $"TalteZa{id}.sqlite")};Pooling=False");
             CentralDbManager.LinkProvider = new SQLiteLinkProvider($"Data Source={Path.Combine(m_dir, "Central.sqlite")};Pooling=False");

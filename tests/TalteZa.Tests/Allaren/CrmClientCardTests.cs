@@ -1,0 +1,48 @@
+using System.Linq;
+using Allaren.Framework;
+using Allaren.Modules.CRM.Clients.UI.Controllers;
+using Allaren.Modules.CRM.Clients.UI.ViewModels;
+using TalteZa.Data;
+using TalteZa.Entities;
+using TalteZa.Tests.App.Jobs;
+using TalteZa.Tests.XamForms;
+using Allaren.API.DTO.CRM;
+using Xunit;
+
+namespace TalteZa.Tests.Allaren
+{
+    // The Allaren client card on the example profile: a new company is entered on the card's data page and saved with Ok,
+    // then opened again, its address changed and saved; the client list finds it.
+    [Collection(nameof(XamFormsTestHost))]
+    public class CrmClientCardTests : System.IDisposable
+    {
+        private readonly ExampleProfile m_profile = new ExampleProfile();
+
+        public void Dispose() => m_profile.Dispose();
+
+        [Fact]
+        public void Client_added_and_edited_through_its_card()
+        {
+            var id = JobHost.Run(async () =>
+            {
+                var card = await VendoAsyncClassFactory.CreateEntityVM<ClientVM, Client>(new Client { KindId = 1, ETyp = KlientTyp.Firma });
+                card.General.Code = "GAMMA";
+                ((ClientGeneralVM.ClientAsCompanyIdentityViewModel)card.General.Identity).Name = "Gamma S.A.";
+                card.General.City = "Gdańsk";
+                await new ClientController().Ok(card);
+                return card.Model.Id.Value;
+            });
+            JobHost.Run(async () =>
+            {
+                var card = await VendoAsyncClassFactory.CreateEntityVM<ClientVM, Client>(UnitOfWork.Instance.ClientRepository.Get(id));
+                card.General.Street = "Długa 5";
+                await new ClientController().Ok(card);
+                return true;
+            });
+
+            var saved = UnitOfWork.Instance.ClientRepository.Get(id);
+            Assert.Equal(("GAMMA", "Gamma S.A.", "Gdańsk", "Długa 5"), (saved.Code, saved.Name, saved.AddressCity, saved.AddressStreet));
+            Assert.Contains(UnitOfWork.Instance.ClientRepository.GetClientList("gamma"), x => x.Id == id);
+        }
+    }
+}
