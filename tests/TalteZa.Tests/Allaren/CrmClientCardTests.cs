@@ -44,5 +44,18 @@ namespace TalteZa.Tests.Allaren
             Assert.Equal(("GAMMA", "Gamma S.A.", "Gdańsk", "Długa 5"), (saved.Code, saved.Name, saved.AddressCity, saved.AddressStreet));
             Assert.Contains(UnitOfWork.Instance.ClientRepository.GetClientList("gamma"), x => x.Id == id);
         }
+    
+        [Fact]
+        public void Client_card_people_page_lists_the_clients_people()
+        {
+            var people = JobHost.Run(async () =>
+            {
+                var card = await VendoAsyncClassFactory.CreateEntityVM<ClientVM, Client>(UnitOfWork.Instance.ClientRepository.Get(1));
+                return ((System.Collections.IEnumerable)card.People.Items).Cast<global::Allaren.Modules.CRM.ClientPeople.UI.ViewModels.ClientPersonListItemVM>()
+                    .Select(x => (x.Name, x.PhoneNumber)).ToArray();
+            });
+
+            Assert.Equal(new[] { ("Lewandowska Ewa", "602 333 444"), ("Zieliński Tomasz", "601 111 222") }, people);
+        }
     }
 }
