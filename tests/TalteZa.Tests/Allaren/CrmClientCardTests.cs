@@ -57,5 +57,23 @@ namespace TalteZa.Tests.Allaren
 
             Assert.Equal(new[] { ("Lewandowska Ewa", "602 333 444"), ("Zieliński Tomasz", "601 111 222") }, people);
         }
+    
+        [Fact]
+        public void Client_card_map_shows_the_address_and_needs_a_city()
+        {
+            var (map, withCity, withoutCity) = JobHost.Run(async () =>
+            {
+                var controller = new ClientGeneralController();
+                var card = await VendoAsyncClassFactory.CreateEntityVM<ClientVM, Client>(UnitOfWork.Instance.ClientRepository.Get(1));
+                var withCity = controller.CanShowMap(card.General).Available;
+                controller.ShowMap(card.General);
+                card.General.City = " ";
+                return (card.General.Map, withCity, controller.CanShowMap(card.General).Available);
+            });
+
+            Assert.True(withCity);
+            Assert.Contains("Warszawa", map);
+            Assert.False(withoutCity);
+        }
     }
 }
