@@ -4,6 +4,9 @@ using Allaren.Modules.CRM.Clients.UI.Controllers;
 using Allaren.Modules.CRM.Clients.UI.ViewModels;
 using TalteZa.Data;
 using TalteZa.Entities;
+using TalteZa.Modules.CRM.PhoneNumbers;
+using TalteZa.Modules.CRM.PhoneNumbers.Controllers;
+using TalteZa.Modules.CRM.PhoneNumbers.ViewModels;
 using TalteZa.Tests.App.Jobs;
 using TalteZa.Tests.XamForms;
 using Allaren.API.DTO.CRM;
@@ -74,6 +77,26 @@ namespace TalteZa.Tests.Allaren
             Assert.True(withCity);
             Assert.Contains("Warszawa", map);
             Assert.False(withoutCity);
+        }
+    
+        [Fact]
+        public void Phone_number_added_from_the_client_card()
+        {
+            JobHost.Run(async () =>
+            {
+                var card = await VendoAsyncClassFactory.CreateEntityVM<ClientVM, Client>(UnitOfWork.Instance.ClientRepository.Get(2));
+                var shown = new ClientGeneralController().ShowPhoneNumbers(card.General);
+                var numbers = await JobHost.Shown<PhoneNumbersVM>();
+                new PhoneNumbersController().Add(numbers);
+                var number = await JobHost.Shown<PhoneNumberVM>();
+                number.Number = "58 555 12 12";
+                await JobHost.Ok(number);
+                await JobHost.Close(numbers);
+                await shown;
+                return true;
+            });
+
+            Assert.Contains(UnitOfWork.Instance.PhoneNumberRepository.GetList(global::Allaren.API.DTO.TypDanychRekordu.Klient, new[] { 2 }), x => x.Number == "58 555 12 12");
         }
     }
 }
