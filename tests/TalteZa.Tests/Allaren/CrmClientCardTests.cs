@@ -78,6 +78,22 @@ namespace TalteZa.Tests.Allaren
             Assert.Contains("Warszawa", map);
             Assert.False(withoutCity);
         }
+
+        [Fact]
+        public void Client_card_takes_the_gps_position_only_of_a_client_the_server_knows()
+        {
+            var (known, added) = JobHost.Run(async () =>
+            {
+                var controller = new ClientGeneralController();
+                var card = await VendoAsyncClassFactory.CreateEntityVM<ClientVM, Client>(UnitOfWork.Instance.ClientRepository.Get(1));
+                var added = await VendoAsyncClassFactory.CreateEntityVM<ClientVM, Client>(new Client { KindId = 1, ETyp = KlientTyp.Firma, Code = "DELTA" });
+                await new ClientController().Ok(added);
+                return (controller.CanGetGpsLocalization(card.General), controller.CanGetGpsLocalization(added.General));
+            });
+
+            Assert.True(known.Available && known.Visible);
+            Assert.False(added.Visible); // saved offline only (a temporary negative id) until the server takes it
+        }
     
         [Fact]
         public void Phone_number_added_from_the_client_card()
