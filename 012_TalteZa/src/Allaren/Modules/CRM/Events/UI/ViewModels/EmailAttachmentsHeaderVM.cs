@@ -78,7 +78,7 @@ public class EmailAttachmentsHeaderVM : ICustomTypeDescriptorProvider, ILinkReso
             if (attachmentProxy.Attachment == null)
                 return UICommand.Action(() => ShowMore?.Invoke(this, EventArgs.Empty));
 
-            return await AllarenEntityUIManager.ShowAsync(new Modules.Media.Data.Entities.Attachment
+            return await AllarenEntityUIManager.ShowAsync(new Attachment
             {
                 Content = attachmentProxy.Attachment.Content,
                 Name = attachmentProxy.Attachment.Name
