@@ -47,5 +47,23 @@ namespace TalteZa.Tests.App.Jobs
             var saved = UnitOfWork.Instance.DocumentPositionRepository.GetByDocument(document.Model.Id.Value).Single();
             Assert.Equal((10m, 10.80m), (saved.Quantity, saved.NetValue));
         }
+
+        // The documents page's Add opens a new document of the active tab's kind (the tab a link or the user chose).
+        [Fact]
+        public void DocumentsPagesAdd_OpensANewDocumentOfTheActiveTabsKind()
+        {
+            var kind = JobHost.Run(async () =>
+            {
+                var page = new DocumentsPageVM();
+                page.SetActiveTab(DocumentsPageTab.Receipts);
+                new DocumentsPageController().Add(page);
+                var card = await JobHost.Shown<DocumentVM>();
+                await JobHost.Close(card);
+                await System.Threading.Tasks.Task.Delay(300); // the card's callback refreshes the tab's list
+                return card.Model.EKindId;
+            });
+
+            Assert.Equal(EDocumentKind.Receipt, kind);
+        }
     }
 }

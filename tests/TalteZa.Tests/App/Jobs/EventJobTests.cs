@@ -42,5 +42,20 @@ namespace TalteZa.Tests.App.Jobs
             Assert.Equal(2, saved.KindId);
             Assert.Contains(saved.Start, new[] { NextHour(started), NextHour(DateTime.Now) });
         }
+
+        // The calendar tab ("Mine") opens on its default interval, the current week, and lists this week's events.
+        [Fact]
+        public void Calendar_OpensOnTheCurrentWeek_AndListsItsEvents()
+        {
+            UnitOfWork.Instance.EventRepository.Upsert(new TalteZa.Entities.Event { KindId = 2, Topic = "Dzisiaj", Start = DateTime.Now, Finish = DateTime.Now.AddHours(1), CreatorId = 1, OwnerEmployeeId = 1 });
+            var topics = JobHost.Run(async () =>
+            {
+                var list = (EventsVM)new EventsPageVM().GetActiveList();
+                await JobHost.Until(() => list.Count > 0);
+                return ((IEnumerable)list.Items).Cast<EventsItemVM>().Select(x => x.Model.Subject).ToArray();
+            });
+
+            Assert.Contains("Dzisiaj", topics);
+        }
     }
 }

@@ -3,7 +3,7 @@ using TalteZa;
 namespace TalteZa.Tests.App.Jobs
 {
     /// <summary>The app platform of the tests: the base's HTTP transport, initialized once the way the app's start does it
-    /// (unless the Android platform of the launcher test is current already).</summary>
+    /// (unless the Android platform of the launcher test is current already; another test's plain core platform is replaced).</summary>
     internal sealed class TestAppPlatform : VendoAppPlatform
     {
         private static readonly object s_lock = new object();
@@ -11,7 +11,7 @@ namespace TalteZa.Tests.App.Jobs
         public static void EnsureInitialized()
         {
             lock (s_lock)
-                if (Current == null)
+                if (!(VendoAppPlatformCore.Current is VendoAppPlatform))
                     Initialize(new TestAppPlatform());
         }
 

@@ -44,7 +44,7 @@ namespace TalteZa.Modules.CashRegisters.Controllers
             VendoUIManager.ShowDialog(new CashRegisterCurrentStateVM(filter?.RegistryId));
         }
 
-        public IUICommandStatus CanShowSummary(CashRegisterPageVM vm)
+        public IUICommandStatus CanCurrentState(CashRegisterPageVM vm)
         {
             return CreateStatus(AppContext.IsOnline);
         }

@@ -317,7 +317,7 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
 			public FilterDateTimeRange DateTimeRange { get => new FilterDateTimeRange() { DateTimePart = this.Model.DateTimePart, Offset = this.Model.DateTimeOffset, Start = this.Model.Start.GetValueOrDefault(), End = this.Model.End.GetValueOrDefault(), IsInfinityStart = this.Model.IsInfinityStart }; set { this.Model.Start = value.Start; this.Model.End = value.End; this.Model.DateTimePart = value.DateTimePart; this.Model.DateTimeOffset = value.Offset; this.Model.IsInfinityStart = value.IsInfinityStart; } }
 
 			[UILayout(5)]
-			public FilterIntervalVM FilterIntervalVM { get; }
+			public FilterIntervalVM FilterIntervalVM => _filterIntervalVM ?? (_filterIntervalVM = new FilterIntervalVM(this));
 			public bool FilterIntervalVMCanRead { get => Model.IsCalendarView; }
 
 
@@ -342,7 +342,6 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
 			{
 				this._defaultInterval = defaultInterval;
 				this._defaultGroupByColumn = defaultGroupByColumn;
-				this.FilterIntervalVM = new FilterIntervalVM(this);
 			}
 
 			protected override void ClearCore()
