@@ -3,6 +3,7 @@ using System.IO;
 using Allaren.Data;
 using Allaren.Logic;
 using ELMEVEX.Data.DB.SQLite;
+using TalteZa;
 using TalteZa.Data;
 using TalteZa.Tests.App.Jobs;
 
@@ -17,7 +18,8 @@ namespace TalteZa.Tests.Allaren
         public AllarenExampleProfile()
         {
             Directory.CreateDirectory(m_dir);
-            TestAppPlatform.EnsureInitialized();
+            if (!(VendoAppPlatformCore.Current is VendoAppPlatform)) // another test may have left a platform of its own
+                VendoAppPlatformCore.Initialize(new TestAppPlatform());
             DbManager.LinkProviderFactory = id => new SQLiteLinkProvider($"Data Source={Path.Combine(m_dir, $"TalteZa{id}.sqlite")};Pooling=False");
             CentralDbManager.LinkProvider = new SQLiteLinkProvider($"Data Source={Path.Combine(m_dir, "Central.sqlite")};Pooling=False");
             CentralDbManager.InitializeDatabase();
