@@ -114,5 +114,21 @@ namespace TalteZa.Tests.Allaren
 
             Assert.Contains(UnitOfWork.Instance.PhoneNumberRepository.GetList(global::Allaren.API.DTO.TypDanychRekordu.Klient, new[] { 2 }), x => x.Number == "58 555 12 12");
         }
+    
+        [Fact]
+        public void Client_list_enter_opens_the_Allaren_client_card()
+        {
+            var code = JobHost.Run(async () =>
+            {
+                var list = await VendoAsyncClassFactory.Create<ClientsVM>();
+                list.FocusedItem = ((System.Collections.IEnumerable)list.Items).Cast<ClientListItemVM>().Single(x => x.Code == "BETA");
+                list.Enter();
+                var card = await JobHost.Shown<ClientVM>();
+                await JobHost.Close(card);
+                return card.Model.Code;
+            });
+
+            Assert.Equal("BETA", code);
+        }
     }
 }
