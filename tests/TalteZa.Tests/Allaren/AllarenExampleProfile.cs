@@ -29,7 +29,7 @@ namespace TalteZa.Tests.Allaren
 
         public void Dispose()
         {
-            ProfileManager.Instance.Logout();
+            TalteZa.Tests.App.AppLogout.RunAndWait();
             try { Directory.Delete(m_dir, true); } catch (IOException) { }
         }
     }

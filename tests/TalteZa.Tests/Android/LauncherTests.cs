@@ -43,6 +43,7 @@ namespace TalteZa.Tests.Android
             Directory.CreateDirectory(dir);
             Environment.SetEnvironmentVariable("HOME", dir);
             s_instance.SetValue(null, null);
+            TalteZa.Tests.App.AppLogout.ClearCaches(); // a started app holds no profile's settings yet
             typeof(Xamarin.Forms.Forms).GetField("s_flagsSet", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, true);
             try
             {
@@ -102,7 +103,8 @@ namespace TalteZa.Tests.Android
             finally
             {
                 if (global::Allaren.Logic.ProfileManager.Instance.Profile != null)
-                    Host.MainThread.Invoke(global::Allaren.Logic.ProfileManager.Instance.Logout);
+                    Host.MainThread.Invoke(TalteZa.Tests.App.AppLogout.Run);
+                Host.MainThread.Invoke(() => { }); // the work the logout posted
                 Host.AnswerPermission = _ => true;
                 Environment.SetEnvironmentVariable("HOME", home);
                 Directory.Delete(dir, true);

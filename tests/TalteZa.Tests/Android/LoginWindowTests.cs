@@ -31,7 +31,7 @@ namespace TalteZa.Tests.Android
 
         public void Dispose()
         {
-            ProfileManager.Instance.Logout();
+            TalteZa.Tests.App.AppLogout.RunAndWait();
             Directory.Delete(m_dir, true);
         }
 

@@ -33,8 +33,7 @@ namespace TalteZa.Tests.Api
 
         public void Dispose()
         {
-            ProfileManager.Instance.Logout();
-            SettingsManager.Clear();
+            TalteZa.Tests.App.AppLogout.RunAndWait();
             Directory.Delete(m_dir, true);
         }
 

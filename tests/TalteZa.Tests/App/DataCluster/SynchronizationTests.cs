@@ -39,7 +39,7 @@ namespace TalteZa.Tests.App
 
         public void Dispose()
         {
-            ProfileManager.Instance.Logout();
+            AppLogout.RunAndWait();
             Directory.Delete(m_dir, true);
         }
 

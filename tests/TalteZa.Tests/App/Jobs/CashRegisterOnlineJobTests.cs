@@ -44,8 +44,7 @@ namespace TalteZa.Tests.App.Jobs
 
         public void Dispose()
         {
-            ProfileManager.Instance.Logout();
-            SettingsManager.Clear();
+            AppLogout.RunAndWait();
             try { Directory.Delete(m_dir, true); } catch (IOException) { }
         }
 
