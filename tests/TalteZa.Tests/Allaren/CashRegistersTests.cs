@@ -6,14 +6,17 @@ using Allaren.Modules.CashRegisters.UI.ViewModels;
 using FenraNix.UI.Components;
 using TalteZa.Entities;
 using TalteZa.Modules.CashRegisters.Controllers;
+using TalteZa.Tests.App.Jobs;
 using TalteZa.Tests.XamForms;
+using Allaren.UI.EntityUI;
+using FenraNix.UI;
 using Xunit;
 
 namespace TalteZa.Tests.Allaren
 {
-    // Cash register (Allaren half) on the example profile: the page lists the cash documents, a new deposit card (built the way the
-    // entity UI manager builds it) offers the profile's register and takes the amount; then the card's rules: a register and an
-    // amount are required, and a card without a number is named by its kind.
+    // Cash register (Allaren half) on the example profile: the page's "KP" opens a new deposit in its card (the settings' register, PLN),
+    // the amount entered and Ok pressed, it is saved and the page lists it; then the card's rules: a register and an amount are
+    // required, and a card without a number is named by its kind.
     [Collection(nameof(XamFormsTestHost))]
     public class CashRegistersTests : IDisposable
     {
@@ -32,24 +35,31 @@ namespace TalteZa.Tests.Allaren
         }
 
         [Fact]
-        public void Deposit_OnThePage_ListsTheCashDocuments_AndANewCardTakesRegisterAndAmount()
+        public void Deposit_AddedOnThePage_IsSavedByItsCardsOk_AndListed()
         {
-            var listed = XamFormsTestHost.Current.Run(async () =>
+            var (before, after, card) = JobHost.Run(async () =>
             {
                 var page = await VendoAsyncClassFactory.Create<CashRegisterPageVM>();
-                return ((IEnumerable)page.CashRegisters.Items).Cast<CashRegistersItemVM>().Select(x => x.Number + " " + x.Amount).ToList();
+                var before = Numbers(page);
+
+                var adding = new global::Allaren.Modules.CashRegisters.UI.Controllers.CashRegistersPageController().AddKP(page);
+                var card = await JobHost.Shown<CashRegisterVM>();
+                card.Header.Amount = 120.50m;
+                await UIManager.ExecuteAsync(card, UICommand.Link("Ok")); // the card's Ok button: its controller's Ok command
+                await adding;
+
+                return (before, Numbers(page), card);
             });
-            var card = NewCard(eCashRegisterType.Contribution);
 
-            card.Header.Registry = card.Header.Registers.Single().Id;
-            card.Header.Amount = 120.50m;
-
-            Assert.Equal(new[] { "KP/1/2024 325.80 PLN", "KW/1/2024 50.00 PLN" }, listed);
-            Assert.Equal("Wpłata", card.ToString());
-            Assert.Equal("KASA", card.Header.Registers.Single().DisplayName);
-            Assert.Equal((1, 120.50m), (card.Model.RegistryId, card.Model.Amount));
-            Assert.NotEqual(DataStateType.Invalid, Validate(card));
+            Assert.Equal(new[] { "KP/1/2024 325.80 PLN", "KW/1/2024 50.00 PLN" }, before);
+            Assert.Equal((1, eCashRegisterType.Contribution), (card.Model.RegistryId, card.Model.EType));
+            Assert.True(card.Model.IsCreated());
+            Assert.Equal(3, after.Length);
+            Assert.Equal(card.Model.Number + " 120.50 PLN", after.Single(x => !before.Contains(x)));
         }
+
+        private static string[] Numbers(CashRegisterPageVM page)
+            => ((IEnumerable)page.CashRegisters.Items).Cast<CashRegistersItemVM>().Select(x => x.Number + " " + x.Amount).ToArray();
 
         [Fact]
         public void Card_RequiresARegisterAndAnAmount_AndIsNamedByItsKindUntilNumbered()

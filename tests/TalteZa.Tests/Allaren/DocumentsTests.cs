@@ -8,13 +8,14 @@ using TalteZa.Data;
 using TalteZa.Entities;
 using TalteZa.Models.Documents;
 using TalteZa.Modules.Documents.Logic;
+using TalteZa.Tests.App.Jobs;
 using TalteZa.Tests.XamForms;
 using Allaren.API.DTO.Dokumenty;
 using Xunit;
 
 namespace TalteZa.Tests.Allaren
 {
-    // Documents (Allaren half) on the example profile: a documents list of one kind, the document card built the way the entity UI
+    // Documents (Allaren half) on the example profile: the documents page with a tab per kind, a documents list of one kind whose Enter opens the document card, the document card built the way the entity UI
     // manager builds it, and its positions page over the document's positions; then the rule the page rests on (which rows a card shows, how it numbers them).
     [Collection(nameof(XamFormsTestHost))]
     public class DocumentsTests : IDisposable
@@ -24,32 +25,68 @@ namespace TalteZa.Tests.Allaren
         public void Dispose() => m_profile.Dispose();
 
         [Fact]
-        public void DocumentCard_OfTheExampleInvoice_ListsItsPositions()
+        public void DocumentCard_OfTheExampleInvoice_ListsItsPositions_AndEnterOpensThePositionsOwnCard()
         {
-            var (number, positions) = XamFormsTestHost.Current.Run(async () =>
+            var (number, positions, opened) = JobHost.Run(async () =>
             {
                 var document = UnitOfWork.Instance.DocumentRepository.Get(1);
                 var card = await VendoAsyncClassFactory.CreateEntityVM<DocumentVM, TalteZa.Entities.Document>(document);
-                var items = ((IEnumerable)card.Positions.Items).Cast<DocumentPositionListItemVM>();
-                return (card.Model.FullNumber, items.Select(x => x.Name + ": " + x.NetValueCurrencyMobile).ToList());
+                var items = ((IEnumerable)card.Positions.Items).Cast<DocumentPositionListItemVM>().ToList();
+
+                var read = card.Model;
+                card.Positions.FocusedItem = items.First();
+                card.Positions.Enter();
+                var position = await JobHost.Shown<TalteZa.UI.ViewModels.LogicEntityVM<TalteZa.Entities.DocumentPosition>>();
+                await JobHost.Close(position);
+                await JobHost.Until(() => card.Model != read); // the positions page reads the document again after its position's card closed
+
+                return (card.Model.FullNumber, items.Select(x => x.Name + ": " + x.NetValueCurrencyMobile).ToList(), position);
             });
 
             Assert.Equal("FV/1/MOB/2024", number);
             Assert.Equal(new[] { "Sok jabłkowy 1 l: 240.00 PLN", "Woda mineralna 0,5 l: 60.00 PLN" }, positions);
+            // the record's own card (TalteZa's, Allaren's stays out), not the Allaren card of a draft's position
+            Assert.IsType<TalteZa.Modules.Documents.ViewModels.DocumentPositionVM>(opened);
+            Assert.Equal("Sok jabłkowy 1 l", opened.Model.Name);
         }
 
         [Fact]
-        public void DocumentsList_OfAKind_ListsTheDocumentsOfThatKind()
+        public void DocumentsPage_HasATabPerDocumentKind()
         {
-            string[] List(EDocumentKind kind) => XamFormsTestHost.Current.Run(async () =>
+            var tabs = XamFormsTestHost.Current.Run(async () =>
+            {
+                var page = await VendoAsyncClassFactory.Create<DocumentsPageVM>(x => x.SetInitializationParameters(EDocumentKindGroup.Sale));
+                return page.Tabs.Select(x => x.ToString()).ToArray();
+            });
+
+            // the example profile reads every kind of its dictionary; the drafts tab comes last
+            Assert.Equal(new[] { "Invoice", "Offer", "Receipt", "Order", "Draft" }, tabs);
+        }
+
+        [Fact]
+        public void DocumentsList_OfAKind_ListsItsDocuments_AndEnterOpensTheDocumentsCard()
+        {
+            DocumentsVM List(EDocumentKind kind) => XamFormsTestHost.Current.Run(async () =>
             {
                 var list = await VendoAsyncClassFactory.Create<DocumentsVM>(x => x.SetInitializationParameters<object>(this, new[] { kind }));
                 await list.OnViewCreating();
-                return ((IEnumerable)list.Items).Cast<TalteZa.Modules.Documents.ViewModels.DocumentsItemVM>().Select(x => x.FullNumber).ToArray();
+                return list;
+            });
+            string[] Numbers(DocumentsVM list) => ((IEnumerable)list.Items).Cast<TalteZa.Modules.Documents.ViewModels.DocumentsItemVM>().Select(x => x.FullNumber).ToArray();
+
+            var invoices = List(EDocumentKind.Invoice);
+            var opened = JobHost.Run(async () =>
+            {
+                invoices.FocusedItem = ((IEnumerable)invoices.Items).Cast<TalteZa.Modules.Documents.ViewModels.DocumentsItemVM>().Last();
+                invoices.Enter();
+                var card = await JobHost.Shown<DocumentVM>();
+                await JobHost.Close(card);
+                return card.Model.FullNumber;
             });
 
-            Assert.Equal(new[] { "FV/1/MOB/2024", "FV/2/MOB/2024" }, List(EDocumentKind.Invoice));
-            Assert.Equal(new[] { "ZO/1/MOB/2024" }, List(EDocumentKind.Order));
+            Assert.Equal(new[] { "FV/1/MOB/2024", "FV/2/MOB/2024" }, Numbers(invoices));
+            Assert.Equal(new[] { "ZO/1/MOB/2024" }, Numbers(List(EDocumentKind.Order)));
+            Assert.Equal("FV/2/MOB/2024", opened);
         }
 
         [Fact]

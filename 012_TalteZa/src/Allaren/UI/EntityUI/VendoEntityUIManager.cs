@@ -32,7 +32,10 @@ namespace Allaren.UI.EntityUI
             VendoGuard.ArgumentNotNull(entity, nameof(entity));
 
             var viewModelType = GetViewModelType(typeof(TEntity));
-            var viewModel = (IEntityViewModel<TEntity>)Activator.CreateInstance(viewModelType, true);
+            // the TalteZa half's cards take their record in the constructor
+            var viewModel = (IEntityViewModel<TEntity>)(viewModelType.GetConstructor(new[] { typeof(TEntity) }) != null
+                ? Activator.CreateInstance(viewModelType, entity)
+                : Activator.CreateInstance(viewModelType, true));
             await viewModel.SetInitializationParameters(entity);
             if (viewModel is IInitializeAsync initializeAsync)
                 await initializeAsync.InitializeAsync();
@@ -67,7 +70,7 @@ namespace Allaren.UI.EntityUI
         {
             if (key == null)
                 return null;
-            if (!s_loaders.TryGetValue(entityType, out var loader) && (loader = RepositoryLoader(entityType)) == null)
+            if (!s_loaders.TryGetValue(entityType, out var loader) && (loader = RepositoryLoader(entityType) ?? TalteZaRepositoryLoader(entityType)) == null)
                 throw new NotSupportedException(NetTranslationsHelper._TX("Ten rodzaj obiektu nie jest wspierany.") + " (" + entityType.Name + ")");
 
             return await loader(key);
@@ -92,15 +95,27 @@ namespace Allaren.UI.EntityUI
             };
         }
 
+        /// <summary>The entities of the TalteZa half: the Get(key) of their repository in TalteZa.Data.UnitOfWork (as the Allaren controllers save them there).</summary>
+        private static Func<object, Task<object>> TalteZaRepositoryLoader(Type entityType)
+        {
+            var repository = TalteZa.Data.UnitOfWork.Instance.GetRepositoryByEntity(entityType);
+            return repository == null ? null : key => Task.Run(() => repository.Get(key));
+        }
+
         private static Type GetViewModelType(Type entityType)
         {
             return s_viewModels.GetOrAdd(entityType, t =>
             {
+                // The Allaren half asks here (the TalteZa half opens its records through CardManager): the record's own card ("<Entity>VM")
+                // before other views of it (a draft position's card), and of the two halves' cards the Allaren one where it stands.
                 var contract = typeof(IEntityViewModel<>).MakeGenericType(t);
                 return AppDomain.CurrentDomain.GetAssemblies()
                     .Where(x => !x.IsDynamic)
                     .SelectMany(x => { try { return x.GetTypes(); } catch (System.Reflection.ReflectionTypeLoadException ex) { return ex.Types.Where(y => y != null).ToArray(); } })
-                    .FirstOrDefault(x => !x.IsAbstract && !x.IsGenericTypeDefinition && contract.IsAssignableFrom(x))
+                    .Where(x => !x.IsAbstract && !x.IsGenericTypeDefinition && contract.IsAssignableFrom(x))
+                    .OrderBy(x => x.Name == t.Name + "VM" ? 0 : 1)
+                    .ThenBy(x => x.Namespace?.StartsWith("Allaren.") == true ? 0 : 1)
+                    .FirstOrDefault()
                     ?? throw new NotSupportedException(NetTranslationsHelper._TX("Brak okna dla obiektu.") + " (" + t.Name + ")");
             });
         }
