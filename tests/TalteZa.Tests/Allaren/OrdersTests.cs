@@ -42,8 +42,7 @@ namespace TalteZa.Tests.Allaren
 
         public void Dispose()
         {
-            ProfileManager.Instance.Logout();
-            SettingsManager.Clear();
+            TalteZa.Tests.App.AppLogout.RunAndWait();
             try { Directory.Delete(m_dir, true); } catch (IOException) { }
         }
 
