@@ -161,7 +161,7 @@ public sealed class ApiDispatcher
         var list = new JObject
         {
             ["Rekordy"] = new JArray(page.Select(Public)),
-            ["Strona"] = new JObject { ["Indeks"] = (int?)q?["Strona"]?["Indeks"] ?? 0, ["LiczbaRekordow"] = page.Count }
+            ["Strona"] = new JObject { ["Indeks"] = (int?)(q?["Strona"] as JObject)?["Indeks"] ?? 0, ["LiczbaRekordow"] = page.Count }
         };
         if ((bool?)q?["Cursor"] == true)
             list["Cursor"] = new JObject { ["Nazwa"] = (string)q["CursorNazwa"] ?? cursorName ?? Guid.NewGuid().ToString("N"), ["LiczbaWszystkichRekordow"] = records.Count };

@@ -1,6 +1,6 @@
 // Stands in for the product's remote API server: how a query DTO selects records. Each field the query sets is a
 // condition: FiltrUniwersalny searches the text fields; a field the record has must be equal (or, for a list, contain
-// the record's value); a list of IDs named after the records (KlienciID on clients) or after a field of the record
+// the record's value; for an object, agree in the fields both have); a list of IDs named after the records (KlienciID on clients) or after a field of the record
 // (DokumentyID on positions: DokumentID) selects by it. Fields the records don't have, and paging, sorting and
 // return-field options, select nothing.
 using System;
@@ -87,6 +87,8 @@ public static class RecordQuery
     {
         if (field is JArray values)
             return values.Any(v => Same(v, value));
+        if (field is JObject fields && value is JObject asked) // a nested condition (Wlasciciel): the fields it sets
+            return asked.Properties().Where(p => !IsEmpty(p.Value)).All(p => RecordStore.Field(fields, p.Name) is not JToken f || Same(f, p.Value));
         if (field.Type == JTokenType.String || value.Type == JTokenType.String)
             return string.Equals(field.ToString(), value.ToString(), StringComparison.OrdinalIgnoreCase);
         return JToken.DeepEquals(field, value) || field.Type != JTokenType.Object && value.Type != JTokenType.Object && field.ToString() == value.ToString();
