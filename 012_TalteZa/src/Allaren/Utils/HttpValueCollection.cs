@@ -34,6 +34,21 @@ namespace Allaren.Utils
         /// <summary>The values of the parameters named <paramref name="key"/> (none when it does not stand).</summary>
         public IEnumerable<string> GetValues(string key) => this.Where(x => string.Equals(x.Key, key, StringComparison.OrdinalIgnoreCase)).Select(x => x.Value);
 
+        public bool ContainsKey(string key) => GetValues(key).Any();
+
+        /// <summary>Removes every parameter named <paramref name="key"/>.</summary>
+        public void Remove(string key)
+        {
+            foreach (var item in this.Where(x => string.Equals(x.Key, key, StringComparison.OrdinalIgnoreCase)).ToList())
+                Remove(item);
+        }
+
+        public void Add(string key, string value) => Add(new HttpValue(key, value));
+
+        /// <summary>The query string ("a=1&amp;b=2"), its names and values escaped when <paramref name="urlEncoded"/>.</summary>
+        public string ToString(bool urlEncoded) => string.Join("&", this.Select(x =>
+            (urlEncoded ? Uri.EscapeDataString(x.Key ?? "") : x.Key) + (x.Value == null ? "" : "=" + (urlEncoded ? Uri.EscapeDataString(x.Value) : x.Value))));
+
         private static string Decode(string text) => text == null ? null : Uri.UnescapeDataString(text.Replace('+', ' '));
     }
 }

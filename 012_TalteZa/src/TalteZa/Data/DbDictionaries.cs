@@ -264,6 +264,11 @@ namespace TalteZa.Data
             return GetDocumentKinds().Where(x => RecordMatchesAllFilters(x, filters)).ToList();
         }
 
+        public static IList<IBasicData> GetArticleKinds(DataFilter filters)
+        {
+            return GetArticleKinds().Where(x => RecordMatchesAllFilters(x, filters)).ToList();
+        }
+
         public static IList<BasicData> GetDepartments()
         {
             return UnitOfWork.Instance.DepartmentRepository.GetList();

@@ -14,6 +14,14 @@ namespace TalteZa.Entities {
 
         public string GroupName { get; set; }
 
+        public string IconName { get; set; }
+
+        public string ColorName { get; set; }
+
+        public bool IsPage { get; set; }
+
+        public Allaren.UI.Windows.Groups.AllarenAppWindowsGroupsTypes? MainMenuGroupId { get; set; }
+
         public override Allaren.API.DTO.TypDanychRekordu GetDataType() {
             return unchecked((Allaren.API.DTO.TypDanychRekordu)(-101));
         }

@@ -111,6 +111,16 @@ namespace Allaren.UI.ViewModels
         /// <summary>What Enter does when its result closes or keeps the window (a select list).</summary>
         public Func<System.Threading.Tasks.Task<FenraNix.UI.IUICommandResult>> EnterActionWithUIResult { get; set; }
 
+        /// <summary>Whether the list reads its items again each time its view is attached.</summary>
+        public bool RefreshOnViewAttach { get; set; }
+
+        public override System.Threading.Tasks.Task<FenraNix.UI.IUICommandResult> OnViewAttached()
+        {
+            if (RefreshOnViewAttach)
+                TryRefresh(true);
+            return base.OnViewAttached();
+        }
+
         /// <summary>The application shortcut the list was opened from, or null.</summary>
         public int? RelatedApplicationShortcutId { get; set; }
 

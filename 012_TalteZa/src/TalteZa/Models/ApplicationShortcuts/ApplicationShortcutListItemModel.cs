@@ -15,5 +15,7 @@ namespace TalteZa.Models.ApplicationShortcuts {
     public string Address { get; set; }
     public bool IsPage { get; set; }
     public bool IsPublic { get; set; }
+    public string IconName { get; set; }
+    public ELMEVEX.UI.StyleColor? Color { get; set; }
   }
 }

@@ -20,7 +20,7 @@ using TalteZa.UI.ViewModels;
 
 namespace Allaren.Modules.ApplicationShortcuts.UI.ViewModels
 {
-    [UIController(typeof(ApplicationShortcutController))]
+    [UIController(typeof(Controllers.ApplicationShortcutController))]
     [UIView(StartupActiveMember = nameof(Name))]
     public class ApplicationShortcutVM : LogicEntityVM<ApplicationShortcut>, ICustomTypeDescriptorProvider
     {

@@ -17,7 +17,7 @@ namespace Allaren.Modules.ApplicationShortcuts.UI.ViewModels
         public ApplicationShortcutsGroupsVM() : base(true)
         {
             Items = new ReportSource<ApplicationShortcutGroupListItemModel, ApplicationShortcutGroupListItemVM>(
-                x => AllarenUnitOfWork.Instance.GetRepository<IApplicationShortcutGroupRepository>().GetList(new ApplicationShortcutGroupsListArgs()),
+                x => System.Threading.Tasks.Task.Run(() => TalteZa.Data.UnitOfWork.Instance.ApplicationShortcutGroupRepository.List()),
                 x => new ApplicationShortcutGroupListItemVM(x));
 
             EnterAction = async () =>
@@ -28,7 +28,7 @@ namespace Allaren.Modules.ApplicationShortcuts.UI.ViewModels
                     if (vm != null)
                     {
                         await AllarenUIManager.ShowDialogAsync<ApplicationShortcutGroupVM>(
-                            await AllarenAsyncClassFactory.CreateEntityVM<ApplicationShortcutGroupVM, Data.Entities.ApplicationShortcutGroup>(await vm.Model.GetModel(), null));
+                            await AllarenAsyncClassFactory.CreateEntityVM<ApplicationShortcutGroupVM, TalteZa.Entities.ApplicationShortcutGroup>(await vm.Model.GetModel(), null));
                         TryRefresh(true);
                     }
                 }
@@ -40,7 +40,7 @@ namespace Allaren.Modules.ApplicationShortcuts.UI.ViewModels
 
     public class ApplicationShortcutGroupListItemVM : ListItemVM<ApplicationShortcutGroupListItemModel>, IEntityContainer<TalteZa.Entities.ApplicationShortcutGroup>
     {
-        public override int Id => Model.Id.Value;
+        public override int Id => Model.Id;
 
         [DisplayName("Nazwa")]
         [UIListColumn(51, Size = 200)]
@@ -54,7 +54,7 @@ namespace Allaren.Modules.ApplicationShortcuts.UI.ViewModels
 
         public System.Threading.Tasks.Task<TalteZa.Entities.ApplicationShortcutGroup> GetModel()
         {
-            return Model.GetModel();
+            return System.Threading.Tasks.Task.Run(() => Model.Model);
         }
     }
 }

@@ -62,7 +62,7 @@ namespace Allaren.Modules.ApplicationShortcuts.UI.ViewModels
         private object Icon => string.IsNullOrEmpty(Model.IconName) ? null : AppIcons.GetIcon(Model.IconName);
 
         public ApplicationShortcutListItemModel Model { get; }
-        public override int Id => Model.Id.Value;
+        public override int Id => Model.Id;
 
         [DisplayName("Grupa")]
         [UIListColumn(67, GroupIndex = 0, Size = 150)]
@@ -90,7 +90,7 @@ namespace Allaren.Modules.ApplicationShortcuts.UI.ViewModels
 
         public async Task<ApplicationShortcut> GetModel()
         {
-            return await Model.GetModel().ConfigureAwait(false);
+            return await Task.Run(() => Model.Model).ConfigureAwait(false);
         }
     }
 }

@@ -51,7 +51,7 @@ namespace Allaren.Modules.ApplicationShortcuts.UI.ViewModels
                 {
                     if (FocusedItem is PredefinedShortcutDefinitionListItemVM vm)
                     {
-                        await CardManager.ShowCreateApplicationShortcutCard(new Uri(vm.Address), vm.DisplayName);
+                        CardManager.ShowCreateApplicationShortcutCard(new Uri(vm.Address), vm.DisplayName);
                     }
                 }
             };
@@ -74,8 +74,8 @@ namespace Allaren.Modules.ApplicationShortcuts.UI.ViewModels
                 });
                 foreach (var documentKind in AllarenDictionaries.GetDocumentKinds(PredefinedFilters.Documents.ListAdd))
                 {
-                    var documentVM = await AllarenAsyncClassFactory.CreateEntityVM<DocumentVM, Documents.Data.Entities.Document>(
-                        new Documents.Data.Entities.Document { EKindId = documentKind.EdocumentKind }, null);
+                    var documentVM = await AllarenAsyncClassFactory.CreateEntityVM<DocumentVM, TalteZa.Entities.Document>(
+                        new TalteZa.Entities.Document { EKindId = documentKind.EdocumentKind }, null);
 
                     _definitions.Add(new PredefinedShortcutDefinitionListItemVM(documentVM.Model)
                     {
@@ -105,11 +105,10 @@ namespace Allaren.Modules.ApplicationShortcuts.UI.ViewModels
                 });
                 foreach (var orderKind in AllarenSettingsManager.Current.SupportedOrdersSettings)
                 {
-                    var orderVM = await AllarenAsyncClassFactory.CreateEntityVM<OrderVM, Orders.Data.Entities.Order>(
-                        new Orders.Data.Entities.Order { EType = orderKind.EType }, null);
-                    _definitions.Add(new PredefinedShortcutDefinitionListItemVM(orderVM.Model)
+                    var order = new TalteZa.Entities.Order { EType = orderKind.Type };
+                    _definitions.Add(new PredefinedShortcutDefinitionListItemVM(order)
                     {
-                        Name = string.Format(NetTranslationsHelper._TX("Dodaj {0}"), orderVM.ToString().ToLower()),
+                        Name = string.Format(NetTranslationsHelper._TX("Dodaj {0}"), order.ToString().ToLower()),
                         Group = GroupOrders
                     });
                 }
