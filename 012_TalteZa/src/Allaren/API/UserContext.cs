@@ -44,6 +44,7 @@ namespace Allaren.API
             PracownicyChat = new Controllers.PracownicyChatController(this);
             PracownicyCzasozliczarka = new Controllers.PracownicyCzasozliczarkaController(this);
             PracownicyPracownicy = new Controllers.PracownicyPracownicyController(this);
+            PomocniczeUdostepnioneLinki = new Controllers.PomocniczeUdostepnioneLinkiController(this);
             ProdukcjaZlecenie = new Controllers.ProdukcjaZlecenieController(this);
             ProgramTalteZa = new Controllers.ProgramTalteZaController(this);
             ProgramZasoby = new Controllers.ProgramZasobyController(this);
@@ -85,6 +86,7 @@ namespace Allaren.API
         public Controllers.PracownicyChatController PracownicyChat { get; }
         public Controllers.PracownicyCzasozliczarkaController PracownicyCzasozliczarka { get; }
         public Controllers.PracownicyPracownicyController PracownicyPracownicy { get; }
+        public Controllers.PomocniczeUdostepnioneLinkiController PomocniczeUdostepnioneLinki { get; }
         public Controllers.ProdukcjaZlecenieController ProdukcjaZlecenie { get; }
         public Controllers.ProgramTalteZaController ProgramTalteZa { get; }
         public Controllers.ProgramZasobyController ProgramZasoby { get; }
