@@ -16,17 +16,17 @@ namespace Allaren.Modules.CashRegisters.UI.ViewModels
     [UIStyle(ColorProperty = nameof(SecondaryTextColor))]
     public class CashRegisterListItemVM : ListItemVM<CashRegisterListItemModel>, IEntityContainer<TalteZa.Entities.CashRegister>
     {
-        public UIColor PrimaryTextColor => Model.EState != Allaren.API.DTO.Platnosci.StanPlatnosci.Anulowany ? Model.EType != eCashRegisterType.Contribution ? AppColors.DarkRed : AppColors.DarkGreen : AppColors.DarkGrey;
+        public UIColor PrimaryTextColor => Model.State != Allaren.API.DTO.Platnosci.StanPlatnosci.Anulowany ? (eCashRegisterType)(int)Model.Type != eCashRegisterType.Contribution ? AppColors.DarkRed : AppColors.DarkGreen : AppColors.DarkGrey;
 
-        public UIColor SecondaryTextColor => Model.EState != Allaren.API.DTO.Platnosci.StanPlatnosci.Anulowany ? Model.EType != eCashRegisterType.Contribution ? AppColors.DarkRed : AppColors.DarkGreen : AppColors.DarkGrey;
+        public UIColor SecondaryTextColor => Model.State != Allaren.API.DTO.Platnosci.StanPlatnosci.Anulowany ? (eCashRegisterType)(int)Model.Type != eCashRegisterType.Contribution ? AppColors.DarkRed : AppColors.DarkGreen : AppColors.DarkGrey;
 
 
-        public override int Id => Model.Id.Value;
+        public override int Id => Model.Id;
 
         [System.ComponentModel.DisplayName("Nazwa")]
         public override string DisplayName => Number;
 
-        public string CurrencyCode => Model.CurrencyCode;
+        public string CurrencyCode => Model.Currency;
 
         [UIListColumn(25, AutoSize = false, Size = 100)]
         [UILayout(0, 0)]
@@ -39,7 +39,7 @@ namespace Allaren.Modules.CashRegisters.UI.ViewModels
         [UILayout(0, 1, Alignment = UILayoutAlignment.Right)]
         [UIStyle(ColorProperty = nameof(SecondaryTextColor))]
         [UISupportedOn(UIPlatformKind.Mobile)]
-        public string DateMobile => Model.EntryDate.ToString("yyyy-MM-dd");
+        public string DateMobile => Model.Date.ToString("yyyy-MM-dd");
 
         #endregion Mobile
 
@@ -47,13 +47,13 @@ namespace Allaren.Modules.CashRegisters.UI.ViewModels
         [UIDateTime(UIDateTimeType.Date)]
         [System.ComponentModel.DisplayName("Data")]
         [UISupportedOn(UIPlatformKind.Mobile, Except = true)]
-        public DateTime Date => Model.EntryDate;
+        public DateTime Date => Model.Date;
 
         [UIListColumn(42, AutoSize = false, Size = 200)]
         [UILayout(1, ColumnSpan = 3)]
         [UIStyle(ColorProperty = nameof(SecondaryTextColor))]
         [System.ComponentModel.DisplayName("Kontrahent")]
-        public string Contractor => Model.ClientName;
+        public string Contractor => Model.Contractor;
 
         [UIListColumn(3)]
         [UILayout(2, ColumnSpan = 3)]
@@ -65,7 +65,7 @@ namespace Allaren.Modules.CashRegisters.UI.ViewModels
         [UILayout(3, 0)]
         [UIStyle(ColorProperty = nameof(SecondaryTextColor))]
         [System.ComponentModel.DisplayName("Forma płatności")]
-        public string PaymentForm => Model.PaymentFormCode;
+        public string PaymentForm => Model.PaymentForm;
 
         #region Mobile
 
@@ -88,7 +88,7 @@ namespace Allaren.Modules.CashRegisters.UI.ViewModels
 
         public Task<TalteZa.Entities.CashRegister> GetModel()
         {
-            return Model.GetModel();
+            return Task.Run(() => Model.Model);
         }
     }
 }
