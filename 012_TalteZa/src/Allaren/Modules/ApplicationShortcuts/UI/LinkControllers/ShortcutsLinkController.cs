@@ -52,7 +52,7 @@ namespace Allaren.Modules.ApplicationShortcuts.UI.LinkControllers
         public async Task Emails(string tab, int? linkId)
         {
             var viewModel = await AllarenAsyncClassFactory.Create<EmailsPageVM>();
-            await Show<EmailsPageType>(viewModel, tab, linkId);
+            await Show<TalteZa.Modules.CRM.Emails.ViewModels.EmailsPageType>(viewModel, tab, linkId);
         }
         public async Task Orders(string tab, int? linkId)
         {
@@ -158,7 +158,7 @@ namespace Allaren.Modules.ApplicationShortcuts.UI.LinkControllers
                     var settings = await AllarenUnitOfWork.Instance.GetRepository<IListFilterRepository>().GetValue(list.Filter.Filter.GetType(), list.Filter.FilterKey);
                     if (settings != null)
                     {
-                        list.Filter.ChangeFilter(settings as IFilter);
+                        list.Filter.ChangeFilter(settings as Allaren.UI.ViewModels.IFilter);
                     }
                     else
                     {
