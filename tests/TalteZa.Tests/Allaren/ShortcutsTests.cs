@@ -44,7 +44,7 @@ namespace TalteZa.Tests.Allaren
 
         public void Dispose()
         {
-            ProfileManager.Instance.Logout();
+            TalteZa.Tests.App.AppLogout.RunAndWait();
             SettingsManager.Clear();
             try { Directory.Delete(m_dir, true); } catch (IOException) { }
         }
