@@ -414,6 +414,8 @@ namespace TalteZa.Data.Integration
                 RealizationState = dto.StanRealizacji,
                 OwnerName = dto.WlascicielNazwa,
                 OwnerEmployeeId = dto.Wlasciciel.PracownikID,
+                CreatedAt = dto.DataCzasUtworzenia.GetValueOrDefault(),
+                Number = dto.Numer,
             };
 
             return value;

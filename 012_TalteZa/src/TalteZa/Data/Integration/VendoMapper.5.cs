@@ -76,7 +76,7 @@ namespace TalteZa.Data.Integration
             return new PracaImportDTO
             {
                 DataRozpoczecia = entity.Start ?? new DateTime(0),
-                IloscRBH = (decimal)(entity.Finish.GetValueOrDefault() - entity.Start.GetValueOrDefault()).TotalHours,
+                IloscRBH = (decimal)entity.GetRealTotalHours().GetValueOrDefault(),
                 Pracownik = new Vendo.API.DTO.SzukanyRekordDTO { ID = entity.EmployeeID },
                 ObiektPowiazanyTID = new Allaren.API.DTO.TIDDTO { DataType = (Allaren.API.DTO.TypDanychRekordu)entity.ConnectedObjectDataType, ID = entity.ConnectedObjectID }
             };

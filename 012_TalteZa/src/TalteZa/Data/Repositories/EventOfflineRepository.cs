@@ -62,6 +62,7 @@ namespace TalteZa.Data.Repositories
             q.Select.Add(e.Topic, "Subject").AddToSearchFilter(filters, "Lower");
             q.Select.Add(e.Description, "Description").AddToSearchFilter(filters, "Lower");
             q.Select.Add(e.Priority, "Priority");
+            q.Select.Add(e.Number, "Number");
             q.Select.Add(c.Id, "ClientId");
             q.Select.Add(c.Code, "ClientCode").AddToSearchFilter(filters, "Lower");
             q.Select.Add(c.Name, "ClientName").AddToSearchFilter(filters, "Lower");

@@ -39,6 +39,16 @@ namespace TalteZa.Models.CRM
 		public int? OwnerEmployeeId { get; set; }
 
 		public ZdarzenieStanRealizacji RealizationState { get; set; }
+
+		public ZdarzenieStanRealizacji ERealizationState => RealizationState;
+
+		public DateTime CreatedAt { get; set; }
+
+		public string Number { get; set; }
+
+		public string CreatorName { get; set; }
+
+		public Allaren.UI.EntityUI.IRecordInfo ClientLink => Allaren.UI.EntityUI.RecordInfo.Create(Allaren.API.DTO.TypDanychRekordu.Klient, ClientId);
 		#endregion
 
 		#region Fields

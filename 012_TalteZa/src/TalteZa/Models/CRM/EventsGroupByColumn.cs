@@ -6,6 +6,7 @@ namespace TalteZa.Models.CRM
     public enum EventsGroupByColumn
     {
         OwnerName = 0,
-        StartDate = 1
+        StartDate = 1,
+        CreatedAt = 2
     }
 }

@@ -813,5 +813,8 @@ CREATE TABLE IF NOT EXISTS tb_work (
     connected_object_data_type INTEGER NOT NULL DEFAULT 0,
     connected_object_id INTEGER NOT NULL DEFAULT 0,
     start DATETIME,
-    finish DATETIME
+    finish DATETIME,
+    total_hours REAL,
+    subject TEXT,
+    description TEXT
 );

@@ -26,5 +26,10 @@ namespace TalteZa.Data.Repositories.CRM
         /// </summary>
         /// <returns>Obiekt identyfikacji lub wartość null.</returns>
         TIDDTO GetCurrentWork();
+
+        /// <summary>
+        /// Pobiera prace wykonane nad wskazanymi obiektami (wszystkie, gdy brak obiektów), ograniczone filtrem.
+        /// </summary>
+        System.Collections.Generic.IList<Work> List(TypDanychRekordu connectedObjectType, int[] connectedObjectsIds, Allaren.Modules.CRM.Events.Data.Models.WorkListFilter filter);
     }
 }

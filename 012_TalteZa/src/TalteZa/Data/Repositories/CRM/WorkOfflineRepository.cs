@@ -22,7 +22,8 @@ namespace TalteZa.Data.Repositories.CRM
                 EmployeeID = ProfileManager.Instance.Profile.VendoUserID.Value,
                 ConnectedObjectDataType = (int) dataType,
                 ConnectedObjectID = id,
-                Start = DateTime.Now
+                Start = DateTime.Now,
+                StartStop = true
             };
 
             entity.SetUserChanged(true);
@@ -76,6 +77,29 @@ namespace TalteZa.Data.Repositories.CRM
                 DataType = (TypDanychRekordu) work.ConnectedObjectDataType,
                 ID = work.ConnectedObjectID
             };
+        }
+
+        public System.Collections.Generic.IList<Work> List(TypDanychRekordu connectedObjectType, int[] connectedObjectsIds, Allaren.Modules.CRM.Events.Data.Models.WorkListFilter filter)
+        {
+            var (sql, ent1) = GetSelectAll();
+
+            if (connectedObjectsIds != null)
+            {
+                sql.Where.AddEquals(ent1.ConnectedObjectType, SqlExpression.Argument((int)connectedObjectType));
+                sql.Where.AddIn(ent1, ent1.ConnectedObjectID.ColumnName, connectedObjectsIds.Select(x => SqlExpression.Argument(x)).ToArray());
+            }
+            if (filter?.EmployeeId != null)
+                sql.Where.AddEquals(ent1.EmployeeId, SqlExpression.Argument(filter.EmployeeId.Value));
+            var range = ((Allaren.Data.Filters.ListFilter)filter)?.DateRange;
+            if (range != null)
+            {
+                var interval = range.Value.GetInterval();
+                sql.Where.Add(ent1.Start.IsGreaterOrEqual(SqlExpression.Argument(interval.Start)));
+                sql.Where.Add(ent1.Start.IsLess(SqlExpression.Argument(interval.End)));
+            }
+            sql.OrderBy.Add(ent1.Start, SqlClauseOrderByEntryType.Descending);
+
+            return DbManager.Execute<Work>(sql).ToList();
         }
     }
 }

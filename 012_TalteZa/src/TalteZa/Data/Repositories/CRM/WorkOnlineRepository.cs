@@ -45,5 +45,24 @@ namespace TalteZa.Data.Repositories.CRM
 
 			return null;
 		}
+
+		public System.Collections.Generic.IList<Work> List(TypDanychRekordu connectedObjectType, int[] connectedObjectsIds, Allaren.Modules.CRM.Events.Data.Models.WorkListFilter filter)
+		{
+			return ProfileManager.Instance.Api.VendoUserContext.PracownicyCzasozliczarka.Lista(new PracaZapytanieDTO()
+			{
+				PracownicyID = filter?.EmployeeId != null ? new[] { filter.EmployeeId.Value } : null,
+				ObiektPowiazanyDataTyp = connectedObjectType
+			}).Rekordy
+				.Where(x => connectedObjectsIds == null || (x.ObiektPowiazanyID.HasValue && connectedObjectsIds.Contains(x.ObiektPowiazanyID.Value)))
+				.Select(x => new Work { ConnectedObjectDataType = x.ObiektPowiazanyDataType.GetValueOrDefault(), ConnectedObjectID = x.ObiektPowiazanyID.GetValueOrDefault() })
+				.ToList();
+		}
+
+		public override int Upsert(System.Collections.Generic.IEnumerable<Work> entities)
+		{
+			foreach (var entity in entities)
+				ProfileManager.Instance.Api.VendoUserContext.PracownicyCzasozliczarka.Dodaj(VendoMapper.CreateWork(entity));
+			return entities.Count();
+		}
 	}
 }

@@ -8,7 +8,7 @@ namespace Allaren.Modules.CRM.Events.UI.ViewModels
     public class EventListClientItemVM : EventListItemVM
     {
         [DisplayName("Grupa")]
-        public string Group => Model.Start?.Date.ToString("yyyy-MM-dd  dddd");
+        public string Group => Model.Start.Date.ToString("yyyy-MM-dd  dddd");
 
         public EventListClientItemVM(EventsVM parent, TalteZa.Models.CRM.EventListItemModel model)
             : base(parent, model)

@@ -17,9 +17,9 @@ namespace Allaren.Modules.CRM.Events.UI.ViewModels
         internal EventsVM.EventsFilterVM ParentFilter => _parentFilter ?? (_parentFilter = Parent.Filter as EventsVM.EventsFilterVM);
         protected EventsVM Parent { get; }
 
-        public override int Id => Model.Id ?? 0;
+        public override int Id => Model.Id;
         [DisplayName("Nazwa")]
-        public override string DisplayName => Allaren.Utils.DataHelper.FirstNotNullOrEmpty(Model.Subject, Model.ClientName?.Truncate(100), Model.Description?.Truncate(100), Model.Id.ToString());
+        public override string DisplayName => Allaren.Utils.VendoDataHelper.FirstNotNullOrEmpty(Model.Subject, Model.ClientName?.Truncate(100), Model.Description?.Truncate(100), Model.Id.ToString());
 
         public UIColor PrimaryColor =>
                 Model.ERealizationState == ZdarzenieStanRealizacji.Wykonane ? AppColors.DarkGreen :

@@ -15,7 +15,7 @@ namespace Allaren.Modules.CRM.Events.UI.ViewModels
     public class EventListItemVM : EventListItemBaseVM
     {
         private string FormattedStartDate
-            => string.Format("{0:yyyy-MM-dd}  {1}", Model.Start?.Date, CultureInfo.CurrentCulture.TextInfo.ToTitleCase(Model.Start?.Date.ToString("dddd") ?? string.Empty));
+            => string.Format("{0:yyyy-MM-dd}  {1}", Model.Start.Date, CultureInfo.CurrentCulture.TextInfo.ToTitleCase(Model.Start.Date.ToString("dddd")));
 
         private string FormattedCreatedAtDate
             => string.Format("{0:yyyy-MM-dd}  {1}", Model.CreatedAt.Date, CultureInfo.CurrentCulture.TextInfo.ToTitleCase(Model.CreatedAt.Date.ToString("dddd")));
@@ -45,12 +45,12 @@ namespace Allaren.Modules.CRM.Events.UI.ViewModels
         [UILayout(1, 0, ColumnSizeMode = SizeMode.Constant, ColumnSize = 43)]
         [UIStyle(ColorProperty = "SecondaryColor")]
         [UISupportedOn(UIPlatformKind.Mobile)]
-        public virtual string StartMobile => Model.Start?.ToString(MobileStartEndFormat);
+        public virtual string StartMobile => Model.Start.ToString(MobileStartEndFormat);
 
         [UILayout(2, 0, ColumnSizeMode = SizeMode.Constant, ColumnSize = 43)]
         [UIStyle(ColorProperty = "SecondaryColor")]
         [UISupportedOn(UIPlatformKind.Mobile)]
-        public virtual string EndMobile => Model.End.GetValueOrDefault().ToString(MobileStartEndFormat);
+        public virtual string EndMobile => Model.End.ToString(MobileStartEndFormat);
 
         [DisplayName("Numer")]
         [UIListColumn(74, Size = 70)]
@@ -83,7 +83,7 @@ namespace Allaren.Modules.CRM.Events.UI.ViewModels
         [UIListColumn(101, Alignment = UIAlignment.Right, Size = 80, Format = "yyyy-MM-dd HH:mm")]
         [UIStyle(ColorProperty = "SecondaryColor")]
         [UISupportedOn(UIPlatformKind.Mobile, Except = true)]
-        public virtual DateTime Start => Model.Start.GetValueOrDefault();
+        public virtual DateTime Start => Model.Start;
 
         [DisplayName("Kod klienta")]
         [UIListColumn(107, Size = 100, LinkProperty = nameof(ClientLink))]

@@ -29,7 +29,7 @@ namespace Allaren.Modules.CRM.Events.UI.ViewModels
         [UILayout(0, 1)]
         [UIStyle(ColorProperty = "SecondaryColor")]
         [DisplayName("Od")]
-        public DateTime Start => Model.Start.GetValueOrDefault();
+        public DateTime Start => Model.Start;
 
         [UIListColumn(33, Size = 200)]
         [UILayout(1, 1, ColumnSpan = 2)]
@@ -51,7 +51,7 @@ namespace Allaren.Modules.CRM.Events.UI.ViewModels
         public EventListPriorityItemVM(EventsVM parent, EventListItemModel model, int? lp = null)
             : base(parent, model)
         {
-            if (lp.HasValue) Model.Priority = lp;
+            if (lp.HasValue) Model.Priority = lp.Value;
         }
 
         [UIListColumn(10, AutoSize = false, Size = 100)]

@@ -2,7 +2,6 @@ using FenraNix.UI;
 using Allaren.Modules.CRM.Events.Data;
 using Allaren.Modules.CRM.Events.Data.Entities;
 using Allaren.UI.Controllers;
-using TalteZa.UI.Controllers;
 
 namespace Allaren.Modules.CRM.Events.UI.ViewModels
 {

@@ -25,6 +25,9 @@ namespace Allaren.Modules.CRM.Events.UI.ViewModels
 
         public bool ParametersInitializationDone { get; private set; }
 
+        internal TypDanychRekordu ConnectedObjectType => _connectedObjectType;
+        internal int[] ConnectedObjectsIds => _connectedObjectsIds?.Invoke();
+
         #region Initialization
 
         [Obsolete("Initalize using VendoAsyncClassFactory", true)]
