@@ -27,6 +27,20 @@ namespace TalteZa.Entities
 
         [Column("value_settings")]
         public string ValueSettings { get; set; }
+
+        /// <summary>The events of the kind have a window of their own in the menu.</summary>
+        [Column("has_separate_window")]
+        public bool HasSeparateWindow { get; set; }
+
+        /// <summary>The caption of the kind's window.</summary>
+        [Column("window_name")]
+        public string WindowName { get; set; }
+
+        /// <summary>The name of the icon (AppIcons) of the kind's window.</summary>
+        [Column("icon_name")]
+        public string IconName { get; set; }
+
+        public bool IsMail => Id == 13;
         
         /// <summary>
         /// Tworzenie sprawy podczas tworzenia zdarzenia

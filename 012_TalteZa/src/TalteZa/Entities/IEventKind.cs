@@ -7,6 +7,10 @@ namespace TalteZa.Entities
         bool CreateCaseWithCreatingEvent { get; }
         int? DefautCaseKind { get; }
         bool EditOnlyByOwnerAndCreator { get; }
+        bool HasSeparateWindow { get; }
+        string WindowName { get; }
+        string IconName { get; }
+        bool IsMail { get; }
         /// <summary>Whether the kind is a kind of cases (as <see cref="Event.IsCase"/>: the kinds of cases are numbered from 10000).</summary>
         bool IsCase => Id >= 10000;
     }

@@ -13,6 +13,9 @@ namespace Allaren.UI.ViewModels
         /// <summary>The shortcut the page was opened from (its caption and list filter came from it), or null.</summary>
         public int? RelatedApplicationShortcutId { get; set; }
 
+        /// <summary>The caption the page was given besides its own (the shortcut's name it was opened from), or null.</summary>
+        public string AdditionalCaption { get; set; }
+
         /// <summary>The list the page shows now (the active tab's), or null.</summary>
         public virtual ListVM GetActiveList() => null;
 

@@ -383,7 +383,10 @@ CREATE TABLE IF NOT EXISTS tb_event_kind (
     code TEXT,
     name TEXT,
     logic_settings TEXT,
-    value_settings TEXT
+    value_settings TEXT,
+    has_separate_window INTEGER NOT NULL DEFAULT 0,
+    window_name TEXT,
+    icon_name TEXT
 );
 
 -- EventReference, EventReferenceTable

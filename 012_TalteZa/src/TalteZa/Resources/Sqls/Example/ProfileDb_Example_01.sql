@@ -73,6 +73,7 @@ INSERT INTO tb_setting (key, value) VALUES
         'ClientsListLimit', 200,
         'EnableClientsEdition', json('true'),
         'SupportedEvents', json_array(1, 2, 3),
+        'SupportedEventsSettings', json_array(json_object('EventKind', 1), json_object('EventKind', 2), json_object('EventKind', 3)),
         'SupportedDocuments', json_array(1, 7, 30, 34),
         'SupportedDocumentsSettings', json_array(json_object('Kind', 1, 'DefaultWarehouse', 1), json_object('Kind', 7, 'DefaultWarehouse', 1),
             json_object('Kind', 30, 'DefaultWarehouse', 1), json_object('Kind', 34, 'DefaultWarehouse', 1)),

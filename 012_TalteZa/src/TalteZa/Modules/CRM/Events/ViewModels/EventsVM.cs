@@ -74,6 +74,19 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
 			return System.Threading.Tasks.Task.CompletedTask;
 		}
 
+		/// <summary>The Allaren events page's form: the list of the events of the given kind (the first of eventKinds).</summary>
+		public System.Threading.Tasks.Task SetInitializationParameters(object context, Func<int?> clientIdProvider, Func<int?> orderIdProvider, bool isCalendarView, bool isCommisioned, int[] eventKinds)
+		{
+			EventKind = eventKinds?.FirstOrDefault();
+			return SetInitializationParameters(context, clientIdProvider, orderIdProvider, isCalendarView, isCommisioned);
+		}
+
+		/// <summary>The events of this kind only (an event kind's own window), or all.</summary>
+		internal int? EventKind { get; private set; }
+
+		/// <summary>The caption of a page that shows the list: the page's own caption before the list's period.</summary>
+		public string ToString(string caption) => string.IsNullOrEmpty(caption) ? ToString() : caption + " " + ToString();
+
 		private void Initialize()
 		{
 			var clientId = ClientIdProvider?.Invoke();
@@ -193,6 +206,8 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
 
 			if (Filter is EventsFilterVM filterVM)
 			{
+				if (EventKind != null)
+					filterVM.Model.Kind = EventKind;
 				filterVM.Model.IsCalendarView = IsCalendarView;
 				filterVM.Model.Commissioned = IsCommissioned;
 			}
@@ -379,6 +394,10 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
 						Executed = true,
 						InRealization = true
 					};
+				}
+				else if (vm.EventKind != null)
+				{
+					return new EventsFilterVM("EventFilter_Kind" + vm.EventKind, TalteZa.UI.Enums.FilterIntervals.CurrentWeek, EventsGroupByColumn.StartDate) { ExcludedGroupByColumns = new EventsGroupByColumn[] { EventsGroupByColumn.OwnerName } };
 				}
 				else if (vm.IsCalendarView)
 				{

@@ -22,7 +22,7 @@ namespace Allaren.Modules.CRM.Events.UI.ViewModels
         {
         }
 
-        internal static bool PageAvailable => Allaren.Data.VendoPermissionManager.CanAccessEventsPages;
+        internal static bool PageAvailable => VendoPermissionManager.CanAccessEventsPages;
 
         public EventsListKind? ListKind { get; private set; }
         public int? EventKind { get; private set; }
@@ -52,7 +52,7 @@ namespace Allaren.Modules.CRM.Events.UI.ViewModels
         public async Task InitializeAsync()
         {
             if (EventKind != null)
-                Events = await VendoAsyncClassFactory.Create<EventsVM>(async x => { await x.SetInitializationParameters(this, null, null, true, false, new[] { EventKind.Value }, false, false); });
+                Events = await VendoAsyncClassFactory.Create<EventsVM>(async x => { await x.SetInitializationParameters(this, null, null, true, false, new[] { EventKind.Value }); });
             else
             {
                 switch (ListKind)
@@ -60,21 +60,21 @@ namespace Allaren.Modules.CRM.Events.UI.ViewModels
                     case EventsListKind.Mine:
                         Events = await VendoAsyncClassFactory.Create<EventsVM>(async x =>
                         {
-                            await x.SetInitializationParameters(this, null, null, true, false, null, false, false);
+                            await x.SetInitializationParameters(this, null, null, true, false, null);
                             x.Title = "Zdarzenia"._TX() + " - " + "Zdarzenia"._TX();
                         });
                         break;
                     case EventsListKind.Commisioned:
                         Events = await VendoAsyncClassFactory.Create<EventsVM>(async x =>
                         {
-                            await x.SetInitializationParameters(this, null, null, true, true, null, false, false);
+                            await x.SetInitializationParameters(this, null, null, true, true, null);
                             x.Title = "Zdarzenia"._TX() + " - " + "Zdarzenia"._TX();
                         });
                         break;
                     case EventsListKind.Priorities:
                         Events = await VendoAsyncClassFactory.Create<EventsVM>(async x =>
                         {
-                            await x.SetInitializationParameters(this, null, null, false, false, null, false, false);
+                            await x.SetInitializationParameters(this, null, null, false, false, null);
                             x.Title = "Zdarzenia"._TX() + " - " + "Zdarzenia - Priorytety"._TX();
                         });
                         break;

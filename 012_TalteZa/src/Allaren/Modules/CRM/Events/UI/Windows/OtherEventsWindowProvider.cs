@@ -23,9 +23,9 @@ namespace Allaren.Modules.CRM.Events.UI.Windows
                 return Array.Empty<AppWindowIdentity>();
 
             return VendoSettingsManager.Current.SupportedEventsSettings.Where(x => VendoPermissionManager.HasPermission(API.DTO.Pracownicy.Uprawnienia.UprawnienieTyp.ZdarzeniaOdczyt, x.EventKind) && x.Kind.HasSeparateWindow && !x.Kind.IsMail)
-                .Select(x => new { x.EventKind, Caption = DataHelper.FirstNotNullOrEmpty(x.Kind.WindowName, x.Kind.Name, x.Kind.Code), IconName = x.Kind.IconName })
+                .Select(x => new { x.Kind, Caption = DataHelper.FirstNotNullOrEmpty(x.Kind.WindowName, x.Kind.Name, x.Kind.Code), IconName = x.Kind.IconName })
                 .OrderBy(x => x.Caption)
-                .Select((x, i) => new OtherEventWindowDefinition(x.EventKind.Kind, x.Caption, 35 + i, x.IconName))
+                .Select((x, i) => new OtherEventWindowDefinition(x.Kind, x.Caption, 35 + i, x.IconName))
                 .Select(x => new AppWindowIdentity(x, null, Guid.Empty))
                 .ToList();
         }
