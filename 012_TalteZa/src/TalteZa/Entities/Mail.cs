@@ -31,6 +31,15 @@ namespace TalteZa.Entities
 		[Column("html_content")]
 		public string HtmlContent { get; set; }
 
+		[Column("copy_to_address_name")]
+		public string CopyToAddressName { get; set; }
+
+		[Column("hidden_copy_to_address_name")]
+		public string HiddenCopyToAddressName { get; set; }
+
+		[Column("mail_type")]
+		public EMailType MailType { get; set; }
+
 		public Attachment[] Attachments { get; set; }
 	}
 

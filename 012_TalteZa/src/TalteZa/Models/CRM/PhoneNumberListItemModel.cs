@@ -20,6 +20,9 @@ namespace TalteZa.Models.CRM
 		public int Id { get; set; }
 
 		public string Number { get; set; }
+
+		/// <summary>The group the number is listed in (the name of its object's group), or null.</summary>
+		public string Group { get; set; }
 		#endregion
 	}
 }

@@ -438,7 +438,10 @@ CREATE TABLE IF NOT EXISTS tb_mail (
     from_address_name TEXT,
     to_address_name TEXT,
     topic TEXT,
-    html_content TEXT
+    html_content TEXT,
+    copy_to_address_name TEXT,
+    hidden_copy_to_address_name TEXT,
+    mail_type INTEGER NOT NULL DEFAULT 0
 );
 
 -- GpsHistory, GpsHistoryTable

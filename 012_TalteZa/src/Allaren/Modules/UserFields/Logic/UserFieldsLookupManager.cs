@@ -58,11 +58,11 @@ namespace Allaren.Modules.UserFields.Logic
             if (!found || tuple == null || DateTime.Now - tuple.Item3 > s_span)
             {
                 var userFieldsRepository = VendoUnitOfWork.Instance.GetRepository<IUserFieldsDefinitionsRepository>();
-                var defs = await userFieldsRepository.List((TypDanychRekordu) dataType).ConfigureAwait(false);
+                var defs = userFieldsRepository.List((TypDanychRekordu) dataType);
                 if (defs != null)
                 {
                     var dictionaryRepository = VendoUnitOfWork.Instance.GetRepository<IUserDictionariesRepository>();
-                    var dictionaries = await dictionaryRepository.List(defs.Select(x => x.DictionaryId ?? 0).Where(x => x > 0).Distinct().ToArray()).ConfigureAwait(false);
+                    var dictionaries = dictionaryRepository.List(defs.Select(x => x.DictionaryId ?? 0).Where(x => x > 0).Distinct().ToArray());
 
                     lock (s_locker)
                         s_dictionary[dataType] = tuple = Tuple.Create(defs.ToArray(), dictionaries?.ToArray(), DateTime.Now);

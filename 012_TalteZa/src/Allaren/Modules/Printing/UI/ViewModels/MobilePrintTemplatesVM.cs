@@ -20,7 +20,7 @@ namespace Allaren.Modules.Printing.UI.ViewModels
         public MobilePrintTemplatesVM(ILogicEntity entity)
             : this(entity.GetDataType())
         {
-            Allaren.Utils.AllarenGuard.ArgumentNotNull(entity, nameof(entity));
+            AllarenGuard.ArgumentNotNull(entity, nameof(entity));
 
             Entity = entity;
         }
@@ -31,7 +31,7 @@ namespace Allaren.Modules.Printing.UI.ViewModels
             m_dataType = dataType;
             Task.Run(async () =>
             {
-                foreach (var li in (await AllarenUnitOfWork.Instance.GetRepository<IMobilePrintTemplateRepository>().List(dataType)).Select(x=>new MobilePrintTemplateLitItemVM(x)))
+                foreach (var li in AllarenUnitOfWork.Instance.GetRepository<IMobilePrintTemplateRepository>().List(dataType, null, null).Select(x=>new MobilePrintTemplateLitItemVM(x)))
                 {
                     Items.Add(li);
                 }

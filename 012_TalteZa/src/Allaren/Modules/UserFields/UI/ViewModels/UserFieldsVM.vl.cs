@@ -48,11 +48,12 @@ public class UserFieldsVM<TViewModel, TModel> : UserFieldsVM
 {
     internal static Task<UserFieldsVM> CreateCore(Func<TModel> modelProvider, UserFieldsOptions options = null)
     {
-        return Create(
-            () => modelProvider()?.UserFields,
-            x => modelProvider().UserFields = x,
-            modelProvider().GetDataType(),
-            PrepareDefaultOptions(options, modelProvider()));
+        return Create(modelProvider, PrepareDefaultOptions(options, modelProvider()));
+    }
+
+    private UserFieldsVM(TModel model)
+        : base(model.UserFields, model.GetDataType())
+    {
     }
     private static UserFieldsOptions PrepareDefaultOptions(UserFieldsOptions options, TModel model)
     {

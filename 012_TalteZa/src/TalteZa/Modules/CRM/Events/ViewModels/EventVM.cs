@@ -189,6 +189,9 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
             return Model.Number ?? DbDictionaries.GetEventKind(Model.GetKind().GetValueOrDefault()).Name;
         }
 
+        /// <summary>Reads the event's employees again (after one was added, changed or removed in the Allaren employees list).</summary>
+        public void RefreshEventEmployes() => Employees.Refresh();
+
         protected override void RefreshInner(Event entity)
         {
             var group = GroupTabsActiveTab;

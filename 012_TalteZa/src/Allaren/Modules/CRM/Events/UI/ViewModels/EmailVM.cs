@@ -48,7 +48,7 @@ public class EmailVM : TalteZaVM, IInitializeAsync, IInitializeAsyncWithInitialP
     [UILayout(44)]
     public string HiddenCopyToAddressName => Model.HiddenCopyToAddressName?.EllipsisTo(200);
 
-    public bool HiddenCopyToAddressNameCanRead => Model.MailType != Allaren.Modules.Message.Data.Entities.MailType.Input && !string.IsNullOrEmpty(Model.HiddenCopyToAddressName);
+    public bool HiddenCopyToAddressNameCanRead => Model.MailType != TalteZa.Entities.EMailType.Inbox && !string.IsNullOrEmpty(Model.HiddenCopyToAddressName);
 
     [DisplayName("Temat")]
     [UILayout(49)]

@@ -34,7 +34,7 @@ namespace Allaren.Modules.CRM.Events.UI.ViewModels
                 EType = EventEmployeeTypes.ToRealization,
             };
 
-            if (await VendoUIManager.ShowDialogAsync(await employeeEvent.CreateEntityVM<EventEmployeeVM, EventEmployee>(async x => await Task.Run(() =>
+            if (await VendoUIManager.ShowDialogAsync(await VendoAsyncClassFactory.CreateEntityVM<EventEmployeeVM, EventEmployee>(employeeEvent, async x => await Task.Run(() =>
             {
                 x.SetInitializationParameters(vm.Context.Model.OwnerEmployeeId, vm.CanWrite, vm.Context.Model);
             }))) == null)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using FenraNix.UI.Annotations;
 using Vendo.API.DTO;
@@ -43,8 +44,8 @@ namespace Allaren.Modules.CRM.Events.UI.ViewModels
             Context = context;
             _eventOwnerEmployeeId = eventOwnerEmployeeId;
 
-            Items = new ReportSource<EventEmployeeListItemModel, EventEmployeeListItemVM>(async filter =>
-                                   await VendoUnitOfWork.Instance.GetRepository<IEventEmployeeRepository>().List(context.Model.Id.Value, context.Model.IsCase),
+            Items = new ReportSource<EventEmployeeListItemModel, EventEmployeeListItemVM>(filter =>
+                                   VendoUnitOfWork.Instance.GetRepository<IEventEmployeeRepository>().List(context.Model.Id.Value).Select(x => new EventEmployeeListItemModel(x.Model)).ToList(),
                                x =>
                                {
                                    return new EventEmployeeListItemVM(x);
@@ -55,10 +56,10 @@ namespace Allaren.Modules.CRM.Events.UI.ViewModels
                 if ((FocusedItem as EventEmployeeListItemVM) is { } item)
                 {
                     var model = await item.Model.GetModel();
-                    var employeeEvent = await VendoUnitOfWork.Instance.GetRepository<IEventEmployeeRepository>()
+                    var employeeEvent = VendoUnitOfWork.Instance.GetRepository<IEventEmployeeRepository>()
                                                              .GetEmployee(model.EventId, model.EmployeeId.Value);
 
-                    if (await VendoUIManager.ShowDialogAsync(await employeeEvent.CreateEntityVM<EventEmployeeVM, EventEmployee>(async x =>
+                    if (await VendoUIManager.ShowDialogAsync(await VendoAsyncClassFactory.CreateEntityVM<EventEmployeeVM, EventEmployee>(employeeEvent, async x =>
                     {
                         await Task.Run(() =>
                         {

@@ -16,6 +16,13 @@ namespace Allaren.Modules.CRM.Events.UI.ViewModels
 {
     public class EventGpsHistoryMapVM : GpsHistoryMapVM
     {
+        public EventGpsHistoryMapVM(int eventId, int? clientId)
+            : base(new API.DTO.TIDDTO { ID = eventId, DataType = API.DTO.TypDanychRekordu.Zdarzenie },
+                  clientId != null ? new API.DTO.TIDDTO { ID = clientId.Value, DataType = API.DTO.TypDanychRekordu.Klient } : null)
+        {
+            DataBound += EventGpsHistoryMapVM_DataBound;
+        }
+
         protected override GpsHistoryMapItemVM ToGpsHistoryMapPointModel(GpsHistoryItemModel model)
         {
             var baseResult = base.ToGpsHistoryMapPointModel(model);

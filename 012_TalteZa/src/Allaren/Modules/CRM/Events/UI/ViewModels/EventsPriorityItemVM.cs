@@ -62,6 +62,6 @@ namespace Allaren.Modules.CRM.Events.UI.ViewModels
         [UIStyle(ColorProperty = nameof(SecondaryColor))]
         public string Description => Model.Description.EllipsisTo(256);
 
-        public string StartEndFormat => VendoAppPlatform.Current.IsMobile ? "HH:mm" : DateFormat;
+        public string StartEndFormat => VendoAppPlatform.Current.IsMobile ? "HH:mm" : "yyyy-MM-dd HH:mm";
     }
 }
