@@ -251,6 +251,30 @@ namespace TalteZa.Entities
 		/// </summary>
 		public bool IsInOrderStructure { get; set; }
 
+		/// <summary>The kind of the event (its settings).</summary>
+		public IEventKind Kind => TalteZa.Data.DbDictionaries.GetEventKind(KindId);
+
+		/// <summary>At the fixed date and hour: the event is not dynamic.</summary>
+		public bool? IsFixedDateTime { get => !IsDynamic; set => IsDynamic = !value; }
+
+		[Column("is_important")]
+		public bool? IsImportant { get; set; }
+
+		[Column("is_confirmed")]
+		public bool? IsConfirmed { get; set; }
+
+		[Column("is_in_person")]
+		public bool? IsInPerson { get; set; }
+
+		[Column("is_away")]
+		public bool? IsAway { get; set; }
+
+		[Column("is_on_b2b")]
+		public bool? IsOnB2B { get; set; }
+
+		[Column("mail_was_read")]
+		public bool? MailWasRead { get; set; }
+
     #endregion
         
     #region Navigation properties

@@ -41,6 +41,22 @@ namespace TalteZa.Entities
         public string IconName { get; set; }
 
         public bool IsMail => Id == 13;
+
+        /// <summary>The flags of the events of the kind that the user may not change.</summary>
+        [Column("flag_is_important_read_only")]
+        public bool FlagIsImportantReadOnly { get; set; }
+
+        [Column("flag_is_dynamic_read_only")]
+        public bool FlagIsDynamicReadOnly { get; set; }
+
+        [Column("flag_is_confirmed_read_only")]
+        public bool FlagIsConfirmedReadOnly { get; set; }
+
+        [Column("flag_is_in_person_read_only")]
+        public bool FlagIsInPersonReadOnly { get; set; }
+
+        [Column("flag_is_away_read_only")]
+        public bool FlagIsAwayReadOnly { get; set; }
         
         /// <summary>
         /// Tworzenie sprawy podczas tworzenia zdarzenia

@@ -348,6 +348,7 @@ namespace TalteZa.Data.Integration
                 ParentId = dto.ZdarzenieNadrzedneID,
                 MailId = dto.MailID,
                 IsInOrderStructure = dto.ZdarzenieWystepujeWStrukturzeZlecenia,
+                MailWasRead = dto.MailCzyWiadomoscOdczytana,
                 PlannedDurationInMinutes = dto.PlanowanyCzasTrwaniaWMinutach,
                 WorkedDurationInMinutes = dto.RbhZdarzeniaDziesietnie == null 
                 ? (int?)null 

@@ -373,7 +373,13 @@ CREATE TABLE IF NOT EXISTS tb_event (
     owner_type INTEGER NOT NULL DEFAULT 0,
     priority INTEGER,
     number TEXT,
-    mail_id INTEGER
+    mail_id INTEGER,
+    is_important INTEGER,
+    is_confirmed INTEGER,
+    is_in_person INTEGER,
+    is_away INTEGER,
+    is_on_b2b INTEGER,
+    mail_was_read INTEGER
 );
 
 -- EventKind, EventKindTable
@@ -386,7 +392,12 @@ CREATE TABLE IF NOT EXISTS tb_event_kind (
     value_settings TEXT,
     has_separate_window INTEGER NOT NULL DEFAULT 0,
     window_name TEXT,
-    icon_name TEXT
+    icon_name TEXT,
+    flag_is_important_read_only INTEGER NOT NULL DEFAULT 0,
+    flag_is_dynamic_read_only INTEGER NOT NULL DEFAULT 0,
+    flag_is_confirmed_read_only INTEGER NOT NULL DEFAULT 0,
+    flag_is_in_person_read_only INTEGER NOT NULL DEFAULT 0,
+    flag_is_away_read_only INTEGER NOT NULL DEFAULT 0
 );
 
 -- EventReference, EventReferenceTable

@@ -25,6 +25,7 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
 {
     using UIAllarenDictionaryAttribute = TalteZa.UI.Attributes.UIVendoDictionaryAttribute;
     [UIView(ActiveMemberProperty = nameof(ActiveMember))]
+    [FenraNix.UI.Annotations.UIController(typeof(Allaren.Modules.CRM.Events.UI.ViewModels.EventIconsController))]
     public class EventGeneralVM : LogicEntityGeneralElementVM<Event>
     {
         public bool CanWrite

@@ -27,7 +27,7 @@ namespace Allaren.Modules.CRM.Events.UI.Controllers
         public string QuestionText { get; }
 
         public CaseOptionsSelectVM(EtapProceduryDTO dto)
-            : base(multiple: false, addNull: false)
+            : base(false, false)
         {
             if (string.IsNullOrEmpty(dto.Pytanie) && !dto.Odpowiedzi.Any())
                 throw new Exception(FX._T("Etap nie zawiera pytania ani odpowiedzi"));
