@@ -50,6 +50,32 @@ namespace TalteZa.Tests.Allaren
         private static EventsItemBaseVM[] Items(TalteZa.Modules.CRM.Events.ViewModels.EventsVM list)
             => ((IEnumerable)list.Items).Cast<EventsItemBaseVM>().ToArray();
 
+        // The scheduler of this week's working days: a short event stands in the whole time slot it starts in (30 minutes), a
+        // longer one in its own hours, both in the row of their owner.
+        [Fact]
+        public void Scheduler_shows_events_in_their_time_slots()
+        {
+            var monday = DateTime.Today.AddDays(-(((int)DateTime.Today.DayOfWeek + 6) % 7));
+            TalteZa.Data.UnitOfWork.Instance.EventRepository.Upsert(new Event { KindId = 2, Topic = "Krótki telefon", Start = monday.AddHours(10).AddMinutes(40), Finish = monday.AddHours(10).AddMinutes(50), CreatorId = 1, OwnerEmployeeId = 1 });
+            TalteZa.Data.UnitOfWork.Instance.EventRepository.Upsert(new Event { KindId = 1, Topic = "Długie spotkanie", Start = monday.AddHours(12), Finish = monday.AddHours(14), CreatorId = 1, OwnerEmployeeId = 1 });
+
+            var (items, resources) = JobHost.Run(async () =>
+            {
+                var page = await VendoAsyncClassFactory.Create<EventsSchedulerPageVM>();
+                var scheduler = page.Content;
+                var source = (global::Allaren.Collections.ObjectModel.SchedulerDataSource<TalteZa.Models.CRM.EventListItemModel, EventSchedulerItemModel>)scheduler.Items;
+                await source.LoadItemsAsync(scheduler.Interval.Start, scheduler.Interval.End);
+                return (source.Items.ToArray(), scheduler.Resources.Select(x => x.Id).ToArray());
+            });
+
+            var shortCall = items.Single(x => x.Subject == "Krótki telefon");
+            Assert.Equal((monday.AddHours(10).AddMinutes(30), monday.AddHours(11), 1), (shortCall.Start, shortCall.End, shortCall.ResourceId));
+            Assert.Equal(monday.AddHours(10).AddMinutes(40), shortCall.RealStart);
+            var meeting = items.Single(x => x.Subject == "Długie spotkanie");
+            Assert.Equal((monday.AddHours(12), monday.AddHours(14)), (meeting.Start, meeting.End));
+            Assert.Contains(1, resources);
+        }
+
         [Fact]
         public void Work_added_through_its_card_is_listed_on_its_event()
         {

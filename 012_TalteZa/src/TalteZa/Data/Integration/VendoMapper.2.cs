@@ -417,6 +417,8 @@ namespace TalteZa.Data.Integration
                 OwnerEmployeeId = dto.Wlasciciel.PracownikID,
                 CreatedAt = dto.DataCzasUtworzenia.GetValueOrDefault(),
                 Number = dto.Numer,
+                KindId = dto.RodzajID,
+                AtSpecifiedHour = !dto.Dynamiczne,
             };
 
             return value;

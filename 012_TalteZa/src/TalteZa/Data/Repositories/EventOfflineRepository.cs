@@ -63,6 +63,8 @@ namespace TalteZa.Data.Repositories
             q.Select.Add(e.Description, "Description").AddToSearchFilter(filters, "Lower");
             q.Select.Add(e.Priority, "Priority");
             q.Select.Add(e.Number, "Number");
+            q.Select.Add(e.KindId, "KindId");
+            q.Select.Add(e.OwnerEmployeeId, "OwnerEmployeeId");
             q.Select.Add(c.Id, "ClientId");
             q.Select.Add(c.Code, "ClientCode").AddToSearchFilter(filters, "Lower");
             q.Select.Add(c.Name, "ClientName").AddToSearchFilter(filters, "Lower");

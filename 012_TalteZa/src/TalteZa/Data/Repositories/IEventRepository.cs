@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using TalteZa.Models.CRM;
 using TalteZa.Entities;
 using TalteZa.Data;
@@ -18,6 +19,11 @@ namespace TalteZa.Data.Repositories
             ELMEVEX.DateTimeInterval? interval = null,
             string searchFilter = null,
             EventListFilter filter = null);
+
+        /// <summary>The events of the period, filter and kinds of the arguments (the Allaren half's lists).</summary>
+        System.Threading.Tasks.Task<IList<EventListItemModel>> GetList(Allaren.Modules.CRM.Events.Data.Repositories.EventsListArgs args)
+            => System.Threading.Tasks.Task.Run(() => (IList<EventListItemModel>)GetEventList(null, null, null, args.StartsAfter, null, args.Filter)
+                .Where(x => args.EventKinds == null || args.EventKinds.Contains(x.KindId)).ToList());
 
         IList<EmailListItemModel> GetEmailList(
             EMailType type, 

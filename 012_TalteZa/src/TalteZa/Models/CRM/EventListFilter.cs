@@ -17,6 +17,9 @@ namespace TalteZa.Models.CRM
 
 		public int? EmployeeId { get; set; } = ProfileManager.Instance.Profile.AllarenUserID ?? 0;
 
+		/// <summary>The employees the scheduler shows (its rows); all when none.</summary>
+		public System.Collections.Generic.IList<int> EmployeesIds { get; set; }
+
 		public bool Commissioned { get; set; }
 
 		public bool InRealization { get; set; } = true;

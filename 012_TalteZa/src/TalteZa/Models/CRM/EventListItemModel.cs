@@ -48,6 +48,13 @@ namespace TalteZa.Models.CRM
 
 		public string CreatorName { get; set; }
 
+		public int KindId { get; set; }
+
+		public Allaren.Modules.CRM.Events.EventRealizationState RealizationStateName => (Allaren.Modules.CRM.Events.EventRealizationState)RealizationState;
+
+		/// <summary>The event is at the specified hour (it is not dynamic), or null when not known.</summary>
+		public bool? AtSpecifiedHour { get; set; }
+
 		public Allaren.UI.EntityUI.IRecordInfo ClientLink => Allaren.UI.EntityUI.RecordInfo.Create(Allaren.API.DTO.TypDanychRekordu.Klient, ClientId);
 		#endregion
 

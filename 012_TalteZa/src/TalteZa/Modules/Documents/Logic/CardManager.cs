@@ -530,6 +530,13 @@ namespace TalteZa.Modules.Documents.Logic
 		/// </summary>
 		/// <param name="kindId">Rodzaj zdarzenia.</param>
 		/// <param name="onOk">Metoda wywoływana po zaakceptowaniu przez operatora.</param>
+		/// <summary>Opens the view of a new event in the given period (a scheduler's marked slot); the scheduler is read again after it is saved.</summary>
+		public static FenraNix.UI.IUICommandResult ShowCreateEventCardCommand(Allaren.UI.ViewModels.ListSchedulerBaseVM sender, DateTimeInterval interval)
+		{
+			ShowCreateEventCard(startDate: interval.Start, endDate: interval.End, onOk: x => sender.Refresh());
+			return null;
+		}
+
 		public static void ShowCreateEventCard(int? kindId = null, int? clientId = null,
 			DateTime? startDate = null, DateTime? endDate = null, int? orderId = null, bool commisioned = false, Action<Event> onOk = null)
 		{

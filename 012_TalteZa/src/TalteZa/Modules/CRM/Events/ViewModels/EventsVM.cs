@@ -333,7 +333,7 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
 
 			[UILayout(5)]
 			public FilterIntervalVM FilterIntervalVM => _filterIntervalVM ?? (_filterIntervalVM = new FilterIntervalVM(this));
-			public bool FilterIntervalVMCanRead { get => Model.IsCalendarView; }
+			public virtual bool FilterIntervalVMCanRead { get => Model.IsCalendarView; }
 
 
 
@@ -344,7 +344,7 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
 			[UILayout(6)]
 			[UILookup(nameof(GroupByColumns), DataSourceSelectedItemMember = nameof(FocusedItem), ValueMember = "Key", DisplayMember = "Display", ItemLookupType = typeof(EnumLookup<EventsGroupByColumn>))]
 			public EventsGroupByColumn? GroupByColumn { get => Model.GroupByColumn; set => SetValue(() => Model.GroupByColumn, x => Model.GroupByColumn = x, value); }
-			public bool GroupByColumnCanRead => Model.IsCalendarView;
+			public virtual bool GroupByColumnCanRead => Model.IsCalendarView;
 			public EnumDictionaryVM GroupByColumns => new EnumDictionaryVM(typeof(EventsGroupByColumn), true, excludeItems: ExcludedGroupByColumns?.Cast<object>());
 
 
@@ -353,7 +353,7 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
 			{
 			}
 
-			private EventsFilterVM(string name, TalteZa.UI.Enums.FilterIntervals defaultInterval = TalteZa.UI.Enums.FilterIntervals.CurrentYear, EventsGroupByColumn? defaultGroupByColumn = null) : base(name)
+			protected EventsFilterVM(string name, TalteZa.UI.Enums.FilterIntervals defaultInterval = TalteZa.UI.Enums.FilterIntervals.CurrentYear, EventsGroupByColumn? defaultGroupByColumn = null) : base(name)
 			{
 				this._defaultInterval = defaultInterval;
 				this._defaultGroupByColumn = defaultGroupByColumn;

@@ -51,7 +51,7 @@ namespace Allaren.Modules.CRM.Events.UI.ViewModels
 
                 var employees = FilterModel?.EmployeesIds?.Count > 0
                     ? FilterModel.EmployeesIds.Select(VendoDictionaries.GetEmployee)
-                    : VendoDictionaries.GetEmployees().Where(x => x.IsActive);
+                    : VendoDictionaries.GetEmployees();
 
                 return _resources ?? (_resources = employees.Where(x => x != null)
                     .Select(y => new
@@ -71,25 +71,25 @@ namespace Allaren.Modules.CRM.Events.UI.ViewModels
 
                 async x =>
                 {
-                    var kinds = VendoDictionaries.GetDictionaryByType(VendoDictionaryType.MediumKind, filters: EventKindsRecordFilters)
+                    var kinds = VendoDictionaries.GetDictionaryByType(VendoDictionaryType.EventKind, filters: EventKindsRecordFilters)
                             .Select(d => d.Id)
                             .ToArray();
 
-                    return (await VendoUnitOfWork.Instance.GetRepository<IEventRepository>()
+                    return await (await VendoUnitOfWork.Instance.GetRepository<IEventRepository>()
                         .GetList(new EventsListArgs(startsAfter: x, filter: Filter?.Filter as EventListFilter,
                             eventKinds: kinds))).GetPreparedList();
                 },
 
                 x =>
                 {
-                    var (start, end) = GetFakeDates(x.Start ?? default, x.End ?? default);
+                    var (start, end) = GetFakeDates(x.Start, x.End);
 
                     var item = new EventSchedulerItemModel
                     {
-                        Id = x.Id ?? default,
+                        Id = x.Id,
                         Subject = string.Join(" - ", new[] { x.ClientCode, x.Subject }.Where(s => !string.IsNullOrEmpty(s))),
-                        RealStart = x.Start ?? default,
-                        RealEnd = x.End ?? default,
+                        RealStart = x.Start,
+                        RealEnd = x.End,
                         Start = start,
                         End = end,
                         Number = x.Number,
@@ -144,7 +144,7 @@ namespace Allaren.Modules.CRM.Events.UI.ViewModels
                     dto.DataCzasZakonczenia = item.End;
                 }
 
-                await ProfileManager.Instance.Api.VendoUserContext.CRMZdarzenia.Aktualizuj(dto);
+                await Task.Run(() => ProfileManager.Instance.Api.VendoUserContext.CRMZdarzenia.Aktualizuj(dto));
 
                 var (start, end) = GetFakeDates(dto.DataCzasRozpoczecia!.Value, dto.DataCzasZakonczenia!.Value);
                 item.RealStart = dto.DataCzasRozpoczecia!.Value;
@@ -157,11 +157,11 @@ namespace Allaren.Modules.CRM.Events.UI.ViewModels
 
                 VendoTaskManager.Run(async () =>
                 {
-                    var evt = await VendoUnitOfWork.Instance.GetRepository<IEventRepository>().Get(item.Id);
+                    var evt = VendoUnitOfWork.Instance.GetRepository<IEventRepository>().Get(item.Id);
 
                     if (evt != null &&
                         evt.Start == item.RealStart &&
-                        evt.End == item.RealEnd)
+                        evt.Finish == item.RealEnd)
                         return;
 
                     VendoUIManager.Post(this, () =>
@@ -208,7 +208,7 @@ namespace Allaren.Modules.CRM.Events.UI.ViewModels
             Filter = await EventSchedulerFilterVM.CreateEventsFilterVMForScheduler(this);
 
             if (Filter != null)
-                Filter.FilterApproved += Filter_FilterApproved;
+                Refreshed += Filter_FilterApproved;
         }
 
         private void Filter_FilterApproved(object sender, EventArgs e)
@@ -239,17 +239,14 @@ namespace Allaren.Modules.CRM.Events.UI.ViewModels
         {
             [Obsolete("Initalize using VendoAsyncClassFactory", true)]
             public EventSchedulerFilterVM()
+                : base("EventsSchedulerFilters")
             {
             }
 
             public static Task<EventSchedulerFilterVM> CreateEventsFilterVMForScheduler(EventsSchedulerVM parentVM)
-                => VendoAsyncClassFactory.Create<EventSchedulerFilterVM>(x => x.SetInitializationParameters("EventsSchedulerFilters", parentVM));
+                => VendoAsyncClassFactory.Create<EventSchedulerFilterVM>();
 
-            public override bool DateRangeCanRead => false;
-
-            public override bool DateTypeCanRead => false;
-
-            public override bool DaysInFutureCanRead => false;
+            public override bool FilterIntervalVMCanRead => false;
 
             public override bool GroupByColumnCanRead => false;
         }
