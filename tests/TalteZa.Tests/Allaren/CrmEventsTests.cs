@@ -76,6 +76,27 @@ namespace TalteZa.Tests.Allaren
             Assert.Contains(1, resources);
         }
 
+        // The flag commands of the event card's general page: a flag changes, but not one the event's kind makes read-only.
+        [Fact]
+        public void Event_flags_change_from_the_cards_commands_unless_the_kind_fixes_them()
+        {
+            var (importantBefore, importantAfter, fixedBefore, fixedAfter) = JobHost.Run(async () =>
+            {
+                var card = new EventVM(TalteZa.Data.UnitOfWork.Instance.EventRepository.Get(1));
+                var icons = new EventIconsController { VM = card.General };
+                var kind = (TalteZa.Entities.EventKind)card.Model.Kind;
+                var (important, fixedTime) = (card.Model.IsImportant == true, card.Model.IsFixedDateTime);
+                icons.Important();
+                kind.FlagIsDynamicReadOnly = true;
+                try { icons.FixedDateTime(); }
+                finally { kind.FlagIsDynamicReadOnly = false; }
+                return await System.Threading.Tasks.Task.FromResult((important, card.Model.IsImportant == true, fixedTime, card.Model.IsFixedDateTime));
+            });
+
+            Assert.NotEqual(importantBefore, importantAfter);
+            Assert.Equal(fixedBefore, fixedAfter);
+        }
+
         [Fact]
         public void Work_added_through_its_card_is_listed_on_its_event()
         {
