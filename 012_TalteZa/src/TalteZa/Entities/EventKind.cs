@@ -27,6 +27,36 @@ namespace TalteZa.Entities
 
         [Column("value_settings")]
         public string ValueSettings { get; set; }
+
+        /// <summary>The events of the kind have a window of their own in the menu.</summary>
+        [Column("has_separate_window")]
+        public bool HasSeparateWindow { get; set; }
+
+        /// <summary>The caption of the kind's window.</summary>
+        [Column("window_name")]
+        public string WindowName { get; set; }
+
+        /// <summary>The name of the icon (AppIcons) of the kind's window.</summary>
+        [Column("icon_name")]
+        public string IconName { get; set; }
+
+        public bool IsMail => Id == 13;
+
+        /// <summary>The flags of the events of the kind that the user may not change.</summary>
+        [Column("flag_is_important_read_only")]
+        public bool FlagIsImportantReadOnly { get; set; }
+
+        [Column("flag_is_dynamic_read_only")]
+        public bool FlagIsDynamicReadOnly { get; set; }
+
+        [Column("flag_is_confirmed_read_only")]
+        public bool FlagIsConfirmedReadOnly { get; set; }
+
+        [Column("flag_is_in_person_read_only")]
+        public bool FlagIsInPersonReadOnly { get; set; }
+
+        [Column("flag_is_away_read_only")]
+        public bool FlagIsAwayReadOnly { get; set; }
         
         /// <summary>
         /// Tworzenie sprawy podczas tworzenia zdarzenia

@@ -348,6 +348,7 @@ namespace TalteZa.Data.Integration
                 ParentId = dto.ZdarzenieNadrzedneID,
                 MailId = dto.MailID,
                 IsInOrderStructure = dto.ZdarzenieWystepujeWStrukturzeZlecenia,
+                MailWasRead = dto.MailCzyWiadomoscOdczytana,
                 PlannedDurationInMinutes = dto.PlanowanyCzasTrwaniaWMinutach,
                 WorkedDurationInMinutes = dto.RbhZdarzeniaDziesietnie == null 
                 ? (int?)null 
@@ -414,6 +415,10 @@ namespace TalteZa.Data.Integration
                 RealizationState = dto.StanRealizacji,
                 OwnerName = dto.WlascicielNazwa,
                 OwnerEmployeeId = dto.Wlasciciel.PracownikID,
+                CreatedAt = dto.DataCzasUtworzenia.GetValueOrDefault(),
+                Number = dto.Numer,
+                KindId = dto.RodzajID,
+                AtSpecifiedHour = !dto.Dynamiczne,
             };
 
             return value;

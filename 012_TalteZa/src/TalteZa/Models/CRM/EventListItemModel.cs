@@ -39,6 +39,23 @@ namespace TalteZa.Models.CRM
 		public int? OwnerEmployeeId { get; set; }
 
 		public ZdarzenieStanRealizacji RealizationState { get; set; }
+
+		public ZdarzenieStanRealizacji ERealizationState => RealizationState;
+
+		public DateTime CreatedAt { get; set; }
+
+		public string Number { get; set; }
+
+		public string CreatorName { get; set; }
+
+		public int KindId { get; set; }
+
+		public Allaren.Modules.CRM.Events.EventRealizationState RealizationStateName => (Allaren.Modules.CRM.Events.EventRealizationState)RealizationState;
+
+		/// <summary>The event is at the specified hour (it is not dynamic), or null when not known.</summary>
+		public bool? AtSpecifiedHour { get; set; }
+
+		public Allaren.UI.EntityUI.IRecordInfo ClientLink => Allaren.UI.EntityUI.RecordInfo.Create(Allaren.API.DTO.TypDanychRekordu.Klient, ClientId);
 		#endregion
 
 		#region Fields

@@ -373,7 +373,13 @@ CREATE TABLE IF NOT EXISTS tb_event (
     owner_type INTEGER NOT NULL DEFAULT 0,
     priority INTEGER,
     number TEXT,
-    mail_id INTEGER
+    mail_id INTEGER,
+    is_important INTEGER,
+    is_confirmed INTEGER,
+    is_in_person INTEGER,
+    is_away INTEGER,
+    is_on_b2b INTEGER,
+    mail_was_read INTEGER
 );
 
 -- EventKind, EventKindTable
@@ -383,7 +389,15 @@ CREATE TABLE IF NOT EXISTS tb_event_kind (
     code TEXT,
     name TEXT,
     logic_settings TEXT,
-    value_settings TEXT
+    value_settings TEXT,
+    has_separate_window INTEGER NOT NULL DEFAULT 0,
+    window_name TEXT,
+    icon_name TEXT,
+    flag_is_important_read_only INTEGER NOT NULL DEFAULT 0,
+    flag_is_dynamic_read_only INTEGER NOT NULL DEFAULT 0,
+    flag_is_confirmed_read_only INTEGER NOT NULL DEFAULT 0,
+    flag_is_in_person_read_only INTEGER NOT NULL DEFAULT 0,
+    flag_is_away_read_only INTEGER NOT NULL DEFAULT 0
 );
 
 -- EventReference, EventReferenceTable
@@ -435,7 +449,10 @@ CREATE TABLE IF NOT EXISTS tb_mail (
     from_address_name TEXT,
     to_address_name TEXT,
     topic TEXT,
-    html_content TEXT
+    html_content TEXT,
+    copy_to_address_name TEXT,
+    hidden_copy_to_address_name TEXT,
+    mail_type INTEGER NOT NULL DEFAULT 0
 );
 
 -- GpsHistory, GpsHistoryTable
@@ -813,5 +830,8 @@ CREATE TABLE IF NOT EXISTS tb_work (
     connected_object_data_type INTEGER NOT NULL DEFAULT 0,
     connected_object_id INTEGER NOT NULL DEFAULT 0,
     start DATETIME,
-    finish DATETIME
+    finish DATETIME,
+    total_hours REAL,
+    subject TEXT,
+    description TEXT
 );

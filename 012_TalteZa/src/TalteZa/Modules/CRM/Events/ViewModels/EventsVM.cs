@@ -74,6 +74,19 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
 			return System.Threading.Tasks.Task.CompletedTask;
 		}
 
+		/// <summary>The Allaren events page's form: the list of the events of the given kind (the first of eventKinds).</summary>
+		public System.Threading.Tasks.Task SetInitializationParameters(object context, Func<int?> clientIdProvider, Func<int?> orderIdProvider, bool isCalendarView, bool isCommisioned, int[] eventKinds)
+		{
+			EventKind = eventKinds?.FirstOrDefault();
+			return SetInitializationParameters(context, clientIdProvider, orderIdProvider, isCalendarView, isCommisioned);
+		}
+
+		/// <summary>The events of this kind only (an event kind's own window), or all.</summary>
+		internal int? EventKind { get; private set; }
+
+		/// <summary>The caption of a page that shows the list: the page's own caption before the list's period.</summary>
+		public string ToString(string caption) => string.IsNullOrEmpty(caption) ? ToString() : caption + " " + ToString();
+
 		private void Initialize()
 		{
 			var clientId = ClientIdProvider?.Invoke();
@@ -193,6 +206,8 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
 
 			if (Filter is EventsFilterVM filterVM)
 			{
+				if (EventKind != null)
+					filterVM.Model.Kind = EventKind;
 				filterVM.Model.IsCalendarView = IsCalendarView;
 				filterVM.Model.Commissioned = IsCommissioned;
 			}
@@ -318,7 +333,7 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
 
 			[UILayout(5)]
 			public FilterIntervalVM FilterIntervalVM => _filterIntervalVM ?? (_filterIntervalVM = new FilterIntervalVM(this));
-			public bool FilterIntervalVMCanRead { get => Model.IsCalendarView; }
+			public virtual bool FilterIntervalVMCanRead { get => Model.IsCalendarView; }
 
 
 
@@ -329,7 +344,7 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
 			[UILayout(6)]
 			[UILookup(nameof(GroupByColumns), DataSourceSelectedItemMember = nameof(FocusedItem), ValueMember = "Key", DisplayMember = "Display", ItemLookupType = typeof(EnumLookup<EventsGroupByColumn>))]
 			public EventsGroupByColumn? GroupByColumn { get => Model.GroupByColumn; set => SetValue(() => Model.GroupByColumn, x => Model.GroupByColumn = x, value); }
-			public bool GroupByColumnCanRead => Model.IsCalendarView;
+			public virtual bool GroupByColumnCanRead => Model.IsCalendarView;
 			public EnumDictionaryVM GroupByColumns => new EnumDictionaryVM(typeof(EventsGroupByColumn), true, excludeItems: ExcludedGroupByColumns?.Cast<object>());
 
 
@@ -338,7 +353,7 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
 			{
 			}
 
-			private EventsFilterVM(string name, TalteZa.UI.Enums.FilterIntervals defaultInterval = TalteZa.UI.Enums.FilterIntervals.CurrentYear, EventsGroupByColumn? defaultGroupByColumn = null) : base(name)
+			protected EventsFilterVM(string name, TalteZa.UI.Enums.FilterIntervals defaultInterval = TalteZa.UI.Enums.FilterIntervals.CurrentYear, EventsGroupByColumn? defaultGroupByColumn = null) : base(name)
 			{
 				this._defaultInterval = defaultInterval;
 				this._defaultGroupByColumn = defaultGroupByColumn;
@@ -379,6 +394,10 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
 						Executed = true,
 						InRealization = true
 					};
+				}
+				else if (vm.EventKind != null)
+				{
+					return new EventsFilterVM("EventFilter_Kind" + vm.EventKind, TalteZa.UI.Enums.FilterIntervals.CurrentWeek, EventsGroupByColumn.StartDate) { ExcludedGroupByColumns = new EventsGroupByColumn[] { EventsGroupByColumn.OwnerName } };
 				}
 				else if (vm.IsCalendarView)
 				{
