@@ -319,3 +319,4 @@ global using ShortcutsHelper = TalteZa.Modules.ApplicationShortcuts.ShortcutsHel
 global using DocumentsModelMapper = TalteZa.Data.Integration.VendoMapper;
 global using PriceHelper = TalteZa.Modules.Documents.Logic.PriceHelper;
 global using IArticleRepository = TalteZa.Data.Repositories.IArticleRepository;
+global using IOrderRepository = TalteZa.Data.Repositories.Orders.IOrderRepository;

@@ -3,6 +3,7 @@ using System.Collections;
 using System.IO;
 using System.Linq;
 using Allaren.Data;
+using Allaren.Framework;
 using Allaren.Logic;
 using Allaren.Modules.Orders.UI.ViewModels;
 using ELMEVEX.Data.DB.SQLite;
@@ -16,8 +17,9 @@ using Xunit;
 
 namespace TalteZa.Tests.Allaren
 {
-    // Orders (Allaren half) on an online profile (orders live on the server): the order's positions page lists the positions the
-    // API stand-in holds for the order, and none for an order without positions.
+    // Orders (Allaren half) on an online profile (orders live on the server): the orders page lists the orders the API stand-in
+    // holds and Enter on one opens the order's card; the order's positions page lists the positions the stand-in holds for the order,
+    // and none for an order without positions.
     [Collection(nameof(XamFormsTestHost))]
     public class OrdersTests : IDisposable, IClassFixture<ApiServerFixture>
     {
@@ -49,8 +51,29 @@ namespace TalteZa.Tests.Allaren
 
         private static string[] Positions(int orderId) => XamFormsTestHost.Current.Run(() =>
             System.Threading.Tasks.Task.FromResult(((IEnumerable)new OrderPositionsVM(() => orderId, null).Items)
-                .Cast<TalteZa.Modules.Orders.ViewModels.OrderPositionListItemVM>()
-                .Select(x => x.Model.Id + ": " + x.Model.Quantity).ToArray()));
+                .Cast<OrderPositionListItemVM>()
+                .Select(x => x.Id + ": " + x.Quantity).ToArray()));
+
+        [Fact]
+        public void OrdersPage_ListsTheOrders_AndEnterOpensTheOrdersCard()
+        {
+            var (numbers, opened) = JobHost.Run(async () =>
+            {
+                var page = await VendoAsyncClassFactory.Create<OrdersPageVM>(x => x.SetInitializationParameters(null));
+                var list = (OrdersVM)page.Orders;
+                await list.OnViewCreating();
+                var items = ((IEnumerable)list.Items).Cast<OrderListItemVM>().ToList();
+                list.FocusedItem = items.First();
+                list.Enter();
+                var card = await JobHost.Shown<TalteZa.Modules.Orders.ViewModels.OrderVM>();
+                await JobHost.Close(card);
+                await JobHost.Until(() => ((IEnumerable)list.Items).Cast<OrderListItemVM>().FirstOrDefault() is { } first && first != items[0]); // the list reads the orders again after the card closed
+                return (items.Select(x => x.Number).ToArray(), card.Model.OrderNumber);
+            });
+
+            Assert.Equal(new[] { "ZL/1/2026" }, numbers);
+            Assert.Equal("ZL/1/2026", opened);
+        }
 
         [Fact]
         public void OrderPositionsPage_ListsThePositionsOfTheOrder()

@@ -64,6 +64,14 @@ namespace TalteZa.Entities
 
         public int? OrderKindId { get; set; }
 
+        public string Series { get; set; }
+
+        public string Subject { get; set; }
+
+        public decimal? WorkedRealizationInMinutes { get; set; }
+
+        public decimal? PlannedRealizationInMinutes { get; set; }
+
         #region Logic
 
         public EOrderType EType

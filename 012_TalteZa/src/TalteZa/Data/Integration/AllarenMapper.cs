@@ -23,7 +23,7 @@ namespace TalteZa.Data.Integration
                 StartDate = dto.DataCzasRozpoczecia, Type = EOrderType.Production,
                 SupervisorId = dto.OdpowiedzialnyID ?? dto.KierownikID, SupervisorName = dto.PracownikImieNazwisko,
                 RealizationState = (OrderRealizationState?) dto.StanRealizacji,
-                StatusName = dto.StatusNazwa
+                StatusName = dto.StatusNazwa, OrderKindId = dto.RodzajZleceniaID
             };
         }
 

@@ -319,6 +319,7 @@ namespace TalteZa.Data.Integration
             result.ServiceOrderType = dto.TypZleceniaSerwisowego.HasValue ? (int?)dto.TypZleceniaSerwisowego.Value : null;
             result.FinalDescription = dto.OpisKoncowy;
             result.OrderKindId = dto.RodzajZleceniaID;
+            result.Subject = dto.Temat;
             return result;
         }
 
@@ -394,7 +395,8 @@ namespace TalteZa.Data.Integration
                 SupervisorId = dto.OdpowiedzialnyID,
                 SupervisorName = dto.PracownikImieNazwisko,
                 RealizationState = dto.StanRealizacji,
-                StatusName = dto.StatusNazwa
+                StatusName = dto.StatusNazwa,
+                OrderKindId = dto.RodzajProcesuID
             };
         }
 
@@ -410,7 +412,8 @@ namespace TalteZa.Data.Integration
                 SupervisorId = dto.KierownikID,
                 SupervisorName = dto.PracownikImieNazwisko,
                 RealizationState = dto.StanRealizacji,
-                StatusName = dto.StatusNazwa
+                StatusName = dto.StatusNazwa,
+                OrderKindId = dto.RodzajProjektuID
             };
         }
 
@@ -427,6 +430,7 @@ namespace TalteZa.Data.Integration
                 SupervisorName = dto.PracownikImieNazwisko,
                 RealizationState = dto.StanRealizacji,
                 StatusName = dto.StatusNazwa,
+                OrderKindId = dto.RodzajZleceniaID,
                 Subject = dto.Temat
             };
         }

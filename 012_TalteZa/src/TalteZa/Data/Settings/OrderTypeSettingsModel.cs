@@ -8,5 +8,7 @@ namespace TalteZa.Data.Settings
         public EOrderType Type { get; set; }
         public OrderSortColumn? SortColumn { get; set; }
         public bool SortDescending { get; set; }
+        public string DisplayName { get; set; }
+        public bool IsCustom => !Enum.IsDefined(typeof(EOrderType), Type);
     }
 }

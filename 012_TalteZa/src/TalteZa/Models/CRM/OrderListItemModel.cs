@@ -33,6 +33,8 @@ namespace TalteZa.Models.CRM
 
 		public string Subject { get; set; }
 
+		public int? OrderKindId { get; set; }
+
 		#endregion
 
 		#region Fields

@@ -38,6 +38,12 @@ namespace TalteZa.Models.Orders
 		public int? ArticleUnitId { get; set; }
 
 		public DateTime? Deadline { get; set; }
+
+		public string OrderNumberFull { get; set; }
+
+		public decimal? QuantityMade { get; set; }
+
+		public decimal? PICQuantity { get; set; }
 		#endregion
 
 		#region Fields

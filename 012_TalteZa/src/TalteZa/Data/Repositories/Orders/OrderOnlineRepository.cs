@@ -21,6 +21,8 @@ namespace TalteZa.Data.Repositories.Orders
 {
     public class OrderOnlineRepository : Repository<Order>, IOrderRepository
     {
+        public override Allaren.API.DTO.TypDanychRekordu? DataType => Allaren.API.DTO.TypDanychRekordu.Zlecenie;
+
         public IList<OrderListItemModel> GetOrdersList(EOrderType? type, string searchFilter = null, OrderListFilter filter = null)
         {
             type = type ?? filter?.EOrderType;

@@ -17,6 +17,8 @@ namespace TalteZa.Data.Repositories.Orders
 {
     public class OrderPositionOnlineRepository : Repository<OrderPosition>, IOrderPositionRepository
     {
+        public override Allaren.API.DTO.TypDanychRekordu? DataType => Allaren.API.DTO.TypDanychRekordu.pozycja_zlecenia;
+
         public IList<OrderPositionListItemModel> GetList(int? orderId = default(int?), int? parentOrderPositionId = default(int?), string searchFilter = null)
         {
             var query = VendoQueryHelper.GetOrderPositionsListQuery(orderId, parentOrderPositionId, searchFilter);

@@ -72,7 +72,7 @@ namespace Allaren.Modules.Orders.UI.ViewModels
         }
 
         public IItemLookup DocumentSeriesLookup => _documentSeriesLookup ??= VendoUILookup.Create(
-            type: VendoDictionaryType.OrderSeries,
+            VendoDictionaryType.OrderSeries,
             filter: PredefinedFilters.DocumentSeries.Active);
 
         public bool SeriesCanRead => Model.IsCreated() == false;
@@ -261,7 +261,7 @@ namespace Allaren.Modules.Orders.UI.ViewModels
             set => SetValue(nameof(OrderKind), () => Model.OrderKindId, x => Model.OrderKindId = x, value);
         }
 
-        public bool OrderKindCanRead => Model.OrderType.TypeSettings.IsCustom == false;
+        public bool OrderKindCanRead => Model.EType.GetSettings().IsCustom == false;
 
         [DisplayName("Rodzaje zleceń")]
         [UIBrowsable(false)]

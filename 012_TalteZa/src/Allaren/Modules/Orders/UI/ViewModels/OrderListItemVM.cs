@@ -8,6 +8,7 @@ using Allaren.Data.Entities.Core;
 using Allaren.Modules.Orders.Data.Entities;
 using Allaren.Modules.Orders.Data.Models;
 using Allaren.Modules.Orders.Logic;
+using TalteZa.Modules.Orders;
 using Allaren.UI.ViewModels;
 
 namespace Allaren.Modules.Orders.UI.ViewModels
@@ -19,13 +20,13 @@ namespace Allaren.Modules.Orders.UI.ViewModels
 
         public OrdersVM Parent { get; }
         internal OrdersVM.FilterVM ParentFilter => _parentFilter ?? (_parentFilter = Parent.Filter as OrdersVM.FilterVM);
-        public override int Id => Model.Id.Value;
+        public override int Id => Model.Id;
 
         [DisplayName("Nazwa")]
         public override string DisplayName => Number;
 
-        public UIColor PrimaryTextColor => OrderHelper.GetSpecialUIColor(Model.RealizationState, UIStyleManager.PrimaryTextColor);
-        public UIColor SecondaryTextColor => OrderHelper.GetSpecialUIColor(Model.RealizationState, UIStyleManager.SecondaryTextColor);
+        public UIColor PrimaryTextColor => OrderHelper.GetSpecialStyleColor(Model.RealizationState, UIStyleManager.PrimaryTextColor);
+        public UIColor SecondaryTextColor => OrderHelper.GetSpecialStyleColor(Model.RealizationState, UIStyleManager.SecondaryTextColor);
 
         #region Desktop & Mobile Columns
 
@@ -65,7 +66,7 @@ namespace Allaren.Modules.Orders.UI.ViewModels
         [DisplayName("Numer"), UIListColumn(TableColumn.Number, Size = 80)]
         [UIStyle(ColorProperty = nameof(PrimaryTextColor), FontProperty = nameof(UIStyleManager.BoldFont))]
         [UILayout(0, 2)]
-        public string Number => Model.OrderNumber;
+        public string Number => Model.Number;
 
         [DisplayName("Rok"), UIListColumn(TableColumn.StartYear, Format = "yyyy", Size = 30)]
         [UIStyle(ColorProperty = nameof(SecondaryTextColor))]

@@ -63,8 +63,8 @@ namespace Allaren.Modules.Orders.UI.ViewModels
         [UINumeric(UnitProperty = nameof(UnitCode), DecimalPlacesProperty = nameof(UnitDecimalPlaces))]
         public decimal? Quantity
         {
-            get => Model.QuantityPlanned;
-            set => this.SetValue(nameof(Quantity), () => Model.QuantityPlanned, x => Model.QuantityPlanned = x, value);
+            get => Model.Quantity;
+            set => this.SetValue(nameof(Quantity), () => Model.Quantity, x => Model.Quantity = x, value);
         }
 
         [DisplayName("Termin"), UILayout(2, 1),

@@ -26,7 +26,7 @@ namespace Allaren.Modules.Orders.UI.ViewModels
 
         public override int Id
         {
-            get { return Model.Id.Value; }
+            get { return Model.Id; }
         }
 
         [DisplayName("Nazwa")]
@@ -130,7 +130,7 @@ namespace Allaren.Modules.Orders.UI.ViewModels
         [DisplayName("Ilość")]
         public decimal? Quantity
         {
-            get { return Model.QuantityPlanned; }
+            get { return Model.Quantity; }
         }
 
         [UIListColumn(6, Size = 80, Hidden = true)]

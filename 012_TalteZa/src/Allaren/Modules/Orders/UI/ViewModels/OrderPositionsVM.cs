@@ -43,9 +43,9 @@ namespace Allaren.Modules.Orders.UI.ViewModels
             _orderIdProvider = orderIdProvider;
             _parentOrderPositionIdProvider = parentOrderPositionIdProvider;
 
-            Items = new ReportSource<OrderPositionListItemModel, TalteZa.Modules.Orders.ViewModels.OrderPositionListItemVM>(
-                filter => Task.FromResult(AllarenUnitOfWork.Instance.GetRepository<IOrderPositionRepository>().GetList(_orderIdProvider?.Invoke(), _parentOrderPositionIdProvider?.Invoke(), filter)),
-                x => new TalteZa.Modules.Orders.ViewModels.OrderPositionListItemVM(x));
+            Items = new ReportSource<OrderPositionListItemModel, OrderPositionListItemVM>(
+                (filter, selectedProperties) => Task.FromResult<IList<OrderPositionListItemModel>>(AllarenUnitOfWork.Instance.GetRepository<IOrderPositionRepository>().GetList(new OrderPositionsArgs(_orderIdProvider?.Invoke(), _parentOrderPositionIdProvider?.Invoke(), filter, null, selectedProperties))),
+                x => new OrderPositionListItemVM(x));
 
             EnterAction = async () =>
             {

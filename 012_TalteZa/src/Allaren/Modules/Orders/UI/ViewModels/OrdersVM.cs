@@ -106,7 +106,7 @@ namespace Allaren.Modules.Orders.UI.ViewModels
             [DisplayName(@"Okres od")]
             public DateTimeRange DateRange
             {
-                get => Model.DateRange;
+                get => Model.DateRange.GetValueOrDefault();
                 set => SetValue(() => Model.DateRange, v => Model.DateRange = v, value);
             }
 
@@ -122,7 +122,7 @@ namespace Allaren.Modules.Orders.UI.ViewModels
             [DisplayName(@"Wykonane")]
             public bool Executed
             {
-                get => Model.Executed;
+                get => Model.Executed == true;
                 set => SetValue(nameof(Executed), () => Model.Executed, v => Model.Executed = v, value);
             }
 
@@ -130,7 +130,7 @@ namespace Allaren.Modules.Orders.UI.ViewModels
             [DisplayName(@"Anulowane")]
             public bool Cancelled
             {
-                get => Model.Cancelled;
+                get => Model.Cancelled == true;
                 set => SetValue(nameof(Cancelled), () => Model.Cancelled, v => Model.Cancelled = v, value);
             }
 
@@ -138,7 +138,7 @@ namespace Allaren.Modules.Orders.UI.ViewModels
             [DisplayName(@"W realizacji")]
             public bool InRealization
             {
-                get => Model.InRealization;
+                get => Model.InRealization == true;
                 set => SetValue(nameof(InRealization), () => Model.InRealization, v => Model.InRealization = v, value);
             }
 
@@ -146,7 +146,7 @@ namespace Allaren.Modules.Orders.UI.ViewModels
             [DisplayName(@"Zawieszone")]
             public bool Suspended
             {
-                get => Model.Suspended;
+                get => Model.Suspended == true;
                 set => SetValue(nameof(Suspended), () => Model.Suspended, v => Model.Suspended = v, value);
             }
 
