@@ -72,12 +72,12 @@ namespace TalteZa.Tests.Allaren
                 await list.OnViewCreating();
                 return list;
             });
-            string[] Numbers(DocumentsVM list) => ((IEnumerable)list.Items).Cast<TalteZa.Modules.Documents.ViewModels.DocumentsItemVM>().Select(x => x.FullNumber).ToArray();
+            string[] Numbers(DocumentsVM list) => ((IEnumerable)list.Items).Cast<DocumentListItemVM>().Select(x => x.FullNumber).ToArray();
 
             var invoices = List(EDocumentKind.Invoice);
             var opened = JobHost.Run(async () =>
             {
-                invoices.FocusedItem = ((IEnumerable)invoices.Items).Cast<TalteZa.Modules.Documents.ViewModels.DocumentsItemVM>().Last();
+                invoices.FocusedItem = ((IEnumerable)invoices.Items).Cast<DocumentListItemVM>().Last();
                 invoices.Enter();
                 var card = await JobHost.Shown<DocumentVM>();
                 await JobHost.Close(card);

@@ -1,4 +1,7 @@
 using System;
+using FenraNix.UI;
+using FenraNix.UI.Styles;
+using FenraNix.Utils;
 
 using Allaren.Data.Repositories;
 using Allaren.Entities;
@@ -23,6 +26,8 @@ namespace TalteZa.Models
 
 		public DateTime Date1 { get; set; }
 
+		public DateTime Date2 { get; set; }
+
 		public decimal NetValue { get; set; }
 
 		public decimal GrossValue { get; set; }
@@ -36,6 +41,20 @@ namespace TalteZa.Models
 		public int EKindId { get; set; }
 
 		public bool IsClosed { get; set; }
+
+		public decimal ToPay => GrossValue - Paid;
+
+		public UIColor ThirdTextColor
+		{
+			get
+			{
+				if (KindId.In(1, 7) && ToPay > 0)
+					return Allaren.AppColors.Red;
+				if (IsClosed)
+					return UIStyleManager.SecondaryTextColor;
+				return TalteZa.Data.Settings.CentralSettingsManager.IsDarkMode ? Allaren.AppColors.LightIndigo : Allaren.AppColors.Indigo;
+			}
+		}
 		#endregion
 	}
 }

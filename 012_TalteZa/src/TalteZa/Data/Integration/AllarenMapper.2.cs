@@ -367,6 +367,7 @@ namespace TalteZa.Data.Integration
         KindId = dto.RodzajID,
         FullNumber = dto.NumerPelny,
         Date1 = dto.Data1,
+        Date2 = dto.Data2,
         NetValue = dto.WartoscNetto,
         GrossValue = dto.WartoscBrutto,
         CurrencyCode = dto.WalutaKod,

@@ -56,6 +56,7 @@ namespace TalteZa.Data.Repositories
             qs.Select.Add(doct.KindId, "KindId");
             qs.Select.Add(doct.FullNumber, "FullNumber").AddToSearchFilter(searchColumns, "Lower");
             qs.Select.Add(doct.Date1, "Date1");
+            qs.Select.Add(doct.Date2, "Date2");
             qs.Select.Add(doct.NetValue, "NetValue");
             qs.Select.Add(doct.GrossValue, "GrossValue");
             qs.Select.Add(currt.Code, "CurrencyCode");

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Threading.Tasks;
 using Allaren.Data.Entities.Core;
 using Allaren.Data.Settings;
+using TalteZa.Data.Settings;
 using Allaren.Modules.Documents.Data.Entities;
 using Allaren.Modules.Documents.Data.Models;
 using Allaren.UI.ViewModels;
@@ -15,7 +16,7 @@ namespace Allaren.Modules.Documents.UI.ViewModels
 [UIStyle(ColorProperty = nameof(SecondaryTextColor))]
 public class DocumentListItemVM : ListItemVM<DocumentListItemModel>, IEntityContainer<Document>
 {
-    public override int Id => Model.Id.Value;
+    public override int Id => Model.Id;
     
     [DisplayName("Nazwa")]
     public override string DisplayName => FullNumber;
@@ -53,7 +54,7 @@ public class DocumentListItemVM : ListItemVM<DocumentListItemModel>, IEntityCont
     [DisplayName("Klient")]
     [UIListColumn(47, Size = 200)]
     [UILayout(2, 0, ColumnSpan = 2)]
-    public string ClientName => Model.BuyerClientName;
+    public string ClientName => Model.ClientName;
 
 
 

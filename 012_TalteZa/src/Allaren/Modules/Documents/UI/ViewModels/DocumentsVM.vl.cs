@@ -120,16 +120,16 @@ namespace Allaren.Modules.Documents.UI.ViewModels
         {
             if (IsSalesDocumentsList)
             {
-                Items = new ReportSource<DocumentListItemModel, TalteZa.Modules.Documents.ViewModels.SalesDocumentsItemVM>(
+                Items = new ReportSource<DocumentListItemModel, SalesDocumentListItemVM>(
                     (x, selectedProperties) => Task.FromResult(this.GetListItems(x, selectedProperties)),
-                    (model) => new TalteZa.Modules.Documents.ViewModels.SalesDocumentsItemVM(model));
+                    (model) => new SalesDocumentListItemVM(model));
             }
             else
             {
 
-                Items = new ReportSource<DocumentListItemModel, TalteZa.Modules.Documents.ViewModels.DocumentsItemVM>(
+                Items = new ReportSource<DocumentListItemModel, DocumentListItemVM>(
                     (x, selectedProperties) => Task.FromResult(this.GetListItems(x, selectedProperties)),
-                    (model) => new TalteZa.Modules.Documents.ViewModels.DocumentsItemVM(model));
+                    (model) => new DocumentListItemVM(model));
 
             }
 
