@@ -90,6 +90,29 @@ namespace TalteZa.Tests.Allaren
         }
 
         [Fact]
+        public void DraftsList_ListsTheDrafts_AndEnterOpensTheDraftsCard()
+        {
+            var (numbers, opened) = JobHost.Run(async () =>
+            {
+                UnitOfWork.Instance.DocumentRepository.Upsert(new TalteZa.Entities.Document
+                {
+                    Id = 100, EKindId = EDocumentKind.Draft, FullNumber = "Brudnopis 1", Date1 = new DateTime(2024, 6, 10), CurrencyId = 1, WarehouseId = 1
+                });
+                var drafts = new global::Allaren.Modules.Documents.UI.ViewModels.Draft.DocumentsDraftVM();
+                await drafts.OnViewCreating();
+                var items = ((IEnumerable)drafts.Items).Cast<DocumentListItemVM>().ToList();
+                drafts.FocusedItem = items.First();
+                drafts.Enter();
+                var card = await JobHost.Shown<object>();
+                await JobHost.Close(card);
+                return (items.Select(x => x.FullNumber).ToArray(), ((TalteZa.Entities.Document)((dynamic)card).Model).FullNumber);
+            });
+
+            Assert.Equal(new[] { "Brudnopis 1" }, numbers);
+            Assert.Equal("Brudnopis 1", opened); // a document card over the draft
+        }
+
+        [Fact]
         public void CardPositions_HideGroupNameAndCostRows_AndNumberSeriesUnderTheirPosition()
         {
             var rows = new List<DocumentPositionListItemModel>

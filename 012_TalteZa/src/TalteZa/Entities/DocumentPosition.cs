@@ -24,6 +24,11 @@ namespace TalteZa.Entities
         public int? Id { get; set; }
 
         /// <summary>
+        /// Pozycja brudnopisu (otwierana z listy pozycji brudnopisu)
+        /// </summary>
+        public bool IsDraftPosition { get; set; }
+
+        /// <summary>
         /// Zestaw flag
         /// </summary>
         [Column("flag")]

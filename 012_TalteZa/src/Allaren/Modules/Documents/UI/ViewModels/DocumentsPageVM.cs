@@ -219,7 +219,7 @@ namespace Allaren.Modules.Documents.UI.ViewModels
                     dictionary.Add((documentKind.EdocumentKind, async (context) => await AllarenAsyncClassFactory.Create<DocumentsVM>(x => x.SetInitializationParameters(context, new[] { documentKind.EdocumentKind }))));
             }
             if (!AllarenAppPlatform.Current.IsWeb && AllarenSettingsManager.Current.Draft)
-                dictionary.Add((EDocumentKind.Draft, (context) => Task.FromResult<object>(new TalteZa.Modules.Documents.ViewModels.DocumentsDraftVM())));
+                dictionary.Add((EDocumentKind.Draft, (context) => Task.FromResult<object>(new Modules.Documents.UI.ViewModels.Draft.DocumentsDraftVM())));
 
             return dictionary;
         }

@@ -36,7 +36,7 @@ namespace Allaren.Modules.Documents.UI.ViewModels.Draft
 			this.Items = new ReportSource<DocumentPositionListItemModel, DocumentPositionListItemVM>(x => Task.FromResult<IList<DocumentPositionListItemModel>>(VendoUnitOfWork.GetUnit(false).GetRepository<IDocumentPositionRepository>().GetList(new DocumentPositionsListArgs(documentIdProvider.Invoke(), Context.Model.EKindId))), x => new DocumentPositionListItemVM(x, Context.Model), 100, ToDocumentPositions);
 			this.EnterAction = async () =>
 				{
-					var docPos = await VendoUnitOfWork.GetUnit(false).GetRepository<IDocumentPositionRepository>().Get(this.FocusedItemKey);
+					var docPos = VendoUnitOfWork.GetUnit(false).GetRepository<IDocumentPositionRepository>().Get(this.FocusedItemKey);
 					docPos.IsDraftPosition = true;
 					var model = await VendoEntityUIManager.ShowAsync(docPos);
 					if (model == null) return;

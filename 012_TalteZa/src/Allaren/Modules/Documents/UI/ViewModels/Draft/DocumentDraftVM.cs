@@ -111,7 +111,7 @@ namespace Allaren.Modules.Documents.UI.ViewModels.Draft
             await base.InitializeAsync();
 
             General = await VendoAsyncClassFactory.Create<DocumentDraftGeneralVM>(new Func<DocumentDraftGeneralVM, Task>(async x => await x.SetInitializationParameters(() => Model)));
-            Positions = new DocumentDraftPositionsVM(this, () => Model.Id.GetValueOrDefault(), async () => await RefreshOfflineModel());
+            Positions = new DocumentDraftPositionsVM(this, () => Model.Id.GetValueOrDefault(), async () => RefreshOfflineModel());
 
             SetChild(General, true);
             SetChild(Positions, true);

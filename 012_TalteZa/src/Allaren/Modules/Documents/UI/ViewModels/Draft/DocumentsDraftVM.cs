@@ -29,11 +29,11 @@ namespace Allaren.Modules.Documents.UI.ViewModels.Draft
             Items = new ReportSource<DocumentListItemModel, DocumentListItemVM>(
                 async _ => VendoUnitOfWork.GetUnit().GetRepository<IDocumentRepository>().GetList(new DocumentsListArgs(new[] { EDocumentKind.Draft }, filter: Filter?.Filter as DocumentListFilter, search: _)),
                 x => new DocumentListItemVM(x),
-                pageSize: 100);
+                loadWindowSize: 100);
 
             EnterAction = async () =>
             {
-                await VendoEntityUIManager.ShowAsync(await VendoUnitOfWork.GetUnit().GetRepository<IDocumentRepository>().Get(FocusedItemKey));
+                await VendoEntityUIManager.ShowAsync(VendoUnitOfWork.GetUnit().GetRepository<IDocumentRepository>().Get(FocusedItemKey));
                 TryRefresh(true);
             };
         }
