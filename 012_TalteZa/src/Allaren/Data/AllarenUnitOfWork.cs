@@ -35,6 +35,9 @@ namespace Allaren.Data
 
         public bool IsOnline { get; }
 
+        /// <summary>The name of the data type, as a list of records of several types shows it.</summary>
+        public static string GetDataTypeDescription(Allaren.API.DTO.TypDanychRekordu dataType) => dataType.ToString();
+
         public TRepository GetRepository<TRepository>()
             where TRepository : class
         {
