@@ -76,11 +76,22 @@ namespace TalteZa.Tests.Allaren
         }
 
         [Fact]
-        public void OrderPositionsPage_ListsThePositionsOfTheOrder()
+        public void OrderPositionsPage_ListsThePositionsOfTheOrder_AndEnterOpensThePositionsCard()
         {
             Assert.True(UnitOfWork.Instance.IsOnline);
             Assert.Equal(new[] { "1: 100" }, Positions(1));
             Assert.Empty(Positions(2));
+
+            var opened = JobHost.Run(async () =>
+            {
+                var list = new OrderPositionsVM(() => 1, null);
+                list.FocusedItem = ((IEnumerable)list.Items).Cast<OrderPositionListItemVM>().First();
+                list.Enter();
+                var card = await JobHost.Shown<TalteZa.Modules.Orders.ViewModels.OrderPositionVM>();
+                await JobHost.Close(card);
+                return card.Model.Quantity;
+            });
+            Assert.Equal(100m, opened);
         }
     }
 }
