@@ -87,9 +87,9 @@ namespace TalteZa.Tests.Allaren
                 var list = new OrderPositionsVM(() => 1, null);
                 list.FocusedItem = ((IEnumerable)list.Items).Cast<OrderPositionListItemVM>().First();
                 list.Enter();
-                var card = await JobHost.Shown<TalteZa.Modules.Orders.ViewModels.OrderPositionVM>();
+                var card = await JobHost.Shown<OrderPositionVM>();
                 await JobHost.Close(card);
-                return card.Model.Quantity;
+                return card.General.Basic.Quantity;
             });
             Assert.Equal(100m, opened);
         }

@@ -169,6 +169,10 @@ namespace TalteZa.Entities
 		/// Kod pozycji bufora technologicznego
 		/// </summary>
 		public string ParentPositionCode { get; set; }
+
+		public string SerialNumber { get; set; }
+
+		public Vendo.API.DTO.Produkcja.PozycjaZleceniaKanban? Kanban { get; set; }
 		public System.Collections.Generic.IList<UserFieldValue> UserFields { get; set; }
 
 		public override TypDanychRekordu GetDataType() => TypDanychRekordu.pozycja_zlecenia;

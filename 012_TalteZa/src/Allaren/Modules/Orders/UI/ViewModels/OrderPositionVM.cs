@@ -12,7 +12,7 @@ using Allaren.Utils;
 
 namespace Allaren.Modules.Orders.UI.ViewModels
 {
-    [UIController(typeof(OrderPositionController))]
+    [UIController(typeof(Controllers.OrderPositionController))]
     [UIWindow(UIWindowType.Window)]
     public class OrderPositionVM : RecordVM<OrderPosition>
     {
