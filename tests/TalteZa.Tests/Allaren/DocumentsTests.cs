@@ -45,8 +45,8 @@ namespace TalteZa.Tests.Allaren
 
             Assert.Equal("FV/1/MOB/2024", number);
             Assert.Equal(new[] { "Sok jabłkowy 1 l: 240.00 PLN", "Woda mineralna 0,5 l: 60.00 PLN" }, positions);
-            // the record's own card (TalteZa's, Allaren's stays out), not the Allaren card of a draft's position
-            Assert.IsType<TalteZa.Modules.Documents.ViewModels.DocumentPositionVM>(opened);
+            // the record's own card (the Allaren one), not the Allaren card of a draft's position
+            Assert.IsType<DocumentPositionVM>(opened);
             Assert.Equal("Sok jabłkowy 1 l", opened.Model.Name);
         }
 

@@ -167,6 +167,11 @@ namespace TalteZa.Entities
         public DateTime? RealizationDate { get; set; }
 
         /// <summary>
+        /// Data realizacji u klienta
+        /// </summary>
+        public DateTime? ClientRealizationDate { get; set; }
+
+        /// <summary>
         /// Status pozycji
         /// </summary>
         [Column("status_id")]

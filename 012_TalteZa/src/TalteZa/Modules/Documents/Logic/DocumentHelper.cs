@@ -196,6 +196,12 @@ namespace TalteZa.Modules.Documents.Logic
 
         }
 
+        /// <summary>Positions carry a realization date on the documents whose fields give one (an order: Data realizacji, OrderFieldStatesHelper).</summary>
+        public static bool SupportsRealizationDateOnPositions(EDocumentKind kind) => kind == EDocumentKind.Order;
+
+        /// <summary>Positions carry the date at the client on the documents whose fields give one (an order: U klienta, OrderFieldStatesHelper).</summary>
+        public static bool SupportsClientRealizationDateOnPositions(EDocumentKind kind) => kind == EDocumentKind.Order;
+
         public static string GetKindName(EDocumentKind kind)
         {
             switch (kind)

@@ -22,11 +22,12 @@ using Allaren.UI.Tabs;
 using Allaren.UI.ViewModels;
 using Allaren.Utils;
 using TalteZa.UI.ViewModels;
+using TalteZa.Modules.Articles;
 
 namespace Allaren.Modules.Documents.UI.ViewModels
 {
     [UIWindow(UIWindowType.Modal)]
-    [UIController(typeof(DocumentPositionController))]
+    [UIController(typeof(Controllers.DocumentPositionController))]
     [UIView(StartupActiveMember = nameof(Quantity))]
     public class DocumentPositionVM : LogicEntityVM<DocumentPosition>
     {
@@ -117,7 +118,7 @@ namespace Allaren.Modules.Documents.UI.ViewModels
         {
             get
             {
-                if (Article == null || !Article.EArticleKind.GetKindInfo().RestrictsStates)
+                if (Article == null || !Article.EKind.RestrictStates())
                     return NetTranslationsHelper._TX("Ilość");
 
                 return string.Format("{0} [{1} {2}]", NetTranslationsHelper._TX("Ilość"),
@@ -272,12 +273,12 @@ namespace Allaren.Modules.Documents.UI.ViewModels
         {
             await base.InitializeAsync();
 
-            Document = await AllarenUnitOfWork.Instance.GetRepository<IDocumentRepository>().Get(Model.DocumentId);
-            Article = await AllarenUnitOfWork.Instance.GetRepository<IArticleRepository>().Get(Model.ArticleId);
+            Document = AllarenUnitOfWork.Instance.GetRepository<IDocumentRepository>().Get(Model.DocumentId);
+            Article = AllarenUnitOfWork.Instance.GetRepository<IArticleRepository>().Get(Model.ArticleId);
             Currency = AllarenDictionaries.GetCurrency(Model.CurrencyId);
             Unit = AllarenDictionaries.GetUnit(Model.UnitId);
             PaymentForm = AllarenDictionaries.GetPaymentForm(Document.PaymentFormId);
-            TraderQuantity = await AllarenUnitOfWork.Instance.GetRepository<IArticleStateRepository>().GetTraderQuantity(Model.ArticleId, Document.WarehouseId);
+            TraderQuantity = AllarenUnitOfWork.Instance.GetRepository<IArticleStateRepository>().GetTraderQuantity(Model.ArticleId, Document.WarehouseId);
             m_previousQuantity = Model.Id == null ? 0 : Model.Quantity;
             UserFields = await UserFieldsVM.Create<DocumentPosition>(() => Model, new UserFieldsOptions()
             {
@@ -330,7 +331,7 @@ namespace Allaren.Modules.Documents.UI.ViewModels
 
                 // Czy przekroczono dostępne ilości
                 if (kind.In(EDocumentKind.ExternalIssue, EDocumentKind.InternalIssue, EDocumentKind.InterWarehouseShift) ||
-                    (kind.In(EDocumentKind.Invoice, EDocumentKind.Receipt) && Article.EArticleKind.GetKindInfo().RestrictsStates &&
+                    (kind.In(EDocumentKind.Invoice, EDocumentKind.Receipt) && Article.EKind.RestrictStates() &&
                      !AllarenPermissionManager.HasPermission(UprawnienieTyp.DokumentySprzedazPonizejStanow)))
                 {
                     var maximumQuantity = TraderQuantity + m_previousQuantity;
@@ -352,7 +353,7 @@ namespace Allaren.Modules.Documents.UI.ViewModels
                     Document.EKindId != EDocumentKind.Draft &&
                     PaymentForm?.IsLikeCash == false)
                 {
-                    var creditLimit = await AllarenUnitOfWork.Instance.GetRepository<IDocumentRepository>()
+                    var creditLimit = AllarenUnitOfWork.Instance.GetRepository<IDocumentRepository>()
                         .GetCreditLimit((int)Document.BuyerClientId, Model.Id);
 
                     if (creditLimit != null)
@@ -375,7 +376,7 @@ namespace Allaren.Modules.Documents.UI.ViewModels
 
                         try
                         {
-                            DocumentPricesHelper.CheckBelowMinimumPrice(docKind, Article, Model.NetPrice, ref netPrice);
+                            TalteZa.Modules.Documents.Logic.DocumentPricesHelper.CheckBelowMinimumPrice(docKind, Article, Model.NetPrice, ref netPrice);
                         }
                         catch (Exception e)
                         {
@@ -453,7 +454,7 @@ namespace Allaren.Modules.Documents.UI.ViewModels
         }
         protected override async Task<bool> ShouldUpsertModel()
         {
-            var doc = await AllarenUnitOfWork.Instance.GetRepository<IDocumentRepository>().Get(Model.DocumentId);
+            var doc = AllarenUnitOfWork.Instance.GetRepository<IDocumentRepository>().Get(Model.DocumentId);
 
             if (doc == null)
                 throw new InvalidOperationException("Nie znaleziono dokumentu");
