@@ -320,3 +320,4 @@ global using DocumentsModelMapper = TalteZa.Data.Integration.VendoMapper;
 global using PriceHelper = TalteZa.Modules.Documents.Logic.PriceHelper;
 global using IArticleRepository = TalteZa.Data.Repositories.IArticleRepository;
 global using IWorkRepository = TalteZa.Data.Repositories.CRM.IWorkRepository;
+global using IOrderRepository = TalteZa.Data.Repositories.Orders.IOrderRepository;

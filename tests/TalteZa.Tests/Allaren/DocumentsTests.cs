@@ -45,8 +45,8 @@ namespace TalteZa.Tests.Allaren
 
             Assert.Equal("FV/1/MOB/2024", number);
             Assert.Equal(new[] { "Sok jabłkowy 1 l: 240.00 PLN", "Woda mineralna 0,5 l: 60.00 PLN" }, positions);
-            // the record's own card (TalteZa's, Allaren's stays out), not the Allaren card of a draft's position
-            Assert.IsType<TalteZa.Modules.Documents.ViewModels.DocumentPositionVM>(opened);
+            // the record's own card (the Allaren one), not the Allaren card of a draft's position
+            Assert.IsType<DocumentPositionVM>(opened);
             Assert.Equal("Sok jabłkowy 1 l", opened.Model.Name);
         }
 
@@ -72,12 +72,12 @@ namespace TalteZa.Tests.Allaren
                 await list.OnViewCreating();
                 return list;
             });
-            string[] Numbers(DocumentsVM list) => ((IEnumerable)list.Items).Cast<TalteZa.Modules.Documents.ViewModels.DocumentsItemVM>().Select(x => x.FullNumber).ToArray();
+            string[] Numbers(DocumentsVM list) => ((IEnumerable)list.Items).Cast<DocumentListItemVM>().Select(x => x.FullNumber).ToArray();
 
             var invoices = List(EDocumentKind.Invoice);
             var opened = JobHost.Run(async () =>
             {
-                invoices.FocusedItem = ((IEnumerable)invoices.Items).Cast<TalteZa.Modules.Documents.ViewModels.DocumentsItemVM>().Last();
+                invoices.FocusedItem = ((IEnumerable)invoices.Items).Cast<DocumentListItemVM>().Last();
                 invoices.Enter();
                 var card = await JobHost.Shown<DocumentVM>();
                 await JobHost.Close(card);
@@ -87,6 +87,29 @@ namespace TalteZa.Tests.Allaren
             Assert.Equal(new[] { "FV/1/MOB/2024", "FV/2/MOB/2024" }, Numbers(invoices));
             Assert.Equal(new[] { "ZO/1/MOB/2024" }, Numbers(List(EDocumentKind.Order)));
             Assert.Equal("FV/2/MOB/2024", opened);
+        }
+
+        [Fact]
+        public void DraftsList_ListsTheDrafts_AndEnterOpensTheDraftsCard()
+        {
+            var (numbers, opened) = JobHost.Run(async () =>
+            {
+                UnitOfWork.Instance.DocumentRepository.Upsert(new TalteZa.Entities.Document
+                {
+                    Id = 100, EKindId = EDocumentKind.Draft, FullNumber = "Brudnopis 1", Date1 = new DateTime(2024, 6, 10), CurrencyId = 1, WarehouseId = 1
+                });
+                var drafts = new global::Allaren.Modules.Documents.UI.ViewModels.Draft.DocumentsDraftVM();
+                await drafts.OnViewCreating();
+                var items = ((IEnumerable)drafts.Items).Cast<DocumentListItemVM>().ToList();
+                drafts.FocusedItem = items.First();
+                drafts.Enter();
+                var card = await JobHost.Shown<object>();
+                await JobHost.Close(card);
+                return (items.Select(x => x.FullNumber).ToArray(), ((TalteZa.Entities.Document)((dynamic)card).Model).FullNumber);
+            });
+
+            Assert.Equal(new[] { "Brudnopis 1" }, numbers);
+            Assert.Equal("Brudnopis 1", opened); // a document card over the draft
         }
 
         [Fact]

@@ -24,6 +24,11 @@ namespace TalteZa.Entities
         public int? Id { get; set; }
 
         /// <summary>
+        /// Pozycja brudnopisu (otwierana z listy pozycji brudnopisu)
+        /// </summary>
+        public bool IsDraftPosition { get; set; }
+
+        /// <summary>
         /// Zestaw flag
         /// </summary>
         [Column("flag")]
@@ -160,6 +165,11 @@ namespace TalteZa.Entities
         /// </summary>
         [Column("realization_date")]
         public DateTime? RealizationDate { get; set; }
+
+        /// <summary>
+        /// Data realizacji u klienta
+        /// </summary>
+        public DateTime? ClientRealizationDate { get; set; }
 
         /// <summary>
         /// Status pozycji
