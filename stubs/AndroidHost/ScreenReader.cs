@@ -300,11 +300,15 @@ internal sealed class ScreenReader
                 if (cell is SwitchCell switchCell)
                     switchCell.On = !switchCell.On;
                 // The touch lands on the row's view too: its own tap gestures fire, and a list that takes touches itself (the
-                // app's list renderer hands them to its IControlWithTouchGestures.OnTap) gets the tap on the row's view.
+                // app's list renderer hands them to its IControlWithTouchGestures.OnTap) gets the tap on the row's view when
+                // that view is one of the list's own swipe rows (GetTranslationElement gives its content); a row of the
+                // list's item template (the menu's grid) takes its tap by its own gesture.
                 if (cell is ViewCell { View: { } rowView })
                 {
                     rowView.GestureRecognizers.OfType<TapGestureRecognizer>().ToList().ForEach(t => t.SendTapped(rowView));
-                    list.GetType().GetInterfaces().FirstOrDefault(i => i.Name == "IControlWithTouchGestures")?.GetMethod("OnTap")?.Invoke(list, new object[] { rowView });
+                    var touch = list.GetType().GetInterfaces().FirstOrDefault(i => i.Name == "IControlWithTouchGestures");
+                    if (touch?.GetMethod("GetTranslationElement")?.Invoke(list, new object[] { rowView }) != null)
+                        touch.GetMethod("OnTap").Invoke(list, new object[] { rowView });
                 }
             },
             Type = cell is EntryCell entryCell ? value => { entryCell.Text = value; entryCell.SendCompleted(); } : null,

@@ -3292,7 +3292,7 @@ namespace FenraNix.UI.Runtime
             var control = GetControlInfo(content);
             if (!IsRoot && control.Parent is null)
             {
-                if (container is WindowContainer)
+                if (container is WindowContainer or IControl { VisualController: null })
                     return ControlVisibilityState.Active;
 
                 if (container is not IControl c)

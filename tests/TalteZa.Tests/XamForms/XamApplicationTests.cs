@@ -79,5 +79,29 @@ namespace TalteZa.Tests.XamForms
 
             Assert.Equal(new[] { "HomeVM/1", "DetailVM/2", "HomeVM/1", "DetailVM/1", "HomeVM/1" }, steps);
         }
+
+        public class SectionPageVM
+        {
+            [UILayout]
+            public DetailVM Detail { get; } = new DetailVM();
+            public override string ToString() => "Section";
+        }
+
+        // A window whose view is one section (ClientsPageVM's [UILayout] list): the section's visibility is taken before
+        // the window's container holds the view (it threw "Object reference not set" in CalculateVisibilityState).
+        [Fact]
+        public void XamApplication_OpensAWindowWhoseViewIsOneSection()
+        {
+            var page = XamFormsTestHost.Current.Run(async () =>
+            {
+                var app = new HomeApplication(new ExportComponentManager(typeof(XamApplicationTests).Assembly));
+                app.NavigateToStartupPage();
+                app.Navigate(new SectionPageVM());
+                static System.Collections.Generic.IEnumerable<Element> Tree(Element e) => new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Tree));
+                return await XamFormsTestHost.WaitFor(() => Tree(Detail(app).CurrentPage).OfType<Entry>().FirstOrDefault()?.Text);
+            });
+
+            Assert.Equal("Detail", page);
+        }
     }
 }
