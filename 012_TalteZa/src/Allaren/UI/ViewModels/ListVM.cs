@@ -66,6 +66,7 @@ namespace Allaren.UI.ViewModels
                 AllarenUIManager.ShowDialog(Filter, null, _ => Refresh());
         }
 
+        [FenraNix.UI.Annotations.UIList(ReadOnly = true, FocusedRowProperty = nameof(FocusedItem), SelectedRowsProperty = nameof(SelectedRows), EnterCommand = nameof(Enter))]
         public virtual object Items
         {
             get => _items ??= CreateItemsCore();
