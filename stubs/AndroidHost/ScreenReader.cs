@@ -265,6 +265,8 @@ internal sealed class ScreenReader
         var cells = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
         if (list.Header is string header)
             screen.Line(depth, header);
+        else if (list.Header is View headerView)
+            Walk(screen, headerView, depth);
         var rows = 0;
         if (list.IsGroupingEnabled)
         {

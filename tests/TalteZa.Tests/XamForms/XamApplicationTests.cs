@@ -103,5 +103,27 @@ namespace TalteZa.Tests.XamForms
 
             Assert.Equal("Detail", page);
         }
+
+        public class NamesVM : global::Allaren.UI.ViewModels.ListVM
+        {
+            public NamesVM() : base(autoLoad: false) => Items = new[] { "Alfa", "Beta" };
+            public override string ToString() => "Names";
+        }
+
+        // A list window (ClientsVM, the home's events tabs) shows its items as rows.
+        [Fact]
+        public void XamApplication_ShowsAListsItems()
+        {
+            var rows = XamFormsTestHost.Current.Run(async () =>
+            {
+                var app = new HomeApplication(new ExportComponentManager(typeof(XamApplicationTests).Assembly));
+                app.NavigateToStartupPage();
+                app.Navigate(new NamesVM());
+                static System.Collections.Generic.IEnumerable<Element> Tree(Element e) => new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Tree));
+                return await XamFormsTestHost.WaitFor(() => Tree(Detail(app).CurrentPage).OfType<ListView>().FirstOrDefault()?.ItemsSource?.Cast<object>().ToList());
+            });
+
+            Assert.Equal(new object[] { "Alfa", "Beta" }, rows);
+        }
     }
 }
