@@ -162,7 +162,9 @@ internal sealed class Session
         catch (Exception e)
         {
             var screen = new Screen();
-            screen.Line(0, $"(the screen cannot be read: {e.GetType().Name}: {e.Message})");
+            var shown = e is System.Reflection.TargetInvocationException { InnerException: { } inner } ? inner : e;
+            System.Console.Error.WriteLine(shown);
+            screen.Line(0, $"(the screen cannot be read: {shown.GetType().Name}: {shown.Message})");
             return screen;
         }
     }
