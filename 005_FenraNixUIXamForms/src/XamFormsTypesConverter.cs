@@ -78,6 +78,8 @@ namespace FenraNix.UI.XamForms
 
             if (!color.IsConstant)
                 color = XamFormsPlatform.Instance.StyleManager.ResolveColor(color);
+            if (color.IsDefault) // a name the theme does not know
+                return Color.Default;
 
             return Color.FromUint((uint)color.ToArgb());
         }

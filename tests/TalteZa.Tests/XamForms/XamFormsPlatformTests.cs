@@ -57,6 +57,18 @@ namespace TalteZa.Tests.XamForms
             Assert.Contains(XamFormsTestHost.Descendants(page).OfType<Label>(), x => x.Text?.Contains("First name") == true);
         }
 
+        // A colour by a name the theme does not know draws as the default colour (the cash page's rows name one); a known name resolves.
+        [Fact]
+        public void NamedColour_ResolvesThroughTheTheme_AndAnUnknownNameIsTheDefault()
+        {
+            var (unknown, known) = XamFormsTestHost.Current.Run(() => Task.FromResult((
+                FenraNix.UI.XamForms.XamFormsTypesConverter.ToColor(new ELMEVEX.UI.StyleColor("NoSuchColour")),
+                FenraNix.UI.XamForms.XamFormsTypesConverter.ToColor(FenraNix.UI.Styles.UIStyleManager.AccentColor))));
+
+            Assert.Equal(Color.Default, unknown);
+            Assert.NotEqual(Color.Default, known);
+        }
+
         [Fact]
         public void EditingAControl_ChangesTheModel()
         {
