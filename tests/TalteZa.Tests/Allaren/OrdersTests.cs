@@ -1,12 +1,10 @@
 using System;
 using System.Collections;
-using System.IO;
 using System.Linq;
 using Allaren.Data;
 using Allaren.Framework;
 using Allaren.Logic;
 using Allaren.Modules.Orders.UI.ViewModels;
-using ELMEVEX.Data.DB.SQLite;
 using TalteZa;
 using TalteZa.Data;
 using TalteZa.Data.Settings;
@@ -21,31 +19,10 @@ namespace TalteZa.Tests.Allaren
     // holds and Enter on one opens the order's card; the order's positions page lists the positions the stand-in holds for the order,
     // and none for an order without positions.
     [Collection(nameof(XamFormsTestHost))]
-    public class OrdersTests : IDisposable, IClassFixture<ApiServerFixture>
+    public class OrdersTests : AllarenOnlineProfile, IClassFixture<ApiServerFixture>
     {
-        private readonly string m_dir = Path.Combine(Path.GetTempPath(), "talteza-allaren-orders-" + Guid.NewGuid().ToString("N"));
-
-        public OrdersTests(ApiServerFixture api)
+        public OrdersTests(ApiServerFixture api) : base(api)
         {
-            if (!(VendoAppPlatformCore.Current is VendoAppPlatform)) // another test may have left a platform of its own
-                VendoAppPlatformCore.Initialize(new TestAppPlatform());
-            Directory.CreateDirectory(m_dir);
-            DbManager.LinkProviderFactory = id => new SQLiteLinkProvider($"Data Source={Path.Combine(m_dir, $"TalteZa{id}.sqlite")};Pooling=False");
-            CentralDbManager.LinkProvider = new SQLiteLinkProvider($"Data Source={Path.Combine(m_dir, "Central.sqlite")};Pooling=False");
-            CentralDbManager.InitializeDatabase();
-            SettingsManager.Clear();
-            ProfileManager.Instance.Login(new Profile
-            {
-                DisplayName = "Online", IsOnline = true, Url = api.Url, Port = api.Port,
-                ApiUserName = ApiServerFixture.ApiLogin, ApiUserPassword = ApiServerFixture.ApiPassword,
-                AllarenUserName = ApiServerFixture.UserLogin, AllarenUserPassword = ApiServerFixture.UserPassword,
-            });
-        }
-
-        public void Dispose()
-        {
-            TalteZa.Tests.App.AppLogout.RunAndWait();
-            try { Directory.Delete(m_dir, true); } catch (IOException) { }
         }
 
         private static string[] Positions(int orderId) => XamFormsTestHost.Current.Run(() =>

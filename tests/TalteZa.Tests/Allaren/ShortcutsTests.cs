@@ -1,12 +1,10 @@
 using System;
 using System.Collections;
-using System.IO;
 using System.Linq;
 using Allaren.Data;
 using Allaren.Framework;
 using Allaren.Logic;
 using Allaren.Modules.ApplicationShortcuts.UI.ViewModels;
-using ELMEVEX.Data.DB.SQLite;
 using FenraNix.UI;
 using TalteZa.Data;
 using TalteZa.Data.Settings;
@@ -21,32 +19,10 @@ namespace TalteZa.Tests.Allaren
     // Shortcuts (Allaren half) on an online profile (the shortcuts live on the server): the predefined shortcuts offer "Dodaj dokument";
     // the one chosen, named in the Allaren shortcut card and saved by its Ok, is listed on the favourites screen.
     [Collection(nameof(XamFormsTestHost))]
-    public class ShortcutsTests : IDisposable, IClassFixture<ApiServerFixture>
+    public class ShortcutsTests : AllarenOnlineProfile, IClassFixture<ApiServerFixture>
     {
-        private readonly string m_dir = Path.Combine(Path.GetTempPath(), "talteza-allaren-shortcuts-" + Guid.NewGuid().ToString("N"));
-
-        public ShortcutsTests(ApiServerFixture api)
+        public ShortcutsTests(ApiServerFixture api) : base(api)
         {
-            if (!(VendoAppPlatformCore.Current is VendoAppPlatform)) // another test may have left a platform of its own
-                VendoAppPlatformCore.Initialize(new TestAppPlatform());
-            Directory.CreateDirectory(m_dir);
-            DbManager.LinkProviderFactory = id => new SQLiteLinkProvider($"Data Source={Path.Combine(m_dir, $"TalteZa{id}.sqlite")};Pooling=False");
-            CentralDbManager.LinkProvider = new SQLiteLinkProvider($"Data Source={Path.Combine(m_dir, "Central.sqlite")};Pooling=False");
-            CentralDbManager.InitializeDatabase();
-            SettingsManager.Clear();
-            ProfileManager.Instance.Login(new Profile
-            {
-                DisplayName = "Online", IsOnline = true, Url = api.Url, Port = api.Port,
-                ApiUserName = ApiServerFixture.ApiLogin, ApiUserPassword = ApiServerFixture.ApiPassword,
-                AllarenUserName = ApiServerFixture.UserLogin, AllarenUserPassword = ApiServerFixture.UserPassword,
-            });
-        }
-
-        public void Dispose()
-        {
-            TalteZa.Tests.App.AppLogout.RunAndWait();
-            SettingsManager.Clear();
-            try { Directory.Delete(m_dir, true); } catch (IOException) { }
         }
 
         [Fact]
