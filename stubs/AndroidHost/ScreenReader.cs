@@ -29,6 +29,8 @@ internal sealed class ScreenReader
     private readonly AppManifest _manifest;
     // The item views a CollectionView's template made, by item, so that a row keeps its view between two readings.
     private readonly ConditionalWeakTable<ItemsView, Dictionary<object, View>> _itemViews = new();
+    // The pages on screen at the last reading (their renderers attached).
+    private readonly HashSet<Page> _onScreen = new();
 
     public ScreenReader(PlatformDialogs dialogs, AppManifest manifest)
     {
@@ -108,6 +110,16 @@ internal sealed class ScreenReader
             }
         }
 
+        // A page's renderer sends Appearing when it is attached to the window and Disappearing when it is taken off
+        // (a popup leaves the pages under it attached).
+        foreach (var gone in _onScreen.Where(p => !chain.Contains(p) && top is not Rg.Plugins.Popup.Pages.PopupPage).ToList())
+        {
+            _onScreen.Remove(gone);
+            gone.SendDisappearing();
+        }
+        foreach (var shown in chain.Where(_onScreen.Add))
+            shown.SendAppearing();
+
         var leaf = chain[^1];
         var title = Enumerable.Reverse(chain).Select(p => p.Title).FirstOrDefault(t => !string.IsNullOrEmpty(t));
         screen.Line(0, $"== {title ?? leaf.GetType().Name} =={(canGoBack ? "  (back)" : "")}{(ToggleMenu != null ? "  (menu)" : "")}");
@@ -177,7 +189,7 @@ internal sealed class ScreenReader
                 screen.Add(depth, new ScreenItem("button", button.Text ?? FileName(button.ImageSource)) { Tap = Enabled(button, () => Press(button)) });
                 return;
             case ImageButton imageButton:
-                screen.Add(depth, new ScreenItem("button", FileName(imageButton.Source)) { Tap = Enabled(imageButton, () => Press(imageButton)) });
+                screen.Add(depth, new ScreenItem("button", AutomationProperties.GetName(imageButton) ?? FileName(imageButton.Source)) { Tap = Enabled(imageButton, () => Press(imageButton)) });
                 return;
             case Picker picker:
                 var options = picker.Items.ToList();

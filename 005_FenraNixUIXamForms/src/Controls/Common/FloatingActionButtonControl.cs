@@ -18,7 +18,7 @@ namespace FenraNix.UI.XamForms.Controls.Common
             get => _image.Icon;
             set => _image.Icon = value;
         }
-        public string Caption { get; set; }
+        public string Caption { get => _image.Caption; set => _image.Caption = value; }
         public UIColor Color { get; set; }
 
         public double Size

@@ -31,7 +31,8 @@ namespace FenraNix.UI.XamForms.Controls.Common
                 }
             }
         }
-        public string Caption { get; set; }
+        // An icon button's caption is its accessibility name (what a screen reader says for it).
+        public string Caption { get => AutomationProperties.GetName(this); set => AutomationProperties.SetName(this, value); }
         public UIFont Font { get; set; }
         public UIColor Color { get; set; }
         public UIColor ForceColor { get; set; }
