@@ -39,6 +39,7 @@ namespace FenraNix.UI.XamForms.Controls
         public override ITabbedControl CreateNavTabbedControl() => new TabbedPageControl();
 
         public override IGridControl CreateGridControl() => null;
+        public override ITreeListControl CreateTreeListControl() => new TreeListControl();
         public override IDockPagesControl CreateDockPagesControl() => new DockManagerControl(new MasterDetailPageControl());
         public override IMasterDetailControl CreateMasterDetailControl() => new MasterDetailPageControl();
         public override ITabbedControl CreateTabbedControl() => new TabbedPageControl();

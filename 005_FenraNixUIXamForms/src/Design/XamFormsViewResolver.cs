@@ -163,6 +163,23 @@ namespace FenraNix.UI.XamForms.Design
                 return Accept(model.Content);
         }
 
+        protected override object VisitStackLayoutModel(UIStackLayoutModel model)
+        {
+            if (model.Children.Count != 1)
+                return base.VisitStackLayoutModel(model);
+
+            // Forms' layouts take views only: a page (the dock manager's master-detail page) that is a layout's one child
+            // takes the layout's place, and so becomes the window's page (CreateView, PageWindow).
+            var child = Accept(model.Children[0]);
+            if (child is Page)
+                return child;
+
+            var stack = ControlFactory.CreateStackLayoutControl();
+            RegisterControl(stack);
+            SetChildLayout(stack, child, model.Children[0]);
+            stack.Children.Add(child);
+            return stack;
+        }
         protected override object VisitLabelModel(UILabelModel model)
         {
             var result = base.VisitLabelModel(model);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -11,8 +12,8 @@ using Xunit;
 namespace TalteZa.Tests.Designer
 {
     // The README's designer example, its lines as written, on the Forms platform as the XamForms tests set it up: the
-    // designer's window opens as the app's page, and an edit of a property reaches its JSON and C# previews. (Its docked
-    // layout, the outline tree and the preview panes, has no Forms controls yet: the README says so.)
+    // designer's window opens as the app's page, its docked windows as tabs that show the outline and the previews, and
+    // a property renamed in the settings tab reaches the JSON and C# previews.
     [Collection(nameof(XamFormsTestHost))]
     public class DesignerOnFormsTests
     {
@@ -24,10 +25,10 @@ namespace TalteZa.Tests.Designer
         }
 
         [Fact]
-        public void ReadmeExample_OpensTheDesignerWindow_AndAnEditReachesJsonAndCode()
+        public void ReadmeExample_ShowsOutlineAndPreviews_AndAnEditReachesJsonAndCode()
         {
             var customer = new CustomerVM { Name = "Anna" };
-            var (designer, page) = XamFormsTestHost.Current.Run(async () =>
+            var tabs = XamFormsTestHost.Current.Run(async () =>
             {
                 _ = new Application();
                 // README, "The view-model designer (002)":
@@ -37,23 +38,52 @@ namespace TalteZa.Tests.Designer
                 designer.SaveAction = () => File.WriteAllText("CustomerVM.design.json", DesignViewModelSerializer.UnitToJson(designer.Builder));
                 _ = UIManager.ShowWindowAsync(designer);
 
-                var page = await XamFormsTestHost.WaitFor(() => (Application.Current.MainPage as NavigationPage)?.CurrentPage);
-                return (designer, page);
+                return await XamFormsTestHost.WaitFor(() => (Application.Current.MainPage as MasterDetailPage)?.Detail as TabbedPage);
             });
 
-            Assert.Equal("View Model Unit Designer", page.Title);
-            var json = designer.Windows.OfType<JsonPreviewWindow>().Single();
-            var code = designer.Windows.OfType<CodePreviewWindow>().Single();
-            Assert.Contains("\"Name\"", json.Json);
+            Assert.Contains("View Model Unit Designer", Texts(tabs.Parent).Concat(new[] { ((Page)tabs.Parent).Title }));
+            var outline = Show<ListView>(tabs, "Document Outline");
+            var nodes = Rows(outline).Select(x => x.Text).ToList();
+            Assert.Equal("CustomerVM", nodes[0]);
+            Assert.Equal(new[] { "  Balance", "  Name" }, nodes.Skip(1).OrderBy(x => x));
+            Assert.Contains("\"Name\"", Show<Editor>(tabs, "Json Preview").Text);
+            Assert.Contains("string Name", Show<Editor>(tabs, "Code Preview").Text);
 
+            // The user taps the property in the outline and renames it in the settings tab.
             XamFormsTestHost.Current.Run(async () =>
             {
-                designer.RootModel.Properties.Single(x => x.Name == "Name").Name = "FullName";
-                await Task.Yield();
+                tabs.CurrentPage = tabs.Children.Single(x => x.Title == "Document Outline");
+                var rows = Rows(outline);
+                var row = rows.Single(x => x.Text == "  Name");
+                outline.NotifyRowTapped(rows.IndexOf(row), row);
+                await Task.Delay(300);
+            });
+            Show<Entry>(tabs, "Settings");
+            var name = XamFormsTestHost.Descendants(tabs.CurrentPage).SkipWhile(x => (x as Label)?.Text != "Name").OfType<Entry>().First();
+            XamFormsTestHost.Current.Run(async () =>
+            {
+                Assert.Equal("Name", name.Text);
+                name.Text = "FullName";
+                name.SendCompleted();
+                ((IVisualElementController)name).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
+                await Task.Delay(300);
             });
 
-            Assert.Contains("FullName", json.Json);
-            Assert.Contains("FullName", code.Code);
+            Assert.Contains("\"FullName\"", Show<Editor>(tabs, "Json Preview").Text);
+            Assert.Contains("FullName", Show<Editor>(tabs, "Code Preview").Text);
         }
+
+        // The tab of that title, as a user opens it: its first view of the kind (its section loads when it is first shown).
+        private static T Show<T>(TabbedPage tabs, string title) where T : Element
+            => XamFormsTestHost.Current.Run(async () =>
+            {
+                tabs.CurrentPage = tabs.Children.Single(x => x.Title == title);
+                return await XamFormsTestHost.WaitFor(() => XamFormsTestHost.Descendants(tabs.CurrentPage).OfType<T>().FirstOrDefault());
+            });
+
+        private static List<TextCell> Rows(ListView list) => ((ITemplatedItemsView<Cell>)list).TemplatedItems.Cast<TextCell>().ToList();
+
+        private static IEnumerable<string> Texts(Element page)
+            => XamFormsTestHost.Descendants(page).OfType<Label>().Select(x => x.Text);
     }
 }

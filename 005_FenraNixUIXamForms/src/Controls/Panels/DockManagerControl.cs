@@ -13,6 +13,8 @@ namespace FenraNix.UI.XamForms.Controls.Panels
     public class DockManagerControl : IDockManagerControl
     {
         private bool _collectionChanging;
+        // The documents, a tab each (ViewType Tabbed), as the master-detail page's detail.
+        private readonly TabbedPage _tabs = new TabbedPage();
 
         public IList<IDockElement> Pages { get; }
         public IList<IDockElement> Panels { get; }
@@ -34,6 +36,13 @@ namespace FenraNix.UI.XamForms.Controls.Panels
 
             Pages = new ItemCollection<IDockElement>(this);
             Panels = new ItemCollection<IDockElement>(this);
+
+            _container.Detail = _tabs;
+            _tabs.CurrentPageChanged += (s, e) =>
+            {
+                if (!_collectionChanging)
+                    SetActiveDocument(Pages.FirstOrDefault(x => ((DockDocument)x).TabPage == _tabs.CurrentPage) ?? ActivePage);
+            };
         }
 
         #endregion
@@ -49,6 +58,7 @@ namespace FenraNix.UI.XamForms.Controls.Panels
 
             if (collection == Pages)
             {
+                RefreshTabs();
                 if (Pages.Count == 0)
                     SetActiveDocument(null);
                 else if (ActivePage == null || !Pages.Contains(ActivePage))
@@ -69,12 +79,28 @@ namespace FenraNix.UI.XamForms.Controls.Panels
             if (ActivePage != element)
             {
                 var oldActive = ActivePage;
-                _container.Detail = element?.Content;
                 ActivePage = element;
+                if (element != null)
+                    _tabs.CurrentPage = ((DockDocument)element).TabPage;
 
                 (oldActive as DockDocument)?.OnStateChanged();
                 (ActivePage as DockDocument)?.OnStateChanged();
             }
+        }
+        private void RefreshTabs()
+        {
+            var pages = Pages.Select(x => ((DockDocument)x).TabPage).ToList();
+            if (_tabs.Children.SequenceEqual(pages))
+                return;
+
+            var changing = _collectionChanging;
+            _collectionChanging = true;
+            _tabs.Children.Clear();
+            foreach (var page in pages)
+                _tabs.Children.Add(page);
+            if (ActivePage != null)
+                _tabs.CurrentPage = ((DockDocument)ActivePage).TabPage;
+            _collectionChanging = changing;
         }
         private void SetActivePanel(IDockElement element)
         {
@@ -197,6 +223,8 @@ namespace FenraNix.UI.XamForms.Controls.Panels
         private sealed class DockDocument : DockElement
         {
             private string _caption;
+            private object _content;
+            private Page _emptyPage;
 
             public override string Caption
             {
@@ -212,14 +240,17 @@ namespace FenraNix.UI.XamForms.Controls.Panels
             }
             public override object Content
             {
-                get => Manager._container.Detail;
+                get => _content;
                 set
                 {
-                    Manager._container.Detail = value;
+                    _content = value;
                     RefreshCaption();
+                    Manager.RefreshTabs();
                 }
             }
             public override bool IsActive => Manager.ActivePage == this;
+            // Its tab: its page, or an empty page until its section (loaded when it is first shown) gives one.
+            public Page TabPage => _content as Page ?? (_emptyPage ??= new EmptyMainPage { Title = Caption });
 
             public DockDocument(DockManagerControl manager, string id)
                 : base(manager, id)
@@ -232,7 +263,7 @@ namespace FenraNix.UI.XamForms.Controls.Panels
 
             private void RefreshCaption()
             {
-                if (Content is Page p) p.Title = Caption;
+                TabPage.Title = Caption;
             }
         }
 
