@@ -8,13 +8,15 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using Android.Hosting;
+using FenraNix.UI;
+using FenraNix.UI.Design;
 using Xamarin.Forms;
 
 namespace AndroidHost;
 
 internal sealed class Session
 {
-    private const string Help = "commands: tap N | type N TEXT | select N ITEM | back | menu | scan CODE | wait [TEXT] | show | start | quit";
+    private const string Help = "commands: tap N | type N TEXT | select N ITEM | back | menu | scan CODE | wait [TEXT] | show | start | designer | quit";
 
     private readonly PlatformDialogs _dialogs = new();
     private readonly ScreenReader _reader;
@@ -98,6 +100,9 @@ internal sealed class Session
                         _reader.ToggleMenu();
                 });
                 return;
+            case "designer":
+                OnUiThread(line, ShowDesigner);
+                return;
             case "scan":
                 if (parts.Length < 2)
                     break;
@@ -130,6 +135,18 @@ internal sealed class Session
                 return;
         }
         Host.WriteLine(Help);
+    }
+
+    // The README's designer example (002) on the view model of the page now shown (the app's ActiveViewModel).
+    private static void ShowDesigner()
+    {
+        var model = Application.Current?.GetType().GetProperty("ActiveViewModel")?.GetValue(Application.Current)
+            ?? throw new InvalidOperationException("this page shows no view model");
+        var unit = new DesignViewModelUnitBuilder();
+        unit.Models.Add(new DesignViewModelBuilder(model.GetType(), DesignViewModelPropertySource.ModelMember));
+        var designer = new ViewModelUnitDesigner(unit, new DesignViewModelSource { Model = model });
+        designer.SaveAction = () => System.IO.File.WriteAllText(model.GetType().Name + ".design.json", DesignViewModelSerializer.UnitToJson(designer.Builder));
+        _ = UIManager.ShowWindowAsync(designer);
     }
 
     // The app starts activities through the host; those that name an activity class are launched on the UI thread.
