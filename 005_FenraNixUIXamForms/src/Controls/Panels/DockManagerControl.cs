@@ -78,6 +78,7 @@ namespace FenraNix.UI.XamForms.Controls.Panels
         {
             if (ActivePage != element)
             {
+                ActivePageChanging?.Invoke(this, EventArgs.Empty);
                 var oldActive = ActivePage;
                 ActivePage = element;
                 if (element != null)
@@ -85,6 +86,7 @@ namespace FenraNix.UI.XamForms.Controls.Panels
 
                 (oldActive as DockDocument)?.OnStateChanged();
                 (ActivePage as DockDocument)?.OnStateChanged();
+                ActivePageChanged?.Invoke(this, EventArgs.Empty);
             }
         }
         private void RefreshTabs()
