@@ -321,3 +321,6 @@ global using PriceHelper = TalteZa.Modules.Documents.Logic.PriceHelper;
 global using IArticleRepository = TalteZa.Data.Repositories.IArticleRepository;
 global using IWorkRepository = TalteZa.Data.Repositories.CRM.IWorkRepository;
 global using IOrderRepository = TalteZa.Data.Repositories.Orders.IOrderRepository;
+// Chat (issue 8): the VPhone chat screens name the app's base view model and the chat manager by these names.
+global using VendoViewModelBase = Allaren.UI.ViewModels.VendoBaseVM;
+global using ChatManager = Allaren.Modules.Chat.UI.ChatManager;

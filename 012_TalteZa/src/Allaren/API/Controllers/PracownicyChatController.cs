@@ -67,5 +67,15 @@ namespace Allaren.API.Controllers
         {
             return Call<UtworzonyRekordDTO>("WyslijWiadomosc", dto, requestId, cancellationToken);
         }
+
+        public UtworzonyRekordDTO DodajKonwersacje(ChatKonwersacjaNowaDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
+        {
+            return Call<UtworzonyRekordDTO>("DodajKonwersacje", dto, requestId, cancellationToken);
+        }
+
+        public bool EdytujKonwersacje(ChatKonwersacjaEdycjaDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
+        {
+            return Call<bool>("EdytujKonwersacje", dto, requestId, cancellationToken);
+        }
     }
 }

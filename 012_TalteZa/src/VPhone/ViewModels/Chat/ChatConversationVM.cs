@@ -17,12 +17,10 @@ namespace VPhone.ViewModels.Chat
 {
   [UIController]
   [UIWindowLayout(MinWidth = 450, Width = 800, MinHeight = 400, Height = 400)]
-  public class ChatConversationVM : TreeRelationModel
+  public class ChatConversationVM : VendoViewModelBase
   {
     private readonly bool _isChannel;
     private readonly bool _isObjectConnected;
-
-    protected override int Version => 0;
 
 
     public int? ConversationId { get; private set; }
@@ -37,7 +35,7 @@ namespace VPhone.ViewModels.Chat
 
     [UILayout(34)]
     [UIList(SelectMode = UIListSelectMode.Multiple, ShowMenu = false, ShowFind = true, SelectedItemsProperty = nameof(SelectedItems))]
-    public IList<ChatIdentitySelectListItemVM> Items { get; } = new ObservableListCollection<ChatIdentitySelectListItemVM>();
+    public IList<ChatIdentitySelectListItemVM> Items { get; } = new System.Collections.ObjectModel.ObservableCollection<ChatIdentitySelectListItemVM>();
 
     public ChatConversationVM(ChatConversation conversation)
     {

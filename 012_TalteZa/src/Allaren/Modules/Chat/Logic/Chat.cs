@@ -10,6 +10,7 @@ using Allaren.Modules.Chat.Data.Entities;
 using Allaren.Modules.Chat.Data.Exceptions;
 using Allaren.Modules.Chat.Data.Models;
 using Allaren.Modules.Chat.Data.Repositories;
+using Allaren.Modules.Chat.Logic.VPhone;
 using Allaren.Modules.Chat.UI.ViewModels;
 using Allaren.Modules.Profiles.Logic;
 using Allaren.Modules.Profiles.ViewModels;
@@ -35,6 +36,9 @@ namespace Allaren.Modules.Chat.Logic
         public ChatDataManager ChatDataManager { get; private set; }
         public ChatNotifier ChatNotifier { get; private set; }
         public bool ForegroundEnabled { get; private set; }
+        private ChatRoom _room;
+        /// <summary>The chat's users as identities, read when first asked for.</summary>
+        public ChatRoom Room => _room ??= new ChatRoom(ProfileManager.Instance.Profile.VendoUserID.Value);
         public string VendoUserDatabaseHash { get => AllarenUserDatabaseHash; set => AllarenUserDatabaseHash = value; }
         public string AllarenUserDatabaseHash
         {

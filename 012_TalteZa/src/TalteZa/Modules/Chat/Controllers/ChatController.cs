@@ -1,10 +1,12 @@
 using System;
 using System.Linq;
+using System.Threading.Tasks;
 using TalteZa.Data;
 using TalteZa.Entities;
 using TalteZa.Modules.Chat.ViewModels;
 using TalteZa.UI.Controllers;
 using Allaren.UI;
+using VPhone.ViewModels.Chat;
 
 namespace TalteZa.Modules.Chat.Controllers
 {
@@ -26,6 +28,38 @@ namespace TalteZa.Modules.Chat.Controllers
           vm.CallPropertyChanged();
         }
       });
+    }
+
+    /// <summary>A new channel, a titled conversation of the chosen active users (<see cref="ChatConversationVM"/>); the chat shows it once saved (its Ok command saves it).</summary>
+    [UIIcon(typeof(AppIcons), nameof(AppIcons.GroupAdd))]
+    [System.ComponentModel.DisplayName("Nowy kanał")]
+    public async Task AddChannel(ChatVM vm)
+    {
+      if (!await Allaren.Modules.Chat.UI.ChatManager.TryInitializeChat())
+        return;
+      var channel = new ChatConversationVM(VendoAppContext.Chat.Room.ActiveIdentities, true);
+      await VendoUIManager.ShowDialogAsync(channel);
+      if (channel.ConversationId != null)
+        ShowConversation(vm, channel.ConversationId.Value);
+    }
+
+    /// <summary>The title and members of the shown conversation (<see cref="ChatConversationVM"/>).</summary>
+    [System.ComponentModel.DisplayName("Edytuj konwersację")]
+    public async Task EditConversation(ChatVM vm)
+    {
+      if (vm.Conversation == null || vm.Conversation.Id == 0 || !await Allaren.Modules.Chat.UI.ChatManager.TryInitializeChat())
+        return;
+      var conversation = await Allaren.Modules.Chat.UI.ChatManager.GetConversation(vm.Conversation.Id);
+      if (conversation == null)
+        return;
+      await VendoUIManager.ShowDialogAsync(new ChatConversationVM(conversation));
+      ShowConversation(vm, conversation.Id);
+    }
+
+    private static void ShowConversation(ChatVM vm, int conversationId)
+    {
+      vm.Conversation = UnitOfWork.Instance.ConversationRepository.Get(conversationId);
+      vm.CallPropertyChanged();
     }
 
     [ELMEVEX.UI.Attributes.UIAction(ImageMethod = nameof(GetShowFilterImage))]
