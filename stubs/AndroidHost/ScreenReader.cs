@@ -128,6 +128,16 @@ internal sealed class ScreenReader
             Walk(screen, child, 0);
     }
 
+    // An HTML page's text as a reader sees it: without its scripts, styles and tags, one line per block.
+    private static string HtmlText(string html)
+    {
+        var text = System.Text.RegularExpressions.Regex.Replace(html ?? "", @"<(script|style)[^>]*>.*?</\1>", "", System.Text.RegularExpressions.RegexOptions.Singleline | System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+        text = System.Text.RegularExpressions.Regex.Replace(text, @"</?(div|p|br)[^>]*>", " | ", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+        text = System.Net.WebUtility.HtmlDecode(System.Text.RegularExpressions.Regex.Replace(text, "<[^>]*>", ""));
+        text = System.Text.RegularExpressions.Regex.Replace(text, @"\s*(\|\s*)+", " | ").Trim(' ', '|');
+        return text.Length == 0 ? $"{html?.Length ?? 0} characters of HTML" : text;
+    }
+
     private static ScreenItem MenuItem(MenuItem item)
         => new ScreenItem("item", item.Text ?? FileName(item.IconImageSource)) { Tap = ((IMenuItemController)item).Activate };
 
@@ -218,7 +228,7 @@ internal sealed class ScreenReader
                     screen.Line(depth, "(busy)");
                 return;
             case WebView web:
-                screen.Line(depth, "web: " + (web.Source is UrlWebViewSource url ? url.Url : web.Source is HtmlWebViewSource html ? $"{html.Html?.Length ?? 0} characters of HTML" : ""));
+                screen.Line(depth, "web: " + (web.Source is UrlWebViewSource url ? url.Url : web.Source is HtmlWebViewSource html ? HtmlText(html.Html) : ""));
                 return;
             case ListView list:
                 ShowListView(screen, list, depth);

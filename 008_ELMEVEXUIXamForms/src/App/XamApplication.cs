@@ -156,6 +156,14 @@ namespace ELMEVEX.UI.XamForms.App
                 container.ContentChanged += (s, e) =>
                 {
                     var oldContent = (content ?? page) as Page;
+                    if (oldContent == null && page is ContentPageControl holder && container.Content is View newView)
+                    {
+                        // a window's view in the page made for it (below): the rebuilt view takes its place
+                        holder.Content = newView;
+                        content = newView;
+                        OnViewChanged();
+                        return;
+                    }
                     if (oldContent == null)
                         throw new NotSupportedException();
                     var newContent = container.Content as Page;

@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using Allaren.API;
 using Allaren.API.DTO;
 using Vendo.API.DTO.Pracownicy;
+using Allaren.API.DTO.Pracownicy.Uprawnienia;
 using Allaren.Framework;
 using Allaren.Logic;
 using Allaren.Modules.Chat.UI.ViewModels;
@@ -55,10 +56,13 @@ namespace TalteZa.Tests.Chat
                 page.Send.Message = "Klient do oddzwonienia";
                 page.Send.Send();
 
-                var chat = (ChatVM)new ChatWindow().CreateContent(null);
+                var window = new ChatWindow();
+                Assert.True(window.Available, $"chat window: online {UnitOfWork.Instance.IsOnline}, mode {ProfileManager.Instance.Profile.WorkMode}, EnableChat {TalteZa.Data.Settings.SettingsManager.Current.EnableChat}, CZAT_ok {TalteZa.Data.VendoPermissionManager.HasPermission(UprawnienieTyp.CZAT_ok)}");
+                var chat = (ChatVM)window.CreateContent(null);
                 chat.Message = "Dzień dobry";
                 chat.Send();
                 var messages = Messages(chat);
+                await JobHost.Until(() => chat.Content?.Contains("Dzień dobry") == true); // the chat page's HTML shows the messages
 
                 var adding = new ChatController().AddChannel(chat);
                 var channel = await JobHost.Shown<ChatConversationVM>();

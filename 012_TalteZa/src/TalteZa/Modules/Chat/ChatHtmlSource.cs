@@ -118,6 +118,13 @@ namespace TalteZa.Modules.Chat
                 m_lastDate = msg.SendingDate;
                 m_lastSender = msg.SenderName;
 
+                var side = msg.IsOutgoing ? " outgoing" : "";
+                if (appendDateChangedBorder)
+                    m_contentBuilder.Append($"<div class='date'>{msg.SendingDate:d}</div>");
+                if (appendSenderChangedBorder)
+                    m_contentBuilder.Append($"<div class='sender{side}'>{System.Net.WebUtility.HtmlEncode(msg.SenderName)}</div>");
+                m_contentBuilder.Append($"<div class='message{side}' title='{msg.SendingDate:g}'>{ReplaceUrlsWithLinks(System.Net.WebUtility.HtmlEncode(msg.Content))}</div>");
+
                 if (msg.Model.Id > maxId)
                 {
                     maxId = msg.Model.Id;

@@ -16,6 +16,7 @@ using FenraNix.UI.Components;
 namespace VPhone.ViewModels.Chat
 {
   [UIController]
+  [UINavigationMenu(nameof(Ok))] // the phone's window shows its commands in the navigation menu
   [UIWindowLayout(MinWidth = 450, Width = 800, MinHeight = 400, Height = 400)]
   public class ChatConversationVM : VendoViewModelBase
   {
@@ -54,6 +55,7 @@ namespace VPhone.ViewModels.Chat
       _isChannel = isChannel;
     }
 
+    [UIIcon(typeof(AppIcons), nameof(AppIcons.Ok))]
     public IUICommandResult Ok()
     {
       var userIdentity = VendoAppContext.Chat.Room.UserIdentity;

@@ -11,7 +11,7 @@ using VPhone.ViewModels.Chat;
 namespace TalteZa.Modules.Chat.Controllers
 {
 
-    [UINavigationMenu(nameof(ShowConversations), nameof(AddNew))]
+    [UINavigationMenu(nameof(ShowConversations), nameof(AddNew), nameof(AddChannel), nameof(EditConversation))]
   public class ChatController: TalteZaBaseController
   {
     private Services.ChatDataManager ChatDataManager => AppContext.Chat.ChatDataManager;
@@ -44,6 +44,7 @@ namespace TalteZa.Modules.Chat.Controllers
     }
 
     /// <summary>The title and members of the shown conversation (<see cref="ChatConversationVM"/>).</summary>
+    [UIIcon(typeof(AppIcons), nameof(AppIcons.Edit))]
     [System.ComponentModel.DisplayName("Edytuj konwersację")]
     public async Task EditConversation(ChatVM vm)
     {

@@ -13,6 +13,7 @@ namespace TalteZa.Modules.Chat.ViewModels
     /// The chat view of one conversation: its messages as HTML (<see cref="ChatHtmlSource{TItemModel}"/>) and the message to send.
     /// </summary>
     [UIController(typeof(ChatController))]
+    [UINavigationMenu(nameof(Send))]
     public class ChatVM : TalteZaVM, IRefreshableViewModel
     {
         private Conversation m_conversation;
@@ -42,6 +43,7 @@ namespace TalteZa.Modules.Chat.ViewModels
             Current = this;
         }
 
+        [UIIcon(typeof(AppIcons), nameof(AppIcons.Ok)), DisplayName("Wyślij")]
         public void Send()
         {
             if (Conversation == null || string.IsNullOrWhiteSpace(Message))
