@@ -321,3 +321,5 @@ global using PriceHelper = TalteZa.Modules.Documents.Logic.PriceHelper;
 global using IArticleRepository = TalteZa.Data.Repositories.IArticleRepository;
 global using IWorkRepository = TalteZa.Data.Repositories.CRM.IWorkRepository;
 global using IOrderRepository = TalteZa.Data.Repositories.Orders.IOrderRepository;
+// Documents field states (docgen): the Allaren helpers name the states of the field-states framework they join (TalteZa.Data.Helpers).
+global using EFieldState = TalteZa.Data.Helpers.EFieldState;

@@ -253,6 +253,9 @@ namespace TalteZa.Data
             // the production dictionaries come with the server's settings, which the settings model holds none of
             if (dataType == Allaren.Data.VendoDictionaryType.TechnologyGroups || dataType == Allaren.Data.VendoDictionaryType.TechnologyOperations || dataType == Allaren.Data.VendoDictionaryType.TechnologySequence)
                 return new List<IDictionaryItem>();
+            // so do the documents' series and exportabilities (the document generation's lookups)
+            if (dataType == Allaren.Data.VendoDictionaryType.DocumentsSeries || dataType == Allaren.Data.VendoDictionaryType.DocumentExportability)
+                return new List<IDictionaryItem>();
 
             return GetDictionaryByType((DbDictionaryType)(int)dataType)
                 .Where(x => RecordMatchesAllFilters(x, filters) && (kind == null || Equals(x.GetType().GetProperty("KindId")?.GetValue(x), kind)))

@@ -242,6 +242,11 @@ namespace TalteZa.Entities
         /// </summary>
         public int? EventId { get; set; }
 
+        /// <summary>
+        /// Eksportowość dokumentu (podrodzaj rodzaju dokumentu)
+        /// </summary>
+        public int Subkind { get; set; }
+
         #region Elementy referencyjne
 
         /// <summary>

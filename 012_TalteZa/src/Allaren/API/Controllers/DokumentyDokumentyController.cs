@@ -218,6 +218,16 @@ namespace Allaren.API.Controllers
             return Call<DokumentListaDTO>("Lista", dto, requestId, cancellationToken);
         }
 
+        public DokumentPowiazanyDTO[] Powiazane(DokumentPowiazaniaZapytanieDTO dto, string requestId)
+        {
+            return Call<DokumentPowiazanyDTO[]>("Powiazane", dto, requestId, null);
+        }
+
+        public DokumentPowiazanyDTO[] Powiazane(DokumentPowiazaniaZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
+        {
+            return Call<DokumentPowiazanyDTO[]>("Powiazane", dto, requestId, cancellationToken);
+        }
+
         public ListaRekordowDTO<DokumentPozycjaDTO> Pozycje(DokumentPozycjaZapytanieDTO dto, string requestId)
         {
             return Call<ListaRekordowDTO<DokumentPozycjaDTO>>("Pozycje", dto, requestId, null);

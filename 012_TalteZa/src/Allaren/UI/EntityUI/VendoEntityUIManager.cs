@@ -53,7 +53,7 @@ namespace Allaren.UI.EntityUI
 
         public static async Task ShowAsync(TypDanychRekordu dataType, int id)
         {
-            if (!s_dataTypes.TryGetValue(dataType, out var entityType))
+            if (!s_dataTypes.TryGetValue(dataType, out var entityType) && (entityType = EntityTypeOf(dataType)) == null)
                 throw new NotSupportedException(NetTranslationsHelper._TX("Ten rodzaj obiektu nie jest wspierany.") + " (" + dataType + ")");
 
             var entity = await LoadAsync(entityType, id);
@@ -64,6 +64,15 @@ namespace Allaren.UI.EntityUI
                 .Single(x => x.Name == nameof(ShowAsync) && x.IsGenericMethodDefinition && x.GetParameters()[0].ParameterType.IsGenericParameter)
                 .MakeGenericMethod(entityType);
             await (Task)show.Invoke(null, new[] { entity });
+        }
+
+        /// <summary>Without a registered type: the TalteZa half's entity whose records are of the data type (<see cref="TalteZa.Entities.LogicEntity.GetDataType"/>).</summary>
+        private static Type EntityTypeOf(TypDanychRekordu dataType)
+        {
+            var type = typeof(TalteZa.Entities.LogicEntity).Assembly.GetTypes()
+                .Where(x => !x.IsAbstract && typeof(TalteZa.Entities.LogicEntity).IsAssignableFrom(x) && x.GetConstructor(Type.EmptyTypes) != null)
+                .FirstOrDefault(x => { try { return ((TalteZa.Entities.LogicEntity)Activator.CreateInstance(x)).GetDataType() == dataType; } catch (Exception) { return false; } });
+            return type == null ? null : s_dataTypes.GetOrAdd(dataType, type);
         }
 
         private static async Task<object> LoadAsync(Type entityType, object key)

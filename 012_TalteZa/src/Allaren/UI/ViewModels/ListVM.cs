@@ -143,6 +143,9 @@ namespace Allaren.UI.ViewModels
 
         public void Enter() => EnterAction?.Invoke();
 
+        /// <summary>Loads all the items of the list (off the calling thread), so that they can be read or selected at once.</summary>
+        public System.Threading.Tasks.Task PrepareAsync() => Items is IReportSource source ? System.Threading.Tasks.Task.Run(source.Refresh) : System.Threading.Tasks.Task.CompletedTask;
+
         protected override void RefreshCore()
         {
             if (Items is IReportSource source)

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using TalteZa.Entities;
 using TalteZa.Modules.Documents.ViewModels;
 
@@ -51,12 +52,32 @@ namespace TalteZa.Data.Helpers
             Set(nameof(VatValue), VatValue);
             Set(nameof(GrossValue), GrossValue);
         }
+        /// <summary>A helper exported for a kind (<see cref="Allaren.Data.Helpers.DocumentFieldStatesHelperExportAttribute"/>), given its model by <see cref="SetModel"/>.</summary>
+        protected DocumentFieldStatesHelper() : this(null)
+        {
+        }
+
+        protected void SetModel(object model)
+        {
+            m_model = model;
+        }
+
         public static DocumentFieldStatesHelper GetHelperForKind(DocumentGeneralVM model) => GetHelperForKind(model, model?.Model.EKindId ?? default);
 
-        /// <summary>The field states of a document of the kind, for the document view <paramref name="model"/> (either half's).</summary>
+        /// <summary>The field states of a document of the kind, for the document view <paramref name="model"/> (either half's): the Allaren
+        /// half's views take the helper exported for the kind where there is one.</summary>
         public static DocumentFieldStatesHelper GetHelperForKind(object model, EDocumentKind kind)
         {
             ELMEVEX.Utils.Guard.ArgumentNotNull(model, nameof(model));
+            var export = model is DocumentGeneralVM ? null : Allaren.AppComponentsManager.ExportManager
+                .GetExports<DocumentFieldStatesHelper>(Allaren.Data.Helpers.DocumentFieldStatesHelperExportAttribute.ContractNameOf(kind)).FirstOrDefault();
+            if (export != null)
+            {
+                var helper = (DocumentFieldStatesHelper)Activator.CreateInstance(export.Definition.PartType, true);
+                helper.SetModel(model);
+                return helper;
+            }
+
             switch (kind)
             {
                 case EDocumentKind.Draft:

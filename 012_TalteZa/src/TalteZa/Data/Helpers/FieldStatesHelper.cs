@@ -12,7 +12,9 @@ namespace TalteZa.Data.Helpers
         Visible,
         Obligatory,
         Hide,
-        Readonly
+        Readonly,
+        /// <summary>Shown and edited first (the field the card's cursor goes to).</summary>
+        Focus
     }
 
     public class FieldStatesHelper
@@ -52,7 +54,7 @@ namespace TalteZa.Data.Helpers
         public bool IsVisible(object field)
         {
             var t = this[field];
-            return (t.States.Contains(EFieldState.Obligatory)) || (t.States.Contains(EFieldState.Visible));
+            return (t.States.Contains(EFieldState.Obligatory)) || (t.States.Contains(EFieldState.Visible)) || t.States.Contains(EFieldState.Focus);
         }
 
         public bool IsObligatory(object field)

@@ -51,6 +51,15 @@ namespace TalteZa.Data.Repositories
             }
         }
 
+        /// <summary>The positions made from the positions <paramref name="sourceIds"/> (their <see cref="DocumentPosition.SourceId"/>).</summary>
+        public IList<DocumentPosition> GetBySources(ICollection<int> sourceIds)
+        {
+            using (var link = CreateLink())
+            {
+                return link.EntityQuery<DocumentPosition>().Where(x => x.SourceId != null && sourceIds.Contains(x.SourceId.Value)).ToList();
+            }
+        }
+
         public DocumentPositionArticleInfo GetArticleInfo(int? documentId, int articleId)
         {
             var documentQuery = new SqlQuerySelect();

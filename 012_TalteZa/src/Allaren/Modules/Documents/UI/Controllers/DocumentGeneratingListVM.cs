@@ -14,8 +14,6 @@ using Allaren.Modules.Documents.Logic;
 using Vendo.Sales.ViewModels;
 using Allaren.UI.ViewModels;
 using Vendo.ViewModels;
-using VendoReport.BusinessLogic;
-using VendoTranslations;
 
 namespace Allaren.Modules.Documents.UI.Controllers
 {
@@ -44,7 +42,7 @@ namespace Allaren.Modules.Documents.UI.Controllers
             IsMultipleSelectMode = true;
             await SetIsSelectMode(true);
 
-            var documentOpt = await VendoUnitOfWork.Instance.GetRepository<IDocumentRepository>().Get(_documentId);
+            var documentOpt = VendoUnitOfWork.Instance.GetRepository<IDocumentRepository>().Get(_documentId);
             var document = documentOpt ?? throw new Exception(_TX("Nie można pobrać rekordu lub rekord nie istnieje"));
 
             Items = new ReportSource<DocumentPositionListItemModel, DocumentGeneratingItemVM>(
@@ -54,7 +52,7 @@ namespace Allaren.Modules.Documents.UI.Controllers
 
             await PrepareAsync();
 
-            SelectedRows = (Items as IList).Cast<DocumentGeneratingItemVM>().ToList();
+            SelectedRows = (Items as IList).Cast<object>().ToList();
         }
 
         public void SetInitializationParameters(int documentId)

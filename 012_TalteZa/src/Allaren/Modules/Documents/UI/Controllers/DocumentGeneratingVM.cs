@@ -1,4 +1,3 @@
-using Simple.Extensions;
 using System;
 using System.ComponentModel;
 using System.Linq;
@@ -20,7 +19,6 @@ using Allaren.UI.EntityUI;
 using Allaren.UI.Lookups;
 using Vendo.ViewModels;
 using Allaren.UI.ViewModels;
-using VendoReport.BusinessLogic;
 
 namespace Allaren.Modules.Documents.UI.Controllers
 {
@@ -140,7 +138,7 @@ namespace Allaren.Modules.Documents.UI.Controllers
         public void SetInitializationParameters(TalteZa.Entities.Document source, EDocumentKind kind)
         {
             Source = source;
-            Model = source.Clone() as Data.Entities.Document;
+            Model = source.Clone() as TalteZa.Entities.Document;
             Model.Id = null;
             Model.EKindId = kind;
             Model.Series = source.Series.Trim();

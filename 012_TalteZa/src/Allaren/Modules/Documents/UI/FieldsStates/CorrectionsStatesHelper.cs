@@ -2,7 +2,7 @@ using System;
 using Allaren.Data.Entities;
 using Allaren.Data.Entities.Core;
 using Allaren.Data.Helpers;
-using Allaren.Modules.Common.Documents.UI.ViewModels;
+using Allaren.Modules.Documents.UI.ViewModels;
 
 namespace Allaren.Modules.Documents.UI.FieldsStates
 {

@@ -47,6 +47,8 @@ namespace Allaren.Modules.Documents.UI.ViewModels
 			}
 		}
 		public System.Func<bool> CanWriteCore { get; private set; }
+		/// <summary>The kind of the document.</summary>
+		public IDocumentKind DocumentKind => VendoDictionaries.GetDocumentKind(Model.KindId);
 		[Allaren.UI.ViewModels.RecordPage(35, null, LoadOnStart = true)]
 		[System.ComponentModel.DisplayName("Dane")]
 		public Allaren.UI.ViewModels.RecordPage<DocumentGeneralVM> General { get; private set; }
