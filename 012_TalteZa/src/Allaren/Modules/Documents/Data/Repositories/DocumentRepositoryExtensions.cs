@@ -30,7 +30,7 @@ namespace Allaren.Modules.Documents.Data.Repositories
 
         /// <summary>
         /// The records related to the document, of the relations the filter asks for (none asked: all): online as the API lists them; offline the
-        /// documents generated from its positions ("Generowane"), the documents its positions were generated from ("Źródła realizacji") and its order ("Zlecenia").
+        /// documents generated from its positions ("Generowane") and the documents its positions were generated from ("Źródła realizacji"); orders are online only.
         /// </summary>
         public static Task<IEnumerable<RecordInfoModel>> GetRelatedElements(this IDocumentRepository repository, int documentId, DocumentsRelatedObjectsFiltersModel filter)
         {
@@ -67,15 +67,8 @@ namespace Allaren.Modules.Documents.Data.Repositories
                 related.AddRange(sources.Select(x => x.DocumentId).Distinct().Select(x => unit.DocumentRepository.Get(x)));
             }
 
-            var result = related.Where(x => x != null && x.Id != documentId).GroupBy(x => x.Id).Select(x => x.First())
+            return related.Where(x => x != null && x.Id != documentId).GroupBy(x => x.Id).Select(x => x.First())
                 .Select(x => new RecordInfoModel { DataType = x.GetDataType(), Id = x.Id.Value, Display = x.ToString() }).ToList();
-            if (document.OrderId != null && (asked == null || asked.Contains(nameof(DocumentsRelatedObjectsFiltersModel.Zlecenia))))
-            {
-                var order = unit.OrderRepository.Get(document.OrderId.Value);
-                if (order != null)
-                    result.Add(new RecordInfoModel { DataType = order.GetDataType(), Id = order.Id.Value, Display = order.ToString() });
-            }
-            return result;
         }
     }
 }

@@ -41,7 +41,7 @@ namespace Allaren.Modules.Documents.UI.Controllers
             return null;
         }
 
-        public IUICommandStatus CanGenerateOrder(DocumentVM vm) => CreateStatus(IsOrder(vm));
+        public IUICommandStatus CanGenerateOrder(DocumentVM vm) => CreateStatus(VendoAppContext.IsOnline && IsOrder(vm)); // orders are online only
 
         [DisplayName("Dokumenty skojarzone"), UIIcon(typeof(AppIcons), nameof(AppIcons.List))]
         public async Task<IUICommandResult> RelatedDocuments(DocumentVM vm)
