@@ -10,40 +10,40 @@ using Allaren.UI.Controllers;
 namespace Allaren.Modules.Documents.UI.Controllers
 {
     /// <summary>The controller of the document card (<see cref="DocumentVM"/>): Ok and Apply save the document; a draft is turned into an
-    /// invoice, a receipt or an order, an order generates an invoice or a service order from its positions, and a saved document lists its related records.</summary>
+    /// invoice, a receipt or an order, an order generates an invoice or a production order from its positions, and a saved document lists its related records.</summary>
     public class DocumentController : EntityEditableController<DocumentVM, TalteZa.Entities.Document>
     {
-        [DisplayName("Utwórz fakturę"), UIIcon(typeof(AppIcons), nameof(AppIcons.Add))]
+        [UICommand(UICommandSection.Menu, Order = 21), DisplayName("Utwórz fakturę"), UIIcon(typeof(AppIcons), nameof(AppIcons.Add))]
         public Task<IUICommandResult> CreateInvoiceFromDraft(DocumentVM vm) => GenerateDocument(vm, EDocumentKind.Invoice);
 
         public IUICommandStatus CanCreateInvoiceFromDraft(DocumentVM vm) => CreateStatus(IsDraft(vm) && vm.Model.BuyerClientId.HasValue);
 
-        [DisplayName("Utwórz paragon"), UIIcon(typeof(AppIcons), nameof(AppIcons.Add))]
+        [UICommand(UICommandSection.Menu, Order = 22), DisplayName("Utwórz paragon"), UIIcon(typeof(AppIcons), nameof(AppIcons.Add))]
         public Task<IUICommandResult> CreateReceiptFromDraft(DocumentVM vm) => GenerateDocument(vm, EDocumentKind.Receipt);
 
         public IUICommandStatus CanCreateReceiptFromDraft(DocumentVM vm) => CreateStatus(IsDraft(vm));
 
-        [DisplayName("Utwórz zamówienie"), UIIcon(typeof(AppIcons), nameof(AppIcons.Add))]
+        [UICommand(UICommandSection.Menu, Order = 23), DisplayName("Utwórz zamówienie"), UIIcon(typeof(AppIcons), nameof(AppIcons.Add))]
         public Task<IUICommandResult> CreateOrderFromDraft(DocumentVM vm) => GenerateDocument(vm, EDocumentKind.Order);
 
         public IUICommandStatus CanCreateOrderFromDraft(DocumentVM vm) => CreateStatus(IsDraft(vm) && vm.Model.BuyerClientId.HasValue);
 
-        [DisplayName("Generuj fakturę"), UIIcon(typeof(AppIcons), nameof(AppIcons.Add))]
+        [UICommand(UICommandSection.Menu, Order = 24), DisplayName("Generuj fakturę"), UIIcon(typeof(AppIcons), nameof(AppIcons.Add))]
         public Task<IUICommandResult> GenerateInvoice(DocumentVM vm) => GenerateDocument(vm, EDocumentKind.Invoice);
 
         public IUICommandStatus CanGenerateInvoice(DocumentVM vm) => CreateStatus(IsOrder(vm) && vm.Model.BuyerClientId.HasValue);
 
-        [DisplayName("Generuj zlecenie"), UIIcon(typeof(AppIcons), nameof(AppIcons.Add))]
+        [UICommand(UICommandSection.Menu, Order = 25), DisplayName("Generuj zlecenie"), UIIcon(typeof(AppIcons), nameof(AppIcons.Add))]
         public async Task<IUICommandResult> GenerateOrder(DocumentVM vm)
         {
-            var generating = await VendoAsyncClassFactory.Create<OrderGeneratingVM>(x => x.SetInitializationParameters(vm.Model, EOrderType.Service));
+            var generating = await VendoAsyncClassFactory.Create<OrderGeneratingVM>(x => x.SetInitializationParameters(vm.Model, EOrderType.Production));
             await AllarenUIManager.ShowDialogAsync(generating);
             return null;
         }
 
         public IUICommandStatus CanGenerateOrder(DocumentVM vm) => CreateStatus(VendoAppContext.IsOnline && IsOrder(vm)); // orders are online only
 
-        [DisplayName("Dokumenty skojarzone"), UIIcon(typeof(AppIcons), nameof(AppIcons.List))]
+        [UICommand(UICommandSection.Menu, Order = 26), DisplayName("Dokumenty skojarzone"), UIIcon(typeof(AppIcons), nameof(AppIcons.List))]
         public async Task<IUICommandResult> RelatedDocuments(DocumentVM vm)
         {
             var related = await VendoAsyncClassFactory.Create<DocumentsRelatedObjectsVM>(x => x.SetInitializationParameters(vm.Model.Id.Value));
