@@ -60,7 +60,7 @@ namespace TalteZa.Tests.Allaren
             });
 
             // the example profile reads every kind of its dictionary; the drafts tab comes last
-            Assert.Equal(new[] { "Invoice", "Offer", "Receipt", "Order", "Draft" }, tabs);
+            Assert.Equal(new[] { "Invoice", "Offer", "Receipt", "ExternalIssue", "Order", "Draft" }, tabs);
         }
 
         [Fact]

@@ -33,7 +33,7 @@ namespace TalteZa.Tests.Allaren
 
                 page.Articles.FocusedItem = ((IEnumerable)page.Articles.Items).Cast<ArticleListItemVM>().First();
                 page.Articles.Enter();
-                var card = await JobHost.Shown<TalteZa.Modules.Articles.ViewModels.ArticleVM>();
+                var card = await JobHost.Shown<ArticleVM>(); // the Allaren card
                 await JobHost.Close(card);
                 return (all, ofGroup, card.Model.Code);
             });

@@ -173,5 +173,50 @@ namespace TalteZa.Entities {
         [Column("default_price_currency_id")]
         public int DefaultPriceCurrencyId { get; set; }
         #endregion
+
+        #region Features
+        public TowarCechaDTO Feature1 => new TowarCechaDTO { Nazwa = Feature1Name, Wartosc = Feature1Value };
+        public TowarCechaDTO Feature2 => new TowarCechaDTO { Nazwa = Feature2Name, Wartosc = Feature2Value };
+        public TowarCechaDTO Feature3 => new TowarCechaDTO { Nazwa = Feature3Name, Wartosc = Feature3Value };
+        public TowarCechaDTO Feature4 => new TowarCechaDTO { Nazwa = Feature4Name, Wartosc = Feature4Value };
+        public TowarCechaDTO Feature5 => new TowarCechaDTO { Nazwa = Feature5Name, Wartosc = Feature5Value };
+        public TowarCechaDTO Feature6 => new TowarCechaDTO { Nazwa = Feature6Name, Wartosc = Feature6Value };
+
+        [Column("feature1_name")]
+        public string Feature1Name { get; set; }
+
+        [Column("feature1_value")]
+        public string Feature1Value { get; set; }
+
+        [Column("feature2_name")]
+        public string Feature2Name { get; set; }
+
+        [Column("feature2_value")]
+        public string Feature2Value { get; set; }
+
+        [Column("feature3_name")]
+        public string Feature3Name { get; set; }
+
+        [Column("feature3_value")]
+        public string Feature3Value { get; set; }
+
+        [Column("feature4_name")]
+        public string Feature4Name { get; set; }
+
+        [Column("feature4_value")]
+        public string Feature4Value { get; set; }
+
+        [Column("feature5_name")]
+        public string Feature5Name { get; set; }
+
+        [Column("feature5_value")]
+        public string Feature5Value { get; set; }
+
+        [Column("feature6_name")]
+        public string Feature6Name { get; set; }
+
+        [Column("feature6_value")]
+        public string Feature6Value { get; set; }
+        #endregion
     }
 }

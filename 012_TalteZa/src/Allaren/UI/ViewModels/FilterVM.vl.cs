@@ -52,6 +52,9 @@ namespace Allaren.UI.ViewModels
             m_filterKey = m_filterName + (VendoAppContext.IsOnline ? "Online" : "Offline");
         }
 
+        /// <summary>Whether the filter is kept as the list's filter by itself; a page opened from a shortcut turns it off (it keeps the shortcut's filter).</summary>
+        public bool AutoSave { get; set; } = true;
+
         async void IFilterVM.Save() => await Save();
 
         void IFilterVM.ChangeFilter(IFilter filter)

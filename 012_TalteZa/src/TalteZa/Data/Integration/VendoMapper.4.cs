@@ -152,7 +152,19 @@ namespace TalteZa.Data.Integration
 				BasePrice = dto.CenaBazowa,
 				BasePriceCurrencyId = dto.CenaBazowaWalutaID,
 				DefaultPrice = dto.CenaDomyslna,
-				DefaultPriceCurrencyId = dto.CenaDomyslnaWalutaID
+				DefaultPriceCurrencyId = dto.CenaDomyslnaWalutaID,
+				Feature1Name = dto.Cecha1?.Nazwa,
+				Feature1Value = dto.Cecha1?.Wartosc,
+				Feature2Name = dto.Cecha2?.Nazwa,
+				Feature2Value = dto.Cecha2?.Wartosc,
+				Feature3Name = dto.Cecha3?.Nazwa,
+				Feature3Value = dto.Cecha3?.Wartosc,
+				Feature4Name = dto.Cecha4?.Nazwa,
+				Feature4Value = dto.Cecha4?.Wartosc,
+				Feature5Name = dto.Cecha5?.Nazwa,
+				Feature5Value = dto.Cecha5?.Wartosc,
+				Feature6Name = dto.Cecha6?.Nazwa,
+				Feature6Value = dto.Cecha6?.Wartosc
 			};
 
 			return entity;

@@ -42,6 +42,18 @@ CREATE TABLE IF NOT EXISTS tb_article (
     base_price_currency_id INTEGER NOT NULL DEFAULT 0,
     default_price NUMERIC NOT NULL DEFAULT 0,
     default_price_currency_id INTEGER NOT NULL DEFAULT 0,
+    feature1_name TEXT,
+    feature1_value TEXT,
+    feature2_name TEXT,
+    feature2_value TEXT,
+    feature3_name TEXT,
+    feature3_value TEXT,
+    feature4_name TEXT,
+    feature4_value TEXT,
+    feature5_name TEXT,
+    feature5_value TEXT,
+    feature6_name TEXT,
+    feature6_value TEXT,
     activity INTEGER
 );
 

@@ -16,7 +16,8 @@ namespace TalteZa.UI.ViewModels
     {
         #region Fields
 
-        private readonly string m_filterKey;
+        private string m_filterKey;
+        private string m_filterName;
 
         #endregion
 
@@ -50,11 +51,21 @@ namespace TalteZa.UI.ViewModels
         }
 
         internal bool AllowSafe { get; set; } = true;
+
+        public bool AutoSave
+        {
+            get => AllowSafe;
+            set => AllowSafe = value;
+        }
+
+        public string FilterName => m_filterName;
+        public string FilterKey => m_filterKey;
         #endregion
 
         #region Ctor
         public FilterVM(string filterName)
         {
+            m_filterName = filterName;
             m_filterKey = filterName + (AppContext.IsOnline ? "Online" : "Offline");
         }
         #endregion
@@ -78,6 +89,12 @@ namespace TalteZa.UI.ViewModels
         }
 
         protected virtual void ClearCore() { }
+
+        public void ChangeFilterName(string name)
+        {
+            m_filterName = name;
+            m_filterKey = m_filterName + (AppContext.IsOnline ? "Online" : "Offline");
+        }
 
         protected virtual T CreateModel() { return new T(); }
 

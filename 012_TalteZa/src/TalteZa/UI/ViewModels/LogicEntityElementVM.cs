@@ -7,7 +7,8 @@ namespace TalteZa.UI.ViewModels
     {
         private System.Func<T> _modelProvider;
 
-        internal new virtual T Model => _modelProvider?.Invoke() ?? (Parent as LogicEntityElementVM<T>)?.Model ?? (Parent as Allaren.UI.ViewModels.EntityVM<T>)?.Model;
+        internal new virtual T Model => _modelProvider?.Invoke() ?? (Parent as LogicEntityElementVM<T>)?.Model ?? (Parent as Allaren.UI.ViewModels.EntityVM<T>)?.Model
+            ?? (Parent as Allaren.Framework.IEntityViewModel<T>)?.Model; // a page of a record card (RecordVM)
         internal MobileRecord MobileRecord => (Parent as LogicEntityElementVM<T>)?.MobileRecord ?? (Parent as LogicEntityVM<T>)?.MobileRecord;
 
         internal bool IsRecordBlocked => (Parent as LogicEntityElementVM<T>)?.IsRecordBlocked ?? (Parent as LogicEntityVM<T>)?.IsRecordBlocked ?? false;

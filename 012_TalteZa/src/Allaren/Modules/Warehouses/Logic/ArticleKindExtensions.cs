@@ -16,5 +16,8 @@ namespace Allaren.Modules.Warehouses.Logic
             public bool GetIsSupportedForDocumentKind(EDocumentKind documentKind)
                 => ArticleHelper.GetSupportedKinds(documentKind)?.Contains((TowarRodzaj)kind.Id) == true;
         }
+
+        /// <summary>The article kind of the dictionary with the kind's number (its Name is the kind's name).</summary>
+        public static IBasicData GetKindInfo(this TowarRodzaj kind) => VendoDictionaries.GetArticleKind((int)kind);
     }
 }

@@ -46,3 +46,26 @@ INSERT INTO tb_document_position (id, flag, document_id, article_id, name, quant
      NULL, NULL, NULL, NULL, NULL, NULL, NULL),
     (4, 0, 3, 4, 'Kawa ziarnista 1 kg', 10, 2, 69.90, 0, 23, 69.90, 85.98, 69.90, 85.98, 699.00, 859.77, 699.00, 859.77, 1, 1,
      NULL, NULL, NULL, NULL, NULL, NULL, NULL);
+
+-- A warehouse document (issue 11, the WarehouseDocuments page had no tab on the example): the kind WZ (EDocumentKind.ExternalIssue = 2),
+-- supported in the example settings (ProfileDb_Example_01.sql), with one issue to the first client.
+INSERT INTO tb_document_kind (id, flag, code, name, logic_settings, value_settings) VALUES
+    (2, 0, 'WZ', 'Wydanie zewnętrzne', '[false,true,false,true,false,true,true,false,false]', '[null,"25","1"]');
+
+INSERT INTO tb_document (id, flag, full_number, strange_number, order_number, number, series, year, prefix,
+    date1, date2, payment_date, net_value, gross_value, vat_value, paid_value, kind_id, realization_document_kind_id,
+    warehouse_id, branch_id, buyer_client_id, receiver_client_id, payment_form_id, price_group_id, currency_id,
+    currency_exchange, trader_id, price_correction_id, order_id, status_id, description,
+    buyer_client_name, buyer_client_nip, buyer_client_address, buyer_client_address_city, buyer_client_address_zip_or_postal_code,
+    receiver_client_name, receiver_client_nip, receiver_client_address, receiver_client_address_city, receiver_client_address_zip_or_postal_code) VALUES
+    (4, 0, 'WZ/1/MOB/2024', NULL, NULL, 1, 'MOB', 2024, 'WZ', '2024-05-06 00:00:00', '2024-05-06 00:00:00', '2024-05-06 00:00:00',
+     240.00, 252.00, 12.00, 0, 2, NULL, 1, 1, 1, 1, 2, 2, 1, 1, 1, NULL, NULL, 3, 'Wydanie soków',
+     'Hurtownia Alfa Sp. z o.o.', '5261040828', 'Marszałkowska 10/5', 'Warszawa', '00-001',
+     'Hurtownia Alfa Sp. z o.o.', '5261040828', 'Marszałkowska 10/5', 'Warszawa', '00-001');
+
+INSERT INTO tb_document_position (id, flag, document_id, article_id, name, quantity, unit_id, net_base_price, discount_percent,
+    vat_rate_percent, net_price, gross_price, net_price_document_currency, gross_price_document_currency, net_value, gross_value,
+    net_value_document_currency, gross_value_document_currency, currency_id, currency_exchange, serial_number, order_number,
+    expiration_date, realization_date, status_id, source_id, description) VALUES
+    (5, 0, 4, 2, 'Sok jabłkowy 1 l', 60, 1, 4.00, 0, 5, 4.00, 4.20, 4.00, 4.20, 240.00, 252.00, 240.00, 252.00, 1, 1,
+     NULL, NULL, NULL, NULL, NULL, NULL, NULL);

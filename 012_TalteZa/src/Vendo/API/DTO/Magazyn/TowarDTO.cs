@@ -13,6 +13,12 @@ namespace Vendo.API.DTO.Magazyn
         public decimal? CenaSrednia { get; set; }
         public TowarCenaDTO[] Ceny { get; set; }
         public TowarCenyWynikoweDTO CenyWynikowe { get; set; }
+        public TowarCechaDTO Cecha1 { get; set; }
+        public TowarCechaDTO Cecha2 { get; set; }
+        public TowarCechaDTO Cecha3 { get; set; }
+        public TowarCechaDTO Cecha4 { get; set; }
+        public TowarCechaDTO Cecha5 { get; set; }
+        public TowarCechaDTO Cecha6 { get; set; }
         public bool Certyfikowany { get; set; }
         public string EAN { get; set; }
         public int Grupa1ID { get; set; }

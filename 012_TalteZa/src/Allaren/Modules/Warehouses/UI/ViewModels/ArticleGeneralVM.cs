@@ -66,9 +66,9 @@ public partial class ArticleGeneralVM : LogicEntityGeneralElementVM<Article>, II
         {
             if (_unit is null)
             {
-                if (Model.UnitId.HasValue)
+                if (Model.UnitId != 0)
                 {
-                    _unit = AllarenDictionaries.GetUnit(Model.UnitId.Value);
+                    _unit = AllarenDictionaries.GetUnit(Model.UnitId);
                 }
             }
 
@@ -136,7 +136,7 @@ public partial class ArticleGeneralVM : LogicEntityGeneralElementVM<Article>, II
         set => this.SetValue(
                nameof(UnitId)
                , () => Model.UnitId
-               , v => Model.UnitId = v
+               , v => Model.UnitId = v.GetValueOrDefault()
                , value);
     }
     public bool UnitIdCanRead { get; private set; }
@@ -150,7 +150,7 @@ public partial class ArticleGeneralVM : LogicEntityGeneralElementVM<Article>, II
         set => this.SetValue(
                nameof(Group1)
                , () => Model.Group1Id
-               , v => Model.Group1Id = v
+               , v => Model.Group1Id = v.GetValueOrDefault()
                , value);
     }
     public bool Group1CanRead { get; private set; }
@@ -164,7 +164,7 @@ public partial class ArticleGeneralVM : LogicEntityGeneralElementVM<Article>, II
         set => this.SetValue(
                nameof(Group2)
                , () => Model.Group2Id
-               , v => Model.Group2Id = v
+               , v => Model.Group2Id = v.GetValueOrDefault()
                , value);
     }
     public bool Group2CanRead { get; private set; }
@@ -444,8 +444,8 @@ public partial class ArticleGeneralVM : LogicEntityGeneralElementVM<Article>, II
     {
         if (Model.IsCreated())
         {
-            var state = await AllarenUnitOfWork.Instance.GetRepository<IArticleStateRepository>()
-                                             .GetByArticle(Model.Id.GetValueOrDefault())
+            var state = await Task.Run(() => AllarenUnitOfWork.Instance.GetRepository<IArticleStateRepository>()
+                                             .GetByArticle(Model.Id.GetValueOrDefault()))
                                              .ConfigureAwait(false);
             State = state;
         }

@@ -26,7 +26,7 @@ using Allaren.Utils;
 namespace Allaren.Modules.Warehouses.UI.ViewModels;
 
 [UIWindow(UIWindowType.SingleInstance)]
-[UIController(typeof(TalteZa.Modules.Articles.Controllers.ArticleController))]
+[UIController(typeof(Allaren.Modules.Warehouses.UI.Controllers.ArticleController))]
 public class ArticleVM : Allaren.UI.ViewModels.RecordVM<TalteZa.Entities.Article>
 {
     private Allaren.UI.ViewModels.ListVM _states;
@@ -101,7 +101,7 @@ public class ArticleVM : Allaren.UI.ViewModels.RecordVM<TalteZa.Entities.Article
             return txt;
 
         // ReSharper disable once HeuristicUnreachableCode
-        return DataHelper.FirstNotNullOrEmpty(Model.EArticleKind.GetKindInfo().Name, NetTranslationsHelper._TX("Nowy towar"));
+        return DataHelper.FirstNotNullOrEmpty(Model.EKind.GetKindInfo().Name, NetTranslationsHelper._TX("Nowy towar"));
     }
 
     public void Initialize()
