@@ -6,6 +6,7 @@ using Allaren;
 using Allaren.Framework;
 using Allaren.Links;
 using Allaren.Modules.ApplicationShortcuts.UI.ViewModels;
+using Allaren.Modules.BatchStatus.UI.ViewModels;
 using Allaren.Modules.Warehouses.UI.ViewModels;
 using TalteZa.Entities;
 using TalteZa.Tests.Api;
@@ -17,7 +18,7 @@ namespace TalteZa.Tests.Allaren
 {
     // Articles (Allaren half) on an online profile: the Allaren articles list opens the Allaren article card, whose pages show the
     // article (with its features), its prices, its stocks and its photos from the server; a "/page" shortcut opens the Allaren
-    // articles page under the shortcut's name, with the shortcut's filter.
+    // articles page under the shortcut's name, with the shortcut's filter; an article's batch states list its batches from the server and open the article.
     [Collection(nameof(XamFormsTestHost))]
     public class ArticlesTests : AllarenOnlineProfile, IClassFixture<ApiServerFixture>
     {
@@ -59,6 +60,27 @@ namespace TalteZa.Tests.Allaren
             Assert.Equal(2, prices);
             Assert.Equal(2, stocks);
             Assert.Equal(new[] { "sok.png:70" }, photos);
+        }
+
+        [Fact]
+        public void BatchStates_OfAnArticle_ListItsBatches_AndEnterOpensTheArticle()
+        {
+            var (batches, opened) = JobHost.Run(async () =>
+            {
+                var list = new BatchsStatusVM(new BatchStatusListContext(2));
+                var batches = ((IEnumerable)list.Items).Cast<BatchStatusItemVM>().ToList();
+                var refreshed = false;
+                list.Refreshed += (_, _) => refreshed = true;
+                list.FocusedItem = batches[0];
+                list.Enter();
+                var card = await JobHost.Shown<ArticleVM>();
+                await JobHost.Close(card);
+                await JobHost.Until(() => refreshed);
+                return (batches.Select(x => x.Code + " " + x.Warehouse + " " + x.QuantityUnit).ToArray(), card.Model.Code);
+            });
+
+            Assert.Equal(new[] { "P/2024/05 Magazyn główny 60 szt", "P/2024/06 Magazyn pomocniczy 36 szt" }, batches);
+            Assert.Equal("SOK1", opened);
         }
 
         [Fact]

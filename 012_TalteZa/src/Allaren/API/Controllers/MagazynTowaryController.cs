@@ -88,6 +88,11 @@ namespace Allaren.API.Controllers
             return Call<ListaRekordowDTO<TowarJednostkaAlternatywnaDTO>>("JednostkiAlternatywne", dto, requestId, cancellationToken);
         }
 
+        public TowarStanPartiiDTO[] StanyPartii(TowarStanPartiiZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
+        {
+            return Call<TowarStanPartiiDTO[]>("StanyPartii", dto, requestId, cancellationToken);
+        }
+
         public ListaRekordowDTO<TowarDTO> Lista(TowarZapytanieDTO dto, string requestId)
         {
             return Call<ListaRekordowDTO<TowarDTO>>("Lista", dto, requestId, null);

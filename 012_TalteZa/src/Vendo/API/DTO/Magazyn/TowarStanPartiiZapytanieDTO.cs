@@ -1,0 +1,10 @@
+namespace Vendo.API.DTO.Magazyn
+{
+    using System;
+    using System.Collections.Generic;
+
+    public class TowarStanPartiiZapytanieDTO
+    {
+        public int[] Towary { get; set; }
+    }
+}
