@@ -99,6 +99,7 @@ namespace Allaren.Modules.ApplicationShortcuts.UI.LinkControllers
             var parameters = new RaportDefinicjaZapytanieDTO { SzablonID = id };
             var data = await Task.Run(() => AllarenApi.InterfejsyRaporty.DefinicjeMobilne(parameters, null));
             var definition = data.FirstOrDefault();
+            AllarenUIManager.ShowDialog(new ReportVM(definition));
         }
 
         private async Task ShowEvents(string tab, int? linkId)
