@@ -107,5 +107,18 @@ namespace TalteZa.Tests.Allaren
             Assert.EndsWith("_shortcutid=" + shown.RelatedApplicationShortcutId, shown.Articles.Filter.FilterName);
             Assert.Equal(2, ((global::Allaren.Modules.Warehouses.Data.Models.ArticleListFilter)shown.Articles.Filter.Filter).Group1);
         }
+
+        [Fact]
+        public void PageLink_WithoutAShortcut_OpensTheArticlesPage()
+        {
+            var shown = JobHost.Run(async () =>
+            {
+                var window = new MainWindow();
+                await ApplicationLinkManager.Resolve("vendo://page/Articles")();
+                return window.Content;
+            });
+
+            Assert.IsType<ArticlesPageVM>(shown);
+        }
     }
 }

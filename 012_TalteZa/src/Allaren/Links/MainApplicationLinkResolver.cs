@@ -66,7 +66,7 @@ namespace Allaren.Links
                     var paramName = parameters[i].Name.ToLower();
                     string paramValue = null;
                     var paramType = parameters[i].ParameterType;
-                    paramValue = urlArguments.GetValues(paramName.ToLower()).FirstOrDefault();
+                    paramValue = urlArguments.GetValues(paramName.ToLower())?.FirstOrDefault();
 
                     margs[i] = typeof(IList<KeyValuePair<string, string>>).IsAssignableFrom(paramType)
                         ? urlArguments
