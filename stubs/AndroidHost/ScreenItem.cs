@@ -18,6 +18,8 @@ internal sealed class ScreenItem
     public string Text { get; }
     public Action Tap { get; set; }
     public Action<string> Type { get; set; }
+    // A finger drawn across a list row ("left" or "right").
+    public Action<string> Swipe { get; set; }
     // Chooses one of Options (by its text or its number, from 1).
     public Action<string> Select { get; set; }
     public IReadOnlyList<string> Options { get; set; }

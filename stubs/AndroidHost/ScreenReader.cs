@@ -315,6 +315,15 @@ internal sealed class ScreenReader
             },
             Type = cell is EntryCell entryCell ? value => { entryCell.Text = value; entryCell.SendCompleted(); } : null,
         });
+        // A swipe across a row of a list that takes touches itself: the list's pan gesture, drawn most of the row's width.
+        var pan = list.GetType().GetInterfaces().FirstOrDefault(i => i.Name == "IControlWithTouchGestures");
+        if (cell is ViewCell { View: { } swipedView } && pan?.GetMethod("GetTranslationElement")?.Invoke(list, new object[] { swipedView }) != null)
+            row.Swipe = direction =>
+            {
+                var quota = direction.StartsWith("l", StringComparison.OrdinalIgnoreCase) ? -0.9 : 0.9;
+                pan.GetMethod("OnPanX").Invoke(list, new object[] { swipedView, true, quota });
+                pan.GetMethod("OnPanX").Invoke(list, new object[] { swipedView, false, quota });
+            };
         if (cell.HasContextActions)
             screen.AddRow(depth + 1, "actions", cell.ContextActions.Select(MenuItem));
         if (cell is ViewCell viewCell && viewCell.View != null)

@@ -14,7 +14,7 @@ namespace AndroidHost;
 
 internal sealed class Session
 {
-    private const string Help = "commands: tap N | type N TEXT | select N ITEM | back | menu | scan CODE | wait [TEXT] | show | start | quit";
+    private const string Help = "commands: tap N | type N TEXT | select N ITEM | swipe N left|right | back | menu | scan CODE | wait [TEXT] | show | start | quit";
 
     private readonly PlatformDialogs _dialogs = new();
     private readonly ScreenReader _reader;
@@ -110,6 +110,7 @@ internal sealed class Session
             case "tap":
             case "type":
             case "select":
+            case "swipe":
                 var item = parts.Length > 1 && int.TryParse(parts[1], out var number) ? _shown?.Find(number) : null;
                 if (item == null)
                 {
@@ -121,10 +122,11 @@ internal sealed class Session
                 {
                     "tap" => item.Tap,
                     "type" => item.Type == null ? null : () => item.Type(text),
+                    "swipe" => item.Swipe == null ? null : () => item.Swipe(text),
                     _ => item.Select != null ? () => item.Select(text) : item.Type == null ? null : () => item.Type(text),
                 };
                 if (action == null)
-                    Host.WriteLine($"[host] [{item.Number}] {item.Kind} cannot be {(command == "tap" ? "tapped" : command == "type" ? "typed into" : "chosen from")}");
+                    Host.WriteLine($"[host] [{item.Number}] {item.Kind} cannot be {(command == "tap" ? "tapped" : command == "type" ? "typed into" : command == "swipe" ? "swiped" : "chosen from")}");
                 else
                     OnUiThread(line, action);
                 return;

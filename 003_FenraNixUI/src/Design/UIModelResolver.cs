@@ -635,6 +635,8 @@ namespace FenraNix.UI.Design
                 return null;
 
             var section = action.IsPrimary ? UICommandSection.Primary : UICommandSection.Default;
+            if (!string.IsNullOrEmpty(action.ContextMember))
+                section |= UICommandSection.Node; // a command of a list's row (the list's item menu: its swipe)
             return new UICommandAttribute(action.ContextMember, section, action.Behavior, action.Order)
             {
                 StatusMethod = action.StatusMethod,

@@ -1,5 +1,6 @@
 namespace ELMEVEX.Data
 {
+    using System.Linq;
     using System.Text.Json;
     using System.Text.Json.Serialization;
 
@@ -13,7 +14,16 @@ namespace ELMEVEX.Data
             PropertyNameCaseInsensitive = true,
             NumberHandling = JsonNumberHandling.AllowReadingFromString,
             Converters = { new JsonStringEnumConverter() },
+            TypeInfoResolver = new System.Text.Json.Serialization.Metadata.DefaultJsonTypeInfoResolver { Modifiers = { LeaveOutIgnored } },
         };
+
+        // The models mark what they keep out of their JSON with Newtonsoft's [JsonIgnore] (values worked out on reading).
+        private static void LeaveOutIgnored(System.Text.Json.Serialization.Metadata.JsonTypeInfo info)
+        {
+            for (var i = info.Properties.Count - 1; i >= 0; i--)
+                if (info.Properties[i].AttributeProvider?.GetCustomAttributes(true).Any(a => a.GetType().FullName == "Newtonsoft.Json.JsonIgnoreAttribute") == true)
+                    info.Properties.RemoveAt(i);
+        }
 
         public static string ToString(object value) => JsonSerializer.Serialize(value, value?.GetType() ?? typeof(object), s_options);
 
