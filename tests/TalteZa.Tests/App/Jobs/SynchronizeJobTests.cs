@@ -1,0 +1,85 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Allaren.Data;
+using Allaren.Logic;
+using ELMEVEX.Data.DB.SQLite;
+using TalteZa.Data;
+using TalteZa.Data.Integration;
+using TalteZa.Tests.Api;
+using TalteZa.Tests.XamForms;
+using Vendo.API.DTO.CRM;
+using Xunit;
+
+namespace TalteZa.Tests.App.Jobs
+{
+    // An online profile's complete synchronization, as the CompleteSynchronize command runs it (offline mode, then the
+    // plan): the employee's events and the clients' people come down from the API stand-in, and the profile works on them
+    // offline; a client changed offline goes up with the next synchronization (the Synchronize command's plan).
+    [Collection(nameof(XamFormsTestHost))]
+    public class SynchronizeJobTests : IDisposable, IClassFixture<ApiServerFixture>
+    {
+        private readonly string m_dir = Path.Combine(Path.GetTempPath(), "talteza-sync-" + Guid.NewGuid().ToString("N"));
+        private readonly ApiServerFixture m_api;
+
+        public SynchronizeJobTests(ApiServerFixture api)
+        {
+            m_api = api;
+            Directory.CreateDirectory(m_dir);
+            TestAppPlatform.EnsureInitialized();
+            // The app's process holds one app, whose menu follows the online mode; the apps that earlier tests started are
+            // gone, so their handlers go too (they would rebuild a closed app's menu on this test's profile).
+            typeof(TalteZa.AppContext).GetField(nameof(TalteZa.AppContext.OnlineModeChanged), BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            DbManager.LinkProviderFactory = id => new SQLiteLinkProvider($"Data Source={Path.Combine(m_dir, $"TalteZa{id}.sqlite")};Pooling=False");
+            CentralDbManager.LinkProvider = new SQLiteLinkProvider($"Data Source={Path.Combine(m_dir, "Central.sqlite")};Pooling=False");
+            CentralDbManager.InitializeDatabase();
+            AppLogout.ClearCaches();
+        }
+
+        public void Dispose()
+        {
+            AppLogout.RunAndWait();
+            try { Directory.Delete(m_dir, true); } catch (IOException) { }
+        }
+
+        [Fact]
+        public void CompleteSynchronization_BringsTheServersData_AndTheNextOneUploadsAnOfflineChange()
+        {
+            ProfileManager.Instance.Login(new Profile
+            {
+                DisplayName = "Online", IsOnline = true, Url = m_api.Url, Port = m_api.Port,
+                ApiUserName = ApiServerFixture.ApiLogin, ApiUserPassword = ApiServerFixture.ApiPassword,
+                AllarenUserName = ApiServerFixture.UserLogin, AllarenUserPassword = ApiServerFixture.UserPassword,
+            });
+
+            var status = Synchronize(complete: true);
+
+            Assert.Equal(FenraNix.UI.Threading.ExecutionStatus.Success, status);
+            Assert.False(UnitOfWork.Instance.IsOnline);
+            Assert.Equal(new[] { "Spotkanie handlowe", "Telefon w sprawie dostawy" },
+                UnitOfWork.Instance.EventRepository.GetEventList(null, null, null, null, null, null).Select(x => x.Subject).OrderBy(x => x));
+            Assert.NotEmpty(UnitOfWork.Instance.ClientPersonRepository.GetClientPersonList(1, null));
+
+            // Offline: the client's card saves a change (the user's change is marked for the upload).
+            var client = UnitOfWork.Instance.ClientRepository.Get(1);
+            client.Description = "Zmiana offline";
+            client.SetUserChanged(true);
+            UnitOfWork.Instance.ClientRepository.Upsert(client);
+
+            Assert.Equal(FenraNix.UI.Threading.ExecutionStatus.Success, Synchronize(complete: false));
+            Assert.Equal("Zmiana offline", m_api.Api.VendoUserContext.CRMKlienci.Lista(new KlientZapytanieDTO { KlienciID = new[] { 1 } }).Rekordy.Single().Opis);
+            Assert.Empty(UnitOfWork.Instance.MobileRecordRepository.GetByRecordDataType(client.GetDataType()));
+        }
+
+        // What the Synchronize/CompleteSynchronize commands run: offline mode, then the synchronization plan in the progress window.
+        private static FenraNix.UI.Threading.ExecutionStatus Synchronize(bool complete) => JobHost.Run(async () =>
+        {
+            TalteZa.AppContext.SetOfflineMode();
+            var plan = VendoSynchronizer.CreateSynchronizePlan(complete);
+            await plan.ExecuteAsync();
+            await JobHost.Until(() => !VendoSynchronizer.SynchronizationInProgress); // the plan's Completed clears the dictionaries' caches
+            return plan.Status;
+        });
+    }
+}
