@@ -34,7 +34,7 @@ internal static class Program
 
         var session = new Session(manifest);
         Host.WriteLine($"[host] {manifest.PackageName}: starting {launcher.FullName}");
-        session.Run(() => Host.Launch(new Intent(Android.App.Application.Context, launcher)));
+        session.Run(() => new Intent(Android.App.Application.Context, launcher));
         return 0;
     }
 }

@@ -14,22 +14,23 @@ namespace AndroidHost;
 
 internal sealed class Session
 {
-    private const string Help = "commands: tap N | type N TEXT | select N ITEM | swipe N left|right | back | menu | scan CODE | wait [TEXT] | show | start | quit";
+    private const string Help = "commands: tap N | type N TEXT | select N ITEM | swipe N left|right | back | menu | scan CODE | wait [TEXT] | show | start [KEY=VALUE ...] | quit";
 
     private readonly PlatformDialogs _dialogs = new();
     private readonly ScreenReader _reader;
     private readonly BlockingCollection<string> _input = new();
     private Screen _shown;
-    private Action _launch;
+    private Func<Android.Content.Intent> _launcher;
 
     public Session(AppManifest manifest)
     {
         _reader = new ScreenReader(_dialogs, manifest);
     }
 
-    public void Run(Action launch)
+    public void Run(Func<Android.Content.Intent> launcher)
     {
-        _launch = launch;
+        _launcher = launcher;
+        Action launch = () => Host.Launch(launcher());
         Host.StartRequested += _ => Host.MainThread.Post(_ => StartActivities(), null);
         OnUiThread("start", () =>
         {
@@ -78,8 +79,12 @@ internal sealed class Session
                 Environment.Exit(0);
                 return;
             case "start":
-                // The launcher icon: the app's launcher activity again (after back closed the last one).
-                OnUiThread(line, _launch);
+                // The launcher icon: the app's launcher activity again (after back closed the last one); with KEY=VALUE
+                // extras, the intent another app or a notification starts it with.
+                var intent = _launcher();
+                foreach (var extra in line.Split(' ', StringSplitOptions.RemoveEmptyEntries).Skip(1).Select(x => x.Split('=', 2)).Where(x => x.Length == 2))
+                    intent.PutExtra(extra[0], extra[1]);
+                OnUiThread(line, () => Host.Launch(intent));
                 return;
             case "back":
                 OnUiThread(line, () =>

@@ -1,7 +1,7 @@
 // Stands in for Xamarin.Forms.Platform.Android.FormsAppCompatActivity (Xamarin.Forms.Platform.Android.dll): the activity
 // that holds a Xamarin.Forms Application. The app's lifecycle follows the activity's (Start on the first OnStart, Sleep
-// on OnStop, Resume on the next OnStart), the main page appears, and the back key goes to the top page (a modal page
-// first) before it finishes the activity.
+// on OnStop, Resume on the next OnStart), the main page appears (a new one drops the modal pages, as the platform's
+// SetPage does), and the back key goes to the top page (a modal page first) before it finishes the activity.
 using System.ComponentModel;
 using System.Linq;
 using Android.Content.Res;
@@ -72,6 +72,10 @@ public class FormsAppCompatActivity : AppCompatActivity
         base.OnBackPressed();
     }
 
+    private static System.Collections.Generic.List<Page> ModalStack(Application application)
+        => (typeof(Internals.NavigationProxy).GetField("_modalStack", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+            ?.GetValue(application.NavigationProxy) as System.Lazy<System.Collections.Generic.List<Page>>)?.Value;
+
     private void Application_PropertyChanged(object sender, PropertyChangedEventArgs e)
     {
         if (e.PropertyName == nameof(Application.MainPage))
@@ -84,6 +88,9 @@ public class FormsAppCompatActivity : AppCompatActivity
         if (page == _shownPage)
             return;
         _shownPage?.SendDisappearing();
+        // A new main page takes the platform's navigation model afresh: the modal pages above the old one are gone.
+        if (_shownPage != null && page != null)
+            ModalStack(_application)?.Clear();
         _shownPage = page;
         page?.SendAppearing();
     }
