@@ -174,10 +174,10 @@ internal sealed class ScreenReader
                 screen.Add(depth, new ScreenItem("check", check.IsChecked ? "[x]" : "[ ]") { Tap = () => check.IsChecked = !check.IsChecked });
                 return;
             case Button button:
-                screen.Add(depth, new ScreenItem("button", button.Text ?? FileName(button.ImageSource)) { Tap = Enabled(button, () => Press(button)) });
+                screen.Add(depth, new ScreenItem("button", button.Text ?? Described(button, FileName(button.ImageSource))) { Tap = Enabled(button, () => Press(button)) });
                 return;
             case ImageButton imageButton:
-                screen.Add(depth, new ScreenItem("button", FileName(imageButton.Source)) { Tap = Enabled(imageButton, () => Press(imageButton)) });
+                screen.Add(depth, new ScreenItem("button", Described(imageButton, FileName(imageButton.Source))) { Tap = Enabled(imageButton, () => Press(imageButton)) });
                 return;
             case Picker picker:
                 var options = picker.Items.ToList();
@@ -431,6 +431,10 @@ internal sealed class ScreenReader
 
     private static string Field(string caption, string value)
         => (string.IsNullOrEmpty(caption) ? "" : $"\"{caption}\" ") + (string.IsNullOrEmpty(value) ? "(empty)" : value);
+
+    // An icon-only button: its accessible name (what a screen reader says), then its image.
+    private static string Described(Element element, string image)
+        => AutomationProperties.GetName(element) is { Length: > 0 } name ? $"{name} {image}".Trim() : image;
 
     private static string FileName(ImageSource source) => source switch
     {

@@ -669,7 +669,8 @@ namespace FenraNix.UI.Design
             item.Shortcut = commandAttr?.Shortcut ?? 0;
             commandBuilder.Behavior = commandAttr?.Behavior ?? 0;
             commandBuilder.IsForWindow = commandAttr?.HasIsForWindow == true ? commandAttr.IsForWindow : null;
-            var section = commandAttr?.Section ?? UICommandSection.None;
+            // The older API: a command without [UICommand] is in the model's menu unless [UIBrowsable(false)] hides it.
+            var section = commandAttr?.Section ?? UICommandSection.Default;
             if (method.GetAttribute<UIBrowsableAttribute>()?.Browsable == false)
                 section = UICommandSection.None;
             if (section == UICommandSection.Primary)
@@ -1269,7 +1270,15 @@ namespace FenraNix.UI.Design
                 {
                     var command = Model.MenuElements.FirstOrDefault(x => x.FullName == commandName);
                     if (command != null && !element.Commands.Contains(command))
+                    {
                         element.Commands.Add(command);
+                        // The older API shows a field's related commands beside the field (hidden ones too), not in the menu.
+                        if (command is UIElementCommand related && related.ContextMemberName == null)
+                        {
+                            related.ContextMemberName = element.Name;
+                            related.Section = UICommandSection.Toolbar;
+                        }
+                    }
                 }
             }
         }
@@ -1322,12 +1331,18 @@ namespace FenraNix.UI.Design
             var attr = descriptor.GetAttribute<UIGroupAttribute>();
             return attr?.IsDefinition ?? false;
         }
+        // The older API: a controller's public method that takes its model (void X(ModelVM vm)) is a command, with no attribute.
+        private bool IsOlderPlainCommand(UIControllerMethodDescriptor method)
+            => method.Parameters.Count == 1 && ContextDescriptor?.Model?.ModelType is Type model && method.Parameters[0].ParameterType != typeof(object)
+               && method.Parameters[0].ParameterType.IsAssignableFrom(model)
+               && (method.ReturnType == typeof(void) || method.ReturnType == typeof(Task));
+
         protected virtual bool IsUICommand(UIControllerMethodDescriptor descriptor)
         {
             if (descriptor.MemberDescriptor.ComponentType == typeof(object))
                 return false;
 
-            if (descriptor.GetAttribute<UIAttribute>() == null && descriptor.GetAttribute<ELMEVEX.UI.Attributes.UIActionAttribute>() == null)
+            if (descriptor.GetAttribute<UIAttribute>() == null && descriptor.GetAttribute<ELMEVEX.UI.Attributes.UIActionAttribute>() == null && !IsOlderPlainCommand(descriptor))
                 return false;
 
             // [UIBrowsable(false)] (the older API's hidden command) keeps the command callable by name (links, list commands), out of the menus: CreateCommand

@@ -63,7 +63,7 @@ namespace TalteZa.Tests.UI
             }
         }
 
-        private sealed class TestPlatform : UIPlatform
+        internal sealed class TestPlatform : UIPlatform
         {
             public override UIPlatformKind Kind => UIPlatformKind.Mobile;
             public override string SystemName => "test";

@@ -83,6 +83,9 @@ namespace FenraNix.UI.XamForms.Controls.Menus
         {
             button.Icon = item.Icon;
             button.Caption = item.Caption;
+            // An icon-only button tells its caption as its accessible name (Android's content description).
+            if (button is Xamarin.Forms.BindableObject bindable)
+                Xamarin.Forms.AutomationProperties.SetName(bindable, item.Caption);
             if (!item.Color.IsDefault)
                 button.Color = item.Color;
             button.IsEnabled = item.IsEnabled;

@@ -19,6 +19,7 @@ namespace Allaren.UI.ViewModels
 
         public object Key { get; }
 
+        [FenraNix.UI.Annotations.UIListColumn(0), FenraNix.UI.Annotations.UILayout(0)]
         public virtual string Display => _display;
 
         /// <summary>The group the item is shown in (lists grouped by it).</summary>

@@ -157,7 +157,7 @@ namespace Allaren.UI.ViewModels
 
         public virtual Task<IUICommandResult> Select()
         {
-            return Task.FromResult((IUICommandResult)null);
+            return Task.FromResult((IUICommandResult)UICommand.RequestClose(FocusedRow != null));
         }
 
         [DisplayName("Wybierz")]

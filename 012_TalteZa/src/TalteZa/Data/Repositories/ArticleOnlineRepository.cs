@@ -17,6 +17,8 @@ namespace TalteZa.Data.Repositories
 {
     public class ArticleOnlineRepository : Repository<Article>, IArticleRepository, IDisplayRepository<Article>
     {
+        public override Allaren.API.DTO.TypDanychRekordu? DataType => Allaren.API.DTO.TypDanychRekordu.Towar;
+
         public IList<ArticleListItemModel> GetArticleList((int doc, EDocumentKind kind)? document = default, int? clientId = default, int? warehouseId = default, int? destinationWarehouse = default, string searchFilter = default, ArticleListFilter filter = default)
         {
             return VendoApiLazyList.Create(

@@ -20,6 +20,8 @@ namespace TalteZa.Data.Repositories
 {
   public class ClientOnlineRepository : Repository<Client>, IClientRepository
   {
+    public override Allaren.API.DTO.TypDanychRekordu? DataType => Allaren.API.DTO.TypDanychRekordu.Klient;
+
     public override Client Get(params object[] key)
     {
       var mainId = (int) key[0];

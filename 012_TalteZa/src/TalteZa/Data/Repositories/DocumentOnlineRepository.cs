@@ -25,6 +25,8 @@ namespace TalteZa.Data.Repositories
 {
     public class DocumentOnlineRepository : Repository<Document>, IDocumentRepository, IDisplayRepository<Document>, IDocumentSummaryRepository
     {
+        public override Allaren.API.DTO.TypDanychRekordu? DataType => Allaren.API.DTO.TypDanychRekordu.DokHandlowy;
+
         public IList<DocumentListItemModel> GetDocumentList(EDocumentKind[] kinds = null, int? buyerClient = null, int? orderId = null, int? eventId = null, string searchFilter = null, DocumentListFilter filter = null)
         {
             var lazyList = AllarenApiLazyList.Create(

@@ -18,6 +18,8 @@ namespace TalteZa.Data.Repositories
 
     public class EventOnlineRepository : Repository<Event>, IEventRepository, IEventSummaryRepository
     {
+        public override Allaren.API.DTO.TypDanychRekordu? DataType => Allaren.API.DTO.TypDanychRekordu.Zdarzenie;
+
         public override Event Get(params object[] key)
         {
             int id = (int)key[0];

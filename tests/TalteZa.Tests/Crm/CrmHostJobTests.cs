@@ -1,0 +1,134 @@
+using System;
+using System.Collections;
+using System.Linq;
+using System.Threading.Tasks;
+using FenraNix.UI;
+using FenraNix.UI.Annotations;
+using FenraNix.UI.Design.Models;
+using Allaren.Framework;
+using Allaren.Modules.CRM.Clients.UI.ViewModels;
+using TalteZa.Data;
+using TalteZa.Entities;
+using TalteZa.Modules.CRM.Events.Controllers;
+using TalteZa.Modules.CRM.Events.ViewModels;
+using TalteZa.Modules.Documents.Logic;
+using TalteZa.Modules.Reports;
+using TalteZa.Tests.Allaren;
+using TalteZa.Tests.Api;
+using TalteZa.Tests.App.Jobs;
+using TalteZa.Tests.UI;
+using TalteZa.Tests.XamForms;
+using Xunit;
+
+namespace TalteZa.Tests.Crm
+{
+    // The CRM jobs as the host runs them on an online profile (issue 11): the event card opened from the home list, and
+    // the reports window with the server's definitions.
+    [Collection(nameof(XamFormsTestHost))]
+    public class CrmOnlineHostJobTests : AllarenOnlineProfile, IClassFixture<ApiServerFixture>
+    {
+        public CrmOnlineHostJobTests(ApiServerFixture api) : base(api)
+        {
+        }
+
+        private static T OnUi<T>(Func<Task<T>> job) => XamFormsTestHost.Current.Run(async () =>
+        {
+            _ = new Xamarin.Forms.Application { MainPage = new Xamarin.Forms.ContentPage() };
+            return await job();
+        });
+
+        // The card reads the event with its user fields and the kind's field settings, and offers the client's people.
+        [Fact]
+        public void EventCard_OpensOnline_WithTheEventAndTheClientsPeople()
+        {
+            var (topic, people) = OnUi(async () =>
+            {
+                CardManager.ShowCard<Event>(1);
+                var card = await JobHost.Shown<EventVM>();
+                var result = (card.General.Topic, card.General.ClientPeople.Select(x => x.Surname).OrderBy(x => x).ToArray());
+                await JobHost.Close(card);
+                return result;
+            });
+
+            Assert.Equal("Spotkanie handlowe", topic);
+            Assert.Equal(new[] { "Wiśniewska", "Zieliński" }, people);
+        }
+
+        // The reports window lists the server's mobile reports; Enter opens one with its definition and result rows.
+        [Fact]
+        public void Reports_ListTheServersDefinitions_AndOneOpensWithItsRows()
+        {
+            var (names, title, rows) = OnUi(async () =>
+            {
+                var reports = new ReportsVM();
+                var items = ((IEnumerable)reports.Items).Cast<object>().ToList();
+                var listed = items.Select(x => x.GetType().GetProperty("ViewName").GetValue(x)).ToArray();
+                reports.FocusedItem = items[0];
+                reports.Enter(reports);
+                var report = await JobHost.Shown<ReportVM>();
+                var result = (listed, report.ToString(), report.DataSource.Count);
+                await JobHost.Close(report);
+                return result;
+            });
+
+            Assert.Equal(new object[] { "Klienci i zadłużenie", "Zdarzenia wg statusu" }, names);
+            Assert.Equal("Klienci i zadłużenie", title);
+            Assert.Equal(3, rows);
+        }
+    }
+
+    // The CRM jobs on the example profile as the host runs them.
+    [Collection(nameof(XamFormsTestHost))]
+    public class CrmExampleHostJobTests : IDisposable
+    {
+        private readonly ExampleProfile m_profile = new ExampleProfile();
+
+        public void Dispose() => m_profile.Dispose();
+
+        // The older controllers' plain public methods (void X(EventVM vm)) are the card's menu commands; [UIBrowsable(false)] ones stay out.
+        [Fact]
+        public void EventCard_OffersTheControllersPlainMethodsAsMenuCommands()
+        {
+            var model = new OlderApiTests.TestPlatform().ResolveModel(new EventVM(UnitOfWork.Instance.EventRepository.Get(3)));
+            var commands = model.MenuElements.OfType<UIElementCommand>().ToDictionary(x => x.Name);
+
+            foreach (var name in new[] { "StartWork", "StopWork", "ChangePriority", "ShowEventGpsHistory", "Print", "AddSignatureFile", "OpenOrCreateEventQuestionnaire" })
+                Assert.NotEqual(UICommandSection.None, commands[name].Section);
+            Assert.Equal(UICommandSection.None, commands["AddMedia"].Section);
+        }
+
+        // Adding an event from the home page: the kinds list shows the kinds' names and a tap on one (its Enter) opens the new card.
+        [Fact]
+        public void EventKinds_ATapOnAKindOpensTheNewEventsCard()
+        {
+            var (names, kind) = JobHost.Run(async () =>
+            {
+                new EventsPageController().Add(new EventsPageVM());
+                var kinds = await JobHost.Shown<EventKindsVM>();
+                var shown = kinds.Items.Select(x => x.Display).ToArray();
+                kinds.FocusedRow = kinds.Items.Single(x => (int)x.Key == 2);
+                await UIManager.ExecuteAsync(kinds, await kinds.Select());
+                var card = await JobHost.Shown<EventVM>();
+                await JobHost.Close(card);
+                return (shown, card.Model.KindId);
+            });
+
+            Assert.Contains("Rozmowa telefoniczna", names);
+            Assert.Equal(2, kind);
+        }
+
+        // The clients list searches as the user types into its search field.
+        [Fact]
+        public void ClientsList_FiltersByTheSearchText()
+        {
+            var codes = JobHost.Run(async () =>
+            {
+                var list = await VendoAsyncClassFactory.Create<ClientsVM>();
+                list.SearchFilter = "Beta";
+                return ((IEnumerable)list.Items).Cast<ClientListItemVM>().Select(x => x.Code).ToArray();
+            });
+
+            Assert.Equal(new[] { "BETA" }, codes);
+        }
+    }
+}
