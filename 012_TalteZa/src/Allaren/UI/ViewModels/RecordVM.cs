@@ -1,4 +1,10 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
+using FenraNix.UI.Annotations;
+using Allaren.Data.Entities.Core;
 using Allaren.Framework;
 
 namespace Allaren.UI.ViewModels
@@ -7,9 +13,41 @@ namespace Allaren.UI.ViewModels
     /// The view model of one record (an entity) whose pages are its properties marked with <see cref="RecordPageAttribute"/>.
     /// </summary>
     public class RecordVM<T> : VendoBaseVM, IInitializeAsyncWithInitialParameters, IEntityViewModel<T>
-        where T : class
+        where T : class, ILogicEntity, new()
     {
+        private IList<object> _pages;
+
         public T Model { get; private set; }
+
+        /// <summary>The record's pages, its properties marked with <see cref="RecordPageAttribute"/> in their order, shown as tabs;
+        /// a page's view is made when the page is first shown (its XCanRead property, where it stands, says whether it is shown).</summary>
+        [UILayout, UITabs, UILabel(Show = false)]
+        public IList<object> Pages => _pages ??= GetType().GetProperties()
+            .Select(p => (p, page: p.GetCustomAttribute<RecordPageAttribute>()))
+            .Where(x => x.page != null)
+            .OrderBy(x => x.page.Order)
+            .Select(x => (object)CreatePageInfo(x.p, x.page))
+            .ToList();
+
+        private RecordPageInfoVM<T> CreatePageInfo(PropertyInfo property, RecordPageAttribute attribute)
+        {
+            var canRead = GetType().GetProperty(property.Name + "CanRead", typeof(bool));
+            RecordPageInfoVM<T> info = null;
+            info = new RecordPageInfoVM<T>(property.Name, async () =>
+            {
+                var page = property.GetValue(this);
+                if (page is IRecordPageWithOwnerEntity<T> recordPage)
+                    recordPage.SetRecordPageInfo(info);
+                return page is IRecordPage provider ? await provider.ViewProvider() : page;
+            }, canRead == null ? null : () => (bool)canRead.GetValue(this))
+            {
+                Owner = this,
+                Display = property.GetCustomAttribute<DisplayNameAttribute>()?.DisplayName ?? property.Name,
+                Group = attribute.Group,
+                LoadOnStart = attribute.LoadOnStart
+            };
+            return info;
+        }
 
         public bool ParametersInitializationDone { get; protected set; }
 
