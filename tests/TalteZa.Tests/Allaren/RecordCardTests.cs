@@ -40,5 +40,21 @@ namespace TalteZa.Tests.Allaren
             Assert.Equal(new[] { "Karta technologii", "Operacje", "Stanowiska", "Przychody", "Rozchody", "Narzędzia", "Kooperanci" }, tabs);
             Assert.Equal(new[] { "Mycie owoców", "Tłoczenie", "Pasteryzacja" }, operations);
         }
+
+        // A record given by its data type and id (the scheduler's item, a document's related object, a link) opens the card of the
+        // entity class whose records are of that type (nothing registered the classes, so it said "not supported" before).
+        [Fact]
+        public void AnEventGivenByItsDataTypeAndId_OpensInItsCard()
+        {
+            var card = JobHost.Run(async () =>
+            {
+                _ = global::Allaren.UI.EntityUI.VendoEntityUIManager.ShowAsync(global::Allaren.API.DTO.TypDanychRekordu.Zdarzenie, 1);
+                var shown = await JobHost.Shown<global::Allaren.Framework.IEntityViewModel<TalteZa.Entities.Event>>();
+                await JobHost.Close(shown);
+                return shown;
+            });
+
+            Assert.Equal(1, card.Model.Id);
+        }
     }
 }

@@ -9,22 +9,12 @@ namespace Allaren.UI.EntityUI
     /// <summary>
     /// Opens the window of an entity (AllarenEntityUIManager is the same class): the view model of the entity is the class that
     /// implements <see cref="IEntityViewModel{TEntity}"/> for it; an entity given by its key (or by its data type and id) is first
-    /// read by the loader registered for its type (<see cref="Register{TEntity}"/>), else by the repository that reads the type.
+    /// read by the repository that reads the type.
     /// </summary>
     public static class VendoEntityUIManager
     {
-        private static readonly ConcurrentDictionary<Type, Func<object, Task<object>>> s_loaders = new ConcurrentDictionary<Type, Func<object, Task<object>>>();
         private static readonly ConcurrentDictionary<TypDanychRekordu, Type> s_dataTypes = new ConcurrentDictionary<TypDanychRekordu, Type>();
         private static readonly ConcurrentDictionary<Type, Type> s_viewModels = new ConcurrentDictionary<Type, Type>();
-
-        public static void Register<TEntity>(Func<object, Task<TEntity>> loader, TypDanychRekordu? dataType = null) where TEntity : class
-        {
-            VendoGuard.ArgumentNotNull(loader, nameof(loader));
-
-            s_loaders[typeof(TEntity)] = async key => await loader(key);
-            if (dataType != null)
-                s_dataTypes[dataType.Value] = typeof(TEntity);
-        }
 
         /// <summary>Shows the entity in its window; returns the entity as the window left it.</summary>
         public static async Task<TEntity> ShowAsync<TEntity>(TEntity entity) where TEntity : class
@@ -53,7 +43,11 @@ namespace Allaren.UI.EntityUI
 
         public static async Task ShowAsync(TypDanychRekordu dataType, int id)
         {
-            if (!s_dataTypes.TryGetValue(dataType, out var entityType))
+            // the entity class of the data type: the one whose records say they are of it
+            var entityType = s_dataTypes.GetOrAdd(dataType, d => typeof(VendoEntityUIManager).Assembly.GetTypes()
+                .FirstOrDefault(x => !x.IsAbstract && typeof(TalteZa.Entities.ILogicEntity).IsAssignableFrom(x) && x.GetConstructor(Type.EmptyTypes) != null
+                    && ((TalteZa.Entities.ILogicEntity)Activator.CreateInstance(x)).GetDataType() == d));
+            if (entityType == null)
                 throw new NotSupportedException(NetTranslationsHelper._TX("Ten rodzaj obiektu nie jest wspierany.") + " (" + dataType + ")");
 
             var entity = await LoadAsync(entityType, id);
@@ -70,13 +64,14 @@ namespace Allaren.UI.EntityUI
         {
             if (key == null)
                 return null;
-            if (!s_loaders.TryGetValue(entityType, out var loader) && (loader = RepositoryLoader(entityType) ?? TalteZaRepositoryLoader(entityType)) == null)
+            var loader = RepositoryLoader(entityType) ?? TalteZaRepositoryLoader(entityType);
+            if (loader == null)
                 throw new NotSupportedException(NetTranslationsHelper._TX("Ten rodzaj obiektu nie jest wspierany.") + " (" + entityType.Name + ")");
 
             return await loader(key);
         }
 
-        /// <summary>Without a registered loader: the Get(key) of the current unit's repository whose interface reads the entity type.</summary>
+        /// <summary>The Get(key) of the current unit's repository whose interface reads the entity type.</summary>
         private static Func<object, Task<object>> RepositoryLoader(Type entityType)
         {
             var get = entityType.Assembly.GetTypes()

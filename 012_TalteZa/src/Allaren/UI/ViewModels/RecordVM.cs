@@ -64,11 +64,6 @@ namespace Allaren.UI.ViewModels
         internal void OnPageCreatedInternal(object view)
         {
             SetChild(view as ELMEVEX.ComponentModel.TreeRelationObject);
-            OnPageCreated(view);
-        }
-
-        protected virtual void OnPageCreated(object view)
-        {
         }
 
         /// <summary>Whether the record waits offline for the server (a change sent from the device not yet taken): it is not to be edited.</summary>

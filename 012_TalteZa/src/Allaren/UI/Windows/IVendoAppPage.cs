@@ -16,8 +16,6 @@ namespace Allaren.UI.Windows
         /// <summary>Tells apart the pages of one kind that show another variant (an event kind's own window).</summary>
         string ViewVariant { get; }
 
-        bool Available { get; }
-
         Task<object> CreateContent();
     }
 }

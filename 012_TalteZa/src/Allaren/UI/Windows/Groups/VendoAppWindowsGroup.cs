@@ -9,8 +9,6 @@ namespace Allaren.UI.Windows.Groups
 
         public abstract string Caption { get; }
 
-        public virtual float Order => (float)Type;
-
         public override string ToString() => Caption;
     }
 }
