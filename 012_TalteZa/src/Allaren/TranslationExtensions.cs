@@ -10,7 +10,6 @@ namespace Allaren
         public static string Tx(this string text) => NetTranslationsHelper._TX(text);
         public static string T(this string text) => NetTranslationsHelper._TX(text);
         public static string _Translate(this string text) => NetTranslationsHelper._TX(text);
-        public static string Translate(this string text) => NetTranslationsHelper._TX(text);
 
         /// <summary>The text formatted with <paramref name="args"/>; a text whose placeholders do not fit (a translation gone wrong) comes back as written.</summary>
         public static string SafeTranslationFormat(this string format, params object[] args)

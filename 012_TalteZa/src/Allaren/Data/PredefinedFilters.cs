@@ -33,7 +33,6 @@ namespace Allaren.Data
 
         public static class Events
         {
-            public static DataFilter Active => new DataFilter();
             public static DataFilter SchedulerSelect => new DataFilter();
         }
 

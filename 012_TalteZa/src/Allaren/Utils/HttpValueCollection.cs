@@ -10,10 +10,6 @@ namespace Allaren.Utils
     /// </summary>
     public class HttpValueCollection : Collection<HttpValue>
     {
-        public HttpValueCollection()
-        {
-        }
-
         public HttpValueCollection(string query, bool urlEncoded = true)
         {
             if (string.IsNullOrEmpty(query))

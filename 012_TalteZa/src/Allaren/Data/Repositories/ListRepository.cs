@@ -17,12 +17,7 @@ namespace Allaren.Data.Repositories
 
         protected abstract IList<TListItem> GetListBase(ListArgs args);
 
-        public IList<TListItem> GetList(TArgs args) => GetListBase(args);
-
         public abstract Task UpsertCore(TEntity entity);
-
-        /// <summary>Inserts (no identifier yet) or updates the entity.</summary>
-        public Task Upsert(TEntity entity) => UpsertCore(entity);
 
         public virtual Task<bool> Delete(TEntity entity) => Task.FromResult(false);
 

@@ -33,11 +33,5 @@ namespace Allaren.Modules.Help.Logic
                     s_requests.RemoveRange(0, s_requests.Count - MaxCount);
             }
         }
-
-        public static void Clear()
-        {
-            lock (s_locker)
-                s_requests.Clear();
-        }
     }
 }
