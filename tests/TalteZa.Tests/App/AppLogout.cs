@@ -24,10 +24,12 @@ namespace TalteZa.Tests.App
             SettingsManager.Clear();
         }
 
-        /// <summary>Logs out from the test's thread and waits for the work the logout posts to the UI thread (the theme
-        /// refreshed from the central database) to run while the test's databases are still there.</summary>
+        /// <summary>Lets the work a test's last step posted to the UI thread (a list refreshed after its card closed) run while
+        /// the profile is still in, logs out from the test's thread and waits for the work the logout posts to the UI thread
+        /// (the theme refreshed from the central database) to run while the test's databases are still there.</summary>
         public static void RunAndWait()
         {
+            XamFormsTestHost.Current.Run(() => Task.CompletedTask);
             Run();
             XamFormsTestHost.Current.Run(() => Task.CompletedTask);
         }

@@ -20,6 +20,10 @@ namespace Allaren.API
         public static Controllers.CRMRodoController CRMRodo => Manager.AllarenUserContext.CRMRodo;
         public static Controllers.CRMZdarzeniaController CRMZdarzenia => Manager.AllarenUserContext.CRMZdarzenia;
         public static Controllers.DokumentyDokumentyController DokumentyDokumenty => Manager.AllarenUserContext.DokumentyDokumenty;
+        public static Controllers.InterfejsyRaportyController InterfejsyRaporty => Manager.AllarenUserContext.InterfejsyRaporty;
+        public static Controllers.MagazynTowaryController MagazynTowary => Manager.AllarenUserContext.MagazynTowary;
+        public static Controllers.MediaPlikiController MediaPliki => Manager.AllarenUserContext.MediaPliki;
+        public static Controllers.MediaZdjeciaController MediaZdjecia => Manager.AllarenUserContext.MediaZdjecia;
         public static Controllers.PlatnosciRozrachunkiController PlatnosciRozrachunki => Manager.AllarenUserContext.PlatnosciRozrachunki;
         public static Controllers.ProgramTalteZaController ProgramTalteZa => Manager.AllarenUserContext.ProgramTalteZa;
         public static Controllers.ProdukcjaTechnologieController ProdukcjaTechnologie => Manager.AllarenUserContext.ProdukcjaTechnologie;

@@ -44,11 +44,6 @@ namespace Allaren.UI.EntityUI
         public static async Task ShowAsync(TypDanychRekordu dataType, int id)
         {
             if (!s_dataTypes.TryGetValue(dataType, out var entityType) && (entityType = EntityTypeOf(dataType)) == null)
-            // the entity class of the data type: the one whose records say they are of it
-            var entityType = s_dataTypes.GetOrAdd(dataType, d => typeof(VendoEntityUIManager).Assembly.GetTypes()
-                .FirstOrDefault(x => !x.IsAbstract && typeof(TalteZa.Entities.ILogicEntity).IsAssignableFrom(x) && x.GetConstructor(Type.EmptyTypes) != null
-                    && ((TalteZa.Entities.ILogicEntity)Activator.CreateInstance(x)).GetDataType() == d));
-            if (entityType == null)
                 throw new NotSupportedException(NetTranslationsHelper._TX("Ten rodzaj obiektu nie jest wspierany.") + " (" + dataType + ")");
 
             var entity = await LoadAsync(entityType, id);
