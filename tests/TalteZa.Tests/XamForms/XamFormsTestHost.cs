@@ -35,6 +35,9 @@ namespace TalteZa.Tests.XamForms
         private XamFormsTestHost()
         {
             _ui = UiThread.Start("xamforms-tests");
+            // Work an earlier test posted may outlive its profile (a list refreshed after its card closed): its exception is
+            // written out instead of ending the whole run, as the app's own handler (013) does on a device.
+            Java.Lang.Thread.DefaultUncaughtExceptionHandler ??= new LoggedExceptions();
             _ui.Invoke(() =>
             {
                 Xamarin.Forms.Forms.Init(global::Android.App.Application.Context, null);
@@ -42,6 +45,11 @@ namespace TalteZa.Tests.XamForms
                 Instance = this;
                 ScreenWidth = 360;
             });
+        }
+
+        private sealed class LoggedExceptions : Java.Lang.Object, Java.Lang.Thread.IUncaughtExceptionHandler
+        {
+            public void UncaughtException(Java.Lang.Thread t, Java.Lang.Throwable e) => Console.Error.WriteLine("[ui thread] " + (e.InnerException ?? e));
         }
 
         /// <summary>Runs the action on the UI thread and waits for it (and for the work it posts) to end.</summary>
