@@ -17,6 +17,8 @@ internal sealed class ScreenItem
     public string Kind { get; }
     public string Text { get; }
     public Action Tap { get; set; }
+    // A long touch (a list's row: starts choosing rows).
+    public Action Hold { get; set; }
     public Action<string> Type { get; set; }
     // Chooses one of Options (by its text or its number, from 1).
     public Action<string> Select { get; set; }

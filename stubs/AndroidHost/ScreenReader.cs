@@ -324,6 +324,10 @@ internal sealed class ScreenReader
                 }
             },
             Type = cell is EntryCell entryCell ? value => { entryCell.Text = value; entryCell.SendCompleted(); } : null,
+            // a long touch on one of the list's own swipe rows goes to the list's OnLongTap (it starts choosing rows)
+            Hold = cell is ViewCell { View: { } held } && list.GetType().GetInterfaces().FirstOrDefault(i => i.Name == "IControlWithTouchGestures") is { } gestures
+                ? () => gestures.GetMethod("OnLongTap").Invoke(list, new object[] { held })
+                : null,
         });
         if (cell.HasContextActions)
             screen.AddRow(depth + 1, "actions", cell.ContextActions.Select(MenuItem));

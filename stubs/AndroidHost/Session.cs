@@ -14,7 +14,7 @@ namespace AndroidHost;
 
 internal sealed class Session
 {
-    private const string Help = "commands: tap N | type N TEXT | select N ITEM | back | menu | scan CODE | wait [TEXT] | show | start | quit";
+    private const string Help = "commands: tap N | hold N | type N TEXT | select N ITEM | back | menu | scan CODE | wait [TEXT] | show | start | quit";
 
     private readonly PlatformDialogs _dialogs = new();
     private readonly ScreenReader _reader;
@@ -108,6 +108,7 @@ internal sealed class Session
                 Wait(parts.Length > 1 ? line.Substring(line.IndexOf(' ') + 1).Trim() : null);
                 return;
             case "tap":
+            case "hold":
             case "type":
             case "select":
                 var item = parts.Length > 1 && int.TryParse(parts[1], out var number) ? _shown?.Find(number) : null;
@@ -120,11 +121,12 @@ internal sealed class Session
                 Action action = command switch
                 {
                     "tap" => item.Tap,
+                    "hold" => item.Hold,
                     "type" => item.Type == null ? null : () => item.Type(text),
                     _ => item.Select != null ? () => item.Select(text) : item.Type == null ? null : () => item.Type(text),
                 };
                 if (action == null)
-                    Host.WriteLine($"[host] [{item.Number}] {item.Kind} cannot be {(command == "tap" ? "tapped" : command == "type" ? "typed into" : "chosen from")}");
+                    Host.WriteLine($"[host] [{item.Number}] {item.Kind} cannot be {(command == "tap" ? "tapped" : command == "hold" ? "held" : command == "type" ? "typed into" : "chosen from")}");
                 else
                     OnUiThread(line, action);
                 return;

@@ -160,6 +160,7 @@ namespace ELMEVEX.UI.XamForms.App
                     {
                         // a window's view in the page made for it (below): the rebuilt view takes its place
                         holder.Content = newView;
+                        holder.Title = realContent.ToString() ?? holder.Title;
                         content = newView;
                         OnViewChanged();
                         return;
