@@ -136,6 +136,7 @@ namespace TalteZa.Tests.Chat
             }
             var identities = VendoAppContextChatRoom().ActiveIdentities;
 
+            Assert.Equal(new[] { "Nie wybrano uczestników." }, Errors(new ChatConversationVM(identities, true))); // no row chosen on the list yet
             Assert.Equal(new[] { "Nie wybrano uczestników." }, Errors(new ChatConversationVM(identities, true) { SelectedItems = new List<ChatConversationVM.ChatIdentitySelectListItemVM>() }));
             var channel = new ChatConversationVM(identities, true);
             channel.SelectedItems = channel.Items.ToList();

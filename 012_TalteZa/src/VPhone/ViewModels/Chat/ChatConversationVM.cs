@@ -32,7 +32,7 @@ namespace VPhone.ViewModels.Chat
     public bool TitleCanRead => _isChannel;
 
     public IList<ChatIdentitySelectListItemVM> SelectedItems { get; set; }
-    public IList<string> SelectedIds => SelectedItems.Select(x => x.Id).ToList();
+    public IList<string> SelectedIds => SelectedItems?.Select(x => x.Id).ToList();
 
     [UILayout(34)]
     [UIList(SelectMode = UIListSelectMode.Multiple, ShowMenu = false, ShowFind = true, SelectedItemsProperty = nameof(SelectedItems))]
@@ -56,6 +56,7 @@ namespace VPhone.ViewModels.Chat
     }
 
     [UIIcon(typeof(AppIcons), nameof(AppIcons.Ok))]
+    [UICommand(UICommandBehavior.Validate)] // the screen's rules (Validate) before saving
     public IUICommandResult Ok()
     {
       var userIdentity = VendoAppContext.Chat.Room.UserIdentity;
