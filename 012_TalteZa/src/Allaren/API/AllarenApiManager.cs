@@ -19,6 +19,10 @@ namespace Allaren.API
         /// </summary>
         public static Func<string, string, Func<HttpStatusCode, Stream, object>, CancellationToken?, object> HttpPost { get; set; } = DefaultHttpPost;
 
+        public AllarenApiManager(string url) : this(url, 0, null, null, null, null, null)
+        {
+        }
+
         public AllarenApiManager(string url, int port, string apiUserName, string apiUserPassword, string userName, string userPassword)
             : this(url, port, null, apiUserName, apiUserPassword, userName, userPassword)
         {

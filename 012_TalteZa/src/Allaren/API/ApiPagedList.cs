@@ -29,6 +29,7 @@ namespace Allaren.API
             m_query.Cursor = true;
         }
 
+        public int LoadedCount => m_items.Count;
 
         public int Count
         {

@@ -27,6 +27,7 @@ namespace Allaren.API
         object ICollection.SyncRoot => this;
         bool ICollection.IsSynchronized => false;
 
+        public void LoadAll() => _ = Items;
         public int IndexOf(T item) => Items.IndexOf(item);
         public bool Contains(T item) => Items.Contains(item);
         public void CopyTo(T[] array, int arrayIndex) => Items.CopyTo(array, arrayIndex);

@@ -33,6 +33,7 @@ namespace Allaren.Data
 
         public static class Events
         {
+            public static DataFilter Active => new DataFilter();
             public static DataFilter SchedulerSelect => new DataFilter();
         }
 

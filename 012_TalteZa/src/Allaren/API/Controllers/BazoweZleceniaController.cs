@@ -13,6 +13,11 @@ namespace Allaren.API.Controllers
             return Call<ListaRekordowDTO<ZlecenieDTO,ZleceniePodsumowanieDTO>>("Lista", dto, requestId, null);
         }
 
+        public ListaRekordowDTO<ZlecenieDTO,ZleceniePodsumowanieDTO> Lista(ZlecenieZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
+        {
+            return Call<ListaRekordowDTO<ZlecenieDTO,ZleceniePodsumowanieDTO>>("Lista", dto, requestId, cancellationToken);
+        }
+
         public ListaRekordowDTO<ZleceniePozycjaDTO> PozycjeLista(ZleceniePozycjeZapytanieDTO dto, string requestId)
         {
             return Call<ListaRekordowDTO<ZleceniePozycjaDTO>>("PozycjeLista", dto, requestId, null);
@@ -28,5 +33,9 @@ namespace Allaren.API.Controllers
             return Call<ZlecenieRodzajDTO[]>("Rodzaje", dto, requestId, null);
         }
 
+        public ZlecenieRodzajDTO[] Rodzaje(ZlecenieRodzajZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
+        {
+            return Call<ZlecenieRodzajDTO[]>("Rodzaje", dto, requestId, cancellationToken);
+        }
     }
 }

@@ -8,9 +8,19 @@ namespace Allaren.API.Controllers
         {
         }
 
+        public void Aktualizuj(AdresEmailAktualizacjaDTO dto, string requestId)
+        {
+            Call<object>("Aktualizuj", dto, requestId, null);
+        }
+
         public void Aktualizuj(AdresEmailAktualizacjaDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
             Call<object>("Aktualizuj", dto, requestId, cancellationToken);
+        }
+
+        public UtworzonyRekordDTO Dodaj(AdresEmailPowiazanyNowyDTO dto, string requestId)
+        {
+            return Call<UtworzonyRekordDTO>("Dodaj", dto, requestId, null);
         }
 
         public UtworzonyRekordDTO Dodaj(AdresEmailPowiazanyNowyDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
@@ -26,6 +36,11 @@ namespace Allaren.API.Controllers
         public ListaRekordowDTO<AdresEmailDTO> Lista(AdresEmailZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
             return Call<ListaRekordowDTO<AdresEmailDTO>>("Lista", dto, requestId, cancellationToken);
+        }
+
+        public void Usun(AdresEmailUsuniecieDTO dto, string requestId)
+        {
+            Call<object>("Usun", dto, requestId, null);
         }
 
         public void Usun(AdresEmailUsuniecieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)

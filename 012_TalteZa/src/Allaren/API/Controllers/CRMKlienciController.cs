@@ -8,6 +8,11 @@ namespace Allaren.API.Controllers
         {
         }
 
+        public void Aktualizuj(ZmianaDanychKlientaDTO dto, string requestId)
+        {
+            Call<object>("Aktualizuj", dto, requestId, null);
+        }
+
         public void Aktualizuj(ZmianaDanychKlientaDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
             Call<object>("Aktualizuj", dto, requestId, cancellationToken);
@@ -21,6 +26,11 @@ namespace Allaren.API.Controllers
         public UtworzonyRekordDTO Dodaj(KlientNowyDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
             return Call<UtworzonyRekordDTO>("Dodaj", dto, requestId, cancellationToken);
+        }
+
+        public ListaDTO<KlientGrupaDTO> Grupy(KlientGrupaZapytanieDTO dto, string requestId)
+        {
+            return Call<ListaDTO<KlientGrupaDTO>>("Grupy", dto, requestId, null);
         }
 
         public ListaDTO<KlientGrupaDTO> Grupy(KlientGrupaZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
@@ -38,14 +48,29 @@ namespace Allaren.API.Controllers
             return Call<ListaRekordowDTO<KlientDTO>>("Lista", dto, requestId, cancellationToken);
         }
 
+        public KlientDTO PobierzZGus(KlientZGusSzukanyDTO dto, string requestId)
+        {
+            return Call<KlientDTO>("PobierzZGus", dto, requestId, null);
+        }
+
         public KlientDTO PobierzZGus(KlientZGusSzukanyDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
             return Call<KlientDTO>("PobierzZGus", dto, requestId, cancellationToken);
         }
 
+        public RaportZadluzeniaDTO RaportZadluzenia(RaportZadluzeniaZapytanieDTO dto, string requestId)
+        {
+            return Call<RaportZadluzeniaDTO>("RaportZadluzenia", dto, requestId, null);
+        }
+
         public RaportZadluzeniaDTO RaportZadluzenia(RaportZadluzeniaZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
             return Call<RaportZadluzeniaDTO>("RaportZadluzenia", dto, requestId, cancellationToken);
+        }
+
+        public KlientSzukanyZRachunkiemBankowymDTO Szukaj(KlientSzukanyDTO dto, string requestId)
+        {
+            return Call<KlientSzukanyZRachunkiemBankowymDTO>("Szukaj", dto, requestId, null);
         }
 
         public KlientSzukanyZRachunkiemBankowymDTO Szukaj(KlientSzukanyDTO dto, string requestId = null, CancellationToken? cancellationToken = null)

@@ -8,9 +8,19 @@ namespace Allaren.API.Controllers
         {
         }
 
+        public void Aktualizuj(OsobaKlientaAktualizacjaDTO dto, string requestId)
+        {
+            Call<object>("Aktualizuj", dto, requestId, null);
+        }
+
         public void Aktualizuj(OsobaKlientaAktualizacjaDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
             Call<object>("Aktualizuj", dto, requestId, cancellationToken);
+        }
+
+        public UtworzonyRekordDTO Dodaj(OsobaKlientaNowaDTO dto, string requestId)
+        {
+            return Call<UtworzonyRekordDTO>("Dodaj", dto, requestId, null);
         }
 
         public UtworzonyRekordDTO Dodaj(OsobaKlientaNowaDTO dto, string requestId = null, CancellationToken? cancellationToken = null)

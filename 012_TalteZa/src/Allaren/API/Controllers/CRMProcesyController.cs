@@ -13,9 +13,19 @@ namespace Allaren.API.Controllers
             Call<object>("Aktualizuj", dto, requestId, null);
         }
 
+        public void Aktualizuj(ProcesAktualizacjaDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
+        {
+            Call<object>("Aktualizuj", dto, requestId, cancellationToken);
+        }
+
         public UtworzonyRekordDTO Dodaj(ProcesNowyDTO dto, string requestId)
         {
             return Call<UtworzonyRekordDTO>("Dodaj", dto, requestId, null);
+        }
+
+        public UtworzonyRekordDTO Dodaj(ProcesNowyDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
+        {
+            return Call<UtworzonyRekordDTO>("Dodaj", dto, requestId, cancellationToken);
         }
 
         public ListaRekordowDTO<ProcesDTO,ProcesPodsumowanieDTO> Lista(ProcesZapytanieDTO dto, string requestId)
@@ -23,10 +33,19 @@ namespace Allaren.API.Controllers
             return Call<ListaRekordowDTO<ProcesDTO,ProcesPodsumowanieDTO>>("Lista", dto, requestId, null);
         }
 
+        public ListaRekordowDTO<ProcesDTO,ProcesPodsumowanieDTO> Lista(ProcesZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
+        {
+            return Call<ListaRekordowDTO<ProcesDTO,ProcesPodsumowanieDTO>>("Lista", dto, requestId, cancellationToken);
+        }
+
         public void Usun(ProcesAktualizacjaDTO dto, string requestId)
         {
             Call<object>("Usun", dto, requestId, null);
         }
 
+        public void Usun(ProcesAktualizacjaDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
+        {
+            Call<object>("Usun", dto, requestId, cancellationToken);
+        }
     }
 }

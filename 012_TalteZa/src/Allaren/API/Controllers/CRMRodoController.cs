@@ -8,6 +8,11 @@ namespace Allaren.API.Controllers
         {
         }
 
+        public ListaRekordowDTO<ZgodaRodoDTO> Lista(ZgodaRodoZapytanieDTO dto, string requestId)
+        {
+            return Call<ListaRekordowDTO<ZgodaRodoDTO>>("Lista", dto, requestId, null);
+        }
+
         public ListaRekordowDTO<ZgodaRodoDTO> Lista(ZgodaRodoZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
             return Call<ListaRekordowDTO<ZgodaRodoDTO>>("Lista", dto, requestId, cancellationToken);

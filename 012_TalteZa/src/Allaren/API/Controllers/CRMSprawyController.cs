@@ -13,6 +13,16 @@ namespace Allaren.API.Controllers
             return Call<ListaRekordowDTO<ProceduraSprawyDTO>>("ProcedurySpraw", dto, requestId, null);
         }
 
+        public ListaRekordowDTO<ProceduraSprawyDTO> ProcedurySpraw(ProceduraSprawyZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
+        {
+            return Call<ListaRekordowDTO<ProceduraSprawyDTO>>("ProcedurySpraw", dto, requestId, cancellationToken);
+        }
+
+        public UtworzonyRekordDTO PrzekazDalej(ZdarzeniePrzekazDalejDTO dto, string requestId)
+        {
+            return Call<UtworzonyRekordDTO>("PrzekazDalej", dto, requestId, null);
+        }
+
         public UtworzonyRekordDTO PrzekazDalej(ZdarzeniePrzekazDalejDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
             return Call<UtworzonyRekordDTO>("PrzekazDalej", dto, requestId, cancellationToken);

@@ -8,9 +8,19 @@ namespace Allaren.API.Controllers
         {
         }
 
+        public void Aktualizuj(TelefonAktualizacjaDTO dto, string requestId)
+        {
+            Call<object>("Aktualizuj", dto, requestId, null);
+        }
+
         public void Aktualizuj(TelefonAktualizacjaDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
             Call<object>("Aktualizuj", dto, requestId, cancellationToken);
+        }
+
+        public UtworzonyRekordDTO Dodaj(TelefonPowiazanyNowyDTO dto, string requestId)
+        {
+            return Call<UtworzonyRekordDTO>("Dodaj", dto, requestId, null);
         }
 
         public UtworzonyRekordDTO Dodaj(TelefonPowiazanyNowyDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
@@ -28,9 +38,19 @@ namespace Allaren.API.Controllers
             return Call<ListaRekordowDTO<TelefonDTO>>("Lista", dto, requestId, cancellationToken);
         }
 
+        public ListaDTO<TelefonSzukanyWynikDTO> Szukaj(TelefonSzukanyDTO dto, string requestId)
+        {
+            return Call<ListaDTO<TelefonSzukanyWynikDTO>>("Szukaj", dto, requestId, null);
+        }
+
         public ListaDTO<TelefonSzukanyWynikDTO> Szukaj(TelefonSzukanyDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
             return Call<ListaDTO<TelefonSzukanyWynikDTO>>("Szukaj", dto, requestId, cancellationToken);
+        }
+
+        public void Usun(TelefonUsuniecieDTO dto, string requestId)
+        {
+            Call<object>("Usun", dto, requestId, null);
         }
 
         public void Usun(TelefonUsuniecieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)

@@ -8,9 +8,19 @@ namespace Allaren.API.Controllers
         {
         }
 
+        public void Aktualizuj(DokumentAktualizacjaDTO dto, string requestId)
+        {
+            Call<object>("Aktualizuj", dto, requestId, null);
+        }
+
         public void Aktualizuj(DokumentAktualizacjaDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
             Call<object>("Aktualizuj", dto, requestId, cancellationToken);
+        }
+
+        public void AktualizujPozycje(DokumentPozycjaAktualizacjaDTO dto, string requestId)
+        {
+            Call<object>("AktualizujPozycje", dto, requestId, null);
         }
 
         public void AktualizujPozycje(DokumentPozycjaAktualizacjaDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
@@ -18,9 +28,19 @@ namespace Allaren.API.Controllers
             Call<object>("AktualizujPozycje", dto, requestId, cancellationToken);
         }
 
+        public DokumentUtworzonyDTO DodajAP(DokumentAPNowyDTO dto, string requestId)
+        {
+            return Call<DokumentUtworzonyDTO>("DodajAP", dto, requestId, null);
+        }
+
         public DokumentUtworzonyDTO DodajAP(DokumentAPNowyDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
             return Call<DokumentUtworzonyDTO>("DodajAP", dto, requestId, cancellationToken);
+        }
+
+        public DokumentUtworzonyDTO DodajAW(DokumentAWNowyDTO dto, string requestId)
+        {
+            return Call<DokumentUtworzonyDTO>("DodajAW", dto, requestId, null);
         }
 
         public DokumentUtworzonyDTO DodajAW(DokumentAWNowyDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
@@ -38,9 +58,19 @@ namespace Allaren.API.Controllers
             return Call<DokumentUtworzonyDTO>("DodajFV", dto, requestId, cancellationToken);
         }
 
+        public DokumentUtworzonyDTO DodajKO(DokumentKONowyDTO dto, string requestId)
+        {
+            return Call<DokumentUtworzonyDTO>("DodajKO", dto, requestId, null);
+        }
+
         public DokumentUtworzonyDTO DodajKO(DokumentKONowyDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
             return Call<DokumentUtworzonyDTO>("DodajKO", dto, requestId, cancellationToken);
+        }
+
+        public DokumentUtworzonyDTO DodajMM(DokumentMMNowyDTO dto, string requestId)
+        {
+            return Call<DokumentUtworzonyDTO>("DodajMM", dto, requestId, null);
         }
 
         public DokumentUtworzonyDTO DodajMM(DokumentMMNowyDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
@@ -58,6 +88,11 @@ namespace Allaren.API.Controllers
             return Call<DokumentUtworzonyDTO>("DodajOF", dto, requestId, cancellationToken);
         }
 
+        public DokumentUtworzonyDTO DodajPF(DokumentPFNowyDTO dto, string requestId)
+        {
+            return Call<DokumentUtworzonyDTO>("DodajPF", dto, requestId, null);
+        }
+
         public DokumentUtworzonyDTO DodajPF(DokumentPFNowyDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
             return Call<DokumentUtworzonyDTO>("DodajPF", dto, requestId, cancellationToken);
@@ -73,14 +108,29 @@ namespace Allaren.API.Controllers
             return Call<DokumentUtworzonyDTO>("DodajPR", dto, requestId, cancellationToken);
         }
 
+        public DokumentUtworzonyDTO DodajPW(DokumentPWNowyDTO dto, string requestId)
+        {
+            return Call<DokumentUtworzonyDTO>("DodajPW", dto, requestId, null);
+        }
+
         public DokumentUtworzonyDTO DodajPW(DokumentPWNowyDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
             return Call<DokumentUtworzonyDTO>("DodajPW", dto, requestId, cancellationToken);
         }
 
+        public DokumentUtworzonyDTO DodajPZ(DokumentPZNowyDTO dto, string requestId)
+        {
+            return Call<DokumentUtworzonyDTO>("DodajPZ", dto, requestId, null);
+        }
+
         public DokumentUtworzonyDTO DodajPZ(DokumentPZNowyDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
             return Call<DokumentUtworzonyDTO>("DodajPZ", dto, requestId, cancellationToken);
+        }
+
+        public DokumentUtworzonyDTO DodajRE(DokumentRENowyDTO dto, string requestId)
+        {
+            return Call<DokumentUtworzonyDTO>("DodajRE", dto, requestId, null);
         }
 
         public DokumentUtworzonyDTO DodajRE(DokumentRENowyDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
@@ -98,6 +148,11 @@ namespace Allaren.API.Controllers
             return Call<DokumentUtworzonyDTO>("DodajRW", dto, requestId, cancellationToken);
         }
 
+        public DokumentUtworzonyDTO DodajWZ(DokumentWZNowyDTO dto, string requestId)
+        {
+            return Call<DokumentUtworzonyDTO>("DodajWZ", dto, requestId, null);
+        }
+
         public DokumentUtworzonyDTO DodajWZ(DokumentWZNowyDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
             return Call<DokumentUtworzonyDTO>("DodajWZ", dto, requestId, cancellationToken);
@@ -113,14 +168,29 @@ namespace Allaren.API.Controllers
             return Call<DokumentUtworzonyDTO>("DodajZO", dto, requestId, cancellationToken);
         }
 
+        public DokumentUtworzonyDTO DodajZW(DokumentZWNowyDTO dto, string requestId)
+        {
+            return Call<DokumentUtworzonyDTO>("DodajZW", dto, requestId, null);
+        }
+
         public DokumentUtworzonyDTO DodajZW(DokumentZWNowyDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
             return Call<DokumentUtworzonyDTO>("DodajZW", dto, requestId, cancellationToken);
         }
 
+        public UtworzonyRekordDTO[] DodajPozycjeTID(DokumentPozycjeNoweDTO dto, string requestId)
+        {
+            return Call<UtworzonyRekordDTO[]>("DodajPozycjeTID", dto, requestId, null);
+        }
+
         public UtworzonyRekordDTO[] DodajPozycjeTID(DokumentPozycjeNoweDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
             return Call<UtworzonyRekordDTO[]>("DodajPozycjeTID", dto, requestId, cancellationToken);
+        }
+
+        public FormaPlatnosciDTO[] FormyPlatnosci(FormaPlatnosciZapytanieDTO dto, string requestId)
+        {
+            return Call<FormaPlatnosciDTO[]>("FormyPlatnosci", dto, requestId, null);
         }
 
         public FormaPlatnosciDTO[] FormyPlatnosci(FormaPlatnosciZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
@@ -131,6 +201,11 @@ namespace Allaren.API.Controllers
         public ZamowienieInfoDTO[] InformacjeORealizacjiZamowien(ZamowienieInfoZapytanieDTO dto, string requestId)
         {
             return Call<ZamowienieInfoDTO[]>("InformacjeORealizacjiZamowien", dto, requestId, null);
+        }
+
+        public ZamowienieInfoDTO[] InformacjeORealizacjiZamowien(ZamowienieInfoZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
+        {
+            return Call<ZamowienieInfoDTO[]>("InformacjeORealizacjiZamowien", dto, requestId, cancellationToken);
         }
 
         public DokumentListaDTO Lista(DokumentZapytanieDTO dto, string requestId)
@@ -163,9 +238,19 @@ namespace Allaren.API.Controllers
             return Call<ListaRekordowDTO<DokumentPozycjaDTO>>("Pozycje", dto, requestId, cancellationToken);
         }
 
+        public DokumentPozycjaNowaDTO PrzygotujPozycje(DokumentPozycjaPrzygotujZapytanieDTO dto, string requestId)
+        {
+            return Call<DokumentPozycjaNowaDTO>("PrzygotujPozycje", dto, requestId, null);
+        }
+
         public DokumentPozycjaNowaDTO PrzygotujPozycje(DokumentPozycjaPrzygotujZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
             return Call<DokumentPozycjaNowaDTO>("PrzygotujPozycje", dto, requestId, cancellationToken);
+        }
+
+        public DokumentRodzajDTO[] Rodzaje(DokumentRodzajZapytanieDTO dto, string requestId)
+        {
+            return Call<DokumentRodzajDTO[]>("Rodzaje", dto, requestId, null);
         }
 
         public DokumentRodzajDTO[] Rodzaje(DokumentRodzajZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
@@ -173,9 +258,19 @@ namespace Allaren.API.Controllers
             return Call<DokumentRodzajDTO[]>("Rodzaje", dto, requestId, cancellationToken);
         }
 
+        public void Usun(DokumentZapytanieDTO dto, string requestId)
+        {
+            Call<object>("Usun", dto, requestId, null);
+        }
+
         public void Usun(DokumentZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
             Call<object>("Usun", dto, requestId, cancellationToken);
+        }
+
+        public void UsunieciePozycji(DokumentPozycjaUsuniecieDTO dto, string requestId)
+        {
+            Call<object>("UsunieciePozycji", dto, requestId, null);
         }
 
         public void UsunieciePozycji(DokumentPozycjaUsuniecieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)

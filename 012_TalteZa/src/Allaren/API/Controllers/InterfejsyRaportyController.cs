@@ -23,9 +23,24 @@ namespace Allaren.API.Controllers
             return Call<RaportDTO[]>("Lista", dto, requestId, null);
         }
 
+        public RaportDTO[] Lista(RaportZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
+        {
+            return Call<RaportDTO[]>("Lista", dto, requestId, cancellationToken);
+        }
+
         public string NazwaWyswietlana(RaportNazwaWyswietlanaZapytanieDTO dto, string requestId)
         {
             return Call<string>("NazwaWyswietlana", dto, requestId, null);
+        }
+
+        public string NazwaWyswietlana(RaportNazwaWyswietlanaZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
+        {
+            return Call<string>("NazwaWyswietlana", dto, requestId, cancellationToken);
+        }
+
+        public RaportMobilnyWynikDTO WynikMobilny(RaportMobilnyZapytanieDTO dto, string requestId)
+        {
+            return Call<RaportMobilnyWynikDTO>("WynikMobilny", dto, requestId, null);
         }
 
         public RaportMobilnyWynikDTO WynikMobilny(RaportMobilnyZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)

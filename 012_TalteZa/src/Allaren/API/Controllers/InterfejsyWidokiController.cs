@@ -8,6 +8,11 @@ namespace Allaren.API.Controllers
         {
         }
 
+        public WidokDTO Nawiguj(WidokZapytanieDTO dto, string requestId)
+        {
+            return Call<WidokDTO>("Nawiguj", dto, requestId, null);
+        }
+
         public WidokDTO Nawiguj(WidokZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
             return Call<WidokDTO>("Nawiguj", dto, requestId, cancellationToken);

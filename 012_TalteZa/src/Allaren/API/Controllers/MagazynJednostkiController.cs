@@ -8,6 +8,11 @@ namespace Allaren.API.Controllers
         {
         }
 
+        public JednostkaDTO[] Jednostki(JednostkaZapytanieDTO dto, string requestId)
+        {
+            return Call<JednostkaDTO[]>("Jednostki", dto, requestId, null);
+        }
+
         public JednostkaDTO[] Jednostki(JednostkaZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
             return Call<JednostkaDTO[]>("Jednostki", dto, requestId, cancellationToken);

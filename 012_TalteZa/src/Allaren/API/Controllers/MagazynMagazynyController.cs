@@ -8,6 +8,11 @@ namespace Allaren.API.Controllers
         {
         }
 
+        public ListaDTO<MagazynDTO> Magazyny(MagazynZapytanieDTO dto, string requestId)
+        {
+            return Call<ListaDTO<MagazynDTO>>("Magazyny", dto, requestId, null);
+        }
+
         public ListaDTO<MagazynDTO> Magazyny(MagazynZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
             return Call<ListaDTO<MagazynDTO>>("Magazyny", dto, requestId, cancellationToken);

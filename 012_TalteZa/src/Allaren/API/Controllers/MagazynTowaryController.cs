@@ -8,6 +8,11 @@ namespace Allaren.API.Controllers
         {
         }
 
+        public void Aktualizuj(TowarAktualizacjaDTO dto, string requestId)
+        {
+            Call<object>("Aktualizuj", dto, requestId, null);
+        }
+
         public void Aktualizuj(TowarAktualizacjaDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
             Call<object>("Aktualizuj", dto, requestId, cancellationToken);
@@ -23,9 +28,19 @@ namespace Allaren.API.Controllers
             return Call<ListaRekordowDTO<TowarCenaDTO>>("Ceny", dto, requestId, cancellationToken);
         }
 
+        public ListaRekordowDTO<CenaIndywidualnaDTO> CenyIndywidualne(CenaIndywidualnaZapytanieDTO dto, string requestId)
+        {
+            return Call<ListaRekordowDTO<CenaIndywidualnaDTO>>("CenyIndywidualne", dto, requestId, null);
+        }
+
         public ListaRekordowDTO<CenaIndywidualnaDTO> CenyIndywidualne(CenaIndywidualnaZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
             return Call<ListaRekordowDTO<CenaIndywidualnaDTO>>("CenyIndywidualne", dto, requestId, cancellationToken);
+        }
+
+        public ListaRekordowDTO<TowarCharakterystykaKlientaDTO> CharakterystykiKlientow(TowarCharakterystykaKlientaZapytanieDTO dto, string requestId)
+        {
+            return Call<ListaRekordowDTO<TowarCharakterystykaKlientaDTO>>("CharakterystykiKlientow", dto, requestId, null);
         }
 
         public ListaRekordowDTO<TowarCharakterystykaKlientaDTO> CharakterystykiKlientow(TowarCharakterystykaKlientaZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
@@ -38,14 +53,34 @@ namespace Allaren.API.Controllers
             return Call<UtworzonyRekordDTO>("Dodaj", dto, requestId, null);
         }
 
+        public UtworzonyRekordDTO Dodaj(TowarNowyDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
+        {
+            return Call<UtworzonyRekordDTO>("Dodaj", dto, requestId, cancellationToken);
+        }
+
+        public GrupaCenDTO[] GrupyCen(GrupaCenZapytanieDTO dto, string requestId)
+        {
+            return Call<GrupaCenDTO[]>("GrupyCen", dto, requestId, null);
+        }
+
         public GrupaCenDTO[] GrupyCen(GrupaCenZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
             return Call<GrupaCenDTO[]>("GrupyCen", dto, requestId, cancellationToken);
         }
 
+        public GrupaTowarowDTO[] GrupyTowarow(GrupaTowarowZapytanieDTO dto, string requestId)
+        {
+            return Call<GrupaTowarowDTO[]>("GrupyTowarow", dto, requestId, null);
+        }
+
         public GrupaTowarowDTO[] GrupyTowarow(GrupaTowarowZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
             return Call<GrupaTowarowDTO[]>("GrupyTowarow", dto, requestId, cancellationToken);
+        }
+
+        public ListaRekordowDTO<TowarJednostkaAlternatywnaDTO> JednostkiAlternatywne(TowarJednostkaAlternatywnaZapytanieDTO dto, string requestId)
+        {
+            return Call<ListaRekordowDTO<TowarJednostkaAlternatywnaDTO>>("JednostkiAlternatywne", dto, requestId, null);
         }
 
         public ListaRekordowDTO<TowarJednostkaAlternatywnaDTO> JednostkiAlternatywne(TowarJednostkaAlternatywnaZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)

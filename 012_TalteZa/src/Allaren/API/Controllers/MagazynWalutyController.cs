@@ -8,6 +8,11 @@ namespace Allaren.API.Controllers
         {
         }
 
+        public KursyWalutDTO KursyWalut(KursyWalutZapytanieDTO dto, string requestId)
+        {
+            return Call<KursyWalutDTO>("KursyWalut", dto, requestId, null);
+        }
+
         public KursyWalutDTO KursyWalut(KursyWalutZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
             return Call<KursyWalutDTO>("KursyWalut", dto, requestId, cancellationToken);

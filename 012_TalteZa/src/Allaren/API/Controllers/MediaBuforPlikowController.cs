@@ -8,6 +8,11 @@ namespace Allaren.API.Controllers
         {
         }
 
+        public string Pobierz(string dto, string requestId)
+        {
+            return Call<string>("Pobierz", dto, requestId, null);
+        }
+
         public string Pobierz(string dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
             return Call<string>("Pobierz", dto, requestId, cancellationToken);

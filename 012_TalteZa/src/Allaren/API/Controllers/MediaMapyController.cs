@@ -8,6 +8,11 @@ namespace Allaren.API.Controllers
         {
         }
 
+        public PolozenieWzgledemDTO HistoriaPolozeniaWzgledem(PolozenieWzgledemZapytanieDTO dto, string requestId)
+        {
+            return Call<PolozenieWzgledemDTO>("HistoriaPolozeniaWzgledem", dto, requestId, null);
+        }
+
         public PolozenieWzgledemDTO HistoriaPolozeniaWzgledem(PolozenieWzgledemZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
             return Call<PolozenieWzgledemDTO>("HistoriaPolozeniaWzgledem", dto, requestId, cancellationToken);

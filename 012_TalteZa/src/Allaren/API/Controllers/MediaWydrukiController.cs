@@ -8,6 +8,11 @@ namespace Allaren.API.Controllers
         {
         }
 
+        public WydrukEksportWynikDTO Eksport(WydrukEksportDTO dto, string requestId)
+        {
+            return Call<WydrukEksportWynikDTO>("Eksport", dto, requestId, null);
+        }
+
         public WydrukEksportWynikDTO Eksport(WydrukEksportDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
             return Call<WydrukEksportWynikDTO>("Eksport", dto, requestId, cancellationToken);

@@ -8,6 +8,11 @@ namespace Allaren.API.Controllers
         {
         }
 
+        public PlikObiektuDTO Zdjecie(ZdjecieZapytanieDTO dto, string requestId)
+        {
+            return Call<PlikObiektuDTO>("Zdjecie", dto, requestId, null);
+        }
+
         public PlikObiektuDTO Zdjecie(ZdjecieZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
             return Call<PlikObiektuDTO>("Zdjecie", dto, requestId, cancellationToken);

@@ -8,6 +8,11 @@ namespace Allaren.API.Controllers
         {
         }
 
+        public ListaDTO<BankKasaDTO> Lista(BankKasaZapytanieDTO dto, string requestId)
+        {
+            return Call<ListaDTO<BankKasaDTO>>("Lista", dto, requestId, null);
+        }
+
         public ListaDTO<BankKasaDTO> Lista(BankKasaZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
             return Call<ListaDTO<BankKasaDTO>>("Lista", dto, requestId, cancellationToken);

@@ -8,6 +8,11 @@ namespace Allaren.API.Controllers
         {
         }
 
+        public ListaDTO<PlatnoscRozliczenieDTO> Lista(RozrachunekZapytanieDTO dto, string requestId)
+        {
+            return Call<ListaDTO<PlatnoscRozliczenieDTO>>("Lista", dto, requestId, null);
+        }
+
         public ListaDTO<PlatnoscRozliczenieDTO> Lista(RozrachunekZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
             return Call<ListaDTO<PlatnoscRozliczenieDTO>>("Lista", dto, requestId, cancellationToken);

@@ -13,6 +13,11 @@ namespace Allaren.API.Controllers
             return Call<ListaDTO<ChatUzytkownikDTO>>("ListUzytkownikow", dto, requestId, null);
         }
 
+        public ListaDTO<ChatUzytkownikDTO> ListUzytkownikow(ChatUzytkownikZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
+        {
+            return Call<ListaDTO<ChatUzytkownikDTO>>("ListUzytkownikow", dto, requestId, cancellationToken);
+        }
+
         public ListaDTO<ChatKonwersacjaDTO> ListaKonwersacje(ChatKonwersacjeZapytanieDTO dto, string requestId)
         {
             return Call<ListaDTO<ChatKonwersacjaDTO>>("ListaKonwersacje", dto, requestId, null);
@@ -23,9 +28,19 @@ namespace Allaren.API.Controllers
             return Call<ListaDTO<ChatKonwersacjaDTO>>("ListaKonwersacje", dto, requestId, cancellationToken);
         }
 
+        public ListaDTO<ChatWiadomoscDTO> ListaWiadomosci(ChatWiadomosciZapytanieDTO dto, string requestId)
+        {
+            return Call<ListaDTO<ChatWiadomoscDTO>>("ListaWiadomosci", dto, requestId, null);
+        }
+
         public ListaDTO<ChatWiadomoscDTO> ListaWiadomosci(ChatWiadomosciZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
             return Call<ListaDTO<ChatWiadomoscDTO>>("ListaWiadomosci", dto, requestId, cancellationToken);
+        }
+
+        public ListaDTO<ChatWiadomoscDTO> ListaWiadomosciNieodczytane(ChatWiadomosciNieodczytaneZapytanieDTO dto, string requestId)
+        {
+            return Call<ListaDTO<ChatWiadomoscDTO>>("ListaWiadomosciNieodczytane", dto, requestId, null);
         }
 
         public ListaDTO<ChatWiadomoscDTO> ListaWiadomosciNieodczytane(ChatWiadomosciNieodczytaneZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
@@ -33,9 +48,19 @@ namespace Allaren.API.Controllers
             return Call<ListaDTO<ChatWiadomoscDTO>>("ListaWiadomosciNieodczytane", dto, requestId, cancellationToken);
         }
 
+        public void UstawWiadomoscJakoOdczytana(ChatWiadomoscOdczytanaDTO dto, string requestId)
+        {
+            Call<object>("UstawWiadomoscJakoOdczytana", dto, requestId, null);
+        }
+
         public void UstawWiadomoscJakoOdczytana(ChatWiadomoscOdczytanaDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
             Call<object>("UstawWiadomoscJakoOdczytana", dto, requestId, cancellationToken);
+        }
+
+        public UtworzonyRekordDTO WyslijWiadomosc(ChatWiadomoscNowaDTO dto, string requestId)
+        {
+            return Call<UtworzonyRekordDTO>("WyslijWiadomosc", dto, requestId, null);
         }
 
         public UtworzonyRekordDTO WyslijWiadomosc(ChatWiadomoscNowaDTO dto, string requestId = null, CancellationToken? cancellationToken = null)

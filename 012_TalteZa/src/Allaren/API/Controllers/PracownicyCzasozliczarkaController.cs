@@ -18,14 +18,29 @@ namespace Allaren.API.Controllers
             return Call<UtworzonyRekordDTO>("Dodaj", dto, requestId, cancellationToken);
         }
 
+        public ListaRekordowDTO<PracaDTO> Lista(PracaZapytanieDTO dto, string requestId)
+        {
+            return Call<ListaRekordowDTO<PracaDTO>>("Lista", dto, requestId, null);
+        }
+
         public ListaRekordowDTO<PracaDTO> Lista(PracaZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
             return Call<ListaRekordowDTO<PracaDTO>>("Lista", dto, requestId, cancellationToken);
         }
 
+        public UtworzonyRekordDTO RozpocznijPrace(PracaNowaDTO dto, string requestId)
+        {
+            return Call<UtworzonyRekordDTO>("RozpocznijPrace", dto, requestId, null);
+        }
+
         public UtworzonyRekordDTO RozpocznijPrace(PracaNowaDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
             return Call<UtworzonyRekordDTO>("RozpocznijPrace", dto, requestId, cancellationToken);
+        }
+
+        public void ZakonczPrace(int dto, string requestId)
+        {
+            Call<object>("ZakonczPrace", dto, requestId, null);
         }
 
         public void ZakonczPrace(int dto, string requestId = null, CancellationToken? cancellationToken = null)

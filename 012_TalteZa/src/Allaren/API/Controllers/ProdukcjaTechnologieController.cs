@@ -18,14 +18,29 @@ namespace Allaren.API.Controllers
             return Call<ListaDTO<StanowiskoOperacjiDTO>>("StanowiskaLista", dto, requestId, cancellationToken);
         }
 
+        public void AktualizujStanowisko(StanowiskoOperacjiAktualizacjaDTO dto, string requestId)
+        {
+            Call<object>("AktualizujStanowisko", dto, requestId, null);
+        }
+
         public void AktualizujStanowisko(StanowiskoOperacjiAktualizacjaDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
             Call<object>("AktualizujStanowisko", dto, requestId, cancellationToken);
         }
 
+        public UtworzonyRekordDTO DodajStanowiskoDoOperacji(StanowiskoOperacjiNoweDTO dto, string requestId)
+        {
+            return Call<UtworzonyRekordDTO>("DodajStanowiskoDoOperacji", dto, requestId, null);
+        }
+
         public UtworzonyRekordDTO DodajStanowiskoDoOperacji(StanowiskoOperacjiNoweDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
             return Call<UtworzonyRekordDTO>("DodajStanowiskoDoOperacji", dto, requestId, cancellationToken);
+        }
+
+        public void UsunStanowisko(StanowiskoOperacjiAktualizacjaDTO dto, string requestId)
+        {
+            Call<object>("UsunStanowisko", dto, requestId, null);
         }
 
         public void UsunStanowisko(StanowiskoOperacjiAktualizacjaDTO dto, string requestId = null, CancellationToken? cancellationToken = null)

@@ -8,9 +8,19 @@ namespace Allaren.API.Controllers
         {
         }
 
+        public StatusDlaTypuDanychDTO[] StatusyDlaTypuDanych(StatusDlaTypuDanychZapytanieDTO dto, string requestId)
+        {
+            return Call<StatusDlaTypuDanychDTO[]>("StatusyDlaTypuDanych", dto, requestId, null);
+        }
+
         public StatusDlaTypuDanychDTO[] StatusyDlaTypuDanych(StatusDlaTypuDanychZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
         {
             return Call<StatusDlaTypuDanychDTO[]>("StatusyDlaTypuDanych", dto, requestId, cancellationToken);
+        }
+
+        public ListaDTO<StatusObiektuDTO> StatusyObiektu(StatusObiektuZapytanieDTO dto, string requestId)
+        {
+            return Call<ListaDTO<StatusObiektuDTO>>("StatusyObiektu", dto, requestId, null);
         }
 
         public ListaDTO<StatusObiektuDTO> StatusyObiektu(StatusObiektuZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)

@@ -13,5 +13,9 @@ namespace Allaren.API.Controllers
             return Call<WyszukiwarkaWynikDTO[]>("Szukaj", dto, requestId, null);
         }
 
+        public WyszukiwarkaWynikDTO[] Szukaj(WyszukiwarkaZapytanieDTO dto, string requestId = null, CancellationToken? cancellationToken = null)
+        {
+            return Call<WyszukiwarkaWynikDTO[]>("Szukaj", dto, requestId, cancellationToken);
+        }
     }
 }

@@ -17,8 +17,18 @@ namespace Allaren.Collections.ObjectModel
         private readonly Func<TModel, TItem> m_selector;
         private IList<TModel> m_models;
 
+        public ReportSource(Func<string, IEnumerable<TModel>> source, Func<TModel, TItem> selector)
+            : this(source, selector, 100)
+        {
+        }
+
         public ReportSource(Func<string, IList<TModel>> source, Func<TModel, TItem> selector, int maxDataLimit = 100)
             : this(source == null ? null : (Func<string, IEnumerable<TModel>>)(x => source(x)), selector, maxDataLimit)
+        {
+        }
+
+        public ReportSource(Func<string, Task<IEnumerable<TModel>>> source, Func<TModel, TItem> selector)
+            : this(FromAsync(source), selector, 100)
         {
         }
 

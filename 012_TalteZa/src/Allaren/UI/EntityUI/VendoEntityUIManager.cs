@@ -44,11 +44,6 @@ namespace Allaren.UI.EntityUI
         public static async Task ShowAsync(TypDanychRekordu dataType, int id)
         {
             if (!s_dataTypes.TryGetValue(dataType, out var entityType) && (entityType = EntityTypeOf(dataType)) == null)
-            // the entity class of the data type: the one whose records say they are of it
-            var entityType = s_dataTypes.GetOrAdd(dataType, d => typeof(VendoEntityUIManager).Assembly.GetTypes()
-                .FirstOrDefault(x => !x.IsAbstract && typeof(TalteZa.Entities.ILogicEntity).IsAssignableFrom(x) && x.GetConstructor(Type.EmptyTypes) != null
-                    && ((TalteZa.Entities.ILogicEntity)Activator.CreateInstance(x)).GetDataType() == d));
-            if (entityType == null)
                 throw new NotSupportedException(NetTranslationsHelper._TX("Ten rodzaj obiektu nie jest wspierany.") + " (" + dataType + ")");
 
             var entity = await LoadAsync(entityType, id);
@@ -61,7 +56,7 @@ namespace Allaren.UI.EntityUI
             await (Task)show.Invoke(null, new[] { entity });
         }
 
-        /// <summary>Without a registered type: the TalteZa half's entity whose records are of the data type (<see cref="TalteZa.Entities.LogicEntity.GetDataType"/>).</summary>
+        /// <summary>The TalteZa half's entity whose records are of the data type (<see cref="TalteZa.Entities.LogicEntity.GetDataType"/>).</summary>
         private static Type EntityTypeOf(TypDanychRekordu dataType)
         {
             var type = typeof(TalteZa.Entities.LogicEntity).Assembly.GetTypes()

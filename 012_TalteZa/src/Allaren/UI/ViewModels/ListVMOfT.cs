@@ -14,5 +14,11 @@ namespace Allaren.UI.ViewModels
         }
 
         public TContext Context { get; protected set; }
+
+        public new TItem FocusedItem
+        {
+            get => base.FocusedItem as TItem;
+            set => base.FocusedItem = value;
+        }
     }
 }

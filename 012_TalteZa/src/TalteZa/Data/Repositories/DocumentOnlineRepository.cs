@@ -26,7 +26,6 @@ namespace TalteZa.Data.Repositories
     public class DocumentOnlineRepository : Repository<Document>, IDocumentRepository, IDisplayRepository<Document>, IDocumentSummaryRepository
     {
         public override TypDanychRekordu? DataType => TypDanychRekordu.DokHandlowy;
-        public override Allaren.API.DTO.TypDanychRekordu? DataType => Allaren.API.DTO.TypDanychRekordu.DokHandlowy;
 
         public IList<DocumentListItemModel> GetDocumentList(EDocumentKind[] kinds = null, int? buyerClient = null, int? orderId = null, int? eventId = null, string searchFilter = null, DocumentListFilter filter = null)
         {
