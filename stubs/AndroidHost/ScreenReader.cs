@@ -199,7 +199,6 @@ internal sealed class ScreenReader
                 screen.Add(depth, new ScreenItem("button", button.Text ?? Described(button, FileName(button.ImageSource))) { Tap = Enabled(button, () => Press(button)) });
                 return;
             case ImageButton imageButton:
-                screen.Add(depth, new ScreenItem("button", AutomationProperties.GetName(imageButton) ?? FileName(imageButton.Source)) { Tap = Enabled(imageButton, () => Press(imageButton)) });
                 screen.Add(depth, new ScreenItem("button", Described(imageButton, FileName(imageButton.Source))) { Tap = Enabled(imageButton, () => Press(imageButton)) });
                 return;
             case Picker picker:
