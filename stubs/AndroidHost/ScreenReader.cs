@@ -336,6 +336,10 @@ internal sealed class ScreenReader
                 }
             },
             Type = cell is EntryCell entryCell ? value => { entryCell.Text = value; entryCell.SendCompleted(); } : null,
+            // a long touch on one of the list's own swipe rows goes to the list's OnLongTap (it starts choosing rows)
+            Hold = cell is ViewCell { View: { } held } && list.GetType().GetInterfaces().FirstOrDefault(i => i.Name == "IControlWithTouchGestures") is { } gestures
+                ? () => gestures.GetMethod("OnLongTap").Invoke(list, new object[] { held })
+                : null,
         });
         // A swipe across a row of a list that takes touches itself: the list's pan gesture, drawn most of the row's width.
         var pan = list.GetType().GetInterfaces().FirstOrDefault(i => i.Name == "IControlWithTouchGestures");

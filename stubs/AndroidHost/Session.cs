@@ -17,6 +17,7 @@ namespace AndroidHost;
 internal sealed class Session
 {
     private const string Help = "commands: tap N | type N TEXT | select N ITEM | swipe N left|right | back | menu | scan CODE | wait [TEXT] | show | start [KEY=VALUE ...] | designer | quit";
+    private const string Help = "commands: tap N | hold N | type N TEXT | select N ITEM | back | menu | scan CODE | wait [TEXT] | show | start | quit";
 
     private readonly PlatformDialogs _dialogs = new();
     private readonly ScreenReader _reader;
@@ -118,6 +119,7 @@ internal sealed class Session
                 Wait(parts.Length > 1 ? line.Substring(line.IndexOf(' ') + 1).Trim() : null);
                 return;
             case "tap":
+            case "hold":
             case "type":
             case "select":
             case "swipe":
@@ -131,12 +133,14 @@ internal sealed class Session
                 Action action = command switch
                 {
                     "tap" => item.Tap,
+                    "hold" => item.Hold,
                     "type" => item.Type == null ? null : () => item.Type(text),
                     "swipe" => item.Swipe == null ? null : () => item.Swipe(text),
                     _ => item.Select != null ? () => item.Select(text) : item.Type == null ? null : () => item.Type(text),
                 };
                 if (action == null)
                     Host.WriteLine($"[host] [{item.Number}] {item.Kind} cannot be {(command == "tap" ? "tapped" : command == "type" ? "typed into" : command == "swipe" ? "swiped" : "chosen from")}");
+                    Host.WriteLine($"[host] [{item.Number}] {item.Kind} cannot be {(command == "tap" ? "tapped" : command == "hold" ? "held" : command == "type" ? "typed into" : "chosen from")}");
                 else
                     OnUiThread(line, action);
                 return;
