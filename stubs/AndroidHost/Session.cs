@@ -16,8 +16,7 @@ namespace AndroidHost;
 
 internal sealed class Session
 {
-    private const string Help = "commands: tap N | type N TEXT | select N ITEM | swipe N left|right | back | menu | scan CODE | wait [TEXT] | show | start [KEY=VALUE ...] | designer | quit";
-    private const string Help = "commands: tap N | hold N | type N TEXT | select N ITEM | back | menu | scan CODE | wait [TEXT] | show | start | quit";
+    private const string Help = "commands: tap N | hold N | type N TEXT | select N ITEM | swipe N left|right | back | menu | scan CODE | wait [TEXT] | show | start [KEY=VALUE ...] | designer | quit";
 
     private readonly PlatformDialogs _dialogs = new();
     private readonly ScreenReader _reader;
@@ -139,8 +138,7 @@ internal sealed class Session
                     _ => item.Select != null ? () => item.Select(text) : item.Type == null ? null : () => item.Type(text),
                 };
                 if (action == null)
-                    Host.WriteLine($"[host] [{item.Number}] {item.Kind} cannot be {(command == "tap" ? "tapped" : command == "type" ? "typed into" : command == "swipe" ? "swiped" : "chosen from")}");
-                    Host.WriteLine($"[host] [{item.Number}] {item.Kind} cannot be {(command == "tap" ? "tapped" : command == "hold" ? "held" : command == "type" ? "typed into" : "chosen from")}");
+                    Host.WriteLine($"[host] [{item.Number}] {item.Kind} cannot be {(command == "tap" ? "tapped" : command == "hold" ? "held" : command == "type" ? "typed into" : command == "swipe" ? "swiped" : "chosen from")}");
                 else
                     OnUiThread(line, action);
                 return;
