@@ -56,7 +56,7 @@ namespace Allaren.UI.EntityUI
             await (Task)show.Invoke(null, new[] { entity });
         }
 
-        /// <summary>Without a registered type: the TalteZa half's entity whose records are of the data type (<see cref="TalteZa.Entities.LogicEntity.GetDataType"/>).</summary>
+        /// <summary>The TalteZa half's entity whose records are of the data type (<see cref="TalteZa.Entities.LogicEntity.GetDataType"/>).</summary>
         private static Type EntityTypeOf(TypDanychRekordu dataType)
         {
             var type = typeof(TalteZa.Entities.LogicEntity).Assembly.GetTypes()
