@@ -82,6 +82,8 @@ public abstract class ReflectionMemberDescriptor : IMemberDescriptor
     /// <summary>Older name: the property of a model type that a control binds to.</summary>
     public static IPropertyDescriptor CreateDataDescriptor(Type type, string name) => CreateChainProperty(type, name);
 
+    private static int Depth(Type type) => type == null ? 0 : 1 + Depth(type.BaseType);
+
     /// <summary>A property reached through a path of property names, "Address.City".</summary>
     public static IPropertyDescriptor CreateChainProperty(Type type, string path)
     {
@@ -90,7 +92,9 @@ public abstract class ReflectionMemberDescriptor : IMemberDescriptor
         var current = type;
         foreach (var name in path.Split('.'))
         {
-            var property = current.GetProperty(name.Trim(), BindingFlags.Public | BindingFlags.Instance)
+            // a property a derived class hides with "new" (WebViewControl.Source) is the derived one, as the compiler reads it
+            var property = current.GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(x => x.Name == name.Trim())
+                               .OrderByDescending(x => Depth(x.DeclaringType)).FirstOrDefault()
                            ?? throw new ArgumentException($"Property '{name}' not found in type '{current.FullName}'.", nameof(path));
             chain.Add(property);
             current = property.PropertyType;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Allaren;
@@ -119,6 +120,34 @@ namespace TalteZa.Tests.Allaren
             });
 
             Assert.IsType<ArticlesPageVM>(shown);
+        }
+
+        // The app shows a record card as tabs of its pages (RecordVM.Pages); the HTML description field has its own view.
+        private class CardApplication : ELMEVEX.UI.XamForms.App.XamApplication
+        {
+            public CardApplication() : base(new ELMEVEX.ComponentModel.Composition.ExportComponentManager(typeof(XamFormsTestHost).Assembly)) { }
+            protected override ELMEVEX.App.Windows.AppWindowIdentity GetStartAppPageDefinition()
+                => WindowsProvider.GetIdentities().Single(x => x.Definition is TalteZa.Tests.XamForms.XamApplicationTests.HomeWindow);
+        }
+
+        [Fact]
+        public void ArticleCard_IsShownAsTheTabsOfItsPages()
+        {
+            var (tabs, errors) = XamFormsTestHost.Current.Run(async () =>
+            {
+                var article = await Task.Run(() => TalteZa.Data.UnitOfWork.Instance.ArticleRepository.Get(2));
+                var card = await VendoAsyncClassFactory.CreateEntityVM<ArticleVM, Article>(article);
+                var app = new CardApplication();
+                app.NavigateToStartupPage();
+                app.Navigate(card);
+                static IEnumerable<Xamarin.Forms.Element> Tree(Xamarin.Forms.Element e) => new[] { e }.Concat(((Xamarin.Forms.IElementController)e).LogicalChildren.SelectMany(Tree));
+                var page = await XamFormsTestHost.WaitFor(() => Tree(((Xamarin.Forms.NavigationPage)((Xamarin.Forms.MasterDetailPage)app.MainPage).Detail).CurrentPage).OfType<Xamarin.Forms.TabbedPage>().FirstOrDefault());
+                var errors = Tree(page).OfType<Xamarin.Forms.Label>().Select(x => x.Text).Where(x => x?.StartsWith("Error occurred") == true).ToArray();
+                return (page.Children.Select(x => x.Title).ToArray(), errors);
+            });
+
+            Assert.Equal(new[] { "Dane", "Ceny", "Stany", "Zdjęcia", "Pliki" }, tabs);
+            Assert.Empty(errors);
         }
     }
 }

@@ -10,6 +10,9 @@ public class TabbedViewControlSettings : SectionsViewControlSettings
     /// <inheritdoc />
     protected internal override bool IsFullViewControl() => true;
 
+    /// <inheritdoc />
+    protected internal override bool CanUseWithoutLayout() => true;
+
     /// <summary>
     /// Active view id.
     /// </summary>

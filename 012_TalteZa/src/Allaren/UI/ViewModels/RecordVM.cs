@@ -6,7 +6,7 @@ namespace Allaren.UI.ViewModels
     /// <summary>
     /// The view model of one record (an entity) whose pages are its properties marked with <see cref="RecordPageAttribute"/>.
     /// </summary>
-    public class RecordVM<T> : VendoBaseVM, IInitializeAsyncWithInitialParameters, IEntityViewModel<T>
+    public partial class RecordVM<T> : VendoBaseVM, IInitializeAsyncWithInitialParameters, IEntityViewModel<T>
         where T : class
     {
         public T Model { get; private set; }
