@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
+using System.Threading.Tasks;
 using FenraNix.UI.Annotations;
 
 namespace Allaren.UI.ViewModels
@@ -28,8 +29,11 @@ namespace Allaren.UI.ViewModels
                          .OrderBy(x => x.attribute.Order))
             {
                 var canRead = GetType().GetProperty(property.Name + "CanRead", typeof(bool));
+                // a page given as a RecordPage<TView> makes its view by its own provider and reaches it through the page info
                 var page = Activator.CreateInstance(typeof(RecordPageInfoVM<>).MakeGenericType(typeof(T)), property.Name,
-                    (Func<object>)(() => property.GetValue(this)), canRead == null ? null : (Func<bool>)(() => (bool)canRead.GetValue(this)));
+                    (Func<Task<object>>)(async () => property.GetValue(this) is IRecordPage recordPage ? await recordPage.ViewProvider() : property.GetValue(this)),
+                    canRead == null ? null : (Func<bool>)(() => (bool)canRead.GetValue(this)));
+                property.GetValue(this)?.GetType().GetInterface(typeof(IRecordPageWithOwnerEntity<>).Name)?.GetMethod("SetRecordPageInfo").Invoke(property.GetValue(this), new[] { page });
                 page.GetType().GetProperty(nameof(RecordPageInfoVM<TalteZa.Entities.Article>.Display)).SetValue(page, property.GetCustomAttribute<DisplayNameAttribute>()?.DisplayName ?? property.Name);
                 page.GetType().GetProperty(nameof(RecordPageInfoVM<TalteZa.Entities.Article>.LoadOnStart)).SetValue(page, attribute.LoadOnStart);
                 page.GetType().GetProperty(nameof(RecordPageInfoVM<TalteZa.Entities.Article>.Owner)).SetValue(page, this);
