@@ -31,6 +31,13 @@ namespace Allaren.UI.EntityUI
         {
             VendoGuard.ArgumentNotNull(entity, nameof(entity));
 
+            // a file (an attachment, a photo) has no card of its own: it opens as the TalteZa half opens it (CardManager: its content in the device's viewer)
+            if (entity is global::Allaren.Entities.IMediaFileEntity)
+            {
+                TalteZa.Modules.Documents.Logic.CardManager.ShowCard(entity);
+                return entity;
+            }
+
             var viewModelType = GetViewModelType(typeof(TEntity));
             // the TalteZa half's cards take their record in the constructor
             var viewModel = (IEntityViewModel<TEntity>)(viewModelType.GetConstructor(new[] { typeof(TEntity) }) != null
