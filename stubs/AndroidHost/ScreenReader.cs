@@ -29,6 +29,8 @@ internal sealed class ScreenReader
     private readonly AppManifest _manifest;
     // The item views a CollectionView's template made, by item, so that a row keeps its view between two readings.
     private readonly ConditionalWeakTable<ItemsView, Dictionary<object, View>> _itemViews = new();
+    // The pages on screen at the last reading (their renderers attached).
+    private readonly HashSet<Page> _onScreen = new();
 
     public ScreenReader(PlatformDialogs dialogs, AppManifest manifest)
     {
@@ -108,6 +110,16 @@ internal sealed class ScreenReader
             }
         }
 
+        // A page's renderer sends Appearing when it is attached to the window and Disappearing when it is taken off
+        // (a popup leaves the pages under it attached).
+        foreach (var gone in _onScreen.Where(p => !chain.Contains(p) && top is not Rg.Plugins.Popup.Pages.PopupPage).ToList())
+        {
+            _onScreen.Remove(gone);
+            gone.SendDisappearing();
+        }
+        foreach (var shown in chain.Where(_onScreen.Add))
+            shown.SendAppearing();
+
         var leaf = chain[^1];
         var title = Enumerable.Reverse(chain).Select(p => p.Title).FirstOrDefault(t => !string.IsNullOrEmpty(t));
         screen.Line(0, $"== {title ?? leaf.GetType().Name} =={(canGoBack ? "  (back)" : "")}{(ToggleMenu != null ? "  (menu)" : "")}");
@@ -126,6 +138,16 @@ internal sealed class ScreenReader
             screen.Line(0, "(busy)");
         foreach (var child in Children(leaf))
             Walk(screen, child, 0);
+    }
+
+    // An HTML page's text as a reader sees it: without its scripts, styles and tags, one line per block.
+    private static string HtmlText(string html)
+    {
+        var text = System.Text.RegularExpressions.Regex.Replace(html ?? "", @"<(script|style)[^>]*>.*?</\1>", "", System.Text.RegularExpressions.RegexOptions.Singleline | System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+        text = System.Text.RegularExpressions.Regex.Replace(text, @"</?(div|p|br)[^>]*>", " | ", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+        text = System.Net.WebUtility.HtmlDecode(System.Text.RegularExpressions.Regex.Replace(text, "<[^>]*>", ""));
+        text = System.Text.RegularExpressions.Regex.Replace(text, @"\s*(\|\s*)+", " | ").Trim(' ', '|');
+        return text.Length == 0 ? $"{html?.Length ?? 0} characters of HTML" : text;
     }
 
     private static ScreenItem MenuItem(MenuItem item)
@@ -174,10 +196,10 @@ internal sealed class ScreenReader
                 screen.Add(depth, new ScreenItem("check", check.IsChecked ? "[x]" : "[ ]") { Tap = () => check.IsChecked = !check.IsChecked });
                 return;
             case Button button:
-                screen.Add(depth, new ScreenItem("button", button.Text ?? FileName(button.ImageSource)) { Tap = Enabled(button, () => Press(button)) });
+                screen.Add(depth, new ScreenItem("button", button.Text ?? Described(button, FileName(button.ImageSource))) { Tap = Enabled(button, () => Press(button)) });
                 return;
             case ImageButton imageButton:
-                screen.Add(depth, new ScreenItem("button", FileName(imageButton.Source)) { Tap = Enabled(imageButton, () => Press(imageButton)) });
+                screen.Add(depth, new ScreenItem("button", Described(imageButton, FileName(imageButton.Source))) { Tap = Enabled(imageButton, () => Press(imageButton)) });
                 return;
             case Picker picker:
                 var options = picker.Items.ToList();
@@ -218,7 +240,7 @@ internal sealed class ScreenReader
                     screen.Line(depth, "(busy)");
                 return;
             case WebView web:
-                screen.Line(depth, "web: " + (web.Source is UrlWebViewSource url ? url.Url : web.Source is HtmlWebViewSource html ? $"{html.Html?.Length ?? 0} characters of HTML" : ""));
+                screen.Line(depth, "web: " + (web.Source is UrlWebViewSource url ? url.Url : web.Source is HtmlWebViewSource html ? HtmlText(html.Html) : ""));
                 return;
             case ListView list:
                 ShowListView(screen, list, depth);
@@ -314,7 +336,20 @@ internal sealed class ScreenReader
                 }
             },
             Type = cell is EntryCell entryCell ? value => { entryCell.Text = value; entryCell.SendCompleted(); } : null,
+            // a long touch on one of the list's own swipe rows goes to the list's OnLongTap (it starts choosing rows)
+            Hold = cell is ViewCell { View: { } held } && list.GetType().GetInterfaces().FirstOrDefault(i => i.Name == "IControlWithTouchGestures") is { } gestures
+                ? () => gestures.GetMethod("OnLongTap").Invoke(list, new object[] { held })
+                : null,
         });
+        // A swipe across a row of a list that takes touches itself: the list's pan gesture, drawn most of the row's width.
+        var pan = list.GetType().GetInterfaces().FirstOrDefault(i => i.Name == "IControlWithTouchGestures");
+        if (cell is ViewCell { View: { } swipedView } && pan?.GetMethod("GetTranslationElement")?.Invoke(list, new object[] { swipedView }) != null)
+            row.Swipe = direction =>
+            {
+                var quota = direction.StartsWith("l", StringComparison.OrdinalIgnoreCase) ? -0.9 : 0.9;
+                pan.GetMethod("OnPanX").Invoke(list, new object[] { swipedView, true, quota });
+                pan.GetMethod("OnPanX").Invoke(list, new object[] { swipedView, false, quota });
+            };
         if (cell.HasContextActions)
             screen.AddRow(depth + 1, "actions", cell.ContextActions.Select(MenuItem));
         if (cell is ViewCell viewCell && viewCell.View != null)
@@ -431,6 +466,10 @@ internal sealed class ScreenReader
 
     private static string Field(string caption, string value)
         => (string.IsNullOrEmpty(caption) ? "" : $"\"{caption}\" ") + (string.IsNullOrEmpty(value) ? "(empty)" : value);
+
+    // An icon-only button: its accessible name (what a screen reader says), then its image.
+    private static string Described(Element element, string image)
+        => AutomationProperties.GetName(element) is { Length: > 0 } name ? $"{name} {image}".Trim() : image;
 
     private static string FileName(ImageSource source) => source switch
     {

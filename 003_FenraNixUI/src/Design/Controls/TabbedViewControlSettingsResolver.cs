@@ -9,7 +9,6 @@ public class TabbedViewControlSettings : SectionsViewControlSettings
 {
     /// <inheritdoc />
     protected internal override bool IsFullViewControl() => true;
-
     /// <inheritdoc />
     protected internal override bool CanUseWithoutLayout() => true;
 

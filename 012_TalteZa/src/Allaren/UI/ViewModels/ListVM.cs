@@ -37,6 +37,7 @@ namespace Allaren.UI.ViewModels
         public bool CustomSupportSearchFilter { get; protected set; }
 
         /// <summary>The search text the items are filtered by; a change reloads the list when the list searches as one types.</summary>
+        [FenraNix.UI.Annotations.UISearch(TargetProperty = nameof(Items)), FenraNix.UI.Annotations.UILabel(Show = false)]
         public string SearchFilter
         {
             get => _searchFilter;
@@ -143,10 +144,16 @@ namespace Allaren.UI.ViewModels
 
         public void Enter() => EnterAction?.Invoke();
 
+        /// <summary>Loads all the items of the list (off the calling thread), so that they can be read or selected at once.</summary>
+        public System.Threading.Tasks.Task PrepareAsync() => Items is IReportSource source ? System.Threading.Tasks.Task.Run(source.Refresh) : System.Threading.Tasks.Task.CompletedTask;
+
         protected override void RefreshCore()
         {
             if (Items is IReportSource source)
+            {
+                source.SearchText = SearchFilter;
                 source.Refresh();
+            }
             OnPropertyChanged(nameof(Items));
         }
     }

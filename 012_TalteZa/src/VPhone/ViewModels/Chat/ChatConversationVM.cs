@@ -16,13 +16,12 @@ using FenraNix.UI.Components;
 namespace VPhone.ViewModels.Chat
 {
   [UIController]
+  [UINavigationMenu(nameof(Ok))] // the phone's window shows its commands in the navigation menu
   [UIWindowLayout(MinWidth = 450, Width = 800, MinHeight = 400, Height = 400)]
-  public class ChatConversationVM : TreeRelationModel
+  public class ChatConversationVM : VendoViewModelBase
   {
     private readonly bool _isChannel;
     private readonly bool _isObjectConnected;
-
-    protected override int Version => 0;
 
 
     public int? ConversationId { get; private set; }
@@ -33,11 +32,11 @@ namespace VPhone.ViewModels.Chat
     public bool TitleCanRead => _isChannel;
 
     public IList<ChatIdentitySelectListItemVM> SelectedItems { get; set; }
-    public IList<string> SelectedIds => SelectedItems.Select(x => x.Id).ToList();
+    public IList<string> SelectedIds => SelectedItems?.Select(x => x.Id).ToList();
 
     [UILayout(34)]
     [UIList(SelectMode = UIListSelectMode.Multiple, ShowMenu = false, ShowFind = true, SelectedItemsProperty = nameof(SelectedItems))]
-    public IList<ChatIdentitySelectListItemVM> Items { get; } = new ObservableListCollection<ChatIdentitySelectListItemVM>();
+    public IList<ChatIdentitySelectListItemVM> Items { get; } = new System.Collections.ObjectModel.ObservableCollection<ChatIdentitySelectListItemVM>();
 
     public ChatConversationVM(ChatConversation conversation)
     {
@@ -56,6 +55,8 @@ namespace VPhone.ViewModels.Chat
       _isChannel = isChannel;
     }
 
+    [UIIcon(typeof(AppIcons), nameof(AppIcons.Ok))]
+    [UICommand(UICommandBehavior.Validate)] // the screen's rules (Validate) before saving
     public IUICommandResult Ok()
     {
       var userIdentity = VendoAppContext.Chat.Room.UserIdentity;
