@@ -13,7 +13,7 @@ namespace TalteZa.Data.Helpers
         Obligatory,
         Hide,
         Readonly,
-        /// <summary>Shown and edited first (the field the card's cursor goes to).</summary>
+        /// <summary>Shown and editable (the Allaren helpers' state of a field the user fills in).</summary>
         Focus
     }
 
