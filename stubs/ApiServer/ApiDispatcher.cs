@@ -60,7 +60,7 @@ public sealed class ApiDispatcher
             switch (kind)
             {
                 case "Dodaj":
-                    var id = _store.Add(collection, model as JObject ?? throw new ApiError(400, "BadRequest", "Brak rekordu"));
+                    var id = _store.Add(collection, DocumentKind(controller, method, model as JObject ?? throw new ApiError(400, "BadRequest", "Brak rekordu")));
                     return result == "id" ? new JValue(id) : new JObject { ["ID"] = id };
                 case "DodajWiele":
                     return AddMany(collection, model as JObject ?? throw new ApiError(400, "BadRequest", "Brak rekordów"), info);
@@ -99,6 +99,15 @@ public sealed class ApiDispatcher
             ids.Add(new JObject { ["ID"] = _store.Add(collection, record) });
         }
         return ids;
+    }
+
+    /// <summary>A document added by DokumentyDokumenty/DodajFV & co. is of the kind the method names (its code in "DokumentyDokumenty.Rodzaje").</summary>
+    private JObject DocumentKind(string controller, string method, JObject record)
+    {
+        if (controller == "DokumentyDokumenty" && Regex.IsMatch(method, "^Dodaj[A-Z]{2}$") && record["RodzajID"] == null
+            && _store.Collection("DokumentyDokumenty.Rodzaje").FirstOrDefault(k => (string)k["Kod"] == method.Substring(5)) is { } kind)
+            record["RodzajID"] = kind["ID"]?.DeepClone();
+        return record;
     }
 
     private static string KindOf(string method)

@@ -68,7 +68,7 @@ public static class RecordQuery
         return Same(field, value);
     }
 
-    /// <summary>"Klienci" in CRMKlienci: the record's own ID; "Dokumenty" on a position: its DokumentID.</summary>
+    /// <summary>"Klienci" in CRMKlienci, "Pozycje" in DokumentyDokumenty.Pozycje: the record's own ID; "Dokumenty" on a position: its DokumentID.</summary>
     private static JToken IdField(JObject record, string stem, string collection)
     {
         var prefix = stem.Length > 5 ? stem.Substring(0, 5) : stem;
@@ -79,6 +79,8 @@ public static class RecordQuery
         if (related != null)
             return related.Value;
         if (own.Contains(prefix, StringComparison.OrdinalIgnoreCase) && !collection.Contains('.'))
+            return RecordStore.Field(record, "ID");
+        if (collection.Contains('.') && collection.Split('.')[^1].StartsWith(prefix, StringComparison.OrdinalIgnoreCase)) // PozycjeID on "DokumentyDokumenty.Pozycje"
             return RecordStore.Field(record, "ID");
         return null;
     }

@@ -14,7 +14,7 @@ using Xunit;
 namespace TalteZa.Tests.Allaren
 {
     // Documents generated from others on an online profile against the API stand-in: a document's card lists the records the API relates to it,
-    // and an order's card generates a production order of its positions on the server.
+    // and an order's card generates an invoice and a production order of its positions on the server.
     [Collection(nameof(XamFormsTestHost))]
     public class DocumentGenerationOnlineTests : AllarenOnlineProfile, IClassFixture<ApiServerFixture>
     {
@@ -60,6 +60,23 @@ namespace TalteZa.Tests.Allaren
 
             Assert.Equal((EOrderType.Production, 2), (order.EType, order.ClientId));
             Assert.NotNull(UnitOfWork.Instance.OrderRepository.Get(order.Id.Value));
+        }
+            [Fact]
+        public void OrderCard_GeneratesAnInvoiceOnTheServer()
+        {
+            var (invoice, positions) = JobHost.Run(async () =>
+            {
+                var (card, generating) = await Opened<DocumentGeneratingVM>(2, nameof(DocumentController.GenerateInvoice)); // ZO/1/2026: 50 x water
+                generating.Items.SelectedPositions.Single().Quantity = 20;
+                await UIManager.ExecuteAsync(generating, UICommand.Link(nameof(DocumentGeneratingController.Generate)));
+                await JobHost.Until(() => generating.Model.Id != null);
+                await JobHost.Close(card);
+                var id = generating.Model.Id.Value;
+                return (UnitOfWork.Instance.DocumentRepository.Get(id), UnitOfWork.Instance.DocumentPositionRepository.GetDocumentPositionList(id).Select(x => x.Name + " " + x.Quantity.ToString("0.##")).ToArray());
+            });
+
+            Assert.Equal((EDocumentKind.Invoice, 2), (invoice.EKindId, invoice.BuyerClientId));
+            Assert.Equal(new[] { "Woda mineralna 0,5 l 20" }, positions);
         }
     }
 }
