@@ -16,22 +16,23 @@ namespace AndroidHost;
 
 internal sealed class Session
 {
-    private const string Help = "commands: tap N | type N TEXT | select N ITEM | back | menu | scan CODE | wait [TEXT] | show | start | designer | quit";
+    private const string Help = "commands: tap N | type N TEXT | select N ITEM | swipe N left|right | back | menu | scan CODE | wait [TEXT] | show | start [KEY=VALUE ...] | designer | quit";
 
     private readonly PlatformDialogs _dialogs = new();
     private readonly ScreenReader _reader;
     private readonly BlockingCollection<string> _input = new();
     private Screen _shown;
-    private Action _launch;
+    private Func<Android.Content.Intent> _launcher;
 
     public Session(AppManifest manifest)
     {
         _reader = new ScreenReader(_dialogs, manifest);
     }
 
-    public void Run(Action launch)
+    public void Run(Func<Android.Content.Intent> launcher)
     {
-        _launch = launch;
+        _launcher = launcher;
+        Action launch = () => Host.Launch(launcher());
         Host.StartRequested += _ => Host.MainThread.Post(_ => StartActivities(), null);
         OnUiThread("start", () =>
         {
@@ -80,8 +81,12 @@ internal sealed class Session
                 Environment.Exit(0);
                 return;
             case "start":
-                // The launcher icon: the app's launcher activity again (after back closed the last one).
-                OnUiThread(line, _launch);
+                // The launcher icon: the app's launcher activity again (after back closed the last one); with KEY=VALUE
+                // extras, the intent another app or a notification starts it with.
+                var intent = _launcher();
+                foreach (var extra in line.Split(' ', StringSplitOptions.RemoveEmptyEntries).Skip(1).Select(x => x.Split('=', 2)).Where(x => x.Length == 2))
+                    intent.PutExtra(extra[0], extra[1]);
+                OnUiThread(line, () => Host.Launch(intent));
                 return;
             case "back":
                 OnUiThread(line, () =>
@@ -115,6 +120,7 @@ internal sealed class Session
             case "tap":
             case "type":
             case "select":
+            case "swipe":
                 var item = parts.Length > 1 && int.TryParse(parts[1], out var number) ? _shown?.Find(number) : null;
                 if (item == null)
                 {
@@ -126,10 +132,11 @@ internal sealed class Session
                 {
                     "tap" => item.Tap,
                     "type" => item.Type == null ? null : () => item.Type(text),
+                    "swipe" => item.Swipe == null ? null : () => item.Swipe(text),
                     _ => item.Select != null ? () => item.Select(text) : item.Type == null ? null : () => item.Type(text),
                 };
                 if (action == null)
-                    Host.WriteLine($"[host] [{item.Number}] {item.Kind} cannot be {(command == "tap" ? "tapped" : command == "type" ? "typed into" : "chosen from")}");
+                    Host.WriteLine($"[host] [{item.Number}] {item.Kind} cannot be {(command == "tap" ? "tapped" : command == "type" ? "typed into" : command == "swipe" ? "swiped" : "chosen from")}");
                 else
                     OnUiThread(line, action);
                 return;
