@@ -11,6 +11,7 @@ using Allaren.UI.EntityUI;
 using FenraNix.UI;
 using TalteZa.Data;
 using TalteZa.Entities;
+using TalteZa.Modules.Documents.Logic;
 using TalteZa.Tests.App.Jobs;
 using TalteZa.Tests.XamForms;
 using Xunit;
@@ -106,6 +107,27 @@ namespace TalteZa.Tests.Allaren
             Assert.Equal((EDocumentKind.Invoice, order.BuyerClientId), (invoice.EKindId, invoice.BuyerClientId));
             Assert.Equal(new[] { "Kawa ziarnista 1 kg 4 279.60 4" }, positions.Select(x => $"{x.Name} {x.Quantity:0.##} {x.NetValue:0.00} {x.SourceId}"));
             Assert.Equal(EDocumentKind.Order, order.EKindId);
+        }
+
+        [Fact]
+        public void OrderCardOfTheDocumentsPage_GeneratesAnInvoice_ThatItsRelatedDocumentsList()
+        {
+            var (listed, invoiceId) = JobHost.Run(async () =>
+            {
+                CardManager.ShowCard<Document>(3); // the card the TalteZa documents page opens (the host's SaleDocuments)
+                var card = await JobHost.Shown<TalteZa.Modules.Documents.ViewModels.DocumentVM>();
+                var generating = await Opened<DocumentGeneratingVM>(card, nameof(TalteZa.Modules.Documents.Controllers.DocumentController.GenerateInvoice));
+                await UIManager.ExecuteAsync(generating, UICommand.Link(nameof(DocumentGeneratingController.Generate)));
+                await JobHost.Until(() => generating.Model.Id != null);
+                var related = await Opened<DocumentsRelatedObjectsVM>(card, nameof(TalteZa.Modules.Documents.Controllers.DocumentController.RelatedDocuments));
+                await related.OnViewCreating();
+                var items = ((IEnumerable)related.Items).Cast<RecordInfoVM>().Select(x => x.Id).ToArray();
+                await JobHost.Close(related);
+                await JobHost.Close(card);
+                return (items, generating.Model.Id.Value);
+            });
+
+            Assert.Equal(new[] { invoiceId }, listed);
         }
 
         [Fact]

@@ -628,6 +628,39 @@ namespace TalteZa.Modules.Documents.Controllers
         }
 
         /// <summary>
+        /// Operacja otwierająca okno generowania faktury z pozycji zamówienia.
+        /// </summary>
+        public async void GenerateInvoice(DocumentVM vm)
+        {
+            var generating = await Allaren.Framework.VendoAsyncClassFactory.Create<Allaren.Modules.Documents.UI.Controllers.DocumentGeneratingVM>(x => x.SetInitializationParameters(vm.Model, EDocumentKind.Invoice));
+            await AllarenUIManager.ShowDialogAsync(generating);
+        }
+
+        public IUICommandStatus CanGenerateInvoice(DocumentVM vm) => this.CreateStatus(vm.Model.IsCreated() && vm.Model.EKindId == EDocumentKind.Order && vm.Model.BuyerClientId.HasValue);
+
+        /// <summary>
+        /// Operacja otwierająca okno generowania zlecenia produkcyjnego z pozycji zamówienia (zlecenia są tylko online).
+        /// </summary>
+        public async void GenerateOrder(DocumentVM vm)
+        {
+            var generating = await Allaren.Framework.VendoAsyncClassFactory.Create<Allaren.Modules.Documents.UI.ViewModels.OrderGeneratingVM>(x => x.SetInitializationParameters(vm.Model, EOrderType.Production));
+            await AllarenUIManager.ShowDialogAsync(generating);
+        }
+
+        public IUICommandStatus CanGenerateOrder(DocumentVM vm) => this.CreateStatus(AppContext.IsOnline && vm.Model.IsCreated() && vm.Model.EKindId == EDocumentKind.Order);
+
+        /// <summary>
+        /// Operacja otwierająca okno "Dokumenty skojarzone".
+        /// </summary>
+        public async void RelatedDocuments(DocumentVM vm)
+        {
+            var related = await Allaren.Framework.VendoAsyncClassFactory.Create<Allaren.Modules.Documents.UI.ViewModels.DocumentsRelatedObjectsVM>(x => x.SetInitializationParameters(vm.Model.Id.Value));
+            await AllarenUIManager.ShowDialogAsync(related);
+        }
+
+        public IUICommandStatus CanRelatedDocuments(DocumentVM vm) => this.CreateStatus(vm.Model.IsCreated());
+
+        /// <summary>
         /// Zamyka dokument.
         /// </summary>
         /// <param name="vm">Dokument.</param>
