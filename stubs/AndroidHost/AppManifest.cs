@@ -28,12 +28,18 @@ internal sealed class AppManifest
                 && f.Elements("category").Any(x => (string)x.Attribute(s_android + "name") == "android.intent.category.LAUNCHER")))
             .Select(a => QualifiedName((string)a.Attribute(s_android + "name")))
             .FirstOrDefault();
+        MessagingService = manifest?.Element("application")?.Elements("service")
+            .Where(a => a.Elements("intent-filter").Any(f => f.Elements("action").Any(x => (string)x.Attribute(s_android + "name") == "com.google.firebase.MESSAGING_EVENT")))
+            .Select(a => QualifiedName((string)a.Attribute(s_android + "name")))
+            .FirstOrDefault();
     }
 
     public string Path { get; }
     public string PackageName { get; }
     public IReadOnlyList<string> Activities { get; }
     public string LauncherActivity { get; }
+    // The service that gets the app's push messages (intent filter com.google.firebase.MESSAGING_EVENT).
+    public string MessagingService { get; }
 
     public string ResourcesDirectory => System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Path) ?? ".", "Resources");
 

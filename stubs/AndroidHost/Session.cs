@@ -14,17 +14,19 @@ namespace AndroidHost;
 
 internal sealed class Session
 {
-    private const string Help = "commands: tap N | type N TEXT | select N ITEM | swipe N left|right | back | menu | scan CODE | wait [TEXT] | show | start [KEY=VALUE ...] | quit";
+    private const string Help = "commands: tap N | type N TEXT | select N ITEM | swipe N left|right | back | menu | scan CODE | wait [TEXT] | show | start [KEY=VALUE ...] | push KEY=VALUE ... | quit";
 
     private readonly PlatformDialogs _dialogs = new();
     private readonly ScreenReader _reader;
     private readonly BlockingCollection<string> _input = new();
     private Screen _shown;
     private Func<Android.Content.Intent> _launcher;
+    private readonly AppManifest _manifest;
 
     public Session(AppManifest manifest)
     {
         _reader = new ScreenReader(_dialogs, manifest);
+        _manifest = manifest;
     }
 
     public void Run(Func<Android.Content.Intent> launcher)
@@ -102,6 +104,26 @@ internal sealed class Session
                     else
                         _reader.ToggleMenu();
                 });
+                return;
+            case "push":
+                // A push message with its data: Firebase creates the app's messaging service and hands it the message on a
+                // thread of its own.
+                var service = _manifest.MessagingService == null ? null : AppManifest.FindType(_manifest.MessagingService);
+                if (service == null)
+                {
+                    Host.WriteLine("[host] the manifest names no messaging service");
+                    return;
+                }
+                var data = line.Split(' ', StringSplitOptions.RemoveEmptyEntries).Skip(1).Select(x => x.Split('=', 2)).Where(x => x.Length == 2).ToDictionary(x => x[0], x => x[1]);
+                var receiver = (Firebase.Messaging.FirebaseMessagingService)Activator.CreateInstance(service);
+                try
+                {
+                    System.Threading.Tasks.Task.Run(() => receiver.OnMessageReceived(new Firebase.Messaging.RemoteMessage(data))).Wait();
+                }
+                catch (AggregateException e)
+                {
+                    Host.WriteLine($"[host] push: {e.GetBaseException().GetType().Name}: {e.GetBaseException().Message}");
+                }
                 return;
             case "scan":
                 if (parts.Length < 2)
