@@ -1,5 +1,5 @@
 // Stands in for the product's remote API server: how a query DTO selects records. Each field the query sets is a
-// condition: FiltrUniwersalny searches the text fields; a field the record has must be equal (or, for a list, contain
+// condition: FiltrUniwersalny (and the universal search's Zapytanie) searches the text fields; a field the record has must be equal (or, for a list, contain
 // the record's value; for an object, agree in the fields both have); a list of IDs named after the records (KlienciID on clients) or after a field of the record
 // (DokumentyID on positions: DokumentID) selects by it. Fields the records don't have, and paging, sorting and
 // return-field options, select nothing.
@@ -47,7 +47,7 @@ public static class RecordQuery
 
     private static bool Matches(JObject record, string name, JToken value, string collection)
     {
-        if (name.Equals("FiltrUniwersalny", StringComparison.OrdinalIgnoreCase))
+        if (name.Equals("FiltrUniwersalny", StringComparison.OrdinalIgnoreCase) || name.Equals("Zapytanie", StringComparison.OrdinalIgnoreCase))
             return record.Properties().Any(p => p.Value.Type == JTokenType.String && ((string)p.Value).Contains((string)value, StringComparison.OrdinalIgnoreCase));
 
         var field = RecordStore.Field(record, name);

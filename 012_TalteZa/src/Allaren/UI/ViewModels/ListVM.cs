@@ -37,6 +37,7 @@ namespace Allaren.UI.ViewModels
         public bool CustomSupportSearchFilter { get; protected set; }
 
         /// <summary>The search text the items are filtered by; a change reloads the list when the list searches as one types.</summary>
+        [FenraNix.UI.Annotations.UISearch(TargetProperty = nameof(Items)), FenraNix.UI.Annotations.UILabel(Show = false)]
         public string SearchFilter
         {
             get => _searchFilter;
@@ -146,7 +147,10 @@ namespace Allaren.UI.ViewModels
         protected override void RefreshCore()
         {
             if (Items is IReportSource source)
+            {
+                source.SearchText = SearchFilter;
                 source.Refresh();
+            }
             OnPropertyChanged(nameof(Items));
         }
     }
