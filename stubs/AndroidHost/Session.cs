@@ -16,8 +16,7 @@ namespace AndroidHost;
 
 internal sealed class Session
 {
-    private const string Help = "commands: tap N | hold N | type N TEXT | select N ITEM | swipe N left|right | back | menu | scan CODE | wait [TEXT] | show | start [KEY=VALUE ...] | designer | quit";
-    private const string Help = "commands: tap N | type N TEXT | select N ITEM | swipe N left|right | back | menu | scan CODE | wait [TEXT] | show | start [KEY=VALUE ...] | push KEY=VALUE ... | quit";
+    private const string Help = "commands: tap N | hold N | type N TEXT | select N ITEM | swipe N left|right | back | menu | scan CODE | wait [TEXT] | show | start [KEY=VALUE ...] | push KEY=VALUE ... | designer | quit";
 
     private readonly PlatformDialogs _dialogs = new();
     private readonly ScreenReader _reader;
@@ -110,6 +109,7 @@ internal sealed class Session
                 return;
             case "designer":
                 OnUiThread(line, ShowDesigner);
+                return;
             case "push":
                 // A push message with its data: Firebase creates the app's messaging service and hands it the message on a
                 // thread of its own.
