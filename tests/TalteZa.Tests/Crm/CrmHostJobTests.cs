@@ -9,6 +9,7 @@ using Allaren.Framework;
 using Allaren.Modules.CRM.Clients.UI.ViewModels;
 using TalteZa.Data;
 using TalteZa.Entities;
+using TalteZa.Modules.CRM.Emails.ViewModels;
 using TalteZa.Modules.CRM.Events.Controllers;
 using TalteZa.Modules.CRM.Events.ViewModels;
 using TalteZa.Modules.Documents.Logic;
@@ -52,6 +53,27 @@ namespace TalteZa.Tests.Crm
 
             Assert.Equal("Spotkanie handlowe", topic);
             Assert.Equal(new[] { "Wiśniewska", "Zieliński" }, people);
+        }
+
+        // The e-mails page (online): the inbox and the outbox list the mail events of their type; a mail's card offers Reply
+        // and Forward (the e-mail kind is kind 13).
+        [Fact]
+        public void Emails_InboxAndOutboxListTheirMails_AndAMailsCardOffersReply()
+        {
+            var (inbox, outbox, reply) = OnUi(async () =>
+            {
+                string[] Subjects(EMailType type) => ((IEnumerable)new EmailsVM(type).Items).Cast<EmailListItemVM>().Select(x => x.Model.Subject).ToArray();
+                var mails = (Subjects(EMailType.Inbox), Subjects(EMailType.Outbox));
+                CardManager.ShowCard<Event>(101);
+                var card = await JobHost.Shown<EventVM>();
+                var status = new EventController().CanReply(card);
+                await JobHost.Close(card);
+                return (mails.Item1, mails.Item2, status.Available);
+            });
+
+            Assert.Equal(new[] { "Zapytanie o ofertę" }, inbox);
+            Assert.Equal(new[] { "Oferta na styczeń" }, outbox);
+            Assert.True(reply);
         }
 
         // The reports window lists the server's mobile reports; Enter opens one with its definition and result rows.
