@@ -76,6 +76,22 @@ namespace TalteZa.Tests.Crm
             Assert.True(reply);
         }
 
+        // Adding a case by procedure (online): the home list's AddWithProcedure lists the server's case procedures.
+        [Fact]
+        public void AddWithProcedure_ListsTheServersCaseProcedures()
+        {
+            var names = OnUi(async () =>
+            {
+                new EventsController().AddWithProcedure(null);
+                var procedures = await JobHost.Shown<CaseProceduresVM>();
+                var shown = ((IEnumerable)procedures.Items).Cast<CaseProcedureItemVM>().Select(x => x.Name).ToArray();
+                await JobHost.Close(procedures);
+                return shown;
+            });
+
+            Assert.Equal(new[] { "Reklamacja", "Zgłoszenie serwisowe" }, names);
+        }
+
         // The reports window lists the server's mobile reports; Enter opens one with its definition and result rows.
         [Fact]
         public void Reports_ListTheServersDefinitions_AndOneOpensWithItsRows()
