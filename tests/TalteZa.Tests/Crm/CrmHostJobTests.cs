@@ -9,6 +9,7 @@ using Allaren.Framework;
 using Allaren.Modules.CRM.Clients.UI.ViewModels;
 using TalteZa.Data;
 using TalteZa.Entities;
+using FindClientByIdentificationNumbersVM = TalteZa.Modules.CRM.Clients.ViewModels.FindClientByIdentificationNumbersVM;
 using TalteZa.Modules.CRM.Emails.ViewModels;
 using TalteZa.Modules.CRM.Events.Controllers;
 using TalteZa.Modules.CRM.Events.ViewModels;
@@ -90,6 +91,25 @@ namespace TalteZa.Tests.Crm
             });
 
             Assert.Equal(new[] { "Reklamacja", "Zgłoszenie serwisowe" }, names);
+        }
+
+        // Find by NIP (the clients page's AddByClientIdentificationNumbers): the registry's record opens as a new client's card.
+        [Fact]
+        public void FindByNip_OpensANewClientsCardWithTheRegistrysData()
+        {
+            var (name, code, nip) = OnUi(async () =>
+            {
+                var find = new FindClientByIdentificationNumbersVM { Nip = "8880000004" };
+                global::Allaren.UI.AllarenUIManager.ShowDialog(find);
+                await JobHost.Shown<FindClientByIdentificationNumbersVM>();
+                find.Confirm();
+                var card = await JobHost.Shown<TalteZa.Modules.CRM.Clients.ViewModels.ClientVM>();
+                var result = (((TalteZa.Modules.CRM.Clients.ViewModels.ClientGeneralVM.ClientAsCompanyIdentityViewModel)card.General.Identity).Name, card.Model.Code, card.Model.Nip);
+                await JobHost.Close(card);
+                return result;
+            });
+
+            Assert.Equal(("Delta Usługi", "DELTA USŁUGI", "8880000004"), (name, code, nip));
         }
 
         // The reports window lists the server's mobile reports; Enter opens one with its definition and result rows.
