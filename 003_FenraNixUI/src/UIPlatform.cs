@@ -150,21 +150,21 @@ namespace FenraNix.UI
 
         protected virtual UIViewBuilder CreateViewBuilder(UIView view, UIViewModelResolverSettings settings) => new UIViewBuilder(view, this, settings);
 
-        protected UIModel CreateModelCore(UIContextDescriptor contextDescriptor, UIViewModelResolverSettings settings)
+        protected internal UIModel CreateModelCore(UIContextDescriptor contextDescriptor, UIViewModelResolverSettings settings)
         {
             var modelResolver = CreateModelResolver();
             modelResolver.Settings = settings;
 
             return modelResolver.Resolve(contextDescriptor);
         }
-        protected UIWindowModel CreateViewModelCore(UIModel model, UIViewModelResolverSettings settings)
+        protected internal UIWindowModel CreateViewModelCore(UIModel model, UIViewModelResolverSettings settings)
         {
             var viewModelResolver = CreateViewModelResolver();
             viewModelResolver.Settings = settings;
 
             return viewModelResolver.CreateSectionModel(model);
         }
-        protected UIView CreateViewCore(UIContextDescriptor contextDescriptor, UIWindowModel model, UIViewModelResolverSettings settings, string sectionPath)
+        protected internal UIView CreateViewCore(UIContextDescriptor contextDescriptor, UIWindowModel model, UIViewModelResolverSettings settings, string sectionPath)
         {
             var viewTime = DateTime.UtcNow;
             var view = new UIView(contextDescriptor, sectionPath);

@@ -228,6 +228,7 @@ namespace FenraNix.UI.XamForms.Design
             else
             {
                 var listView = new ListViewControl();
+                listView.ItemViewModel = settings.ItemTemplate;
 
                 var viewControl = RegisterRootControl(listView, model.Property);
 

@@ -299,6 +299,9 @@ namespace FenraNix.UI.XamForms.Controls.Grids
             else
                 ScrollPositionY = scrollPositionY;
         }
+        /// <summary>The list's own item template (ListControlSettings.ItemTemplate), or null: the items' views come from their type.</summary>
+        public FenraNix.UI.Design.ViewModels.UIWindowModel ItemViewModel { get; set; }
+
         private DataTemplate CreateItemTemplate(object dataSource)
         {
             return s_template;
@@ -478,7 +481,9 @@ namespace FenraNix.UI.XamForms.Controls.Grids
                 {
                     var collection = control.ActiveDataSource;
 
-                    var template = FenraNix.UI.Controls.Lists.ListViewHelpers.CreateItemTemplateFromDataSource(XamFormsPlatform.Instance, collection);
+                    var template = control.ItemViewModel != null
+                        ? FenraNix.UI.Controls.Lists.ListViewHelpers.CreateItemTemplate(XamFormsPlatform.Instance, collection, control.ItemViewModel)
+                        : FenraNix.UI.Controls.Lists.ListViewHelpers.CreateItemTemplateFromDataSource(XamFormsPlatform.Instance, collection);
 
                     var view = (View)template.Content;
                     if (view is Grid g)
