@@ -63,10 +63,10 @@ public abstract class ReflectionMemberDescriptor : IMemberDescriptor
         return new MethodMember(method);
     }
 
-    /// <summary>Creates the descriptor of the public instance method <paramref name="name"/> of the type; null (or an exception) when there is none.</summary>
+    /// <summary>Creates the descriptor of the instance method <paramref name="name"/> of the type (public or not, as a model's UIPrepare names its own handler); null (or an exception) when there is none.</summary>
     public static IMethodDescriptor CreateMethod(Type type, string name, bool throwIfNotFound = false)
     {
-        var method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance).FirstOrDefault(x => x.Name == name && !x.IsGenericMethodDefinition);
+        var method = type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).FirstOrDefault(x => x.Name == name && !x.IsGenericMethodDefinition);
         if (method == null)
         {
             if (throwIfNotFound)

@@ -48,6 +48,8 @@ namespace TalteZa.Tests.Designer
             Assert.Equal(new[] { "  Balance", "  Name" }, nodes.Skip(1).OrderBy(x => x));
             Assert.Contains("\"Name\"", Show<Editor>(tabs, "Json Preview").Text);
             Assert.Contains("string Name", Show<Editor>(tabs, "Code Preview").Text);
+            // The view preview shows the designed model's view with the model's values.
+            Assert.Equal("Anna", Show<Entry>(tabs, "View Preview").Text);
 
             // The user taps the property in the outline and renames it in the settings tab.
             XamFormsTestHost.Current.Run(async () =>
