@@ -19,7 +19,9 @@ namespace TalteZa.Tests.Designer
     {
         public class CustomerVM
         {
-            [UIString, UILayout(10)]
+            [UIGroup]
+            public string GroupContact => "Contact";
+            [UIString, UILayout(10), UIGroup(nameof(GroupContact))]
             public string Name { get; set; }
             public decimal Balance { get; set; }
         }
@@ -45,7 +47,8 @@ namespace TalteZa.Tests.Designer
             var outline = Show<ListView>(tabs, "Document Outline");
             var nodes = Rows(outline).Select(x => x.Text).ToList();
             Assert.Equal("CustomerVM", nodes[0]);
-            Assert.Equal(new[] { "  Balance", "  Name" }, nodes.Skip(1).OrderBy(x => x));
+            Assert.Equal(new[] { "  Balance", "  GroupContact", "    Name" }, nodes.Skip(1).OrderBy(x => x.Trim()));
+            Assert.Equal("    Name", nodes[nodes.IndexOf("  GroupContact") + 1]);   // a group's members under it
             Assert.Contains("\"Name\"", Show<Editor>(tabs, "Json Preview").Text);
             Assert.Contains("string Name", Show<Editor>(tabs, "Code Preview").Text);
             // The view preview shows the designed model's view with the model's values.
@@ -56,7 +59,7 @@ namespace TalteZa.Tests.Designer
             {
                 tabs.CurrentPage = tabs.Children.Single(x => x.Title == "Document Outline");
                 var rows = Rows(outline);
-                var row = rows.Single(x => x.Text == "  Name");
+                var row = rows.Single(x => x.Text == "    Name");
                 outline.NotifyRowTapped(rows.IndexOf(row), row);
                 await Task.Delay(300);
             });

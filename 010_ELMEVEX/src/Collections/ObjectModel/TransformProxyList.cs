@@ -6,7 +6,8 @@ using ELMEVEX.Utils;
 namespace ELMEVEX.Collections.ObjectModel
 {
     /// <summary>
-    /// A list that shows the items of a source list transformed into proxies; changes go through to the source list.
+    /// A list that shows the items of a source list transformed into proxies, one proxy a source item (made when first
+    /// read, then kept, so that a proxy keeps its state and compares equal to itself); changes go through to the source list.
     /// </summary>
     /// <typeparam name="TSource">The type of items in the source list.</typeparam>
     /// <typeparam name="TProxy">The type of items shown by this list.</typeparam>
@@ -19,6 +20,7 @@ namespace ELMEVEX.Collections.ObjectModel
         private readonly Func<TSource, TProxy> m_toProxy;
         private readonly Func<TProxy, TSource> m_toNewSource;
         private readonly Func<TProxy, TSource> m_toSource;
+        private readonly Dictionary<object, TProxy> m_proxies = new Dictionary<object, TProxy>(ReferenceEqualityComparer.Instance);
 
         #endregion
 
@@ -62,6 +64,15 @@ namespace ELMEVEX.Collections.ObjectModel
 
         #region Source access
 
+        private TProxy ToProxy(TSource source)
+        {
+            if (source == null || typeof(TSource).IsValueType)
+                return m_toProxy(source);
+            if (!m_proxies.TryGetValue(source, out TProxy proxy))
+                m_proxies[source] = proxy = m_toProxy(source);
+            return proxy;
+        }
+
         private TSource GetSource(int index)
         {
             return m_list != null ? m_list[index] : (TSource)m_untypedList[index];
@@ -95,7 +106,7 @@ namespace ELMEVEX.Collections.ObjectModel
 
         public TProxy this[int index]
         {
-            get { return m_toProxy(GetSource(index)); }
+            get { return ToProxy(GetSource(index)); }
             set
             {
                 TSource source = GetOrCreateSource(value);
@@ -172,7 +183,7 @@ namespace ELMEVEX.Collections.ObjectModel
         {
             IEnumerable source = (IEnumerable)m_list ?? m_untypedList;
             foreach (object item in source)
-                yield return m_toProxy((TSource)item);
+                yield return ToProxy((TSource)item);
         }
 
         IEnumerator IEnumerable.GetEnumerator()
