@@ -80,7 +80,8 @@ namespace FenraNix.UI.XamForms.Design
                             btn.Text = model.Caption.Text.ToString();
                     }
 
-                    btn.Click += (s, e) => Xamarin.Forms.Application.Current.MainPage.Navigation.PushAsync(page, false);
+                    // Over the shown window, as the platform shows its windows (XamFormsAppContext pushes them modally on the main page).
+                    btn.Click += (s, e) => Xamarin.Forms.Application.Current.MainPage.Navigation.PushModalAsync(page, false);
 
                     return btn;
                 }

@@ -78,6 +78,46 @@ namespace TalteZa.Tests.Designer
             Assert.Contains("FullName", Show<Editor>(tabs, "Code Preview").Text);
         }
 
+        public class CustomerTabsVM
+        {
+            [UIGroup(ActiveGroupProperty = nameof(GroupTabsActiveTab))]
+            public string GroupTabs => "Tabs";
+            [UIBrowsable(false)]
+            public string GroupTabsActiveTab { get; set; }
+            [UIGroup(nameof(GroupTabs), true), UILayout(0)]
+            public string GroupMain => "Main";
+            [UIGroup(nameof(GroupTabs), true), UILayout(1)]
+            public string GroupAddress => "Address";
+            [UILayout, UIGroup(nameof(GroupMain))]
+            public string Name { get; set; }
+            [UILayout, UIGroup(nameof(GroupAddress))]
+            public string City { get; set; }
+        }
+
+        // A model whose view is a page (tabs) is previewed as a button that opens that page over the designer.
+        [Fact]
+        public void ViewPreviewOfATabbedModel_OpensItsPageOverTheDesigner()
+        {
+            var tabs = XamFormsTestHost.Current.Run(async () =>
+            {
+                _ = new Application();
+                var unit = new DesignViewModelUnitBuilder();
+                unit.Models.Add(new DesignViewModelBuilder(typeof(CustomerTabsVM), DesignViewModelPropertySource.ModelMember));
+                _ = UIManager.ShowWindowAsync(new ViewModelUnitDesigner(unit, new DesignViewModelSource { Model = new CustomerTabsVM { Name = "Anna", City = "Gdańsk" } }));
+                return await XamFormsTestHost.WaitFor(() => (Application.Current.MainPage as MasterDetailPage)?.Detail as TabbedPage);
+            });
+
+            var button = Show<Button>(tabs, "View Preview");
+            Assert.Equal("CustomerTabsVM", button.Text);
+            var preview = XamFormsTestHost.Current.Run(async () =>
+            {
+                ((IButtonController)button).SendClicked();
+                return await XamFormsTestHost.WaitFor(() => Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() as TabbedPage);
+            });
+            Assert.Equal(new[] { "Main", "Address" }, preview.Children.Select(x => x.Title));
+            Assert.Equal(new[] { "Anna", "Gdańsk" }, XamFormsTestHost.Descendants(preview).OfType<Entry>().Select(x => x.Text));
+        }
+
         // The tab of that title, as a user opens it: its first view of the kind (its section loads when it is first shown).
         private static T Show<T>(TabbedPage tabs, string title) where T : Element
             => XamFormsTestHost.Current.Run(async () =>
