@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using FenraNix.UI;
 using FenraNix.UI.Annotations;
 using FenraNix.UI.Design;
+using Rg.Plugins.Popup.Services;
 using TalteZa.Tests.XamForms;
 using Xamarin.Forms;
 using Xunit;
@@ -116,6 +117,53 @@ namespace TalteZa.Tests.Designer
             });
             Assert.Equal(new[] { "Main", "Address" }, preview.Children.Select(x => x.Title));
             Assert.Equal(new[] { "Anna", "Gdańsk" }, XamFormsTestHost.Descendants(preview).OfType<Entry>().Select(x => x.Text));
+        }
+
+        public class PersonVM
+        {
+            public string Name { get; set; }
+            public PersonVM Parent { get; set; }
+        }
+
+        // "Add From Model" (the designer's menu) browses the model's members, whose nodes go on without end (Parent.Parent...):
+        // the first tap on a member with members opens it, the next one adds it to the model as a property.
+        [Fact]
+        public void AddFromModel_OpensMembersOneLevelAtATime_AndAddsThePickedOne()
+        {
+            var tabs = XamFormsTestHost.Current.Run(async () =>
+            {
+                _ = new Application();
+                var unit = new DesignViewModelUnitBuilder();
+                unit.Models.Add(new DesignViewModelBuilder(typeof(PersonVM), DesignViewModelPropertySource.ModelMember));
+                _ = UIManager.ShowWindowAsync(new ViewModelUnitDesigner(unit, new DesignViewModelSource { Model = new PersonVM { Name = "Anna" } }));
+                return await XamFormsTestHost.WaitFor(() => (Application.Current.MainPage as MasterDetailPage)?.Detail as TabbedPage);
+            });
+            Show<ListView>(tabs, "Document Outline");
+
+            var browser = XamFormsTestHost.Current.Run(async () =>
+            {
+                XamFormsTestHost.Descendants(tabs.CurrentPage).OfType<ImageButton>().Last().SendClicked();   // the page's menu
+                var menu = await XamFormsTestHost.WaitFor(() => PopupNavigation.Instance.PopupStack.LastOrDefault());
+                var rows = ((ITemplatedItemsView<Cell>)XamFormsTestHost.Descendants(menu).OfType<ListView>().Single()).TemplatedItems;
+                var row = Enumerable.Range(0, rows.Count).SelectMany(g => rows.GetGroup(g)).OfType<ViewCell>().Select(x => x.View).First(x => XamFormsTestHost.Descendants(x).OfType<Label>().Any(l => l.Text == "Add From Model"));
+                foreach (var tap in row.GestureRecognizers.OfType<TapGestureRecognizer>())
+                    tap.SendTapped(row);
+                return await XamFormsTestHost.WaitFor(() => Application.Current.MainPage.Navigation.ModalStack.Select(x => XamFormsTestHost.Descendants(x).OfType<ListView>().FirstOrDefault()).LastOrDefault(x => x != null));
+            });
+            string[] Tap(string text) => XamFormsTestHost.Current.Run(async () =>
+            {
+                var rows = Rows(browser);
+                var row = rows.Single(x => x.Text == text);
+                browser.NotifyRowTapped(rows.IndexOf(row), row);
+                await Task.Delay(300);
+                return Rows(browser).Select(x => x.Text).ToArray();
+            });
+
+            Assert.Equal(new[] { "Name", "Parent" }, Rows(browser).Select(x => x.Text));
+            Assert.Equal(new[] { "Name", "Parent", "  Parent.Name", "  Parent.Parent" }, Tap("Parent"));
+            Assert.Equal(new[] { "Name", "Parent", "  Parent.Name", "    Parent.Name.Length", "  Parent.Parent" }, Tap("  Parent.Name"));
+            Tap("  Parent.Name");
+            Assert.Contains("\"Expression\": \"Parent.Name\"", Show<Editor>(tabs, "Json Preview").Text);
         }
 
         // The tab of that title, as a user opens it: its first view of the kind (its section loads when it is first shown).

@@ -13,7 +13,8 @@ namespace FenraNix.UI.XamForms.Controls.Grids
 {
     /// <summary>
     /// The tree list of the Forms platform (UIViewResolver.CreateTreeControl): the tree's nodes as one list, each row
-    /// indented by its level; a tap focuses the node and clicks it.
+    /// indented by its level; a tap focuses the node and clicks it. A tree of child nodes that is not AutoExpand (an object
+    /// browser: its nodes go on without end) shows its first level, and the first tap on a node with children opens it.
     /// </summary>
     public class TreeListControl : ListView, ITreeListControl, IControlWithRefreshItems
     {
@@ -22,6 +23,7 @@ namespace FenraNix.UI.XamForms.Controls.Grids
         private MemberDelegateCache _keyMember;
         private MemberDelegateCache _parentMember;
         private MemberDelegateCache _childNodesMember;
+        private readonly HashSet<object> _expanded = new HashSet<object>(ReferenceEqualityComparer.Instance);
 
         public event EventHandler<UIItemEventArgs> ItemClick;
         public event EventHandler DataSourceChanged;
@@ -88,11 +90,17 @@ namespace FenraNix.UI.XamForms.Controls.Grids
             {
                 var item = ((Node)e.Item).Item;
                 FocusedItem = item;
-                ItemClick?.Invoke(this, new UIItemEventArgs(item));
+                if (!AutoExpand && !_childNodesMember.IsEmpty && !_expanded.Contains(item) && (_childNodesMember[item] as IEnumerable)?.Cast<object>().Any() == true)
+                {
+                    _expanded.Add(item);
+                    RefreshItems();
+                }
+                else
+                    ItemClick?.Invoke(this, new UIItemEventArgs(item));
             };
         }
 
-        // Every node is shown (a phone has no room for expanders), so a level to expand to changes nothing.
+        // A phone has no room for expanders: an AutoExpand tree shows every node, another opens a node on its first tap.
         public void ExpandToLevel(int level) { }
 
         public void RefreshItems()
@@ -115,7 +123,8 @@ namespace FenraNix.UI.XamForms.Controls.Grids
             foreach (var item in items?.Cast<object>() ?? Enumerable.Empty<object>())
             {
                 nodes.Add(new Node(item, level));
-                AddChildren(nodes, _childNodesMember[item] as IEnumerable, level + 1);
+                if (AutoExpand || _expanded.Contains(item))
+                    AddChildren(nodes, _childNodesMember[item] as IEnumerable, level + 1);
             }
         }
         private void AddFlat(List<Node> nodes, IList<object> items, object parentKey, int level)
