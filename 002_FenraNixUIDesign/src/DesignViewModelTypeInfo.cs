@@ -138,7 +138,14 @@ namespace FenraNix.UI.Design
             if (start > 0 && name.EndsWith(">", StringComparison.Ordinal))
             {
                 var definitionName = name.Substring(0, start).Trim();
-                var arguments = SplitArguments(name.Substring(start + 1, name.Length - start - 2)).Select(TryParse).ToList();
+                var pieces = SplitArguments(name.Substring(start + 1, name.Length - start - 2)).ToList();
+                for (var i = pieces.Count - 2; i >= 0; i--)   // an argument of another assembly is written "Name, Assembly" (GetName)
+                    if (Type.GetType(pieces[i] + "," + pieces[i + 1], false) != null)
+                    {
+                        pieces[i] += "," + pieces[i + 1];
+                        pieces.RemoveAt(i + 1);
+                    }
+                var arguments = pieces.Select(TryParse).ToList();
                 if (arguments.Any(x => x == null))
                     return null;
 

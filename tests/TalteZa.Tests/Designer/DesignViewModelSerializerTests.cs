@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using FenraNix.UI;
 using FenraNix.UI.Annotations;
@@ -29,6 +30,19 @@ namespace TalteZa.Tests.Designer
             Assert.Equal((10, UILayoutAlignment.Fill), (layout.Order, layout.Alignment));
             var orders = (IList)viewModel["Orders"];
             Assert.Equal(new object[] { "A1", "A2" }, orders.Cast<DesignViewModel>().Select(x => x["Number"]));
+        }
+
+        [Fact]
+        public void ListOfAnotherAssemblysType_IsReadBackFromItsName()
+        {
+            var unit = DesignerSamples.CreateUnit();
+            unit.Models[0].Properties.Add(new DesignViewModelPropertyBuilder(typeof(IList<PropertySourceTests.Address>), "Addresses"));
+            var json = DesignViewModelSerializer.UnitToJson(unit);
+            Assert.Contains("\"IList<TalteZa.Tests.Designer.PropertySourceTests+Address, TalteZa.Tests>\"", json);
+
+            var viewModel = DesignerSamples.Create(DesignViewModelSerializer.UnitFromJson(json), new DesignViewModelSource());
+            var addresses = ((ICustomTypeDescriptorProvider)viewModel).GetTypeDescriptor().Properties.Single(x => x.Name == "Addresses");
+            Assert.Equal(typeof(IList<PropertySourceTests.Address>), addresses.Type);
         }
 
         [Fact]
