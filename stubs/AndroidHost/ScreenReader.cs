@@ -140,6 +140,16 @@ internal sealed class ScreenReader
             Walk(screen, child, 0);
     }
 
+    // An HTML page's text as a reader sees it: without its scripts, styles and tags, one line per block.
+    private static string HtmlText(string html)
+    {
+        var text = System.Text.RegularExpressions.Regex.Replace(html ?? "", @"<(script|style)[^>]*>.*?</\1>", "", System.Text.RegularExpressions.RegexOptions.Singleline | System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+        text = System.Text.RegularExpressions.Regex.Replace(text, @"</?(div|p|br)[^>]*>", " | ", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+        text = System.Net.WebUtility.HtmlDecode(System.Text.RegularExpressions.Regex.Replace(text, "<[^>]*>", ""));
+        text = System.Text.RegularExpressions.Regex.Replace(text, @"\s*(\|\s*)+", " | ").Trim(' ', '|');
+        return text.Length == 0 ? $"{html?.Length ?? 0} characters of HTML" : text;
+    }
+
     private static ScreenItem MenuItem(MenuItem item)
         => new ScreenItem("item", item.Text ?? FileName(item.IconImageSource)) { Tap = ((IMenuItemController)item).Activate };
 
@@ -186,10 +196,10 @@ internal sealed class ScreenReader
                 screen.Add(depth, new ScreenItem("check", check.IsChecked ? "[x]" : "[ ]") { Tap = () => check.IsChecked = !check.IsChecked });
                 return;
             case Button button:
-                screen.Add(depth, new ScreenItem("button", button.Text ?? FileName(button.ImageSource)) { Tap = Enabled(button, () => Press(button)) });
+                screen.Add(depth, new ScreenItem("button", button.Text ?? Described(button, FileName(button.ImageSource))) { Tap = Enabled(button, () => Press(button)) });
                 return;
             case ImageButton imageButton:
-                screen.Add(depth, new ScreenItem("button", AutomationProperties.GetName(imageButton) ?? FileName(imageButton.Source)) { Tap = Enabled(imageButton, () => Press(imageButton)) });
+                screen.Add(depth, new ScreenItem("button", Described(imageButton, FileName(imageButton.Source))) { Tap = Enabled(imageButton, () => Press(imageButton)) });
                 return;
             case Picker picker:
                 var options = picker.Items.ToList();
@@ -230,7 +240,7 @@ internal sealed class ScreenReader
                     screen.Line(depth, "(busy)");
                 return;
             case WebView web:
-                screen.Line(depth, "web: " + (web.Source is UrlWebViewSource url ? url.Url : web.Source is HtmlWebViewSource html ? $"{html.Html?.Length ?? 0} characters of HTML" : ""));
+                screen.Line(depth, "web: " + (web.Source is UrlWebViewSource url ? url.Url : web.Source is HtmlWebViewSource html ? HtmlText(html.Html) : ""));
                 return;
             case ListView list:
                 ShowListView(screen, list, depth);
@@ -326,7 +336,20 @@ internal sealed class ScreenReader
                 }
             },
             Type = cell is EntryCell entryCell ? value => { entryCell.Text = value; entryCell.SendCompleted(); } : null,
+            // a long touch on one of the list's own swipe rows goes to the list's OnLongTap (it starts choosing rows)
+            Hold = cell is ViewCell { View: { } held } && list.GetType().GetInterfaces().FirstOrDefault(i => i.Name == "IControlWithTouchGestures") is { } gestures
+                ? () => gestures.GetMethod("OnLongTap").Invoke(list, new object[] { held })
+                : null,
         });
+        // A swipe across a row of a list that takes touches itself: the list's pan gesture, drawn most of the row's width.
+        var pan = list.GetType().GetInterfaces().FirstOrDefault(i => i.Name == "IControlWithTouchGestures");
+        if (cell is ViewCell { View: { } swipedView } && pan?.GetMethod("GetTranslationElement")?.Invoke(list, new object[] { swipedView }) != null)
+            row.Swipe = direction =>
+            {
+                var quota = direction.StartsWith("l", StringComparison.OrdinalIgnoreCase) ? -0.9 : 0.9;
+                pan.GetMethod("OnPanX").Invoke(list, new object[] { swipedView, true, quota });
+                pan.GetMethod("OnPanX").Invoke(list, new object[] { swipedView, false, quota });
+            };
         if (cell.HasContextActions)
             screen.AddRow(depth + 1, "actions", cell.ContextActions.Select(MenuItem));
         if (cell is ViewCell viewCell && viewCell.View != null)
@@ -443,6 +466,10 @@ internal sealed class ScreenReader
 
     private static string Field(string caption, string value)
         => (string.IsNullOrEmpty(caption) ? "" : $"\"{caption}\" ") + (string.IsNullOrEmpty(value) ? "(empty)" : value);
+
+    // An icon-only button: its accessible name (what a screen reader says), then its image.
+    private static string Described(Element element, string image)
+        => AutomationProperties.GetName(element) is { Length: > 0 } name ? $"{name} {image}".Trim() : image;
 
     private static string FileName(ImageSource source) => source switch
     {
