@@ -13,8 +13,9 @@ using Xunit;
 namespace TalteZa.Tests.Designer
 {
     // The README's designer example, its lines as written, on the Forms platform as the XamForms tests set it up: the
-    // designer's window opens as the app's page, its docked windows as tabs that show the outline and the previews, and
-    // a property renamed in the settings tab reaches the JSON and C# previews.
+    // designer's window opens as the app's page, its docked windows as tabs that show the outline and the previews (the view
+    // preview: the designed model's view with the model's values), and a property renamed in the settings tab reaches the
+    // JSON, C# and view previews.
     [Collection(nameof(XamFormsTestHost))]
     public class DesignerOnFormsTests
     {
@@ -77,6 +78,8 @@ namespace TalteZa.Tests.Designer
 
             Assert.Contains("\"FullName\"", Show<Editor>(tabs, "Json Preview").Text);
             Assert.Contains("FullName", Show<Editor>(tabs, "Code Preview").Text);
+            Assert.Equal("Anna", Show<Entry>(tabs, "View Preview").Text);   // the preview follows: the field's label is the new name's
+            XamFormsTestHost.Current.Run(() => XamFormsTestHost.WaitFor(() => Texts(tabs.CurrentPage).FirstOrDefault(x => x == "Full Name")));
         }
 
         public class CustomerTabsVM
