@@ -167,6 +167,8 @@ namespace TalteZa.Tests.Designer
             Assert.Equal(new[] { "Name", "Parent", "  Parent.Name", "    Parent.Name.Length", "  Parent.Parent" }, Tap("  Parent.Name"));
             Tap("  Parent.Name");
             Assert.Contains("\"Expression\": \"Parent.Name\"", Show<Editor>(tabs, "Json Preview").Text);
+            var outline = Show<ListView>(tabs, "Document Outline");   // the added property is the outline's chosen row
+            Assert.Same(Rows(outline).Last().BindingContext, XamFormsTestHost.Current.Run(() => XamFormsTestHost.WaitFor(() => outline.SelectedItem)));
         }
 
         // The tab of that title, as a user opens it: its first view of the kind (its section loads when it is first shown).

@@ -92,7 +92,10 @@ namespace ELMEVEX.Collections.ObjectModel
 
         private TSource GetOrCreateSource(TProxy proxy)
         {
-            return TryGetSource(proxy, out TSource source) ? source : m_toNewSource(proxy);
+            var source = TryGetSource(proxy, out TSource found) ? found : m_toNewSource(proxy);
+            if (source != null && !typeof(TSource).IsValueType)
+                m_proxies[source] = proxy;   // a proxy put into the list is the one it shows for its source
+            return source;
         }
         #endregion
 
