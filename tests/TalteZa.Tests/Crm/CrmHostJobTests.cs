@@ -9,6 +9,8 @@ using Allaren.Framework;
 using Allaren.Modules.CRM.Clients.UI.ViewModels;
 using TalteZa.Data;
 using TalteZa.Entities;
+using FindClientByIdentificationNumbersVM = TalteZa.Modules.CRM.Clients.ViewModels.FindClientByIdentificationNumbersVM;
+using TalteZa.Modules.CRM.Emails.ViewModels;
 using TalteZa.Modules.CRM.Events.Controllers;
 using TalteZa.Modules.CRM.Events.ViewModels;
 using TalteZa.Modules.Documents.Logic;
@@ -52,6 +54,62 @@ namespace TalteZa.Tests.Crm
 
             Assert.Equal("Spotkanie handlowe", topic);
             Assert.Equal(new[] { "Wiśniewska", "Zieliński" }, people);
+        }
+
+        // The e-mails page (online): the inbox and the outbox list the mail events of their type; a mail's card offers Reply
+        // and Forward (the e-mail kind is kind 13).
+        [Fact]
+        public void Emails_InboxAndOutboxListTheirMails_AndAMailsCardOffersReply()
+        {
+            var (inbox, outbox, reply) = OnUi(async () =>
+            {
+                string[] Subjects(EMailType type) => ((IEnumerable)new EmailsVM(type).Items).Cast<EmailListItemVM>().Select(x => x.Model.Subject).ToArray();
+                var mails = (Subjects(EMailType.Inbox), Subjects(EMailType.Outbox));
+                CardManager.ShowCard<Event>(101);
+                var card = await JobHost.Shown<EventVM>();
+                var status = new EventController().CanReply(card);
+                await JobHost.Close(card);
+                return (mails.Item1, mails.Item2, status.Available);
+            });
+
+            Assert.Equal(new[] { "Zapytanie o ofertę" }, inbox);
+            Assert.Equal(new[] { "Oferta na styczeń" }, outbox);
+            Assert.True(reply);
+        }
+
+        // Adding a case by procedure (online): the home list's AddWithProcedure lists the server's case procedures.
+        [Fact]
+        public void AddWithProcedure_ListsTheServersCaseProcedures()
+        {
+            var names = OnUi(async () =>
+            {
+                new EventsController().AddWithProcedure(null);
+                var procedures = await JobHost.Shown<CaseProceduresVM>();
+                var shown = ((IEnumerable)procedures.Items).Cast<CaseProcedureItemVM>().Select(x => x.Name).ToArray();
+                await JobHost.Close(procedures);
+                return shown;
+            });
+
+            Assert.Equal(new[] { "Reklamacja", "Zgłoszenie serwisowe" }, names);
+        }
+
+        // Find by NIP (the clients page's AddByClientIdentificationNumbers): the registry's record opens as a new client's card.
+        [Fact]
+        public void FindByNip_OpensANewClientsCardWithTheRegistrysData()
+        {
+            var (name, code, nip) = OnUi(async () =>
+            {
+                var find = new FindClientByIdentificationNumbersVM { Nip = "8880000004" };
+                global::Allaren.UI.AllarenUIManager.ShowDialog(find);
+                await JobHost.Shown<FindClientByIdentificationNumbersVM>();
+                find.Confirm();
+                var card = await JobHost.Shown<TalteZa.Modules.CRM.Clients.ViewModels.ClientVM>();
+                var result = (((TalteZa.Modules.CRM.Clients.ViewModels.ClientGeneralVM.ClientAsCompanyIdentityViewModel)card.General.Identity).Name, card.Model.Code, card.Model.Nip);
+                await JobHost.Close(card);
+                return result;
+            });
+
+            Assert.Equal(("Delta Usługi", "DELTA USŁUGI", "8880000004"), (name, code, nip));
         }
 
         // The reports window lists the server's mobile reports; Enter opens one with its definition and result rows.
