@@ -241,6 +241,9 @@ internal sealed class ScreenReader
                 return;
             case WebView web:
                 screen.Line(depth, "web: " + (web.Source is UrlWebViewSource url ? url.Url : web.Source is HtmlWebViewSource html ? HtmlText(html.Html) : ""));
+                // a page's links: a tap navigates the page there, as a finger on the link does
+                foreach (System.Text.RegularExpressions.Match link in System.Text.RegularExpressions.Regex.Matches((web.Source as HtmlWebViewSource)?.Html ?? "", "<a href='([^']*)'"))
+                    screen.Add(depth, new ScreenItem("link", link.Groups[1].Value) { Tap = () => ((IWebViewController)web).SendNavigating(new WebNavigatingEventArgs(WebNavigationEvent.NewPage, web.Source, System.Net.WebUtility.HtmlDecode(link.Groups[1].Value))) });
                 return;
             case ListView list:
                 ShowListView(screen, list, depth);

@@ -124,8 +124,8 @@ namespace Allaren.Links
 
         private static bool TryMapAllarenTidLink(ref Uri url)
         {
-            // "allaren://tid/2:7012"
-            if (url.Scheme == "allaren" && url.Host == "tid" && url.AbsolutePath.Contains(":"))
+            // "allaren://tid/2:7012" (or "vendo://tid/2:7012", the address of a record's card, LogicEntityVM.Address)
+            if ((url.Scheme == "allaren" || url.Scheme == "vendo") && url.Host == "tid" && url.AbsolutePath.Contains(":"))
             {
                 var p = url.AbsolutePath.ToLower().TrimStart('/').Split(':');
                 if (p.Length == 2 && p[0].TryParse(out int type) && p[1].TryParse(out int id))

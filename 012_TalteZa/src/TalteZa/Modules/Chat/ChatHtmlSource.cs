@@ -140,11 +140,11 @@ namespace TalteZa.Modules.Chat
 
         private string ReplaceUrlsWithLinks(string text)
         {
-            var regex = new Regex(@"\b((http|https|ftp|mailto|allaren)://)+[\w-]+([\w- ./?%&=\:$#]*)?");
+            var regex = new Regex(@"\b((http|https|ftp|mailto|allaren|vendo)://)+[\w-]+([\w- ./?%&=\:$#]*)?");
 
             return regex.Replace(text, m =>
             {
-                return m.ToString();
+                return $"<a href='{m}'>{m}</a>";
             });
         }
 
