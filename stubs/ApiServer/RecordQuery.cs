@@ -1,5 +1,5 @@
 // Stands in for the product's remote API server: how a query DTO selects records. Each field the query sets is a
-// condition: FiltrUniwersalny searches the text fields; a field the record has must be equal (or, for a list, contain
+// condition: FiltrUniwersalny (and the universal search's Zapytanie) searches the text fields; a field the record has must be equal (or, for a list, contain
 // the record's value; for an object, agree in the fields both have); a list of IDs named after the records (KlienciID on clients) or after a field of the record
 // (DokumentyID on positions: DokumentID) selects by it. Fields the records don't have, and paging, sorting and
 // return-field options, select nothing.
@@ -47,7 +47,7 @@ public static class RecordQuery
 
     private static bool Matches(JObject record, string name, JToken value, string collection)
     {
-        if (name.Equals("FiltrUniwersalny", StringComparison.OrdinalIgnoreCase))
+        if (name.Equals("FiltrUniwersalny", StringComparison.OrdinalIgnoreCase) || name.Equals("Zapytanie", StringComparison.OrdinalIgnoreCase))
             return record.Properties().Any(p => p.Value.Type == JTokenType.String && ((string)p.Value).Contains((string)value, StringComparison.OrdinalIgnoreCase));
 
         var field = RecordStore.Field(record, name);
@@ -68,7 +68,7 @@ public static class RecordQuery
         return Same(field, value);
     }
 
-    /// <summary>"Klienci" in CRMKlienci: the record's own ID; "Dokumenty" on a position: its DokumentID.</summary>
+    /// <summary>"Klienci" in CRMKlienci, "Pozycje" in DokumentyDokumenty.Pozycje: the record's own ID; "Dokumenty" on a position: its DokumentID.</summary>
     private static JToken IdField(JObject record, string stem, string collection)
     {
         var prefix = stem.Length > 5 ? stem.Substring(0, 5) : stem;
@@ -79,6 +79,8 @@ public static class RecordQuery
         if (related != null)
             return related.Value;
         if (own.Contains(prefix, StringComparison.OrdinalIgnoreCase) && !collection.Contains('.'))
+            return RecordStore.Field(record, "ID");
+        if (collection.Contains('.') && collection.Split('.')[^1].StartsWith(prefix, StringComparison.OrdinalIgnoreCase)) // PozycjeID on "DokumentyDokumenty.Pozycje"
             return RecordStore.Field(record, "ID");
         return null;
     }

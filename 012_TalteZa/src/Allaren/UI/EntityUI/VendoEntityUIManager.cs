@@ -21,6 +21,13 @@ namespace Allaren.UI.EntityUI
         {
             VendoGuard.ArgumentNotNull(entity, nameof(entity));
 
+            // a file (an attachment, a photo) has no card of its own: it opens as the TalteZa half opens it (CardManager: its content in the device's viewer)
+            if (entity is global::Allaren.Entities.IMediaFileEntity)
+            {
+                TalteZa.Modules.Documents.Logic.CardManager.ShowCard(entity);
+                return entity;
+            }
+
             var viewModelType = GetViewModelType(typeof(TEntity));
             // the TalteZa half's cards take their record in the constructor
             var viewModel = (IEntityViewModel<TEntity>)(viewModelType.GetConstructor(new[] { typeof(TEntity) }) != null
@@ -56,7 +63,7 @@ namespace Allaren.UI.EntityUI
             await (Task)show.Invoke(null, new[] { entity });
         }
 
-        /// <summary>Without a registered type: the TalteZa half's entity whose records are of the data type (<see cref="TalteZa.Entities.LogicEntity.GetDataType"/>).</summary>
+        /// <summary>The TalteZa half's entity whose records are of the data type (<see cref="TalteZa.Entities.LogicEntity.GetDataType"/>).</summary>
         private static Type EntityTypeOf(TypDanychRekordu dataType)
         {
             var type = typeof(TalteZa.Entities.LogicEntity).Assembly.GetTypes()
