@@ -26,7 +26,7 @@ namespace ELMEVEX.UI.XamForms.Android
         internal static Context MainActivityContext { get; set; }
 
         public override string SystemName => "Android";
-        public override XamFormsPlatformType Type => XamFormsPlatformType.Native;
+        public override XamFormsPlatformType Type => XamFormsPlatformType.Android;
 
         #endregion
         #region Methods

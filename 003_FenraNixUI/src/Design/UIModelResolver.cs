@@ -642,6 +642,16 @@ namespace FenraNix.UI.Design
                 IconMethod = action.ImageMethod
             };
         }
+        // The older API: a controller with [UIHotMenu] or [UINavigationMenu] has each public void method taking its view model as a command of its menu.
+        private bool IsOlderApiCommand(UIControllerMethodDescriptor method)
+        {
+#pragma warning disable CS0618
+            if (method.Controller.GetAttribute<UIHotMenuAttribute>() == null && method.Controller.GetAttribute<UINavigationMenuAttribute>() == null)
+                return false;
+#pragma warning restore CS0618
+            return method.ReturnType == typeof(void) && method.Parameters.Count == 1 && method.Parameters[0].ParameterType != typeof(object)
+                && method.Parameters[0].ParameterType.IsAssignableFrom(ContextDescriptor.Model.ModelType);
+        }
         // The older API: the controller's [UIHotMenu] and [UINavigationMenu] commands go to the navigation section (hot ones first, as primary).
         private void FillOlderMenuSections(UIModelController controller)
         {
@@ -669,7 +679,7 @@ namespace FenraNix.UI.Design
             item.Shortcut = commandAttr?.Shortcut ?? 0;
             commandBuilder.Behavior = commandAttr?.Behavior ?? 0;
             commandBuilder.IsForWindow = commandAttr?.HasIsForWindow == true ? commandAttr.IsForWindow : null;
-            var section = commandAttr?.Section ?? UICommandSection.None;
+            var section = commandAttr?.Section ?? (IsOlderApiCommand(method) ? UICommandSection.Default : UICommandSection.None);
             if (method.GetAttribute<UIBrowsableAttribute>()?.Browsable == false)
                 section = UICommandSection.None;
             if (section == UICommandSection.Primary)
@@ -1327,7 +1337,7 @@ namespace FenraNix.UI.Design
             if (descriptor.MemberDescriptor.ComponentType == typeof(object))
                 return false;
 
-            if (descriptor.GetAttribute<UIAttribute>() == null && descriptor.GetAttribute<ELMEVEX.UI.Attributes.UIActionAttribute>() == null)
+            if (descriptor.GetAttribute<UIAttribute>() == null && descriptor.GetAttribute<ELMEVEX.UI.Attributes.UIActionAttribute>() == null && !IsOlderApiCommand(descriptor))
                 return false;
 
             // [UIBrowsable(false)] (the older API's hidden command) keeps the command callable by name (links, list commands), out of the menus: CreateCommand

@@ -141,7 +141,14 @@ namespace Allaren.UI.ViewModels
 
         protected virtual object CreateItemsCore() => null;
 
-        public void Enter() => EnterAction?.Invoke();
+        /// <summary>A tap on an item: in a select dialog it chooses the item (<see cref="Select"/>), else it runs <see cref="EnterAction"/>.</summary>
+        public FenraNix.UI.IUICommandResult Enter()
+        {
+            if (IsSelectMode)
+                return Select();
+            EnterAction?.Invoke();
+            return null;
+        }
 
         protected override void RefreshCore()
         {

@@ -5,8 +5,8 @@ namespace Allaren.API.DTO.Platnosci
 
     public enum StanPlatnosci
     {
-        Anulowana,
-        Anulowany,
-        Storno
+        Anulowana = 1,
+        Anulowany = Anulowana,
+        Storno = Anulowana
     }
 }

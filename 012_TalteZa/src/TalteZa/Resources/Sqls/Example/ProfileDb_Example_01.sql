@@ -1,7 +1,7 @@
 -- Example profile data 01: dictionaries (currencies, units, payment forms, warehouses, employees, regions,
 -- countries, branches, price groups, statuses) and the settings the screens read (SettingsManager.Current).
 -- Data types (tb_basic_data.data_type, tb_status.data_type): 11 employee, 14 region, 24 country, 66 branch,
--- 20 price group, 10 document, 26 order.
+-- 20 price group, 8 document, 32 order.
 
 INSERT INTO tb_currency (id, code, name, exchange) VALUES
     (1, 'PLN', 'Złoty polski', 1),
@@ -39,12 +39,12 @@ INSERT INTO tb_basic_data (id, data_type, code, name) VALUES
     (3, 20, 'SPEC', 'Specjalna');
 
 INSERT INTO tb_status (id, data_type, kind_id, lp, name) VALUES
-    (1, 10, 0, 1, 'Nowy'),
-    (2, 10, 0, 2, 'W realizacji'),
-    (3, 10, 0, 3, 'Zrealizowany'),
-    (4, 26, 0, 1, 'Przyjęte'),
-    (5, 26, 0, 2, 'W toku'),
-    (6, 26, 0, 3, 'Zakończone');
+    (1, 8, 0, 1, 'Nowy'),
+    (2, 8, 0, 2, 'W realizacji'),
+    (3, 8, 0, 3, 'Zrealizowany'),
+    (4, 32, 0, 1, 'Przyjęte'),
+    (5, 32, 0, 2, 'W toku'),
+    (6, 32, 0, 3, 'Zakończone');
 
 INSERT INTO tb_setting (key, value) VALUES
     ('Current', json_object(

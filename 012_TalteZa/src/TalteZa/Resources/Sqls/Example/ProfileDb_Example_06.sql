@@ -1,7 +1,7 @@
 -- Example profile data 06: event kinds, events (meetings, calls, tasks), their references and work time.
 -- Event kind settings: 32 logic flags (19 edit only by owner and creator, 31 create a case with the event) and
 -- 46 values (45 default case kind). Events: realization_state 0 to do, 1 done; owner_type 0 employee.
--- Event references: ref_type is the data type of the referred record (1 client, 10 document).
+-- Event references: ref_type is the data type of the referred record (1 client, 8 document).
 
 INSERT INTO tb_event_kind (id, flag, code, name, logic_settings, value_settings) VALUES
     (1, 0, 'SPOT', 'Spotkanie', '[false,false,false,false,false,false,false,false,false,false,false,false,false,false,false,false,false,false,false,false,false,false,false,false,false,false,false,false,false,false,false,false]', '[null,null,null,null,null,null,null,null,null,null,null,null,null,null,null,null,null,null,null,null,null,null,null,null,null,null,null,null,null,null,null,null,null,null,null,null,null,null,null,null,null,null,null,null,null,null]'),
@@ -21,7 +21,7 @@ INSERT INTO tb_event (id, flag, case_id, realization_state, start, finish, deadl
      'Kraków, Floriańska 3', 2, 3, NULL, 3, 2, 2, NULL, NULL, 0, 1, 'ZD/3/2024', NULL);
 
 INSERT INTO tb_event_reference (id, event_id, ref_id, ref_type) VALUES
-    (1, 2, 3, 10),
+    (1, 2, 3, 8),
     (2, 1, 1, 1);
 
 INSERT INTO tb_work (id, flag, employee_id, connected_object_data_type, connected_object_id, start, finish) VALUES

@@ -1,5 +1,5 @@
 -- Example profile data 09: user dictionaries and user fields (definitions and values).
--- Field definitions: type 0 text, 1 number, 5 dictionary; object_data_type 1 client, 8 article.
+-- Field definitions: type 0 text, 1 number, 5 dictionary; object_data_type 1 client, 10 article.
 
 INSERT INTO tb_user_dictionary (id, name) VALUES
     (1, 'Branża');
@@ -13,10 +13,10 @@ INSERT INTO tb_user_field_definition (id, flag, type, object_data_type, owner_da
     dictionary_id, dictionary_sizes_id, default_value, number_decimal_places) VALUES
     (1, 0, 5, 1, NULL, NULL, 'Branża', 'BRANZA', 1, NULL, NULL, NULL),
     (2, 0, 1, 1, NULL, NULL, 'Liczba sklepów', 'LICZBA_SKLEPOW', NULL, NULL, '1', 0),
-    (3, 0, 0, 8, NULL, NULL, 'Kraj pochodzenia', 'KRAJ_POCHODZENIA', NULL, NULL, NULL, NULL);
+    (3, 0, 0, 10, NULL, NULL, 'Kraj pochodzenia', 'KRAJ_POCHODZENIA', NULL, NULL, NULL, NULL);
 
 INSERT INTO tb_user_field_value (id, owner_id, owner_data_type, value, description) VALUES
     (1, 1, 1, '1', 'Handel hurtowy'),
     (2, 1, 1, '12', NULL),
     (1, 2, 1, '2', 'Handel detaliczny'),
-    (3, 2, 8, 'Polska', NULL);
+    (3, 2, 10, 'Polska', NULL);
