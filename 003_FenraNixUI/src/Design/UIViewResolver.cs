@@ -1499,8 +1499,12 @@ namespace FenraNix.UI.Design
             control.ValueMember = settings.ValueMember;
             control.DisplayMember = settings.DisplayMember;
             control.DisplayProvider = settings.DisplayProvider;
+            if (control is FenraNix.UI.Controls.BindingWrappers.BindingLookupControl lookup)
+                (lookup.DataSourceFactory, lookup.DataSourceSelectedItemMember) = (settings.DataSourceFactory, settings.DataSourceSelectedItemMember);
             #endregion
             #region LookupSource
+            if (settings.DataSourceMember != null)
+                controlInfo.AddBinding("DataSource", settings.DataSourceMember, true);
             if (settings.ItemLookupMember != null)
                 controlInfo.AddBinding("ItemLookup", settings.ItemLookupMember, true);
             else if (settings.ItemLookup != null)

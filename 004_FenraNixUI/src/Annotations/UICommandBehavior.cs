@@ -34,10 +34,11 @@ public enum UICommandBehavior
     RequestCloseForm = Close,
     GoBack = Close,
     SimpleCommandWithClose = Close | ExecuteAfterClose,
+    Clear = Apply | Close,
+    DefaultOnEnterOrDismissView = Validate | Apply | Close,
 
     // Older flags of their own
     Choosing = 1 << 5,
-    Clear = 1 << 6,
     Dialog = 1 << 7,
     InvokeMethod = 1 << 8,
     InvokeOnFocusedRow = 1 << 9,
@@ -46,7 +47,6 @@ public enum UICommandBehavior
     ProcessData = 1 << 12,
     ShowAsButton = 1 << 13,
     DefaultAction = 1 << 14,
-    DefaultOnEnterOrDismissView = 1 << 15,
     OkAfterCommandChange = 1 << 16,
     Return = 1 << 17,
     UseReturnValue = 1 << 18,

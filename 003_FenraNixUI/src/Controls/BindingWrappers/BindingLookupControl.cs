@@ -52,11 +52,33 @@ namespace FenraNix.UI.Controls.BindingWrappers
         public string ValueMember { get; set; }
         public string DisplayMember { get; set; }
         public IDisplayProvider DisplayProvider { get; set; }
+        /// <summary>The list a search opens to choose the item (the view model's data source property, else the lookup attribute's data source); its
+        /// DataSourceSelectedItemMember gives the chosen item, and the item's ValueMember the value.</summary>
+        public object DataSource { get; set; }
+        public Func<object> DataSourceFactory { get; set; }
+        public string DataSourceSelectedItemMember { get; set; }
 
         public BindingLookupControl(ILookupEditCoreControl core)
         {
             Core = core ?? throw new ArgumentNullException(nameof(core));
             Core.ClearRequested += OnClearRequested;
+            Core.SearchRequested += OnSearchRequested;
+        }
+
+        private async void OnSearchRequested(object sender, EventArgs e)
+        {
+            if (ReadOnly || string.IsNullOrEmpty(DataSourceSelectedItemMember) || (DataSource ?? DataSourceFactory?.Invoke()) is not { } source)
+                return;
+            if ((await UIManager.ShowWindowAsync(source)).Result != true)
+                return;
+
+            var value = TypeUtils.TryGetPropertyValue(source, DataSourceSelectedItemMember, false);
+            if (!string.IsNullOrEmpty(ValueMember))
+                value = TypeUtils.TryGetPropertyValue(value, ValueMember, false);
+            if (Equals(value, _value))
+                return;
+            Value = value;
+            ValueChanged?.Invoke(this, EventArgs.Empty);
         }
 
         private void OnClearRequested(object sender, EventArgs e)

@@ -11,5 +11,8 @@ namespace FenraNix.UI.Design.Controls
         public string ValueMember { get; set; }
         public string DisplayMember { get; set; }
         public IDisplayProvider DisplayProvider { get; set; }
+        public System.Func<object> DataSourceFactory { get; set; }
+        public IPropertyDescriptor DataSourceMember { get; set; }
+        public string DataSourceSelectedItemMember { get; set; }
     }
 }

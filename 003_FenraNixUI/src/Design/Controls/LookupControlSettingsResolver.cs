@@ -13,10 +13,12 @@ namespace FenraNix.UI.Design.Controls
             settings.DisplayMember = attribute.DisplayMember;
             settings.DisplayProvider = attribute.GetDisplayProvider();
             settings.ItemLookup = attribute.GetItemLookup();
+            settings.DataSourceFactory = attribute.GetDataSource;
+            settings.DataSourceSelectedItemMember = attribute.DataSourceSelectedItemMember;
             settings.ItemLookupMember = resolver.CheckProperty(descriptor, attribute.ItemLookupProperty, null, attribute, nameof(UILookupAttribute.ItemLookupProperty));
             // Older callers name the data source the item is chosen from (a list view model, see DataSourceSelectedItemMember): only an item lookup binds as one
             if (settings.ItemLookupMember != null && !typeof(IItemLookup).IsAssignableFrom(settings.ItemLookupMember.Type))
-                settings.ItemLookupMember = null;
+                (settings.DataSourceMember, settings.ItemLookupMember) = (settings.ItemLookupMember, null);
 
             return settings;
         }

@@ -16,6 +16,7 @@ namespace Allaren.UI.Attributes
         public VendoUIListLookupAttribute(VendoListType listType)
         {
             ListType = listType;
+            DataSourceSelectedItemMember = nameof(ViewModels.ListVM.FocusedItemKey);
         }
 
         public override IItemLookup GetItemLookup() => new VendoListLookupVM(ListType);

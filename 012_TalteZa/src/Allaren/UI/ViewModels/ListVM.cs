@@ -125,9 +125,12 @@ namespace Allaren.UI.ViewModels
         /// <summary>The application shortcut the list was opened from, or null.</summary>
         public int? RelatedApplicationShortcutId { get; set; }
 
+        /// <summary>Turns the select mode on or off; in a select dialog a tap (Enter) without an action of its own chooses the item.</summary>
         public System.Threading.Tasks.Task SetIsSelectMode(bool isSelectMode)
         {
             IsSelectMode = isSelectMode;
+            if (isSelectMode)
+                EnterAction ??= () => FenraNix.UI.UIManager.ExecuteAsync(this, FenraNix.UI.UICommand.RequestClose(true));
             return System.Threading.Tasks.Task.CompletedTask;
         }
 
@@ -141,14 +144,7 @@ namespace Allaren.UI.ViewModels
 
         protected virtual object CreateItemsCore() => null;
 
-        /// <summary>A tap on an item: in a select dialog it chooses the item (<see cref="Select"/>), else it runs <see cref="EnterAction"/>.</summary>
-        public FenraNix.UI.IUICommandResult Enter()
-        {
-            if (IsSelectMode)
-                return Select();
-            EnterAction?.Invoke();
-            return null;
-        }
+        public void Enter() => EnterAction?.Invoke();
 
         protected override void RefreshCore()
         {

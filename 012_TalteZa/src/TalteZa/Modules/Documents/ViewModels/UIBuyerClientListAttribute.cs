@@ -21,7 +21,8 @@ namespace TalteZa.Modules.Documents.ViewModels
         /// <summary>The clients list the editor opens: the clients of the buyer's context.</summary>
         public override object GetDataSource()
         {
-            var clients = new ClientsVM(ContextType);
+            var clients = new ClientsVM(ContextType) { EnterAction = null };
+            clients.SetIsSelectMode(true);
             return clients;
         }
     }

@@ -23,7 +23,8 @@ namespace TalteZa.Modules.Documents.ViewModels
         /// <summary>The clients list the editor opens: the clients of the receiver's context (the receivers of the client given by <see cref="SetClient"/>).</summary>
         public override object GetDataSource()
         {
-            var clients = new ClientsVM(ContextType);
+            var clients = new ClientsVM(ContextType) { EnterAction = null };
+            clients.SetIsSelectMode(true);
             clients.SetClient(s_clientId);
             return clients;
         }

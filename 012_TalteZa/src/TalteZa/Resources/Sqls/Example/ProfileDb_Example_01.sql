@@ -1,7 +1,7 @@
 -- Example profile data 01: dictionaries (currencies, units, payment forms, warehouses, employees, regions,
 -- countries, branches, price groups, statuses) and the settings the screens read (SettingsManager.Current).
 -- Data types (tb_basic_data.data_type, tb_status.data_type): 11 employee, 14 region, 24 country, 66 branch,
--- 20 price group, 8 document, 32 order.
+-- 20 price group, 8 document, 32 order; tb_status.kind_id: the document kind (1 invoice, 7 receipt).
 
 INSERT INTO tb_currency (id, code, name, exchange) VALUES
     (1, 'PLN', 'Złoty polski', 1),
@@ -39,9 +39,11 @@ INSERT INTO tb_basic_data (id, data_type, code, name) VALUES
     (3, 20, 'SPEC', 'Specjalna');
 
 INSERT INTO tb_status (id, data_type, kind_id, lp, name) VALUES
-    (1, 8, 0, 1, 'Nowy'),
-    (2, 8, 0, 2, 'W realizacji'),
-    (3, 8, 0, 3, 'Zrealizowany'),
+    (1, 8, 1, 1, 'Nowy'),
+    (2, 8, 1, 2, 'W realizacji'),
+    (3, 8, 1, 3, 'Zrealizowany'),
+    (7, 8, 7, 1, 'Nowy'),
+    (8, 8, 7, 2, 'Zrealizowany'),
     (4, 32, 0, 1, 'Przyjęte'),
     (5, 32, 0, 2, 'W toku'),
     (6, 32, 0, 3, 'Zakończone');

@@ -1,5 +1,5 @@
 -- Example profile data 10: attachments, object files, mobile print templates, GPS history and chat state.
--- object/owner data types: 1 client, 8 document; attachment type 0 note; print template datatype 8 document (plain text, no macros).
+-- object/owner data types: 1 client, 8 document; attachment type 0 note; print template datatype 8 document (template XML, no macros), flag 3 = active (bit 0) and default (bit 1).
 
 INSERT INTO tb_attachment (id, flag, name, type, content, object_id, object_data_type, owner_id, owner_data_type) VALUES
     (1, 0, 'Notatka z wizyty', 0, 'Klient zainteresowany większymi opakowaniami wody.', 1, 1, 1, 11);
@@ -8,8 +8,7 @@ INSERT INTO tb_objectfile (of_id, of_name, of_description, of_extension, of_obje
     (1, 'warunki-wspolpracy', 'Warunki współpracy 2024', 'txt', 1, 1, 0, 'V2FydW5raSB3c3DDs8WCcHJhY3kgMjAyNA==');
 
 INSERT INTO tb_mobileprinttemplate (mpt_id, mpt_datatype, mpt_kind, mpt_subkind, mpt_name, mpt_content, mpt_flag) VALUES
-    (1, 8, 1, NULL, 'Faktura - wydruk mobilny', 'FAKTURA
-Dziękujemy za zakupy.', 0);
+    (1, 8, 1, NULL, 'Faktura - wydruk mobilny', '<document><text-line>FAKTURA</text-line><text-line>Dziękujemy za zakupy.</text-line><paper-cut/></document>', 3);
 
 INSERT INTO tb_map_gps_history (id, connected_object_data_type, connected_object_id, date_time, latitude, longitude, altitude,
     accuracy, altitude_accuracy, speed, direction) VALUES
