@@ -126,9 +126,12 @@ namespace Allaren.UI.ViewModels
         /// <summary>The application shortcut the list was opened from, or null.</summary>
         public int? RelatedApplicationShortcutId { get; set; }
 
+        /// <summary>Turns the select mode on or off; in a select dialog a tap (Enter) without an action of its own chooses the item.</summary>
         public System.Threading.Tasks.Task SetIsSelectMode(bool isSelectMode)
         {
             IsSelectMode = isSelectMode;
+            if (isSelectMode)
+                EnterAction ??= () => FenraNix.UI.UIManager.ExecuteAsync(this, FenraNix.UI.UICommand.RequestClose(true));
             return System.Threading.Tasks.Task.CompletedTask;
         }
 
