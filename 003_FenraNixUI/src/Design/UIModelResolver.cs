@@ -644,16 +644,6 @@ namespace FenraNix.UI.Design
                 IconMethod = action.ImageMethod
             };
         }
-        // The older API: a controller with [UIHotMenu] or [UINavigationMenu] has each public void method taking its view model as a command of its menu.
-        private bool IsOlderApiCommand(UIControllerMethodDescriptor method)
-        {
-#pragma warning disable CS0618
-            if (method.Controller.GetAttribute<UIHotMenuAttribute>() == null && method.Controller.GetAttribute<UINavigationMenuAttribute>() == null)
-                return false;
-#pragma warning restore CS0618
-            return method.ReturnType == typeof(void) && method.Parameters.Count == 1 && method.Parameters[0].ParameterType != typeof(object)
-                && method.Parameters[0].ParameterType.IsAssignableFrom(ContextDescriptor.Model.ModelType);
-        }
         // The older API: the controller's [UIHotMenu] and [UINavigationMenu] commands go to the navigation section (hot ones first, as primary).
         private void FillOlderMenuSections(UIModelController controller)
         {
@@ -683,7 +673,6 @@ namespace FenraNix.UI.Design
             commandBuilder.IsForWindow = commandAttr?.HasIsForWindow == true ? commandAttr.IsForWindow : null;
             // The older API: a command without [UICommand] is in the model's menu unless [UIBrowsable(false)] hides it.
             var section = commandAttr?.Section ?? UICommandSection.Default;
-            var section = commandAttr?.Section ?? (IsOlderApiCommand(method) ? UICommandSection.Default : UICommandSection.None);
             if (method.GetAttribute<UIBrowsableAttribute>()?.Browsable == false)
                 section = UICommandSection.None;
             if (section == UICommandSection.Primary)
@@ -1356,7 +1345,6 @@ namespace FenraNix.UI.Design
                 return false;
 
             if (descriptor.GetAttribute<UIAttribute>() == null && descriptor.GetAttribute<ELMEVEX.UI.Attributes.UIActionAttribute>() == null && !IsOlderPlainCommand(descriptor))
-            if (descriptor.GetAttribute<UIAttribute>() == null && descriptor.GetAttribute<ELMEVEX.UI.Attributes.UIActionAttribute>() == null && !IsOlderApiCommand(descriptor))
                 return false;
 
             // [UIBrowsable(false)] (the older API's hidden command) keeps the command callable by name (links, list commands), out of the menus: CreateCommand

@@ -84,8 +84,6 @@ namespace Allaren.API.DTO
         SlownikProsty = 1057,
         SlownikWeb = 1058,
         TOWAR = Towar,
-        Towar = 8,
-        TOWAR = 1059,
         Towar = 10,
         Towary = 1060,
         Trader = 1061,
