@@ -91,6 +91,7 @@ namespace FenraNix.UI.XamForms.Controls
         public override IScrollViewControl CreateScrollViewControl() => new ScrollViewControl();
         public override IWebViewControl CreateWebView() => new WebViewControl();
         public override IMapViewControl CreateMapView() => new MapViewControl();
+        public override ISchedulerViewControl CreateSchedulerControl() => new SchedulerViewControl();
         
         public override object CreateControl(Type propertyType, object dataSource, string propertyName)
         {

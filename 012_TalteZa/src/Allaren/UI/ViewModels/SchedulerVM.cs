@@ -19,7 +19,7 @@ namespace Allaren.UI.ViewModels
 
         [UILayout(10)]
         [UILabel(false)]
-        [UIScheduler(ResourcesProperty = nameof(Resources), IntervalProperty = nameof(Interval))]
+        [UIScheduler(ResourcesProperty = nameof(Resources), IntervalProperty = nameof(Interval), EnterCommand = nameof(Enter))]
         public SchedulerDataSource Items { get; protected set; }
 
         public virtual IList<SchedulerResource> Resources => null;
@@ -35,6 +35,9 @@ namespace Allaren.UI.ViewModels
 
         /// <summary>Opens the item (the scheduler's Enter).</summary>
         public Func<TItem, Task> EnterAction { get; set; }
+
+        [UIBrowsable(false)]
+        public Task Enter(TItem item) => EnterAction?.Invoke(item) ?? Task.CompletedTask;
 
         /// <summary>Creates an item in the slot the user marked (the changes give its start, end and resource).</summary>
         public Func<DataChanges, IUICommandResult> CreateActionWithUIResult { get; set; }

@@ -1,0 +1,49 @@
+using System;
+using System.Linq;
+using Allaren.Framework;
+using Allaren.Modules.CRM.Events.UI.ViewModels;
+using TalteZa.Entities;
+using TalteZa.Tests.App.Jobs;
+using TalteZa.Tests.XamForms;
+using Xamarin.Forms;
+using Xunit;
+
+namespace TalteZa.Tests.Allaren
+{
+    // The events scheduler (Terminarz) on the Forms platform: the week's events are its rows (time slot, subject), and a tap on
+    // one opens the event's card (the window failed with "Object reference not set" before: the Forms factory made no scheduler).
+    [Collection(nameof(XamFormsTestHost))]
+    public class SchedulerOnFormsTests : IDisposable
+    {
+        private readonly AllarenExampleProfile m_profile = new AllarenExampleProfile();
+
+        public void Dispose() => m_profile.Dispose();
+
+        [Fact]
+        public void EventsScheduler_ShowsTheWeeksEventsAsRows_AndATapOpensTheEvent()
+        {
+            var monday = DateTime.Today.AddDays(-(((int)DateTime.Today.DayOfWeek + 6) % 7));
+            var evt = new Event { KindId = 1, Topic = "Spotkanie w terminarzu", Start = monday.AddHours(12), Finish = monday.AddHours(14), CreatorId = 1, OwnerEmployeeId = 1 };
+            TalteZa.Data.UnitOfWork.Instance.EventRepository.Upsert(evt);
+
+            var (rows, opened) = JobHost.Run(async () =>
+            {
+                var page = await VendoAsyncClassFactory.Create<EventsSchedulerPageVM>();
+                _ = global::Allaren.UI.AllarenUIManager.ShowDialogAsync(page);
+                var list = await XamFormsTestHost.WaitFor(() => Application.Current.MainPage?.Navigation.ModalStack.Concat(new[] { Application.Current.MainPage })
+                    .SelectMany(x => XamFormsTestHost.Descendants(x)).OfType<ListView>().FirstOrDefault(x => x.ItemsSource?.Cast<object>().Any() == true));
+                var cells = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
+                var texts = Enumerable.Range(0, cells.Count).Select(i => ((TextCell)cells[i]).Text).ToArray();
+                var index = Array.FindIndex(texts, x => x.EndsWith("Spotkanie w terminarzu"));
+                list.NotifyRowTapped(index, cells[index]);
+                var card = await JobHost.Shown<IEntityViewModel<Event>>();
+                await JobHost.Close(card);
+                await JobHost.Close(page);
+                return (texts, card.Model.Id);
+            });
+
+            Assert.Contains($"{monday.AddHours(12):ddd dd.MM HH:mm}-14:00 Spotkanie w terminarzu", rows);
+            Assert.Equal(evt.Id, opened);
+        }
+    }
+}
