@@ -16,7 +16,7 @@ namespace AndroidHost;
 
 internal sealed class Session
 {
-    private const string Help = "commands: tap N | hold N | type N TEXT | select N ITEM | swipe N left|right | back | menu | scan CODE | wait [TEXT] | show | start [KEY=VALUE ...] | push KEY=VALUE ... | designer | quit";
+    private const string Help = "commands: tap N | hold N | type N TEXT | select N ITEM | swipe N left|right | back | menu | scan CODE | wait [TEXT] | show | start [KEY=VALUE ...] | push KEY=VALUE ... | notifications | notification N | designer | quit";
 
     private readonly PlatformDialogs _dialogs = new();
     private readonly ScreenReader _reader;
@@ -129,6 +129,23 @@ internal sealed class Session
                 {
                     Host.WriteLine($"[host] push: {e.GetBaseException().GetType().Name}: {e.GetBaseException().Message}");
                 }
+                ListNotifications();
+                return;
+            case "notifications":
+                ListNotifications();
+                return;
+            case "notification":
+                // A tap on a posted notification (numbered as `notifications` lists them): sends its content intent.
+                var posted = Android.App.NotificationManager.Posted;
+                if (parts.Length < 2 || !int.TryParse(parts[1], out var index) || index < 1 || index > posted.Count)
+                {
+                    Host.WriteLine($"[host] no notification {(parts.Length > 1 ? parts[1] : "")}");
+                    return;
+                }
+                var tapped = posted[index - 1];
+                if (tapped.Notification.AutoCancel)
+                    new Android.App.NotificationManager().Cancel(tapped.Tag, tapped.Id);
+                OnUiThread(line, () => tapped.Notification.ContentIntent?.Send());
                 return;
             case "scan":
                 if (parts.Length < 2)
@@ -169,6 +186,15 @@ internal sealed class Session
     }
 
     // The README's designer example (002) on the view model of the page now shown (the app's ActiveViewModel).
+    private static void ListNotifications()
+    {
+        var posted = Android.App.NotificationManager.Posted;
+        if (posted.Count == 0)
+            Host.WriteLine("[host] notifications: none");
+        for (var i = 0; i < posted.Count; i++)
+            Host.WriteLine($"[host] notification {i + 1}: {posted[i].Notification.Title} - {posted[i].Notification.Text}");
+    }
+
     private static void ShowDesigner()
     {
         var model = Application.Current?.GetType().GetProperty("ActiveViewModel")?.GetValue(Application.Current)
