@@ -51,6 +51,8 @@ public sealed class ApiDispatcher
                 case "DB/SelectJson": return SelectJson((string)model);
                 case var chat when chat.StartsWith("PracownicyChat/"): return new ChatApi(_store, id => _tokens.Values.Contains(id)).Dispatch(method, employee, model as JObject);
                 case "PlatnosciPlatnosci/Dodaj": return new JObject { ["ID"] = _store.Add("PlatnosciPlatnosci", Payment(model as JObject ?? throw new ApiError(400, "BadRequest", "Brak rekordu"))) };
+                case "PlatnosciPlatnosci/Storno": // the payment stays, in state Storno (1), as the app's current state and card read it
+                    return _store.Update("PlatnosciPlatnosci", new JObject { ["ID"] = model?.DeepClone(), ["Stan"] = 1 }) ? null : throw new ApiError(404, "NotFound", $"Nie ma rekordu {model} w PlatnosciPlatnosci");
             }
 
             var info = _store.Method(controller, method);
@@ -62,6 +64,8 @@ public sealed class ApiDispatcher
             {
                 case "Dodaj":
                     var id = _store.Add(collection, DocumentKind(controller, method, model as JObject ?? throw new ApiError(400, "BadRequest", "Brak rekordu")));
+                    if (OrderKinds.TryGetValue(collection, out var orderKind)) // an order of a kind is an order of the base list too (BazoweZlecenia: its kind by ID)
+                        _store.Collection("BazoweZlecenia").Add(new JObject { ["ID"] = id, ["Typ"] = orderKind, ["ZlecenieNumer"] = _store.Find(collection, id)?["ZlecenieNumer"]?.DeepClone() });
                     return result == "id" ? new JValue(id) : new JObject { ["ID"] = id };
                 case "DodajWiele":
                     return AddMany(collection, model as JObject ?? throw new ApiError(400, "BadRequest", "Brak rekordów"), info);
@@ -122,6 +126,8 @@ public sealed class ApiDispatcher
 
     /// <summary>Lista, Szukaj and the plain Dodaj/Aktualizuj/Usun (and DodajFV & co.) work on the controller's records;
     /// DodajPodzdarzenie on "CRMZdarzenia.Podzdarzenie"; any other read on "Controller.Method".</summary>
+    private static readonly System.Collections.Generic.Dictionary<string, int> OrderKinds = new() { ["SerwisZlecenia"] = 0, ["ProdukcjaZlecenie"] = 1, ["CRMProcesy"] = 2, ["CRMProjekty"] = 5 };
+
     private static string CollectionOf(string controller, string method, string kind)
     {
         if (method == "Lista" || kind == "Szukaj")

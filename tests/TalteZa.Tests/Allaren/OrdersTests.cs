@@ -47,7 +47,7 @@ namespace TalteZa.Tests.Allaren
                 return (items.Select(x => x.Number).ToArray(), card.Model.OrderNumber);
             });
 
-            Assert.Equal(new[] { "ZL/1/2026" }, numbers);
+            Assert.Equal(new[] { "ZL/1/2026", "PR/1/2026", "PJ/1/2026", "ZP/1/2026" }, numbers); // the stand-in's orders of each kind
             Assert.Equal("ZL/1/2026", opened);
         }
 

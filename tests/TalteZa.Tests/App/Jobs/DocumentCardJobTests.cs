@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Linq;
 using Allaren.API.DTO;
+using Allaren.API.DTO.Platnosci;
 using TalteZa.Data;
 using TalteZa.Entities;
 using TalteZa.Modules.CashRegisters.Controllers;
@@ -36,7 +37,7 @@ namespace TalteZa.Tests.App.Jobs
             Assert.Equal("Faktura - wydruk mobilny", template?.Name);
         }
 
-        // A new withdrawal can be cancelled (storno) once; the storno leaves it cancelled.
+        // A new withdrawal can be cancelled (storno) once, by its card's Storno; the storno leaves it cancelled.
         [Fact]
         public void NewWithdrawal_OffersStorno_UntilItIsCancelled()
         {
@@ -49,8 +50,9 @@ namespace TalteZa.Tests.App.Jobs
                 await JobHost.Ok(card);
                 var controller = new CashRegisterController();
                 var canBefore = controller.CanStorno(card).Available;
-                UnitOfWork.Instance.CashRegisterRepository.Storno(card.Model.Id.Value);
-                card.RefreshModel();
+                XamFormsTestHost.AnswerAlerts(Xamarin.Forms.Application.Current.MainPage, true);
+                controller.Storno(card); // Yes to its question; offline it has no settlements list to refresh
+                await JobHost.Until(() => card.Model.EState == StanPlatnosci.Storno);
                 return (canBefore, controller.CanStorno(card).Available);
             });
 
@@ -96,6 +98,18 @@ namespace TalteZa.Tests.App.Jobs
             });
 
             Assert.Equal(2, picked);
+        }
+
+        // A client lookup (the cash card's contractor) shows the client (its code) for its key, on the UI thread as the card asks it.
+        [Fact]
+        public void ClientLookup_ShowsTheClient_ForItsKey()
+        {
+            var attribute = (global::Allaren.UI.Attributes.VendoUIListLookupAttribute)Attribute.GetCustomAttribute(
+                typeof(CashRegisterHeaderVM).GetProperty(nameof(CashRegisterHeaderVM.Contractor)), typeof(global::Allaren.UI.Attributes.VendoUIListLookupAttribute));
+
+            var shown = JobHost.Run(() => System.Threading.Tasks.Task.FromResult(attribute.GetItemLookup().Lookup(new object[] { 1 }).Single()));
+
+            Assert.Equal("ALFA", ((global::Allaren.UI.RecordWithDisplayName)shown).DisplayName);
         }
     }
 }

@@ -15,6 +15,10 @@ namespace TalteZa.Tests.App.Jobs
                     Initialize(new TestAppPlatform());
         }
 
+        /// <summary>A question is an alert of the current page, as the app's Forms platform (014) asks it.</summary>
+        public override System.Threading.Tasks.Task<bool> ShowConfirmation(string title, string message)
+            => Xamarin.Forms.Application.Current.MainPage.DisplayAlert(title, message, "Tak", "Nie");
+
         /// <summary>Each test opens its own central database; a profile's database is opened when the profile is
         /// initialized, as the Android platform's database does.</summary>
         protected override void OnInitializeDatabase()

@@ -1,12 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using FenraNix.UI.Components;
 
 namespace Allaren.UI.Lookups
 {
     /// <summary>
-    /// Finds the records of a list (<see cref="VendoListType"/>) by their keys: the record type of the same name, its
+    /// Finds the records of a list (<see cref="VendoListType"/>) by their keys: the record type of the list, its
     /// display names through <see cref="ListLookupManager"/> (the lookup cache of the online and offline modes).
     /// </summary>
     public class VendoListLookupVM : IItemLookup
@@ -23,10 +24,11 @@ namespace Allaren.UI.Lookups
             if (keys == null || keys.Count == 0)
                 return new List<object>();
 
-            if (!Enum.TryParse(ListType.ToString(), out TypDanychRekordu dataType))
+            var dataType = Enum.GetValues<TypDanychRekordu>().FirstOrDefault(x => TalteZa.UI.Lists.VendoListManager.GetListType(x) == ListType);
+            if (TalteZa.UI.Lists.VendoListManager.GetListType(dataType) != ListType)
                 return keys.ToList();
 
-            return ListLookupManager.Lookup(dataType, keys.ToList()).GetAwaiter().GetResult().Cast<object>().ToList();
+            return Task.Run(() => ListLookupManager.Lookup(dataType, keys.ToList())).GetAwaiter().GetResult().Cast<object>().ToList(); // off the UI thread: its awaits would wait for the thread this blocks
         }
     }
 }

@@ -18,7 +18,7 @@ namespace TalteZa.Data.Repositories
     /// <summary>
     /// Repozytorium kontrahentów zapisanych we wnętrzu urządzenia.
     /// </summary>
-    public class ClientOfflineRepository : OfflineRepository<Client, ClientTable>, IClientRepository
+    public class ClientOfflineRepository : OfflineRepository<Client, ClientTable>, IClientRepository, IDisplayRepository<Client>
     {
 
         /// <summary>
@@ -214,6 +214,8 @@ namespace TalteZa.Data.Repositories
         /// <summary>
         /// Zwraca nazwę kontrahenta.
         /// </summary>
+        public Client[] GetDisplays(params object[] keys) => keys.Select(x => Get(x)).Where(x => x != null).ToArray();
+
         public string GetName(int clientId)
         {
             var select = new SqlQuerySelect();

@@ -18,7 +18,7 @@ using Allaren.Logic;
 
 namespace TalteZa.Data.Repositories
 {
-  public class ClientOnlineRepository : Repository<Client>, IClientRepository
+  public class ClientOnlineRepository : Repository<Client>, IClientRepository, IDisplayRepository<Client>
   {
     public override Allaren.API.DTO.TypDanychRekordu? DataType => Allaren.API.DTO.TypDanychRekordu.Klient;
 

@@ -80,7 +80,7 @@ namespace TalteZa.Modules.CashRegisters.Controllers
                 if (await VendoUIManager.ShowConfirmation("Czy na pewno wykonać StorNo płatności?", ""))
                 {
                     UnitOfWork.Instance.CashRegisterRepository.Storno(vm.Model.Id.Value);
-                    vm.Settlement.Refresh();
+                    if (vm.GroupSettlementCanRead) vm.Settlement.Refresh();
                     vm.RefreshModel();
                 }
             }
