@@ -32,6 +32,10 @@ internal sealed class AppManifest
             .Where(a => a.Elements("intent-filter").Any(f => f.Elements("action").Any(x => (string)x.Attribute(s_android + "name") == "com.google.firebase.MESSAGING_EVENT")))
             .Select(a => QualifiedName((string)a.Attribute(s_android + "name")))
             .FirstOrDefault();
+        PhoneStateReceiver = manifest?.Element("application")?.Elements("receiver")
+            .Where(a => a.Elements("intent-filter").Any(f => f.Elements("action").Any(x => (string)x.Attribute(s_android + "name") == "android.intent.action.PHONE_STATE")))
+            .Select(a => QualifiedName((string)a.Attribute(s_android + "name")))
+            .FirstOrDefault();
     }
 
     public string Path { get; }
@@ -40,6 +44,8 @@ internal sealed class AppManifest
     public string LauncherActivity { get; }
     // The service that gets the app's push messages (intent filter com.google.firebase.MESSAGING_EVENT).
     public string MessagingService { get; }
+    // The receiver of the phone's call states (intent filter android.intent.action.PHONE_STATE).
+    public string PhoneStateReceiver { get; }
 
     public string ResourcesDirectory => System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Path) ?? ".", "Resources");
 

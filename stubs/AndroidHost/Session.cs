@@ -16,7 +16,7 @@ namespace AndroidHost;
 
 internal sealed class Session
 {
-    private const string Help = "commands: tap N | hold N | type N TEXT | select N ITEM | swipe N left|right | back | menu | scan CODE | wait [TEXT] | show | start [KEY=VALUE ...] | push KEY=VALUE ... | notifications | notification N | designer | quit";
+    private const string Help = "commands: tap N | hold N | type N TEXT | select N ITEM | swipe N left|right | back | menu | scan CODE | wait [TEXT] | show | start [KEY=VALUE ...] | push KEY=VALUE ... | call NUMBER | notifications | notification N | designer | quit";
 
     private readonly PlatformDialogs _dialogs = new();
     private readonly ScreenReader _reader;
@@ -130,6 +130,23 @@ internal sealed class Session
                     Host.WriteLine($"[host] push: {e.GetBaseException().GetType().Name}: {e.GetBaseException().Message}");
                 }
                 ListNotifications();
+                return;
+            case "call":
+                // An incoming call from NUMBER, answered and ended: the phone-state broadcasts RINGING, OFFHOOK, IDLE to
+                // the manifest's receiver (a new one each, as Android makes them), on the UI thread.
+                var callReceiver = _manifest.PhoneStateReceiver == null ? null : AppManifest.FindType(_manifest.PhoneStateReceiver);
+                if (callReceiver == null || parts.Length < 2)
+                {
+                    Host.WriteLine(callReceiver == null ? "[host] the manifest names no phone-state receiver" : Help);
+                    return;
+                }
+                foreach (var state in new[] { "RINGING", "OFFHOOK", "IDLE" })
+                {
+                    var phoneState = new Android.Content.Intent("android.intent.action.PHONE_STATE");
+                    phoneState.PutExtra("state", state);
+                    phoneState.PutExtra("incoming_number", parts[1]);
+                    OnUiThread($"call {parts[1]} {state}", () => ((Android.Content.BroadcastReceiver)Activator.CreateInstance(callReceiver)).OnReceive(Android.App.Application.Context, phoneState));
+                }
                 return;
             case "notifications":
                 ListNotifications();

@@ -30,6 +30,7 @@ namespace TalteZa.Data.Repositories
                 switch (EType)
                 {
                     case TypDanychRekordu.Kontakt:
+                    case TypDanychRekordu.KontaktOsoba:
                     case TypDanychRekordu.Kontrahent:
                     case TypDanychRekordu.KontaktBezFirmy: return Name;
                     default: throw new NotSupportedException();
@@ -46,6 +47,7 @@ namespace TalteZa.Data.Repositories
                     case TypDanychRekordu.Kontrahent: return Name;
                     case TypDanychRekordu.KontaktBezFirmy: return ProfileManager.Instance.Profile.CompanyName;
                     case TypDanychRekordu.Kontakt: return ConnectedObjectName;
+                    case TypDanychRekordu.KontaktOsoba: return ConnectedObjectName;
                     default: throw new NotSupportedException();
                 }
             }

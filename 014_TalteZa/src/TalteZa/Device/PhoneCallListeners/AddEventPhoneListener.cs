@@ -58,9 +58,9 @@ namespace TalteZa.Device.PhoneCallListeners
             if (p.EType == TypDanychRekordu.Pracownicy)
                 return Task.CompletedTask;
 
-            if (p.EType == TypDanychRekordu.Kontrahenci)
+            if (p.EType == TypDanychRekordu.Kontrahenci || p.EType == TypDanychRekordu.Klient)
                 startupLink = escape(p.Id.ToString(), "''");
-            else if (p.EType == TypDanychRekordu.KatalogPojecKategoria)
+            else if (p.EType == TypDanychRekordu.KatalogPojecKategoria || p.EType == TypDanychRekordu.KontaktOsoba)
                 startupLink = escape(p.ConnectedObjectId.ToString(), "''");
             else
                 throw new NotSupportedException();

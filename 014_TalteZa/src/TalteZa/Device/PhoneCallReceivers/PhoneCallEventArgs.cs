@@ -12,7 +12,7 @@ namespace TalteZa.Device.PhoneCallReceivers
         /// <summary>The other party's number as the device gives it.</summary>
         public string Number { get; set; }
 
-        /// <summary>The number in the form the app's phone book keeps (digits only, no country prefix), or null.</summary>
+        /// <summary>The number's digits alone (as the phone book's search takes it), or null.</summary>
         public string NormalizedNumber { get; set; }
 
         public DateTime StartDate { get; set; }
