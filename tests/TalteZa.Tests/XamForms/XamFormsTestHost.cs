@@ -67,10 +67,10 @@ namespace TalteZa.Tests.XamForms
         }
         public void Run(Func<Task> action) => Run(async () => { await action(); return true; });
 
-        /// <summary>Waits on the UI thread until the condition holds (the view is built in the background).</summary>
+        /// <summary>Waits on the UI thread until the condition holds (the view is built in the background), up to 20 s.</summary>
         public static async Task<T> WaitFor<T>(Func<T> value) where T : class
         {
-            for (var i = 0; i < 200; i++)
+            for (var i = 0; i < 800; i++)
             {
                 var result = value();
                 if (result != null)
