@@ -28,19 +28,19 @@ INSERT INTO tb_client (id, flag, code, name, forename, surname, status, kind_id,
 INSERT INTO tb_client_person (id, flag, default_client_id, forename, surname, email_address, phone_number, description) VALUES
     (1, 0, 1, 'Tomasz', 'Zieliński', 'tomasz.zielinski@alfa.example.pl', '601 111 222', 'Zaopatrzeniowiec'),
     (2, 0, 1, 'Ewa', 'Lewandowska', 'ewa.lewandowska@alfa.example.pl', '602 333 444', 'Księgowość'),
-    (3, 0, 2, 'Marek', 'Wójcik', 'marek@beta.example.pl', '603 555 666', 'Właściciel');
+    (13, 0, 2, 'Marek', 'Wójcik', 'marek@beta.example.pl', '603 555 666', 'Właściciel');
 
 INSERT INTO tb_client_person_connection (client_id, client_person_id, flag, position, title, influence_on_decision_id) VALUES
     (1, 1, 0, 'Kierownik zakupów', 'Pan', NULL),
     (1, 2, 0, 'Główna księgowa', 'Pani', NULL),
-    (2, 3, 0, 'Właściciel', 'Pan', NULL);
+    (2, 13, 0, 'Właściciel', 'Pan', NULL);
 
 INSERT INTO tb_phone_number (id, flag, connected_object_data_type, connected_object_id, number, normalized_number, internal_number, notes) VALUES
     (1, 0, 1, 1, '22 555 01 01', '+48225550101', NULL, 'Centrala'),
     (2, 0, 1, 2, '12 444 02 02', '+48124440202', NULL, NULL),
     (3, 0, 1, 3, '600 100 200', '+48600100200', NULL, 'Komórka'),
     (4, 0, 35, 1, '601 111 222', '+48601111222', NULL, NULL),
-    (5, 0, 35, 3, '603 555 666', '+48603555666', NULL, NULL);
+    (5, 0, 35, 13, '603 555 666', '+48603555666', NULL, NULL);
 
 INSERT INTO tb_email_address (id, flag, connected_object_data_type, connected_object_id, address, notes) VALUES
     (1, 0, 1, 1, 'biuro@alfa.example.pl', NULL),
