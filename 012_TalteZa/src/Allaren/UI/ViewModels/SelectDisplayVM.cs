@@ -155,6 +155,7 @@ namespace Allaren.UI.ViewModels
 
         #region Methods
 
+        [UIBrowsable(false)]
         public virtual Task<IUICommandResult> Select()
         {
             return Task.FromResult((IUICommandResult)UICommand.RequestClose(FocusedRow != null));
