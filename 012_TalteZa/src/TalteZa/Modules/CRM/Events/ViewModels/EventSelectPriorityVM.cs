@@ -30,6 +30,7 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
             }
         }
 
+        [UINumeric(Minimum = 0, DecimalPlaces = 0)]
         public int Priority
         {
             get
