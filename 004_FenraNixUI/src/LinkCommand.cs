@@ -12,7 +12,7 @@ namespace FenraNix.UI
     {
         private readonly string _link;
 
-        public string Caption => "Link";
+        public string Caption { get; init; } = "Link";
         public object? Icon => null;
         public UIColor Color => UIColor.Default;
         public IUICommandStatus Status => UICommandStatus.Available;

@@ -214,7 +214,7 @@ namespace FenraNix.UI.Design
                 var labelAttribute = descriptor.GetAttribute<UILabelAttribute>();
                 if (labelAttribute != null)
                 {
-                    link.Link = labelAttribute.Link;
+                    link.Link = labelAttribute.Link ?? labelAttribute.LinkCommandName;
                     link.LinkMember = CheckProperty(descriptor, labelAttribute.LinkProperty, null, labelAttribute, nameof(labelAttribute.LinkProperty));
                     link.LinkProvider = labelAttribute.GetLinkProvider();
 

@@ -1271,6 +1271,9 @@ namespace FenraNix.UI.Design
                 foreach (var commandName in attribute.CommandsNames)
                 {
                     var command = Model.MenuElements.FirstOrDefault(x => x.FullName == commandName);
+                    // A section's field may name its card's command (the parent model's): a link by name, found up the sections when run.
+                    if (command == null && Model.Controllers.Count > 0)
+                        Model.MenuElements.Add(command = new UIElementCommand(Model.Controllers[0]) { Name = "$Link" + (Model.MenuElements.Count + 1), Command = new LinkCommand(commandName) { Caption = commandName } });
                     if (command != null && !element.Commands.Contains(command))
                     {
                         element.Commands.Add(command);
