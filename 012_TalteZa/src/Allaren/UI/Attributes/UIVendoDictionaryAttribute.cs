@@ -15,7 +15,12 @@ namespace Allaren.UI.Attributes
         {
             this.VendoType = vendoType;
             this.CanClear = canClear;
+            // The lookup's list is chosen from: its focused row's key is the value (as the TalteZa dictionary attribute does).
+            DataSourceSelectedItemMember = nameof(VendoDictionaryLookupVM.FocusedRow);
+            ValueMember = nameof(ViewModels.DisplayVM.Key);
         }
+
+        public override object GetDataSource() => GetItemLookup();
 
         public override IItemLookup GetItemLookup()
         {
