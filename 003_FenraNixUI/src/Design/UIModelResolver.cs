@@ -673,7 +673,7 @@ namespace FenraNix.UI.Design
             commandBuilder.IsForWindow = commandAttr?.HasIsForWindow == true ? commandAttr.IsForWindow : null;
             // The older API: a command without [UICommand] is in the model's menu unless [UIBrowsable(false)] hides it.
             var section = commandAttr?.Section ?? UICommandSection.Default;
-            if (method.GetAttribute<UIBrowsableAttribute>()?.Browsable == false)
+            if (method.GetAttribute<UIBrowsableAttribute>()?.Browsable == false && (section & UICommandSection.Node) == 0) // a row's [UIAction] stays on its row
                 section = UICommandSection.None;
             if (section == UICommandSection.Primary)
                 section |= UICommandSection.Container;
