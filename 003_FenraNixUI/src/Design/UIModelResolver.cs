@@ -673,7 +673,7 @@ namespace FenraNix.UI.Design
             commandBuilder.IsForWindow = commandAttr?.HasIsForWindow == true ? commandAttr.IsForWindow : null;
             // The older API: a command without [UICommand] is in the model's menu unless [UIBrowsable(false)] hides it.
             var section = commandAttr?.Section ?? UICommandSection.Default;
-            if (method.GetAttribute<UIBrowsableAttribute>()?.Browsable == false)
+            if (method.GetAttribute<UIBrowsableAttribute>()?.Browsable == false && (section & UICommandSection.Node) == 0) // a row's [UIAction] stays on its row
                 section = UICommandSection.None;
             if (section == UICommandSection.Primary)
                 section |= UICommandSection.Container;
@@ -1271,6 +1271,9 @@ namespace FenraNix.UI.Design
                 foreach (var commandName in attribute.CommandsNames)
                 {
                     var command = Model.MenuElements.FirstOrDefault(x => x.FullName == commandName);
+                    // A section's field may name its card's command (the parent model's): a link by name, found up the sections when run.
+                    if (command == null && Model.Controllers.Count > 0)
+                        Model.MenuElements.Add(command = new UIElementCommand(Model.Controllers[0]) { Name = "$Link" + (Model.MenuElements.Count + 1), Command = new LinkCommand(commandName) { Caption = commandName } });
                     if (command != null && !element.Commands.Contains(command))
                     {
                         element.Commands.Add(command);
