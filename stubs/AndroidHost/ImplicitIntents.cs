@@ -1,6 +1,6 @@
 // Plays Android's part (the other apps of the device): an intent that names no activity of the app (a phone call, an
 // SMS, an e-mail, a map, a web page, the store) would open another app; here it is written as one line, and a start for
-// a result is answered as cancelled, as when the user comes back without choosing.
+// a result is answered as cancelled, as when the user comes back without choosing; a new contact is saved (PhoneBook).
 using System.Linq;
 using Android.App;
 using Android.Content;
@@ -13,8 +13,13 @@ internal static class ImplicitIntents
     public static void Handle(ActivityRequest request)
     {
         Host.WriteLine("[intent] " + Describe(request.Intent));
+        // The contacts app saves the new contact it was given (the user's Save) in the host's phone book.
+        var phone = request.Intent.GetStringExtra(Android.Provider.ContactsContract.Intents.Insert.Phone);
+        var saved = request.Intent.Action == Android.Provider.ContactsContract.Intents.Insert.Action && phone != null;
+        if (saved)
+            PhoneBook.Add(phone, request.Intent.GetStringExtra(Android.Provider.ContactsContract.Intents.Insert.Name));
         if (request.RequestCode >= 0)
-            Host.DeliverResult(request, Result.Canceled);
+            Host.DeliverResult(request, saved ? Result.Ok : Result.Canceled);
     }
 
     public static string Describe(Intent intent)

@@ -30,6 +30,7 @@ namespace TalteZa.XamAndroid.Device
 		private static bool s_incoming;
 		private static DateTime s_startDate;
 		private static string s_number;
+		private static Task s_handled = Task.CompletedTask;
 
 		public override void OnReceive(Context context, Intent intent)
 		{
@@ -88,7 +89,9 @@ namespace TalteZa.XamAndroid.Device
 				Xamarin.Forms.Forms.Init(context, new global::Android.OS.Bundle());
 			VendoXamAndroidApp.InitializeAppForService();
 
-			Task.Run(() => OnCallStateChanged(args));
+			// the listeners take a call's changes in the order they came (the ringing's notification before the answer closes it)
+			lock (s_listeners)
+				s_handled = s_handled.ContinueWith(_ => OnCallStateChanged(args)).Unwrap();
 		}
 
 		internal static async Task OnCallStateChanged(PhoneCallEventArgs args)

@@ -32,6 +32,7 @@ namespace TalteZa.Data.Repositories
                     case TypDanychRekordu.Kontakt:
                     case TypDanychRekordu.KontaktOsoba:
                     case TypDanychRekordu.Kontrahent:
+                    case TypDanychRekordu.PRACOWNIK:
                     case TypDanychRekordu.KontaktBezFirmy: return Name;
                     default: throw new NotSupportedException();
                 }
@@ -45,8 +46,9 @@ namespace TalteZa.Data.Repositories
                 switch (EType)
                 {
                     case TypDanychRekordu.Kontrahent: return Name;
+                    case TypDanychRekordu.PRACOWNIK:
                     case TypDanychRekordu.KontaktBezFirmy: return ProfileManager.Instance.Profile.CompanyName;
-                    case TypDanychRekordu.Kontakt: return ConnectedObjectName;
+                    case TypDanychRekordu.Kontakt: return ConnectedObjectName ?? Name;
                     case TypDanychRekordu.KontaktOsoba: return ConnectedObjectName;
                     default: throw new NotSupportedException();
                 }

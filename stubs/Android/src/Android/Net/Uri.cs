@@ -14,5 +14,9 @@ public class Uri : Java.Lang.Object, Android.OS.IParcelable
 
     public static Uri Parse(string uriString) => new Uri(uriString);
 
+    public static Uri WithAppendedPath(Uri baseUri, string pathSegment) => new Uri(baseUri._text.TrimEnd('/') + "/" + pathSegment);
+
+    public static string Encode(string s) => System.Uri.EscapeDataString(s ?? "");
+
     public override string ToString() => _text;
 }
