@@ -124,7 +124,7 @@ namespace FenraNix.UI
                 foreach (var element in model.MenuElements.Where(x => command.Command != null && x.Item == command.Command || command.Name != null && x.Name == command.Name))
                 {
                     element.IsPrimary = command.IsPrimary;
-                    element.Section = command.Section;
+                    element.Section = command.IsPrimary && command.Section == Annotations.UICommandSection.None ? Annotations.UICommandSection.Container : command.Section; // a primary command out of the menus is the page's button, as a primary [UIAction]
                 }
 
             var viewModelTime = DateTime.UtcNow;

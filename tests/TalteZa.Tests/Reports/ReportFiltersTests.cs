@@ -1,0 +1,70 @@
+using System;
+using System.Collections;
+using System.Linq;
+using System.Threading.Tasks;
+using FenraNix.UI;
+using FenraNix.UI.Controls.Menus;
+using TalteZa.Modules.Reports;
+using TalteZa.Modules.Reports.ViewModels;
+using TalteZa.Tests.Allaren;
+using TalteZa.Tests.Api;
+using TalteZa.Tests.App.Jobs;
+using TalteZa.Tests.XamForms;
+using Xunit;
+
+namespace TalteZa.Tests.Reports
+{
+    // A report of the server (online profile) as the user narrows it: its page offers Filtry and Drukuj, the filter typed
+    // in the Filtry dialog reaches the server's query when the dialog closes, and the search text narrows the rows further.
+    [Collection(nameof(XamFormsTestHost))]
+    public class ReportFiltersTests : AllarenOnlineProfile, IClassFixture<ApiServerFixture>
+    {
+        public ReportFiltersTests(ApiServerFixture api) : base(api)
+        {
+        }
+
+        private static object ActiveWindow() => UIAppContext.Current.WindowManager.Windows.Last(x => !x.IsClosed);
+
+        // the page's menu as the window shows it (its buttons and the popup's items)
+        private static MenuSourceButton[] Menu()
+        {
+            var window = ActiveWindow().GetType().GetProperty("Window").GetValue(ActiveWindow());
+            var menu = (MenuController)window.GetType().GetProperty("MenuController").GetValue(window);
+            return menu.MergedMenu.Sections.SelectMany(x => x.Items).OfType<MenuSourceButton>().ToArray();
+        }
+
+        private static string[] Codes(ReportVM report) => Enumerable.Range(0, report.DataSource.Count).Select(i => (string)report.DataSource[i, "Kod"]).ToArray();
+
+        [Fact]
+        public void FilterTypedInTheReportsFilterDialog_NarrowsItsRows_AndTheSearchNarrowsThemFurther()
+        {
+            var (menu, all, filtered, searched) = JobHost.Run(async () =>
+            {
+                var reports = new ReportsVM();
+                reports.FocusedItem = ((IEnumerable)reports.Items).Cast<object>().First();
+                reports.Enter(reports);
+                var report = await JobHost.Shown<ReportVM>();
+                var all = Codes(report);
+                var menu = await XamFormsTestHost.WaitFor(() => Menu().Length > 0 ? Menu() : null);
+
+                menu.First(x => x.Caption == "Filtry").OnClick(null);
+                var filters = await JobHost.Shown<ReportFilterVM>();
+                filters.Arguments.Single(x => x.DisplayName == "Miejscowość").Value = "Kraków";
+                await JobHost.Close(filters);
+                await JobHost.Until(() => report.DataSource.Count == 1);
+                var filtered = Codes(report);
+
+                report.SearchText = "Gamma";
+                await JobHost.Until(() => report.DataSource.Count == 0);
+                await JobHost.Close(report);
+                return (menu.Select(x => x.Caption).ToArray(), all, filtered, report.DataSource.Count);
+            });
+
+            Assert.Contains("Filtry", menu);
+            Assert.Contains("Drukuj", menu);
+            Assert.Equal(new[] { "ALFA", "BETA", "GAMMA" }, all);
+            Assert.Equal(new[] { "BETA" }, filtered);
+            Assert.Equal(0, searched);
+        }
+    }
+}
