@@ -1,6 +1,6 @@
 // Stands in for the product's remote API server: how a query DTO selects records. Each field the query sets is a
 // condition: FiltrUniwersalny (and the universal search's Zapytanie) searches the text fields; a field the record has must be equal (or, for a list, contain
-// the record's value; for an object, agree in the fields both have); a list of IDs named after the records (KlienciID on clients) or after a field of the record
+// the record's value; for an object, agree in the fields both have); a list named in the plural of a field (Adresy: Adres) holds the field's value; a list of IDs named after the records (KlienciID on clients) or after a field of the record
 // (DokumentyID on positions: DokumentID) selects by it. Fields the records don't have, and paging, sorting and
 // return-field options, select nothing.
 using System;
@@ -53,6 +53,8 @@ public static class RecordQuery
         var field = RecordStore.Field(record, name);
         if (field == null && value is JArray && name.EndsWith("ID", StringComparison.OrdinalIgnoreCase))
             field = IdField(record, name.Substring(0, name.Length - 2), collection);
+        if (field == null && value is JArray && name.Length > 1 && "yie".Contains(name[^1])) // Adresy: the values of the record's Adres
+            field = RecordStore.Field(record, name[..^1]);
         if (field == null && value is JArray)
             field = IdField(record, name, collection);
         if (field == null && value is JObject reference && RecordStore.Field(reference, "ID") is JToken refId)

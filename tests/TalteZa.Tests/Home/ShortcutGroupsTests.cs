@@ -1,0 +1,53 @@
+using System;
+using System.Collections;
+using System.Linq;
+using Allaren.Framework;
+using Allaren.Modules.ApplicationShortcuts.UI.Controllers;
+using Allaren.Modules.ApplicationShortcuts.UI.ViewModels;
+using TalteZa.Entities;
+using TalteZa.Tests.Allaren;
+using TalteZa.Tests.Api;
+using TalteZa.Tests.App.Jobs;
+using TalteZa.Tests.XamForms;
+using Xunit;
+
+namespace TalteZa.Tests.Home
+{
+    // Shortcut tile groups (online profile: the groups and tiles live on the server): a group added in its card (Edit Groups,
+    // Add, Ok) is listed among the groups, and a tile saved with that group in its card is on the favourites in that group.
+    [Collection(nameof(XamFormsTestHost))]
+    public class ShortcutGroupsTests : AllarenOnlineProfile, IClassFixture<ApiServerFixture>
+    {
+        public ShortcutGroupsTests(ApiServerFixture api) : base(api)
+        {
+        }
+
+        [Fact]
+        public void GroupAddedInItsCard_IsListed_AndATileSavedWithIt_IsInThatGroup()
+        {
+            var (groups, groupId, tileGroup) = JobHost.Run(async () =>
+            {
+                var group = await VendoAsyncClassFactory.CreateEntityVM<ApplicationShortcutGroupVM, ApplicationShortcutGroup>(new ApplicationShortcutGroup());
+                group.Name = "Sprzedaż";
+                await new ApplicationShortcutGroupController().Ok(group);
+                var list = new ApplicationShortcutsGroupsVM();
+                list.TryRefresh(true);
+                var listed = ((IEnumerable)list.Items).Cast<ApplicationShortcutGroupListItemVM>().ToList();
+                var id = listed.Single(x => x.DisplayName == "Sprzedaż").Id;
+
+                var tile = await VendoAsyncClassFactory.CreateEntityVM<ApplicationShortcutVM, ApplicationShortcut>(new ApplicationShortcut { Address = "talteza://create/shownew?type=8" });
+                tile.Name = "Nowa faktura";
+                tile.Group = id;
+                await new global::Allaren.Modules.ApplicationShortcuts.UI.Controllers.ApplicationShortcutController().Ok(tile);
+
+                var favourites = new ApplicationShortcutsVM();
+                favourites.TryRefresh(true);
+                var saved = ((IEnumerable)favourites.Items).Cast<ApplicationShortcutListItemVM>().Single(x => x.DisplayName == "Nowa faktura");
+                return (listed.Select(x => x.DisplayName).ToArray(), id, saved.Model.GroupId);
+            });
+
+            Assert.Contains("Sprzedaż", groups);
+            Assert.Equal(groupId, tileGroup);
+        }
+    }
+}

@@ -1,0 +1,56 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Allaren.Data;
+using Allaren.Framework;
+using Allaren.Modules.Production.Technologies.Data.Entities;
+using Allaren.Modules.Production.Technologies.Data.Repositories;
+using Allaren.Modules.Production.Technologies.UI.ViewModels;
+using TalteZa.Tests.Allaren;
+using TalteZa.Tests.App.Jobs;
+using TalteZa.Tests.XamForms;
+using Xamarin.Forms;
+using Xunit;
+
+namespace TalteZa.Tests.Production
+{
+    // The technology card of the example profile as the user goes through its tabs: Stanowiska lists the operations'
+    // workstations, Rozchody the materials taken, Kooperanci the operations given out (each tab's list made when it is shown).
+    [Collection(nameof(XamFormsTestHost))]
+    public class TechnologyTabsTests : IDisposable
+    {
+        private readonly AllarenExampleProfile m_profile = new AllarenExampleProfile();
+
+        public void Dispose() => m_profile.Dispose();
+
+        [Fact]
+        public void TechnologyCard_ListsItsWorkstationsMaterialsAndCooperantsOnTheirTabs()
+        {
+            var (workstations, outgoings, cooperants) = JobHost.Run(async () =>
+            {
+                var card = await VendoAsyncClassFactory.CreateEntityVM<TechnologyVM, Technology>(await AllarenUnitOfWork.Instance.GetRepository<ITechnologyRepository>().Get(1));
+                _ = global::Allaren.UI.AllarenUIManager.ShowDialogAsync(card);
+                var page = await XamFormsTestHost.WaitFor(() => Application.Current.MainPage?.Navigation.ModalStack.Concat(new[] { Application.Current.MainPage })
+                    .SelectMany(x => XamFormsTestHost.Descendants(x).Prepend(x)).OfType<TabbedPage>().FirstOrDefault(x => x.Children.Count > 1));
+
+                async Task<T[]> Rows<T>(string title)
+                {
+                    var tab = page.Children.Single(x => x.Title == title);
+                    page.CurrentPage = tab;
+                    var list = await XamFormsTestHost.WaitFor(() => XamFormsTestHost.Descendants(tab).OfType<ListView>().FirstOrDefault(x => x.ItemsSource?.Cast<object>().Any() == true));
+                    return list.ItemsSource.Cast<T>().ToArray();
+                }
+
+                var result = ((await Rows<WorkstationListItemVM>("Stanowiska")).Select(x => $"{x.OperationName} {x.Code} {x.Efficiency}").ToArray(),
+                    (await Rows<TechnologyOperationMaterialItemVM>("Rozchody")).Select(x => x.Model.ProductCode).ToArray(),
+                    (await Rows<CooperantItemVM>("Kooperanci")).Select(x => $"{x.CooperantName}: {x.OperationName}").ToArray());
+                await JobHost.Close(card);
+                return result;
+            });
+
+            Assert.Equal(new[] { "Mycie owoców MYJ-1 200", "Tłoczenie PRASA-1 150" }, workstations);
+            Assert.Equal(new[] { "WODA-05" }, outgoings);
+            Assert.Equal(new[] { "Hurtownia Alfa Sp. z o.o.: Pasteryzacja" }, cooperants);
+        }
+    }
+}
