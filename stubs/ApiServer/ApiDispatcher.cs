@@ -3,7 +3,7 @@
 // for an employee's login and password), then answers by the method's name: Dodaj* adds a record and returns its ID,
 // Aktualizuj*/Edytuj*/*Edycja update one, Usun*/*Usun delete, Szukaj*/PobierzZ* search, and every other method reads
 // its collection, filtered by the query and paged by Strona. Test/Echo, RefreshToken, ProgramTalteZa/Ustawienia,
-// PlatnosciPlatnosci/Dodaj (a payment's type and codes) and the DB reads have handlers of their own; DodajPozycjeTID adds a list of positions at once; the chat (PracownicyChat) is ChatApi's. The data file's "Metody" names a method's collection, kind or result
+// PlatnosciPlatnosci/Dodaj (a payment's type and codes), MediaMapy/HistoriaPolozeniaWzgledem (positions with distances) and the DB reads have handlers of their own; DodajPozycjeTID adds a list of positions at once; the chat (PracownicyChat) is ChatApi's. The data file's "Metody" names a method's collection, kind or result
 // where the name alone does not tell, and for an update the field that holds the record's ID ("Klucz").
 using System;
 using System.Collections.Concurrent;
@@ -51,6 +51,7 @@ public sealed class ApiDispatcher
                 case "DB/SelectJson": return SelectJson((string)model);
                 case var chat when chat.StartsWith("PracownicyChat/"): return new ChatApi(_store, id => _tokens.Values.Contains(id)).Dispatch(method, employee, model as JObject);
                 case "PlatnosciPlatnosci/Dodaj": return new JObject { ["ID"] = _store.Add("PlatnosciPlatnosci", Payment(model as JObject ?? throw new ApiError(400, "BadRequest", "Brak rekordu"))) };
+                case "MediaMapy/HistoriaPolozeniaWzgledem": return PositionHistory(model as JObject);
                 case "PlatnosciPlatnosci/Storno": // the payment stays, in state Storno (1), as the app's current state and card read it
                     return _store.Update("PlatnosciPlatnosci", new JObject { ["ID"] = model?.DeepClone(), ["Stan"] = 1 }) ? null : throw new ApiError(404, "NotFound", $"Nie ma rekordu {model} w PlatnosciPlatnosci");
             }
@@ -278,6 +279,35 @@ public sealed class ApiDispatcher
         payment["FormaPlatnosciKod"] = _store.Collection("DokumentyDokumenty.FormyPlatnosci").FirstOrDefault(f => (int?)f["ID"] == formId)?["Kod"]?.DeepClone();
         payment["WalutaKod"] = _store.Collection("MagazynWaluty.KursyWalut").Select(k => k["Waluta"]).FirstOrDefault(w => (int?)w?["ID"] == currencyId)?["Kod"]?.DeepClone();
         return payment;
+    }
+
+    /// <summary>MediaMapy/HistoriaPolozeniaWzgledem: the positions registered (ZarejestrujPolozenie) for the object (Obiekt) in
+    /// the order they came, each with its distance in km from the one before; the relative object's (a client's) GPS location
+    /// when its record has one.</summary>
+    private JObject PositionHistory(JObject query)
+    {
+        var positions = RecordQuery.Select(_store.Collection("MediaMapy.Polozenie"), new JObject { ["Obiekt"] = query?["Obiekt"]?.DeepClone() }, "MediaMapy.Polozenie").ToList();
+        var history = new JArray(positions.Select((p, i) => new JObject
+        {
+            ["PolozenieDTO"] = new JObject { ["ID"] = p["ID"]?.DeepClone(), ["Data"] = p["Data"]?.DeepClone(), ["Dlugosc"] = p["Dlugosc"]?.DeepClone(), ["Szerokosc"] = p["Szerokosc"]?.DeepClone() },
+            ["Odleglosc"] = i == 0 ? null : Kilometres(positions[i - 1], p),
+        }));
+        var relative = query?["ObiektWzgledem"] is JObject tid && (int?)tid["ID"] is int relativeId ? _store.Find("CRMKlienci", relativeId) : null;
+        return new JObject
+        {
+            ["HistoriaPolozenia"] = history,
+            ["LokalizacjaWzgledemDlugosc"] = relative?["LokalizacjaGpsDlugosc"]?.DeepClone(),
+            ["LokalizacjaWzgledemSzerokosc"] = relative?["LokalizacjaGpsSzerokosc"]?.DeepClone(),
+        };
+    }
+
+    private static double Kilometres(JObject from, JObject to)
+    {
+        double Radians(JToken degrees) => (double)degrees * Math.PI / 180;
+        var dLat = Radians(to["Szerokosc"]) - Radians(from["Szerokosc"]);
+        var dLon = Radians(to["Dlugosc"]) - Radians(from["Dlugosc"]);
+        var a = Math.Pow(Math.Sin(dLat / 2), 2) + Math.Cos(Radians(from["Szerokosc"])) * Math.Cos(Radians(to["Szerokosc"])) * Math.Pow(Math.Sin(dLon / 2), 2);
+        return 6371 * 2 * Math.Asin(Math.Sqrt(a));
     }
 
     /// <summary>DB/SelectJson: the rows of the table that the query's FROM names (collection "DB.{table}"), as a JSON text.</summary>

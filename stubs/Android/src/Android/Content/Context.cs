@@ -13,6 +13,7 @@ public abstract class Context : Java.Lang.Object
 {
     public const string ActivityService = "activity";
     public const string InputMethodService = "input_method";
+    public const string LocationService = "location";
     public const string NotificationService = "notification";
 
     private static readonly List<(BroadcastReceiver Receiver, IntentFilter Filter, Context Context)> s_receivers = new();
@@ -25,6 +26,7 @@ public abstract class Context : Java.Lang.Object
     {
         ActivityService => new App.ActivityManager(),
         InputMethodService => new Views.InputMethods.InputMethodManager(),
+        LocationService => new Locations.LocationManager(),
         NotificationService => new App.NotificationManager(),
         _ => null,
     };

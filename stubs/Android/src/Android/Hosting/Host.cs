@@ -32,6 +32,10 @@ public static class Host
     // Answers a permission request; everything is granted unless the host says otherwise.
     public static Func<string, bool> AnswerPermission { get; set; } = _ => true;
 
+    // Where the device is, null while it has no fix: at start the environment variable ANDROID_LOCATION
+    // ("latitude,longitude", e.g. 52.2297,21.0122).
+    public static (double Latitude, double Longitude)? Location { get; set; } = ParseLocation(Environment.GetEnvironmentVariable("ANDROID_LOCATION"));
+
     // Ends the app (JavaSystem.Exit, Process.KillProcess of the own process).
     public static Action<int> ExitHandler { get; set; } = code => Environment.Exit(code);
 
@@ -48,6 +52,15 @@ public static class Host
     public static Activity CurrentActivity
     {
         get { lock (s_activities) return s_activities.LastOrDefault(); }
+    }
+
+    private static (double, double)? ParseLocation(string text)
+    {
+        var parts = text?.Split(',');
+        return parts?.Length == 2
+            && double.TryParse(parts[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var latitude)
+            && double.TryParse(parts[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var longitude)
+            ? (latitude, longitude) : null;
     }
 
     public static void Post(Action action)

@@ -16,8 +16,8 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
                   },
                   () =>
                   {
-                      var documentDto = new TIDDTO { DataType = TypDanychRekordu.Event_interna, ID = eventId };
-                      var partnerDto = clientId == null ? null : new TIDDTO { DataType = TypDanychRekordu.Partner, ID = clientId.Value };
+                      var documentDto = new TIDDTO { DataType = TypDanychRekordu.Zdarzenie, ID = eventId };
+                      var partnerDto = clientId == null ? null : new TIDDTO { DataType = TypDanychRekordu.Klient, ID = clientId.Value };
 
                       return new GpsHistoryListVM(documentDto, partnerDto);
                   }

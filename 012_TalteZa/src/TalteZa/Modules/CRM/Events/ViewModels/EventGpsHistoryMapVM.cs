@@ -14,8 +14,8 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
     public class EventGpsHistoryMapVM : GpsHistoryMapVM
     {
         public EventGpsHistoryMapVM(int eventId, int? clientId)
-            : base(new TIDDTO { DataType = TypDanychRekordu.Event_interna, ID = eventId },
-                  clientId == null ? null : new TIDDTO { DataType = TypDanychRekordu.Partner, ID = clientId.Value })
+            : base(new TIDDTO { DataType = TypDanychRekordu.Zdarzenie, ID = eventId },
+                  clientId == null ? null : new TIDDTO { DataType = TypDanychRekordu.Klient, ID = clientId.Value })
         {
             DataBound += EventGpsHistoryMapVM_DataBound;
         }

@@ -1,0 +1,17 @@
+// Stands in for Android.Locations.Geocoder (Mono.Android): the device has no geocoding service (IsPresent is false),
+// so a position gives no addresses.
+using System.Collections.Generic;
+using Android.Content;
+
+namespace Android.Locations;
+
+public class Geocoder : Java.Lang.Object
+{
+    public Geocoder(Context context)
+    {
+    }
+
+    public static bool IsPresent => false;
+
+    public IList<Address> GetFromLocation(double latitude, double longitude, int maxResults) => new List<Address>();
+}
