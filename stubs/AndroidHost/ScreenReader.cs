@@ -245,6 +245,11 @@ internal sealed class ScreenReader
                 foreach (System.Text.RegularExpressions.Match link in System.Text.RegularExpressions.Regex.Matches((web.Source as HtmlWebViewSource)?.Html ?? "", "<a href='([^']*)'"))
                     screen.Add(depth, new ScreenItem("link", link.Groups[1].Value) { Tap = () => ((IWebViewController)web).SendNavigating(new WebNavigatingEventArgs(WebNavigationEvent.NewPage, web.Source, System.Net.WebUtility.HtmlDecode(link.Groups[1].Value))) });
                 return;
+            case Xamarin.Forms.Maps.Map map: // its pins, or the middle of the region it shows
+                var region = map.VisibleRegion.Center;
+                screen.Line(depth, "map: " + (map.Pins.Count == 0 ? string.Create(CultureInfo.InvariantCulture, $"{region.Latitude}, {region.Longitude}, no pins")
+                    : string.Join("; ", map.Pins.Select(p => string.Create(CultureInfo.InvariantCulture, $"pin {p.Label} {p.Address} ({p.Position.Latitude}, {p.Position.Longitude})")))));
+                return;
             case ListView list:
                 ShowListView(screen, list, depth);
                 return;

@@ -121,5 +121,22 @@ namespace TalteZa.Tests.Geo
 
             Assert.Equal(new[] { ("52.2297, 21.0122", ""), ("52.2397, 21.0122", "Odległość: 1.11 [km]") }, rows);
         }
+
+        // The client's position as GetGpsLocalization saves it (X: latitude, Y: longitude) reaches the server as its latitude
+        // and longitude: the event history's map centres on it.
+        [Fact]
+        public void ClientsSavedPosition_IsWhereTheEventHistoryCentres()
+        {
+            var client = UnitOfWork.Instance.ClientRepository.Get(2);
+            client.GpsLocalizationX = 50.0614m;
+            client.GpsLocalizationY = 19.9366m;
+            UnitOfWork.Instance.ClientRepository.Upsert(client);
+
+            var history = UnitOfWork.Instance.GpsHistoryRepository.GetGpsHistoryRelativeList(
+                new global::Allaren.API.DTO.TIDDTO { DataType = global::Allaren.API.DTO.TypDanychRekordu.Zdarzenie, ID = 2 },
+                new global::Allaren.API.DTO.TIDDTO { DataType = global::Allaren.API.DTO.TypDanychRekordu.Klient, ID = 2 });
+
+            Assert.Equal((50.0614, 19.9366), history.pinPosition);
+        }
     }
 }

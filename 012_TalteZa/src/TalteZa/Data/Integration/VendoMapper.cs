@@ -270,8 +270,8 @@ namespace TalteZa.Data.Integration
                     }
                 },
 
-                LokalizacjaGpsDlugosc = model.GpsLocalizationX,
-                LokalizacjaGpsSzerokosc = model.GpsLocalizationY
+                LokalizacjaGpsDlugosc = model.GpsLocalizationY,
+                LokalizacjaGpsSzerokosc = model.GpsLocalizationX
             };
 
 
@@ -325,8 +325,8 @@ namespace TalteZa.Data.Integration
                     }
                 },
 
-                LokalizacjaGpsDlugosc = model.GpsLocalizationX,
-                LokalizacjaGpsSzerokosc = model.GpsLocalizationY,
+                LokalizacjaGpsDlugosc = model.GpsLocalizationY,
+                LokalizacjaGpsSzerokosc = model.GpsLocalizationX,
 
                 PolaUzytkownika = CreateUserFields(model.UserFields)
             };
