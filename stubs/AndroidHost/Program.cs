@@ -30,6 +30,7 @@ internal static class Program
         if (manifest.PackageName != null)
             Host.PackageName = manifest.PackageName;
         Host.Output = Console.Out;
+        Plugin.SimpleAudioPlayer.SimpleAudioPlayerImplementation.Played += p => Host.WriteLine($"[host] sound {p.Duration.TotalSeconds:0.##} s ({p.LoadedData.Length} bytes) at volume {p.Volume:0.##}");
         Host.MainThread = UiThread.Start();
 
         var session = new Session(manifest);

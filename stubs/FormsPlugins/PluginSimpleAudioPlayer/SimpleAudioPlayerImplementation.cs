@@ -23,6 +23,9 @@ namespace Plugin.SimpleAudioPlayer
 
         public TimeSpan Duration { get; private set; }
 
+        /// <summary>Raised when a sound starts (the host reports it, having no sound device).</summary>
+        public static event Action<SimpleAudioPlayerImplementation> Played;
+
         /// <summary>The sound loaded last (null before any).</summary>
         public byte[] LoadedData => _data;
 
@@ -48,6 +51,7 @@ namespace Plugin.SimpleAudioPlayer
 
             var play = Interlocked.Increment(ref _playCount);
             IsPlaying = true;
+            Played?.Invoke(this);
             Task.Delay(Duration).ContinueWith(_ =>
             {
                 if (play == _playCount)

@@ -18,7 +18,7 @@ namespace Allaren.UI.ViewProcedure
             set { SetValue(nameof(Code), ref _code, value); }
         }
 
-        [UIAction(Behavior = UICommandBehavior.Default | UICommandBehavior.UseReturnValue)]
+        [UIAction(Behavior = UICommandBehavior.CloseDialogOk | UICommandBehavior.UseReturnValue)]
         [UIIcon(typeof(AppIcons), nameof(Ok))]
         public void Ok()
         { }

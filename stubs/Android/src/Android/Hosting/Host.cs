@@ -11,6 +11,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
+using Android.Views;
 using Android.Content.PM;
 
 namespace Android.Hosting;
@@ -128,12 +129,39 @@ public static class Host
             Post(() => caller.PerformActivityResult(request.RequestCode, resultCode, data));
     }
 
-    // The scanner of the device read a code: the Honeywell and Zebra (EMDK) scanners the app enabled report it.
+    // The scanner of the device read a code: the Honeywell and Zebra (EMDK) scanners the app enabled report it, and a
+    // keyboard-wedge scanner types it into the current activity, key by key, ending with Enter.
     public static void Scan(string code)
     {
         Honeywell.AIDC.CrossPlatform.BarcodeReader.DeliverScan(code);
         Symbol.XamarinEMDK.Barcode.Scanner.DeliverScan(code);
+        Post(() =>
+        {
+            foreach (var c in code + "\n")
+            {
+                var (key, meta) = KeyOf(c);
+                if (key == 0 || CurrentActivity is not { } activity)
+                    continue;
+                activity.OnKeyDown(key, new KeyEvent(KeyEventActions.Down, key, meta));
+                activity.OnKeyUp(key, new KeyEvent(KeyEventActions.Up, key, meta));
+            }
+        });
     }
+
+    // The key (with Shift) that types the character; 0 for one no key of KeyEvent types.
+    private static (Keycode, MetaKeyStates) KeyOf(char c) => c switch
+    {
+        >= '0' and <= '9' => (Keycode.Num0 + (c - '0'), MetaKeyStates.None),
+        >= 'a' and <= 'z' => (Keycode.A + (c - 'a'), MetaKeyStates.None),
+        >= 'A' and <= 'Z' => (Keycode.A + (c - 'A'), MetaKeyStates.ShiftOn),
+        ' ' => (Keycode.Space, MetaKeyStates.None),
+        '\n' => (Keycode.Enter, MetaKeyStates.None),
+        '-' => (Keycode.Minus, MetaKeyStates.None),
+        '_' => (Keycode.Minus, MetaKeyStates.ShiftOn),
+        '.' => (Keycode.Period, MetaKeyStates.None),
+        '/' => (Keycode.Slash, MetaKeyStates.None),
+        _ => (0, MetaKeyStates.None),
+    };
 
     // An exception nothing caught on the UI thread: AndroidEnvironment.UnhandledExceptionRaiser first, then the Java
     // default handler. Returns true when one of them handled it.

@@ -7,7 +7,7 @@ namespace Allaren.API.DTO.Program.TalteZa
     {
         public string Adres { get; set; }
         public string IkonaNazwa { get; set; }
-        public TalteZaWidokKontekst Kontekst { get; set; }
+        public TalteZaWidokKontekst? Kontekst { get; set; }
         public string MenuUriLubGuid { get; set; }
         public string NazwaWyswietlana { get; set; }
         public TypDanychRekordu? TypDanychRekordu { get; set; }

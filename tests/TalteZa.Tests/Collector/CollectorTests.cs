@@ -1,0 +1,104 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using Android.Content;
+using Android.Hosting;
+using Allaren.Data;
+using Allaren.Logic;
+using Allaren.UI.ViewModels;
+using FenraNix.UI;
+using Plugin.SimpleAudioPlayer;
+using TalteZa.Android.Activities;
+using TalteZa.Modules.ViewProcedures;
+using TalteZa.Tests.Android;
+using TalteZa.Tests.Api;
+using TalteZa.Tests.XamForms;
+using Xunit;
+
+namespace TalteZa.Tests.Collector
+{
+    // The collector as a warehouse employee runs it: the server gives her the Collector work mode, so the app starts on the
+    // Kolektor with the server's views; she picks the article view and scans (the device's scanner types the code in);
+    // an article's EAN shows the article's rows with the ok sound, an unknown code the server's error with the warning sound.
+    [Collection(nameof(XamFormsTestHost))]
+    public class CollectorTests : IClassFixture<ApiServerFixture>
+    {
+        private static readonly FieldInfo s_ui = typeof(ViewProcedureVM).GetField("m_uiModel", BindingFlags.Instance | BindingFlags.NonPublic);
+        private readonly ApiServerFixture m_api;
+
+        public CollectorTests(ApiServerFixture api)
+        {
+            m_api = api;
+        }
+
+        [Fact]
+        public void ScannedCode_ShowsTheViewsResultWithTheOkSound_AndAnUnknownOneTheErrorWithTheWarningSound()
+        {
+            using (new AppProcess())
+            {
+                var profile = new Profile
+                {
+                    DisplayName = "Magazyn", Url = m_api.Url, Port = m_api.Port, IsOnline = true,
+                    ApiUserName = ApiServerFixture.ApiLogin, ApiUserPassword = ApiServerFixture.ApiPassword,
+                    AllarenUserName = "anna", AllarenUserPassword = "haslo2",
+                };
+                Host.MainThread.Invoke(() => CentralUnitOfWork.ProfileRepository.Upsert(profile));
+                var start = new Intent(global::Android.App.Application.Context, typeof(SplashActivity));
+                start.PutExtra("StartupProfile", profile.Id.ToString());
+                Host.MainThread.Invoke(() => Host.Launch(start));
+
+                var collector = Until(() => TalteZa.VendoAppPlatform.Current?.ActiveViewModel as ViewProcedureVM); // the start page of the Collector mode
+                var menu = Until(() => s_ui.GetValue(collector) as ViewProcedureUI);
+                Assert.Equal("Kolektor", collector.ToString());
+                Host.MainThread.Invoke(() =>
+                {
+                    var list = menu.Data.Lists.Single();
+                    menu.Data.Values[list.Key] = list.Value.First(x => x.Wartosci[1] == "Sprawdź towar").Wartosci[0]; // the row tapped
+                    menu.Buttons[list.Key].Command.Execute();
+                });
+                var view = Until(() => s_ui.GetValue(collector) is ViewProcedureUI ui && ui != menu ? ui : null);
+                Assert.Equal("Sprawdź towar", collector.ToString());
+
+                Host.Scan("5900000000011");
+                var rows = Until(() => view.Data.Lists.Single().Value.Count > 0 ? view.Data.Lists.Single().Value.Select(x => string.Join(": ", x.Wartosci)).ToArray() : null);
+                Assert.Equal(new[] { "Kod: WODA05", "Nazwa: Woda mineralna 0,5 l", "EAN: 5900000000011" }, rows);
+                Assert.Equal(Sound("ok"), LastSound());
+
+                Host.Scan("1234567890");
+                Assert.Equal("ViewMessagesVM", AppProcess.WaitForWindow("ViewMessagesVM"));
+                var message = Host.MainThread.Invoke(() => UIAppContext.Current.WindowManager.Windows.Last(x => !x.IsClosed).ViewContext.Model);
+                Assert.Equal("Błąd: \r\nNie znaleziono towaru o kodzie 1234567890", message.GetType().GetProperty("Message").GetValue(message));
+                Assert.Equal(Sound("warning"), LastSound());
+                Assert.Empty(view.Data.Lists.Single().Value);
+            }
+        }
+
+        // What the app shows once it is there (read on its main thread; the server answers in the background), up to 20 s.
+        private static T Until<T>(Func<T> shown) where T : class
+        {
+            T result = null;
+            for (var i = 0; i < 800 && result == null; i++)
+            {
+                Thread.Sleep(25);
+                result = Host.MainThread.Invoke(() =>
+                {
+                    Host.RunPendingStarts(); // the activities the app starts (the splash its main activity)
+                    return shown();
+                });
+            }
+            return result ?? throw new TimeoutException();
+        }
+
+        private static byte[] Sound(string name)
+        {
+            using var stream = typeof(ViewProcedureVM).Assembly.GetManifestResourceStream($"Allaren.Resources.Sounds.{name}.mp3");
+            using var copy = new MemoryStream();
+            stream.CopyTo(copy);
+            return copy.ToArray();
+        }
+
+        private static byte[] LastSound() => ((SimpleAudioPlayerImplementation)CrossSimpleAudioPlayer.Current).LoadedData;
+    }
+}
