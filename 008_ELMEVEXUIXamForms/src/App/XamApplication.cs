@@ -188,6 +188,10 @@ namespace ELMEVEX.UI.XamForms.App
                 };
             if (container != null)
                 page.SetValue(PageContainerProperty, container);
+            // The system back button on a page of the application's own (no window's) goes to its view's controller that handles it.
+            if (container != null && page is FenraNix.UI.XamForms.Controls.Panels.ContentPageControl formsPage && formsPage.ExecuteBackButtonFunc == null)
+                formsPage.ExecuteBackButtonFunc = () => container.Manager.Root.ViewContext is { } view
+                    && (view.Controllers.Prepend(view.Model).OfType<FenraNix.UI.IControllerWithSystemBackCommandSupport>().FirstOrDefault()?.OnBackButton() ?? false);
             return page;
         }
 

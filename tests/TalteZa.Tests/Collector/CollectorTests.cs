@@ -20,8 +20,9 @@ using Xunit;
 namespace TalteZa.Tests.Collector
 {
     // The collector as a warehouse employee runs it: the server gives her the Collector work mode, so the app starts on the
-    // Kolektor with the server's views; she picks the article view and scans (the device's scanner types the code in);
-    // an article's EAN shows the article's rows with the ok sound, an unknown code the server's error with the warning sound.
+    // Kolektor with the server's views; she picks the article view and scans (the device's scanner types the code in):
+    // an unknown code shows the server's error with the warning sound, an article's EAN the article's rows with the ok
+    // sound; the back button leads back to the view list.
     [Collection(nameof(XamFormsTestHost))]
     public class CollectorTests : IClassFixture<ApiServerFixture>
     {
@@ -34,7 +35,7 @@ namespace TalteZa.Tests.Collector
         }
 
         [Fact]
-        public void ScannedCode_ShowsTheViewsResultWithTheOkSound_AndAnUnknownOneTheErrorWithTheWarningSound()
+        public void ScannedCode_ShowsTheViewsResultWithTheOkSound_AnUnknownOneTheErrorWithTheWarningSound_BackLeadsToTheViewList()
         {
             using (new AppProcess())
             {
@@ -61,17 +62,22 @@ namespace TalteZa.Tests.Collector
                 var view = Until(() => s_ui.GetValue(collector) is ViewProcedureUI ui && ui != menu ? ui : null);
                 Assert.Equal("Sprawdź towar", collector.ToString());
 
-                Host.Scan("5900000000011");
-                var rows = Until(() => view.Data.Lists.Single().Value.Count > 0 ? view.Data.Lists.Single().Value.Select(x => string.Join(": ", x.Wartosci)).ToArray() : null);
-                Assert.Equal(new[] { "Kod: WODA05", "Nazwa: Woda mineralna 0,5 l", "EAN: 5900000000011" }, rows);
-                Assert.Equal(Sound("ok"), LastSound());
-
                 Host.Scan("1234567890");
                 Assert.Equal("ViewMessagesVM", AppProcess.WaitForWindow("ViewMessagesVM"));
                 var message = Host.MainThread.Invoke(() => UIAppContext.Current.WindowManager.Windows.Last(x => !x.IsClosed).ViewContext.Model);
                 Assert.Equal("Błąd: \r\nNie znaleziono towaru o kodzie 1234567890", message.GetType().GetProperty("Message").GetValue(message));
                 Assert.Equal(Sound("warning"), LastSound());
-                Assert.Empty(view.Data.Lists.Single().Value);
+                Host.MainThread.Invoke(Host.Back); // closes the message
+                Until(() => UIAppContext.Current.WindowManager.Windows.Any(x => !x.IsClosed && x.ViewContext?.Model == message) ? null : message);
+
+                Host.Scan("5900000000011");
+                var rows = Until(() => view.Data.Lists.Single().Value.Count > 0 ? view.Data.Lists.Single().Value.Select(x => string.Join(": ", x.Wartosci)).ToArray() : null);
+                Assert.Equal(new[] { "Kod: WODA05", "Nazwa: Woda mineralna 0,5 l", "EAN: 5900000000011" }, rows);
+                Assert.Equal(Sound("ok"), LastSound());
+
+                Host.MainThread.Invoke(Host.Back); // the view's way back (view://cancel): the server's view list again
+                Until(() => s_ui.GetValue(collector) is ViewProcedureUI ui && ui != view ? ui : null);
+                Assert.Equal("Kolektor", collector.ToString());
             }
         }
 
