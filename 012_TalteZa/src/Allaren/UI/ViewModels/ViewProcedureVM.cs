@@ -95,7 +95,7 @@ namespace Allaren.UI.ViewModels
             {
                 m_uiModel?.UnregisterFromCodeListenerService();
 
-                m_uiModel = new ViewProcedureUI(e.Message, () => Navigate(query));
+                m_uiModel = new ViewProcedureUI(e.Message, () => { var view = Navigate(query); UIManager.Post(this, () => RefreshView(view)); });
 
                 return null;
             }
@@ -103,7 +103,11 @@ namespace Allaren.UI.ViewModels
 
         private void RefreshView(WidokDTO view)
         {
-            Guard.ArgumentNotNull(view, nameof(view));
+            if (view == null) // the navigation failed: Navigate put its error view in place
+            {
+                CallPropertyChanged(null);
+                return;
+            }
 
             m_title = FirstNotNullOrEmpty(view.Tytul, "Kolektor");
 

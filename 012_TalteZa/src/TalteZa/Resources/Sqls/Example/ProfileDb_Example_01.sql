@@ -58,7 +58,7 @@ INSERT INTO tb_setting (key, value) VALUES
         'DocumentSerie', 'MOB',
         'MaximumDiscount', 20,
         'EnableChat', json('false'),
-        'EnableCollector', json('true'),
+        'EnableCollector', json('false'),
         'EnableSaleDocuments', json('true'),
         'EnablePurchaseDocuments', json('false'),
         'EnableWarehouseDocuments', json('true'),
