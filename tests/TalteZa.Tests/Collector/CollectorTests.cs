@@ -22,7 +22,7 @@ namespace TalteZa.Tests.Collector
     // The collector as a warehouse employee runs it: the server gives her the Collector work mode, so the app starts on the
     // Kolektor with the server's views; she picks the article view and scans (the device's scanner types the code in):
     // an unknown code shows the server's error with the warning sound, an article's EAN the article's rows with the ok
-    // sound; the back button leads back to the view list.
+    // sound, and so does a code read with the camera; the back button leads back to the view list.
     [Collection(nameof(XamFormsTestHost))]
     public class CollectorTests : IClassFixture<ApiServerFixture>
     {
@@ -35,7 +35,7 @@ namespace TalteZa.Tests.Collector
         }
 
         [Fact]
-        public void ScannedCode_ShowsTheViewsResultWithTheOkSound_AnUnknownOneTheErrorWithTheWarningSound_BackLeadsToTheViewList()
+        public void ScannedCode_ShowsTheViewsResultWithTheOkSound_AnUnknownOneTheErrorWithTheWarningSound_CameraToo_BackLeadsToTheViewList()
         {
             using (new AppProcess())
             {
@@ -74,6 +74,17 @@ namespace TalteZa.Tests.Collector
                 var rows = Until(() => view.Data.Lists.Single().Value.Count > 0 ? view.Data.Lists.Single().Value.Select(x => string.Join(": ", x.Wartosci)).ToArray() : null);
                 Assert.Equal(new[] { "Kod: WODA05", "Nazwa: Woda mineralna 0,5 l", "EAN: 5900000000011" }, rows);
                 Assert.Equal(Sound("ok"), LastSound());
+
+                // "Skanuj kod kreskowy" on a phone without a scanner: the camera's page reads the code from a frame
+                Host.MainThread.Invoke(() => view.Commands.Single(x => x.CommandName == "ScanCommand").Command.Execute());
+                var camera = Until(() => (Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() as Xamarin.Forms.NavigationPage)?.CurrentPage as ZXing.Net.Mobile.Forms.ZXingScannerPage);
+                var code = new ZXing.BarcodeWriterGeneric { Format = ZXing.BarcodeFormat.CODE_128, Options = new ZXing.Common.EncodingOptions { Width = 400, Height = 100, Margin = 20 } }.Encode("5900000000028");
+                var frame = new byte[code.Width * code.Height];
+                for (var y = 0; y < code.Height; y++)
+                    for (var x = 0; x < code.Width; x++)
+                        frame[y * code.Width + x] = code[x, y] ? (byte)0 : (byte)255;
+                Host.MainThread.Invoke(() => camera.ProcessFrame(frame, code.Width, code.Height));
+                Until(() => view.Data.Lists.Single().Value.FirstOrDefault()?.Wartosci[1] == "SOK1" ? view : null);
 
                 Host.MainThread.Invoke(Host.Back); // the view's way back (view://cancel): the server's view list again
                 Until(() => s_ui.GetValue(collector) is ViewProcedureUI ui && ui != view ? ui : null);

@@ -1,11 +1,16 @@
 using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Allaren.Framework;
+using Allaren.Helpers;
 using TalteZa;
 using Vendo.Services;
 
 namespace Vendo.Core.Helpers
 {
     /// <summary>
-    /// Gives the device's barcode scanner: the platform's scan service (VendoAppPlatformCore.GetBarcodeScannerService).
+    /// Gives the device's barcode scanner: the platform's scan service (VendoAppPlatformCore.GetBarcodeScannerService);
+    /// where the device has none, a code the user asks to read (confirmCodeRead) is read with the phone's camera (IPhoneScanner).
     /// </summary>
     public class ScannerHelper
     {
@@ -14,7 +19,31 @@ namespace Vendo.Core.Helpers
         public static IScanner GetScanner(bool confirmCodeRead)
         {
             var service = VendoAppPlatformCore.Current?.GetBarcodeScannerService();
-            return service == null ? null : new BarcodeServiceScanner(service, confirmCodeRead);
+            if (service != null)
+                return new BarcodeServiceScanner(service, confirmCodeRead);
+            var camera = confirmCodeRead ? VendoDependencyManager.Get<IPhoneScanner>() : null;
+            return camera == null ? null : new CameraScanner(camera);
+        }
+
+        private sealed class CameraScanner : IScanner
+        {
+            private readonly IPhoneScanner m_camera;
+
+            public CameraScanner(IPhoneScanner camera)
+            {
+                m_camera = camera;
+            }
+
+            public bool IsScanning => m_camera.IsScanning;
+
+            public void Scan(Func<string, bool> onResult, Action<Exception> onError = null, bool skipCheckingPermissions = false, bool enableJoystick = true)
+            {
+                _ = m_camera.Scan(codes => Task.FromResult(onResult(codes?.FirstOrDefault()?.Text)), onError, skipCheckingPermissions);
+            }
+
+            public void Stop()
+            {
+            }
         }
 
         private sealed class BarcodeServiceScanner : IScanner
