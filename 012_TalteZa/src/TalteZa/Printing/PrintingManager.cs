@@ -46,7 +46,7 @@ namespace TalteZa.Printing
 
                         PrintMode printMode = (PrintMode)(selectedPrintMode.FocusedItem as Allaren.UI.ViewModels.DisplayVM).Key;
 
-                        if (printMode == PrintMode.HtmlPrintOnPrinter || printMode == PrintMode.PdfWithEmail)
+                        if (printMode == PrintMode.Pdf || printMode == PrintMode.HtmlPrintOnPrinter || printMode == PrintMode.PdfWithEmail)
                         {
                             PrintOnline(entity, printMode == PrintMode.PdfWithEmail);
                         }
