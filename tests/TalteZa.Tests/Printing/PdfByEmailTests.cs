@@ -19,9 +19,9 @@ using Xunit;
 
 namespace TalteZa.Tests.Printing
 {
-    // Print of a document on an online profile, mode "Pobierz PDF i wyślij mailem": PrintingManager asks the server for the
-    // document's print (MediaWydruki/Eksport), reads the buyer's e-mail addresses and hands the PDF to the platform's
-    // e-mail service, whose intent (another app's) carries the subject, the addresses and the PDF as its stream.
+    // Print of a document on an online profile: PrintingManager asks the server for the document's print (MediaWydruki/Eksport);
+    // "Pobierz PDF i wyślij mailem" reads the buyer's e-mail addresses and hands the PDF to the platform's e-mail service, whose
+    // intent (another app's) carries the subject, the addresses and the PDF as its stream.
     [Collection(nameof(XamFormsTestHost))]
     public class PdfByEmailTests : IClassFixture<ApiServerFixture>
     {
@@ -49,16 +49,16 @@ namespace TalteZa.Tests.Printing
             return model is UIModelContext context ? context.Model : model;
         });
 
-        [Fact]
-        public void PdfWithEmail_OfTheInvoice_ReachesTheMailIntentWithTheBuyersAddressAndThePdf()
+        // The invoice's card on the online profile, Print, the mode picked in the list: the intent of another app it starts.
+        private ActivityRequest PrintInvoice(PrintMode mode, string action)
         {
             using (new AppProcess())
             {
                 Host.MainThread.Invoke(() => Host.Launch(new Intent(global::Android.App.Application.Context, typeof(SplashActivity))));
                 WaitFor(() => ActiveViewModel() as global::Allaren.Modules.Profiles.ProfilesVM); // the profile list
-                ActivityRequest mail = null;
-                Action<ActivityRequest> started = x => mail = x.Intent.Action == Intent.ActionSendMultiple ? x : mail;
-                Host.StartRequested += started;
+                ActivityRequest started = null;
+                Action<ActivityRequest> onStart = x => started = x.Intent.Action == action ? x : started;
+                Host.StartRequested += onStart;
                 try
                 {
                     Host.MainThread.Invoke(() =>
@@ -78,21 +78,40 @@ namespace TalteZa.Tests.Printing
                     var modes = WaitFor(() => Window() as EnumDictionaryVM);
                     Host.MainThread.Invoke(() =>
                     {
-                        modes.FocusedItem = ((System.Collections.IEnumerable)modes.Items).Cast<global::Allaren.UI.ViewModels.DisplayVM>().Single(x => Equals(x.Key, PrintMode.PdfWithEmail));
+                        modes.FocusedItem = ((System.Collections.IEnumerable)modes.Items).Cast<global::Allaren.UI.ViewModels.DisplayVM>().Single(x => Equals(x.Key, mode));
                         _ = UIManager.ExecuteAsync(modes, UICommand.RequestOk());
                     });
-                    WaitFor(() => mail);
+                    return WaitFor(() => started);
                 }
                 finally
                 {
-                    Host.StartRequested -= started;
+                    Host.StartRequested -= onStart;
                 }
-
-                Assert.Equal("FV/1/2026", mail.Intent.GetStringExtra(Intent.ExtraSubject));
-                Assert.Equal(new[] { "biuro@alfa.example.com" }, (string[])mail.Intent.ExtraValues.GetValueOrDefault(Intent.ExtraEmail));
-                var pdf = ((System.Collections.IEnumerable)mail.Intent.ExtraValues[Intent.ExtraStream]).Cast<object>().Single();
-                Assert.StartsWith("%PDF", System.IO.File.ReadAllText(new Uri(pdf.ToString()).LocalPath));
             }
+        }
+
+        private static string Text(object fileUri) => System.IO.File.ReadAllText(new Uri(fileUri.ToString()).LocalPath);
+
+        [Fact]
+        public void PdfWithEmail_OfTheInvoice_ReachesTheMailIntentWithTheBuyersAddressAndThePdf()
+        {
+            var mail = PrintInvoice(PrintMode.PdfWithEmail, Intent.ActionSendMultiple).Intent;
+
+            Assert.Equal("FV/1/2026", mail.GetStringExtra(Intent.ExtraSubject));
+            Assert.Equal(new[] { "biuro@alfa.example.com" }, (string[])mail.ExtraValues.GetValueOrDefault(Intent.ExtraEmail));
+            var pdf = ((System.Collections.IEnumerable)mail.ExtraValues[Intent.ExtraStream]).Cast<object>().Single();
+            Assert.StartsWith("%PDF", Text(pdf));
+        }
+
+        // "Pobierz PDF": the server's PDF is saved and opened in the device's viewer (the platform's IMediaService).
+        [Fact]
+        public void Pdf_OfTheInvoice_OpensThePdfInAViewer()
+        {
+            var view = PrintInvoice(PrintMode.Pdf, Intent.ActionView).Intent;
+
+            Assert.Equal("application/pdf", view.Type);
+            Assert.EndsWith("FV12026.pdf", view.Data.ToString());
+            Assert.StartsWith("%PDF", Text(view.Data));
         }
     }
 }

@@ -63,6 +63,13 @@ public class Intent : Java.Lang.Object
         return this;
     }
 
+    public Intent SetDataAndType(Android.Net.Uri data, string type)
+    {
+        Data = data;
+        Type = type;
+        return this;
+    }
+
     public Intent PutExtra(string name, string value) => Put(name, value);
     public Intent PutExtra(string name, string[] value) => Put(name, value);
     public Intent PutExtra(string name, bool value) => Put(name, value);
