@@ -13,6 +13,7 @@ namespace TalteZa.Tests.App.Jobs
     // Printing to a Bluetooth receipt printer: the printers' rescan lists the paired devices (the printer stand-in), and
     // MobilePrintingManager's ESC/POS buffer goes to the platform's printer adapter, which writes it to the printer's socket
     // (the stand-in appends what it receives to $HOME/printers/<address>.bin).
+    [Collection(nameof(TalteZa.Tests.XamForms.XamFormsTestHost))] // not beside an AppProcess test, which moves $HOME
     public class PrintingJobTests
     {
         [Fact]

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Text;
 using System.Linq;
 using System.Threading;
 using Allaren.Logic;
@@ -7,6 +9,11 @@ using Android.Content;
 using Android.Hosting;
 using FenraNix.UI;
 using TalteZa.Android.Activities;
+using TalteZa.Entities;
+using TalteZa.Modules.CashRegisters.Controllers;
+using TalteZa.Modules.CashRegisters.ViewModels;
+using TalteZa.Modules.CRM.Events.Controllers;
+using TalteZa.Modules.CRM.Events.ViewModels;
 using TalteZa.Modules.Documents.Controllers;
 using TalteZa.Modules.Documents.Logic;
 using TalteZa.Modules.Documents.ViewModels;
@@ -19,15 +26,18 @@ using Xunit;
 
 namespace TalteZa.Tests.Printing
 {
-    // Print of a document on an online profile: PrintingManager asks the server for the document's print (MediaWydruki/Eksport);
-    // "Pobierz PDF i wyślij mailem" reads the buyer's e-mail addresses and hands the PDF to the platform's e-mail service, whose
-    // intent (another app's) carries the subject, the addresses and the PDF as its stream.
+    // Print from a record's card in the app's own process (AppProcess). On an online profile PrintingManager asks the server for
+    // the record's print (MediaWydruki/Eksport): "Pobierz PDF" opens it in a viewer, "Pobierz PDF i wyślij mailem" reads the
+    // buyer's e-mail addresses and hands the PDF to the platform's e-mail service (another app's intent with the subject, the
+    // addresses and the PDF as its stream). Offline (example profile) MobilePrintingManager binds the record's mobile template
+    // and the printer's kind chooses the output: ESC/POS bytes to a Bluetooth printer (the stand-in's $HOME/printers file) or
+    // the HTML preview for a preview printer.
     [Collection(nameof(XamFormsTestHost))]
-    public class PdfByEmailTests : IClassFixture<ApiServerFixture>
+    public class PrintOutputTests : IClassFixture<ApiServerFixture>
     {
         private readonly ApiServerFixture m_api;
 
-        public PdfByEmailTests(ApiServerFixture api) => m_api = api;
+        public PrintOutputTests(ApiServerFixture api) => m_api = api;
 
         private static T WaitFor<T>(Func<T> value) where T : class
         {
@@ -112,6 +122,71 @@ namespace TalteZa.Tests.Printing
             Assert.Equal("application/pdf", view.Type);
             Assert.EndsWith("FV12026.pdf", view.Data.ToString());
             Assert.StartsWith("%PDF", Text(view.Data));
+        }
+
+        // The example profile signed in through a start link that opens the record's card.
+        private static void StartTheExample(string link)
+        {
+            var intent = new Intent(global::Android.App.Application.Context, typeof(SplashActivity));
+            intent.PutExtra("StartupLink", link);
+            intent.PutExtra("StartupProfile", "1"); // the example profile of a new central database
+            Host.MainThread.Invoke(() => Host.Launch(intent));
+        }
+
+        // The card's Print, the printer chosen in the print settings (as the printers lookup sets it), Ok.
+        private static void PrintWith(Printer printer, Action print)
+        {
+            Host.MainThread.Invoke(() =>
+            {
+                global::Allaren.Data.CentralUnitOfWork.PrinterRepository.Upsert(printer);
+                print();
+            });
+            var settings = WaitFor(() => Window() as MobilePrintSettingsVM);
+            Host.MainThread.Invoke(() =>
+            {
+                settings.PrinterId = printer.Id;
+                _ = UIManager.ExecuteAsync(settings, UICommand.RequestOk());
+            });
+        }
+
+        [Fact]
+        public void CashWithdrawal_PrintedToTheBluetoothPrinter_ReachesItAsEscPos()
+        {
+            using (new AppProcess())
+            {
+                StartTheExample("talteza://crm/events/show?id=3");
+                WaitFor(() => Window() as EventVM);
+                Host.MainThread.Invoke(() => CardManager.ShowCard<CashRegister>(2)); // KW/1/2024
+                var card = WaitFor(() => Window() as CashRegisterVM);
+                var printer = new Printer
+                {
+                    Id = 1, Name = "Printer stand-in", Address = "00:11:22:33:44:55", LineLengthInChars = 32,
+                    EInterface = PrinterInterface.Bluetooth, EProtocol = PrinterCommunicationProtocol.EscPos,
+                };
+                PrintWith(printer, () => new CashRegisterController().Print(card));
+
+                var file = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "printers", "00-11-22-33-44-55.bin");
+                var printed = Encoding.ASCII.GetString(WaitFor(() => File.Exists(file) ? File.ReadAllBytes(file) : null));
+                Assert.StartsWith("\u001B@", printed); // ESC @: the printer is reset first
+                Assert.Contains("KW/1/2024", printed);
+                Assert.Contains("Kwota: 50.00", printed);
+            }
+        }
+
+        [Fact]
+        public void Event_PrintedToAPreviewPrinter_ShowsTheHtmlPreview()
+        {
+            using (new AppProcess())
+            {
+                StartTheExample("talteza://crm/events/show?id=3");
+                var card = WaitFor(() => Window() as EventVM);
+                PrintWith(new Printer { Id = 2, Name = "Podgląd", EInterface = PrinterInterface.Preview }, () => new EventController().Print(card));
+
+                var preview = WaitFor(() => Window() as PrintPreviewVM);
+                Assert.Contains("<div style='font-weight:bold'>", preview.Html);
+                Assert.Contains("Zdarzenie ZD/3/2024", preview.Html);
+                Assert.Contains("Inwentaryzacja ekspozycji", preview.Html);
+            }
         }
     }
 }
