@@ -34,13 +34,13 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
         public string GroupTabsActiveTab { get; set; }
 
 
-        [UIGroup(groupName: nameof(GroupTabs))]
+        [UIGroup(groupName: nameof(GroupTabs), isDefinition: true)]
         [UILayout(order: 0)]
         [UIIcon(typeof(AppIcons), nameof(AppIcons.ThList))]
         public string GroupGeneral => Resources.Names.General;
 
 
-        [UIGroup(groupName: nameof(GroupTabs))]
+        [UIGroup(groupName: nameof(GroupTabs), isDefinition: true)]
         [UILayout(order: 1)]
         [UIIcon(typeof(AppIcons), nameof(AppIcons.Tasks))]
         public string GroupChildEvents => Resources.Names.Events;
@@ -49,7 +49,7 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
                                                this.Model.OrderId != null && this.Model.IsInOrderStructure;
 
 
-        [UIGroup(groupName: nameof(GroupTabs))]
+        [UIGroup(groupName: nameof(GroupTabs), isDefinition: true)]
         [UILayout(order: 2)]
         [UIIcon(typeof(AppIcons), nameof(AppIcons.Clipboard))]
         public string GroupAttachmentsAndObjectFiles => Resources.Names.Attachments;
@@ -57,7 +57,7 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
         public bool GroupAttachmentsAndObjectFilesCanRead => this.Model.IsCreated();
 
 
-        [UIGroup(groupName: nameof(GroupTabs))]
+        [UIGroup(groupName: nameof(GroupTabs), isDefinition: true)]
         [UILayout(order: 3)]
         [UIIcon(typeof(AppIcons), nameof(AppIcons.Email))]
         public string GroupEmail => Resources.Names.Email;
@@ -65,7 +65,7 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
         public bool GroupEmailCanRead => this.Model.IsCreated() && this.Model.MailId != null;
 
 
-        [UIGroup(groupName: nameof(GroupTabs))]
+        [UIGroup(groupName: nameof(GroupTabs), isDefinition: true)]
         [UILayout(order: 4)]
         [UIIcon(typeof(AppIcons), nameof(AppIcons.Paperclip))]
         public string GroupEmailAttachments => Resources.Names.EventVM_GroupEmailAttachments_Zalaczniki_Email;
@@ -73,14 +73,14 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
         public bool GroupEmailAttachmentsCanRead => this.Model.IsCreated() && this.Model.MailId != null;
 
 
-        [UIGroup(groupName: nameof(GroupTabs))]
+        [UIGroup(groupName: nameof(GroupTabs), isDefinition: true)]
         [UILayout(order: 5)]
         public string GroupEmployees => Resources.Names.Employees;
 
         public bool GroupEmployeesCanRead => AppContext.IsOnline && this.Model.IsCreated();
 
 
-        [UIGroup(groupName: nameof(GroupTabs))]
+        [UIGroup(groupName: nameof(GroupTabs), isDefinition: true)]
         [UILayout(order: 6)]
         public string GroupDocuments => Resources.Names.Documents;
 
