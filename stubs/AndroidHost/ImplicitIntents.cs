@@ -1,6 +1,8 @@
 // Plays Android's part (the other apps of the device): an intent that names no activity of the app (a phone call, an
 // SMS, an e-mail, a map, a web page, the store) would open another app; here it is written as one line, and a start for
-// a result is answered as cancelled, as when the user comes back without choosing.
+// a result is answered as cancelled, as when the user comes back without choosing. A file picker or the camera (started
+// for a result) stays open until `pick PATH` hands back that file (the camera writes it to the output the app asked for)
+// or `back` cancels it.
 using System.Linq;
 using Android.App;
 using Android.Content;
@@ -10,11 +12,41 @@ namespace AndroidHost;
 
 internal static class ImplicitIntents
 {
+    public static ActivityRequest Picker { get; private set; }
+
     public static void Handle(ActivityRequest request)
     {
         Host.WriteLine("[intent] " + Describe(request.Intent));
-        if (request.RequestCode >= 0)
+        if (request.RequestCode >= 0 && request.Intent.Action is Intent.ActionGetContent or Android.Provider.MediaStore.ActionImageCapture)
+        {
+            Picker = request;
+            Host.WriteLine("[host] a picker is open: `pick PATH` chooses a file, `back` cancels");
+        }
+        else if (request.RequestCode >= 0)
             Host.DeliverResult(request, Result.Canceled);
+    }
+
+    // Answers the open picker: the file at path (null: cancelled). Returns false when no picker is open.
+    public static bool Pick(string path)
+    {
+        var request = Picker;
+        if (request == null)
+            return false;
+        Picker = null;
+        if (path == null)
+        {
+            Host.DeliverResult(request, Result.Canceled);
+            return true;
+        }
+        var file = System.IO.Path.GetFullPath(path);
+        if (request.Intent.GetParcelableExtra(Android.Provider.MediaStore.ExtraOutput) is Android.Net.Uri output)
+        {
+            System.IO.File.Copy(file, output.Path, true);
+            Host.DeliverResult(request, Result.Ok);
+        }
+        else
+            Host.DeliverResult(request, Result.Ok, new Intent { Data = Android.Net.Uri.Parse(new System.Uri(file).AbsoluteUri) });
+        return true;
     }
 
     public static string Describe(Intent intent)

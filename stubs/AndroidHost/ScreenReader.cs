@@ -163,6 +163,14 @@ internal sealed class ScreenReader
 
         switch (element)
         {
+            case SignaturePad.Forms.SignaturePadView pad:
+                // a finger's stroke: `type N x,y x,y ...` (points in the pad's coordinates); its clear label stays tappable
+                screen.Add(depth, new ScreenItem("signature", pad.IsBlank ? "(blank)" : $"{pad.Strokes.Count} stroke(s)")
+                {
+                    Type = value => pad.AddStroke(value.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(p => p.Split(','))
+                        .Select(p => new Point(double.Parse(p[0], CultureInfo.InvariantCulture), double.Parse(p[1], CultureInfo.InvariantCulture)))),
+                });
+                break;
             case Label label:
                 var text = LabelText(label);
                 if (!string.IsNullOrWhiteSpace(text) || tapGestures != null)

@@ -16,7 +16,7 @@ namespace AndroidHost;
 
 internal sealed class Session
 {
-    private const string Help = "commands: tap N | hold N | type N TEXT | select N ITEM | swipe N left|right | back | menu | scan CODE | wait [TEXT] | show | start [KEY=VALUE ...] | push KEY=VALUE ... | call NUMBER | notifications | notification N | designer | quit";
+    private const string Help = "commands: tap N | hold N | type N TEXT | select N ITEM | swipe N left|right | back | menu | scan CODE | wait [TEXT] | show | start [KEY=VALUE ...] | push KEY=VALUE ... | pick PATH | call NUMBER | notifications | notification N | designer | quit";
 
     private readonly PlatformDialogs _dialogs = new();
     private readonly ScreenReader _reader;
@@ -90,9 +90,17 @@ internal sealed class Session
                     intent.PutExtra(extra[0], extra[1]);
                 OnUiThread(line, () => Host.Launch(intent));
                 return;
+            case "pick":
+                if (parts.Length < 2 || !System.IO.File.Exists(line.Substring(5).Trim()))
+                    Host.WriteLine(parts.Length < 2 ? Help : $"[host] no file {line.Substring(5).Trim()}");
+                else if (!ImplicitIntents.Pick(line.Substring(5).Trim()))
+                    Host.WriteLine("[host] no picker is open");
+                return;
             case "back":
                 OnUiThread(line, () =>
                 {
+                    if (ImplicitIntents.Pick(null))
+                        return;
                     if (!_dialogs.Cancel())
                         Host.Back();
                 });

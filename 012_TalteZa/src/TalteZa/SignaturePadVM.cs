@@ -50,7 +50,7 @@ namespace TalteZa
 			AccessObject = new SignaturePadAccessObject();
 		}
 
-		[UIAction(Behavior = UIActionBehavior.Ok)]
+		[UIAction]
 		[UIIcon(typeof(AppIcons), "Ok")]
 		public async void Confirm()
 		{

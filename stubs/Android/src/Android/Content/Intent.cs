@@ -15,6 +15,7 @@ public class Intent : Java.Lang.Object
     public const string ExtraSubject = "android.intent.extra.SUBJECT";
     public const string ExtraText = "android.intent.extra.TEXT";
     public const string ExtraStream = "android.intent.extra.STREAM";
+    public const string ActionGetContent = "android.intent.action.GET_CONTENT";
 
     private readonly Dictionary<string, object> _extras = new();
 
@@ -68,9 +69,11 @@ public class Intent : Java.Lang.Object
     public Intent PutExtra(string name, bool value) => Put(name, value);
     public Intent PutExtra(string name, int value) => Put(name, value);
     public Intent PutExtra(string name, Java.Lang.ICharSequence value) => Put(name, value);
+    public Intent PutExtra(string name, Android.OS.IParcelable value) => Put(name, value);
     public Intent PutParcelableArrayListExtra(string name, IList<Android.OS.IParcelable> value) => Put(name, value);
 
     public string GetStringExtra(string name) => _extras.TryGetValue(name, out var value) ? value as string : null;
+    public Java.Lang.Object GetParcelableExtra(string name) => _extras.TryGetValue(name, out var value) ? value as Java.Lang.Object : null;
 
     private Intent Put(string name, object value)
     {

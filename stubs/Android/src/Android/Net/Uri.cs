@@ -12,6 +12,11 @@ public class Uri : Java.Lang.Object, Android.OS.IParcelable
 
     public string Scheme => _text.IndexOf(':') is var i and > 0 ? _text.Substring(0, i) : null;
 
+    // The path of a hierarchical URI (file:///a/b.jpg -> /a/b.jpg) and its last segment.
+    public string Path => System.Uri.TryCreate(_text, System.UriKind.Absolute, out var uri) ? System.Uri.UnescapeDataString(uri.AbsolutePath) : null;
+
+    public string LastPathSegment => Path?.TrimEnd('/').Split('/')[^1];
+
     public static Uri Parse(string uriString) => new Uri(uriString);
 
     public override string ToString() => _text;

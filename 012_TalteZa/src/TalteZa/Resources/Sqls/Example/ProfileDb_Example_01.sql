@@ -75,7 +75,9 @@ INSERT INTO tb_setting (key, value) VALUES
         'ClientsListLimit', 200,
         'EnableClientsEdition', json('true'),
         'SupportedEvents', json_array(1, 2, 3),
-        'SupportedEventsSettings', json_array(json_object('EventKind', 1), json_object('EventKind', 2), json_object('EventKind', 3)),
+        -- tasks (kind 3) are signed on the signature pad
+        'EventsUseSignaturePad', json('true'),
+        'SupportedEventsSettings', json_array(json_object('EventKind', 1), json_object('EventKind', 2), json_object('EventKind', 3, 'UseSignaturePad', json('true'))),
         'SupportedDocuments', json_array(1, 2, 7, 30, 34),
         'SupportedDocumentsSettings', json_array(json_object('Kind', 1, 'DefaultWarehouse', 1), json_object('Kind', 7, 'DefaultWarehouse', 1),
             json_object('Kind', 30, 'DefaultWarehouse', 1), json_object('Kind', 34, 'DefaultWarehouse', 1),

@@ -95,7 +95,7 @@ namespace TalteZa.Modules.CRM.Events.Controllers
         }
         #endregion
         #region PassOnCase
-        [UIAction(Behavior = UIActionBehavior.CloseForm)]
+        [UIAction]
         public void PassOnCase(EventVM vm)
         {
             int? createdId = null;
