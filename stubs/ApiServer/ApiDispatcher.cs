@@ -53,6 +53,10 @@ public sealed class ApiDispatcher
                 case var questionnaire when questionnaire.StartsWith("CRMAnkiety/"): return new QuestionnaireApi(_store).Dispatch(method, model as JObject);
                 case "CRMZdarzenia/DodajWedlugProcedury": return new CaseApi(_store).AddByProcedure(model as JObject ?? new JObject());
                 case "CRMSprawy/PrzekazDalej": return new CaseApi(_store).PassOn(model as JObject ?? new JObject());
+                case "MediaZalaczniki/DodajPlik": // a file attachment is of no object: its Obiekt is an empty reference, as the lists return it
+                    var file = model as JObject ?? throw new ApiError(400, "BadRequest", "Brak rekordu");
+                    file["Obiekt"] ??= new JObject();
+                    return new JObject { ["ID"] = _store.Add("MediaZalaczniki", file) };
                 case "PlatnosciPlatnosci/Dodaj": return new JObject { ["ID"] = _store.Add("PlatnosciPlatnosci", Payment(model as JObject ?? throw new ApiError(400, "BadRequest", "Brak rekordu"))) };
                 case "PlatnosciPlatnosci/Storno": // the payment stays, in state Storno (1), as the app's current state and card read it
                     return _store.Update("PlatnosciPlatnosci", new JObject { ["ID"] = model?.DeepClone(), ["Stan"] = 1 }) ? null : throw new ApiError(404, "NotFound", $"Nie ma rekordu {model} w PlatnosciPlatnosci");

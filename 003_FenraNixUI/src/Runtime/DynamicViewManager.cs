@@ -228,8 +228,8 @@ namespace FenraNix.UI.Runtime
                 if (executeAfterApply && !executeAfterClose && !await ValidateAndExecuteAsync())
                     return false;
 
-                // Close
-                if (close && !await ExecuteCloseCoreAsync(section, apply))
+                // Close (a validated close - the older ValidateAndClose - closes as Ok too)
+                if (close && !await ExecuteCloseCoreAsync(section, apply || validate))
                     return false;
 
                 // Execute after close

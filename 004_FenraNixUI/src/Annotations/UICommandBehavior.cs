@@ -41,7 +41,7 @@ public enum UICommandBehavior
     Choosing = 1 << 5,
     Dialog = 1 << 7,
     InvokeMethod = 1 << 8,
-    InvokeOnFocusedRow = 1 << 9,
+    InvokeOnFocusedRow = (1 << 9) | Apply, // the focused row is chosen: a closing list closes as Ok (its lookup takes the row)
     Modify = 1 << 10,
     Omittable = 1 << 11,
     ProcessData = 1 << 12,

@@ -67,6 +67,29 @@ namespace TalteZa.Tests.Events
             Assert.Equal(ZdarzenieStanRealizacji.Zrealizowane, passedState);
         }
 
+        // The employees tab (the event's owner may add): Add opens the employee's dialog; an employee picked from the
+        // dictionary and its Ok add the employee to the event on the server, once.
+        [Fact]
+        public void Employee_AddedOnTheEmployeesTab_IsListedOnce()
+        {
+            var names = JobHost.Run(async () =>
+            {
+                CardManager.ShowCard<Event>(1);
+                var card = await JobHost.Shown<EventVM>();
+                card.GroupTabsActiveTab = nameof(EventVM.GroupEmployees);
+                await UIManager.ExecuteAsync(card, UICommand.Link(nameof(EventController.Add)));
+                var employee = await JobHost.Shown<EventEmployeeVM>();
+                employee.Employee = 2;
+                employee.Instruction = "Sprawdzić dostawę";
+                await UIManager.ExecuteAsync(employee, UICommand.Link(nameof(EventEmployeeVM.Ok)));
+                await JobHost.Until(() => card.Employees.Count > 0);
+                await JobHost.Close(card);
+                return UnitOfWork.Instance.EventEmployeeRepository.List(1).Select(x => x.Model.EmployeeId).ToArray();
+            });
+
+            Assert.Equal(new int?[] { 2 }, names);
+        }
+
         // The event's questionnaires: Add makes one of the only valid template, its questions are answered on its card and
         // Ok saves the answers on the server.
         [Fact]
