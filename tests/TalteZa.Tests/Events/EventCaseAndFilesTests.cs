@@ -139,7 +139,7 @@ namespace TalteZa.Tests.Events
             public Task<MediaInfo> SelectFile() => Task.FromResult(new MediaInfo { Path = "notatka.txt", Source = new MemoryStream(Encoding.UTF8.GetBytes("Notatka z wizyty")) });
         }
 
-        // Add on the card's Attachments tab asks where the file comes from; a chosen file is saved as the event's attachment.
+        // Add on the card's Attachments tab (its tabs drawn as tabs) asks where the file comes from; a chosen file is saved as the event's attachment.
         [Fact]
         public void Attachment_PickedOnTheAttachmentsTab_IsSavedWithTheEvent()
         {
@@ -148,7 +148,9 @@ namespace TalteZa.Tests.Events
             {
                 CardManager.ShowCard<Event>(3);
                 var card = await JobHost.Shown<EventVM>();
-                card.GroupTabsActiveTab = nameof(EventVM.GroupAttachmentsAndObjectFiles);
+                var tabs = await XamFormsTestHost.WaitFor(() => Application.Current.MainPage?.Navigation.ModalStack.Concat(new[] { Application.Current.MainPage })
+                    .SelectMany(x => XamFormsTestHost.Descendants(x).Prepend(x)).OfType<TabbedPage>().FirstOrDefault(x => x.Children.Count > 1));
+                tabs.CurrentPage = tabs.Children.Single(x => x.Title == "Attachments"); // the tab the user taps: the card's active tab
                 await UIManager.ExecuteAsync(card, UICommand.Link(nameof(EventController.Add)));
                 var source = await JobHost.Shown<EnumDictionaryVM>();
                 source.FocusedItem = ((IEnumerable)source.Items).Cast<DisplayVM>().Single(x => Equals(x.Key, MediaOperationTypes.SelectFile));
