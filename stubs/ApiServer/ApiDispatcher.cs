@@ -53,6 +53,13 @@ public sealed class ApiDispatcher
                 case "InterfejsyRaporty/WynikMobilny": return new ReportApi(_store).Result(model as JObject);
                 case "InterfejsyWidoki/Nawiguj": return new ViewsApi(_store).Navigate(model as JObject);
                 case var chat when chat.StartsWith("PracownicyChat/"): return new ChatApi(_store, id => _tokens.Values.Contains(id)).Dispatch(method, employee, model as JObject);
+                case var questionnaire when questionnaire.StartsWith("CRMAnkiety/"): return new QuestionnaireApi(_store).Dispatch(method, model as JObject);
+                case "CRMZdarzenia/DodajWedlugProcedury": return new CaseApi(_store).AddByProcedure(model as JObject ?? new JObject());
+                case "CRMSprawy/PrzekazDalej": return new CaseApi(_store).PassOn(model as JObject ?? new JObject());
+                case "MediaZalaczniki/DodajPlik": // a file attachment is of no object: its Obiekt is an empty reference, as the lists return it
+                    var file = model as JObject ?? throw new ApiError(400, "BadRequest", "Brak rekordu");
+                    file["Obiekt"] ??= new JObject();
+                    return new JObject { ["ID"] = _store.Add("MediaZalaczniki", file) };
                 case "PlatnosciPlatnosci/Dodaj": return new JObject { ["ID"] = _store.Add("PlatnosciPlatnosci", Payment(model as JObject ?? throw new ApiError(400, "BadRequest", "Brak rekordu"))) };
                 case "MediaMapy/HistoriaPolozeniaWzgledem": return PositionHistory(model as JObject);
                 case "PlatnosciPlatnosci/Storno": // the payment stays, in state Storno (1), as the app's current state and card read it
