@@ -3,7 +3,7 @@
 // for an employee's login and password), then answers by the method's name: Dodaj* adds a record and returns its ID,
 // Aktualizuj*/Edytuj*/*Edycja update one, Usun*/*Usun delete, Szukaj*/PobierzZ* search, and every other method reads
 // its collection, filtered by the query and paged by Strona. Test/Echo, RefreshToken, ProgramTalteZa/Ustawienia,
-// PlatnosciPlatnosci/Dodaj (a payment's type and codes) and the DB reads have handlers of their own; DodajPozycjeTID adds a list of positions at once; the chat (PracownicyChat) is ChatApi's. The data file's "Metody" names a method's collection, kind or result
+// PlatnosciPlatnosci/Dodaj (a payment's type and codes), PlatnosciPlatnosci/DodajRozliczenieMaksymalne (a settlement) and the DB reads have handlers of their own; DodajPozycjeTID adds a list of positions at once; the chat (PracownicyChat) is ChatApi's. The data file's "Metody" names a method's collection, kind or result
 // where the name alone does not tell, and for an update the field that holds the record's ID ("Klucz").
 using System;
 using System.Collections.Concurrent;
@@ -51,6 +51,7 @@ public sealed class ApiDispatcher
                 case "DB/SelectJson": return SelectJson((string)model);
                 case var chat when chat.StartsWith("PracownicyChat/"): return new ChatApi(_store, id => _tokens.Values.Contains(id)).Dispatch(method, employee, model as JObject);
                 case "PlatnosciPlatnosci/Dodaj": return new JObject { ["ID"] = _store.Add("PlatnosciPlatnosci", Payment(model as JObject ?? throw new ApiError(400, "BadRequest", "Brak rekordu"))) };
+                case "PlatnosciPlatnosci/DodajRozliczenieMaksymalne": return Settle(model as JObject ?? throw new ApiError(400, "BadRequest", "Brak rozliczenia"));
                 case "PlatnosciPlatnosci/Storno": // the payment stays, in state Storno (1), as the app's current state and card read it
                     return _store.Update("PlatnosciPlatnosci", new JObject { ["ID"] = model?.DeepClone(), ["Stan"] = 1 }) ? null : throw new ApiError(404, "NotFound", $"Nie ma rekordu {model} w PlatnosciPlatnosci");
             }
@@ -106,12 +107,16 @@ public sealed class ApiDispatcher
         return ids;
     }
 
-    /// <summary>A document added by DokumentyDokumenty/DodajFV & co. is of the kind the method names (its code in "DokumentyDokumenty.Rodzaje").</summary>
+    /// <summary>A document added by DokumentyDokumenty/DodajFV & co. is of the kind the method names (its code in "DokumentyDokumenty.Rodzaje"),
+    /// with its clients' addresses as the documents read give them.</summary>
     private JObject DocumentKind(string controller, string method, JObject record)
     {
         if (controller == "DokumentyDokumenty" && Regex.IsMatch(method, "^Dodaj[A-Z]{2}$") && record["RodzajID"] == null
             && _store.Collection("DokumentyDokumenty.Rodzaje").FirstOrDefault(k => (string)k["Kod"] == method.Substring(5)) is { } kind)
             record["RodzajID"] = kind["ID"]?.DeepClone();
+        foreach (var client in new[] { "Klient1", "Klient2" }) // the new document's address lines are the document's address (AdresDTO) when read
+            if (controller == "DokumentyDokumenty" && record[client + "Adres"]?.Type == JTokenType.String)
+                record[client + "Adres"] = new JObject { ["Adres"] = record[client + "Adres"], ["Miasto"] = record[client + "Miasto"]?.DeepClone(), ["KodPocztowy"] = record[client + "KodPocztowy"]?.DeepClone() };
         return record;
     }
 
@@ -278,6 +283,30 @@ public sealed class ApiDispatcher
         payment["FormaPlatnosciKod"] = _store.Collection("DokumentyDokumenty.FormyPlatnosci").FirstOrDefault(f => (int?)f["ID"] == formId)?["Kod"]?.DeepClone();
         payment["WalutaKod"] = _store.Collection("MagazynWaluty.KursyWalut").Select(k => k["Waluta"]).FirstOrDefault(w => (int?)w?["ID"] == currencyId)?["Kod"]?.DeepClone();
         return payment;
+    }
+
+    /// <summary>PlatnosciPlatnosci/DodajRozliczenieMaksymalne: settles a payment's open item (RozrachunekLewy, one of the payment's RozrachunkiID)
+    /// with another one of the client's (RozrachunekPrawy, in "PlatnosciRozrachunki") by the most both leave open; the settlement
+    /// ("PlatnosciPlatnosci.Rozliczenia") names the payment and the other item's document, and both items keep what remains.</summary>
+    private JObject Settle(JObject model)
+    {
+        JObject Item(string side) => _store.Find("PlatnosciRozrachunki", (int?)model[side]?["ID"] ?? 0)
+            ?? throw new ApiError(404, "NotFound", $"Nie ma rozrachunku {model[side]?["ID"]}");
+        string Remained(JObject item) => (bool?)item["CzyStronaWn"] == true ? "WinienPozostalo" : "MaPozostalo";
+        var left = Item("RozrachunekLewy");
+        var right = Item("RozrachunekPrawy");
+        var amount = Math.Min((decimal)left[Remained(left)], (decimal)right[Remained(right)]);
+        left[Remained(left)] = (decimal)left[Remained(left)] - amount;
+        right[Remained(right)] = (decimal)right[Remained(right)] - amount;
+        var payment = _store.Collection("PlatnosciPlatnosci").FirstOrDefault(p => p["RozrachunkiID"] is JArray ids && ids.Any(i => (int)i == (int)left["ID"]));
+        return new JObject
+        {
+            ["ID"] = _store.Add("PlatnosciPlatnosci.Rozliczenia", new JObject
+            {
+                ["PlatnoscID"] = payment?["ID"]?.DeepClone(), ["DokumentID"] = right["Dokument"]?["ID"]?.DeepClone(), ["Numer"] = right["DokumentNumer"]?.DeepClone(),
+                ["WartoscWal"] = amount, ["DataRozliczenia"] = DateTime.Today, ["WalutaKod"] = right["WalutaKod"]?.DeepClone()
+            })
+        };
     }
 
     /// <summary>DB/SelectJson: the rows of the table that the query's FROM names (collection "DB.{table}"), as a JSON text.</summary>

@@ -1,7 +1,7 @@
 // Stands in for the product's remote API server: how a query DTO selects records. Each field the query sets is a
 // condition: FiltrUniwersalny (and the universal search's Zapytanie) searches the text fields; a field the record has must be equal (or, for a list, contain
 // the record's value; for an object, agree in the fields both have); a list of IDs named after the records (KlienciID on clients) or after a field of the record
-// (DokumentyID on positions: DokumentID) selects by it. Fields the records don't have, and paging, sorting and
+// (DokumentyID on positions: DokumentID) selects by it, as does a list of references ({ID}: Dokumenty on the realization report). Fields the records don't have, and paging, sorting and
 // return-field options, select nothing.
 using System;
 using System.Collections.Generic;
@@ -60,6 +60,9 @@ public static class RecordQuery
                 && (RecordStore.Field(reference, "DataType") is not JToken type || Matches(record, name + "DataTyp", type, collection));
         if (field == null && name.EndsWith("ID", StringComparison.OrdinalIgnoreCase) && RecordStore.Field(record, name.Substring(0, name.Length - 2)) is JObject nested)
             field = RecordStore.Field(nested, "ID");
+        if (field == null && name.Length > 7 && name.EndsWith("ID", StringComparison.OrdinalIgnoreCase) && value is not JArray) // ZleceniaID = n: the record's reference Zlecenie {ID} (or none)
+            field = record.Properties().Where(p => p.Name.StartsWith(name.Substring(0, 5), StringComparison.OrdinalIgnoreCase) && p.Value.Type is JTokenType.Object or JTokenType.Null)
+                .Select(p => p.Value is JObject reference ? RecordStore.Field(reference, "ID") : p.Value).FirstOrDefault();
         if (field == null)
             return true;
 
@@ -91,6 +94,8 @@ public static class RecordQuery
             return values.Any(v => Same(v, value));
         if (field is JObject fields && value is JObject asked) // a nested condition (Wlasciciel): the fields it sets
             return asked.Properties().Where(p => !IsEmpty(p.Value)).All(p => RecordStore.Field(fields, p.Name) is not JToken f || Same(f, p.Value));
+        if (value is JObject reference && RecordStore.Field(reference, "ID") is JToken referenceId) // a record asked by its reference ({ID}): its ID field
+            return Same(field, referenceId);
         if (field.Type == JTokenType.String || value.Type == JTokenType.String)
             return string.Equals(field.ToString(), value.ToString(), StringComparison.OrdinalIgnoreCase);
         return JToken.DeepEquals(field, value) || field.Type != JTokenType.Object && value.Type != JTokenType.Object && field.ToString() == value.ToString();

@@ -20,5 +20,22 @@ namespace Allaren.UI.Attributes
         }
 
         public override IItemLookup GetItemLookup() => new VendoListLookupVM(ListType);
+
+        /// <summary>The list a search opens: the records of <see cref="ListType"/> to choose one of, as the app's select lists show them.</summary>
+        public override object GetDataSource()
+        {
+            ViewModels.ListVM list;
+            try
+            {
+                list = TalteZa.UI.Lists.VendoListManager.CreateList(ListType);
+            }
+            catch (NotSupportedException)
+            {
+                return base.GetDataSource();
+            }
+            list.EnterAction = null;
+            list.SetIsSelectMode(true);
+            return list;
+        }
     }
 }

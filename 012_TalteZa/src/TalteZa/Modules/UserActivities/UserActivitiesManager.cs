@@ -66,7 +66,7 @@ namespace TalteZa.Modules.UserActivities
 
             var display = activity.Item3;
             if (string.IsNullOrEmpty(activity.Item3))
-                display = ListLookupManager.Lookup(activity.Item1, activity.Item2).GetAwaiter().GetResult()?.DisplayName;
+                display = System.Threading.Tasks.Task.Run(() => ListLookupManager.Lookup(activity.Item1, activity.Item2)).GetAwaiter().GetResult()?.DisplayName; // off the UI thread: its awaits would wait for the thread this blocks
             
             lock (m_locker)
             {

@@ -70,7 +70,7 @@ namespace TalteZa.UI.Lists
             });
         }
 
-        private static ListVM CreateList(VendoListType listType)
+        internal static ListVM CreateList(VendoListType listType)
         {
             switch (listType)
             {

@@ -1,0 +1,50 @@
+using System;
+using System.Linq;
+using FenraNix.UI;
+using TalteZa.Data;
+using TalteZa.Entities;
+using TalteZa.Modules.Documents.Controllers;
+using TalteZa.Modules.Documents.Logic;
+using TalteZa.Modules.Documents.ViewModels;
+using TalteZa.Tests.App.Jobs;
+using TalteZa.Tests.XamForms;
+using Xunit;
+
+namespace TalteZa.Tests.Documents
+{
+    // Drafts (the documents page's Drafts tab when the server's settings enable drafts), on the example profile's data: the draft's card turns the draft into a receipt after the
+    // user's Yes: the receipt is numbered offline, holds the draft's positions, and the draft is gone.
+    [Collection(nameof(XamFormsTestHost))]
+    public class DocumentDraftJobTests : IDisposable
+    {
+        private readonly ExampleProfile m_profile = new ExampleProfile();
+
+        public void Dispose() => m_profile.Dispose();
+
+        [Fact]
+        public void Draft_TurnedIntoAReceiptOnItsCard_IsANumberedReceiptWithItsPositions()
+        {
+            var draft = DocumentHelper.CreateDocument(EDocumentKind.Draft, 2, null, null, true);
+            UnitOfWork.Instance.DocumentRepository.Upsert(draft);
+            var position = DocumentHelper.CreatePosition(draft, 3);
+            position.Quantity = 4;
+            position.NetValue = 4 * position.NetPrice;
+            UnitOfWork.Instance.DocumentPositionRepository.Upsert(position);
+
+            var receipt = JobHost.Run(async () =>
+            {
+                CardManager.ShowDocumentDraftCard(draft.Id);
+                var card = await JobHost.Shown<DocumentDraftVM>();
+                XamFormsTestHost.AnswerAlerts(Xamarin.Forms.Application.Current.MainPage, true);
+                _ = UIManager.ExecuteAsync(card, UICommand.Link(nameof(DocumentDraftController.CreateReceiptFromDraft)));
+                await JobHost.Until(() => UnitOfWork.Instance.DocumentRepository.Get(draft.Id) == null);
+                return card.Model;
+            });
+
+            Assert.Equal(EDocumentKind.Receipt, receipt.EKindId);
+            Assert.EndsWith("/PA", UnitOfWork.Instance.DocumentRepository.Get(receipt.Id).FullNumber);
+            Assert.Equal(new[] { $"Czekolada mleczna 100 g 4 {position.NetValue:0.00}" },
+                UnitOfWork.Instance.DocumentPositionRepository.GetByDocument(receipt.Id.Value).Select(x => $"{x.Name} {x.Quantity:0.##} {x.NetValue:0.00}"));
+        }
+    }
+}
