@@ -43,14 +43,14 @@ namespace TalteZa.Modules.CRM.ClientPeople.Controllers
         public void ShowPhoneNumbers(ClientPersonVM vm)
         {
             this.Save(vm);
-            AllarenUIManager.ShowDialog(new PhoneNumbersVM(TypDanychRekordu.BazaPodmiotow, () => vm.Model.Id.Value), callback: (r) => vm.RefreshModel());
+            AllarenUIManager.ShowDialog(new PhoneNumbersVM(TypDanychRekordu.PersonContact, () => vm.Model.Id.Value), callback: (r) => vm.RefreshModel());
         }
 
         [UIBrowsable(false)]
         public void ShowEmailAddresses(ClientPersonVM vm)
         {
             this.Save(vm);
-            AllarenUIManager.ShowDialog(new EmailAddressesVM(TypDanychRekordu.BazaPodmiotow, () => vm.Model.Id.Value), callback: (r) => vm.RefreshModel());
+            AllarenUIManager.ShowDialog(new EmailAddressesVM(TypDanychRekordu.PersonContact, () => vm.Model.Id.Value), callback: (r) => vm.RefreshModel());
         }
 
         private IUICommandStatus CanPhoneActions(ClientPersonVM vm)

@@ -83,7 +83,7 @@ namespace TalteZa.Modules.CRM.Clients.Controllers
         public void ShowPhoneNumbers(ClientVM vm)
         {
             Save(vm);
-            VendoUIManager.ShowDialog(new PhoneNumbersVM(TypDanychRekordu.Kontrahent, () => vm.Model.Id.Value), 
+            VendoUIManager.ShowDialog(new PhoneNumbersVM(TypDanychRekordu.Client, () => vm.Model.Id.Value), 
                                       callback: (x) => vm.RefreshModel());
         }
 
@@ -105,7 +105,7 @@ namespace TalteZa.Modules.CRM.Clients.Controllers
         public void ShowEmailAddresses(ClientVM vm)
         {
             Save(vm);
-            VendoUIManager.ShowDialog(new EmailAddressesVM(TypDanychRekordu.Kontrahent, () => vm.Model.Id.Value), 
+            VendoUIManager.ShowDialog(new EmailAddressesVM(TypDanychRekordu.Client, () => vm.Model.Id.Value), 
                                       callback: (x) => vm.RefreshModel());
         }
 

@@ -64,7 +64,7 @@ namespace Allaren.Modules.CRM.ClientPeople.UI.Controllers
         public async Task ShowPhoneNumbers(ClientPersonVM vm)
         {
             await Save(vm);
-            await VendoUIManager.ShowDialogAsync(new PhoneNumbersVM(TypDanychRekordu.CzlowiekKlienta, () => vm.Model.Id.Value));
+            await VendoUIManager.ShowDialogAsync(new PhoneNumbersVM(TypDanychRekordu.PersonContact, () => vm.Model.Id.Value));
             vm.RefreshModel();
         }
 
@@ -72,7 +72,7 @@ namespace Allaren.Modules.CRM.ClientPeople.UI.Controllers
         public async Task ShowEmailAddresses(ClientPersonVM vm)
         {
             await Save(vm);
-            await VendoUIManager.ShowDialogAsync(new EmailAddressesVM(TypDanychRekordu.CzlowiekKlienta, () => vm.Model.Id.Value));
+            await VendoUIManager.ShowDialogAsync(new EmailAddressesVM(TypDanychRekordu.PersonContact, () => vm.Model.Id.Value));
             vm.RefreshModel();
         }
 
