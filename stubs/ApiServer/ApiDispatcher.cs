@@ -66,6 +66,9 @@ public sealed class ApiDispatcher
                     var id = _store.Add(collection, DocumentKind(controller, method, model as JObject ?? throw new ApiError(400, "BadRequest", "Brak rekordu")));
                     if (OrderKinds.TryGetValue(collection, out var orderKind)) // an order of a kind is an order of the base list too (BazoweZlecenia: its kind by ID)
                         _store.Collection("BazoweZlecenia").Add(new JObject { ["ID"] = id, ["Typ"] = orderKind, ["ZlecenieNumer"] = _store.Find(collection, id)?["ZlecenieNumer"]?.DeepClone() });
+                    foreach (var link in (_store.Find(collection, id)?["Powiazania"] as JArray)?.OfType<JObject>() ?? Enumerable.Empty<JObject>())
+                        if (collection == "CRMOsobyKlienta" && (int?)link["OsobaKlientaID"] is null or 0) // a new person's links to clients are that person's
+                            link["OsobaKlientaID"] = id;
                     return result == "id" ? new JValue(id) : new JObject { ["ID"] = id };
                 case "DodajWiele":
                     return AddMany(collection, model as JObject ?? throw new ApiError(400, "BadRequest", "Brak rekordów"), info);
