@@ -37,7 +37,7 @@ namespace TalteZa.Modules.CRM.Clients.ViewModels
 		}
 
 		[UIIcon( typeof( AppIcons ), "Ok" )]
-		[UIAction( Behavior = UIActionBehavior.GoBack )]
+		[UIAction]
 		public void Confirm()
 		{
 			if ( string.IsNullOrEmpty( Nip ) && string.IsNullOrEmpty( Regon ) )
