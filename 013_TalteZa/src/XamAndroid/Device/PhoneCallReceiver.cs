@@ -91,7 +91,7 @@ namespace TalteZa.XamAndroid.Device
 
 			// the listeners take a call's changes in the order they came (the ringing's notification before the answer closes it)
 			lock (s_listeners)
-				s_handled = s_handled.ContinueWith(_ => OnCallStateChanged(args)).Unwrap();
+				s_handled = s_handled.ContinueWith(_ => OnCallStateChanged(args), TaskScheduler.Default).Unwrap();
 		}
 
 		internal static async Task OnCallStateChanged(PhoneCallEventArgs args)
