@@ -3,7 +3,7 @@
 // for an employee's login and password), then answers by the method's name: Dodaj* adds a record and returns its ID,
 // Aktualizuj*/Edytuj*/*Edycja update one, Usun*/*Usun delete, Szukaj*/PobierzZ* search, and every other method reads
 // its collection, filtered by the query and paged by Strona. Test/Echo, RefreshToken, ProgramTalteZa/Ustawienia,
-// PlatnosciPlatnosci/Dodaj (a payment's type and codes) and the DB reads have handlers of their own; DodajPozycjeTID adds a list of positions at once; the chat (PracownicyChat) is ChatApi's, the mobile reports' rows (InterfejsyRaporty/WynikMobilny) ReportApi's. The data file's "Metody" names a method's collection, kind or result
+// PlatnosciPlatnosci/Dodaj (a payment's type and codes) and the DB reads have handlers of their own; DodajPozycjeTID adds a list of positions at once; the chat (PracownicyChat) is ChatApi's. The data file's "Metody" names a method's collection, kind or result
 // where the name alone does not tell, and for an update the field that holds the record's ID ("Klucz").
 using System;
 using System.Collections.Concurrent;
@@ -49,7 +49,7 @@ public sealed class ApiDispatcher
                 case "ProgramTalteZa/Ustawienia": return Settings(employee, model as JObject ?? new JObject());
                 case "DB/WyliczRekordy": return List(_store.Collection("DB.WyliczRekordy." + (string)model?["TypDanych"]), model, "DB.WyliczRekordy");
                 case "DB/SelectJson": return SelectJson((string)model);
-                case "InterfejsyRaporty/WynikMobilny": return new ReportApi(_store).Result(model as JObject);
+                case "InterfejsyRaporty/WynikMobilny": return new ReportApi(_store).Result(model as JObject); // a report's rows, filtered, searched and paged (ReportApi.cs)
                 case var chat when chat.StartsWith("PracownicyChat/"): return new ChatApi(_store, id => _tokens.Values.Contains(id)).Dispatch(method, employee, model as JObject);
                 case "PlatnosciPlatnosci/Dodaj": return new JObject { ["ID"] = _store.Add("PlatnosciPlatnosci", Payment(model as JObject ?? throw new ApiError(400, "BadRequest", "Brak rekordu"))) };
                 case "PlatnosciPlatnosci/Storno": // the payment stays, in state Storno (1), as the app's current state and card read it
