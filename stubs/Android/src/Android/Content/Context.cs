@@ -13,6 +13,7 @@ public abstract class Context : Java.Lang.Object
 {
     public const string ActivityService = "activity";
     public const string InputMethodService = "input_method";
+    public const string LocationService = "location";
     public const string NotificationService = "notification";
 
     private static readonly List<(BroadcastReceiver Receiver, IntentFilter Filter, Context Context)> s_receivers = new();
@@ -21,10 +22,13 @@ public abstract class Context : Java.Lang.Object
 
     public virtual string PackageName => Host.PackageName;
 
+    public virtual ContentResolver ContentResolver { get; } = new ContentResolver();
+
     public virtual Java.Lang.Object GetSystemService(string name) => name switch
     {
         ActivityService => new App.ActivityManager(),
         InputMethodService => new Views.InputMethods.InputMethodManager(),
+        LocationService => new Locations.LocationManager(),
         NotificationService => new App.NotificationManager(),
         _ => null,
     };
