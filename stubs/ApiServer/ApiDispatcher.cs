@@ -49,6 +49,7 @@ public sealed class ApiDispatcher
                 case "ProgramTalteZa/Ustawienia": return Settings(employee, model as JObject ?? new JObject());
                 case "DB/WyliczRekordy": return List(_store.Collection("DB.WyliczRekordy." + (string)model?["TypDanych"]), model, "DB.WyliczRekordy");
                 case "DB/SelectJson": return SelectJson((string)model);
+                case "StatusyStatusy/UstawStatus": return new StatusApi(_store).Set(employee, model as JObject); // the record's new current status in its history (StatusApi.cs)
                 case "InterfejsyRaporty/WynikMobilny": return new ReportApi(_store).Result(model as JObject); // a report's rows, filtered, searched and paged (ReportApi.cs)
                 case var chat when chat.StartsWith("PracownicyChat/"): return new ChatApi(_store, id => _tokens.Values.Contains(id)).Dispatch(method, employee, model as JObject);
                 case "PlatnosciPlatnosci/Dodaj": return new JObject { ["ID"] = _store.Add("PlatnosciPlatnosci", Payment(model as JObject ?? throw new ApiError(400, "BadRequest", "Brak rekordu"))) };
