@@ -156,7 +156,7 @@ public sealed class ApiDispatcher
         }
     }
 
-    private static JToken Shape(System.Collections.Generic.List<JObject> records, JToken query, string result)
+    private JToken Shape(System.Collections.Generic.List<JObject> records, JToken query, string result)
     {
         switch (result)
         {
@@ -173,7 +173,7 @@ public sealed class ApiDispatcher
         }
     }
 
-    private static JObject List(System.Collections.Generic.List<JObject> records, JToken query, string cursorName)
+    private JObject List(System.Collections.Generic.List<JObject> records, JToken query, string cursorName)
     {
         var q = query as JObject;
         var page = RecordQuery.Page(records, query);
@@ -186,6 +186,10 @@ public sealed class ApiDispatcher
             list["Cursor"] = new JObject { ["Nazwa"] = (string)q["CursorNazwa"] ?? cursorName ?? Guid.NewGuid().ToString("N"), ["LiczbaWszystkichRekordow"] = records.Count };
         if ((bool?)q?["TylkoPodsumowanie"] == true)
             list["Podsumowanie"] = Summary(records, q["ZwracanePola"] as JArray);
+        // the definitions of the user fields the listed records carry (PolaUzytkownika), as a list of records hands them out
+        var fields = page.SelectMany(r => (r["PolaUzytkownika"] as JArray ?? new JArray()).Select(v => (int?)v["ID"])).ToHashSet();
+        if (fields.Count > 0)
+            list["PolaUzytkownikaDefinicje"] = new JArray(_store.Collection("DB.PolaUzytkownika").Where(d => fields.Contains((int?)d["ID"])).Select(Public));
         return list;
     }
 
