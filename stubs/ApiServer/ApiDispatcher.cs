@@ -6,6 +6,7 @@
 // PlatnosciPlatnosci/Dodaj (a payment's type and codes), MediaMapy/HistoriaPolozeniaWzgledem (positions with distances) and the DB reads have handlers of their own; DodajPozycjeTID adds a list of positions at once; the chat (PracownicyChat) is ChatApi's, the mobile reports' rows (InterfejsyRaporty/WynikMobilny) ReportApi's. The data file's "Metody" names a method's collection, kind or result
 // PlatnosciPlatnosci/Dodaj (a payment's type and codes) and the DB reads have handlers of their own; DodajPozycjeTID adds a list of positions at once; the chat (PracownicyChat) is ChatApi's, the server-defined views (InterfejsyWidoki/Nawiguj) ViewsApi's. The data file's "Metody" names a method's collection, kind or result
 // PlatnosciPlatnosci/Dodaj (a payment's type and codes), PlatnosciPlatnosci/DodajRozliczenieMaksymalne (a settlement) and the DB reads have handlers of their own; DodajPozycjeTID adds a list of positions at once; the chat (PracownicyChat) is ChatApi's. The data file's "Metody" names a method's collection, kind or result
+// PlatnosciPlatnosci/Dodaj (a payment's type and codes), MediaMapy/HistoriaPolozeniaWzgledem (positions with distances) and the DB reads have handlers of their own; DodajPozycjeTID adds a list of positions at once; the chat (PracownicyChat) is ChatApi's. The data file's "Metody" names a method's collection, kind or result
 // where the name alone does not tell, and for an update the field that holds the record's ID ("Klucz").
 using System;
 using System.Collections.Concurrent;
@@ -53,6 +54,8 @@ public sealed class ApiDispatcher
                 case "DB/SelectJson": return SelectJson((string)model);
                 case "InterfejsyRaporty/WynikMobilny": return new ReportApi(_store).Result(model as JObject);
                 case "InterfejsyWidoki/Nawiguj": return new ViewsApi(_store).Navigate(model as JObject);
+                case "StatusyStatusy/UstawStatus": return new StatusApi(_store).Set(employee, model as JObject); // the record's new current status in its history (StatusApi.cs)
+                case "InterfejsyRaporty/WynikMobilny": return new ReportApi(_store).Result(model as JObject); // a report's rows, filtered, searched and paged (ReportApi.cs)
                 case var chat when chat.StartsWith("PracownicyChat/"): return new ChatApi(_store, id => _tokens.Values.Contains(id)).Dispatch(method, employee, model as JObject);
                 case var questionnaire when questionnaire.StartsWith("CRMAnkiety/"): return new QuestionnaireApi(_store).Dispatch(method, model as JObject);
                 case "CRMZdarzenia/DodajWedlugProcedury": return new CaseApi(_store).AddByProcedure(model as JObject ?? new JObject());
@@ -173,7 +176,7 @@ public sealed class ApiDispatcher
         }
     }
 
-    private static JToken Shape(System.Collections.Generic.List<JObject> records, JToken query, string result)
+    private JToken Shape(System.Collections.Generic.List<JObject> records, JToken query, string result)
     {
         switch (result)
         {
@@ -190,7 +193,7 @@ public sealed class ApiDispatcher
         }
     }
 
-    private static JObject List(System.Collections.Generic.List<JObject> records, JToken query, string cursorName)
+    private JObject List(System.Collections.Generic.List<JObject> records, JToken query, string cursorName)
     {
         var q = query as JObject;
         var page = RecordQuery.Page(records, query);
@@ -203,6 +206,10 @@ public sealed class ApiDispatcher
             list["Cursor"] = new JObject { ["Nazwa"] = (string)q["CursorNazwa"] ?? cursorName ?? Guid.NewGuid().ToString("N"), ["LiczbaWszystkichRekordow"] = records.Count };
         if ((bool?)q?["TylkoPodsumowanie"] == true)
             list["Podsumowanie"] = Summary(records, q["ZwracanePola"] as JArray);
+        // the definitions of the user fields the listed records carry (PolaUzytkownika), as a list of records hands them out
+        var fields = page.SelectMany(r => (r["PolaUzytkownika"] as JArray ?? new JArray()).Select(v => (int?)v["ID"])).ToHashSet();
+        if (fields.Count > 0)
+            list["PolaUzytkownikaDefinicje"] = new JArray(_store.Collection("DB.PolaUzytkownika").Where(d => fields.Contains((int?)d["ID"])).Select(Public));
         return list;
     }
 
