@@ -39,9 +39,9 @@ namespace ELMEVEX.Sql
         public static SqlCondition LiteralConditionExpression(string format, params object[] args) => new SqlCondition(format, args);
 
         /// <summary>The bit <paramref name="bit"/> of an integer flag (0 or 1).</summary>
-        public static SqlExpression FlagBit(SqlExpression flag, int bit) => new SqlLiteralExpression("((({0}) >> " + bit + ") & 1)", flag);
+        public static SqlExpression FlagBit(SqlExpression flag, int bit) => new SqlLiteralExpression("((({0}) >> {1}) & 1)", flag, bit);
 
-        public static SqlCondition IsBitOn(SqlExpression flag, int bit) => new SqlCondition("((({0}) >> " + bit + ") & 1) = 1", flag);
+        public static SqlCondition IsBitOn(SqlExpression flag, int bit) => new SqlCondition("((({0}) >> {1}) & 1) = 1", flag, bit);
 
         public static SqlCondition AreEquals(SqlExpression left, SqlExpression right) => new SqlCondition("{0} = {1}", left, right);
 
