@@ -25,39 +25,11 @@ namespace ELMEVEX.Utils
         /// (with its exception, if it throws). A null context runs the action inline.
         /// </summary>
         public static Task PostAsync(this SynchronizationContext context, Action action)
-        {
-            if (context == null)
+            => context.PostAsync(() =>
             {
-                try
-                {
-                    action();
-                    return Task.CompletedTask;
-                }
-                catch (Exception ex)
-                {
-                    return Task.FromException(ex);
-                }
-            }
-
-            var tcs = new TaskCompletionSource<object>(TaskCreationOptions.RunContinuationsAsynchronously);
-            context.Post(_ =>
-            {
-                try
-                {
-                    action();
-                    tcs.TrySetResult(null);
-                }
-                catch (OperationCanceledException ex)
-                {
-                    tcs.TrySetCanceled(ex.CancellationToken);
-                }
-                catch (Exception ex)
-                {
-                    tcs.TrySetException(ex);
-                }
-            }, null);
-            return tcs.Task;
-        }
+                action();
+                return Task.CompletedTask;
+            });
 
         /// <summary>
         /// Posts <paramref name="action"/> to <paramref name="context"/>; the task completes when the task the action
