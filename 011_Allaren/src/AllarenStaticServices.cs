@@ -19,14 +19,11 @@ namespace Allaren
 
         public static IAllarenAppContext AllarenAppContext => Services?.AppContext;
         public static IAllarenApiService AllarenApi => Services?.Api;
-        public static IAllarenDbManager AllarenDbManager => Services?.DbManager;
         public static IAllarenIdentityManager AllarenIdentityManager => Services?.IdentityManager;
-        public static IAllarenConfigManager AllarenConfigManager => Services?.ConfigManager;
         public static IAllarenSettingsManager AllarenSettingsManager => Services?.SettingsManager;
         public static IAllarenPermissionManager AllarenPermissionManager => Services?.PermissionManager;
         public static IAllarenStringLocalizer AllarenStringLocalizer => Services?.StringLocalizer;
         public static IAllarenDataHelper AllarenDataHelper => Services?.DataHelper;
-        public static IAllarenCryptographyManager AllarenCryptographyManager => Services?.CryptographyManager;
         public static IAllarenJsonSerializer AllarenJsonSerializer => Services?.JsonSerializer;
     }
 }

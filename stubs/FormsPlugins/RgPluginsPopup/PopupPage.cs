@@ -27,13 +27,6 @@ namespace Rg.Plugins.Popup.Pages
             set => SetValue(BackgroundInputTransparentProperty, value);
         }
 
-        /// <summary>What the platform calls on a tap outside the content: closes the popup when it is set to.</summary>
-        public void SendBackgroundClick()
-        {
-            if (CloseWhenBackgroundIsClicked && Services.PopupNavigation.Instance.PopupStack.Contains(this))
-                _ = Services.PopupNavigation.Instance.RemovePageAsync(this);
-        }
-
         /// <summary>A popup does not handle the back button itself: the back button closes it.</summary>
         protected override bool OnBackButtonPressed() => false;
     }

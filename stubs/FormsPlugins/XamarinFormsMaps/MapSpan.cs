@@ -22,17 +22,6 @@ namespace Xamarin.Forms.Maps
         /// <summary>Width of the region, in degrees of longitude.</summary>
         public double LongitudeDegrees { get; }
 
-        /// <summary>The distance from the center to the nearer edge of the region.</summary>
-        public Distance Radius
-        {
-            get
-            {
-                var latKm = LatitudeDegrees / 2 * Math.PI / 180.0 * EarthRadiusKm;
-                var lonKm = LongitudeDegrees / 2 * Math.PI / 180.0 * EarthRadiusKm * Math.Cos(Center.Latitude * Math.PI / 180.0);
-                return Distance.FromKilometers(Math.Min(latKm, lonKm));
-            }
-        }
-
         /// <summary>The square region whose edges lie the given distance from the center.</summary>
         public static MapSpan FromCenterAndRadius(Position center, Distance radius)
         {

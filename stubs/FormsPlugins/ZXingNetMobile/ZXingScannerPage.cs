@@ -32,10 +32,6 @@ namespace ZXing.Net.Mobile.Forms
 
         public MobileBarcodeScanningOptions Options { get; }
 
-        /// <summary>The resolution the camera is asked for, chosen by the options' selector from those the camera offers.</summary>
-        public CameraResolution SelectResolution(List<CameraResolution> available)
-            => Options.CameraResolutionSelector?.Invoke(available) ?? (available != null && available.Count > 0 ? available[0] : null);
-
         /// <summary>Decodes one camera frame; returns the code found (and raises OnScanResult), or null.</summary>
         public Result ProcessFrame(byte[] luminance, int width, int height)
         {

@@ -21,8 +21,6 @@ namespace ELMEVEX.App.Windows
 
         public event EventHandler CollectionChanged;
 
-        protected ExportComponentManager ComponentManager => m_componentManager;
-
         public IList<AppWindowIdentity> GetIdentities()
         {
             return m_identities ?? (m_identities = CreateIdentities(m_componentManager.GetExports<IAppWindowDefinition>()).ToList().AsReadOnly());

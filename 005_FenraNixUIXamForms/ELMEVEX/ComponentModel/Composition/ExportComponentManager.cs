@@ -27,8 +27,6 @@ namespace ELMEVEX.ComponentModel.Composition
             m_assemblies = (assemblies ?? Enumerable.Empty<Assembly>()).Where(x => x != null).Distinct().ToList();
         }
 
-        public IList<Assembly> Assemblies => m_assemblies.AsReadOnly();
-
         public void AddAssembly(Assembly assembly)
         {
             if (assembly == null)
@@ -61,12 +59,6 @@ namespace ELMEVEX.ComponentModel.Composition
         public IEnumerable<T> GetExportInstances<T>()
         {
             return GetExports<T>().Select(x => x.Instance);
-        }
-
-        public T GetExportInstance<T>()
-        {
-            var export = GetExports<T>().FirstOrDefault();
-            return export != null ? export.Instance : default(T);
         }
 
         private object GetInstance(Type partType)

@@ -29,8 +29,6 @@ namespace Allaren.API
             m_query.Cursor = true;
         }
 
-        public int LoadedCount => m_items.Count;
-
         public int Count
         {
             get

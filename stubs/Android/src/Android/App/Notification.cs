@@ -32,8 +32,6 @@ public class Notification : Java.Lang.Object
             return this;
         }
 
-        public Builder SetSmallIcon(int icon) => this;
-
         public Builder SetContentIntent(PendingIntent intent)
         {
             _notification.ContentIntent = intent;

@@ -12,8 +12,6 @@ public sealed class BluetoothSocket : Java.Lang.Object
 
     internal BluetoothSocket(BluetoothDevice device) => _device = device;
 
-    public BluetoothDevice RemoteDevice => _device;
-    public bool IsConnected => _output != null;
 
     public Stream OutputStream => _output ?? throw new IOException("socket not connected");
 

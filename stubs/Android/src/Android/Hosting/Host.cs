@@ -161,11 +161,6 @@ public static class Host
         return true;
     }
 
-    public static IReadOnlyCollection<string> GrantedPermissions
-    {
-        get { lock (s_granted) return s_granted.ToList(); }
-    }
-
     internal static void RequestStart(ActivityRequest request)
     {
         PendingStarts.Enqueue(request);

@@ -59,8 +59,6 @@ public class View : Java.Lang.Object
         return IsFocused;
     }
 
-    public void ClearFocus() => IsFocused = false;
-
     // No layout here: no view is found in a direction.
     public virtual View FocusSearch(FocusSearchDirection direction) => null;
 

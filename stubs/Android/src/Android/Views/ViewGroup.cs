@@ -13,10 +13,7 @@ public class ViewGroup : View, IViewParent
     {
     }
 
-    public int ChildCount => _children.Count;
     public bool DisallowInterceptTouchEvent { get; private set; }
-
-    public View GetChildAt(int index) => _children[index];
 
     public void AddView(View child)
     {
