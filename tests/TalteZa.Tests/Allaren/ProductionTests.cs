@@ -189,33 +189,20 @@ namespace TalteZa.Tests.Allaren
             Assert.Equal("Tłoczenie na zimno", repository.GetList(1).Single(x => x.Lp == 2).Nazwa);
         }
 
-        private sealed class ViewPlatform : UIPlatform
-        {
-            public override UIPlatformKind Kind => UIPlatformKind.Mobile;
-            public override string SystemName => "test";
-            public override string Name => "Test";
-            protected override UIAppContext GetCurrentAppContext(bool forPost) => null;
-            protected override ControlManager CreateControlManager() => null;
-            protected override ControlFactory CreateControlFactory() => null;
-            protected override IMessageHandler CreateDefaultMessageHandler() => null;
-
-            public int Resolve(object viewModel)
-            {
-                var model = CreateModelCore(ModelDescriptorResolver.Create(new UIModelContext(viewModel)), new UIViewModelResolverSettings());
-                CreateViewModelCore(model, new UIViewModelResolverSettings());
-                return model.ViewElements.OfType<UIProperty>().Count();
-            }
-        }
-
         [Fact]
         public async Task TheRecordsPagesOfFields_ResolveIntoTheirViews_WithTheirDictionaries()
         {
-            var platform = new ViewPlatform();
+            var platform = new global::TalteZa.Tests.UI.OlderApiTests.TestPlatform();
             var technology = await VendoAsyncClassFactory.CreateEntityVM<TechnologyVM, Technology>(await AllarenUnitOfWork.Instance.GetRepository<ITechnologyRepository>().Get(1));
             var operation = await VendoAsyncClassFactory.CreateEntityVM<TechnologyOperationVM, TechnologyOperation>(await AllarenUnitOfWork.Instance.GetRepository<ITechnologyOperationRepository>().Get(1));
             var card = await VendoAsyncClassFactory.CreateEntityVM<ProductInspectionCardVM, ProductInspectionCard>(await AllarenUnitOfWork.Instance.GetRepository<IProductInspectionCardRepository>().Get(1));
 
-            Assert.All(new object[] { technology.General.Basic, operation.General.Basic, card.General1 }, x => Assert.True(platform.Resolve(x) > 5));
+            Assert.All(new object[] { technology.General.Basic, operation.General.Basic, card.General1 }, x =>
+            {
+                var model = platform.ResolveModel(x);
+                platform.ResolveViewModel(model);
+                Assert.True(model.ViewElements.OfType<UIProperty>().Count() > 5);
+            });
         }
 
         [Fact]

@@ -74,8 +74,10 @@ namespace TalteZa.Tests.UI
             protected override ControlFactory CreateControlFactory() => null;
             protected override IMessageHandler CreateDefaultMessageHandler() => null;
 
-            public UIModel ResolveModel(object viewModel)
-                => CreateModelCore(ModelDescriptorResolver.Create(new UIModelContext(viewModel)), new FenraNix.UI.Design.UIViewModelResolverSettings());
+            public UIModel ResolveModel(object viewModel, FenraNix.UI.Design.UIViewModelResolverSettings settings = null)
+                => CreateModelCore(ModelDescriptorResolver.Create(new UIModelContext(viewModel)), settings ?? new FenraNix.UI.Design.UIViewModelResolverSettings());
+            public FenraNix.UI.Design.ViewModels.UIWindowModel ResolveViewModel(UIModel model)
+                => CreateViewModelCore(model, new FenraNix.UI.Design.UIViewModelResolverSettings());
         }
 
         private static readonly TestPlatform s_platform = new TestPlatform();

@@ -75,24 +75,7 @@ namespace TalteZa.Tests.UI
         #endregion
         #region Platform
 
-        private sealed class TestPlatform : UIPlatform
-        {
-            public override UIPlatformKind Kind => UIPlatformKind.Mobile;
-            public override string SystemName => "test";
-            public override string Name => "Test";
-
-            protected override UIAppContext GetCurrentAppContext(bool forPost) => null;
-            protected override ControlManager CreateControlManager() => null;
-            protected override ControlFactory CreateControlFactory() => null;
-            protected override IMessageHandler CreateDefaultMessageHandler() => null;
-
-            public UIModel ResolveModel(object viewModel, UIViewModelResolverSettings settings = null)
-                => CreateModelCore(ModelDescriptorResolver.Create(new UIModelContext(viewModel)), settings ?? new UIViewModelResolverSettings());
-            public UIWindowModel ResolveViewModel(UIModel model)
-                => CreateViewModelCore(model, new UIViewModelResolverSettings());
-        }
-
-        private static readonly TestPlatform s_platform = new TestPlatform();
+        private static readonly OlderApiTests.TestPlatform s_platform = new OlderApiTests.TestPlatform();
 
         private static UIModel Resolve(object viewModel) => s_platform.ResolveModel(viewModel);
         private static UIProperty Property(UIModel model, string name) => model.ViewElements.OfType<UIProperty>().Single(x => x.Name == name);
