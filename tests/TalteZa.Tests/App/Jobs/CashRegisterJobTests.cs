@@ -1,6 +1,7 @@
 using System;
-using System.Linq;
 using System.Threading.Tasks;
+using Allaren.API.DTO.Platnosci;
+using TalteZa.Data;
 using TalteZa.Entities;
 using TalteZa.Modules.CashRegisters.Controllers;
 using TalteZa.Modules.CashRegisters.ViewModels;
@@ -9,8 +10,9 @@ using Xunit;
 
 namespace TalteZa.Tests.App.Jobs
 {
-    // Cash register on the example profile: the page's AddKP opens a new deposit card (CardManager), the user enters the
-    // amount and presses Ok; the deposit is saved offline with its number and the page's list shows it.
+    // Cash register on the example profile: the page's AddKP (deposit) or AddKW (withdrawal) opens a new card (CardManager),
+    // the user enters the amount and presses Ok; the entry is saved offline with its number and the page's list shows it.
+    // The storno a withdrawal's card runs once the user confirms marks it as a storno entry.
     [Collection(nameof(XamFormsTestHost))]
     public class CashRegisterJobTests : IDisposable
     {
@@ -18,25 +20,44 @@ namespace TalteZa.Tests.App.Jobs
 
         public void Dispose() => m_profile.Dispose();
 
+        private static async Task<(int Listed, CashRegisterVM Card)> AddThroughThePage(Action<CashRegisterPageVM> add, decimal amount, string description)
+        {
+            var page = new CashRegisterPageVM();
+            var before = page.CashRegisters.Count;
+            add(page);
+            var card = await JobHost.Shown<CashRegisterVM>();
+            card.Header.Amount = amount;
+            card.Header.Description = description;
+            await JobHost.Ok(card);
+            await JobHost.Until(() => page.CashRegisters.Count > before);
+            return (page.CashRegisters.Count - before, card);
+        }
+
         [Fact]
         public void Deposit_AddedThroughThePage_IsSavedAndListed()
         {
-            var (before, after, card) = JobHost.Run(async () =>
-            {
-                var page = new CashRegisterPageVM();
-                var before = page.CashRegisters.Count;
-                new CashRegistersPageController().AddKP(page);
-                var card = await JobHost.Shown<CashRegisterVM>();
-                card.Header.Amount = 120.50m;
-                card.Header.Description = "Wpłata testowa";
-                await JobHost.Ok(card);
-                await JobHost.Until(() => page.CashRegisters.Count > before);
-                return (before, page.CashRegisters.Count, card);
-            });
+            var (listed, card) = JobHost.Run(() => AddThroughThePage(new CashRegistersPageController().AddKP, 120.50m, "Wpłata testowa"));
 
             Assert.Equal($"MOB/{DateTime.Now:MMdd}/KP/1", card.Model.Number);
-            Assert.Equal(before + 1, after);
+            Assert.Equal(1, listed);
             Assert.True(card.Model.IsCreated());
+        }
+
+        [Fact]
+        public void Withdrawal_AddedThroughThePage_IsNumberedListed_AndStornoCancelsIt()
+        {
+            var (listed, card) = JobHost.Run(async () =>
+            {
+                var added = await AddThroughThePage(new CashRegistersPageController().AddKW, 40.50m, "Zakup materiałów biurowych");
+                UnitOfWork.Instance.CashRegisterRepository.Storno(added.Card.Model.Id.Value); // what Storno runs after the user's Yes
+                added.Card.RefreshModel();
+                return added;
+            });
+
+            Assert.Equal(1, listed);
+            Assert.Equal($"MOB/{DateTime.Now:MMdd}/KW/1", card.Model.Number);
+            var saved = UnitOfWork.Instance.CashRegisterRepository.Get(card.Model.Id.Value);
+            Assert.Equal((true, StanPlatnosci.Storno), (saved.IsStorno, saved.EState));
         }
     }
 }
