@@ -14,8 +14,9 @@ using Xunit;
 
 namespace TalteZa.Tests.Production
 {
-    // The technology card of the example profile as the user goes through its tabs: Stanowiska lists the operations'
-    // workstations, Rozchody the materials taken, Kooperanci the operations given out (each tab's list made when it is shown).
+    // The technology card of the example profile as the user goes through its tabs (an Allaren record's [RecordPage] properties,
+    // in their order): Operacje lists its operations, Stanowiska the operations' workstations, Rozchody the materials taken,
+    // Kooperanci the operations given out (each tab's list made when it is shown; the card opens empty before).
     [Collection(nameof(XamFormsTestHost))]
     public class TechnologyTabsTests : IDisposable
     {
@@ -24,9 +25,9 @@ namespace TalteZa.Tests.Production
         public void Dispose() => m_profile.Dispose();
 
         [Fact]
-        public void TechnologyCard_ListsItsWorkstationsMaterialsAndCooperantsOnTheirTabs()
+        public void TechnologyCard_ShowsItsPagesAsTabs_ListingItsOperationsWorkstationsMaterialsAndCooperants()
         {
-            var (workstations, outgoings, cooperants) = JobHost.Run(async () =>
+            var (tabs, operations, workstations, outgoings, cooperants) = JobHost.Run(async () =>
             {
                 var card = await VendoAsyncClassFactory.CreateEntityVM<TechnologyVM, Technology>(await AllarenUnitOfWork.Instance.GetRepository<ITechnologyRepository>().Get(1));
                 _ = global::Allaren.UI.AllarenUIManager.ShowDialogAsync(card);
@@ -41,13 +42,17 @@ namespace TalteZa.Tests.Production
                     return list.ItemsSource.Cast<T>().ToArray();
                 }
 
-                var result = ((await Rows<WorkstationListItemVM>("Stanowiska")).Select(x => $"{x.OperationName} {x.Code} {x.Efficiency}").ToArray(),
+                var result = (page.Children.Select(x => x.Title).ToArray(),
+                    (await Rows<TechnologyOperationListItemVM>("Operacje")).Select(x => x.Name).ToArray(),
+                    (await Rows<WorkstationListItemVM>("Stanowiska")).Select(x => $"{x.OperationName} {x.Code} {x.Efficiency}").ToArray(),
                     (await Rows<TechnologyOperationMaterialItemVM>("Rozchody")).Select(x => x.Model.ProductCode).ToArray(),
                     (await Rows<CooperantItemVM>("Kooperanci")).Select(x => $"{x.CooperantName}: {x.OperationName}").ToArray());
                 await JobHost.Close(card);
                 return result;
             });
 
+            Assert.Equal(new[] { "Karta technologii", "Operacje", "Stanowiska", "Przychody", "Rozchody", "Narzędzia", "Kooperanci" }, tabs);
+            Assert.Equal(new[] { "Mycie owoców", "Tłoczenie", "Pasteryzacja" }, operations);
             Assert.Equal(new[] { "Mycie owoców MYJ-1 200", "Tłoczenie PRASA-1 150" }, workstations);
             Assert.Equal(new[] { "WODA-05" }, outgoings);
             Assert.Equal(new[] { "Hurtownia Alfa Sp. z o.o.: Pasteryzacja" }, cooperants);
