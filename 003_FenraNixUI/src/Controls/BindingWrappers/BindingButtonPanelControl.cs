@@ -42,16 +42,8 @@ namespace FenraNix.UI.Controls.BindingWrappers
             get => _itemsSource;
             set
             {
-                if (ReferenceEquals(_itemsSource, value))
-                    return;
-
-                if (_itemsSource is INotifyCollectionChanged oldObservable)
-                    oldObservable.CollectionChanged -= OnItemsChanged;
-                _itemsSource = value;
-                if (_itemsSource is INotifyCollectionChanged observable)
-                    observable.CollectionChanged += OnItemsChanged;
-
-                Rebuild();
+                if (BindingSourceHelper.SetSource(ref _itemsSource, value, OnItemsChanged))
+                    Rebuild();
             }
         }
 
@@ -98,9 +90,7 @@ namespace FenraNix.UI.Controls.BindingWrappers
 
         void IControlWithCleanupBindings.CleanupBindings()
         {
-            if (_itemsSource is INotifyCollectionChanged observable)
-                observable.CollectionChanged -= OnItemsChanged;
-            _itemsSource = null;
+            BindingSourceHelper.SetSource(ref _itemsSource, null, OnItemsChanged);
         }
     }
 }

@@ -37,16 +37,8 @@ namespace FenraNix.UI.Controls.BindingWrappers
             get => _workspacesSource;
             set
             {
-                if (ReferenceEquals(_workspacesSource, value))
-                    return;
-
-                if (_workspacesSource is INotifyCollectionChanged oldObservable)
-                    oldObservable.CollectionChanged -= OnWorkspacesChanged;
-                _workspacesSource = value;
-                if (_workspacesSource is INotifyCollectionChanged observable)
-                    observable.CollectionChanged += OnWorkspacesChanged;
-
-                Rebuild();
+                if (BindingSourceHelper.SetSource(ref _workspacesSource, value, OnWorkspacesChanged))
+                    Rebuild();
             }
         }
         public object ActiveWorkspace
@@ -111,9 +103,7 @@ namespace FenraNix.UI.Controls.BindingWrappers
 
         void IControlWithCleanupBindings.CleanupBindings()
         {
-            if (_workspacesSource is INotifyCollectionChanged observable)
-                observable.CollectionChanged -= OnWorkspacesChanged;
-            _workspacesSource = null;
+            BindingSourceHelper.SetSource(ref _workspacesSource, null, OnWorkspacesChanged);
         }
     }
 }
