@@ -1,6 +1,6 @@
 // Stand-in for Xamarin.Forms.Maps (not served by any package registry): turns an address into positions.
 // No geocoding service is reachable here: an address written as coordinates ("50.06, 19.94") gives that
-// position, any other address gives none, unless the host sets Resolver to a service of its own.
+// position, any other address gives none.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -11,14 +11,8 @@ namespace Xamarin.Forms.Maps
 {
     public class Geocoder
     {
-        /// <summary>The host's geocoding service, if it has one.</summary>
-        public static Func<string, Task<IEnumerable<Position>>> Resolver { get; set; }
-
         public Task<IEnumerable<Position>> GetPositionsForAddressAsync(string address)
         {
-            if (Resolver != null)
-                return Resolver(address);
-
             var parts = (address ?? string.Empty).Split(new[] { ',', ';' }, StringSplitOptions.RemoveEmptyEntries).Select(p => p.Trim()).ToArray();
             if (parts.Length == 2
                 && double.TryParse(parts[0], NumberStyles.Float, CultureInfo.InvariantCulture, out var lat)

@@ -1,4 +1,4 @@
-// Stands in for Android.Locations.Geocoder (Mono.Android): the device has no geocoding service (IsPresent is false),
+// Stands in for Android.Locations.Geocoder (Mono.Android): the device has no geocoding service,
 // so a position gives no addresses.
 using System.Collections.Generic;
 using Android.Content;
@@ -10,8 +10,6 @@ public class Geocoder : Java.Lang.Object
     public Geocoder(Context context)
     {
     }
-
-    public static bool IsPresent => false;
 
     public IList<Address> GetFromLocation(double latitude, double longitude, int maxResults) => new List<Address>();
 }
