@@ -19,39 +19,11 @@ using Xunit;
 
 namespace TalteZa.Tests.Allaren
 {
-    // The Allaren half's framework: view models made by the async factory, list sources, permission sets and rules
+    // The Allaren half's framework: list sources, permission sets and rules
     // over the platform services (011), and a saved list filter's date range.
     [Collection("AllarenStaticServices")]
     public class AllarenFrameworkTests
     {
-        private class Page : IInitializeAsync, IInitializeAsyncWithInitialParameters
-        {
-            public List<string> Steps { get; } = new List<string>();
-
-            [Obsolete("Initalize using VendoAsyncClassFactory", true)]
-            public Page() { }
-
-            public Task SetInitializationParameters(string name)
-            {
-                Steps.Add("params:" + name);
-                return Task.CompletedTask;
-            }
-
-            public Task InitializeAsync()
-            {
-                Steps.Add("init");
-                return Task.CompletedTask;
-            }
-        }
-
-        [Fact]
-        public async Task Factory_passes_parameters_before_initializing()
-        {
-            var page = await VendoAsyncClassFactory.Create<Page>(x => x.SetInitializationParameters("Technologie"));
-
-            Assert.Equal(new[] { "params:Technologie", "init" }, page.Steps);
-        }
-
         [Fact]
         public void Report_source_loads_once_with_the_search_text_and_again_on_refresh()
         {

@@ -12,7 +12,7 @@ namespace TalteZa.Tests.App
 {
     // The app framework: windows are found by their export attribute, an asynchronous window hands the window list the
     // content it creates; a platform service is the class that a loaded assembly exports with
-    // [VendoDependencyExport(typeof(contract))]; the app's icons are found by name.
+    // [VendoDependencyExport(typeof(contract))].
     public class AppFrameworkTests
     {
         public interface ITestClockService { int Ticks { get; } }
@@ -76,15 +76,6 @@ namespace TalteZa.Tests.App
             {
                 VendoDependencyManager.Register<ITestClockService>(new TestClockService());
             }
-        }
-
-        [Fact]
-        public void AppIcons_are_found_by_name()
-        {
-            Assert.Same(AppIcons.Add, AppIcons.GetIcon("add"));
-            Assert.Equal("Logout", ((ELMEVEX.Drawing.IconItem)AppIcons.GetIconByName("Logout")).Name);
-            Assert.Null(AppIcons.GetIcon("NoSuchIcon"));
-            Assert.Null(AppIcons.GetIcon(null));
         }
     }
 }

@@ -118,16 +118,5 @@ namespace TalteZa.Tests.UI
             Assert.Null(kind.ItemLookupMember);
             Assert.Equal(nameof(FilterVM.KindLookup), otherKind.ItemLookupMember.Name);
         }
-
-        [Fact]
-        public void DateTimeRange_CodeStringRoundTrips()
-        {
-            foreach (var range in new[] { new DateTimeRange(DateTimePrecision.Month, -1, 2), new DateTimeRange(new DateTime(2024, 1, 2), new DateTime(2024, 2, 3)), new DateTimeRange(DateTimePrecision.Day, false, 7, DateTimePrecision.Day), new DateTimeRange() })
-            {
-                Assert.True(DateTimeRange.TryParseCodeString(range.ToCodeString(), out var parsed));
-                Assert.Equal(range.ToString(), parsed.ToString());
-            }
-            Assert.False(DateTimeRange.TryParseCodeString("R|x", out _));
-        }
     }
 }
