@@ -11,7 +11,7 @@ using Xunit;
 namespace TalteZa.Tests.Allaren
 {
     // The events scheduler (Terminarz) on the Forms platform: the week's events are its rows (time slot, subject), and a tap on
-    // one opens the event's card (the window failed with "Object reference not set" before: the Forms factory made no scheduler).
+    // one opens the event's card.
     [Collection(nameof(XamFormsTestHost))]
     public class SchedulerOnFormsTests : IDisposable
     {

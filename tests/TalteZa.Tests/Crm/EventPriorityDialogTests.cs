@@ -9,7 +9,7 @@ namespace TalteZa.Tests.Crm
 {
     public class EventPriorityDialogTests
     {
-        // The event card's ChangePriority dialog (older API): the priority is its one field, a whole number (it showed nothing but Ok).
+        // The event card's ChangePriority dialog (older API): the priority is its one field, a whole number.
         [Fact]
         public void PriorityDialog_ShowsThePriorityAsAWholeNumberField()
         {

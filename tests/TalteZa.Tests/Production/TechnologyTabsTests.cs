@@ -16,7 +16,7 @@ namespace TalteZa.Tests.Production
 {
     // The technology card of the example profile as the user goes through its tabs (an Allaren record's [RecordPage] properties,
     // in their order): Operacje lists its operations, Stanowiska the operations' workstations, Rozchody the materials taken,
-    // Kooperanci the operations given out (each tab's list made when it is shown; the card opens empty before).
+    // Kooperanci the operations given out (each tab's list is made when the tab is first shown).
     [Collection(nameof(XamFormsTestHost))]
     public class TechnologyTabsTests : IDisposable
     {

@@ -88,7 +88,7 @@ namespace TalteZa.Tests.XamForms
         }
 
         // A window whose view is one section (ClientsPageVM's [UILayout] list): the section's visibility is taken before
-        // the window's container holds the view (it threw "Object reference not set" in CalculateVisibilityState).
+        // the window's container holds the view.
         [Fact]
         public void XamApplication_OpensAWindowWhoseViewIsOneSection()
         {
