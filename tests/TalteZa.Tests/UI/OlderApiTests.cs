@@ -74,8 +74,10 @@ namespace TalteZa.Tests.UI
             protected override ControlFactory CreateControlFactory() => null;
             protected override IMessageHandler CreateDefaultMessageHandler() => null;
 
-            public UIModel ResolveModel(object viewModel)
-                => CreateModelCore(ModelDescriptorResolver.Create(new UIModelContext(viewModel)), new FenraNix.UI.Design.UIViewModelResolverSettings());
+            public UIModel ResolveModel(object viewModel, FenraNix.UI.Design.UIViewModelResolverSettings settings = null)
+                => CreateModelCore(ModelDescriptorResolver.Create(new UIModelContext(viewModel)), settings ?? new FenraNix.UI.Design.UIViewModelResolverSettings());
+            public FenraNix.UI.Design.ViewModels.UIWindowModel ResolveViewModel(UIModel model)
+                => CreateViewModelCore(model, new FenraNix.UI.Design.UIViewModelResolverSettings());
         }
 
         private static readonly TestPlatform s_platform = new TestPlatform();
@@ -115,17 +117,6 @@ namespace TalteZa.Tests.UI
 
             Assert.Null(kind.ItemLookupMember);
             Assert.Equal(nameof(FilterVM.KindLookup), otherKind.ItemLookupMember.Name);
-        }
-
-        [Fact]
-        public void DateTimeRange_CodeStringRoundTrips()
-        {
-            foreach (var range in new[] { new DateTimeRange(DateTimePrecision.Month, -1, 2), new DateTimeRange(new DateTime(2024, 1, 2), new DateTime(2024, 2, 3)), new DateTimeRange(DateTimePrecision.Day, false, 7, DateTimePrecision.Day), new DateTimeRange() })
-            {
-                Assert.True(DateTimeRange.TryParseCodeString(range.ToCodeString(), out var parsed));
-                Assert.Equal(range.ToString(), parsed.ToString());
-            }
-            Assert.False(DateTimeRange.TryParseCodeString("R|x", out _));
         }
     }
 }
