@@ -1,7 +1,6 @@
 // Plays Android's part (the other apps of the device): an intent that names no activity of the app (a phone call, an
 // SMS, an e-mail, a map, a web page, the store) would open another app; here it is written as one line, and a start for
-// a result is answered as cancelled, as when the user comes back without choosing; a new contact is saved (PhoneBook).
-// a result is answered as cancelled, as when the user comes back without choosing. A file picker or the camera (started
+// a result is answered as cancelled, as when the user comes back without choosing; a new contact is saved (PhoneBook). A file picker or the camera (started
 // for a result) stays open until `pick PATH` hands back that file (the camera writes it to the output the app asked for)
 // or `back` cancels it.
 using System.Linq;
@@ -23,15 +22,13 @@ internal static class ImplicitIntents
         var saved = request.Intent.Action == Android.Provider.ContactsContract.Intents.Insert.Action && phone != null;
         if (saved)
             PhoneBook.Add(phone, request.Intent.GetStringExtra(Android.Provider.ContactsContract.Intents.Insert.Name));
-        if (request.RequestCode >= 0)
-            Host.DeliverResult(request, saved ? Result.Ok : Result.Canceled);
         if (request.RequestCode >= 0 && request.Intent.Action is Intent.ActionGetContent or Android.Provider.MediaStore.ActionImageCapture)
         {
             Picker = request;
             Host.WriteLine("[host] a picker is open: `pick PATH` chooses a file, `back` cancels");
         }
         else if (request.RequestCode >= 0)
-            Host.DeliverResult(request, Result.Canceled);
+            Host.DeliverResult(request, saved ? Result.Ok : Result.Canceled);
     }
 
     // Answers the open picker: the file at path (null: cancelled). Returns false when no picker is open.

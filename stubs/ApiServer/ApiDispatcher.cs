@@ -52,7 +52,6 @@ public sealed class ApiDispatcher
                 case "ProgramTalteZa/Ustawienia": return Settings(employee, model as JObject ?? new JObject());
                 case "DB/WyliczRekordy": return List(_store.Collection("DB.WyliczRekordy." + (string)model?["TypDanych"]), model, "DB.WyliczRekordy");
                 case "DB/SelectJson": return SelectJson((string)model);
-                case "InterfejsyRaporty/WynikMobilny": return new ReportApi(_store).Result(model as JObject);
                 case "InterfejsyWidoki/Nawiguj": return new ViewsApi(_store).Navigate(model as JObject);
                 case "StatusyStatusy/UstawStatus": return new StatusApi(_store).Set(employee, model as JObject); // the record's new current status in its history (StatusApi.cs)
                 case "InterfejsyRaporty/WynikMobilny": return new ReportApi(_store).Result(model as JObject); // a report's rows, filtered, searched and paged (ReportApi.cs)

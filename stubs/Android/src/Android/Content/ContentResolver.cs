@@ -1,13 +1,12 @@
 // Stands in for Android.Content.ContentResolver (Mono.Android): the content providers' queries that the app makes. The
 // contacts provider's number lookup (content://com.android.contacts/phone_lookup/NUMBER) answers from the host's phone
-// book (Android.Hosting.PhoneBook); other providers have no rows here.
+// book (Android.Hosting.PhoneBook); other providers have no rows here. It opens the content a URI names: here a file://
+// URI, the form in which the host's pickers (stubs/AndroidHost `pick`) hand back a file.
+using System.IO;
 using System.Linq;
 using Android.Database;
 using Android.Hosting;
 using Android.Provider;
-// Stands in for Android.Content.ContentResolver (Mono.Android): opens the content a URI names; here a file:// URI,
-// the form in which the host's pickers (stubs/AndroidHost `pick`) hand back a file.
-using System.IO;
 
 namespace Android.Content;
 
@@ -34,6 +33,7 @@ public class ContentResolver : Java.Lang.Object
             }).ToArray());
         return cursor;
     }
+
     public Stream OpenInputStream(Android.Net.Uri uri)
         => uri?.Scheme == "file" ? File.OpenRead(uri.Path) : throw new FileNotFoundException("No content provider for " + uri);
 }
