@@ -9,8 +9,6 @@ public sealed class FirebaseMessaging : Java.Lang.Object
 
     public static FirebaseMessaging Instance { get; } = new FirebaseMessaging();
 
-    public IReadOnlyCollection<string> Topics => _topics;
-
     public void SubscribeToTopic(string topic) => _topics.Add(topic);
 
     public void UnsubscribeFromTopic(string topic) => _topics.Remove(topic);
