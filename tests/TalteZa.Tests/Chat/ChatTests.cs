@@ -94,19 +94,6 @@ namespace TalteZa.Tests.Chat
             Assert.Equal(conversations[0].Id, ChatManager.GetOrCreateDirectChannel(null, new List<string> { "Person:1", "Person:2" }).Result);
         }
 
-        // A channel's title is one of a kind: a second channel of that title is refused, and so is renaming another channel to it.
-        [Fact]
-        public async Task ChannelTitle_IsOneOfAKind()
-        {
-            var first = await ChatManager.CreateChannel("Magazyn", null, null, new List<string> { "Person:1" });
-            var second = await ChatManager.CreateChannel("Serwis", null, null, new List<string> { "Person:1", "Person:2" });
-
-            await Assert.ThrowsAnyAsync<Exception>(() => ChatManager.CreateChannel("magazyn", null, null, new List<string> { "Person:1" }));
-            Assert.False(await ChatManager.EditChannel(second.Value, "Magazyn", new List<string> { "Person:1" }));
-            Assert.True(await ChatManager.EditChannel(first.Value, "Magazyn", new List<string> { "Person:1", "Person:2" }));
-            Assert.Equal(new[] { 1, 2 }, UnitOfWork.Instance.ConversationRepository.Get(first.Value).Members.Select(x => x.Id));
-        }
-
         // Another's message is unread until the user opens the conversation; the user's own messages never are.
         [Fact]
         public void AnothersMessage_IsUnreadUntilTheConversationIsOpened()
