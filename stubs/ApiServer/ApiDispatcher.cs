@@ -51,7 +51,7 @@ public sealed class ApiDispatcher
             {
                 case "ProgramTalteZa/Ustawienia": return Settings(employee, model as JObject ?? new JObject());
                 case "DB/WyliczRekordy": return List(_store.Collection("DB.WyliczRekordy." + (string)model?["TypDanych"]), model, "DB.WyliczRekordy");
-                case "DB/SelectJson": return SelectJson((string)model);
+                case "DB/SelectJson": return new SqlApi(_store).SelectJson((string)model); // the query run on the stored tables (SqlApi.cs)
                 case "InterfejsyWidoki/Nawiguj": return new ViewsApi(_store).Navigate(model as JObject);
                 case "StatusyStatusy/UstawStatus": return new StatusApi(_store).Set(employee, model as JObject); // the record's new current status in its history (StatusApi.cs)
                 case "InterfejsyRaporty/WynikMobilny": return new ReportApi(_store).Result(model as JObject); // a report's rows, filtered, searched and paged (ReportApi.cs)
@@ -65,6 +65,9 @@ public sealed class ApiDispatcher
                     return new JObject { ["ID"] = _store.Add("MediaZalaczniki", file) };
                 case "PlatnosciPlatnosci/Dodaj": return new JObject { ["ID"] = _store.Add("PlatnosciPlatnosci", Payment(model as JObject ?? throw new ApiError(400, "BadRequest", "Brak rekordu"))) };
                 case "MediaMapy/HistoriaPolozeniaWzgledem": return PositionHistory(model as JObject);
+                case "MediaWydruki/Eksport": return new PrintApi(_store).Export(model as JObject); // the object's print, a PDF written for it (PrintApi.cs)
+                case "InterfejsyRaporty/DefinicjeMobilne": return new ReportApi(_store).Definitions(model as JObject); // the asked reports' definitions (ReportApi.cs)
+                case "InterfejsyRaporty/NazwaWyswietlana": return new ReportApi(_store).DisplayName(model as JObject); // the chosen rows' display text (ReportApi.cs)
                 case "PlatnosciPlatnosci/DodajRozliczenieMaksymalne": return Settle(model as JObject ?? throw new ApiError(400, "BadRequest", "Brak rozliczenia"));
                 case "PlatnosciPlatnosci/Storno": // the payment stays, in state Storno (1), as the app's current state and card read it
                     return _store.Update("PlatnosciPlatnosci", new JObject { ["ID"] = model?.DeepClone(), ["Stan"] = 1 }) ? null : throw new ApiError(404, "NotFound", $"Nie ma rekordu {model} w PlatnosciPlatnosci");
@@ -359,14 +362,5 @@ public sealed class ApiDispatcher
                 ["WartoscWal"] = amount, ["DataRozliczenia"] = DateTime.Today, ["WalutaKod"] = right["WalutaKod"]?.DeepClone()
             })
         };
-    }
-
-    /// <summary>DB/SelectJson: the rows of the table that the query's FROM names (collection "DB.{table}"), as a JSON text.</summary>
-    private JValue SelectJson(string sql)
-    {
-        var table = Regex.Match(sql ?? "", @"\bFROM\s+(\w+)", RegexOptions.IgnoreCase);
-        if (!table.Success)
-            throw new ApiError(400, "BadRequest", "Zapytanie bez FROM");
-        return new JValue(new JArray(_store.Collection("DB." + table.Groups[1].Value).Select(Public)).ToString(Newtonsoft.Json.Formatting.None));
     }
 }

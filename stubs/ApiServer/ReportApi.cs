@@ -21,6 +21,40 @@ public sealed class ReportApi
         _store = store;
     }
 
+    /// <summary>InterfejsyRaporty/DefinicjeMobilne: the definitions of the reports whose Raport agrees with each field the query sets
+    /// (Paczka, Raport: the report's name, SzablonID).</summary>
+    public JArray Definitions(JObject query)
+    {
+        var asked = new[] { "Paczka", "Raport", "SzablonID" }.Where(f => query?[f] is JValue { Value: not null }).ToList();
+        return new JArray(_store.Collection("InterfejsyRaporty.DefinicjeMobilne")
+            .Where(d => asked.All(f => d["Raport"]?[f]?.ToString() == query[f].ToString())).Select(d => d.DeepClone()));
+    }
+
+    /// <summary>InterfejsyRaporty/NazwaWyswietlana: the display text of the rows (Klucze: their IDs) of the report (Paczka and Raport,
+    /// as its definition's Raport names it): each row's value in the first column of the report's view, parted by commas.</summary>
+    public string DisplayName(JObject query)
+    {
+        var definition = _store.Collection("InterfejsyRaporty.DefinicjeMobilne").FirstOrDefault(d => d["Raport"] is JObject r
+            && (string)r["Paczka"] == (string)query?["Paczka"] && (string)r["Raport"] == (string)query?["Raport"])
+            ?? throw new ApiError(404, "NotFound", $"Nie ma raportu {query?["Paczka"]}/{query?["Raport"]}");
+        var column = (string)definition["Widok"]?["Elementy"]?.FirstOrDefault()?["KolumnaID"];
+        var rows = Rows(definition);
+        var keys = (query["Klucze"] as JArray ?? new JArray()).Select(k => k.ToString()).ToList();
+        return string.Join(", ", keys.Select(k => rows.FirstOrDefault(r => r["ID"]?.ToString() == k)).Where(r => r != null).Select(r => r[column]?.ToString()));
+    }
+
+    /// <summary>The stored rows of a report's result (by its package and template), each by its columns' names.</summary>
+    private List<Dictionary<string, JToken>> Rows(JObject definition)
+    {
+        bool Same(JObject r) => (string)r["Paczka"] == (string)definition["Paczka"] && (int?)r["SzablonID"] == (int?)definition["SzablonID"];
+        var result = _store.Collection("InterfejsyRaporty.WynikMobilny").FirstOrDefault(Same) ?? new JObject();
+        var view = (definition["Widok"]?["Elementy"] as JArray)?.Select(e => (string)e["KolumnaID"]).ToList() ?? new List<string>();
+        var names = (result["Kolumny"] as JArray)?.Select(n => (string)n).ToList() ?? new[] { "ID" }.Concat(view).ToList();
+        return (result["Dane"]?["Rekordy"] as JArray ?? new JArray()).OfType<JArray>()
+            .Select(r => names.Select((n, i) => (n, v: i < r.Count ? r[i] : null)).ToDictionary(x => x.n, x => x.v, StringComparer.OrdinalIgnoreCase))
+            .ToList();
+    }
+
     public JObject Result(JObject query)
     {
         query ??= new JObject();

@@ -122,6 +122,7 @@ namespace TalteZa.Tests.Printing
             Assert.Equal("application/pdf", view.Type);
             Assert.EndsWith("FV12026.pdf", view.Data.ToString());
             Assert.StartsWith("%PDF", Text(view.Data));
+            Assert.Contains("(NumerPelny: FV/1/2026)", Text(view.Data)); // the invoice's own print
         }
 
         // The example profile signed in through a start link that opens the record's card.
