@@ -5,7 +5,6 @@ using ELMEVEX.UI.ComponentModel;
 using FenraNix.UI;
 using FenraNix.UI.ComponentModel;
 using TalteZa.Modules.Reports;
-using TalteZa.Modules.Reports.Attributes;
 using TalteZa.Modules.Reports.ViewModels;
 using TalteZa.Tests.Allaren;
 using TalteZa.Tests.Api;
@@ -32,10 +31,13 @@ namespace TalteZa.Tests.Reports
             command.Execute();
         }
 
+        private static System.Collections.Generic.IEnumerable<Xamarin.Forms.Element> Shown() => Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack
+            .Concat(new[] { Xamarin.Forms.Application.Current.MainPage }).SelectMany(x => XamFormsTestHost.Descendants(x));
+
         [Fact]
-        public void ClientsChosenInTheRecordFiltersLookup_AreShownByName_AndNarrowTheReportToTheirRows()
+        public void ClientChosenInTheRecordFiltersLookup_IsShownByName_AndNarrowsTheReportToItsRows()
         {
-            var (display, keys, topics) = JobHost.Run(async () =>
+            var (display, key, topics) = JobHost.Run(async () =>
             {
                 var reports = new ReportsVM();
                 reports.FocusedItem = ((IEnumerable)reports.Items).Cast<object>().ElementAt(1); // "Zdarzenia wg statusu"
@@ -45,21 +47,28 @@ namespace TalteZa.Tests.Reports
 
                 Run(report, "ShowFilter");
                 var filters = await JobHost.Shown<ReportFilterVM>();
-                var lookup = filters.CreateModelDescriptor().Members.SelectMany(x => x.Attributes).OfType<UIReportRecordAttribute>().Single();
-                var clients = (ReportSelectVM)lookup.GetDataSource();
-                await JobHost.Until(() => clients.DataSource.Count == 3);
-                clients.SelectedRows = new[] { clients.DataSource[0], clients.DataSource[2] };
-                Run(clients, "Choose");
-                filters.Arguments.Single(x => x.DisplayName == "Klient").Value = clients.Display.Keys; // the lookup's value (its Keys)
+                var lookup = await XamFormsTestHost.WaitFor(() => Shown().OfType<FenraNix.UI.XamForms.Controls.Editors.LookupEditCoreControl>().ElementAtOrDefault(1)); // Status, Klient
+                ((Xamarin.Forms.IVisualElementController)lookup).SetValueFromRenderer(Xamarin.Forms.VisualElement.IsFocusedPropertyKey, true); // a tap in the field opens its list
+                await JobHost.Shown<ReportSelectVM>();
+                var list = await XamFormsTestHost.WaitFor(() => Shown().OfType<Xamarin.Forms.ListView>().FirstOrDefault(x => x.ItemsSource?.Cast<object>().Count() == 3));
+                var alfa = ((Xamarin.Forms.ITemplatedItemsView<Xamarin.Forms.Cell>)list).TemplatedItems[0]; // a tap on Alfa's row: its Enter closes the list as Ok
+                list.NotifyRowTapped(0, alfa);
+                var row = ((Xamarin.Forms.ViewCell)alfa).View;
+                row.GestureRecognizers.OfType<Xamarin.Forms.TapGestureRecognizer>().ToList().ForEach(x => x.SendTapped(row));
+                var touch = list.GetType().GetInterfaces().First(x => x.Name == "IControlWithTouchGestures"); // the list's own touch handling
+                if (touch.GetMethod("GetTranslationElement").Invoke(list, new object[] { row }) != null)
+                    touch.GetMethod("OnTap").Invoke(list, new object[] { row });
+                var client = filters.Arguments.Single(x => x.DisplayName == "Klient");
+                await JobHost.Until(() => client.Value != null); // the lookup takes the chosen row's keys
                 await JobHost.Close(filters);
                 await JobHost.Until(() => report.DataSource.Count == 1);
                 var topics = (string)report.DataSource[0, "Temat"];
                 await JobHost.Close(report);
-                return (clients.Display.Display, clients.Display.Keys, topics);
+                return (lookup.Text, client.Value, topics);
             });
 
-            Assert.Equal("Alfa Handel S.A., Gamma Serwis", display);
-            Assert.Equal(new[] { 1, 3 }, keys);
+            Assert.Equal("Alfa Handel S.A.", display);
+            Assert.Equal(1, key); // the one key of a filter of no collection
             Assert.Equal("Spotkanie handlowe", topics);
         }
     }
