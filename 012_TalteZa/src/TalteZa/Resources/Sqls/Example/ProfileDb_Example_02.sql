@@ -26,14 +26,14 @@ INSERT INTO tb_client (id, flag, code, name, forename, surname, status, kind_id,
      NULL, NULL, NULL, NULL, NULL, NULL, NULL);
 
 INSERT INTO tb_client_person (id, flag, default_client_id, forename, surname, email_address, phone_number, description) VALUES
-    (1, 0, 1, 'Tomasz', 'Zieliński', 'tomasz.zielinski@alfa.example.pl', '601 111 222', 'Zaopatrzeniowiec'),
-    (2, 0, 1, 'Ewa', 'Lewandowska', 'ewa.lewandowska@alfa.example.pl', '602 333 444', 'Księgowość'),
-    (13, 0, 2, 'Marek', 'Wójcik', 'marek@beta.example.pl', '603 555 666', 'Właściciel');
+    (1, 1, 1, 'Tomasz', 'Zieliński', 'tomasz.zielinski@alfa.example.pl', '601 111 222', 'Zaopatrzeniowiec'),
+    (2, 1, 1, 'Ewa', 'Lewandowska', 'ewa.lewandowska@alfa.example.pl', '602 333 444', 'Księgowość'),
+    (13, 1, 2, 'Marek', 'Wójcik', 'marek@beta.example.pl', '603 555 666', 'Właściciel');
 
 INSERT INTO tb_client_person_connection (client_id, client_person_id, flag, position, title, influence_on_decision_id) VALUES
-    (1, 1, 0, 'Kierownik zakupów', 'Pan', NULL),
-    (1, 2, 0, 'Główna księgowa', 'Pani', NULL),
-    (2, 13, 0, 'Właściciel', 'Pan', NULL);
+    (1, 1, 1, 'Kierownik zakupów', 'Pan', NULL),
+    (1, 2, 1, 'Główna księgowa', 'Pani', NULL),
+    (2, 13, 1, 'Właściciel', 'Pan', NULL);
 
 INSERT INTO tb_phone_number (id, flag, connected_object_data_type, connected_object_id, number, normalized_number, internal_number, notes) VALUES
     (1, 0, 1, 1, '22 555 01 01', '+48225550101', NULL, 'Centrala'),

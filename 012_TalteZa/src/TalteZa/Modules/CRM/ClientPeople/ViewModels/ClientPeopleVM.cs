@@ -64,6 +64,7 @@ namespace TalteZa.Modules.CRM.ClientPeople.ViewModels
 
             #region public properties
 
+            [UILayout(0)]
             public bool ActiveOnly
             {
                 get => Model.ActiveOnly;
