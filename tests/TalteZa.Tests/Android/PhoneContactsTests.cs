@@ -112,5 +112,64 @@ namespace TalteZa.Tests.Android
                 }
             }
         }
+        // A number the phone book search finds for several records (the given SQL matches the person's id 1 against client 1
+        // and employee 1 too): adding it opens "Nowy kontakt" to choose whose it is; its Save hands the contacts app the
+        // chosen person and closes once the phone book has the number (the user came back without saving: it stays).
+        [Fact]
+        public void AddContact_OfSeveralMatches_ClosesOnlyOnceTheContactsAppSavedIt()
+        {
+            using (new AppProcess())
+            {
+                SignIn();
+                var starts = new List<ActivityRequest>();
+                void OnStart(ActivityRequest request) { lock (starts) starts.Add(request); }
+                ActivityRequest NextInsert()
+                {
+                    for (var i = 0; i < 400; i++)
+                    {
+                        lock (starts)
+                            if (starts.FirstOrDefault(x => x.Intent.Action == "android.intent.action.INSERT") is { } found)
+                            {
+                                starts.Remove(found);
+                                return found;
+                            }
+                        Thread.Sleep(25);
+                    }
+                    return null;
+                }
+                Host.StartRequested += OnStart;
+                try
+                {
+                    Host.MainThread.Invoke(() => new TalteZa.Modules.CRM.PhoneNumbers.PhoneNumbersLinkController().AddNew("601111222", 3));
+                    Assert.Equal("AddContactVM", AppProcess.WaitForWindow("AddContactVM"));
+                    var window = Host.MainThread.Invoke(() => FenraNix.UI.UIAppContext.Current.WindowManager.Windows.Last(x => !x.IsClosed));
+                    var vm = (TalteZa.Modules.CRM.PhoneNumbers.ViewModels.AddContactVM)window.ViewContext.Model;
+                    object Prop(object o, string name) => o.GetType().GetProperty(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).GetValue(o);
+                    var controller = ((System.Collections.IEnumerable)Prop(Prop(Prop(Prop(Prop(window, "Manager"), "Root"), "View"), "Logic"), "Controllers")).Cast<object>()
+                        .Select(x => Prop(x, "Instance")).OfType<TalteZa.Modules.CRM.PhoneNumbers.Controllers.AddContactController>().Single(); // the window's own
+                    var names = Host.MainThread.Invoke(() => vm.ConnectedObjects.Select(x => x.DisplayName).ToArray());
+                    Assert.Contains("Hurtownia Alfa Sp. z o.o. - Tomasz Zieliński", names);
+
+                    Host.MainThread.Invoke(() => vm.ConnectedObject = vm.ConnectedObjects.Single(x => x.DisplayName.EndsWith("Tomasz Zieliński")));
+                    Host.MainThread.Invoke(() => controller.Save(vm));
+                    var insert = NextInsert();
+                    Assert.Equal(("601111222", "Tomasz Zieliński"), (insert.Intent.GetStringExtra("phone"), insert.Intent.GetStringExtra("name")));
+                    Host.DeliverResult(insert, Result.Canceled);
+                    for (var i = 0; i < 3; i++)
+                        Host.MainThread.Invoke(() => { }); // the result, then Save's check of the phone book
+                    Assert.Equal("AddContactVM", AppProcess.WaitForWindow("AddContactVM"));
+
+                    Host.MainThread.Invoke(() => controller.Save(vm));
+                    insert = NextInsert();
+                    PhoneBook.Add(insert.Intent.GetStringExtra("phone"), insert.Intent.GetStringExtra("name"));
+                    Host.DeliverResult(insert, Result.Ok);
+                    Assert.Equal("ClientVM", AppProcess.WaitForWindow("ClientVM"));
+                }
+                finally
+                {
+                    Host.StartRequested -= OnStart;
+                }
+            }
+        }
     }
 }
