@@ -34,8 +34,11 @@ namespace TalteZa.Tests.Events
     [Collection(nameof(XamFormsTestHost))]
     public class EventCaseOnlineTests : AllarenOnlineProfile, IClassFixture<ApiServerFixture>
     {
+        private readonly ApiServerFixture m_api;
+
         public EventCaseOnlineTests(ApiServerFixture api) : base(api)
         {
+            m_api = api;
         }
 
         // A case added by its procedure (Reklamacja: its first step is the user's); PassOnCase on that step's event opens the
@@ -90,6 +93,42 @@ namespace TalteZa.Tests.Events
             Assert.Equal(new int?[] { 2 }, names);
         }
 
+        // Offline on the synchronized profile: a file attached to an event goes up with the next synchronization as a file
+        // (MediaZalaczniki/DodajPlik), its name and content kept.
+        [Fact]
+        public void Attachment_AddedOffline_IsUploadedAsAFileBySynchronize()
+        {
+            VendoDependencyManager.Register<IPhotoService>(new EventFilesExampleTests.PickedFile());
+            try
+            {
+                JobHost.Run(async () =>
+                {
+                    TalteZa.AppContext.SetOfflineMode();
+                    await Synchronize(true);
+                    CardManager.ShowCard<Event>(1);
+                    var card = await JobHost.Shown<EventVM>();
+                    MediaManager.AddAttachmentToEntity(card, MediaOperationTypes.SelectFile, card.AttachmentsAndObjectFiles);
+                    await JobHost.Until(() => card.AttachmentsAndObjectFiles.Count > 0);
+                    await JobHost.Close(card);
+                    await Synchronize(false);
+                    return 0;
+                });
+            }
+            finally
+            {
+                VendoDependencyManager.Register<IPhotoService>(null);
+            }
+
+            var uploaded = m_api.Api.VendoUserContext.MediaZalaczniki.Lista(new Vendo.API.DTO.Media.ZalacznikZapytanieDTO { WlascicielID = new[] { 1 } }).Single(x => x.Nazwa?.EndsWith("notatka.txt") == true);
+            Assert.Equal("Notatka z wizyty", Encoding.UTF8.GetString(Convert.FromBase64String(uploaded.Zawartosc)));
+        }
+
+        private static async Task Synchronize(bool complete)
+        {
+            await TalteZa.Data.Integration.VendoSynchronizer.CreateSynchronizePlan(complete).ExecuteAsync();
+            await JobHost.Until(() => !TalteZa.Data.Integration.VendoSynchronizer.SynchronizationInProgress);
+        }
+
         // The event's questionnaires: Add makes one of the only valid template, its questions are answered on its card and
         // Ok saves the answers on the server.
         [Fact]
@@ -132,7 +171,7 @@ namespace TalteZa.Tests.Events
         }
 
         // The device's file picker hands back the chosen file.
-        private sealed class PickedFile : IPhotoService
+        internal sealed class PickedFile : IPhotoService
         {
             public Task<MediaInfo> SelectPicture() => throw new NotSupportedException();
             public Task<MediaInfo> CapturePicture() => throw new NotSupportedException();
