@@ -5,7 +5,7 @@
 // record's field Pole; the messages Znaleziono / NieZnaleziono, where {Pole} gives the record's field and {kod} the code).
 // An action names what the user did: none (the view as defined), view://goto?adres=X (another view), view://cancel (the
 // parent view), view://scan?code=C (the code looked up: the record's rows and a short success message with its sound, or
-// an error message).
+// an error message; on a view that reads no codes, a short warning).
 using System;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -34,8 +34,8 @@ public sealed class ViewsApi
             return Render(Find(value), query);
         if (action.Equals("view://cancel", StringComparison.OrdinalIgnoreCase))
             return Render(view["Nadrzedny"] != null ? Find((string)view["Nadrzedny"]) : view, query);
-        if (action.StartsWith("view://scan", StringComparison.OrdinalIgnoreCase) && view["Skan"] is JObject scan)
-            return Scan(Render(view, query), scan, value ?? "");
+        if (action.StartsWith("view://scan", StringComparison.OrdinalIgnoreCase))
+            return view["Skan"] is JObject scan ? Scan(Render(view, query), scan, value ?? "") : Warn(Render(view, query), $"Widok {view["Tytul"]} nie odczytuje kodów");
         if (action.Length > 0)
             throw new ApiError(400, "BadRequest", $"Widok {view["Adres"]} nie obsługuje akcji {action}");
         return Render(view, query);
@@ -70,6 +70,12 @@ public sealed class ViewsApi
         view["Komunikaty"] = new JArray(record == null
             ? new JObject { ["Typ"] = "Blad", ["Tekst"] = Text((string)scan["NieZnaleziono"], null, code) }
             : new JObject { ["Typ"] = "Sukces", ["Tekst"] = Text((string)scan["Znaleziono"], record, code), ["CzasWyswietlania"] = "2", ["Tytul"] = view["Tytul"]?.DeepClone() });
+        return view;
+    }
+
+    private static JObject Warn(JObject view, string text)
+    {
+        view["Komunikaty"] = new JArray(new JObject { ["Typ"] = "Ostrzezenie", ["Tekst"] = text, ["CzasWyswietlania"] = "2", ["Tytul"] = view["Tytul"]?.DeepClone() });
         return view;
     }
 

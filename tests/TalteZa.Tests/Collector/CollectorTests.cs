@@ -74,6 +74,7 @@ namespace TalteZa.Tests.Collector
                 var rows = Until(() => view.Data.Lists.Single().Value.Count > 0 ? view.Data.Lists.Single().Value.Select(x => string.Join(": ", x.Wartosci)).ToArray() : null);
                 Assert.Equal(new[] { "Kod: WODA05", "Nazwa: Woda mineralna 0,5 l", "EAN: 5900000000011" }, rows);
                 Assert.Equal(Sound("ok"), LastSound());
+                Thread.Sleep(2500); // the scanner's popup (AndroidCodeListenerService) shows the code read for its 2 s interval on a thread of its own: let it end
 
                 // "Skanuj kod kreskowy" on a phone without a scanner: the camera's page reads the code from a frame
                 Host.MainThread.Invoke(() => view.Commands.Single(x => x.CommandName == "ScanCommand").Command.Execute());
