@@ -3,7 +3,10 @@
 // for an employee's login and password), then answers by the method's name: Dodaj* adds a record and returns its ID,
 // Aktualizuj*/Edytuj*/*Edycja update one, Usun*/*Usun delete, Szukaj*/PobierzZ* search, and every other method reads
 // its collection, filtered by the query and paged by Strona. Test/Echo, RefreshToken, ProgramTalteZa/Ustawienia,
-// PlatnosciPlatnosci/Dodaj (a payment's type and codes) and the DB reads have handlers of their own; DodajPozycjeTID adds a list of positions at once; the chat (PracownicyChat) is ChatApi's. The data file's "Metody" names a method's collection, kind or result
+// PlatnosciPlatnosci/Dodaj (a payment's type and codes), MediaMapy/HistoriaPolozeniaWzgledem (positions with distances) and the DB reads have handlers of their own; DodajPozycjeTID adds a list of positions at once; the chat (PracownicyChat) is ChatApi's, the mobile reports' rows (InterfejsyRaporty/WynikMobilny) ReportApi's. The data file's "Metody" names a method's collection, kind or result
+// PlatnosciPlatnosci/Dodaj (a payment's type and codes) and the DB reads have handlers of their own; DodajPozycjeTID adds a list of positions at once; the chat (PracownicyChat) is ChatApi's, the server-defined views (InterfejsyWidoki/Nawiguj) ViewsApi's. The data file's "Metody" names a method's collection, kind or result
+// PlatnosciPlatnosci/Dodaj (a payment's type and codes), PlatnosciPlatnosci/DodajRozliczenieMaksymalne (a settlement) and the DB reads have handlers of their own; DodajPozycjeTID adds a list of positions at once; the chat (PracownicyChat) is ChatApi's. The data file's "Metody" names a method's collection, kind or result
+// PlatnosciPlatnosci/Dodaj (a payment's type and codes), MediaMapy/HistoriaPolozeniaWzgledem (positions with distances) and the DB reads have handlers of their own; DodajPozycjeTID adds a list of positions at once; the chat (PracownicyChat) is ChatApi's. The data file's "Metody" names a method's collection, kind or result
 // where the name alone does not tell, and for an update the field that holds the record's ID ("Klucz").
 using System;
 using System.Collections.Concurrent;
@@ -49,6 +52,9 @@ public sealed class ApiDispatcher
                 case "ProgramTalteZa/Ustawienia": return Settings(employee, model as JObject ?? new JObject());
                 case "DB/WyliczRekordy": return List(_store.Collection("DB.WyliczRekordy." + (string)model?["TypDanych"]), model, "DB.WyliczRekordy");
                 case "DB/SelectJson": return SelectJson((string)model);
+                case "InterfejsyWidoki/Nawiguj": return new ViewsApi(_store).Navigate(model as JObject);
+                case "StatusyStatusy/UstawStatus": return new StatusApi(_store).Set(employee, model as JObject); // the record's new current status in its history (StatusApi.cs)
+                case "InterfejsyRaporty/WynikMobilny": return new ReportApi(_store).Result(model as JObject); // a report's rows, filtered, searched and paged (ReportApi.cs)
                 case var chat when chat.StartsWith("PracownicyChat/"): return new ChatApi(_store, id => _tokens.Values.Contains(id)).Dispatch(method, employee, model as JObject);
                 case var questionnaire when questionnaire.StartsWith("CRMAnkiety/"): return new QuestionnaireApi(_store).Dispatch(method, model as JObject);
                 case "CRMZdarzenia/DodajWedlugProcedury": return new CaseApi(_store).AddByProcedure(model as JObject ?? new JObject());
@@ -58,6 +64,8 @@ public sealed class ApiDispatcher
                     file["Obiekt"] ??= new JObject();
                     return new JObject { ["ID"] = _store.Add("MediaZalaczniki", file) };
                 case "PlatnosciPlatnosci/Dodaj": return new JObject { ["ID"] = _store.Add("PlatnosciPlatnosci", Payment(model as JObject ?? throw new ApiError(400, "BadRequest", "Brak rekordu"))) };
+                case "MediaMapy/HistoriaPolozeniaWzgledem": return PositionHistory(model as JObject);
+                case "PlatnosciPlatnosci/DodajRozliczenieMaksymalne": return Settle(model as JObject ?? throw new ApiError(400, "BadRequest", "Brak rozliczenia"));
                 case "PlatnosciPlatnosci/Storno": // the payment stays, in state Storno (1), as the app's current state and card read it
                     return _store.Update("PlatnosciPlatnosci", new JObject { ["ID"] = model?.DeepClone(), ["Stan"] = 1 }) ? null : throw new ApiError(404, "NotFound", $"Nie ma rekordu {model} w PlatnosciPlatnosci");
             }
@@ -73,6 +81,9 @@ public sealed class ApiDispatcher
                     var id = _store.Add(collection, DocumentKind(controller, method, model as JObject ?? throw new ApiError(400, "BadRequest", "Brak rekordu")));
                     if (OrderKinds.TryGetValue(collection, out var orderKind)) // an order of a kind is an order of the base list too (BazoweZlecenia: its kind by ID)
                         _store.Collection("BazoweZlecenia").Add(new JObject { ["ID"] = id, ["Typ"] = orderKind, ["ZlecenieNumer"] = _store.Find(collection, id)?["ZlecenieNumer"]?.DeepClone() });
+                    foreach (var link in (_store.Find(collection, id)?["Powiazania"] as JArray)?.OfType<JObject>() ?? Enumerable.Empty<JObject>())
+                        if (collection == "CRMOsobyKlienta" && (int?)link["OsobaKlientaID"] is null or 0) // a new person's links to clients are that person's
+                            link["OsobaKlientaID"] = id;
                     return result == "id" ? new JValue(id) : new JObject { ["ID"] = id };
                 case "DodajWiele":
                     return AddMany(collection, model as JObject ?? throw new ApiError(400, "BadRequest", "Brak rekordów"), info);
@@ -113,12 +124,16 @@ public sealed class ApiDispatcher
         return ids;
     }
 
-    /// <summary>A document added by DokumentyDokumenty/DodajFV & co. is of the kind the method names (its code in "DokumentyDokumenty.Rodzaje").</summary>
+    /// <summary>A document added by DokumentyDokumenty/DodajFV & co. is of the kind the method names (its code in "DokumentyDokumenty.Rodzaje"),
+    /// with its clients' addresses as the documents read give them.</summary>
     private JObject DocumentKind(string controller, string method, JObject record)
     {
         if (controller == "DokumentyDokumenty" && Regex.IsMatch(method, "^Dodaj[A-Z]{2}$") && record["RodzajID"] == null
             && _store.Collection("DokumentyDokumenty.Rodzaje").FirstOrDefault(k => (string)k["Kod"] == method.Substring(5)) is { } kind)
             record["RodzajID"] = kind["ID"]?.DeepClone();
+        foreach (var client in new[] { "Klient1", "Klient2" }) // the new document's address lines are the document's address (AdresDTO) when read
+            if (controller == "DokumentyDokumenty" && record[client + "Adres"]?.Type == JTokenType.String)
+                record[client + "Adres"] = new JObject { ["Adres"] = record[client + "Adres"], ["Miasto"] = record[client + "Miasto"]?.DeepClone(), ["KodPocztowy"] = record[client + "KodPocztowy"]?.DeepClone() };
         return record;
     }
 
@@ -160,7 +175,7 @@ public sealed class ApiDispatcher
         }
     }
 
-    private static JToken Shape(System.Collections.Generic.List<JObject> records, JToken query, string result)
+    private JToken Shape(System.Collections.Generic.List<JObject> records, JToken query, string result)
     {
         switch (result)
         {
@@ -177,7 +192,7 @@ public sealed class ApiDispatcher
         }
     }
 
-    private static JObject List(System.Collections.Generic.List<JObject> records, JToken query, string cursorName)
+    private JObject List(System.Collections.Generic.List<JObject> records, JToken query, string cursorName)
     {
         var q = query as JObject;
         var page = RecordQuery.Page(records, query);
@@ -190,6 +205,10 @@ public sealed class ApiDispatcher
             list["Cursor"] = new JObject { ["Nazwa"] = (string)q["CursorNazwa"] ?? cursorName ?? Guid.NewGuid().ToString("N"), ["LiczbaWszystkichRekordow"] = records.Count };
         if ((bool?)q?["TylkoPodsumowanie"] == true)
             list["Podsumowanie"] = Summary(records, q["ZwracanePola"] as JArray);
+        // the definitions of the user fields the listed records carry (PolaUzytkownika), as a list of records hands them out
+        var fields = page.SelectMany(r => (r["PolaUzytkownika"] as JArray ?? new JArray()).Select(v => (int?)v["ID"])).ToHashSet();
+        if (fields.Count > 0)
+            list["PolaUzytkownikaDefinicje"] = new JArray(_store.Collection("DB.PolaUzytkownika").Where(d => fields.Contains((int?)d["ID"])).Select(Public));
         return list;
     }
 
@@ -256,6 +275,8 @@ public sealed class ApiDispatcher
     {
         var s = _store.Settings;
         var result = (JObject)(s["Program"]?.DeepClone() ?? new JObject());
+        if (employee["TrybPracy"] != null) // an employee's own work mode (the collector's) before the program's
+            result["TrybPracy"] = employee["TrybPracy"].DeepClone();
         result["AllarenDatabaseHash"] = s["AllarenDatabaseHash"];
         result["VendoDatabaseHash"] = s["AllarenDatabaseHash"];
         result["Pracownik"] = new JObject
@@ -285,6 +306,59 @@ public sealed class ApiDispatcher
         payment["FormaPlatnosciKod"] = _store.Collection("DokumentyDokumenty.FormyPlatnosci").FirstOrDefault(f => (int?)f["ID"] == formId)?["Kod"]?.DeepClone();
         payment["WalutaKod"] = _store.Collection("MagazynWaluty.KursyWalut").Select(k => k["Waluta"]).FirstOrDefault(w => (int?)w?["ID"] == currencyId)?["Kod"]?.DeepClone();
         return payment;
+    }
+
+    /// <summary>MediaMapy/HistoriaPolozeniaWzgledem: the positions registered (ZarejestrujPolozenie) for the object (Obiekt) in
+    /// the order they came, each with its distance in km from the one before; the relative object's (a client's) GPS location
+    /// when its record has one.</summary>
+    private JObject PositionHistory(JObject query)
+    {
+        var positions = RecordQuery.Select(_store.Collection("MediaMapy.Polozenie"), new JObject { ["Obiekt"] = query?["Obiekt"]?.DeepClone() }, "MediaMapy.Polozenie").ToList();
+        var history = new JArray(positions.Select((p, i) => new JObject
+        {
+            ["PolozenieDTO"] = new JObject { ["ID"] = p["ID"]?.DeepClone(), ["Data"] = p["Data"]?.DeepClone(), ["Dlugosc"] = p["Dlugosc"]?.DeepClone(), ["Szerokosc"] = p["Szerokosc"]?.DeepClone() },
+            ["Odleglosc"] = i == 0 ? null : Kilometres(positions[i - 1], p),
+        }));
+        var relative = query?["ObiektWzgledem"] is JObject tid && (int?)tid["ID"] is int relativeId ? _store.Find("CRMKlienci", relativeId) : null;
+        return new JObject
+        {
+            ["HistoriaPolozenia"] = history,
+            ["LokalizacjaWzgledemDlugosc"] = relative?["LokalizacjaGpsDlugosc"]?.DeepClone(),
+            ["LokalizacjaWzgledemSzerokosc"] = relative?["LokalizacjaGpsSzerokosc"]?.DeepClone(),
+        };
+    }
+
+    private static double Kilometres(JObject from, JObject to)
+    {
+        double Radians(JToken degrees) => (double)degrees * Math.PI / 180;
+        var dLat = Radians(to["Szerokosc"]) - Radians(from["Szerokosc"]);
+        var dLon = Radians(to["Dlugosc"]) - Radians(from["Dlugosc"]);
+        var a = Math.Pow(Math.Sin(dLat / 2), 2) + Math.Cos(Radians(from["Szerokosc"])) * Math.Cos(Radians(to["Szerokosc"])) * Math.Pow(Math.Sin(dLon / 2), 2);
+        return 6371 * 2 * Math.Asin(Math.Sqrt(a));
+    }
+
+    /// <summary>PlatnosciPlatnosci/DodajRozliczenieMaksymalne: settles a payment's open item (RozrachunekLewy, one of the payment's RozrachunkiID)
+    /// with another one of the client's (RozrachunekPrawy, in "PlatnosciRozrachunki") by the most both leave open; the settlement
+    /// ("PlatnosciPlatnosci.Rozliczenia") names the payment and the other item's document, and both items keep what remains.</summary>
+    private JObject Settle(JObject model)
+    {
+        JObject Item(string side) => _store.Find("PlatnosciRozrachunki", (int?)model[side]?["ID"] ?? 0)
+            ?? throw new ApiError(404, "NotFound", $"Nie ma rozrachunku {model[side]?["ID"]}");
+        string Remained(JObject item) => (bool?)item["CzyStronaWn"] == true ? "WinienPozostalo" : "MaPozostalo";
+        var left = Item("RozrachunekLewy");
+        var right = Item("RozrachunekPrawy");
+        var amount = Math.Min((decimal)left[Remained(left)], (decimal)right[Remained(right)]);
+        left[Remained(left)] = (decimal)left[Remained(left)] - amount;
+        right[Remained(right)] = (decimal)right[Remained(right)] - amount;
+        var payment = _store.Collection("PlatnosciPlatnosci").FirstOrDefault(p => p["RozrachunkiID"] is JArray ids && ids.Any(i => (int)i == (int)left["ID"]));
+        return new JObject
+        {
+            ["ID"] = _store.Add("PlatnosciPlatnosci.Rozliczenia", new JObject
+            {
+                ["PlatnoscID"] = payment?["ID"]?.DeepClone(), ["DokumentID"] = right["Dokument"]?["ID"]?.DeepClone(), ["Numer"] = right["DokumentNumer"]?.DeepClone(),
+                ["WartoscWal"] = amount, ["DataRozliczenia"] = DateTime.Today, ["WalutaKod"] = right["WalutaKod"]?.DeepClone()
+            })
+        };
     }
 
     /// <summary>DB/SelectJson: the rows of the table that the query's FROM names (collection "DB.{table}"), as a JSON text.</summary>

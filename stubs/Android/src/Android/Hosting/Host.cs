@@ -11,6 +11,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
+using Android.Views;
 using Android.Content.PM;
 
 namespace Android.Hosting;
@@ -32,6 +33,10 @@ public static class Host
     // Answers a permission request; everything is granted unless the host says otherwise.
     public static Func<string, bool> AnswerPermission { get; set; } = _ => true;
 
+    // Where the device is, null while it has no fix: at start the environment variable ANDROID_LOCATION
+    // ("latitude,longitude", e.g. 52.2297,21.0122).
+    public static (double Latitude, double Longitude)? Location { get; set; } = ParseLocation(Environment.GetEnvironmentVariable("ANDROID_LOCATION"));
+
     // Ends the app (JavaSystem.Exit, Process.KillProcess of the own process).
     public static Action<int> ExitHandler { get; set; } = code => Environment.Exit(code);
 
@@ -48,6 +53,15 @@ public static class Host
     public static Activity CurrentActivity
     {
         get { lock (s_activities) return s_activities.LastOrDefault(); }
+    }
+
+    private static (double, double)? ParseLocation(string text)
+    {
+        var parts = text?.Split(',');
+        return parts?.Length == 2
+            && double.TryParse(parts[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var latitude)
+            && double.TryParse(parts[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var longitude)
+            ? (latitude, longitude) : null;
     }
 
     public static void Post(Action action)
@@ -128,12 +142,39 @@ public static class Host
             Post(() => caller.PerformActivityResult(request.RequestCode, resultCode, data));
     }
 
-    // The scanner of the device read a code: the Honeywell and Zebra (EMDK) scanners the app enabled report it.
+    // The scanner of the device read a code: the Honeywell and Zebra (EMDK) scanners the app enabled report it, and a
+    // keyboard-wedge scanner types it into the current activity, key by key, ending with Enter.
     public static void Scan(string code)
     {
         Honeywell.AIDC.CrossPlatform.BarcodeReader.DeliverScan(code);
         Symbol.XamarinEMDK.Barcode.Scanner.DeliverScan(code);
+        Post(() =>
+        {
+            foreach (var c in code + "\n")
+            {
+                var (key, meta) = KeyOf(c);
+                if (key == 0 || CurrentActivity is not { } activity)
+                    continue;
+                activity.OnKeyDown(key, new KeyEvent(KeyEventActions.Down, key, meta));
+                activity.OnKeyUp(key, new KeyEvent(KeyEventActions.Up, key, meta));
+            }
+        });
     }
+
+    // The key (with Shift) that types the character; 0 for one no key of KeyEvent types.
+    private static (Keycode, MetaKeyStates) KeyOf(char c) => c switch
+    {
+        >= '0' and <= '9' => (Keycode.Num0 + (c - '0'), MetaKeyStates.None),
+        >= 'a' and <= 'z' => (Keycode.A + (c - 'a'), MetaKeyStates.None),
+        >= 'A' and <= 'Z' => (Keycode.A + (c - 'A'), MetaKeyStates.ShiftOn),
+        ' ' => (Keycode.Space, MetaKeyStates.None),
+        '\n' => (Keycode.Enter, MetaKeyStates.None),
+        '-' => (Keycode.Minus, MetaKeyStates.None),
+        '_' => (Keycode.Minus, MetaKeyStates.ShiftOn),
+        '.' => (Keycode.Period, MetaKeyStates.None),
+        '/' => (Keycode.Slash, MetaKeyStates.None),
+        _ => (0, MetaKeyStates.None),
+    };
 
     // An exception nothing caught on the UI thread: AndroidEnvironment.UnhandledExceptionRaiser first, then the Java
     // default handler. Returns true when one of them handled it.
@@ -146,11 +187,6 @@ public static class Host
             return false;
         handler.UncaughtException(new Java.Lang.Thread(), exception as Java.Lang.Throwable ?? new Java.Lang.Throwable(exception.Message, exception));
         return true;
-    }
-
-    public static IReadOnlyCollection<string> GrantedPermissions
-    {
-        get { lock (s_granted) return s_granted.ToList(); }
     }
 
     internal static void RequestStart(ActivityRequest request)
