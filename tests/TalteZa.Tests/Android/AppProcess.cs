@@ -49,6 +49,9 @@ namespace TalteZa.Tests.Android
                 global::Allaren.Data.CentralDbManager.LinkProvider = new ELMEVEX.Data.DB.SQLite.SQLiteLinkProvider($"Data Source={Path.Combine(documents, "TalteZaCentral.db3")};Pooling=False");
                 TalteZa.Data.DbManager.LinkProviderFactory = id => new ELMEVEX.Data.DB.SQLite.SQLiteLinkProvider($"Data Source={Path.Combine(documents, $"TalteZa{id}.sqlite")};Pooling=False");
                 global::Allaren.Data.CentralDbManager.InitializeDatabase();
+                // the example profile's database as an earlier start of the app left it: a start with a StartupProfile logs in in the
+                // background while the app's start page may read the profile's settings already
+                TalteZa.Data.DbManager.InitializeDatabase(1, true);
             });
         }
 

@@ -21,9 +21,6 @@ namespace TalteZa.Tests.Android
         {
             foreach (var posted in NotificationManager.Posted)
                 new NotificationManager().Cancel(posted.Tag, posted.Id);
-            // the example profile's database as an earlier start of the app left it: the start below logs in in the background
-            // while the app's start page may read the profile's settings already
-            Host.MainThread.Invoke(() => TalteZa.Data.DbManager.InitializeDatabase(1, true));
             var start = new Intent(global::Android.App.Application.Context, typeof(SplashActivity));
             start.PutExtra("StartupLink", "talteza://crm/clients/show?id=1");
             start.PutExtra("StartupProfile", "1"); // the example profile of a new central database
