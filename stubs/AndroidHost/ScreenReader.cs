@@ -163,6 +163,14 @@ internal sealed class ScreenReader
 
         switch (element)
         {
+            case SignaturePad.Forms.SignaturePadView pad:
+                // a finger's stroke: `type N x,y x,y ...` (points in the pad's coordinates); its clear label stays tappable
+                screen.Add(depth, new ScreenItem("signature", pad.IsBlank ? "(blank)" : $"{pad.Strokes.Count} stroke(s)")
+                {
+                    Type = value => pad.AddStroke(value.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(p => p.Split(','))
+                        .Select(p => new Point(double.Parse(p[0], CultureInfo.InvariantCulture), double.Parse(p[1], CultureInfo.InvariantCulture)))),
+                });
+                break;
             case Label label:
                 var text = LabelText(label);
                 if (!string.IsNullOrWhiteSpace(text) || tapGestures != null)
@@ -244,6 +252,11 @@ internal sealed class ScreenReader
                 // a page's links: a tap navigates the page there, as a finger on the link does
                 foreach (System.Text.RegularExpressions.Match link in System.Text.RegularExpressions.Regex.Matches((web.Source as HtmlWebViewSource)?.Html ?? "", "<a href='([^']*)'"))
                     screen.Add(depth, new ScreenItem("link", link.Groups[1].Value) { Tap = () => ((IWebViewController)web).SendNavigating(new WebNavigatingEventArgs(WebNavigationEvent.NewPage, web.Source, System.Net.WebUtility.HtmlDecode(link.Groups[1].Value))) });
+                return;
+            case Xamarin.Forms.Maps.Map map: // its pins, or the middle of the region it shows
+                var region = map.VisibleRegion.Center;
+                screen.Line(depth, "map: " + (map.Pins.Count == 0 ? string.Create(CultureInfo.InvariantCulture, $"{region.Latitude}, {region.Longitude}, no pins")
+                    : string.Join("; ", map.Pins.Select(p => string.Create(CultureInfo.InvariantCulture, $"pin {p.Label} {p.Address} ({p.Position.Latitude}, {p.Position.Longitude})")))));
                 return;
             case ListView list:
                 ShowListView(screen, list, depth);
