@@ -3,7 +3,7 @@
 // for an employee's login and password), then answers by the method's name: Dodaj* adds a record and returns its ID,
 // Aktualizuj*/Edytuj*/*Edycja update one, Usun*/*Usun delete, Szukaj*/PobierzZ* search, and every other method reads
 // its collection, filtered by the query and paged by Strona. Test/Echo, RefreshToken, ProgramTalteZa/Ustawienia,
-// PlatnosciPlatnosci/Dodaj (a payment's type and codes), MediaMapy/HistoriaPolozeniaWzgledem (positions with distances) and the DB reads have handlers of their own; DodajPozycjeTID adds a list of positions at once; the chat (PracownicyChat) is ChatApi's, the mobile reports' rows (InterfejsyRaporty/WynikMobilny) ReportApi's. The data file's "Metody" names a method's collection, kind or result
+// PlatnosciPlatnosci/Dodaj (a payment's type and codes), MediaMapy/HistoriaPolozeniaWzgledem (positions with distances) and the DB reads have handlers of their own; DodajPozycjeTID adds a list of positions at once; the chat (PracownicyChat) is ChatApi's. The data file's "Metody" names a method's collection, kind or result
 // PlatnosciPlatnosci/Dodaj (a payment's type and codes) and the DB reads have handlers of their own; DodajPozycjeTID adds a list of positions at once; the chat (PracownicyChat) is ChatApi's, the server-defined views (InterfejsyWidoki/Nawiguj) ViewsApi's. The data file's "Metody" names a method's collection, kind or result
 // PlatnosciPlatnosci/Dodaj (a payment's type and codes), PlatnosciPlatnosci/DodajRozliczenieMaksymalne (a settlement) and the DB reads have handlers of their own; DodajPozycjeTID adds a list of positions at once; the chat (PracownicyChat) is ChatApi's. The data file's "Metody" names a method's collection, kind or result
 // PlatnosciPlatnosci/Dodaj (a payment's type and codes), MediaMapy/HistoriaPolozeniaWzgledem (positions with distances) and the DB reads have handlers of their own; DodajPozycjeTID adds a list of positions at once; the chat (PracownicyChat) is ChatApi's. The data file's "Metody" names a method's collection, kind or result
@@ -52,7 +52,6 @@ public sealed class ApiDispatcher
                 case "ProgramTalteZa/Ustawienia": return Settings(employee, model as JObject ?? new JObject());
                 case "DB/WyliczRekordy": return List(_store.Collection("DB.WyliczRekordy." + (string)model?["TypDanych"]), model, "DB.WyliczRekordy");
                 case "DB/SelectJson": return SelectJson((string)model);
-                case "InterfejsyRaporty/WynikMobilny": return new ReportApi(_store).Result(model as JObject);
                 case "InterfejsyWidoki/Nawiguj": return new ViewsApi(_store).Navigate(model as JObject);
                 case "StatusyStatusy/UstawStatus": return new StatusApi(_store).Set(employee, model as JObject); // the record's new current status in its history (StatusApi.cs)
                 case "InterfejsyRaporty/WynikMobilny": return new ReportApi(_store).Result(model as JObject); // a report's rows, filtered, searched and paged (ReportApi.cs)

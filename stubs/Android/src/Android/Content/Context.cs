@@ -23,7 +23,6 @@ public abstract class Context : Java.Lang.Object
     public virtual string PackageName => Host.PackageName;
 
     public virtual ContentResolver ContentResolver { get; } = new ContentResolver();
-    public virtual ContentResolver ContentResolver => new ContentResolver();
 
     public virtual Java.Lang.Object GetSystemService(string name) => name switch
     {
