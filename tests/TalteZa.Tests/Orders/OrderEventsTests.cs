@@ -1,0 +1,42 @@
+using System.Collections;
+using System.Linq;
+using TalteZa.Entities;
+using TalteZa.Modules.CRM.Events.ViewModels;
+using TalteZa.Modules.Documents.Logic;
+using TalteZa.Modules.Orders.ViewModels;
+using TalteZa.Tests.Allaren;
+using TalteZa.Tests.Api;
+using TalteZa.Tests.App.Jobs;
+using TalteZa.Tests.XamForms;
+using Xunit;
+
+namespace TalteZa.Tests.Orders
+{
+    // An order's card (online profile): its Events tab lists the events of that order alone (the server's events of other
+    // orders and of none stay out).
+    [Collection(nameof(XamFormsTestHost))]
+    public class OrderEventsTests : AllarenOnlineProfile, IClassFixture<ApiServerFixture>
+    {
+        public OrderEventsTests(ApiServerFixture api) : base(api)
+        {
+        }
+
+        [Fact]
+        public void OrdersEventsTab_ListsTheOrdersOwnEvents()
+        {
+            var topics = JobHost.Run(async () =>
+            {
+                CardManager.ShowCard<Order>(2);
+                var card = await JobHost.Shown<OrderVM>();
+                var events = (EventsVM)card.Events;
+                events.Refresh();
+                await JobHost.Until(() => events.Count > 0);
+                var result = ((IEnumerable)events.Items).Cast<EventsItemVM>().Select(x => x.Model.Subject).ToArray();
+                await JobHost.Close(card);
+                return result;
+            });
+
+            Assert.Equal(new[] { "Spotkanie handlowe" }, topics);
+        }
+    }
+}
