@@ -3,6 +3,7 @@ using System.Linq;
 using Allaren.API.DTO;
 using Allaren.UI;
 using Allaren.UI.ViewModels;
+using TalteZa.Modules.ApplicationShortcuts.ViewModels;
 using TalteZa.Modules.Articles.ViewModels;
 using TalteZa.Modules.CRM.Clients.ViewModels;
 using TalteZa.Modules.CRM.Events.ViewModels;
@@ -82,6 +83,8 @@ namespace TalteZa.UI.Lists
                     return new EventsVM(isCalendarView: false);
                 case VendoListType.Orders:
                     return new OrdersVM(null);
+                case VendoListType.ApplicationShortcutsGroups:
+                    return new ApplicationShortcutsGroupsVM();
                 default:
                     throw new NotSupportedException(listType.ToString());
             }
