@@ -104,7 +104,7 @@ public sealed class ApiDispatcher
                         throw new ApiError(404, "NotFound", $"Nie ma rekordu {model} w {collection}");
                     return null;
                 default:
-                    var records = RecordQuery.Select(_store.Collection(collection), model, collection).ToList();
+                    var records = Named(RecordQuery.Select(_store.Collection(collection), model, collection).ToList(), info["Nazwy"] as JObject);
                     return Shape(records, model, result ?? (kind == "Szukaj" ? "rekord" : "lista"));
             }
         }
@@ -122,6 +122,22 @@ public sealed class ApiDispatcher
             ids.Add(new JObject { ["ID"] = _store.Add(collection, record) });
         }
         return ids;
+    }
+
+    /// <summary>The names of the records the read records refer to, as a server joins them: the data file's "Nazwy" of the method
+    /// gives, for a reference (Grupa: the record's GrupaID), the collection whose record's Nazwa goes out as GrupaNazwa.</summary>
+    private System.Collections.Generic.List<JObject> Named(System.Collections.Generic.List<JObject> records, JObject names)
+    {
+        if (names == null)
+            return records;
+        return records.Select(r =>
+        {
+            var copy = (JObject)r.DeepClone();
+            foreach (var name in names.Properties())
+                if ((int?)RecordStore.Field(r, name.Name + "ID") is int id)
+                    copy[name.Name + "Nazwa"] = _store.Find((string)name.Value, id)?["Nazwa"]?.DeepClone();
+            return copy;
+        }).ToList();
     }
 
     /// <summary>A document added by DokumentyDokumenty/DodajFV & co. is of the kind the method names (its code in "DokumentyDokumenty.Rodzaje"),

@@ -47,12 +47,12 @@ namespace TalteZa.Tests.Home
                 var favourites = new ApplicationShortcutsVM();
                 favourites.TryRefresh(true);
                 var saved = ((IEnumerable)favourites.Items).Cast<ApplicationShortcutListItemVM>().Single(x => x.DisplayName == "Nowa faktura");
-                return (listed.Select(x => x.DisplayName).ToArray(), offered, id, saved.Model.GroupId);
+                return (listed.Select(x => x.DisplayName).ToArray(), offered, id, (saved.Model.GroupId, saved.Group));
             });
 
             Assert.Contains("Sprzedaż", groups);
             Assert.Contains("Sprzedaż", offered);
-            Assert.Equal(groupId, tileGroup);
+            Assert.Equal((groupId, "Sprzedaż"), tileGroup);
         }
     }
 }
