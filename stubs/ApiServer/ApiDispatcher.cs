@@ -3,7 +3,7 @@
 // for an employee's login and password), then answers by the method's name: Dodaj* adds a record and returns its ID,
 // Aktualizuj*/Edytuj*/*Edycja update one, Usun*/*Usun delete, Szukaj*/PobierzZ* search, and every other method reads
 // its collection, filtered by the query and paged by Strona. Test/Echo, RefreshToken, ProgramTalteZa/Ustawienia,
-// PlatnosciPlatnosci/Dodaj (a payment's type and codes), MediaMapy/HistoriaPolozeniaWzgledem (positions with distances) and the DB reads have handlers of their own; DodajPozycjeTID adds a list of positions at once; the chat (PracownicyChat) is ChatApi's, the mobile reports' rows (InterfejsyRaporty/WynikMobilny) ReportApi's. The data file's "Metody" names a method's collection, kind or result
+// PlatnosciPlatnosci/Dodaj (a payment's type and codes), MediaMapy/HistoriaPolozeniaWzgledem (positions with distances) and the DB reads have handlers of their own; DodajPozycjeTID adds a list of positions at once; the chat (PracownicyChat) is ChatApi's. The data file's "Metody" names a method's collection, kind or result
 // PlatnosciPlatnosci/Dodaj (a payment's type and codes) and the DB reads have handlers of their own; DodajPozycjeTID adds a list of positions at once; the chat (PracownicyChat) is ChatApi's, the server-defined views (InterfejsyWidoki/Nawiguj) ViewsApi's. The data file's "Metody" names a method's collection, kind or result
 // PlatnosciPlatnosci/Dodaj (a payment's type and codes), PlatnosciPlatnosci/DodajRozliczenieMaksymalne (a settlement) and the DB reads have handlers of their own; DodajPozycjeTID adds a list of positions at once; the chat (PracownicyChat) is ChatApi's. The data file's "Metody" names a method's collection, kind or result
 // PlatnosciPlatnosci/Dodaj (a payment's type and codes), MediaMapy/HistoriaPolozeniaWzgledem (positions with distances) and the DB reads have handlers of their own; DodajPozycjeTID adds a list of positions at once; the chat (PracownicyChat) is ChatApi's. The data file's "Metody" names a method's collection, kind or result
@@ -107,7 +107,7 @@ public sealed class ApiDispatcher
                         throw new ApiError(404, "NotFound", $"Nie ma rekordu {model} w {collection}");
                     return null;
                 default:
-                    var records = RecordQuery.Select(_store.Collection(collection), model, collection).ToList();
+                    var records = Named(RecordQuery.Select(_store.Collection(collection), model, collection).ToList(), info["Nazwy"] as JObject);
                     return Shape(records, model, result ?? (kind == "Szukaj" ? "rekord" : "lista"));
             }
         }
@@ -125,6 +125,22 @@ public sealed class ApiDispatcher
             ids.Add(new JObject { ["ID"] = _store.Add(collection, record) });
         }
         return ids;
+    }
+
+    /// <summary>The names of the records the read records refer to, as a server joins them: the data file's "Nazwy" of the method
+    /// gives, for a reference (Grupa: the record's GrupaID), the collection whose record's Nazwa goes out as GrupaNazwa.</summary>
+    private System.Collections.Generic.List<JObject> Named(System.Collections.Generic.List<JObject> records, JObject names)
+    {
+        if (names == null)
+            return records;
+        return records.Select(r =>
+        {
+            var copy = (JObject)r.DeepClone();
+            foreach (var name in names.Properties())
+                if ((int?)RecordStore.Field(r, name.Name + "ID") is int id)
+                    copy[name.Name + "Nazwa"] = _store.Find((string)name.Value, id)?["Nazwa"]?.DeepClone();
+            return copy;
+        }).ToList();
     }
 
     /// <summary>A document added by DokumentyDokumenty/DodajFV & co. is of the kind the method names (its code in "DokumentyDokumenty.Rodzaje"),
