@@ -175,8 +175,11 @@ internal sealed class Session
             case "scan":
                 if (parts.Length < 2)
                     break;
-                // The scanner reports from its own thread, as the scanner SDKs do.
-                Host.Scan(line.Substring(line.IndexOf(' ') + 1).Trim());
+                var code = line.Substring(line.IndexOf(' ') + 1).Trim();
+                // A camera scanner page shown: the camera sees the code; else the device's scanner reads it and reports
+                // from its own thread, as the scanner SDKs do.
+                if (!Host.MainThread.Invoke(() => ShowToCamera(code)))
+                    Host.Scan(code);
                 return;
             case "wait":
                 Wait(parts.Length > 1 ? line.Substring(line.IndexOf(' ') + 1).Trim() : null);
@@ -236,6 +239,22 @@ internal sealed class Session
     {
         foreach (var request in Host.RunPendingStarts())
             ImplicitIntents.Handle(request);
+    }
+
+    // The camera scanner page shown (ZXingScannerPage) gets a frame that decodes to the code, as its camera preview would.
+    private static bool ShowToCamera(string code)
+    {
+        var root = Application.Current?.MainPage;
+        var top = root?.Navigation.ModalStack.LastOrDefault() ?? root;
+        if (((top as NavigationPage)?.CurrentPage ?? top) is not ZXing.Net.Mobile.Forms.ZXingScannerPage camera)
+            return false;
+        var bits = new ZXing.BarcodeWriterGeneric { Format = ZXing.BarcodeFormat.CODE_128, Options = new ZXing.Common.EncodingOptions { Height = 100, Margin = 20 } }.Encode(code);
+        var frame = new byte[bits.Width * bits.Height];
+        for (var y = 0; y < bits.Height; y++)
+            for (var x = 0; x < bits.Width; x++)
+                frame[y * bits.Width + x] = bits[x, y] ? (byte)0 : (byte)255;
+        camera.ProcessFrame(frame, bits.Width, bits.Height);
+        return true;
     }
 
     private static void OnUiThread(string what, Action action)

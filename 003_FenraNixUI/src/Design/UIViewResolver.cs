@@ -2491,6 +2491,8 @@ namespace FenraNix.UI.Design
         #region Window
         protected virtual IWindow CreateWindowInstance(UIWindowModel model)
         {
+            if ((Builder.Settings.Container as WindowContainer)?.RemovedWindow is { } shown)
+                return shown;
             var window =
                 (model.WindowType == UIWindowType.Form ? ControlFactory.CreateFormWindow() : null) ??
                 (model.WindowType == UIWindowType.Popup ? ControlFactory.CreatePopupScreen() : null) ??

@@ -2203,7 +2203,7 @@ namespace FenraNix.UI.Runtime
             if (IsDisposed || !HasView || IsDataBindingSynchronizeSuppressed)
                 return;
 
-            if (rebuildRequested && !(Container is IWindowContainer) && View != null)
+            if (rebuildRequested && (!(Container is IWindowContainer) || ContextData is IUICustomModelViewProvider) && View != null)
             {
                 // Rebuild (ex. user clicks option buttons):
                 if (_currentPushingBinding is null && !IsViewInitializing)

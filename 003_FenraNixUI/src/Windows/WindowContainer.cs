@@ -50,6 +50,7 @@ namespace FenraNix.UI.Windows
             {
                 if (Window != value)
                 {
+                    RemovedWindow = value == null ? Window : null;
                     if (value == null)
                         Window = null;
                     else if (value is IWindow window)
@@ -59,6 +60,9 @@ namespace FenraNix.UI.Windows
                 }
             }
         }
+
+        /// <summary>The window whose view was taken out to be rebuilt: the rebuilt view goes into it (UIViewResolver.CreateWindowInstance).</summary>
+        internal IWindow RemovedWindow { get; private set; }
 
         public bool WasShown { get; internal set; }
         public bool IsOpen { get; private set; }

@@ -113,8 +113,16 @@ namespace FenraNix.UI.XamForms.Windows
             {
                 if (Page != value)
                 {
+                    var shown = Page;
                     Page = XamFormsTypesConverter.ToPage(value);
                     VisualController = new XamFormsControlInfo(Page);
+                    // A rebuilt view: its page takes the place of the page shown in the window's navigation page.
+                    if (Page != null && Page.Parent == null && shown?.Parent is NavigationPage)
+                    {
+                        NavigationPage.SetTitleView(Page, NavigationPage.GetTitleView(shown));
+                        shown.Navigation.InsertPageBefore(Page, shown);
+                        shown.Navigation.RemovePage(shown);
+                    }
                 }
             }
         }

@@ -1,0 +1,91 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using Android.Content;
+using Android.Hosting;
+using Allaren.Data;
+using Allaren.Logic;
+using Allaren.UI.ViewModels;
+using TalteZa.Android.Activities;
+using TalteZa.Tests.Android;
+using TalteZa.Tests.Api;
+using TalteZa.Tests.XamForms;
+using Xamarin.Forms;
+using Xunit;
+
+namespace TalteZa.Tests.Collector
+{
+    // A server view opened as a window of its own (a list's server view command: UIManager.ShowView): the view the server
+    // answers with, and after a scan the document's rows, are shown in the window's page.
+    [Collection(nameof(XamFormsTestHost))]
+    public class ServerViewWindowTests : IClassFixture<ApiServerFixture>
+    {
+        private readonly ApiServerFixture m_api;
+
+        public ServerViewWindowTests(ApiServerFixture api)
+        {
+            m_api = api;
+        }
+
+        [Fact]
+        public void ServerViewInAWindow_ShowsTheServersViewAndTheScannedDocument()
+        {
+            using (new AppProcess())
+            {
+                var profile = new Profile
+                {
+                    DisplayName = "Okno", Url = m_api.Url, Port = m_api.Port, IsOnline = true,
+                    ApiUserName = ApiServerFixture.ApiLogin, ApiUserPassword = ApiServerFixture.ApiPassword,
+                    AllarenUserName = "jan", AllarenUserPassword = "tajne",
+                };
+                Host.MainThread.Invoke(() => CentralUnitOfWork.ProfileRepository.Upsert(profile));
+                var start = new Intent(global::Android.App.Application.Context, typeof(SplashActivity));
+                start.PutExtra("StartupProfile", profile.Id.ToString());
+                Host.MainThread.Invoke(() => Host.Launch(start));
+                Until(() => TalteZa.VendoAppPlatform.Current?.ActiveViewModel);
+
+                Host.MainThread.Invoke(() => FenraNix.UI.UIManager.ShowView(new ViewProcedureVM("mVendo/Dokument")));
+                Until(() => Shown().Contains("Zeskanuj numer dokumentu") ? "" : null);
+
+                Host.Scan("FV/1/2026");
+                Until(() => Shown().Contains("rows: 3") ? "" : null); // Numer, Netto, Brutto
+            }
+        }
+
+        // The labels and lists' row counts of the page the window shows (the top modal page's current page).
+        private static List<string> Shown()
+        {
+            var root = Application.Current?.MainPage;
+            var top = root?.Navigation.ModalStack.LastOrDefault() ?? root;
+            var texts = new List<string>();
+            Collect((top as NavigationPage)?.CurrentPage ?? top, texts);
+            return texts;
+        }
+
+        private static void Collect(Element element, List<string> texts)
+        {
+            if (element is Label { Text: { } label })
+                texts.Add(label);
+            if (element is ListView { ItemsSource: { } rows })
+                texts.Add("rows: " + rows.Cast<object>().Count());
+            foreach (var child in ((IElementController)element)?.LogicalChildren ?? Enumerable.Empty<Element>())
+                Collect(child, texts);
+        }
+
+        private static T Until<T>(Func<T> shown) where T : class
+        {
+            T result = null;
+            for (var i = 0; i < 800 && result == null; i++)
+            {
+                Thread.Sleep(25);
+                result = Host.MainThread.Invoke(() =>
+                {
+                    Host.RunPendingStarts();
+                    return shown();
+                });
+            }
+            return result ?? throw new TimeoutException();
+        }
+    }
+}
