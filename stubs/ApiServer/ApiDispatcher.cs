@@ -3,7 +3,7 @@
 // for an employee's login and password), then answers by the method's name: Dodaj* adds a record and returns its ID,
 // Aktualizuj*/Edytuj*/*Edycja update one, Usun*/*Usun delete, Szukaj*/PobierzZ* search, and every other method reads
 // its collection, filtered by the query and paged by Strona. Test/Echo, RefreshToken, ProgramTalteZa/Ustawienia,
-// PlatnosciPlatnosci/Dodaj (a payment's type and codes), PlatnosciPlatnosci/DodajRozliczenieMaksymalne (a settlement) and the DB reads have handlers of their own; DodajPozycjeTID adds a list of positions at once; the chat (PracownicyChat) is ChatApi's. The data file's "Metody" names a method's collection, kind or result
+// PlatnosciPlatnosci/Dodaj (a payment's type and codes), PlatnosciPlatnosci/DodajRozliczenieMaksymalne (a settlement), MagazynTowary/Lista with a document's result prices and the DB reads have handlers of their own; DodajPozycjeTID adds a list of positions at once (read back as the server gives them); the chat (PracownicyChat) is ChatApi's. The data file's "Metody" names a method's collection, kind or result
 // where the name alone does not tell, and for an update the field that holds the record's ID ("Klucz").
 using System;
 using System.Collections.Concurrent;
@@ -51,6 +51,8 @@ public sealed class ApiDispatcher
                 case "DB/SelectJson": return SelectJson((string)model);
                 case var chat when chat.StartsWith("PracownicyChat/"): return new ChatApi(_store, id => _tokens.Values.Contains(id)).Dispatch(method, employee, model as JObject);
                 case "PlatnosciPlatnosci/Dodaj": return new JObject { ["ID"] = _store.Add("PlatnosciPlatnosci", Payment(model as JObject ?? throw new ApiError(400, "BadRequest", "Brak rekordu"))) };
+                case "MagazynTowary/Lista" when (model?["CenyWynikoweZapytanie"]?["DokumentID"]?.Type == JTokenType.Integer):
+                    return ArticlesWithResultPrices((JObject)model, (int)model["CenyWynikoweZapytanie"]["DokumentID"]);
                 case "PlatnosciPlatnosci/DodajRozliczenieMaksymalne": return Settle(model as JObject ?? throw new ApiError(400, "BadRequest", "Brak rozliczenia"));
                 case "PlatnosciPlatnosci/Storno": // the payment stays, in state Storno (1), as the app's current state and card read it
                     return _store.Update("PlatnosciPlatnosci", new JObject { ["ID"] = model?.DeepClone(), ["Stan"] = 1 }) ? null : throw new ApiError(404, "NotFound", $"Nie ma rekordu {model} w PlatnosciPlatnosci");
@@ -102,9 +104,29 @@ public sealed class ApiDispatcher
         {
             foreach (var field in shared)
                 record[field] = RecordStore.Field(model, field)?.DeepClone();
-            ids.Add(new JObject { ["ID"] = _store.Add(collection, record) });
+            var id = _store.Add(collection, record);
+            if (collection == "DokumentyDokumenty.Pozycje")
+                DocumentPosition(_store.Find(collection, id), id);
+            ids.Add(new JObject { ["ID"] = id });
         }
         return ids;
+    }
+
+    /// <summary>A position added to a document is read as the server gives it: its element, article and unit codes, VAT rate, and the prices
+    /// in the position's currency (the net price sent, gross by the article's sale VAT rate).</summary>
+    private void DocumentPosition(JObject position, int id)
+    {
+        var article = _store.Find("MagazynTowary", (int?)position["Towar"]?["ID"] ?? 0);
+        var unit = _store.Collection("MagazynJednostki.Jednostki").FirstOrDefault(u => (int?)u["ID"] == (int?)article?["JednostkaID"]);
+        var vat = (decimal?)article?["VATSprzedaz"]?["Procent"] ?? 0m;
+        var net = (decimal?)position["CenaNetto"] ?? 0m;
+        position["ElementID"] = id;
+        position["Towar"] = new JObject { ["ID"] = article?["ID"]?.DeepClone(), ["Kod"] = article?["Kod"]?.DeepClone() };
+        position["Jednostka"] = new JObject { ["ID"] = unit?["ID"]?.DeepClone(), ["Kod"] = unit?["Kod"]?.DeepClone() };
+        position["StawkaVAT"] = new JObject { ["Procent"] = vat };
+        position["WalutaPozycji"] = new JObject { ["ID"] = 1, ["Kod"] = "PLN" };
+        position["CenaNettoWalutaPoz"] = position["CenaNettoWalutaDok"] = net;
+        position["CenaBruttoWalutaPoz"] = position["CenaBruttoWalutaDok"] = (decimal?)position["CenaBrutto"] is decimal gross && gross != 0 ? gross : Math.Round(net * (100 + vat) / 100, 2);
     }
 
     /// <summary>A document added by DokumentyDokumenty/DodajFV & co. is of the kind the method names (its code in "DokumentyDokumenty.Rodzaje"),
@@ -283,6 +305,32 @@ public sealed class ApiDispatcher
         payment["FormaPlatnosciKod"] = _store.Collection("DokumentyDokumenty.FormyPlatnosci").FirstOrDefault(f => (int?)f["ID"] == formId)?["Kod"]?.DeepClone();
         payment["WalutaKod"] = _store.Collection("MagazynWaluty.KursyWalut").Select(k => k["Waluta"]).FirstOrDefault(w => (int?)w?["ID"] == currencyId)?["Kod"]?.DeepClone();
         return payment;
+    }
+
+    /// <summary>MagazynTowary/Lista asking the result prices for a document (CenyWynikoweZapytanie): each article's net price in the document's
+    /// price group (else its client's), less the client's discount (Upust), gross by the article's sale VAT rate (the stand-in keeps no
+    /// individual prices).</summary>
+    private JToken ArticlesWithResultPrices(JObject model, int documentId)
+    {
+        var document = _store.Find("DokumentyDokumenty", documentId);
+        var client = _store.Find("CRMKlienci", (int?)document?["Klient1"]?["ID"] ?? (int?)document?["Klient1ID"] ?? 0);
+        var group = (int?)document?["GrupaCen"]?["ID"] ?? (int?)client?["GrupaCenID"];
+        var discount = (decimal?)client?["Upust"] ?? 0m;
+        var records = RecordQuery.Select(_store.Collection("MagazynTowary"), model, "MagazynTowary").Select(Public).ToList();
+        foreach (var article in records)
+        {
+            var price = _store.Collection("MagazynTowary.Ceny").FirstOrDefault(p => (int?)p["TowarID"] == (int?)article["ID"] && (int?)p["GrupaCenID"] == group);
+            if (price == null)
+                continue;
+            var net0 = (decimal)price["CenaNetto"];
+            var net = Math.Round(net0 * (100 - discount) / 100, 2);
+            article["CenyWynikowe"] = new JObject
+            {
+                ["CenaNetto0"] = net0, ["CenaNetto"] = net, ["Upust"] = discount, ["WalutaID"] = price["WalutaID"]?.DeepClone(),
+                ["CenaBrutto"] = Math.Round(net * (100 + ((decimal?)article["VATSprzedaz"]?["Procent"] ?? 0)) / 100, 2)
+            };
+        }
+        return Shape(records, model, "lista");
     }
 
     /// <summary>PlatnosciPlatnosci/DodajRozliczenieMaksymalne: settles a payment's open item (RozrachunekLewy, one of the payment's RozrachunkiID)

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Linq;
 using FenraNix.UI;
+using TalteZa.Data;
 using TalteZa.Entities;
 using TalteZa.Modules.Documents.Controllers;
 using TalteZa.Modules.Documents.Logic;
@@ -14,7 +15,8 @@ using Xunit;
 namespace TalteZa.Tests.Documents
 {
     // Documents on an online profile (the API stand-in): an order's card shows its realization report (ordered, realized, cancelled
-    // and remaining quantity of each of its positions, as the server counts them).
+    // and remaining quantity of each of its positions, as the server counts them); a document added for a service order gets a position
+    // priced by the server's result prices, and the order lists the document among its own.
     [Collection(nameof(XamFormsTestHost))]
     public class DocumentOnlineJobTests : AllarenOnlineProfile, IClassFixture<ApiServerFixture>
     {
@@ -41,6 +43,28 @@ namespace TalteZa.Tests.Documents
             var rows = JobHost.Run(() => RealizationReport(2)); // ZO/1/2026
 
             Assert.Equal(new[] { "WODA05 50 20 5 25" }, rows);
+        }
+
+        [Fact]
+        public void OrdersDocument_GetsAPositionPricedByTheServer_AndIsListedByTheOrder()
+        {
+            var document = DocumentHelper.CreateDocument(EDocumentKind.Invoice, 1, null, 1, true); // ALFA, for ZL/1/2026
+            UnitOfWork.Instance.DocumentRepository.Upsert(document);
+            JobHost.Run(async () =>
+            {
+                CardManager.ShowCard(DocumentHelper.CreatePosition(document, 1), _ => { }); // what the document card's Add does with the article picked
+                var card = await JobHost.Shown<DocumentPositionVM>();
+                card.Quantity = 10;
+                await JobHost.Ok(card);
+                return true;
+            });
+
+            var listed = UnitOfWork.Instance.DocumentPositionRepository.GetDocumentPositionList(document.Id.Value)
+                .Select(x => $"{x.ArticleCode} {x.Quantity:0.##} {x.Price:0.00} {x.NetValue:0.00}");
+            var ordersDocuments = UnitOfWork.Instance.DocumentRepository.GetDocumentList(orderId: 1).Select(x => x.Id);
+
+            Assert.Equal(new[] { "WODA05 10 1.20 12.00" }, listed); // ALFA's price group 1
+            Assert.Equal(new[] { 1, document.Id.Value }, ordersDocuments.OrderBy(x => x)); // FV/1/2026 and the new one, not ZO/1/2026
         }
     }
 }
