@@ -136,6 +136,9 @@ public sealed class ApiDispatcher
         if (controller == "DokumentyDokumenty" && Regex.IsMatch(method, "^Dodaj[A-Z]{2}$") && record["RodzajID"] == null
             && _store.Collection("DokumentyDokumenty.Rodzaje").FirstOrDefault(k => (string)k["Kod"] == method.Substring(5)) is { } kind)
             record["RodzajID"] = kind["ID"]?.DeepClone();
+        if (controller == "DokumentyDokumenty" && record["Pozycje"] is JArray positions) // its positions as a document's read gives them
+            foreach (var (position, index) in positions.OfType<JObject>().Select((p, i) => (p, i + 1)))
+                DocumentPosition(position, index);
         foreach (var client in new[] { "Klient1", "Klient2" }) // the new document's address lines are the document's address (AdresDTO) when read
             if (controller == "DokumentyDokumenty" && record[client + "Adres"]?.Type == JTokenType.String)
                 record[client + "Adres"] = new JObject { ["Adres"] = record[client + "Adres"], ["Miasto"] = record[client + "Miasto"]?.DeepClone(), ["KodPocztowy"] = record[client + "KodPocztowy"]?.DeepClone() };

@@ -13,7 +13,7 @@ using Xunit;
 namespace TalteZa.Tests.Documents
 {
     // Drafts (the documents page's Drafts tab when the server's settings enable drafts), on the example profile's data: the draft's card turns the draft into a receipt after the
-    // user's Yes: the receipt is numbered offline, holds the draft's positions, and the draft is gone.
+    // user's Yes: the receipt is numbered offline, holds the draft's positions, waits for the next synchronization, and the draft is gone.
     [Collection(nameof(XamFormsTestHost))]
     public class DocumentDraftJobTests : IDisposable
     {
@@ -43,6 +43,7 @@ namespace TalteZa.Tests.Documents
 
             Assert.Equal(EDocumentKind.Receipt, receipt.EKindId);
             Assert.EndsWith("/PA", UnitOfWork.Instance.DocumentRepository.Get(receipt.Id).FullNumber);
+            Assert.NotNull(UnitOfWork.Instance.MobileRecordRepository.Get(receipt.Id.Value, (int)receipt.GetDataType())); // the next synchronization sends it
             Assert.Equal(new[] { $"Czekolada mleczna 100 g 4 {position.NetValue:0.00}" },
                 UnitOfWork.Instance.DocumentPositionRepository.GetByDocument(receipt.Id.Value).Select(x => $"{x.Name} {x.Quantity:0.##} {x.NetValue:0.00}"));
         }

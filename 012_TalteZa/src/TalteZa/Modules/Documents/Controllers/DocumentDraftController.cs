@@ -127,6 +127,7 @@ namespace TalteZa.Modules.Documents.Controllers
 				int? id = vm.Model.Id;
 				vm.Model.Id = null;
 				vm.Model.EKindId = kind;
+				vm.Model.SetUserChanged(true); // a user's new document, as the cards save it: the next synchronization sends it
 				UnitOfWork.Instance.DocumentRepository.Upsert(vm.Model);
 
 				foreach (var item in UnitOfWork.s_offline.DocumentPositionRepository.GetByDocument(id.Value))
