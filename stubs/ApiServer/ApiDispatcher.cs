@@ -3,11 +3,7 @@
 // for an employee's login and password), then answers by the method's name: Dodaj* adds a record and returns its ID,
 // Aktualizuj*/Edytuj*/*Edycja update one, Usun*/*Usun delete, Szukaj*/PobierzZ* search, and every other method reads
 // its collection, filtered by the query and paged by Strona. Test/Echo, RefreshToken, ProgramTalteZa/Ustawienia,
-// PlatnosciPlatnosci/Dodaj (a payment's type and codes), MediaMapy/HistoriaPolozeniaWzgledem (positions with distances) and the DB reads have handlers of their own; DodajPozycjeTID adds a list of positions at once; the chat (PracownicyChat) is ChatApi's. The data file's "Metody" names a method's collection, kind or result
-// PlatnosciPlatnosci/Dodaj (a payment's type and codes) and the DB reads have handlers of their own; DodajPozycjeTID adds a list of positions at once; the chat (PracownicyChat) is ChatApi's, the server-defined views (InterfejsyWidoki/Nawiguj) ViewsApi's. The data file's "Metody" names a method's collection, kind or result
-// PlatnosciPlatnosci/Dodaj (a payment's type and codes), PlatnosciPlatnosci/DodajRozliczenieMaksymalne (a settlement) and the DB reads have handlers of their own; DodajPozycjeTID adds a list of positions at once; the chat (PracownicyChat) is ChatApi's. The data file's "Metody" names a method's collection, kind or result
-// PlatnosciPlatnosci/Dodaj (a payment's type and codes), MediaMapy/HistoriaPolozeniaWzgledem (positions with distances) and the DB reads have handlers of their own; DodajPozycjeTID adds a list of positions at once; the chat (PracownicyChat) is ChatApi's. The data file's "Metody" names a method's collection, kind or result
-// PlatnosciPlatnosci/Dodaj (a payment's type and codes), PlatnosciPlatnosci/DodajRozliczenieMaksymalne (a settlement), MagazynTowary/Lista with a document's result prices and the DB reads have handlers of their own; DodajPozycjeTID adds a list of positions at once (read back as the server gives them); the chat (PracownicyChat) is ChatApi's. The data file's "Metody" names a method's collection, kind or result
+// PlatnosciPlatnosci/Dodaj (a payment's type and codes), PlatnosciPlatnosci/DodajRozliczenieMaksymalne (a settlement), MagazynTowary/Lista with a document's result prices, MediaMapy/HistoriaPolozeniaWzgledem (positions with distances) and the DB reads have handlers of their own; DodajPozycjeTID adds a list of positions at once (read back as the server gives them); the chat (PracownicyChat) is ChatApi's, the server-defined views (InterfejsyWidoki/Nawiguj) ViewsApi's, the mobile reports' rows (InterfejsyRaporty/WynikMobilny) ReportApi's. The data file's "Metody" names a method's collection, kind or result
 // where the name alone does not tell, and for an update the field that holds the record's ID ("Klucz").
 using System;
 using System.Collections.Concurrent;
@@ -147,6 +143,8 @@ public sealed class ApiDispatcher
                     copy[name.Name + "Nazwa"] = _store.Find((string)name.Value, id)?["Nazwa"]?.DeepClone();
             return copy;
         }).ToList();
+    }
+
     /// <summary>A position added to a document is read as the server gives it: its element, article and unit codes, VAT rate, and the prices
     /// in the position's currency (the net price sent, gross by the article's sale VAT rate).</summary>
     private void DocumentPosition(JObject position, int id)
@@ -378,6 +376,8 @@ public sealed class ApiDispatcher
         var dLon = Radians(to["Dlugosc"]) - Radians(from["Dlugosc"]);
         var a = Math.Pow(Math.Sin(dLat / 2), 2) + Math.Cos(Radians(from["Szerokosc"])) * Math.Cos(Radians(to["Szerokosc"])) * Math.Pow(Math.Sin(dLon / 2), 2);
         return 6371 * 2 * Math.Asin(Math.Sqrt(a));
+    }
+
     /// <summary>MagazynTowary/Lista asking the result prices for a document (CenyWynikoweZapytanie): each article's net price in the document's
     /// price group (else its client's), less the client's discount (Upust), gross by the article's sale VAT rate (the stand-in keeps no
     /// individual prices).</summary>
