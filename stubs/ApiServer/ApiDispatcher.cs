@@ -83,6 +83,12 @@ public sealed class ApiDispatcher
                     var id = _store.Add(collection, DocumentKind(controller, method, model as JObject ?? throw new ApiError(400, "BadRequest", "Brak rekordu")));
                     if (OrderKinds.TryGetValue(collection, out var orderKind)) // an order of a kind is an order of the base list too (BazoweZlecenia: its kind by ID)
                         _store.Collection("BazoweZlecenia").Add(new JObject { ["ID"] = id, ["Typ"] = orderKind, ["ZlecenieNumer"] = _store.Find(collection, id)?["ZlecenieNumer"]?.DeepClone() });
+                    if (collection == "DokumentyDokumenty") // positions sent with the document are its positions in the document's positions list too
+                        foreach (var position in (_store.Find(collection, id)?["Pozycje"] as JArray)?.OfType<JObject>() ?? Enumerable.Empty<JObject>())
+                        {
+                            var positionId = _store.Add("DokumentyDokumenty.Pozycje", new JObject(position) { ["DokumentID"] = id });
+                            DocumentPosition(_store.Find("DokumentyDokumenty.Pozycje", positionId), positionId);
+                        }
                     foreach (var link in (_store.Find(collection, id)?["Powiazania"] as JArray)?.OfType<JObject>() ?? Enumerable.Empty<JObject>())
                         if (collection == "CRMOsobyKlienta" && (int?)link["OsobaKlientaID"] is null or 0) // a new person's links to clients are that person's
                             link["OsobaKlientaID"] = id;
@@ -152,7 +158,7 @@ public sealed class ApiDispatcher
         var article = _store.Find("MagazynTowary", (int?)position["Towar"]?["ID"] ?? 0);
         var unit = _store.Collection("MagazynJednostki.Jednostki").FirstOrDefault(u => (int?)u["ID"] == (int?)article?["JednostkaID"]);
         var vat = (decimal?)article?["VATSprzedaz"]?["Procent"] ?? 0m;
-        var net = (decimal?)position["CenaNetto"] ?? 0m;
+        var net = (decimal?)position["CenaNetto"] ?? ((decimal?)position["CenaBrutto"] is decimal gross0 ? Math.Round(gross0 * 100 / (100 + vat), 2) : 0m); // a receipt's position comes priced gross only
         position["ElementID"] = id;
         position["Towar"] = new JObject { ["ID"] = article?["ID"]?.DeepClone(), ["Kod"] = article?["Kod"]?.DeepClone() };
         position["Jednostka"] = new JObject { ["ID"] = unit?["ID"]?.DeepClone(), ["Kod"] = unit?["Kod"]?.DeepClone() };
@@ -169,6 +175,8 @@ public sealed class ApiDispatcher
         if (controller == "DokumentyDokumenty" && Regex.IsMatch(method, "^Dodaj[A-Z]{2}$") && record["RodzajID"] == null
             && _store.Collection("DokumentyDokumenty.Rodzaje").FirstOrDefault(k => (string)k["Kod"] == method.Substring(5)) is { } kind)
             record["RodzajID"] = kind["ID"]?.DeepClone();
+        if (controller == "DokumentyDokumenty" && Regex.IsMatch(method, "^Dodaj([A-Z]{2})?$")) // numbered by kind and series as the server does
+            DocumentNumbering.Number(_store, record);
         if (controller == "DokumentyDokumenty" && record["Pozycje"] is JArray positions) // its positions as a document's read gives them
             foreach (var (position, index) in positions.OfType<JObject>().Select((p, i) => (p, i + 1)))
                 DocumentPosition(position, index);

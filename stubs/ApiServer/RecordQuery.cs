@@ -1,7 +1,7 @@
 // Stands in for the product's remote API server: how a query DTO selects records. Each field the query sets is a
 // condition: FiltrUniwersalny (and the universal search's Zapytanie) searches the text fields; a field the record has must be equal (or, for a list, contain
 // the record's value; for an object, agree in the fields both have); a list named in the plural of a field (Adresy: Adres) holds the field's value; a list of IDs named after the records (KlienciID on clients) or after a field of the record
-// (DokumentyID on positions: DokumentID) selects by it, as does a list of references ({ID}: Dokumenty on the realization report). Fields the records don't have, and paging, sorting and
+// (DokumentyID on positions: DokumentID) selects by it, as does a list of references ({ID}: Dokumenty on the realization report); Aktywni asks for the records' CzyAktywna. Fields the records don't have, and paging, sorting and
 // return-field options, select nothing.
 using System;
 using System.Collections.Generic;
@@ -65,6 +65,8 @@ public static class RecordQuery
         if (field == null && name.Length > 7 && name.EndsWith("ID", StringComparison.OrdinalIgnoreCase) && value is not JArray) // ZleceniaID = n: the record's reference Zlecenie {ID} (or none)
             field = record.Properties().Where(p => p.Name.StartsWith(name.Substring(0, 5), StringComparison.OrdinalIgnoreCase) && p.Value.Type is JTokenType.Object or JTokenType.Null)
                 .Select(p => p.Value is JObject reference ? RecordStore.Field(reference, "ID") : p.Value).FirstOrDefault();
+        if (field == null && name.StartsWith("Aktywn", StringComparison.OrdinalIgnoreCase)) // Aktywni: true selects the active records (CzyAktywna)
+            field = record.Properties().FirstOrDefault(p => p.Name.StartsWith("CzyAktywn", StringComparison.OrdinalIgnoreCase))?.Value;
         if (field == null)
             return true;
 
