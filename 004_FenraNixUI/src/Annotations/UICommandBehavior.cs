@@ -33,7 +33,7 @@ public enum UICommandBehavior
     CloseForm = Close,
     RequestCloseForm = Close,
     GoBack = Close,
-    SimpleCommandWithClose = Close | ExecuteAfterClose,
+    SimpleCommandWithClose = Apply | Close, // the command first (its checks keep the window open), then closed as Ok: the caller takes the dialog's model
     Clear = Apply | Close,
     DefaultOnEnterOrDismissView = Validate | Apply | Close,
 

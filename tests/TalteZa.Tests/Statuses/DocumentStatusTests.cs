@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using FenraNix.UI;
+using TalteZa.Data;
 using TalteZa.Entities;
 using TalteZa.Modules.Documents.Controllers;
 using TalteZa.Modules.Documents.Logic;
@@ -16,7 +18,8 @@ using Xunit;
 namespace TalteZa.Tests.Statuses
 {
     // A document's status (online profile): SetStatus on the order's card lists the statuses of its kind, and a tap on one
-    // (the list's choosing Enter) closes the list and opens the new status's details with the status chosen.
+    // (the list's choosing Enter) closes the list and opens the new status's details with the status chosen; its Save closes them
+    // as Ok, the status is set on the server (the document's current one in its history) and the card shows it.
     [Collection(nameof(XamFormsTestHost))]
     public class DocumentStatusTests : AllarenOnlineProfile, IClassFixture<ApiServerFixture>
     {
@@ -28,7 +31,7 @@ namespace TalteZa.Tests.Statuses
         private static StatusListItemVM[] Rows(ListView list) => list.ItemsSource?.Cast<object>().OfType<System.Collections.IEnumerable>().SelectMany(x => x.OfType<StatusListItemVM>()).ToArray() ?? new StatusListItemVM[0];
 
         [Fact]
-        public void SetStatus_ListsTheKindsStatuses_AndATapOpensTheChosenStatussDetails()
+        public void SetStatus_ListsTheKindsStatuses_AndTheChosenStatusSavedIsTheDocumentsCurrent()
         {
             var (statuses, chosen) = JobHost.Run(async () =>
             {
@@ -44,13 +47,18 @@ namespace TalteZa.Tests.Statuses
                 list.NotifyRowTapped(0, 2, cells[2]);
                 touch.GetMethod("OnTap").Invoke(list, new object[] { ((ViewCell)cells[2]).View });
                 var details = await JobHost.Shown<ObjectStatusVM>();
-                await JobHost.Close(details);
+                var chosenId = details.StatusId;
+                details.Description = "Zamówienie wydane";
+                await UIManager.ExecuteAsync(details, UICommand.Link(nameof(ObjectStatusVM.Save)));
+                await JobHost.Until(() => card.Model.StatusId == 3);
                 await JobHost.Close(card);
-                return (names, details.StatusId);
+                return (names, chosenId);
             });
 
             Assert.Equal(new[] { "Nowy", "W realizacji", "Zakończony" }, statuses);
             Assert.Equal(3, chosen);
+            var current = UnitOfWork.Instance.ObjectStatusRepository.GetList(global::Allaren.API.DTO.TypDanychRekordu.Dokument, 2).Single(x => x.IsCurrent);
+            Assert.Equal((3, "Zamówienie wydane"), (current.StatusId, current.Description));
         }
     }
 }
