@@ -81,7 +81,9 @@ INSERT INTO tb_setting (key, value) VALUES
         'SupportedDocuments', json_array(1, 2, 7, 30, 34),
         'SupportedDocumentsSettings', json_array(json_object('Kind', 1, 'DefaultWarehouse', 1), json_object('Kind', 7, 'DefaultWarehouse', 1),
             json_object('Kind', 30, 'DefaultWarehouse', 1), json_object('Kind', 34, 'DefaultWarehouse', 1),
-            json_object('Kind', 2, 'DefaultWarehouse', 1)),
+            json_object('Kind', 2, 'DefaultWarehouse', 1, 'RequiresUsingSignaturePadOnClosing', json('true'))),
+        -- warehouse issues (kind 2) are signed on the signature pad (AddSignatureFile, CloseDocument)
+        'DocumentsRequireUsingSignaturePadOnClosing', json('true'),
         'SupportedPaymentForms', json_array(1, 2, 3),
         'DocumentsListShowNetValue', json('true'),
         'DocumentsOfflineNumeration', json('true'),
