@@ -539,7 +539,8 @@ namespace TalteZa.Data
                 { TypDanychRekordu.Kasa, typeof(CashRegister) },
                 { TypDanychRekordu.RejestrBankowy, typeof(BankRegister) },
                 { TypDanychRekordu.Rozliczenie, typeof(Settlement) },
-                { TypDanychRekordu.Zdarzenie_pracownik, typeof(EventEmployee) }
+                { TypDanychRekordu.Zdarzenie_pracownik, typeof(EventEmployee) },
+                { TypDanychRekordu.SkrotyGrupy, typeof(ApplicationShortcutGroup) } // a tile's group lookup shows the group's name (ListLookupManager)
             };
 
         static readonly Dictionary<Type, Func<UnitOfWork, IRepository>> s_typeToRepository =

@@ -6,6 +6,8 @@ namespace TalteZa.Entities {
 
         public string Name { get; set; }
 
+        public override string ToString() => Name;
+
         public override Allaren.API.DTO.TypDanychRekordu GetDataType() {
             return unchecked((Allaren.API.DTO.TypDanychRekordu)(-102));
         }

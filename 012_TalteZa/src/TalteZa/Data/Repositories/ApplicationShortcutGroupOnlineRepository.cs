@@ -9,8 +9,10 @@ using Allaren.Logic;
 
 namespace TalteZa.Data.Repositories
 {
-    public class ApplicationShortcutGroupOnlineRepository : Repository<ApplicationShortcutGroup>, IApplicationShortcutGroupRepository
+    public class ApplicationShortcutGroupOnlineRepository : Repository<ApplicationShortcutGroup>, IApplicationShortcutGroupRepository, IDisplayRepository<ApplicationShortcutGroup>
     {
+        public ApplicationShortcutGroup[] GetDisplays(params object[] keys) => keys.Select(x => Get(x)).Where(x => x != null).ToArray();
+
         #region IRepository
 
         public override int Upsert(IEnumerable<ApplicationShortcutGroup> entities)

@@ -33,6 +33,8 @@ namespace TalteZa.UI.Lists
                     return VendoListType.Events;
                 case TypDanychRekordu.Zamowienie:
                     return VendoListType.Orders;
+                case TypDanychRekordu.SkrotyGrupy:
+                    return VendoListType.ApplicationShortcutsGroups;
                 default:
                     return null;
             }
