@@ -38,18 +38,23 @@ public sealed class ReportApi
             && (string)r["Paczka"] == (string)query?["Paczka"] && (string)r["Raport"] == (string)query?["Raport"])
             ?? throw new ApiError(404, "NotFound", $"Nie ma raportu {query?["Paczka"]}/{query?["Raport"]}");
         var column = (string)definition["Widok"]?["Elementy"]?.FirstOrDefault()?["KolumnaID"];
-        var rows = Rows(definition);
+        var rows = Rows(Stored("InterfejsyRaporty.WynikMobilny", definition) ?? new JObject(), definition);
         var keys = (query["Klucze"] as JArray ?? new JArray()).Select(k => k.ToString()).ToList();
         return string.Join(", ", keys.Select(k => rows.FirstOrDefault(r => r["ID"]?.ToString() == k)).Where(r => r != null).Select(r => r[column]?.ToString()));
     }
 
-    /// <summary>The stored rows of a report's result (by its package and template), each by its columns' names.</summary>
-    private List<Dictionary<string, JToken>> Rows(JObject definition)
+    /// <summary>The stored record of the collection (a report's result or definition) of the package and template that key names.</summary>
+    private JObject Stored(string collection, JToken key) => _store.Collection(collection)
+        .FirstOrDefault(r => (string)r["Paczka"] == (string)key?["Paczka"] && (int?)r["SzablonID"] == (int?)key?["SzablonID"]);
+
+    /// <summary>The columns of the report's view.</summary>
+    private static List<string> View(JObject definition) =>
+        (definition?["Widok"]?["Elementy"] as JArray)?.Select(e => (string)e["KolumnaID"]).ToList() ?? new List<string>();
+
+    /// <summary>The rows of a report's result, each by its columns' names.</summary>
+    private static List<Dictionary<string, JToken>> Rows(JObject result, JObject definition)
     {
-        bool Same(JObject r) => (string)r["Paczka"] == (string)definition["Paczka"] && (int?)r["SzablonID"] == (int?)definition["SzablonID"];
-        var result = _store.Collection("InterfejsyRaporty.WynikMobilny").FirstOrDefault(Same) ?? new JObject();
-        var view = (definition["Widok"]?["Elementy"] as JArray)?.Select(e => (string)e["KolumnaID"]).ToList() ?? new List<string>();
-        var names = (result["Kolumny"] as JArray)?.Select(n => (string)n).ToList() ?? new[] { "ID" }.Concat(view).ToList();
+        var names = (result["Kolumny"] as JArray)?.Select(n => (string)n).ToList() ?? new[] { "ID" }.Concat(View(definition)).ToList();
         return (result["Dane"]?["Rekordy"] as JArray ?? new JArray()).OfType<JArray>()
             .Select(r => names.Select((n, i) => (n, v: i < r.Count ? r[i] : null)).ToDictionary(x => x.n, x => x.v, StringComparer.OrdinalIgnoreCase))
             .ToList();
@@ -58,16 +63,11 @@ public sealed class ReportApi
     public JObject Result(JObject query)
     {
         query ??= new JObject();
-        bool Same(JObject r) => (string)r["Paczka"] == (string)query["Paczka"] && (int?)r["SzablonID"] == (int?)query["SzablonID"];
-        var result = _store.Collection("InterfejsyRaporty.WynikMobilny").FirstOrDefault(Same)
+        var result = Stored("InterfejsyRaporty.WynikMobilny", query)
             ?? throw new ApiError(404, "NotFound", $"Nie ma raportu {query["Paczka"]}/{query["SzablonID"]}");
-        var definition = _store.Collection("InterfejsyRaporty.DefinicjeMobilne").FirstOrDefault(Same);
-        var view = (definition?["Widok"]?["Elementy"] as JArray)?.Select(e => (string)e["KolumnaID"]).ToList() ?? new List<string>();
-        var names = (result["Kolumny"] as JArray)?.Select(n => (string)n).ToList() ?? new[] { "ID" }.Concat(view).ToList();
-
-        var rows = (result["Dane"]?["Rekordy"] as JArray ?? new JArray()).OfType<JArray>()
-            .Select(r => names.Select((n, i) => (n, v: i < r.Count ? r[i] : null)).ToDictionary(x => x.n, x => x.v, StringComparer.OrdinalIgnoreCase))
-            .ToList();
+        var definition = Stored("InterfejsyRaporty.DefinicjeMobilne", query);
+        var view = View(definition);
+        var rows = Rows(result, definition);
 
         foreach (var argument in (query["Argumenty"] as JArray ?? new JArray()).OfType<JObject>())
         {
@@ -76,8 +76,8 @@ public sealed class ReportApi
             var dictionary = (definition?["Filtry"] as JArray)?.OfType<JObject>().FirstOrDefault(f => (string)f["Nazwa"] == name)?["Dane"] as JArray;
             if (dictionary != null)
                 values = values.Concat(dictionary.Where(d => values.Contains((string)d["Klucz"])).Select(d => (string)d["Wartosc"])).ToList();
-            if (values.Count > 0 && names.Contains(name, StringComparer.OrdinalIgnoreCase))
-                rows = rows.Where(r => values.Any(v => string.Equals(r[name]?.ToString(), v, StringComparison.OrdinalIgnoreCase))).ToList();
+            if (values.Count > 0 && name != null)
+                rows = rows.Where(r => !r.ContainsKey(name) || values.Any(v => string.Equals(r[name]?.ToString(), v, StringComparison.OrdinalIgnoreCase))).ToList();
         }
 
         var text = (string)query["TekstWyszukiwany"];
