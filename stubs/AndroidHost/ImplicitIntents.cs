@@ -1,8 +1,8 @@
 // Plays Android's part (the other apps of the device): an intent that names no activity of the app (a phone call, an
 // SMS, an e-mail, a map, a web page, the store) would open another app; here it is written as one line, and a start for
-// a result is answered as cancelled, as when the user comes back without choosing; a new contact is saved (PhoneBook). A file picker or the camera (started
-// for a result) stays open until `pick PATH` hands back that file (the camera writes it to the output the app asked for)
-// or `back` cancels it.
+// a result is answered as cancelled, as when the user comes back without choosing; a new contact is saved (PhoneBook).
+// A file picker or the camera (started for a result) stays open until `pick PATH` hands back that file (the camera
+// writes it to the output the app asked for) or `back` cancels it.
 using System.Linq;
 using Android.App;
 using Android.Content;

@@ -3,8 +3,12 @@
 // for an employee's login and password), then answers by the method's name: Dodaj* adds a record and returns its ID,
 // Aktualizuj*/Edytuj*/*Edycja update one, Usun*/*Usun delete, Szukaj*/PobierzZ* search, and every other method reads
 // its collection, filtered by the query and paged by Strona. Test/Echo, RefreshToken, ProgramTalteZa/Ustawienia,
-// PlatnosciPlatnosci/Dodaj (a payment's type and codes), PlatnosciPlatnosci/DodajRozliczenieMaksymalne (a settlement), MagazynTowary/Lista with a document's result prices, MediaMapy/HistoriaPolozeniaWzgledem (positions with distances) and the DB reads have handlers of their own; DodajPozycjeTID adds a list of positions at once (read back as the server gives them); the chat (PracownicyChat) is ChatApi's, the server-defined views (InterfejsyWidoki/Nawiguj) ViewsApi's, the mobile reports' rows (InterfejsyRaporty/WynikMobilny) ReportApi's. The data file's "Metody" names a method's collection, kind or result
-// where the name alone does not tell, and for an update the field that holds the record's ID ("Klucz").
+// PlatnosciPlatnosci/Dodaj (a payment's type and codes), PlatnosciPlatnosci/DodajRozliczenieMaksymalne (a settlement),
+// MagazynTowary/Lista with a document's result prices, MediaMapy/HistoriaPolozeniaWzgledem (positions with distances) and
+// the DB reads have handlers of their own; so do the chat (PracownicyChat, ChatApi) and the other classes of this folder
+// named at their cases. DodajPozycjeTID adds a list of positions at once (read back as the server gives them). The data
+// file's "Metody" names a method's collection, kind or result where the name alone does not tell, and for an update the
+// field that holds the record's ID ("Klucz").
 using System;
 using System.Collections.Concurrent;
 using System.Linq;

@@ -5,7 +5,7 @@ namespace FenraNix.UI.Annotations;
 /// <summary>
 /// What the view does around a command: validate, apply or close the window, and whether the command runs after applying or closing.
 /// The older action behaviors (UIActionBehavior) stand here too: those that name these steps are their combinations,
-/// the others are flags of their own that the view builder does not act on (Choosing and Dialog act as CloseDialogOk).
+/// the others are flags of their own that the view builder does not act on.
 /// </summary>
 [Flags]
 public enum UICommandBehavior
@@ -37,8 +37,8 @@ public enum UICommandBehavior
     Clear = Apply | Close,
     DefaultOnEnterOrDismissView = Validate | Apply | Close,
 
-    // Older flags of their own; Choosing (a choice in a select list: its Enter, its Clear) also applies and closes the list as CloseDialogOk does
-    Choosing = 1 << 5 | Apply | Close,
+    // Older flags of their own
+    Choosing = 1 << 5 | Apply | Close, // a choice in a select list (its Enter, its Clear): it applies and closes the list as CloseDialogOk does
     Dialog = 1 << 7 | Apply | Close, // a select dialog's own command (a report's Choose, Enter, Clear): it closes the dialog as Ok, its lookup takes the choice
     InvokeMethod = 1 << 8,
     InvokeOnFocusedRow = (1 << 9) | Apply, // the focused row is chosen: a closing list closes as Ok (its lookup takes the row)
