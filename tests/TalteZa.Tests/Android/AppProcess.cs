@@ -4,10 +4,13 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
+using Android.Content;
 using Android.Hosting;
 using ELMEVEX.Data.DB;
 using FenraNix.UI;
 using FenraNix.UI.XamForms;
+using TalteZa.Android.Activities;
+using TalteZa.Tests.Api;
 using TalteZa.Tests.XamForms;
 
 namespace TalteZa.Tests.Android
@@ -53,6 +56,30 @@ namespace TalteZa.Tests.Android
                 // background while the app's start page may read the profile's settings already
                 TalteZa.Data.DbManager.InitializeDatabase(1, true);
             });
+        }
+
+        /// <summary>Starts the app as a link or a notification does: its launcher with the profile to sign in (by its ID in the
+        /// central database; "1" is the example profile of a new one) and the link to open, if any.</summary>
+        public static void Start(string profileId, string link = null)
+        {
+            var intent = new Intent(global::Android.App.Application.Context, typeof(SplashActivity));
+            if (link != null)
+                intent.PutExtra("StartupLink", link);
+            intent.PutExtra("StartupProfile", profileId);
+            Host.MainThread.Invoke(() => Host.Launch(intent));
+        }
+
+        /// <summary>Starts the app on a new online profile of the API stand-in, signed in as the given employee.</summary>
+        public static void StartOnline(ApiServerFixture api, string name, string user, string password)
+        {
+            var profile = new global::Allaren.Logic.Profile
+            {
+                DisplayName = name, Url = api.Url, Port = api.Port, IsOnline = true,
+                ApiUserName = ApiServerFixture.ApiLogin, ApiUserPassword = ApiServerFixture.ApiPassword,
+                AllarenUserName = user, AllarenUserPassword = password,
+            };
+            Host.MainThread.Invoke(() => global::Allaren.Data.CentralUnitOfWork.ProfileRepository.Upsert(profile));
+            Start(profile.Id.ToString());
         }
 
         /// <summary>The type name of the view model of the app's top window once it is of the given type (or the last one seen).</summary>

@@ -1,6 +1,4 @@
-using Android.Content;
 using Android.Hosting;
-using TalteZa.Android.Activities;
 using TalteZa.Tests.XamForms;
 using Xunit;
 
@@ -18,10 +16,7 @@ namespace TalteZa.Tests.Android
         {
             using (new AppProcess())
             {
-                var intent = new Intent(global::Android.App.Application.Context, typeof(SplashActivity));
-                intent.PutExtra("StartupLink", "talteza://crm/clients/show?id=1");
-                intent.PutExtra("StartupProfile", "1"); // the example profile of a new central database
-                Host.MainThread.Invoke(() => Host.Launch(intent));
+                AppProcess.Start("1", "talteza://crm/clients/show?id=1");
 
                 Assert.Equal("ClientVM", AppProcess.WaitForWindow("ClientVM"));
                 Assert.True(global::Allaren.Logic.ProfileManager.Instance.Profile.IsExample);

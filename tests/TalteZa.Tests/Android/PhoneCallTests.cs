@@ -4,7 +4,6 @@ using Android.App;
 using Android.Content;
 using Android.Hosting;
 using TalteZa.XamAndroid.Device;
-using TalteZa.Android.Activities;
 using TalteZa.Tests.XamForms;
 using Xunit;
 
@@ -22,10 +21,7 @@ namespace TalteZa.Tests.Android
         {
             using (new AppProcess())
             {
-                var start = new Intent(global::Android.App.Application.Context, typeof(SplashActivity));
-                start.PutExtra("StartupLink", "talteza://crm/clients/show?id=1");
-                start.PutExtra("StartupProfile", "1"); // the example profile of a new central database
-                Host.MainThread.Invoke(() => Host.Launch(start));
+                AppProcess.Start("1", "talteza://crm/clients/show?id=1");
                 Assert.Equal("ClientVM", AppProcess.WaitForWindow("ClientVM"));
                 TalteZa.Data.Settings.SettingsManager.AddEventAfterPhoneCall = true; // the profile's setting (example data: off)
 

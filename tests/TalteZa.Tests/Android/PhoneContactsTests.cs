@@ -5,7 +5,6 @@ using Android.App;
 using Android.Content;
 using Android.Hosting;
 using TalteZa.XamAndroid.Device;
-using TalteZa.Android.Activities;
 using TalteZa.Tests.XamForms;
 using Xunit;
 
@@ -21,10 +20,7 @@ namespace TalteZa.Tests.Android
         {
             foreach (var posted in NotificationManager.Posted)
                 new NotificationManager().Cancel(posted.Tag, posted.Id);
-            var start = new Intent(global::Android.App.Application.Context, typeof(SplashActivity));
-            start.PutExtra("StartupLink", "talteza://crm/clients/show?id=1");
-            start.PutExtra("StartupProfile", "1"); // the example profile of a new central database
-            Host.MainThread.Invoke(() => Host.Launch(start));
+            AppProcess.Start("1", "talteza://crm/clients/show?id=1");
             Assert.Equal("ClientVM", AppProcess.WaitForWindow("ClientVM"));
         }
 

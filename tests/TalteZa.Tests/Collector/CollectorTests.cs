@@ -3,14 +3,10 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
-using Android.Content;
 using Android.Hosting;
-using Allaren.Data;
-using Allaren.Logic;
 using Allaren.UI.ViewModels;
 using FenraNix.UI;
 using Plugin.SimpleAudioPlayer;
-using TalteZa.Android.Activities;
 using TalteZa.Modules.ViewProcedures;
 using TalteZa.Tests.Android;
 using TalteZa.Tests.Api;
@@ -39,16 +35,7 @@ namespace TalteZa.Tests.Collector
         {
             using (new AppProcess())
             {
-                var profile = new Profile
-                {
-                    DisplayName = "Magazyn", Url = m_api.Url, Port = m_api.Port, IsOnline = true,
-                    ApiUserName = ApiServerFixture.ApiLogin, ApiUserPassword = ApiServerFixture.ApiPassword,
-                    AllarenUserName = "anna", AllarenUserPassword = "haslo2",
-                };
-                Host.MainThread.Invoke(() => CentralUnitOfWork.ProfileRepository.Upsert(profile));
-                var start = new Intent(global::Android.App.Application.Context, typeof(SplashActivity));
-                start.PutExtra("StartupProfile", profile.Id.ToString());
-                Host.MainThread.Invoke(() => Host.Launch(start));
+                AppProcess.StartOnline(m_api, "Magazyn", "anna", "haslo2");
 
                 var collector = Until(() => TalteZa.VendoAppPlatform.Current?.ActiveViewModel as ViewProcedureVM); // the start page of the Collector mode
                 var menu = Until(() => s_ui.GetValue(collector) as ViewProcedureUI);

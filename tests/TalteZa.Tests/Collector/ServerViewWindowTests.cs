@@ -2,12 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using Android.Content;
 using Android.Hosting;
-using Allaren.Data;
-using Allaren.Logic;
 using Allaren.UI.ViewModels;
-using TalteZa.Android.Activities;
 using TalteZa.Tests.Android;
 using TalteZa.Tests.Api;
 using TalteZa.Tests.XamForms;
@@ -33,16 +29,7 @@ namespace TalteZa.Tests.Collector
         {
             using (new AppProcess())
             {
-                var profile = new Profile
-                {
-                    DisplayName = "Okno", Url = m_api.Url, Port = m_api.Port, IsOnline = true,
-                    ApiUserName = ApiServerFixture.ApiLogin, ApiUserPassword = ApiServerFixture.ApiPassword,
-                    AllarenUserName = "jan", AllarenUserPassword = "tajne",
-                };
-                Host.MainThread.Invoke(() => CentralUnitOfWork.ProfileRepository.Upsert(profile));
-                var start = new Intent(global::Android.App.Application.Context, typeof(SplashActivity));
-                start.PutExtra("StartupProfile", profile.Id.ToString());
-                Host.MainThread.Invoke(() => Host.Launch(start));
+                AppProcess.StartOnline(m_api, "Okno", ApiServerFixture.UserLogin, ApiServerFixture.UserPassword);
                 Until(() => TalteZa.VendoAppPlatform.Current?.ActiveViewModel);
 
                 Host.MainThread.Invoke(() => FenraNix.UI.UIManager.ShowView(new ViewProcedureVM("mVendo/Dokument")));

@@ -5,7 +5,6 @@ using System.Threading;
 using Android.Content;
 using Android.Hosting;
 using FenraNix.UI;
-using TalteZa.Android.Activities;
 using TalteZa.Data;
 using TalteZa.Data.Repositories.CRM;
 using TalteZa.Entities;
@@ -30,10 +29,7 @@ namespace TalteZa.Tests.Geo
     {
         private static T OpenCard<T>(string link) where T : class
         {
-            var start = new Intent(global::Android.App.Application.Context, typeof(SplashActivity));
-            start.PutExtra("StartupLink", link);
-            start.PutExtra("StartupProfile", "1"); // the example profile of a new central database
-            Host.MainThread.Invoke(() => Host.Launch(start));
+            AppProcess.Start("1", link);
             Assert.Equal(typeof(T).Name, AppProcess.WaitForWindow(typeof(T).Name));
             return Host.MainThread.Invoke(() =>
             {

@@ -125,15 +125,6 @@ namespace TalteZa.Tests.Printing
             Assert.Contains("(NumerPelny: FV/1/2026)", Text(view.Data)); // the invoice's own print
         }
 
-        // The example profile signed in through a start link that opens the record's card.
-        private static void StartTheExample(string link)
-        {
-            var intent = new Intent(global::Android.App.Application.Context, typeof(SplashActivity));
-            intent.PutExtra("StartupLink", link);
-            intent.PutExtra("StartupProfile", "1"); // the example profile of a new central database
-            Host.MainThread.Invoke(() => Host.Launch(intent));
-        }
-
         // The card's Print, the printer chosen in the print settings (as the printers lookup sets it), Ok.
         private static void PrintWith(Printer printer, Action print)
         {
@@ -155,7 +146,7 @@ namespace TalteZa.Tests.Printing
         {
             using (new AppProcess())
             {
-                StartTheExample("talteza://crm/events/show?id=3");
+                AppProcess.Start("1", "talteza://crm/events/show?id=3"); // the example profile, on the event's card
                 WaitFor(() => Window() as EventVM);
                 Host.MainThread.Invoke(() => CardManager.ShowCard<CashRegister>(2)); // KW/1/2024
                 var card = WaitFor(() => Window() as CashRegisterVM);
@@ -179,7 +170,7 @@ namespace TalteZa.Tests.Printing
         {
             using (new AppProcess())
             {
-                StartTheExample("talteza://crm/events/show?id=3");
+                AppProcess.Start("1", "talteza://crm/events/show?id=3"); // the example profile, on the event's card
                 var card = WaitFor(() => Window() as EventVM);
                 PrintWith(new Printer { Id = 2, Name = "Podgląd", EInterface = PrinterInterface.Preview }, () => new EventController().Print(card));
 
