@@ -91,9 +91,10 @@ internal sealed class Session
                 OnUiThread(line, () => Host.Launch(intent));
                 return;
             case "pick":
-                if (parts.Length < 2 || !System.IO.File.Exists(line.Substring(5).Trim()))
-                    Host.WriteLine(parts.Length < 2 ? Help : $"[host] no file {line.Substring(5).Trim()}");
-                else if (!ImplicitIntents.Pick(line.Substring(5).Trim()))
+                var path = parts.Length < 2 ? null : line.Substring(5).Trim();
+                if (path == null || !System.IO.File.Exists(path))
+                    Host.WriteLine(path == null ? Help : $"[host] no file {path}");
+                else if (!ImplicitIntents.Pick(path))
                     Host.WriteLine("[host] no picker is open");
                 return;
             case "back":
