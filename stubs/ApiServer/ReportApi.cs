@@ -1,10 +1,11 @@
-// Stands in for the remote API's mobile report results (InterfejsyRaporty/WynikMobilny): a report's rows are kept in
+// Stands in for the remote API's mobile reports (InterfejsyRaporty): their results (WynikMobilny), definitions
+// (DefinicjeMobilne) and the display text of chosen rows (NazwaWyswietlana). A report's rows are kept in
 // "InterfejsyRaporty.WynikMobilny" under its package and template (Paczka, SzablonID; Dane.Rekordy, each row a list of
 // values). The values are named by the result's "Kolumny", else by ID and the columns of the report's view (its
 // definition in "InterfejsyRaporty.DefinicjeMobilne"). The query's arguments (Argumenty: the filter's name and value,
 // a list of values parted by commas) keep the rows whose column of that name holds one of the values, or for a filter
-// with a dictionary (Dane) the value the key stands for; an argument naming no column filters nothing. TekstWyszukiwany keeps the
-// rows with a value holding the text; Strona gives the page. A row goes out as its ID and the view's columns.
+// with a dictionary (Dane) the value the key stands for; an argument naming no column filters nothing. TekstWyszukiwany
+// keeps the rows with a value holding the text; Strona gives the page. A row goes out as its ID and the view's columns.
 using System;
 using System.Collections.Generic;
 using System.Linq;
