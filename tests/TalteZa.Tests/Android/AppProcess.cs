@@ -82,6 +82,23 @@ namespace TalteZa.Tests.Android
             Start(profile.Id.ToString());
         }
 
+        /// <summary>What the app shows once it is there, read on its main thread (which also runs the activities the app
+        /// starts; the server answers in the background), up to 20 s.</summary>
+        public static T Until<T>(Func<T> shown) where T : class
+        {
+            T result = null;
+            for (var i = 0; i < 800 && result == null; i++)
+            {
+                Thread.Sleep(25);
+                result = Host.MainThread.Invoke(() =>
+                {
+                    Host.RunPendingStarts();
+                    return shown();
+                });
+            }
+            return result ?? throw new TimeoutException(typeof(T).Name);
+        }
+
         /// <summary>The type name of the view model of the app's top window once it is of the given type (or the last one seen).</summary>
         public static string WaitForWindow(string typeName)
         {

@@ -37,8 +37,8 @@ namespace TalteZa.Tests.Collector
             {
                 AppProcess.StartOnline(m_api, "Magazyn", "anna", "haslo2");
 
-                var collector = Until(() => TalteZa.VendoAppPlatform.Current?.ActiveViewModel as ViewProcedureVM); // the start page of the Collector mode
-                var menu = Until(() => s_ui.GetValue(collector) as ViewProcedureUI);
+                var collector = AppProcess.Until(() => TalteZa.VendoAppPlatform.Current?.ActiveViewModel as ViewProcedureVM); // the start page of the Collector mode
+                var menu = AppProcess.Until(() => s_ui.GetValue(collector) as ViewProcedureUI);
                 Assert.Equal("Kolektor", collector.ToString());
                 Host.MainThread.Invoke(() =>
                 {
@@ -46,7 +46,7 @@ namespace TalteZa.Tests.Collector
                     menu.Data.Values[list.Key] = list.Value.First(x => x.Wartosci[1] == "Sprawdź towar").Wartosci[0]; // the row tapped
                     menu.Buttons[list.Key].Command.Execute();
                 });
-                var view = Until(() => s_ui.GetValue(collector) is ViewProcedureUI ui && ui != menu ? ui : null);
+                var view = AppProcess.Until(() => s_ui.GetValue(collector) is ViewProcedureUI ui && ui != menu ? ui : null);
                 Assert.Equal("Sprawdź towar", collector.ToString());
 
                 Host.Scan("1234567890");
@@ -55,45 +55,29 @@ namespace TalteZa.Tests.Collector
                 Assert.Equal("Błąd: \r\nNie znaleziono towaru o kodzie 1234567890", message.GetType().GetProperty("Message").GetValue(message));
                 Assert.Equal(Sound("warning"), LastSound());
                 Host.MainThread.Invoke(Host.Back); // closes the message
-                Until(() => UIAppContext.Current.WindowManager.Windows.Any(x => !x.IsClosed && x.ViewContext?.Model == message) ? null : message);
+                AppProcess.Until(() => UIAppContext.Current.WindowManager.Windows.Any(x => !x.IsClosed && x.ViewContext?.Model == message) ? null : message);
 
                 Host.Scan("5900000000011");
-                var rows = Until(() => view.Data.Lists.Single().Value.Count > 0 ? view.Data.Lists.Single().Value.Select(x => string.Join(": ", x.Wartosci)).ToArray() : null);
+                var rows = AppProcess.Until(() => view.Data.Lists.Single().Value.Count > 0 ? view.Data.Lists.Single().Value.Select(x => string.Join(": ", x.Wartosci)).ToArray() : null);
                 Assert.Equal(new[] { "Kod: WODA05", "Nazwa: Woda mineralna 0,5 l", "EAN: 5900000000011" }, rows);
                 Assert.Equal(Sound("ok"), LastSound());
                 Thread.Sleep(2500); // the scanner's popup (AndroidCodeListenerService) shows the code read for its 2 s interval on a thread of its own: let it end
 
                 // "Skanuj kod kreskowy" on a phone without a scanner: the camera's page reads the code from a frame
                 Host.MainThread.Invoke(() => view.Commands.Single(x => x.CommandName == "ScanCommand").Command.Execute());
-                var camera = Until(() => (Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() as Xamarin.Forms.NavigationPage)?.CurrentPage as ZXing.Net.Mobile.Forms.ZXingScannerPage);
+                var camera = AppProcess.Until(() => (Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() as Xamarin.Forms.NavigationPage)?.CurrentPage as ZXing.Net.Mobile.Forms.ZXingScannerPage);
                 var code = new ZXing.BarcodeWriterGeneric { Format = ZXing.BarcodeFormat.CODE_128, Options = new ZXing.Common.EncodingOptions { Width = 400, Height = 100, Margin = 20 } }.Encode("5900000000028");
                 var frame = new byte[code.Width * code.Height];
                 for (var y = 0; y < code.Height; y++)
                     for (var x = 0; x < code.Width; x++)
                         frame[y * code.Width + x] = code[x, y] ? (byte)0 : (byte)255;
                 Host.MainThread.Invoke(() => camera.ProcessFrame(frame, code.Width, code.Height));
-                Until(() => view.Data.Lists.Single().Value.FirstOrDefault()?.Wartosci[1] == "SOK1" ? view : null);
+                AppProcess.Until(() => view.Data.Lists.Single().Value.FirstOrDefault()?.Wartosci[1] == "SOK1" ? view : null);
 
                 Host.MainThread.Invoke(Host.Back); // the view's way back (view://cancel): the server's view list again
-                Until(() => s_ui.GetValue(collector) is ViewProcedureUI ui && ui != view ? ui : null);
+                AppProcess.Until(() => s_ui.GetValue(collector) is ViewProcedureUI ui && ui != view ? ui : null);
                 Assert.Equal("Kolektor", collector.ToString());
             }
-        }
-
-        // What the app shows once it is there (read on its main thread; the server answers in the background), up to 20 s.
-        private static T Until<T>(Func<T> shown) where T : class
-        {
-            T result = null;
-            for (var i = 0; i < 800 && result == null; i++)
-            {
-                Thread.Sleep(25);
-                result = Host.MainThread.Invoke(() =>
-                {
-                    Host.RunPendingStarts(); // the activities the app starts (the splash its main activity)
-                    return shown();
-                });
-            }
-            return result ?? throw new TimeoutException();
         }
 
         private static byte[] Sound(string name)

@@ -1,7 +1,5 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using Android.Hosting;
 using Allaren.UI.ViewModels;
 using TalteZa.Tests.Android;
@@ -30,13 +28,13 @@ namespace TalteZa.Tests.Collector
             using (new AppProcess())
             {
                 AppProcess.StartOnline(m_api, "Okno", ApiServerFixture.UserLogin, ApiServerFixture.UserPassword);
-                Until(() => TalteZa.VendoAppPlatform.Current?.ActiveViewModel);
+                AppProcess.Until(() => TalteZa.VendoAppPlatform.Current?.ActiveViewModel);
 
                 Host.MainThread.Invoke(() => FenraNix.UI.UIManager.ShowView(new ViewProcedureVM("mVendo/Dokument")));
-                Until(() => Shown().Contains("Zeskanuj numer dokumentu") ? "" : null);
+                AppProcess.Until(() => Shown().Contains("Zeskanuj numer dokumentu") ? "" : null);
 
                 Host.Scan("FV/1/2026");
-                Until(() => Shown().Contains("rows: 3") ? "" : null); // Numer, Netto, Brutto
+                AppProcess.Until(() => Shown().Contains("rows: 3") ? "" : null); // Numer, Netto, Brutto
             }
         }
 
@@ -58,21 +56,6 @@ namespace TalteZa.Tests.Collector
                 texts.Add("rows: " + rows.Cast<object>().Count());
             foreach (var child in ((IElementController)element)?.LogicalChildren ?? Enumerable.Empty<Element>())
                 Collect(child, texts);
-        }
-
-        private static T Until<T>(Func<T> shown) where T : class
-        {
-            T result = null;
-            for (var i = 0; i < 800 && result == null; i++)
-            {
-                Thread.Sleep(25);
-                result = Host.MainThread.Invoke(() =>
-                {
-                    Host.RunPendingStarts();
-                    return shown();
-                });
-            }
-            return result ?? throw new TimeoutException();
         }
     }
 }

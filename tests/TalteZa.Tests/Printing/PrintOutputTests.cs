@@ -39,17 +39,6 @@ namespace TalteZa.Tests.Printing
 
         public PrintOutputTests(ApiServerFixture api) => m_api = api;
 
-        private static T WaitFor<T>(Func<T> value) where T : class
-        {
-            T result = null;
-            for (var i = 0; i < 800 && result == null; i++)
-            {
-                Thread.Sleep(25);
-                result = Host.MainThread.Invoke(() => { Host.RunPendingStarts(); return value(); });
-            }
-            return result ?? throw new TimeoutException(typeof(T).Name + " " + Window());
-        }
-
         private static object ActiveViewModel() => (Xamarin.Forms.Application.Current as TalteZa.XamForms.VendoXamApp)?.ActiveViewModel;
 
         private static object Window() => Host.MainThread.Invoke(() =>
@@ -65,7 +54,7 @@ namespace TalteZa.Tests.Printing
             using (new AppProcess())
             {
                 Host.MainThread.Invoke(() => Host.Launch(new Intent(global::Android.App.Application.Context, typeof(SplashActivity))));
-                WaitFor(() => ActiveViewModel() as global::Allaren.Modules.Profiles.ProfilesVM); // the profile list
+                AppProcess.Until(() => ActiveViewModel() as global::Allaren.Modules.Profiles.ProfilesVM); // the profile list
                 ActivityRequest started = null;
                 Action<ActivityRequest> onStart = x => started = x.Intent.Action == action ? x : started;
                 Host.StartRequested += onStart;
@@ -81,17 +70,17 @@ namespace TalteZa.Tests.Printing
                         };
                         ProfileManager.Instance.ShowLoginWindow(profile, () => VendoAppPlatform.Current.NavigateToStartupPage()); // as a tap on the profile
                     });
-                    WaitFor(() => ActiveViewModel() is global::Allaren.Modules.Profiles.ProfilesVM ? null : ActiveViewModel()); // the app's main page
+                    AppProcess.Until(() => ActiveViewModel() is global::Allaren.Modules.Profiles.ProfilesVM ? null : ActiveViewModel()); // the app's main page
                     Host.MainThread.Invoke(() => CardManager.ShowCard<TalteZa.Entities.Document>(1));
-                    var card = WaitFor(() => Window() as DocumentVM);
+                    var card = AppProcess.Until(() => Window() as DocumentVM);
                     Host.MainThread.Invoke(() => new DocumentController().Print(card));
-                    var modes = WaitFor(() => Window() as EnumDictionaryVM);
+                    var modes = AppProcess.Until(() => Window() as EnumDictionaryVM);
                     Host.MainThread.Invoke(() =>
                     {
                         modes.FocusedItem = ((System.Collections.IEnumerable)modes.Items).Cast<global::Allaren.UI.ViewModels.DisplayVM>().Single(x => Equals(x.Key, mode));
                         _ = UIManager.ExecuteAsync(modes, UICommand.RequestOk());
                     });
-                    return WaitFor(() => started);
+                    return AppProcess.Until(() => started);
                 }
                 finally
                 {
@@ -133,7 +122,7 @@ namespace TalteZa.Tests.Printing
                 global::Allaren.Data.CentralUnitOfWork.PrinterRepository.Upsert(printer);
                 print();
             });
-            var settings = WaitFor(() => Window() as MobilePrintSettingsVM);
+            var settings = AppProcess.Until(() => Window() as MobilePrintSettingsVM);
             Host.MainThread.Invoke(() =>
             {
                 settings.PrinterId = printer.Id;
@@ -147,9 +136,9 @@ namespace TalteZa.Tests.Printing
             using (new AppProcess())
             {
                 AppProcess.Start("1", "talteza://crm/events/show?id=3"); // the example profile, on the event's card
-                WaitFor(() => Window() as EventVM);
+                AppProcess.Until(() => Window() as EventVM);
                 Host.MainThread.Invoke(() => CardManager.ShowCard<CashRegister>(2)); // KW/1/2024
-                var card = WaitFor(() => Window() as CashRegisterVM);
+                var card = AppProcess.Until(() => Window() as CashRegisterVM);
                 var printer = new Printer
                 {
                     Id = 1, Name = "Printer stand-in", Address = "00:11:22:33:44:55", LineLengthInChars = 32,
@@ -158,7 +147,7 @@ namespace TalteZa.Tests.Printing
                 PrintWith(printer, () => new CashRegisterController().Print(card));
 
                 var file = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "printers", "00-11-22-33-44-55.bin");
-                var printed = Encoding.ASCII.GetString(WaitFor(() => File.Exists(file) ? File.ReadAllBytes(file) : null));
+                var printed = Encoding.ASCII.GetString(AppProcess.Until(() => File.Exists(file) ? File.ReadAllBytes(file) : null));
                 Assert.StartsWith("\u001B@", printed); // ESC @: the printer is reset first
                 Assert.Contains("KW/1/2024", printed);
                 Assert.Contains("Kwota: 50.00", printed);
@@ -171,10 +160,10 @@ namespace TalteZa.Tests.Printing
             using (new AppProcess())
             {
                 AppProcess.Start("1", "talteza://crm/events/show?id=3"); // the example profile, on the event's card
-                var card = WaitFor(() => Window() as EventVM);
+                var card = AppProcess.Until(() => Window() as EventVM);
                 PrintWith(new Printer { Id = 2, Name = "Podgląd", EInterface = PrinterInterface.Preview }, () => new EventController().Print(card));
 
-                var preview = WaitFor(() => Window() as PrintPreviewVM);
+                var preview = AppProcess.Until(() => Window() as PrintPreviewVM);
                 Assert.Contains("<div style='font-weight:bold'>", preview.Html);
                 Assert.Contains("Zdarzenie ZD/3/2024", preview.Html);
                 Assert.Contains("Inwentaryzacja ekspozycji", preview.Html);
