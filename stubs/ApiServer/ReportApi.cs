@@ -1,10 +1,11 @@
-// Stands in for the remote API's mobile report results (InterfejsyRaporty/WynikMobilny): a report's rows are kept in
+// Stands in for the remote API's mobile reports (InterfejsyRaporty): their results (WynikMobilny), definitions
+// (DefinicjeMobilne) and the display text of chosen rows (NazwaWyswietlana). A report's rows are kept in
 // "InterfejsyRaporty.WynikMobilny" under its package and template (Paczka, SzablonID; Dane.Rekordy, each row a list of
 // values). The values are named by the result's "Kolumny", else by ID and the columns of the report's view (its
 // definition in "InterfejsyRaporty.DefinicjeMobilne"). The query's arguments (Argumenty: the filter's name and value,
 // a list of values parted by commas) keep the rows whose column of that name holds one of the values, or for a filter
-// with a dictionary (Dane) the value the key stands for; an argument naming no column filters nothing. TekstWyszukiwany keeps the
-// rows with a value holding the text; Strona gives the page. A row goes out as its ID and the view's columns.
+// with a dictionary (Dane) the value the key stands for; an argument naming no column filters nothing. TekstWyszukiwany
+// keeps the rows with a value holding the text; Strona gives the page. A row goes out as its ID and the view's columns.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -38,18 +39,23 @@ public sealed class ReportApi
             && (string)r["Paczka"] == (string)query?["Paczka"] && (string)r["Raport"] == (string)query?["Raport"])
             ?? throw new ApiError(404, "NotFound", $"Nie ma raportu {query?["Paczka"]}/{query?["Raport"]}");
         var column = (string)definition["Widok"]?["Elementy"]?.FirstOrDefault()?["KolumnaID"];
-        var rows = Rows(definition);
+        var rows = Rows(Stored("InterfejsyRaporty.WynikMobilny", definition) ?? new JObject(), definition);
         var keys = (query["Klucze"] as JArray ?? new JArray()).Select(k => k.ToString()).ToList();
         return string.Join(", ", keys.Select(k => rows.FirstOrDefault(r => r["ID"]?.ToString() == k)).Where(r => r != null).Select(r => r[column]?.ToString()));
     }
 
-    /// <summary>The stored rows of a report's result (by its package and template), each by its columns' names.</summary>
-    private List<Dictionary<string, JToken>> Rows(JObject definition)
+    /// <summary>The stored record of the collection (a report's result or definition) of the package and template that key names.</summary>
+    private JObject Stored(string collection, JToken key) => _store.Collection(collection)
+        .FirstOrDefault(r => (string)r["Paczka"] == (string)key?["Paczka"] && (int?)r["SzablonID"] == (int?)key?["SzablonID"]);
+
+    /// <summary>The columns of the report's view.</summary>
+    private static List<string> View(JObject definition) =>
+        (definition?["Widok"]?["Elementy"] as JArray)?.Select(e => (string)e["KolumnaID"]).ToList() ?? new List<string>();
+
+    /// <summary>The rows of a report's result, each by its columns' names.</summary>
+    private static List<Dictionary<string, JToken>> Rows(JObject result, JObject definition)
     {
-        bool Same(JObject r) => (string)r["Paczka"] == (string)definition["Paczka"] && (int?)r["SzablonID"] == (int?)definition["SzablonID"];
-        var result = _store.Collection("InterfejsyRaporty.WynikMobilny").FirstOrDefault(Same) ?? new JObject();
-        var view = (definition["Widok"]?["Elementy"] as JArray)?.Select(e => (string)e["KolumnaID"]).ToList() ?? new List<string>();
-        var names = (result["Kolumny"] as JArray)?.Select(n => (string)n).ToList() ?? new[] { "ID" }.Concat(view).ToList();
+        var names = (result["Kolumny"] as JArray)?.Select(n => (string)n).ToList() ?? new[] { "ID" }.Concat(View(definition)).ToList();
         return (result["Dane"]?["Rekordy"] as JArray ?? new JArray()).OfType<JArray>()
             .Select(r => names.Select((n, i) => (n, v: i < r.Count ? r[i] : null)).ToDictionary(x => x.n, x => x.v, StringComparer.OrdinalIgnoreCase))
             .ToList();
@@ -58,16 +64,11 @@ public sealed class ReportApi
     public JObject Result(JObject query)
     {
         query ??= new JObject();
-        bool Same(JObject r) => (string)r["Paczka"] == (string)query["Paczka"] && (int?)r["SzablonID"] == (int?)query["SzablonID"];
-        var result = _store.Collection("InterfejsyRaporty.WynikMobilny").FirstOrDefault(Same)
+        var result = Stored("InterfejsyRaporty.WynikMobilny", query)
             ?? throw new ApiError(404, "NotFound", $"Nie ma raportu {query["Paczka"]}/{query["SzablonID"]}");
-        var definition = _store.Collection("InterfejsyRaporty.DefinicjeMobilne").FirstOrDefault(Same);
-        var view = (definition?["Widok"]?["Elementy"] as JArray)?.Select(e => (string)e["KolumnaID"]).ToList() ?? new List<string>();
-        var names = (result["Kolumny"] as JArray)?.Select(n => (string)n).ToList() ?? new[] { "ID" }.Concat(view).ToList();
-
-        var rows = (result["Dane"]?["Rekordy"] as JArray ?? new JArray()).OfType<JArray>()
-            .Select(r => names.Select((n, i) => (n, v: i < r.Count ? r[i] : null)).ToDictionary(x => x.n, x => x.v, StringComparer.OrdinalIgnoreCase))
-            .ToList();
+        var definition = Stored("InterfejsyRaporty.DefinicjeMobilne", query);
+        var view = View(definition);
+        var rows = Rows(result, definition);
 
         foreach (var argument in (query["Argumenty"] as JArray ?? new JArray()).OfType<JObject>())
         {
@@ -76,8 +77,8 @@ public sealed class ReportApi
             var dictionary = (definition?["Filtry"] as JArray)?.OfType<JObject>().FirstOrDefault(f => (string)f["Nazwa"] == name)?["Dane"] as JArray;
             if (dictionary != null)
                 values = values.Concat(dictionary.Where(d => values.Contains((string)d["Klucz"])).Select(d => (string)d["Wartosc"])).ToList();
-            if (values.Count > 0 && names.Contains(name, StringComparer.OrdinalIgnoreCase))
-                rows = rows.Where(r => values.Any(v => string.Equals(r[name]?.ToString(), v, StringComparison.OrdinalIgnoreCase))).ToList();
+            if (values.Count > 0 && name != null)
+                rows = rows.Where(r => !r.ContainsKey(name) || values.Any(v => string.Equals(r[name]?.ToString(), v, StringComparison.OrdinalIgnoreCase))).ToList();
         }
 
         var text = (string)query["TekstWyszukiwany"];
