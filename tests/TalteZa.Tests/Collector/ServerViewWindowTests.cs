@@ -1,13 +1,7 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
-using Android.Content;
 using Android.Hosting;
-using Allaren.Data;
-using Allaren.Logic;
 using Allaren.UI.ViewModels;
-using TalteZa.Android.Activities;
 using TalteZa.Tests.Android;
 using TalteZa.Tests.Api;
 using TalteZa.Tests.XamForms;
@@ -33,23 +27,14 @@ namespace TalteZa.Tests.Collector
         {
             using (new AppProcess())
             {
-                var profile = new Profile
-                {
-                    DisplayName = "Okno", Url = m_api.Url, Port = m_api.Port, IsOnline = true,
-                    ApiUserName = ApiServerFixture.ApiLogin, ApiUserPassword = ApiServerFixture.ApiPassword,
-                    AllarenUserName = "jan", AllarenUserPassword = "tajne",
-                };
-                Host.MainThread.Invoke(() => CentralUnitOfWork.ProfileRepository.Upsert(profile));
-                var start = new Intent(global::Android.App.Application.Context, typeof(SplashActivity));
-                start.PutExtra("StartupProfile", profile.Id.ToString());
-                Host.MainThread.Invoke(() => Host.Launch(start));
-                Until(() => TalteZa.VendoAppPlatform.Current?.ActiveViewModel);
+                AppProcess.StartOnline(m_api, "Okno", ApiServerFixture.UserLogin, ApiServerFixture.UserPassword);
+                AppProcess.Until(() => TalteZa.VendoAppPlatform.Current?.ActiveViewModel);
 
                 Host.MainThread.Invoke(() => FenraNix.UI.UIManager.ShowView(new ViewProcedureVM("mVendo/Dokument")));
-                Until(() => Shown().Contains("Zeskanuj numer dokumentu") ? "" : null);
+                AppProcess.Until(() => Shown().Contains("Zeskanuj numer dokumentu") ? "" : null);
 
                 Host.Scan("FV/1/2026");
-                Until(() => Shown().Contains("rows: 3") ? "" : null); // Numer, Netto, Brutto
+                AppProcess.Until(() => Shown().Contains("rows: 3") ? "" : null); // Numer, Netto, Brutto
             }
         }
 
@@ -71,21 +56,6 @@ namespace TalteZa.Tests.Collector
                 texts.Add("rows: " + rows.Cast<object>().Count());
             foreach (var child in ((IElementController)element)?.LogicalChildren ?? Enumerable.Empty<Element>())
                 Collect(child, texts);
-        }
-
-        private static T Until<T>(Func<T> shown) where T : class
-        {
-            T result = null;
-            for (var i = 0; i < 800 && result == null; i++)
-            {
-                Thread.Sleep(25);
-                result = Host.MainThread.Invoke(() =>
-                {
-                    Host.RunPendingStarts();
-                    return shown();
-                });
-            }
-            return result ?? throw new TimeoutException();
         }
     }
 }
