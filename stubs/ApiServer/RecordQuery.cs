@@ -1,8 +1,10 @@
 // Stands in for the product's remote API server: how a query DTO selects records. Each field the query sets is a
-// condition: FiltrUniwersalny (and the universal search's Zapytanie) searches the text fields; a field the record has must be equal (or, for a list, contain
-// the record's value; for an object, agree in the fields both have); a list named in the plural of a field (Adresy: Adres) holds the field's value; a list of IDs named after the records (KlienciID on clients) or after a field of the record
-// (DokumentyID on positions: DokumentID) selects by it, as does a list of references ({ID}: Dokumenty on the realization report); Aktywni asks for the records' CzyAktywna. Fields the records don't have, and paging, sorting and
-// return-field options, select nothing.
+// condition: FiltrUniwersalny (and the universal search's Zapytanie) searches the text fields; a field the record has
+// must be equal (or, for a list, contain the record's value; for an object, agree in the fields both have); a list
+// named in the plural of a field (Adresy: Adres) holds the field's value; a list of IDs named after the records
+// (KlienciID on clients) or after a field of the record (DokumentyID on positions: DokumentID) selects by it, as does a
+// list of references ({ID}: Dokumenty on the realization report); Aktywni asks for the records' CzyAktywna. Fields the
+// records don't have, and paging, sorting and return-field options, select nothing.
 using System;
 using System.Collections.Generic;
 using System.Linq;
