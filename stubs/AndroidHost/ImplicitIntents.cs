@@ -12,7 +12,7 @@ namespace AndroidHost;
 
 internal static class ImplicitIntents
 {
-    public static ActivityRequest Picker { get; private set; }
+    private static ActivityRequest Picker { get; set; }
 
     public static void Handle(ActivityRequest request)
     {

@@ -16,10 +16,15 @@ namespace TalteZa.Tests.Android
     [Collection(nameof(XamFormsTestHost))]
     public class PhoneContactsTests
     {
-        private static void SignIn()
+        private static void CancelPosted()
         {
             foreach (var posted in NotificationManager.Posted)
                 new NotificationManager().Cancel(posted.Tag, posted.Id);
+        }
+
+        private static void SignIn()
+        {
+            CancelPosted();
             AppProcess.Start("1", "talteza://crm/clients/show?id=1");
             Assert.Equal("ClientVM", AppProcess.WaitForWindow("ClientVM"));
         }
@@ -62,8 +67,7 @@ namespace TalteZa.Tests.Android
                 Assert.DoesNotContain(NotificationManager.Posted, x => x.Notification.Text.EndsWith("dzwoni.")); // answered: closed
 
                 PhoneBook.Add("+48 603 555 666", "Marek Wójcik");
-                foreach (var posted in NotificationManager.Posted)
-                    new NotificationManager().Cancel(posted.Tag, posted.Id);
+                CancelPosted();
                 Call("603555666", "RINGING", "OFFHOOK", "IDLE");
                 Assert.NotNull(WaitFor("Zakończono rozmowę z Sklep Beta s.c. - Marek Wójcik"));
                 Assert.Single(NotificationManager.Posted); // neither "dzwoni" nor "Rozpoznano numer"
