@@ -26,7 +26,7 @@ namespace TalteZa.Tests.Allaren
         [Fact]
         public void Event_added_in_its_kinds_own_window_is_listed_there()
         {
-            TalteZa.Data.UnitOfWork.Instance.EventRepository.Upsert(new Event { KindId = 2, Topic = "Telefon", Start = DateTime.Now, Finish = DateTime.Now.AddHours(1), CreatorId = 1, OwnerEmployeeId = 1 });
+            TalteZa.Data.UnitOfWork.Instance.EventRepository.Upsert(new Event { KindId = 2, Topic = "Telefon", Start = DateTime.Now, Finish = DateTime.Now.AddHours(1), CreatorId = 21, OwnerEmployeeId = 21 });
             var (caption, kinds) = JobHost.Run(async () =>
             {
                 var window = new OtherEventsWindowProvider().GetIdentities().Select(x => x.Definition).OfType<OtherEventWindowDefinition>().Single();
@@ -56,8 +56,8 @@ namespace TalteZa.Tests.Allaren
         public void Scheduler_shows_events_in_their_time_slots()
         {
             var monday = DateTime.Today.AddDays(-(((int)DateTime.Today.DayOfWeek + 6) % 7));
-            TalteZa.Data.UnitOfWork.Instance.EventRepository.Upsert(new Event { KindId = 2, Topic = "Krótki telefon", Start = monday.AddHours(10).AddMinutes(40), Finish = monday.AddHours(10).AddMinutes(50), CreatorId = 1, OwnerEmployeeId = 1 });
-            TalteZa.Data.UnitOfWork.Instance.EventRepository.Upsert(new Event { KindId = 1, Topic = "Długie spotkanie", Start = monday.AddHours(12), Finish = monday.AddHours(14), CreatorId = 1, OwnerEmployeeId = 1 });
+            TalteZa.Data.UnitOfWork.Instance.EventRepository.Upsert(new Event { KindId = 2, Topic = "Krótki telefon", Start = monday.AddHours(10).AddMinutes(40), Finish = monday.AddHours(10).AddMinutes(50), CreatorId = 21, OwnerEmployeeId = 21 });
+            TalteZa.Data.UnitOfWork.Instance.EventRepository.Upsert(new Event { KindId = 1, Topic = "Długie spotkanie", Start = monday.AddHours(12), Finish = monday.AddHours(14), CreatorId = 21, OwnerEmployeeId = 21 });
 
             var (items, resources) = JobHost.Run(async () =>
             {
@@ -104,7 +104,7 @@ namespace TalteZa.Tests.Allaren
             {
                 var card = await VendoAsyncClassFactory.CreateEntityVM<WorkVM, Work>(new Work
                 {
-                    EmployeeID = 1, ConnectedObjectDataType = (int)TypDanychRekordu.Zdarzenie, ConnectedObjectID = 1, Start = new DateTime(2026, 3, 2, 8, 0, 0)
+                    EmployeeID = 21, ConnectedObjectDataType = (int)TypDanychRekordu.Zdarzenie, ConnectedObjectID = 1, Start = new DateTime(2026, 3, 2, 8, 0, 0)
                 });
                 card.Subject = "Montaż";
                 card.TotalHours = 2.5;

@@ -33,7 +33,7 @@ namespace TalteZa.Tests.Allaren
             var draft = new Document
             {
                 Id = 100, EKindId = EDocumentKind.Draft, FullNumber = "Brudnopis 1", Series = "MOB ", Date1 = DateTime.Today, Date2 = DateTime.Today,
-                PaymentDate = DateTime.Today, CurrencyId = 1, WarehouseId = 1, BranchId = 1, BuyerClientId = 1, PaymentFormId = 1, PriceGroupId = 1, TraderId = 1
+                PaymentDate = DateTime.Today, CurrencyId = 1, WarehouseId = 1, BranchId = 1, BuyerClientId = 1, PaymentFormId = 1, PriceGroupId = 1, TraderId = 21
             };
             UnitOfWork.Instance.DocumentRepository.Upsert(draft);
             UnitOfWork.Instance.DocumentPositionRepository.Upsert(new DocumentPosition

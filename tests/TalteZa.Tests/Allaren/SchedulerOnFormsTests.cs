@@ -23,7 +23,7 @@ namespace TalteZa.Tests.Allaren
         public void EventsScheduler_ShowsTheWeeksEventsAsRows_AndATapOpensTheEvent()
         {
             var monday = DateTime.Today.AddDays(-(((int)DateTime.Today.DayOfWeek + 6) % 7));
-            var evt = new Event { KindId = 1, Topic = "Spotkanie w terminarzu", Start = monday.AddHours(12), Finish = monday.AddHours(14), CreatorId = 1, OwnerEmployeeId = 1 };
+            var evt = new Event { KindId = 1, Topic = "Spotkanie w terminarzu", Start = monday.AddHours(12), Finish = monday.AddHours(14), CreatorId = 21, OwnerEmployeeId = 21 };
             TalteZa.Data.UnitOfWork.Instance.EventRepository.Upsert(evt);
 
             var (rows, opened) = JobHost.Run(async () =>

@@ -109,9 +109,9 @@ namespace TalteZa.Tests.Android
                 }
             }
         }
-        // A number the phone book search finds for several records (the given SQL matches the person's id 1 against client 1
-        // and employee 1 too): adding it opens "Nowy kontakt" to choose whose it is; its Save hands the contacts app the
-        // chosen person and closes once the phone book has the number (the user came back without saving: it stays).
+        // A number whose call notification counted several records (the add link's resultsCount): adding it opens "Nowy
+        // kontakt" to choose whose it is; its Save hands the contacts app the chosen person and closes once the phone book
+        // has the number (the user came back without saving: it stays).
         [Fact]
         public void AddContact_OfSeveralMatches_ClosesOnlyOnceTheContactsAppSavedIt()
         {

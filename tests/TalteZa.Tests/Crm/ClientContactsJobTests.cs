@@ -64,7 +64,7 @@ namespace TalteZa.Tests.Crm
                 var emails = Rows((await JobHost.Shown<EmailAddressesVM>()).Items);
                 await JobHost.Close(await JobHost.Shown<EmailAddressesVM>());
 
-                CardManager.ShowCard<ClientPerson>(1);
+                CardManager.ShowCard<ClientPerson>(11);
                 var person = await JobHost.Shown<ClientPersonVM>();
                 new ClientPersonController().ShowPhoneNumbers(person);
                 var personPhoneList = Rows((await JobHost.Shown<PhoneNumbersVM>()).Items);

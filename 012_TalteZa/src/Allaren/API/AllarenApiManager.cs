@@ -53,9 +53,11 @@ namespace Allaren.API
         public Allaren.Data.Integration.VendoApiVersion ApiVersion => Allaren.Data.Integration.VendoApiVersion.Version20190703;
 
         /// <summary>
-        /// "{Url}:{Port}" - adres serwera API bez ścieżki.
+        /// "{Url}:{Port}" - adres serwera API bez ścieżki; profil bez serwera (przykładowy) dostaje błąd połączenia z API.
         /// </summary>
-        public string BaseAddress => Port > 0 ? $"{Url.TrimEnd('/')}:{Port}" : Url.TrimEnd('/');
+        public string BaseAddress => string.IsNullOrEmpty(Url)
+            ? throw new VendoApiException(VendoApiExceptionStatus.NoNetworkConnection, "Nie udało się nawiązać połączenia z API: profil nie ma adresu serwera.")
+            : Port > 0 ? $"{Url.TrimEnd('/')}:{Port}" : Url.TrimEnd('/');
 
         private static object DefaultHttpPost(string address, string json, Func<HttpStatusCode, Stream, object> parseResult, CancellationToken? token)
         {

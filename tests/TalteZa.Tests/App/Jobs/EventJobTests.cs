@@ -47,7 +47,7 @@ namespace TalteZa.Tests.App.Jobs
         [Fact]
         public void Calendar_OpensOnTheCurrentWeek_AndListsItsEvents()
         {
-            UnitOfWork.Instance.EventRepository.Upsert(new TalteZa.Entities.Event { KindId = 2, Topic = "Dzisiaj", Start = DateTime.Now, Finish = DateTime.Now.AddHours(1), CreatorId = 1, OwnerEmployeeId = 1 });
+            UnitOfWork.Instance.EventRepository.Upsert(new TalteZa.Entities.Event { KindId = 2, Topic = "Dzisiaj", Start = DateTime.Now, Finish = DateTime.Now.AddHours(1), CreatorId = 21, OwnerEmployeeId = 21 });
             var topics = JobHost.Run(async () =>
             {
                 var list = (EventsVM)new EventsPageVM().GetActiveList();

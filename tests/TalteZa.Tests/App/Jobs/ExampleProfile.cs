@@ -24,7 +24,7 @@ namespace TalteZa.Tests.App.Jobs
             DbManager.InitializeDatabase(1, true);
             SettingsManager.Clear(); // what the app's logout does; the profile's settings are read anew
             DbDictionaries.ClearCache(); // so are its dictionaries
-            ProfileManager.Instance.Login(new Profile { Id = 1, DisplayName = "Przykład", IsExample = true, IsLogin = true, AllarenUserID = 1 });
+            ProfileManager.Instance.Login(new Profile { Id = 1, DisplayName = "Przykład", IsExample = true, IsLogin = true, AllarenUserID = 21 });
         }
 
         public void Dispose()

@@ -27,7 +27,7 @@ namespace TalteZa.Tests.App.Jobs
 
         private static CashRegister NewCash(eCashRegisterType type)
         {
-            var cash = new CashRegister { RegistryId = 1, EType = type, Amount = 10, CurrencyID = 1, PaymentFormId = 1, EntryDate = DateTime.Now, CreatorId = 1 };
+            var cash = new CashRegister { RegistryId = 1, EType = type, Amount = 10, CurrencyID = 1, PaymentFormId = 1, EntryDate = DateTime.Now, CreatorId = 21 };
             UnitOfWork.Instance.CashRegisterRepository.Upsert(cash);
             return cash;
         }

@@ -36,8 +36,10 @@ namespace Allaren.UI.ViewModels
 
         public bool CustomSupportSearchFilter { get; protected set; }
 
-        /// <summary>The search text the items are filtered by; a change reloads the list when the list searches as one types.</summary>
+        /// <summary>The search text the items are filtered by; a change reloads the list when the list searches as one types
+        /// (<see cref="CustomSupportSearchFilter"/>), and only such a list shows the search box.</summary>
         [FenraNix.UI.Annotations.UISearch(TargetProperty = nameof(Items)), FenraNix.UI.Annotations.UILabel(Show = false)]
+        [FenraNix.UI.Annotations.UIAccess(nameof(CustomSupportSearchFilter))]
         public string SearchFilter
         {
             get => _searchFilter;

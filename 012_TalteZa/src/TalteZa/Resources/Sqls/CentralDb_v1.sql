@@ -42,4 +42,4 @@ CREATE TABLE IF NOT EXISTS tb_setting (
 
 -- The example profile (Profile.IsExample, flag bit 6): it runs the app offline on the example data
 -- (Example/ProfileDb_Example_*.sql), so the app starts on the profile list; its user is the example data's trader 1.
-INSERT INTO tb_profile (flag, display_name, company_name, allaren_user_id) VALUES (64, 'Przykład', 'Firma przykładowa', 1);
+INSERT INTO tb_profile (flag, display_name, company_name, allaren_user_id) VALUES (64, 'Przykład', 'Firma przykładowa', 21);

@@ -25,7 +25,7 @@ namespace TalteZa.Modules.CRM.EmailAddresses
         public int ConnectedObjectId => ConnectedObjectIdProvider?.Invoke() ?? 0;
 
         public EmailAddressesVM(TypDanychRekordu connectedObjectDatatype, Func<int> connectedObjectIdProvider)
-            : base(true)
+            : base(false)
         {
             Guard.ArgumentNotNull(connectedObjectIdProvider, nameof(connectedObjectIdProvider));
 

@@ -29,7 +29,7 @@ namespace TalteZa.Modules.CRM.PhoneNumbers
 		[UIBrowsable(false)]
 		public int ConnectedObjectId => ConnectedObjectIdProvider?.Invoke() ?? default;
 
-		public PhoneNumbersVM(TypDanychRekordu connectedObjectDatatype, Func<int> connectedObjectIdProvider) : base(true)
+		public PhoneNumbersVM(TypDanychRekordu connectedObjectDatatype, Func<int> connectedObjectIdProvider) : base(false)
 		{
 			Guard.ArgumentNotNull(connectedObjectIdProvider, nameof(connectedObjectIdProvider));
 

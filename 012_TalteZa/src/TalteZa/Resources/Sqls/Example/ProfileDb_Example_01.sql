@@ -24,9 +24,9 @@ INSERT INTO tb_warehouse (id, flag, code, name, description, available) VALUES
     (2, 0, 'MAG2', 'Magazyn Kraków', 'Oddział Kraków', 1);
 
 INSERT INTO tb_basic_data (id, data_type, code, name) VALUES
-    (1, 11, 'JKOW', 'Jan Kowalski'),
-    (2, 11, 'ANOW', 'Anna Nowak'),
-    (3, 11, 'PWIS', 'Piotr Wiśniewski'),
+    (21, 11, 'JKOW', 'Jan Kowalski'),
+    (22, 11, 'ANOW', 'Anna Nowak'),
+    (23, 11, 'PWIS', 'Piotr Wiśniewski'),
     (1, 14, 'MAZ', 'mazowieckie'),
     (2, 14, 'MAL', 'małopolskie'),
     (3, 14, 'WLKP', 'wielkopolskie'),
@@ -54,7 +54,7 @@ INSERT INTO tb_setting (key, value) VALUES
         'ClientDbHash', 1,
         'BranchId', 1,
         'WarehouseId', 1,
-        'AgentId', 1,
+        'AgentId', 21,
         'DocumentSerie', 'MOB',
         'MaximumDiscount', 20,
         'EnableChat', json('false'),

@@ -22,15 +22,15 @@ INSERT INTO tb_document (id, flag, full_number, strange_number, order_number, nu
     buyer_client_name, buyer_client_nip, buyer_client_address, buyer_client_address_city, buyer_client_address_zip_or_postal_code,
     receiver_client_name, receiver_client_nip, receiver_client_address, receiver_client_address_city, receiver_client_address_zip_or_postal_code) VALUES
     (1, 2, 'FV/1/MOB/2024', NULL, NULL, 1, 'MOB', 2024, 'FV', '2024-05-06 00:00:00', '2024-05-06 00:00:00', '2024-05-20 00:00:00',
-     300.00, 325.80, 25.80, 325.80, 1, NULL, 1, 1, 1, 1, 2, 2, 1, 1, 1, NULL, NULL, 3, 'Dostawa tygodniowa',
+     300.00, 325.80, 25.80, 325.80, 1, NULL, 1, 1, 1, 1, 2, 2, 1, 1, 21, NULL, NULL, 3, 'Dostawa tygodniowa',
      'Hurtownia Alfa Sp. z o.o.', '5261040828', 'Marszałkowska 10/5', 'Warszawa', '00-001',
      'Hurtownia Alfa Sp. z o.o.', '5261040828', 'Marszałkowska 10/5', 'Warszawa', '00-001'),
     (2, 0, 'FV/2/MOB/2024', NULL, NULL, 2, 'MOB', 2024, 'FV', '2024-06-03 00:00:00', '2024-06-03 00:00:00', '2024-06-10 00:00:00',
-     89.80, 94.29, 4.49, 0, 1, NULL, 1, 1, 2, 2, 1, 1, 1, 1, 2, NULL, NULL, 1, NULL,
+     89.80, 94.29, 4.49, 0, 1, NULL, 1, 1, 2, 2, 1, 1, 1, 1, 22, NULL, NULL, 1, NULL,
      'Sklep Beta s.c.', '6762000000', 'Floriańska 3', 'Kraków', '31-019',
      'Sklep Beta s.c.', '6762000000', 'Floriańska 3', 'Kraków', '31-019'),
     (3, 0, 'ZO/1/MOB/2024', NULL, 'ZAM-2024-001', 1, 'MOB', 2024, 'ZO', '2024-06-10 00:00:00', '2024-06-14 00:00:00', '2024-06-24 00:00:00',
-     699.00, 859.77, 160.77, 0, 30, 1, 1, 1, 1, 1, 2, 2, 1, 1, 1, NULL, NULL, 1, 'Zamówienie kawy',
+     699.00, 859.77, 160.77, 0, 30, 1, 1, 1, 1, 1, 2, 2, 1, 1, 21, NULL, NULL, 1, 'Zamówienie kawy',
      'Hurtownia Alfa Sp. z o.o.', '5261040828', 'Marszałkowska 10/5', 'Warszawa', '00-001',
      'Hurtownia Alfa Sp. z o.o.', '5261040828', 'Marszałkowska 10/5', 'Warszawa', '00-001');
 
@@ -59,7 +59,7 @@ INSERT INTO tb_document (id, flag, full_number, strange_number, order_number, nu
     buyer_client_name, buyer_client_nip, buyer_client_address, buyer_client_address_city, buyer_client_address_zip_or_postal_code,
     receiver_client_name, receiver_client_nip, receiver_client_address, receiver_client_address_city, receiver_client_address_zip_or_postal_code) VALUES
     (4, 0, 'WZ/1/MOB/2024', NULL, NULL, 1, 'MOB', 2024, 'WZ', '2024-05-06 00:00:00', '2024-05-06 00:00:00', '2024-05-06 00:00:00',
-     240.00, 252.00, 12.00, 0, 2, NULL, 1, 1, 1, 1, 2, 2, 1, 1, 1, NULL, NULL, 3, 'Wydanie soków',
+     240.00, 252.00, 12.00, 0, 2, NULL, 1, 1, 1, 1, 2, 2, 1, 1, 21, NULL, NULL, 3, 'Wydanie soków',
      'Hurtownia Alfa Sp. z o.o.', '5261040828', 'Marszałkowska 10/5', 'Warszawa', '00-001',
      'Hurtownia Alfa Sp. z o.o.', '5261040828', 'Marszałkowska 10/5', 'Warszawa', '00-001');
 

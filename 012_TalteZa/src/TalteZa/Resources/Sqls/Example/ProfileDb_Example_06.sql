@@ -14,15 +14,15 @@ INSERT INTO tb_event (id, flag, case_id, realization_state, start, finish, deadl
     client_id, client_person_id, order_id, kind_id, creator_id, owner_employee_id, owner_department_id, owner_role_id,
     owner_type, priority, number, mail_id) VALUES
     (1, 0, NULL, 1, '2024-06-03 09:00:00', '2024-06-03 10:00:00', NULL, 'Prezentacja nowej oferty', 'Omówienie cennika na lato',
-     'Warszawa, Marszałkowska 10', 1, 1, NULL, 1, 1, 1, NULL, NULL, 0, 2, 'ZD/1/2024', NULL),
+     'Warszawa, Marszałkowska 10', 1, 11, NULL, 1, 21, 21, NULL, NULL, 0, 2, 'ZD/1/2024', NULL),
     (2, 0, NULL, 0, '2024-06-12 11:00:00', '2024-06-12 11:15:00', NULL, 'Potwierdzenie zamówienia', 'Telefon w sprawie ZO/1/MOB/2024',
-     NULL, 1, 2, NULL, 2, 1, 1, NULL, NULL, 0, 1, 'ZD/2/2024', NULL),
+     NULL, 1, 12, NULL, 2, 21, 21, NULL, NULL, 0, 1, 'ZD/2/2024', NULL),
     (3, 0, NULL, 0, '2024-06-20 08:00:00', NULL, '2024-06-28 16:00:00', 'Inwentaryzacja ekspozycji', 'Sprawdzić półki z napojami',
-     'Kraków, Floriańska 3', 2, 13, NULL, 3, 2, 2, NULL, NULL, 0, 1, 'ZD/3/2024', NULL);
+     'Kraków, Floriańska 3', 2, 13, NULL, 3, 22, 22, NULL, NULL, 0, 1, 'ZD/3/2024', NULL);
 
 INSERT INTO tb_event_reference (id, event_id, ref_id, ref_type) VALUES
     (1, 2, 3, 8),
     (2, 1, 1, 1);
 
 INSERT INTO tb_work (id, flag, employee_id, connected_object_data_type, connected_object_id, start, finish) VALUES
-    (1, 0, 1, 16, 1, '2024-06-03 09:00:00', '2024-06-03 10:05:00');
+    (1, 0, 21, 16, 1, '2024-06-03 09:00:00', '2024-06-03 10:05:00');

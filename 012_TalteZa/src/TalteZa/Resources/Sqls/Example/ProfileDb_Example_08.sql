@@ -2,8 +2,8 @@
 -- Order type 1 = representative's order; order 1 is the campaign that tb_individual_price.action_id names.
 
 INSERT INTO tb_order (id, flag, type, client_id, supervisor_id, project_name, order_number, description, start_date, end_date) VALUES
-    (1, 0, 1, NULL, 1, 'Akcja letnia - woda', 'AKC/1/2024', 'Rabat 10% na wodę dla uczestników akcji', '2024-06-01 00:00:00', '2099-12-31 00:00:00'),
-    (2, 0, 1, 1, 1, 'Wyposażenie sklepu Alfa', 'ZLP/1/2024', 'Dostawa regałów chłodniczych', '2024-06-05 00:00:00', '2024-07-31 00:00:00');
+    (1, 0, 1, NULL, 21, 'Akcja letnia - woda', 'AKC/1/2024', 'Rabat 10% na wodę dla uczestników akcji', '2024-06-01 00:00:00', '2099-12-31 00:00:00'),
+    (2, 0, 1, 1, 21, 'Wyposażenie sklepu Alfa', 'ZLP/1/2024', 'Dostawa regałów chłodniczych', '2024-06-05 00:00:00', '2024-07-31 00:00:00');
 
 INSERT INTO tb_mail (id, flag, from_address_name, to_address_name, topic, html_content) VALUES
     (1, 0, 'Tomasz Zieliński <tomasz.zielinski@alfa.example.pl>', 'Jan Kowalski <jan.kowalski@example.pl>', 'Zamówienie kawy',
@@ -52,3 +52,6 @@ INSERT INTO tb_pic_material_move (id, card_id, type, seq, component_code, compon
 
 INSERT INTO tb_pic_disposition (id, card_id, number, date, description) VALUES
     (1, 1, 'DM/1/2024', '2024-06-06 07:30:00', 'Wydanie materiałów na KKW/1/2024');
+
+-- The cash entries (07) were entered by the example user, employee 21 (employees' ids are kept apart from clients' and people's).
+UPDATE tb_cashregister SET creator_id = 21 WHERE creator_id = 1;

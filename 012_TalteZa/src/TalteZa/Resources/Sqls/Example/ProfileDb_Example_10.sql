@@ -2,7 +2,7 @@
 -- object/owner data types: 1 client, 8 document; attachment type 0 note; print templates: datatype 8 document (template XML, no macros), 16 event and 1052 cash entry (any kind, with macros), flag 3 = active (bit 0) and default (bit 1).
 
 INSERT INTO tb_attachment (id, flag, name, type, content, object_id, object_data_type, owner_id, owner_data_type) VALUES
-    (1, 0, 'Notatka z wizyty', 0, 'Klient zainteresowany większymi opakowaniami wody.', 1, 1, 1, 11);
+    (1, 0, 'Notatka z wizyty', 0, 'Klient zainteresowany większymi opakowaniami wody.', 1, 1, 21, 11);
 
 INSERT INTO tb_objectfile (of_id, of_name, of_description, of_extension, of_objectdatatype, of_objectid, of_type, of_content) VALUES
     (1, 'warunki-wspolpracy', 'Warunki współpracy 2024', 'txt', 1, 1, 0, 'V2FydW5raSB3c3DDs8WCcHJhY3kgMjAyNA==');
@@ -14,8 +14,8 @@ INSERT INTO tb_mobileprinttemplate (mpt_id, mpt_datatype, mpt_kind, mpt_subkind,
 
 INSERT INTO tb_map_gps_history (id, connected_object_data_type, connected_object_id, date_time, latitude, longitude, altitude,
     accuracy, altitude_accuracy, speed, direction) VALUES
-    (1, 11, 1, '2024-06-03 08:40:00', 52.2297, 21.0122, 100, 10, 5, 0, NULL),
-    (2, 11, 1, '2024-06-03 10:20:00', 52.2319, 21.0067, 102, 8, 5, 30, 90.0);
+    (1, 11, 21, '2024-06-03 08:40:00', 52.2297, 21.0122, 100, 10, 5, 0, NULL),
+    (2, 11, 21, '2024-06-03 10:20:00', 52.2319, 21.0067, 102, 8, 5, 30, 90.0);
 
 INSERT INTO tb_chatnotificationinfo (id, last_checked_id, last_checked_date) VALUES
     (1, 0, '2024-06-03 08:00:00');

@@ -28,7 +28,7 @@ namespace Allaren.Modules.CRM.EmailAddresses.UI.ViewModels
         public int ConnectedObjectId => ConnectedObjectIdProvider?.Invoke() ?? 0;
         #endregion
 
-        public EmailAddressesVM(TypDanychRekordu connectedObjectDatatype, Func<int> connectedObjectIdProvider) : base(true)
+        public EmailAddressesVM(TypDanychRekordu connectedObjectDatatype, Func<int> connectedObjectIdProvider) : base(false)
         {
             AllarenGuard.ArgumentNotNull(connectedObjectIdProvider, nameof(connectedObjectIdProvider));
 
