@@ -1,5 +1,7 @@
+using System.Collections;
 using System.Linq;
 using System.Threading.Tasks;
+using Allaren.API;
 using FenraNix.UI;
 using FenraNix.UI.Annotations;
 using FenraNix.UI.Design.Models;
@@ -33,6 +35,18 @@ namespace TalteZa.Tests.Crm
             Assert.All(phone, x => Assert.Equal(UICommandSection.Toolbar, x.Section));
             Assert.Equal(new[] { "SendEmail" }, element(nameof(ClientGeneralVM.EmailAddress)).Commands.Select(x => x.Item.Caption));
             Assert.Equal("ShowLiabilitiesList", element(nameof(ClientGeneralVM.Liabilities)).Label.Link.Link);
+        }
+
+        // The Liabilities link's list asks the server for the client's report: the example profile has no server, so its load
+        // ends in the API's connection error (as an unreachable server's), not in a NullReferenceException.
+        [Fact]
+        public void LiabilitiesList_OnAProfileWithoutAServer_EndsInTheApisConnectionError()
+        {
+            var list = new ClientLiabilitiesVM(() => 1);
+
+            var error = Record.Exception(() => ((IEnumerable)list.Items).Cast<object>().Count());
+
+            Assert.Equal(VendoApiExceptionStatus.NoNetworkConnection, Assert.IsType<VendoApiException>(error).Status);
         }
     }
 }

@@ -1,5 +1,7 @@
 using System.Collections;
 using System.Linq;
+using System.Threading.Tasks;
+using TalteZa.Data;
 using TalteZa.Entities;
 using TalteZa.Modules.CRM.ClientPeople.ViewModels;
 using TalteZa.Modules.CRM.Clients.Controllers;
@@ -10,6 +12,7 @@ using TalteZa.Modules.CRM.EmailAddresses;
 using TalteZa.Modules.Documents.Logic;
 using TalteZa.Tests.App.Jobs;
 using TalteZa.Tests.XamForms;
+using Xamarin.Forms;
 using Xunit;
 using ClientPersonController = TalteZa.Modules.CRM.ClientPeople.Controllers.ClientPersonController;
 
@@ -81,6 +84,53 @@ namespace TalteZa.Tests.Crm
             Assert.Equal(new[] { "biuro@alfa.example.pl" }, clientEmails);
             Assert.Equal(new[] { "601 111 222" }, personPhones);
             Assert.Equal(new[] { "tomasz.zielinski@alfa.example.pl" }, personEmails);
+        }
+
+        // The phone book's query (given SQL) joins a number to clients, people and employees by id alone: each number of the
+        // example data finds its one owner (the example keeps those ids apart), whom a call from it names.
+        [Fact]
+        public void ExampleNumbers_EachFindsItsOneOwner()
+        {
+            var owners = DbManager.ExecuteColumn<string>("SELECT normalized_number FROM tb_phone_number ORDER BY id")
+                .Select(x => string.Join(", ", UnitOfWork.Instance.PhoneNumberRepository.GetConnectedObjects(x, null).Select(o => o.DisplayName)));
+
+            Assert.Equal(new[] { "Hurtownia Alfa Sp. z o.o.", "Sklep Beta s.c.", "Maria Kowalska", "Hurtownia Alfa Sp. z o.o. - Tomasz Zieliński",
+                "Sklep Beta s.c. - Marek Wójcik" }, owners);
+        }
+
+        // A list shows its search box only where it searches: the card's Documents tab does; its People tab and the labels'
+        // phone numbers and e-mail addresses, whose lists take no search text, show none.
+        [Fact]
+        public void SearchBox_OnTheCardsDocuments_NotOnItsPeoplePhoneNumbersAndEmailAddresses()
+        {
+            var boxes = JobHost.Run<bool[]>(async () =>
+            {
+                static bool Shows(Element x) => x is not VisualElement v || v.IsVisible && (x.Parent is not VisualElement || Shows(x.Parent));
+                static async Task<bool> SearchBoxOn(Page page)
+                {
+                    await XamFormsTestHost.WaitFor(() => XamFormsTestHost.Descendants(page).OfType<ListView>().FirstOrDefault(x => x.ItemsSource?.Cast<object>().Any() == true));
+                    return XamFormsTestHost.Descendants(page).OfType<SearchBar>().Any(Shows);
+                }
+                static Page Top() => Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() ?? Application.Current.MainPage;
+
+                CardManager.ShowCard<Client>(1);
+                var card = await JobHost.Shown<ClientVM>();
+                var tabs = await XamFormsTestHost.WaitFor(() => XamFormsTestHost.Descendants(Top()).Prepend(Top()).OfType<TabbedPage>().FirstOrDefault(x => x.Children.Count > 1));
+                async Task<bool> Tab(string title) => await SearchBoxOn(tabs.CurrentPage = tabs.Children.Single(x => x.Title == title));
+                var (documents, people) = (await Tab("Documents"), await Tab("People"));
+                new ClientController().ShowPhoneNumbers(card);
+                var phones = await JobHost.Shown<PhoneNumbersVM>();
+                var phonesBox = await SearchBoxOn(Top());
+                await JobHost.Close(phones);
+                new ClientController().ShowEmailAddresses(card);
+                var emails = await JobHost.Shown<EmailAddressesVM>();
+                var emailsBox = await SearchBoxOn(Top());
+                await JobHost.Close(emails);
+                await JobHost.Close(card);
+                return new[] { documents, people, phonesBox, emailsBox };
+            });
+
+            Assert.Equal(new[] { true, false, false, false }, boxes);
         }
     }
 }
