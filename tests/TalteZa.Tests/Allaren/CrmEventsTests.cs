@@ -69,11 +69,11 @@ namespace TalteZa.Tests.Allaren
             });
 
             var shortCall = items.Single(x => x.Subject == "Krótki telefon");
-            Assert.Equal((monday.AddHours(10).AddMinutes(30), monday.AddHours(11), 1), (shortCall.Start, shortCall.End, shortCall.ResourceId));
+            Assert.Equal((monday.AddHours(10).AddMinutes(30), monday.AddHours(11), 21), (shortCall.Start, shortCall.End, shortCall.ResourceId));
             Assert.Equal(monday.AddHours(10).AddMinutes(40), shortCall.RealStart);
             var meeting = items.Single(x => x.Subject == "Długie spotkanie");
             Assert.Equal((monday.AddHours(12), monday.AddHours(14)), (meeting.Start, meeting.End));
-            Assert.Contains(1, resources);
+            Assert.Contains(21, resources);
         }
 
         // The flag commands of the event card's general page: a flag changes, but not one the event's kind makes read-only.
