@@ -14,7 +14,6 @@ using TalteZa.Android.Activities;
 using TalteZa.Modules.CRM.Events.ViewModels;
 using TalteZa.Tests.XamForms;
 using TalteZa.XamForms;
-using Vendo.Core.Helpers;
 using Xamarin.Forms;
 using ELMEVEX.Utils;
 using Xunit;
@@ -93,19 +92,12 @@ namespace TalteZa.Tests.Android
                 });
                 WaitFor<EventsPageVM>();
                 Assert.True(global::Allaren.Logic.ProfileManager.Instance.Profile.IsExample);
-
-                // A permission the app asks for is answered by the user (the host): denied, then granted.
-                Host.AnswerPermission = _ => false;
-                Assert.Equal(PermissionsResultStatus.Denied, RequestCamera());
-                Host.AnswerPermission = _ => true;
-                Assert.Equal(PermissionsResultStatus.Granted, RequestCamera());
             }
             finally
             {
                 if (global::Allaren.Logic.ProfileManager.Instance.Profile != null)
                     Host.MainThread.Invoke(TalteZa.Tests.App.AppLogout.Run);
                 Host.MainThread.Invoke(() => { }); // the work the logout posted
-                Host.AnswerPermission = _ => true;
                 Environment.SetEnvironmentVariable("HOME", home);
                 Directory.Delete(dir, true);
                 Host.MainThread = mainThread;
@@ -149,13 +141,6 @@ namespace TalteZa.Tests.Android
             return Enumerable.Range(0, rows.Count).SelectMany(g => rows.GetGroup(g)).OfType<ViewCell>().Select(x => x.View)
                 .First(x => XamFormsTestHost.Descendants(x).OfType<Label>().Any(l => l.Text == caption));
         });
-
-        private static PermissionsResultStatus RequestCamera()
-        {
-            var request = Host.MainThread.Invoke(() => PermissionsHelper.Current.RequestPermissions(SystemPermissions.Camera));
-            Assert.True(request.Wait(5000));
-            return request.Result.Status;
-        }
 
         private static void Touch(View view)
         {

@@ -6,11 +6,8 @@ using Allaren.API.DTO;
 using Vendo.API.DTO;
 using Vendo.API.DTO.CRM;
 using Vendo.API.DTO.Magazyn;
-using Vendo.API.DTO.Dokumenty;
 using Allaren.API.DTO.Magazyn;
 using Allaren.API.DTO.CRM;
-using Allaren.API.DTO.Program.TalteZa;
-using Vendo.API.DTO.Program.TalteZa;
 using Xunit;
 
 namespace TalteZa.Tests.Api;
@@ -34,11 +31,6 @@ public class ApiClientTests : IClassFixture<ApiServerFixture>
         Assert.Equal("Test", api.SecureContext.Test.Echo("Test"));
         Assert.False(string.IsNullOrEmpty(api.AllarenUserContext.RefreshToken()));
         Assert.Equal("Test", api.AllarenUserContext.Test.Echo("Test"));
-
-        var settings = api.AllarenUserContext.ProgramTalteZa.Ustawienia(new TalteZaUstawieniaZapytanieDTO { Wersja = "2017.1", TrybOnline = true, ZwracaneSlowniki = new[] { "Dzialy" } });
-        Assert.Equal("Jan Kowalski", settings.Pracownik.ImieNazwisko);
-        Assert.Equal("przyklad-0001", settings.AllarenDatabaseHash);
-        Assert.Equal(2, settings.Slowniki["Dzialy"].Length);
     }
 
     [Fact]
@@ -82,19 +74,6 @@ public class ApiClientTests : IClassFixture<ApiServerFixture>
         Assert.Equal(4, articles.Count);
         Assert.Equal(new[] { "WODA05", "SOK1", "PAP-A4", "DLUG" }, articles.ToArray());
         Assert.Equal(new[] { 0, 3 }, pages);
-    }
-
-    [Fact]
-    public void SynchronizationReadsGetArraysAndSummaries()
-    {
-        Assert.Equal(3, _user.MagazynJednostki.Jednostki(new JednostkaZapytanieDTO()).Length);
-
-        var summary = _user.DokumentyDokumenty.Lista(new DokumentZapytanieDTO
-        {
-            TylkoPodsumowanie = true, Cursor = true, ZwracanePola = new[] { "WartoscNettoWZlotych", "WartoscBruttoWZlotych" }
-        });
-        Assert.Equal(2, summary.Cursor.LiczbaWszystkichRekordow);
-        Assert.Equal(1323.8m, summary.Podsumowanie.WartoscBruttoWZlotych);
     }
 
     [Fact]

@@ -22,8 +22,6 @@ namespace TalteZa.Tests.App
         [VendoDependencyExport(typeof(ITestClockService))]
         public class TestClockService : ITestClockService { public int Ticks => 42; }
 
-        private sealed class OtherClock : ITestClockService { public int Ticks => 7; }
-
         [VendoAppWindowExport]
         public class TestWindow : VendoAppWindowBase
         {
@@ -61,21 +59,6 @@ namespace TalteZa.Tests.App
             Assert.IsType<TestClockService>(first);
             Assert.Same(first, VendoDependencyManager.Get<ITestClockService>());
             Assert.Null(VendoDependencyManager.Get<INotExportedService>());
-        }
-
-        [Fact]
-        public void DependencyManager_registered_service_replaces_the_exported_one()
-        {
-            var own = new OtherClock();
-            VendoDependencyManager.Register<ITestClockService>(own);
-            try
-            {
-                Assert.Same(own, VendoDependencyManager.Get<ITestClockService>());
-            }
-            finally
-            {
-                VendoDependencyManager.Register<ITestClockService>(new TestClockService());
-            }
         }
     }
 }

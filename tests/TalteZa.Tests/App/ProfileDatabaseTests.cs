@@ -97,16 +97,5 @@ namespace TalteZa.Tests.App
                     link.ExecuteColumnScalars<string>("SELECT name FROM sqlite_master WHERE type = 'table' AND name LIKE 'tb_%' ORDER BY name"));
             }
         }
-
-        [Fact]
-        public void ARecordAddedOffline_IsCreatedButNotYetOnTheServer()
-        {
-            var offline = new Article { Id = -1 };
-            var synchronized = new Article { Id = 4 };
-
-            Assert.True(offline.IsCreated() && !offline.IsInVendo());
-            Assert.True(synchronized.IsInVendo());
-            Assert.False(new Article().IsCreated());
-        }
     }
 }

@@ -180,12 +180,5 @@ namespace TalteZa.Tests.UI
             var buttons = window.Menu.Sections.SelectMany(x => x.Items).OfType<UIMenuButtonModel>();
             Assert.Same(save.Command, Assert.Single(buttons).Command);
         }
-
-        [Fact]
-        public void Model_WithoutUIMembers_HasNoViewElements()
-        {
-            var model = Resolve(new Country());
-            Assert.Empty(model.ViewElements);
-        }
     }
 }

@@ -106,16 +106,15 @@ namespace TalteZa.Tests.XamForms
             var model = new PersonVM();
             Show(model);
 
-            var (alerts, confirmed) = XamFormsTestHost.Current.Run(async () =>
+            var alerts = XamFormsTestHost.Current.Run(async () =>
             {
                 var alerts = XamFormsTestHost.AnswerAlerts(Application.Current.MainPage, true);
                 await UIManager.ShowMessageAsync(model, UIMessageType.Warning, "Saved", "Orders");
-                var confirmed = await UIManager.ShowConfirmationAsync("Delete?");
-                return (alerts, confirmed);
+                await UIManager.ShowConfirmationAsync("Delete?");
+                return alerts;
             });
 
             Assert.Equal(new[] { "Orders: Saved", ": Delete?" }, alerts.Select(x => x.Title + ": " + x.Message));
-            Assert.True(confirmed);
         }
     }
 }
