@@ -24,10 +24,6 @@ namespace Allaren.Security
 
         public static PermissionRule Create(LocalizedString description, Func<IUser, Task<bool>> check) => new PermissionRule(description, check);
 
-        public Task<bool> CheckAsync(IUser user) => m_check(user);
-
-        public Task<bool> CheckAsync() => m_check(AllarenStaticServices.AllarenIdentityManager?.CurrentUser);
-
         public override string ToString() => Description.ToString();
     }
 }

@@ -19,7 +19,7 @@ using Xunit;
 
 namespace TalteZa.Tests.Allaren
 {
-    // The Allaren half's framework: list sources, permission sets and rules
+    // The Allaren half's framework: list sources, permission sets
     // over the platform services (011), and a saved list filter's date range.
     [Collection("AllarenStaticServices")]
     public class AllarenFrameworkTests
@@ -77,7 +77,6 @@ namespace TalteZa.Tests.Allaren
         {
             public List<User> AllUsers { get; } = new List<User>();
             public List<Group> AllGroups { get; } = new List<Group>();
-            public bool DeveloperMode { get; set; }
 
             public IAllarenAppContext AppContext => this;
             public IAllarenApiService Api => null;
@@ -99,7 +98,7 @@ namespace TalteZa.Tests.Allaren
             public IUserGroup GetGroup(int groupId) => AllGroups.FirstOrDefault(x => x.Id == groupId);
 
             public bool IsServiceMode => false;
-            public bool IsDeveloperMode => DeveloperMode;
+            public bool IsDeveloperMode => false;
             public int CompanyId => 1;
             public int UserId => CurrentUser?.Id ?? 0;
             public IUser User => CurrentUser;
@@ -110,7 +109,7 @@ namespace TalteZa.Tests.Allaren
         }
 
         [Fact]
-        public async Task Permission_sets_and_rules_answer_through_the_platform_services()
+        public void Permission_sets_answer_through_the_platform_services()
         {
             var services = new Services();
             var production = new Group { Id = 7, Name = "Produkcja" };
@@ -140,11 +139,6 @@ namespace TalteZa.Tests.Allaren
                 Assert.True(set.HasUser(piotr.Id, directOnly: true));
                 Assert.Equal(new[] { anna.Id }, set.ActiveUsersIds.OrderBy(x => x));
                 Assert.True(IdentitySet.All.HasUser(jan.Id) && !IdentitySet.Empty.HasUser(jan.Id));
-
-                Assert.False(await AllarenPermissionsRules.DeveloperMode.CheckAsync());
-                services.DeveloperMode = true;
-                Assert.True(await AllarenPermissionsRules.DeveloperMode.CheckAsync());
-                Assert.Equal("Tryb deweloperski.", AllarenPermissionsRules.DeveloperMode.ToString());
             }
             finally
             {
