@@ -1,3 +1,6 @@
+// Goes with the stand-in for the product's token service (VendoTokenManager.cs): the profile data that service hands out
+// for a code. The stand-in knows no code and hands out no token, so ProfileVM never holds one. Decrypt does not use the
+// password: it answers IsDecrypted, as the stand-in's tokens hold no locked data. Nothing is decoded here.
 namespace Allaren.Modules.Profiles
 {
     /// <summary>
@@ -16,7 +19,7 @@ namespace Allaren.Modules.Profiles
         public string VendoUserPassword { get; set; }
         public bool IsDecrypted { get; set; }
 
-        /// <summary>Unlocks the token with the user's password; this build holds no locked token data, so it only tells whether the token is open.</summary>
+        /// <summary>Whether the token is open (IsDecrypted); the password is not used: the stand-in's tokens hold no locked data.</summary>
         public bool Decrypt(string password)
         {
             return IsDecrypted;
