@@ -3,11 +3,14 @@
 // must be equal (or, for a list, contain the record's value; for an object, agree in the fields both have); a list
 // named in the plural of a field (Adresy: Adres) holds the field's value; a list of IDs named after the records
 // (KlienciID on clients) or after a field of the record (DokumentyID on positions: DokumentID) selects by it, as does a
-// list of references ({ID}: Dokumenty on the realization report); Aktywni asks for the records' CzyAktywna. Fields the
-// records don't have, and paging, sorting and return-field options, select nothing.
+// list of references ({ID}: Dokumenty on the realization report); a reference's DataType is its type (WlascicielTypDanych);
+// Aktywni asks for the records' CzyAktywna. A record without a field that other records of the collection hold has no
+// value for it (the client sends no nulls): it matches no value asked but an enum's zero, Brak (a client saved without a
+// NIP is no client of the NIP asked). Fields no record has, and paging, sorting and return-field options, select nothing.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 
 namespace TalteZa.Stubs.ApiServer;
@@ -28,7 +31,9 @@ public static class RecordQuery
         if (query is not JObject q)
             return records;
         var conditions = q.Properties().Where(p => !IsOption(p.Name) && !IsEmpty(p.Value)).ToList();
-        return records.Where(r => conditions.All(c => Matches(r, c.Name, c.Value, collection)));
+        var list = records.ToList();
+        var held = new HashSet<string>(list.SelectMany(r => r.Properties().Select(p => p.Name)), StringComparer.OrdinalIgnoreCase);
+        return list.Where(r => conditions.All(c => Matches(r, c.Name, c.Value, collection, held)));
     }
 
     public static bool IsEmpty(JToken value) => value.Type switch
@@ -47,7 +52,7 @@ public static class RecordQuery
     private static bool IsOption(string name) =>
         s_options.Contains(name) || name.StartsWith("Sortowanie", StringComparison.OrdinalIgnoreCase) || name.StartsWith("ZwracanePola", StringComparison.OrdinalIgnoreCase);
 
-    private static bool Matches(JObject record, string name, JToken value, string collection)
+    private static bool Matches(JObject record, string name, JToken value, string collection, HashSet<string> held)
     {
         if (name.Equals("FiltrUniwersalny", StringComparison.OrdinalIgnoreCase) || name.Equals("Zapytanie", StringComparison.OrdinalIgnoreCase))
             return record.Properties().Any(p => p.Value.Type == JTokenType.String && ((string)p.Value).Contains((string)value, StringComparison.OrdinalIgnoreCase));
@@ -60,17 +65,20 @@ public static class RecordQuery
         if (field == null && value is JArray)
             field = IdField(record, name, collection);
         if (field == null && value is JObject reference && RecordStore.Field(reference, "ID") is JToken refId)
-            return Matches(record, name + "ID", refId, collection)
-                && (RecordStore.Field(reference, "DataType") is not JToken type || Matches(record, name + "DataTyp", type, collection));
+            return Matches(record, name + "ID", refId, collection, held)
+                && (RecordStore.Field(reference, "DataType") is not JToken type || Matches(record, name + "DataTyp", type, collection, held));
         if (field == null && name.EndsWith("ID", StringComparison.OrdinalIgnoreCase) && RecordStore.Field(record, name.Substring(0, name.Length - 2)) is JObject nested)
             field = RecordStore.Field(nested, "ID");
         if (field == null && name.Length > 7 && name.EndsWith("ID", StringComparison.OrdinalIgnoreCase) && value is not JArray) // ZleceniaID = n: the record's reference Zlecenie {ID} (or none)
             field = record.Properties().Where(p => p.Name.StartsWith(name.Substring(0, 5), StringComparison.OrdinalIgnoreCase) && p.Value.Type is JTokenType.Object or JTokenType.Null)
                 .Select(p => p.Value is JObject reference ? RecordStore.Field(reference, "ID") : p.Value).FirstOrDefault();
+        if (field == null && Regex.Match(name, "^(.+?)(TypDanych|DataTyp)$", RegexOptions.IgnoreCase) is { Success: true } typed
+            && RecordStore.Field(record, typed.Groups[1].Value) is JObject owner) // WlascicielTypDanych: the type of the record's reference Wlasciciel
+            field = RecordStore.Field(owner, "DataType");
         if (field == null && name.StartsWith("Aktywn", StringComparison.OrdinalIgnoreCase)) // Aktywni: true selects the active records (CzyAktywna)
             field = record.Properties().FirstOrDefault(p => p.Name.StartsWith("CzyAktywn", StringComparison.OrdinalIgnoreCase))?.Value;
         if (field == null)
-            return true;
+            return !held.Contains(name) || value.Type == JTokenType.String && (string)value == "Brak";
 
         if (value is JArray list)
             return list.Any(v => Same(field, v));

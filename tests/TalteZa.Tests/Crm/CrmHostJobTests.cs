@@ -112,6 +112,21 @@ namespace TalteZa.Tests.Crm
             Assert.Equal(("Delta Usługi", "DELTA USŁUGI", "8880000004"), (name, code, nip));
         }
 
+        // A new client is checked by its NIP against the server's clients (ClientOnlineRepository, as the card saves it): a
+        // client saved without a NIP holds none, so the next client with a NIP is added; a NIP the server holds is refused.
+        [Fact]
+        public void NewClient_IsCheckedByItsNip_AgainstTheServersClients()
+        {
+            var clients = UnitOfWork.Instance.ClientRepository;
+            clients.Upsert(new Client { Code = "BEZNIP", Name = "Bez NIP" });
+            var client = new Client { Code = "ZNIP", Name = "Z NIP", Nip = "9990000123" };
+            clients.Upsert(client);
+
+            Assert.True(client.IsInAllaren());
+            var refused = Assert.Throws<Exception>(() => clients.Upsert(new Client { Code = "ZNIP2", Name = "Z NIP 2", Nip = "9990000123" }));
+            Assert.Equal("Istnieje już klient o takim samym numerze NIP", refused.Message);
+        }
+
         // The reports window lists the server's mobile reports; Enter opens one with its definition and result rows.
         [Fact]
         public void Reports_ListTheServersDefinitions_AndOneOpensWithItsRows()

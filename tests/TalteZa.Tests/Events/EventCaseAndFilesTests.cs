@@ -119,7 +119,7 @@ namespace TalteZa.Tests.Events
                 VendoDependencyManager.Register<IPhotoService>(null);
             }
 
-            var uploaded = m_api.Api.VendoUserContext.MediaZalaczniki.Lista(new Vendo.API.DTO.Media.ZalacznikZapytanieDTO { WlascicielID = new[] { 1 } }).Single(x => x.Nazwa?.EndsWith("notatka.txt") == true);
+            var uploaded = m_api.Api.VendoUserContext.MediaZalaczniki.Lista(TalteZa.Data.Integration.VendoQueryHelper.GetAttachmentQuery(TypDanychRekordu.Zdarzenie, 1)).Single(x => x.Nazwa?.EndsWith("notatka.txt") == true);
             Assert.Equal("Notatka z wizyty", Encoding.UTF8.GetString(Convert.FromBase64String(uploaded.Zawartosc)));
         }
 
