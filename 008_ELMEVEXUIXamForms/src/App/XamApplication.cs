@@ -122,10 +122,14 @@ namespace ELMEVEX.UI.XamForms.App
         private Page CreatePageFromDefinition(AppWindowIdentity content)
         {
             var page = CreatePageFromContent(content.Definition.CreateContent(this));
-            var title = DataHelper.FirstNotNullOrEmpty(page.Title, content.CustomCaption, content.Definition.Caption);
+            var title = DataHelper.FirstNotNullOrEmptyWhiteSpace(page.Title, content.CustomCaption, content.Definition.Caption);
             page.Title = title;
             return page;
         }
+
+        // The title of a page made from a window's content: the content's own text, or its model's when the content is a
+        // view context (whose own text is for debugging).
+        private static string PageTitle(object content) => ((content as UIViewDataContext)?.Model ?? content)?.ToString();
 
         private Page CreatePageFromContent(object content)
         {
@@ -160,7 +164,7 @@ namespace ELMEVEX.UI.XamForms.App
                     {
                         // a window's view in the page made for it (below): the rebuilt view takes its place
                         holder.Content = newView;
-                        holder.Title = realContent.ToString() ?? holder.Title;
+                        holder.Title = PageTitle(realContent) ?? holder.Title;
                         content = newView;
                         OnViewChanged();
                         return;
@@ -183,7 +187,7 @@ namespace ELMEVEX.UI.XamForms.App
                 page = new ContentPageControl(false)
                 {
                     Content = (View)content,
-                    Title = realContent?.ToString() ?? string.Empty,
+                    Title = PageTitle(realContent) ?? string.Empty,
                     Padding = new FenraNix.UI.Thickness(10),
                 };
             if (container != null)

@@ -16,6 +16,9 @@ namespace Allaren.UI.ViewModels
         /// <summary>The caption the page was given besides its own (the shortcut's name it was opened from), or null.</summary>
         public string AdditionalCaption { get; set; }
 
+        /// <summary>The page's own caption besides its type's (the pages fall back to theirs when this is empty).</summary>
+        public override string ToString() => AdditionalCaption;
+
         /// <summary>The list the page shows now (the active tab's), or null.</summary>
         public virtual ListVM GetActiveList() => null;
 
