@@ -4,7 +4,8 @@ namespace Allaren.Data
     /// The named record filters of the dictionaries' lists (document kinds a list shows or adds, active document series, price
     /// groups for clients or documents, statuses of documents or orders, event kinds, articles to add). The dictionaries the app
     /// keeps (<see cref="TalteZa.Data.DbDictionaries"/>) hold just the records the profile may use, and their items carry no
-    /// further marks to narrow by, so each filter passes the dictionary's records as the TalteZa half's lists show them.
+    /// further marks to narrow by but a status's data type, so each other filter passes the dictionary's records as the
+    /// TalteZa half's lists show them.
     /// </summary>
     public static class PredefinedFilters
     {
@@ -27,8 +28,8 @@ namespace Allaren.Data
 
         public static class Statuses
         {
-            public static DataFilter ForDocuments => new DataFilter();
-            public static DataFilter ForOrders => new DataFilter();
+            public static DataFilter ForDocuments => new DataFilter { Filters = { ["DataType"] = (int)API.DTO.TypDanychRekordu.Dokument } };
+            public static DataFilter ForOrders => new DataFilter { Filters = { ["DataType"] = (int)API.DTO.TypDanychRekordu.Zlecenie } };
         }
 
         public static class Events

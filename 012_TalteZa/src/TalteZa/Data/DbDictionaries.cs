@@ -257,7 +257,11 @@ namespace TalteZa.Data
             if (dataType == Allaren.Data.VendoDictionaryType.DocumentsSeries || dataType == Allaren.Data.VendoDictionaryType.DocumentExportability)
                 return new List<IDictionaryItem>();
 
-            return GetDictionaryByType((DbDictionaryType)(int)dataType)
+            // its price groups are the clients' here (the documents' and the branch default), its statuses the documents' and the orders'
+            var items = dataType == Allaren.Data.VendoDictionaryType.PriceGroup ? GetDictionaryByType(DbDictionaryType.ClientPriceGroup)
+                : dataType == Allaren.Data.VendoDictionaryType.Status ? GetDictionaryByType(DbDictionaryType.DocumentStatus).Concat(GetDictionaryByType(DbDictionaryType.OrderStatus))
+                : GetDictionaryByType((DbDictionaryType)(int)dataType);
+            return items
                 .Where(x => RecordMatchesAllFilters(x, filters) && (kind == null || Equals(x.GetType().GetProperty("KindId")?.GetValue(x), kind)))
                 .ToList();
         }

@@ -7,7 +7,7 @@ namespace Allaren.UI.ViewModels
     {
         public virtual int Id { get; }
 
-        public virtual string DisplayName => ToString();
+        public virtual string DisplayName => base.ToString();
 
         public virtual string Code => null;
 
@@ -16,6 +16,9 @@ namespace Allaren.UI.ViewModels
 
         /// <summary>The bold font, for items that style a column with [UIStyle(FontProperty = nameof(BoldFont))].</summary>
         public FenraNix.UI.UIFont BoldFont => FenraNix.UI.Styles.UIStyleManager.BoldFont;
+
+        /// <summary>The item's text (a lookup field that holds the item shows it): its <see cref="DisplayName"/>.</summary>
+        public override string ToString() => DisplayName;
     }
 
     /// <summary>
