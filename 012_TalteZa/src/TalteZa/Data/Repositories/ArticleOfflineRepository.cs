@@ -13,7 +13,7 @@ using Allaren.Helpers;
 
 namespace TalteZa.Data.Repositories
 {
-    public class ArticleOfflineRepository : OfflineRepository<Article, ArticleTable>, IArticleRepository
+    public class ArticleOfflineRepository : OfflineRepository<Article, ArticleTable>, IArticleRepository, IDisplayRepository<Article>
     {
         public IList<ArticleListItemModel> GetArticleList((int doc, EDocumentKind kind)? document = default, int? clientId = default, int? warehouseId = default, int? destinationWarehouse = default, string searchFilter = default, ArticleListFilter filter = default)
         {
@@ -208,6 +208,8 @@ namespace TalteZa.Data.Repositories
 
             }
         }
+
+        public Article[] GetDisplays(params object[] keys) => keys.Select(x => Get(x)).Where(x => x != null).ToArray();
 
         protected override void OnDeletedList(int[] keys, bool except = false)
         {

@@ -17,6 +17,15 @@ namespace Allaren.Modules.Production.ProductInspectionCards.Data.Repositories
     {
         Task<ProductInspectionCard> IProductInspectionCardRepository.Get(object key) => Task.FromResult(Get(key));
 
+        public override ProductInspectionCard Get(params object[] key)
+        {
+            var entity = base.Get(key);
+            // the card's order (a list lookup of the orders, TypDanychRekordu.Zamowienie) shows the number the card holds
+            if (entity?.OrderID != null)
+                Allaren.UI.ListLookupManager.Set(TypDanychRekordu.Zamowienie, entity.OrderID.Value, entity.OrderNumber);
+            return entity;
+        }
+
         public IList<ProductInspectionCardItemModel> List(ProductInspectionCardFilter filter, string searchFilter)
         {
             using (var link = CreateLink())
