@@ -1,4 +1,6 @@
 using System;
+using System.ComponentModel;
+using FenraNix.UI.Annotations;
 
 namespace Allaren.Modules.Help.Data.Models
 {
@@ -7,9 +9,13 @@ namespace Allaren.Modules.Help.Data.Models
     /// </summary>
     public class ApiRequestModel
     {
+        [DisplayName("Czas")]
+        [UIListColumn(0)]
         public DateTime Date { get; set; }
 
         /// <summary>The address's path (/json/reply/...).</summary>
+        [DisplayName("Adres")]
+        [UIListColumn(1)]
         public string Address { get; set; }
 
         public bool Failed { get; set; }
@@ -20,6 +26,8 @@ namespace Allaren.Modules.Help.Data.Models
         /// <summary>Reading the response.</summary>
         public TimeSpan ResponseDuration { get; set; }
 
+        [DisplayName("Czas trwania")]
+        [UIListColumn(2)]
         public TimeSpan Duration { get; set; }
 
         public ApiExceptionModel Exception { get; set; }
