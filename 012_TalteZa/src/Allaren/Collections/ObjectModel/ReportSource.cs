@@ -8,14 +8,14 @@ namespace Allaren.Collections.ObjectModel
 {
     /// <summary>
     /// The items of a list: models loaded by <c>source</c> (given the search text; an asynchronous source runs off the
-    /// calling thread) and shown through items made by <c>selector</c>, window by window as the list reads them (<see cref="LazyList{T}"/>).
-    /// The models load on first use; <see cref="Refresh"/> loads them (and all their items) again.
+    /// calling thread) and shown through items made by <c>selector</c>, each model's once, in order, when the query has run.
+    /// The items load on first use (<see cref="LazyList{T}"/>); <see cref="Refresh"/> loads them again.
     /// </summary>
     public class ReportSource<TModel, TItem> : LazyList<TItem>, IReportSource
     {
         private readonly Func<string, IEnumerable<TModel>> m_source;
         private readonly Func<TModel, TItem> m_selector;
-        private IList<TModel> m_models;
+        private TItem[] m_items;
 
         public ReportSource(Func<string, IEnumerable<TModel>> source, Func<TModel, TItem> selector)
             : this(source, selector, 100)
@@ -75,33 +75,32 @@ namespace Allaren.Collections.ObjectModel
 
         protected override int LoadCore(ref TItem[] collection, int index, int count)
         {
-            if (m_models == null)
-                m_models = (m_source(SearchText) ?? Enumerable.Empty<TModel>()).ToList();
+            if (m_items == null)
+                m_items = Load();
 
-            if (collection == null || collection.Length != m_models.Count)
-                Array.Resize(ref collection, m_models.Count);
-
-            var loaded = Math.Max(0, Math.Min(count, m_models.Count - index));
-            for (var i = 0; i < loaded; i++)
-                collection[index + i] = m_selector(m_models[index + i]);
-
-            return loaded;
+            collection = m_items;
+            return Math.Max(0, Math.Min(count, m_items.Length - index));
         }
 
-        /// <summary>Loads the items again with the current search text.</summary>
-        public void Refresh()
+        /// <summary>Runs the query, then makes each record's item once, in the records' order.</summary>
+        private TItem[] Load()
         {
             var models = (m_source(SearchText) ?? Enumerable.Empty<TModel>()).ToList();
             var items = new TItem[models.Count];
             for (var i = 0; i < items.Length; i++)
                 items[i] = m_selector(models[i]);
+            return items;
+        }
 
-            m_models = models;
-            _list = items;
+        /// <summary>Loads the items again with the current search text.</summary>
+        public void Refresh()
+        {
+            m_items = Load();
+            _list = m_items;
         }
 
         /// <summary>Loads all the items (the models off the calling thread): again when <paramref name="refresh"/>, else only when not loaded yet.</summary>
-        public Task LoadAllAsync(bool refresh) => m_models != null && !refresh ? Task.CompletedTask : Task.Run(Refresh);
+        public Task LoadAllAsync(bool refresh) => m_items != null && !refresh ? Task.CompletedTask : Task.Run(Refresh);
 
         protected void RequestRefresh() => RefreshRequested?.Invoke(this, EventArgs.Empty);
     }
