@@ -156,6 +156,26 @@ namespace TalteZa.Tests.Allaren
             Assert.Equal("FV/9/MOB/2024", opened);
         }
 
+        // The card (as the related documents open it) shows its buyer, receiver, status and price group by their names.
+        [Fact]
+        public void DocumentCard_ShowsItsClientsStatusAndPriceGroupByName()
+        {
+            var shown = JobHost.Run(async () =>
+            {
+                var card = await Card(UnitOfWork.Instance.DocumentRepository.Get(1)); // FV/1/MOB/2024
+                string[] texts = null;
+                await card.General.Execute(x =>
+                {
+                    string Text(FenraNix.UI.Components.IItemLookup lookup, object key) => lookup.Lookup(new[] { key }).Single().ToString();
+                    texts = new[] { Text(x.BuyerClientLookup, x.BuyerClient), Text(x.ReceiverClientLookup, x.ReceiverClient), Text(x.StatusesLookup, x.StatusId), Text(x.PriceGroupsLookup, x.PriceGroupId) };
+                });
+                await JobHost.Close(card);
+                return texts;
+            });
+
+            Assert.Equal(new[] { "Hurtownia Alfa Sp. z o.o.", "Hurtownia Alfa Sp. z o.o.", "Zrealizowany", "Hurtowa" }, shown);
+        }
+
         [Fact]
         public void ShiftCard_TakesTheFieldStatesExportedForItsKind()
         {

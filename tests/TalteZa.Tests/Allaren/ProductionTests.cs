@@ -142,6 +142,19 @@ namespace TalteZa.Tests.Allaren
             Assert.Equal(new[] { "Mycie owoców", "Tłoczenie na zimno" }, AllarenUnitOfWork.Instance.GetRepository<IPICOperationRepository>().List(1).Select(x => x.Name));
         }
 
+        // The card's order and product fields show the records by their lookups (VendoUIListLookup): the order's number the card
+        // holds and the article's code (the offline article repository is a display repository), not "Obiekt nieudostępniony".
+        [Fact]
+        public async Task ProductInspectionCard_ShowsItsOrderAndProduct()
+        {
+            var card = await VendoAsyncClassFactory.CreateEntityVM<ProductInspectionCardVM, ProductInspectionCard>(await AllarenUnitOfWork.Instance.GetRepository<IProductInspectionCardRepository>().Get(1));
+            string Shown(string property, object key) => typeof(ProductInspectionCardGeneral).GetProperty(property)
+                .GetCustomAttributes(typeof(global::Allaren.UI.Attributes.VendoUIListLookupAttribute), true).Cast<global::Allaren.UI.Attributes.VendoUIListLookupAttribute>().Single()
+                .GetItemLookup().Lookup(new[] { key }).Single().ToString();
+
+            Assert.Equal(new[] { "ZLP/1/2024", "SOK-JAB-1" }, new[] { Shown(nameof(ProductInspectionCardGeneral.Order), card.General1.Order), Shown(nameof(ProductInspectionCardGeneral.Product), card.General1.Product) });
+        }
+
         [Fact]
         public async Task TechnologyOfTheExample_HasItsCooperantsWorkstationsAndMaterialsOfEachKind_AndTheListFiltersAndSearches()
         {

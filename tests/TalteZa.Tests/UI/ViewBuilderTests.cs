@@ -181,6 +181,17 @@ namespace TalteZa.Tests.UI
             Assert.Same(save.Command, Assert.Single(buttons).Command);
         }
 
+        // A list item's row takes the properties marked [UIListColumn] alone (the KKW's serial number); a view that is no list
+        // item (a page, whose [UIListColumn] members are for its own row elsewhere) leaves them out.
+        [Fact]
+        public void ListColumnOnlyProperty_IsShownInAListItemsRowOnly()
+        {
+            var item = new global::Allaren.Modules.Production.ProductInspectionCards.UI.ViewModels.PICSerialNumberItemVM(new global::Allaren.Modules.Production.ProductInspectionCards.Data.Entities.PICSerialNumber { SerialNumber = "SN-0001" });
+            bool Shown(bool listItem) => s_platform.ResolveModel(item, new UIViewModelResolverSettings { ListItem = listItem }).ViewElements.OfType<UIProperty>().Any(x => x.Name == "SerialNumber");
+
+            Assert.Equal((true, false), (Shown(true), Shown(false)));
+        }
+
         [Fact]
         public void Model_WithoutUIMembers_HasNoViewElements()
         {

@@ -57,5 +57,20 @@ namespace TalteZa.Tests.App.Jobs
 
             Assert.Contains("Dzisiaj", topics);
         }
+
+        // The priorities tab numbers its rows from 1 offline, also when its list is loaded (as the list view prepares it)
+        // before a row is read.
+        [Fact]
+        public void Priorities_NumberTheirRowsFromOne()
+        {
+            var numbers = JobHost.Run(async () =>
+            {
+                var list = (EventsVM)new EventsPageVM().PrioritiesEvents;
+                await list.PrepareAsync();
+                return ((IEnumerable)list.Items).Cast<EventsPriorityItemVM>().Select(x => x.Priority).ToArray();
+            });
+
+            Assert.Equal(Enumerable.Range(1, 3).Select(x => x.ToString()), numbers);
+        }
     }
 }
