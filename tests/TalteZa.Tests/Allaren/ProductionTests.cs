@@ -132,7 +132,8 @@ namespace TalteZa.Tests.Allaren
             Assert.Equal(new[] { "SN-0001", "SN-0002" }, Rows<PICSerialNumberItemVM>(card.SerialNumbers.Items, x => x.SerialNumber));
             Assert.Equal(new[] { "WODA-05" }, Rows<PICMaterialMoveItemVM>(card.Outgoings.Items, x => x.ComponentCode));
             Assert.Empty(Rows<PICMaterialMoveItemVM>(card.Incomes.Items, x => x.ComponentCode));
-            Assert.Single(Rows<PICDispositionItemVM>(card.Dispositions.Items, x => x.Model.Number), "DM/1/2024");
+            Assert.Equal(new[] { "WODA-05 Woda mineralna 0,5 l MAG 20 8 12" }, Rows<PICDispositionItemVM>(card.Dispositions.Items,
+                x => $"{x.ProductCode} {x.ProductName} {x.WarehouseCode} {x.Qty:0} {x.QtyMoved:0} {x.QtyLeft:0}"));
 
             // an operation of the card in its window, saved by PICOperationController.Save
             var operationModel = await AllarenUnitOfWork.Instance.GetRepository<IPICOperationRepository>().Get(((PICOperationItemVM)((IList)card.OperationsListVM.Items)[1]).Id);

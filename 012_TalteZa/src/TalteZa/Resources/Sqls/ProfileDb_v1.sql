@@ -665,7 +665,13 @@ CREATE TABLE IF NOT EXISTS tb_pic_disposition (
     card_id INTEGER,
     number TEXT,
     date DATETIME,
-    description TEXT
+    description TEXT,
+    product_code TEXT,
+    product_name TEXT,
+    warehouse_code TEXT,
+    qty NUMERIC,
+    qty_moved NUMERIC,
+    qty_left NUMERIC
 );
 
 -- Setting, CentralSetting, SettingTable, CentralSettingTable

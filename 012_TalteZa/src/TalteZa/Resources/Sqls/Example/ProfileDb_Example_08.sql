@@ -50,5 +50,5 @@ INSERT INTO tb_pic_material_move (id, card_id, type, seq, component_code, compon
     qty_planned, qty_ordered, qty_issued, qty_from_execution) VALUES
     (1, 1, 2, 1, 'WODA-05', 'Woda mineralna 0,5 l', 'MAG', 20, 20, 8, 8);
 
-INSERT INTO tb_pic_disposition (id, card_id, number, date, description) VALUES
-    (1, 1, 'DM/1/2024', '2024-06-06 07:30:00', 'Wydanie materiałów na KKW/1/2024');
+INSERT INTO tb_pic_disposition (id, card_id, number, date, description, product_code, product_name, warehouse_code, qty, qty_moved, qty_left) VALUES
+    (1, 1, 'DM/1/2024', '2024-06-06 07:30:00', 'Wydanie materiałów na KKW/1/2024', 'WODA-05', 'Woda mineralna 0,5 l', 'MAG', 20, 8, 12);

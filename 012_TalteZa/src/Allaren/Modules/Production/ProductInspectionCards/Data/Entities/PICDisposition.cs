@@ -23,5 +23,23 @@ namespace Allaren.Modules.Production.ProductInspectionCards.Data.Entities
 
         [Column("description")]
         public string Description { get; set; }
+
+        [Column("product_code")]
+        public string ProductCode { get; set; }
+
+        [Column("product_name")]
+        public string ProductName { get; set; }
+
+        [Column("warehouse_code")]
+        public string WarehouseCode { get; set; }
+
+        [Column("qty")]
+        public decimal? Qty { get; set; }
+
+        [Column("qty_moved")]
+        public decimal? QtyMoved { get; set; }
+
+        [Column("qty_left")]
+        public decimal? QtyLeft { get; set; }
     }
 }

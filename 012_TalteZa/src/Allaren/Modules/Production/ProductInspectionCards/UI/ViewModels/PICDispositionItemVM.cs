@@ -16,24 +16,24 @@ namespace Allaren.Modules.Production.ProductInspectionCards.UI.ViewModels
         public override int Id => Model.Id.Value;
         
         [DisplayName("Nazwa")]
-        public override string DisplayName { get; }
+        public override string DisplayName => Model.Description;
 
         [UIListColumn(1, Size = 20, Alignment = UIAlignment.Left)]
-        [DisplayName("Kod towaru")] public string ProductCode { get; set; }
+        [DisplayName("Kod towaru")] public string ProductCode => Model.ProductCode;
 
         [UIListColumn(2, Size = 40, Alignment = UIAlignment.Left)]
-        [DisplayName("Nazwa towaru")] public string ProductName { get; set; }
+        [DisplayName("Nazwa towaru")] public string ProductName => Model.ProductName;
 
         [UIListColumn(3, Size = 20, Alignment = UIAlignment.Left)]
-        [DisplayName("Magazyn")] public string WarehouseCode { get; set; }
+        [DisplayName("Magazyn")] public string WarehouseCode => Model.WarehouseCode;
      
         [UIListColumn(4, Size = 20), UINumeric]
-        [DisplayName("Ilość")] public decimal? Qty { get; set; }
+        [DisplayName("Ilość")] public decimal? Qty => Model.Qty;
 
         [UIListColumn(5, Size = 20), UINumeric]
-        [DisplayName("Przeniesiono")] public decimal? QtyMoved { get; set; }
+        [DisplayName("Przeniesiono")] public decimal? QtyMoved => Model.QtyMoved;
         
         [UIListColumn(6, Size = 20), UINumeric]
-        [DisplayName("Zostało")] public decimal? QtyLeft { get; set; }
+        [DisplayName("Zostało")] public decimal? QtyLeft => Model.QtyLeft;
     }
 }
