@@ -42,10 +42,14 @@ namespace TalteZa.Tests.Production
                     return list.ItemsSource.Cast<T>().ToArray();
                 }
 
+                // the texts that the first row of the shown tab's list shows
+                string[] Shown() => XamFormsTestHost.Descendants(((ViewCell)((ITemplatedItemsView<Cell>)XamFormsTestHost.Descendants(page.CurrentPage)
+                    .OfType<ListView>().First()).TemplatedItems[0]).View).OfType<Entry>().Select(x => x.Text).ToArray();
+
                 var result = (page.Children.Select(x => x.Title).ToArray(),
                     (await Rows<TechnologyOperationListItemVM>("Operacje")).Select(x => x.Name).ToArray(),
                     (await Rows<WorkstationListItemVM>("Stanowiska")).Select(x => $"{x.OperationName} {x.Code} {x.Efficiency}").ToArray(),
-                    (await Rows<TechnologyOperationMaterialItemVM>("Rozchody")).Select(x => x.Model.ProductCode).ToArray(),
+                    (await Rows<TechnologyOperationMaterialItemVM>("Rozchody")).Select(x => x.Model.ProductCode).Concat(Shown()).ToArray(),
                     (await Rows<CooperantItemVM>("Kooperanci")).Select(x => $"{x.CooperantName}: {x.OperationName}").ToArray());
                 await JobHost.Close(card);
                 return result;
@@ -54,7 +58,8 @@ namespace TalteZa.Tests.Production
             Assert.Equal(new[] { "Karta technologii", "Operacje", "Stanowiska", "Przychody", "Rozchody", "Narzędzia", "Kooperanci" }, tabs);
             Assert.Equal(new[] { "Mycie owoców", "Tłoczenie", "Pasteryzacja" }, operations);
             Assert.Equal(new[] { "Mycie owoców MYJ-1 200", "Tłoczenie PRASA-1 150" }, workstations);
-            Assert.Equal(new[] { "WODA-05" }, outgoings);
+            Assert.Equal("WODA-05", outgoings[0]);
+            Assert.Contains("0.20", outgoings.Skip(1)); // its row shows its quantity, 0.2 (a string shown as a number)
             Assert.Equal(new[] { "Hurtownia Alfa Sp. z o.o.: Pasteryzacja" }, cooperants);
         }
     }

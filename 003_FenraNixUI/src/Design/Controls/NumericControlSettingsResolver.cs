@@ -31,6 +31,7 @@ namespace FenraNix.UI.Design.Controls
                 TypeCode.Single => ((object)decimal.MinValue, (object)decimal.MaxValue),
                 TypeCode.Double => ((object)decimal.MinValue, (object)decimal.MaxValue),
                 TypeCode.Decimal => ((object)decimal.MinValue, (object)decimal.MaxValue),
+                TypeCode.String => ((object)decimal.MinValue, (object)decimal.MaxValue),
                 _ => ((object)null, (object)null)
             };
             switch (propertyTypeCode)
@@ -38,6 +39,7 @@ namespace FenraNix.UI.Design.Controls
                 case TypeCode.Single:
                 case TypeCode.Double:
                 case TypeCode.Decimal:
+                case TypeCode.String:
                     settings.DecimalPlaces = UIPlatformSettings.Current.DefaultDecimalPlaces;
                     break;
             }
