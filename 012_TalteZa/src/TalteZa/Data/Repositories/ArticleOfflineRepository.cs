@@ -69,6 +69,8 @@ namespace TalteZa.Data.Repositories
 
             query.Select.Add(quantityState, "Quantity");
             query.Select.Add(unit.Code, "UnitCode");
+            if (SettingsManager.Current.ArticlesListEnableEan)
+                query.Select.Add(article.Ean, "EAN").AddToSearchFilter(searchFilters);
 
             if (document != null || clientId != null)
             {

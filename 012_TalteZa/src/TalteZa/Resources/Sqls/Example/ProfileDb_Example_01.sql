@@ -92,6 +92,7 @@ INSERT INTO tb_setting (key, value) VALUES
         'ListNumberOfDecimalPlaces', 2,
         'ArticlesListLimit', 200,
         'ArticlesListPriceGroup', 1,
+        'ArticlesListEnableEan', json('true'),
         'EnableArticlesEdition', json('false'),
         'SupportedOrders', json_array(1),
         'UserFieldsEnableShowing', json('true'),
