@@ -180,7 +180,8 @@ internal sealed class ScreenReader
                 screen.Add(depth, new ScreenItem("field", Field(entry.Placeholder, entry.IsPassword ? new string('*', entry.Text?.Length ?? 0) : entry.Text))
                 {
                     Type = value => TypeInto(entry, () => entry.Text = value, entry.SendCompleted),
-                    Tap = tapGestures,
+                    // a touch focuses the field, as on the device (a lookup field opens its list on focus)
+                    Tap = tapGestures ?? Enabled(entry, () => TypeInto(entry, () => { }, () => { })),
                 });
                 return;
             case Editor editor:

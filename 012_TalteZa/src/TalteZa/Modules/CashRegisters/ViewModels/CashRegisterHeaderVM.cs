@@ -103,7 +103,6 @@ namespace TalteZa.Modules.CashRegisters.ViewModels
     }
 
     [UILayout(1, 1)]
-    [UINumeric(DecimalPlacesProperty = nameof(DecimalPlaces))]
     [UIVendoDictionary(DbDictionaryType.Currency, false, SupportsDbDictionarySearchFilter.FromDbType)]
     public int Currency
     {
