@@ -15,8 +15,8 @@ using Xunit;
 namespace TalteZa.Tests.Allaren
 {
     // Cash register (Allaren half) on the example profile: the page's "KP" opens a new deposit in its card (the settings' register, PLN),
-    // the amount entered and Ok pressed, it is saved and the page lists it; then the card's rules: a register and an amount are
-    // required, and a card without a number is named by its kind.
+    // the amount entered and Ok pressed, it is saved and the page lists it (the example's KP a deposit, its KW a withdrawal); then the
+    // card's rules: a register and an amount are required, and a card without a number is named by its kind.
     [Collection(nameof(XamFormsTestHost))]
     public class CashRegistersTests : IDisposable
     {
@@ -51,15 +51,15 @@ namespace TalteZa.Tests.Allaren
                 return (before, Numbers(page), card);
             });
 
-            Assert.Equal(new[] { "KP/1/2024 325.80 PLN", "KW/1/2024 50.00 PLN" }, before);
+            Assert.Equal(new[] { "KP/1/2024 325.80 PLN Contribution", "KW/1/2024 50.00 PLN Draw" }, before);
             Assert.Equal((1, eCashRegisterType.Contribution), (card.Model.RegistryId, card.Model.EType));
             Assert.True(card.Model.IsCreated());
             Assert.Equal(3, after.Length);
-            Assert.Equal(card.Model.Number + " 120.50 PLN", after.Single(x => !before.Contains(x)));
+            Assert.Equal(card.Model.Number + " 120.50 PLN Contribution", after.Single(x => !before.Contains(x)));
         }
 
         private static string[] Numbers(CashRegisterPageVM page)
-            => ((IEnumerable)page.CashRegisters.Items).Cast<CashRegistersItemVM>().Select(x => x.Number + " " + x.Amount).ToArray();
+            => ((IEnumerable)page.CashRegisters.Items).Cast<CashRegistersItemVM>().Select(x => x.Number + " " + x.Amount + " " + (eCashRegisterType)x.Model.Type).ToArray();
 
         [Fact]
         public void Card_RequiresARegisterAndAnAmount_AndIsNamedByItsKindUntilNumbered()
