@@ -44,7 +44,8 @@ namespace TalteZa.Device.Helpers
 
         public static PingReply Ping(Profile profile)
         {
-            return Ping(profile.Url);
+            // the address is a URL ("http://host"): the host is pinged; a profile without a server (the example profile) has none to ping
+            return string.IsNullOrEmpty(profile.Url) ? null : Ping(new Uri(profile.Url).Host);
         }
 
         public static PingReply Ping(string address)

@@ -12,9 +12,11 @@ namespace Android.Content;
 public abstract class Context : Java.Lang.Object
 {
     public const string ActivityService = "activity";
+    public const string ConnectivityService = "connectivity";
     public const string InputMethodService = "input_method";
     public const string LocationService = "location";
     public const string NotificationService = "notification";
+    public const string WifiService = "wifi";
 
     private static readonly List<(BroadcastReceiver Receiver, IntentFilter Filter, Context Context)> s_receivers = new();
 
@@ -27,9 +29,11 @@ public abstract class Context : Java.Lang.Object
     public virtual Java.Lang.Object GetSystemService(string name) => name switch
     {
         ActivityService => new App.ActivityManager(),
+        ConnectivityService => new Net.ConnectivityManager(),
         InputMethodService => new Views.InputMethods.InputMethodManager(),
         LocationService => new Locations.LocationManager(),
         NotificationService => new App.NotificationManager(),
+        WifiService => new Net.Wifi.WifiManager(),
         _ => null,
     };
 
