@@ -50,8 +50,5 @@ INSERT INTO tb_pic_material_move (id, card_id, type, seq, component_code, compon
     qty_planned, qty_ordered, qty_issued, qty_from_execution) VALUES
     (1, 1, 2, 1, 'WODA-05', 'Woda mineralna 0,5 l', 'MAG', 20, 20, 8, 8);
 
-INSERT INTO tb_pic_disposition (id, card_id, number, date, description) VALUES
-    (1, 1, 'DM/1/2024', '2024-06-06 07:30:00', 'Wydanie materiałów na KKW/1/2024');
-
--- The cash entries (07) were entered by the example user, employee 21 (employees' ids are kept apart from clients' and people's).
-UPDATE tb_cashregister SET creator_id = 21 WHERE creator_id = 1;
+INSERT INTO tb_pic_disposition (id, card_id, number, date, description, product_code, product_name, warehouse_code, qty, qty_moved, qty_left) VALUES
+    (1, 1, 'DM/1/2024', '2024-06-06 07:30:00', 'Wydanie materiałów na KKW/1/2024', 'WODA-05', 'Woda mineralna 0,5 l', 'MAG', 20, 8, 12);
