@@ -4,11 +4,12 @@
 // Aktualizuj*/Edytuj*/*Edycja update one, Usun*/*Usun delete, Szukaj*/PobierzZ* search, and every other method reads
 // its collection, filtered by the query and paged by Strona. Test/Echo, RefreshToken, ProgramTalteZa/Ustawienia,
 // PlatnosciPlatnosci/Dodaj (a payment's type and codes), PlatnosciPlatnosci/DodajRozliczenieMaksymalne (a settlement),
-// MagazynTowary/Lista with a document's result prices, MediaMapy/HistoriaPolozeniaWzgledem (positions with distances) and
-// the DB reads have handlers of their own; so do the chat (PracownicyChat, ChatApi) and the other classes of this folder
-// named at their cases. DodajPozycjeTID adds a list of positions at once (read back as the server gives them). The data
-// file's "Metody" names a method's collection, kind or result where the name alone does not tell, and for an update the
-// field that holds the record's ID ("Klucz").
+// MagazynTowary/Lista with a document's result prices, MediaMapy/HistoriaPolozeniaWzgledem (positions with distances),
+// CRMZdarzenia/UstawPriorytet and the DB reads have handlers of their own; so do the chat (PracownicyChat, ChatApi) and
+// the other classes of this folder named at their cases. DodajPozycjeTID adds a list of positions at once (read back
+// as the server gives them). The data file's "Metody" names a method's collection, kind or result where the name alone
+// does not tell, for an update the field that holds the record's ID ("Klucz"), and the fields a method is sent under
+// other names than the records' ("Pola").
 using System;
 using System.Collections.Concurrent;
 using System.Linq;
@@ -71,6 +72,10 @@ public sealed class ApiDispatcher
                 case "InterfejsyRaporty/NazwaWyswietlana": return new ReportApi(_store).DisplayName(model as JObject); // the chosen rows' display text (ReportApi.cs)
                 case "MagazynTowary/Lista" when (model?["CenyWynikoweZapytanie"]?["DokumentID"]?.Type == JTokenType.Integer):
                     return ArticlesWithResultPrices((JObject)model, (int)model["CenyWynikoweZapytanie"]["DokumentID"]);
+                case "Wyszukiwarka/Szukaj": return new SearchApi(_store).Search(model as JObject); // the stored clients, events and documents holding the text (SearchApi.cs)
+                case "CRMTelefony/Szukaj": return List(new SearchApi(_store).Phones(model as JObject), model, null); // the owners of the stored numbers (SearchApi.cs)
+                case "DokumentyDokumenty/InformacjeORealizacjiZamowien": return OrderRealization.Report(_store, model as JObject); // counted from the order's positions (OrderRealization.cs)
+                case "CRMZdarzenia/UstawPriorytet": return SetPriority(model as JObject ?? throw new ApiError(400, "BadRequest", "Brak zmiany priorytetu"));
                 case "PlatnosciPlatnosci/DodajRozliczenieMaksymalne": return Settle(model as JObject ?? throw new ApiError(400, "BadRequest", "Brak rozliczenia"));
                 case "PlatnosciPlatnosci/Storno": // the payment stays, in state Storno (1), as the app's current state and card read it
                     return _store.Update("PlatnosciPlatnosci", new JObject { ["ID"] = model?.DeepClone(), ["Stan"] = 1 }) ? null : throw new ApiError(404, "NotFound", $"Nie ma rekordu {model} w PlatnosciPlatnosci");
@@ -80,6 +85,8 @@ public sealed class ApiDispatcher
             var kind = (string)info["Rodzaj"] ?? KindOf(method);
             var collection = (string)info["Kolekcja"] ?? CollectionOf(controller, method, kind);
             var result = (string)info["Wynik"];
+            if (info["Pola"] is JObject fields && model is JObject sent) // the method's fields stored under the records' names ("Pola": {"NowyKod": "Kod"})
+                model = Renamed(sent, fields);
 
             switch (kind)
             {
@@ -93,6 +100,13 @@ public sealed class ApiDispatcher
                             var positionId = _store.Add("DokumentyDokumenty.Pozycje", new JObject(position) { ["DokumentID"] = id });
                             DocumentPosition(_store.Find("DokumentyDokumenty.Pozycje", positionId), positionId);
                         }
+                    ClientNames(_store.Find(collection, id), (JObject)model);
+                    if (collection == "CRMZdarzenia") // a new event is in no case unless a case adds it (CaseApi)
+                        _store.Find(collection, id)["SprawaID"] ??= JValue.CreateNull();
+                    if (collection == "CRMOsobyKlienta" && _store.Find(collection, id) is { } person && (int?)person["KlientDomyslnyID"] is int defaultClient
+                        && (person["Powiazania"] as JArray)?.Any(l => (int?)l["KlientID"] == defaultClient) != true) // a new person is linked to its default client
+                        person["Powiazania"] = new JArray((person["Powiazania"] as JArray ?? new JArray()).Append(new JObject
+                            { ["KlientID"] = defaultClient, ["OsobaKlientaID"] = id, ["CzlowiekDomyslnyID"] = null, ["CzyAktywne"] = true }));
                     foreach (var link in (_store.Find(collection, id)?["Powiazania"] as JArray)?.OfType<JObject>() ?? Enumerable.Empty<JObject>())
                         if (collection == "CRMOsobyKlienta" && (int?)link["OsobaKlientaID"] is null or 0) // a new person's links to clients are that person's
                             link["OsobaKlientaID"] = id;
@@ -109,6 +123,7 @@ public sealed class ApiDispatcher
                     }
                     if (!_store.Update(collection, changes))
                         throw new ApiError(404, "NotFound", $"Nie ma rekordu {changes["ID"]} w {collection}");
+                    ClientNames(_store.Find(collection, (int)changes["ID"]), changes);
                     return result == "tak" ? new JValue(true) : result == "rekord" ? Public(_store.Find(collection, (int)changes["ID"])) : null;
                 case "Usun":
                     var removed = _store.Delete(collection, DeleteMatch(model, collection));
@@ -117,9 +132,66 @@ public sealed class ApiDispatcher
                     return null;
                 default:
                     var records = Named(RecordQuery.Select(_store.Collection(collection), model, collection).ToList(), info["Nazwy"] as JObject);
+                    if (collection == "MagazynTowary")
+                        records = ArticleStatesAndPrices(records, model as JObject);
                     return Shape(records, model, result ?? (kind == "Szukaj" ? "rekord" : "lista"));
             }
         }
+    }
+
+    /// <summary>The model with its fields named as the records name them (the data file's "Pola" of the method: the model's name, the record's).</summary>
+    private static JObject Renamed(JObject model, JObject fields)
+    {
+        var copy = (JObject)model.DeepClone();
+        foreach (var field in fields.Properties())
+            if (copy.Property(field.Name, StringComparison.OrdinalIgnoreCase) is { } property)
+            {
+                property.Remove();
+                copy[(string)field.Value] = property.Value;
+            }
+        return copy;
+    }
+
+    /// <summary>The clients a record is sent with (KlientID, Klient1ID, Klient2ID, or Klient: {ID}) named as the lists show them (KlientNazwa,
+    /// KlientKod), where what is sent gives no name of its own.</summary>
+    private void ClientNames(JObject record, JObject sent)
+    {
+        foreach (var client in new[] { "Klient", "Klient1", "Klient2" })
+            if (record != null && sent[client + "Nazwa"] == null && ((int?)sent[client + "ID"] ?? (int?)(sent[client] as JObject)?["ID"]) is int id && _store.Find("CRMKlienci", id) is { } found)
+            {
+                record[client + "Nazwa"] = found["Nazwa"]?.DeepClone();
+                record[client + "Kod"] = found["Kod"]?.DeepClone();
+            }
+    }
+
+    /// <summary>CRMZdarzenia/UstawPriorytet: the event's priority (Priorytet, 1 the highest) set to the one asked (Ustaw: Argument), or to the
+    /// highest or the lowest of the events' priorities (DostosujDoNajwyzszego, DostosujDoNajnizszego).</summary>
+    private JToken SetPriority(JObject model)
+    {
+        var record = _store.Find("CRMZdarzenia", (int?)model["ZdarzenieID"] ?? 0) ?? throw new ApiError(404, "NotFound", $"Nie ma zdarzenia {model["ZdarzenieID"]}");
+        var priorities = _store.Collection("CRMZdarzenia").Select(e => (int?)e["Priorytet"]).OfType<int>().DefaultIfEmpty(1).ToList();
+        record["Priorytet"] = (string)model["ZmianaTyp"] switch
+        {
+            "DostosujDoNajwyzszego" => priorities.Min(),
+            "DostosujDoNajnizszego" => priorities.Max(),
+            _ => Math.Max(1, (int?)model["Argument"] ?? 1)
+        };
+        return null;
+    }
+
+    /// <summary>Articles as the lists read them: their stocks per warehouse (Stany, from "MagazynTowary.Stany", with the warehouse's name)
+    /// and their prices (Ceny, from "MagazynTowary.Ceny", in the asked price groups GrupyCen).</summary>
+    private System.Collections.Generic.List<JObject> ArticleStatesAndPrices(System.Collections.Generic.List<JObject> records, JObject query)
+    {
+        var groups = (query?["GrupyCen"] as JArray)?.Select(g => (int?)g).Where(g => g is > 0).ToList() ?? new System.Collections.Generic.List<int?>();
+        var warehouses = new JObject { ["Magazyn"] = "MagazynMagazyny.Magazyny" };
+        return records.Select(r =>
+        {
+            var article = Public(r);
+            article["Stany"] = new JArray(Named(_store.Collection("MagazynTowary.Stany").Where(s => (int?)s["TowarID"] == (int?)r["ID"]).ToList(), warehouses));
+            article["Ceny"] = new JArray(_store.Collection("MagazynTowary.Ceny").Where(p => (int?)p["TowarID"] == (int?)r["ID"] && (groups.Count == 0 || groups.Contains((int?)p["GrupaCenID"]))).Select(Public));
+            return article;
+        }).ToList();
     }
 
     /// <summary>Adds each record of the model's list ("Lista"), with the fields the model gives them all ("Wspolne"); returns their IDs.</summary>
@@ -348,7 +420,8 @@ public sealed class ApiDispatcher
         return result;
     }
 
-    /// <summary>A new payment as the lists return it: its type is its side (Strona), its payment form's and currency's codes from the store.</summary>
+    /// <summary>A new payment as the lists return it: its type is its side (Strona), its payment form's and currency's codes from the store, its
+    /// contractor's name and its number.</summary>
     private JObject Payment(JObject model)
     {
         var payment = (JObject)model.DeepClone();
@@ -358,6 +431,12 @@ public sealed class ApiDispatcher
         var currencyId = (int?)model["Waluta"]?["ID"];
         payment["FormaPlatnosciKod"] = _store.Collection("DokumentyDokumenty.FormyPlatnosci").FirstOrDefault(f => (int?)f["ID"] == formId)?["Kod"]?.DeepClone();
         payment["WalutaKod"] = _store.Collection("MagazynWaluty.KursyWalut").Select(k => k["Waluta"]).FirstOrDefault(w => (int?)w?["ID"] == currencyId)?["Kod"]?.DeepClone();
+        ClientNames(payment, model);
+        // its number as the app's own numbering gives it: [infix/]MMdd/KP (an inflow) or KW, and the next number of that pattern, unless one is sent
+        var date = model["DataOperacji"]?.Type == JTokenType.Date ? (DateTime)model["DataOperacji"] : DateTime.Today;
+        var pattern = string.Join("/", new[] { (string)model["NumerInfix"], date.ToString("MMdd"), (int?)payment["Typ"] == 1 ? "KP" : "KW" }.Where(p => !string.IsNullOrEmpty(p)));
+        var number = (int?)model["Numer"] is int sent and > 0 ? sent : _store.Collection("PlatnosciPlatnosci").Count(p => ((string)p["Numer"])?.StartsWith(pattern + "/") == true) + 1;
+        payment["Numer"] = $"{pattern}/{number}";
         return payment;
     }
 
@@ -399,7 +478,7 @@ public sealed class ApiDispatcher
         var client = _store.Find("CRMKlienci", (int?)document?["Klient1"]?["ID"] ?? (int?)document?["Klient1ID"] ?? 0);
         var group = (int?)document?["GrupaCen"]?["ID"] ?? (int?)client?["GrupaCenID"];
         var discount = (decimal?)client?["Upust"] ?? 0m;
-        var records = RecordQuery.Select(_store.Collection("MagazynTowary"), model, "MagazynTowary").Select(Public).ToList();
+        var records = ArticleStatesAndPrices(RecordQuery.Select(_store.Collection("MagazynTowary"), model, "MagazynTowary").ToList(), model);
         foreach (var article in records)
         {
             var price = _store.Collection("MagazynTowary.Ceny").FirstOrDefault(p => (int?)p["TowarID"] == (int?)article["ID"] && (int?)p["GrupaCenID"] == group);

@@ -1,6 +1,7 @@
 // Stands in for the product's remote API server: how a query DTO selects records. Each field the query sets is a
-// condition: FiltrUniwersalny (and the universal search's Zapytanie) searches the text fields; a field the record has
-// must be equal (or, for a list, contain the record's value; for an object, agree in the fields both have); a list
+// condition: FiltrUniwersalny (and the universal search's Zapytanie) searches the text fields, and those of a nested
+// object (the address); a field the record has must be equal (or, for a list, contain the record's value; for an
+// object, agree in the fields both have); a list
 // named in the plural of a field (Adresy: Adres) holds the field's value; a list of IDs named after the records
 // (KlienciID on clients) or after a field of the record (DokumentyID on positions: DokumentID) selects by it, as does a
 // list of references ({ID}: Dokumenty on the realization report); Aktywni asks for the records' CzyAktywna. Fields the
@@ -50,7 +51,8 @@ public static class RecordQuery
     private static bool Matches(JObject record, string name, JToken value, string collection)
     {
         if (name.Equals("FiltrUniwersalny", StringComparison.OrdinalIgnoreCase) || name.Equals("Zapytanie", StringComparison.OrdinalIgnoreCase))
-            return record.Properties().Any(p => p.Value.Type == JTokenType.String && ((string)p.Value).Contains((string)value, StringComparison.OrdinalIgnoreCase));
+            return record.Properties().Select(p => p.Value).Concat(record.Properties().Select(p => p.Value).OfType<JObject>().SelectMany(o => o.PropertyValues())) // an address's fields too
+                .Any(v => v.Type == JTokenType.String && ((string)v).Contains((string)value, StringComparison.OrdinalIgnoreCase));
 
         var field = RecordStore.Field(record, name);
         if (field == null && value is JArray && name.EndsWith("ID", StringComparison.OrdinalIgnoreCase))

@@ -77,6 +77,22 @@ namespace TalteZa.Tests.Crm
             Assert.True(reply);
         }
 
+        // A call's number is recognized online (the call listeners' GetConnectedObjects) as its owner's among the numbers stored on
+        // the server, asked without the country's 48, and named as the owner's record is now.
+        [Fact]
+        public void CallerRecognition_FindsTheRenamedOwnerOfANumberAddedOnline()
+        {
+            var client = new Client { Code = "FOKA", Name = "Foka s.c." };
+            UnitOfWork.Instance.ClientRepository.Upsert(client);
+            UnitOfWork.Instance.PhoneNumberRepository.Upsert(new PhoneNumber { Number = "+48 502 333 444", ConnectedObjectDataType = 1, ConnectedObjectID = client.Id.Value }); // a client's
+            client.Name = "Foka i Syn s.c.";
+            UnitOfWork.Instance.ClientRepository.Upsert(client);
+
+            var found = UnitOfWork.Instance.PhoneNumberRepository.GetConnectedObjects("502333444", null);
+
+            Assert.Equal(new[] { "Foka i Syn s.c." }, found.Select(x => x.DisplayName));
+        }
+
         // Adding a case by procedure (online): the home list's AddWithProcedure lists the server's case procedures.
         [Fact]
         public void AddWithProcedure_ListsTheServersCaseProcedures()

@@ -15,8 +15,8 @@ using Xunit;
 namespace TalteZa.Tests.Documents
 {
     // Documents on an online profile (the API stand-in): an order's card shows its realization report (ordered, realized, cancelled
-    // and remaining quantity of each of its positions, as the server counts them); a document added for a service order gets a position
-    // priced by the server's result prices, and the order lists the document among its own.
+    // and remaining quantity of each of its positions, as the server counts them from the documents generated from it); a document
+    // added for a service order gets a position priced by the server's result prices, and the order lists the document among its own.
     [Collection(nameof(XamFormsTestHost))]
     public class DocumentOnlineJobTests : AllarenOnlineProfile, IClassFixture<ApiServerFixture>
     {
@@ -38,11 +38,16 @@ namespace TalteZa.Tests.Documents
         }
 
         [Fact]
-        public void OrdersRealizationReport_ListsItsPositionsRealization()
+        public void OrdersRealizationReport_CountsWhatTheDocumentsGeneratedFromTheOrderHold()
         {
-            var rows = JobHost.Run(() => RealizationReport(2)); // ZO/1/2026
+            var before = JobHost.Run(() => RealizationReport(2)); // ZO/1/2026: 50 x water, FV/1/2026 generated from it
+            var position = DocumentHelper.CreatePosition(UnitOfWork.Instance.DocumentRepository.Get(1), 1);
+            position.Quantity = 20;
+            UnitOfWork.Instance.DocumentPositionRepository.Upsert(position);
+            var after = JobHost.Run(() => RealizationReport(2));
 
-            Assert.Equal(new[] { "WODA05 50 20 5 25" }, rows);
+            Assert.Equal(new[] { "WODA05 50 0 0 50" }, before);
+            Assert.Equal(new[] { "WODA05 50 20 0 30" }, after);
         }
 
         [Fact]

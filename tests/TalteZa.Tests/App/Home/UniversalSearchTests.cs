@@ -1,5 +1,7 @@
 using System.Collections;
 using System.Linq;
+using TalteZa.Data;
+using TalteZa.Entities;
 using TalteZa.Modules.UniversalSearch;
 using TalteZa.Tests.Allaren;
 using TalteZa.Tests.Api;
@@ -10,7 +12,7 @@ using Xunit;
 namespace TalteZa.Tests.App.Home
 {
     // The universal search (the menu's Wyszukiwarka) on an online profile: the text typed asks the API's search
-    // (Wyszukiwarka/Szukaj), and the list shows what it finds, each result with the link its Enter follows.
+    // (Wyszukiwarka/Szukaj), and the list shows what it finds among the stored records, each result with the link its Enter follows.
     [Collection(nameof(XamFormsTestHost))]
     public class UniversalSearchTests : AllarenOnlineProfile, IClassFixture<ApiServerFixture>
     {
@@ -18,17 +20,20 @@ namespace TalteZa.Tests.App.Home
         {
         }
 
+        // A client added online is found by the server's search of its stored records, by its address's city too.
         [Fact]
-        public void Search_ListsWhatTheServerFinds_WithTheirLinks()
+        public void Search_FindsAClientAddedOnline_ByItsCity_WithTheLinkToItsCard()
         {
+            var client = new Client { Code = "ORKA", Name = "Orka Sp. z o.o.", AddressCity = "Gdynia" };
+            UnitOfWork.Instance.ClientRepository.Upsert(client);
             var found = JobHost.Run(() =>
             {
-                var search = new UniversalSearchVM { SearchFilter = "spotkanie" };
+                var search = new UniversalSearchVM { SearchFilter = "gdynia" };
                 search.TryRefresh(true);
                 return System.Threading.Tasks.Task.FromResult(((IEnumerable)search.Items).Cast<UniversalSearchItemVM>().Select(x => (x.Group, x.Title, x.Model.Link)).ToArray());
             });
 
-            Assert.Equal(new[] { ("Zdarzenia", "Spotkanie handlowe", "talteza://crm/events/show?id=1") }, found);
+            Assert.Equal(new[] { ("Klienci", "Orka Sp. z o.o.", $"talteza://crm/clients/show?id={client.Id}") }, found);
         }
     }
 }
