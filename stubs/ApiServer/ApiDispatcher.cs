@@ -8,8 +8,8 @@
 // CRMZdarzenia/UstawPriorytet and the DB reads have handlers of their own; so do the chat (PracownicyChat, ChatApi) and
 // the other classes of this folder named at their cases. DodajPozycjeTID adds a list of positions at once (read back
 // as the server gives them). The data file's "Metody" names a method's collection, kind or result where the name alone
-// does not tell, for an update the field that holds the record's ID ("Klucz"), and the fields a method is sent under
-// other names than the records' ("Pola").
+// does not tell, for an update the field that holds the record's ID ("Klucz"), the fields a method is sent under other
+// names than the records' ("Pola") and the records a query's flag leaves out ("Bez").
 using System;
 using System.Collections.Concurrent;
 using System.Linq;
@@ -131,7 +131,7 @@ public sealed class ApiDispatcher
                         throw new ApiError(404, "NotFound", $"Nie ma rekordu {model} w {collection}");
                     return null;
                 default:
-                    var records = Named(RecordQuery.Select(_store.Collection(collection), model, collection).ToList(), info["Nazwy"] as JObject);
+                    var records = Named(RecordQuery.Select(_store.Collection(collection), model, collection).Where(r => !Without(r, model, info["Bez"] as JObject)).ToList(), info["Nazwy"] as JObject);
                     if (collection == "MagazynTowary")
                         records = ArticleStatesAndPrices(records, model as JObject);
                     return Shape(records, model, result ?? (kind == "Szukaj" ? "rekord" : "lista"));
@@ -151,6 +151,12 @@ public sealed class ApiDispatcher
             }
         return copy;
     }
+
+    /// <summary>Whether a flag the query sets leaves the record out: the data file's "Bez" of the method names, for a flag (BezWykonanych), the
+    /// field and the values of the records it leaves out ({"StanRealizacji": ["Wykonane", "Executed", ...]}).</summary>
+    private static bool Without(JObject record, JToken query, JObject flags) =>
+        flags != null && flags.Properties().Any(flag => (bool?)query?[flag.Name] == true
+            && ((JObject)flag.Value).Properties().Any(field => ((JArray)field.Value).Any(v => (string)v == record[field.Name]?.ToString())));
 
     /// <summary>The clients a record is sent with (KlientID, Klient1ID, Klient2ID, or Klient: {ID}) named as the lists show them (KlientNazwa,
     /// KlientKod), where what is sent gives no name of its own.</summary>

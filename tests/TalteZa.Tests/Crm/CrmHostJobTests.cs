@@ -77,6 +77,31 @@ namespace TalteZa.Tests.Crm
             Assert.True(reply);
         }
 
+        // Executing an event on its card takes it off the home page's Mine tab, which asks for the events not yet done.
+        [Fact]
+        public void ExecutedEvent_LeavesTheMineTab()
+        {
+            var (before, after) = OnUi(async () =>
+            {
+                async Task<string[]> Mine()
+                {
+                    var list = (EventsVM)new EventsPageVM().GetActiveList();
+                    await JobHost.Until(() => list.Count > 0);
+                    return ((IEnumerable)list.Items).Cast<EventsItemVM>().Select(x => x.Model.Subject).ToArray();
+                }
+                var listed = await Mine();
+                CardManager.ShowCard<Event>(2);
+                var card = await JobHost.Shown<EventVM>();
+                _ = UIManager.ExecuteAsync(card, UICommand.Link(nameof(EventController.Execute)));
+                await JobHost.Until(() => card.Model.ERealizationState == Vendo.API.DTO.CRM.ZdarzenieStanRealizacji.Wykonane);
+                await JobHost.Close(card);
+                return (listed, await Mine());
+            });
+
+            Assert.Contains("Telefon w sprawie dostawy", before);
+            Assert.DoesNotContain("Telefon w sprawie dostawy", after);
+        }
+
         // A call's number is recognized online (the call listeners' GetConnectedObjects) as its owner's among the numbers stored on
         // the server, asked without the country's 48, and named as the owner's record is now.
         [Fact]
