@@ -77,6 +77,47 @@ namespace TalteZa.Tests.Crm
             Assert.True(reply);
         }
 
+        // Executing an event on its card takes it off the home page's Mine tab, which asks for the events not yet done.
+        [Fact]
+        public void ExecutedEvent_LeavesTheMineTab()
+        {
+            var (before, after) = OnUi(async () =>
+            {
+                async Task<string[]> Mine()
+                {
+                    var list = (EventsVM)new EventsPageVM().GetActiveList();
+                    await JobHost.Until(() => list.Count > 0);
+                    return ((IEnumerable)list.Items).Cast<EventsItemVM>().Select(x => x.Model.Subject).ToArray();
+                }
+                var listed = await Mine();
+                CardManager.ShowCard<Event>(2);
+                var card = await JobHost.Shown<EventVM>();
+                _ = UIManager.ExecuteAsync(card, UICommand.Link(nameof(EventController.Execute)));
+                await JobHost.Until(() => card.Model.ERealizationState == Vendo.API.DTO.CRM.ZdarzenieStanRealizacji.Wykonane);
+                await JobHost.Close(card);
+                return (listed, await Mine());
+            });
+
+            Assert.Contains("Telefon w sprawie dostawy", before);
+            Assert.DoesNotContain("Telefon w sprawie dostawy", after);
+        }
+
+        // A call's number is recognized online (the call listeners' GetConnectedObjects) as its owner's among the numbers stored on
+        // the server, asked without the country's 48, and named as the owner's record is now.
+        [Fact]
+        public void CallerRecognition_FindsTheRenamedOwnerOfANumberAddedOnline()
+        {
+            var client = new Client { Code = "FOKA", Name = "Foka s.c." };
+            UnitOfWork.Instance.ClientRepository.Upsert(client);
+            UnitOfWork.Instance.PhoneNumberRepository.Upsert(new PhoneNumber { Number = "+48 502 333 444", ConnectedObjectDataType = 1, ConnectedObjectID = client.Id.Value }); // a client's
+            client.Name = "Foka i Syn s.c.";
+            UnitOfWork.Instance.ClientRepository.Upsert(client);
+
+            var found = UnitOfWork.Instance.PhoneNumberRepository.GetConnectedObjects("502333444", null);
+
+            Assert.Equal(new[] { "Foka i Syn s.c." }, found.Select(x => x.DisplayName));
+        }
+
         // Adding a case by procedure (online): the home list's AddWithProcedure lists the server's case procedures.
         [Fact]
         public void AddWithProcedure_ListsTheServersCaseProcedures()
