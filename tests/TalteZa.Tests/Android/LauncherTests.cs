@@ -83,14 +83,9 @@ namespace TalteZa.Tests.Android
                 Assert.Equal(new[] { "Jan", "Przykład" }, profiles.Select(x => x.DisplayName).OrderBy(x => x).ToArray());
                 Assert.Equal(5080, profiles.Single(x => x.DisplayName == "Jan").Port);
 
-                // Entering the example profile: a tap on its row, handed to the list as its renderer hands touches.
+                // Entering the example profile: a tap on its row.
                 WaitFor<ProfilesVM>();
-                Host.MainThread.Invoke(() =>
-                {
-                    var rows = XamFormsTestHost.Descendants(CurrentPage()).OfType<ListView>().Single();
-                    var row = ((ITemplatedItemsView<Cell>)rows).TemplatedItems.OfType<ViewCell>().First(x => XamFormsTestHost.Descendants(x.View).OfType<Entry>().Any(e => e.Text == "Przykład"));
-                    rows.GetType().GetInterfaces().Single(i => i.Name == "IControlWithTouchGestures").GetMethod("OnTap").Invoke(rows, new object[] { row.View });
-                });
+                TapProfile("Przykład");
                 WaitFor<EventsPageVM>();
                 Assert.True(global::Allaren.Logic.ProfileManager.Instance.Profile.IsExample);
 
@@ -117,6 +112,30 @@ namespace TalteZa.Tests.Android
                 });
             }
         }
+
+        // Logout (the app menu's command) shows the profile list as the app's main page, as at the start: a tap on a profile
+        // there enters it again, its home screen in the list's place.
+        [Fact]
+        public void AfterLogout_ATapOnAProfile_OpensItsHomeScreen()
+        {
+            using (new AppProcess())
+            {
+                AppProcess.Start("1"); // the example profile, signed in
+                WaitFor<EventsPageVM>();
+                Host.MainThread.Invoke(() => new TalteZa.Commands.LogoutCommand().Execute());
+                WaitFor<ProfilesVM>();
+                TapProfile("Przykład");
+                WaitFor<EventsPageVM>();
+            }
+        }
+
+        /// <summary>A tap on the profile's row of the list shown, handed to the list as its renderer hands touches.</summary>
+        private static void TapProfile(string name) => Host.MainThread.Invoke(() =>
+        {
+            var rows = XamFormsTestHost.Descendants(CurrentPage()).OfType<ListView>().Single();
+            var row = ((ITemplatedItemsView<Cell>)rows).TemplatedItems.OfType<ViewCell>().First(x => XamFormsTestHost.Descendants(x.View).OfType<Entry>().Any(e => e.Text == name));
+            rows.GetType().GetInterfaces().Single(i => i.Name == "IControlWithTouchGestures").GetMethod("OnTap").Invoke(rows, new object[] { row.View });
+        });
 
         private static T WaitFor<T>() where T : class
         {

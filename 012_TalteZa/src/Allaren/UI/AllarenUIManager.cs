@@ -200,7 +200,11 @@ namespace Allaren.UI
         }
         public static void ShowMainPage(object model, object controller = null)
         {
-            UIManager.ShowWindowAsync(new FenraNix.UI.UIModelContext(model, controller));
+            // the app's main page, made as at the start: the pages before it go (the app's start page comes in its place later)
+            if (Xamarin.Forms.Application.Current is ELMEVEX.UI.XamForms.App.XamApplication app && app.ClearHistory())
+                app.Navigate(controller == null ? model : new FenraNix.UI.UIModelContext(model, controller));
+            else
+                UIManager.ShowWindowAsync(new FenraNix.UI.UIModelContext(model, controller));
         }
         [Obsolete("Replace static call with 'return UICommand.RequestClose(...)'")]
         public static bool Close(object context, bool? result)
