@@ -92,8 +92,8 @@ namespace TalteZa.Android
                         }
                         catch (ApiException ex)
                         {
-                            //Gdy status - rethrow and keep response in exception details
-                            if (ex.HttpErrorCode == 403)
+                            //Gdy status - rethrow and keep response in exception details (401: the user context renews its token)
+                            if (ex.HttpErrorCode == 403 || ex.HttpErrorCode == 401)
                                 throw;
 
                             throw new VendoApiException(VendoApiExceptionStatus.ServerInternalException, string.Format(@"Serwer zgłosil błąd. {0}", ex.Message));

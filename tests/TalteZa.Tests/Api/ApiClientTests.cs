@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Allaren.API;
 using Allaren.Api;
 using Allaren.API.DTO;
@@ -107,5 +108,28 @@ public class ApiClientTests : IClassFixture<ApiServerFixture>
         Assert.Equal(403, wrongApi.HttpErrorCode);
 
         Assert.Throws<ApiException>(() => _server.Manager(null).AllarenUserContext.CRMKlienci.Lista(new KlientZapytanieDTO()));
+    }
+
+    // A token the server no longer knows (it restarted, or the token expired) is refused with 401: through the app's own
+    // transport (013 VendoXamAndroidAppPlatform.HttpPost) the refusal reaches the user context, which signs in again and
+    // repeats the call.
+    [Fact]
+    public void ATokenTheServerNoLongerKnows_IsRenewedThroughTheAppsTransport()
+    {
+        var platform = (TalteZa.VendoAppPlatformCore)System.Activator.CreateInstance(typeof(TalteZa.Android.VendoXamAndroidApp).Assembly.GetType("TalteZa.Android.VendoXamAndroidAppPlatform"), true);
+        var post = AllarenApiManager.HttpPost;
+        AllarenApiManager.HttpPost = platform.HttpPost;
+        try
+        {
+            var user = _server.Manager(ApiServerFixture.UserPassword).AllarenUserContext;
+            user.RefreshToken();
+            typeof(UserContext).GetField("m_token", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(user, "wygasly");
+
+            Assert.Equal("Test", user.Test.Echo("Test"));
+        }
+        finally
+        {
+            AllarenApiManager.HttpPost = post;
+        }
     }
 }
