@@ -80,6 +80,25 @@ namespace TalteZa.Tests.Collector
             }
         }
 
+        // Her window list offers the Chat too (only a warehouseman's hides it): the app started her chat, and the Chat window opens.
+        [Fact]
+        public void CollectorUser_OpensTheChatFromHerWindowList()
+        {
+            using (new AppProcess())
+            {
+                AppProcess.StartOnline(m_api, "Magazyn", "anna", "haslo2");
+                AppProcess.Until(() => TalteZa.VendoAppPlatform.Current?.ActiveViewModel as ViewProcedureVM); // the start page of the Collector mode
+                AppProcess.Until(() => TalteZa.AppContext.Chat?.SubscriberId == 2 ? TalteZa.AppContext.Chat : null); // her chat (VendoXamApp.InitializeChat)
+
+                Host.MainThread.Invoke(() =>
+                {
+                    var app = (TalteZa.XamForms.VendoXamApp)Xamarin.Forms.Application.Current;
+                    app.Navigate(app.WindowsProvider.GetIdentities().Single(x => x.Definition is TalteZa.Modules.Chat.ChatWindow));
+                });
+                AppProcess.Until(() => TalteZa.VendoAppPlatform.Current.ActiveViewModel as TalteZa.Modules.Chat.ViewModels.ChatVM);
+            }
+        }
+
         private static byte[] Sound(string name)
         {
             using var stream = typeof(ViewProcedureVM).Assembly.GetManifestResourceStream($"Allaren.Resources.Sounds.{name}.mp3");

@@ -47,6 +47,9 @@ namespace TalteZa.XamForms
             AppContext.RefreshTheme();
             AppContext.OnlineModeChanged += (s, e) => {
                 ((AppWindowsProvider)WindowsProvider).RefreshWindows();
+                // a profile that goes online after its start page opened (the collector's window turns it online) starts its chat then
+                if (AppContext.IsOnline && AppContext.Chat?.SubscriberId == null)
+                    InitializeChat();
             };
         }
 
@@ -267,7 +270,7 @@ namespace TalteZa.XamForms
 
         private void InitializeChat()
         {
-            if (UnitOfWork.Instance.IsOnline && Allaren.Logic.ProfileManager.Instance.Profile.WorkMode != TalteZaMode.Collector
+            if (UnitOfWork.Instance.IsOnline && Allaren.Logic.ProfileManager.Instance.Profile.WorkMode != TalteZaMode.Warehouseman
                 && VendoPermissionManager.CanAccessChat)
             {
                 System.Action action = () => {
