@@ -1,7 +1,8 @@
 // Stands in for the remote API's employee chat (PracownicyChat): conversations (collection "PracownicyChat.Konwersacje":
 // Tytul, Kanal, TypDanych/RekordID of a channel about a record, Uczestnicy - ID and Typ 0 person, 1 group, 2 all - and
 // Odczytane, the last message each user read) and their messages ("PracownicyChat.Wiadomosci"). A message without a
-// conversation goes to the direct conversation of its sender and receivers, made on the first message; a channel's
+// conversation goes to the direct conversation of its sender and receivers, made on the first message (a conversation
+// keeps its last message's ID and date, DataOstatniejWiadomosci); a channel's
 // title is one of a kind. The chat's users are the active employees; one holding a token is logged in. Employee
 // groups are not in the store, so a group member reaches nobody.
 using System;
@@ -127,14 +128,16 @@ public sealed class ChatApi
                 ?? Conversation(_store.Add(Conversations, new JObject { ["Kanal"] = false, ["Uczestnicy"] = MembersJson(members) }));
         }
 
+        var sent = DateTime.Now;
         var id = _store.Add(Messages, new JObject
         {
             ["KonwersacjaID"] = conversation["ID"],
             ["NadawcaID"] = senderId,
-            ["DataWyslania"] = DateTime.Now,
+            ["DataWyslania"] = sent,
             ["Tresc"] = text
         });
         conversation["OstatniaWiadomoscID"] = id;
+        conversation["DataOstatniejWiadomosci"] = sent;
         conversation["PierwszaWiadomoscID"] ??= id;
         Reads(conversation)[senderId.ToString()] = id;
         return id;

@@ -27,7 +27,8 @@ namespace TalteZa.Tests.Chat
 {
     // The chat (online only: the conversations live on the server): a record's link sent from its chat page starts the
     // conversation with the chosen employee, the chat window opens it, a message sent there is listed with the link, and
-    // a new channel made on the conversation screen (ChatConversationVM) is the conversation the chat shows then.
+    // a new channel made on the conversation screen (ChatConversationVM), whose Ok saves and closes it, is the conversation
+    // the chat shows then.
     [Collection(nameof(XamFormsTestHost))]
     public class ChatTests : AllarenOnlineProfile, IClassFixture<ApiServerFixture>
     {
@@ -68,8 +69,8 @@ namespace TalteZa.Tests.Chat
                 var channel = await JobHost.Shown<ChatConversationVM>();
                 channel.Title = "Sprzedaż";
                 channel.SelectedItems = channel.Items.ToList();
-                await UIManager.ExecuteAsync(channel, channel.Ok());
-                await JobHost.Close(channel);
+                await UIManager.ExecuteAsync(channel, UICommand.Link(nameof(channel.Ok))); // a tap on its Ok: saved, the screen closes
+                await JobHost.Until(() => adding.IsCompleted);
                 await adding;
                 return (messages, chat.Conversation.Title, chat.Conversation.Members.Select(x => x.Id).ToArray());
             });
@@ -92,6 +93,20 @@ namespace TalteZa.Tests.Chat
             Assert.Single(conversations);
             Assert.Equal(new[] { "Pierwsza", "Druga" }, repository.GetList(conversations[0].Id).Select(x => x.Content).TakeLast(2));
             Assert.Equal(conversations[0].Id, ChatManager.GetOrCreateDirectChannel(null, new List<string> { "Person:1", "Person:2" }).Result);
+        }
+
+        // The first message of a new direct conversation (Add New: its members, no conversation yet) makes the conversation,
+        // which the chat then shows; the list of conversations dates it by that message.
+        [Fact]
+        public void FirstMessageOfANewConversation_IsShown_AndTheListDatesIt()
+        {
+            var chat = new ChatVM { Conversation = new TalteZa.Entities.Conversation { Members = new[] { new TalteZa.Entities.ConversationMember { Id = 2 } } } };
+            chat.Message = "Nowa rozmowa";
+            chat.Send();
+
+            Assert.Equal("Nowa rozmowa", Messages(chat).Last());
+            var listed = UnitOfWork.Instance.ConversationRepository.GetList().Single(x => x.Id == chat.Conversation.Id);
+            Assert.Equal(DateTime.Today, listed.LastMessageDate.Date);
         }
 
         // Another's message is unread until the user opens the conversation; the user's own messages never are.

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using TalteZa.Data;
 using TalteZa.Entities;
 using TalteZa.Models.Chat;
 
@@ -77,6 +78,7 @@ namespace TalteZa.Services
                 SenderId = message.SenderId,
                 SendingDate = message.SendingDate,
                 Content = message.Content,
+                SenderName = message.SenderId == 0 ? "Allaren ERP" : DbDictionaries.GetEmployee(message.SenderId)?.Name,
             };
         }
     }

@@ -1,6 +1,8 @@
 using System;
 using System.Linq;
+using TalteZa.Device;
 using TalteZa.Device.Helpers;
+using TalteZa.Modules.Chat.ViewModels;
 
 namespace TalteZa.Services
 {
@@ -44,7 +46,10 @@ namespace TalteZa.Services
             var last = args.UnreadMessages.OrderBy(x => x.SendingDate).Last();
             var title = string.IsNullOrEmpty(last.SenderName) ? "Czat" : last.SenderName;
             var content = args.UnreadMessages.Length == 1 ? last.Content : $"Nieprzeczytane wiadomości: {args.UnreadMessages.Length}";
-            NotificationsHelper.Default?.Show(ProfileId.ToString(), NotificationKind.Chat, title, content);
+            // a tap opens the last message's conversation
+            NotificationsHelper.Default?.Build(ProfileId.ToString(), NotificationKind.Chat, title, content)
+                .AddAction(b => b.Type(NotificationActionType.Click).Delegate(x => UIManager.Post(null, () => ChatUIManager.Show(last.ConversationId))))
+                .Show();
         }
     }
 }

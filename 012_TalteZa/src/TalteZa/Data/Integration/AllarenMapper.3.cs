@@ -133,6 +133,7 @@ namespace TalteZa.Data.Integration
             {
                 Id = dto.ID,
                 Model = ReadConversation(dto),
+                LastMessageDate = dto.DataOstatniejWiadomosci ?? default,
             };
 
         public static ChatMessage ReadChatMessage(ChatWiadomoscDTO dto) => new ChatMessage

@@ -56,7 +56,7 @@ namespace VPhone.ViewModels.Chat
     }
 
     [UIIcon(typeof(AppIcons), nameof(AppIcons.Ok))]
-    [UICommand(UICommandBehavior.Validate)] // the screen's rules (Validate) before saving
+    [UICommand(UICommandBehavior.ValidateAndClose)] // the screen's rules (Validate) before saving; saved, it closes
     public IUICommandResult Ok()
     {
       var userIdentity = VendoAppContext.Chat.Room.UserIdentity;

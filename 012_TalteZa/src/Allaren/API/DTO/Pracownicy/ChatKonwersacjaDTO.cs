@@ -9,6 +9,7 @@ namespace Allaren.API.DTO.Pracownicy
         public bool Kanal { get; set; }
         public int? OstatniaOdczytanaPrzezUzytkownika { get; set; }
         public int? OstatniaWiadomoscID { get; set; }
+        public DateTime? DataOstatniejWiadomosci { get; set; }
         public int? PierwszaWiadomoscID { get; set; }
         public int? RekordID { get; set; }
         public Allaren.API.DTO.TypDanychRekordu? TypDanych { get; set; }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using TalteZa.Data;
 using TalteZa.Entities;
 using TalteZa.Models.Chat;
@@ -49,6 +50,8 @@ namespace TalteZa.Modules.Chat.ViewModels
             if (Conversation == null || string.IsNullOrWhiteSpace(Message))
                 return;
             UnitOfWork.Instance.ChatMessageRepository.Send(Conversation.Members, Message, Conversation.Id == 0 ? (int?)null : Conversation.Id);
+            if (Conversation.Id == 0) // the first message made the conversation of its members
+                Conversation = ChatController.FindConversatioByMembers(Conversation.Members.Select(x => x.Id).ToArray()) ?? Conversation;
             Message = null;
             Refresh();
         }
