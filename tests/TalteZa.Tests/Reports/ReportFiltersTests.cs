@@ -35,15 +35,21 @@ namespace TalteZa.Tests.Reports
 
         private static string[] Codes(ReportVM report) => Enumerable.Range(0, report.DataSource.Count).Select(i => (string)report.DataSource[i, "Kod"]).ToArray();
 
+        // the first report of the list (Klienci i zadłużenie), opened
+        private static Task<ReportVM> OpenFirstReport()
+        {
+            var reports = new ReportsVM();
+            reports.FocusedItem = ((IEnumerable)reports.Items).Cast<object>().First();
+            reports.Enter(reports);
+            return JobHost.Shown<ReportVM>();
+        }
+
         [Fact]
         public void FilterTypedInTheReportsFilterDialog_NarrowsItsRows_AndTheSearchNarrowsThemFurther()
         {
             var (menu, all, filtered, searched) = JobHost.Run(async () =>
             {
-                var reports = new ReportsVM();
-                reports.FocusedItem = ((IEnumerable)reports.Items).Cast<object>().First();
-                reports.Enter(reports);
-                var report = await JobHost.Shown<ReportVM>();
+                var report = await OpenFirstReport();
                 var all = Codes(report);
                 var menu = await XamFormsTestHost.WaitFor(() => Menu().Length > 0 ? Menu() : null);
 
@@ -65,6 +71,20 @@ namespace TalteZa.Tests.Reports
             Assert.Equal(new[] { "ALFA", "BETA", "GAMMA" }, all);
             Assert.Equal(new[] { "BETA" }, filtered);
             Assert.Equal(0, searched);
+        }
+
+        // On the Bluetooth printer (ESC/POS, without Polish letters) the report's title loses its diacritics, as its values do.
+        [Fact]
+        public void ReportPrintedOnTheBluetoothPrinter_TitlesItselfWithoutDiacritics()
+        {
+            var template = JobHost.Run(async () =>
+            {
+                var report = await OpenFirstReport();
+                await JobHost.Close(report);
+                return new TalteZa.Services.Printing.ReportPrintSource(report.Definition).GetPrintSourceProvider()(new TalteZa.Entities.Printer { LineLengthInChars = 32 }, null).Template;
+            });
+
+            Assert.Contains(">Klienci i zadluzenie<", template);
         }
     }
 }

@@ -67,7 +67,7 @@ namespace TalteZa.Services.Printing
 			var attr2 = doc.CreateAttribute("size");
 			attr2.Value = "large";
 			textNameReport.Attributes.Append(attr2);
-			textNameReport.InnerText = this._definition.Raport.NazwaWyswietlana;
+			textNameReport.InnerText = this._definition.Raport.NazwaWyswietlana?.RemoveDiacritics();
 			bold.AppendChild(textNameReport);
 
 			var lineFeed0 = doc.CreateElement("line-feed");
