@@ -3150,9 +3150,10 @@ namespace FenraNix.UI.Runtime
             DataStateValidator.ValidateObject(builder, ContextData);
 
             var state = ModelState = builder.Create();
-            if (state.Type == DataStateType.Critical)
+            // A refused state's messages show on the page (the Forms platform marks no field with them)
+            if (state.Type is DataStateType.Error or DataStateType.Critical)
             {
-                var globalError = state.GetDescription(DataStateType.Critical, 3);
+                var globalError = state.GetDescription(state.Type, 3);
                 if (!String.IsNullOrEmpty(globalError))
                 {
                     var message = new UIMessage(UIMessageType.Warning, globalError);
