@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Linq;
 using System.Threading.Tasks;
-using FenraNix.UI;
-using FenraNix.UI.Controls.Menus;
 using TalteZa.Modules.Reports;
 using TalteZa.Modules.Reports.ViewModels;
 using TalteZa.Tests.Allaren;
@@ -23,16 +21,6 @@ namespace TalteZa.Tests.Reports
         {
         }
 
-        private static object ActiveWindow() => UIAppContext.Current.WindowManager.Windows.Last(x => !x.IsClosed);
-
-        // the page's menu as the window shows it (its buttons and the popup's items)
-        private static MenuSourceButton[] Menu()
-        {
-            var window = ActiveWindow().GetType().GetProperty("Window").GetValue(ActiveWindow());
-            var menu = (MenuController)window.GetType().GetProperty("MenuController").GetValue(window);
-            return menu.MergedMenu.Sections.SelectMany(x => x.Items).OfType<MenuSourceButton>().ToArray();
-        }
-
         private static string[] Codes(ReportVM report) => Enumerable.Range(0, report.DataSource.Count).Select(i => (string)report.DataSource[i, "Kod"]).ToArray();
 
         [Fact]
@@ -45,7 +33,7 @@ namespace TalteZa.Tests.Reports
                 reports.Enter(reports);
                 var report = await JobHost.Shown<ReportVM>();
                 var all = Codes(report);
-                var menu = await XamFormsTestHost.WaitFor(() => Menu().Length > 0 ? Menu() : null);
+                var menu = await XamFormsTestHost.WaitFor(() => JobHost.Menu().Length > 0 ? JobHost.Menu() : null);
 
                 menu.First(x => x.Caption == "Filtry").OnClick(null);
                 var filters = await JobHost.Shown<ReportFilterVM>();

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using FenraNix.UI;
+using FenraNix.UI.Controls.Menus;
 using TalteZa.Tests.XamForms;
 using Xamarin.Forms;
 
@@ -24,6 +25,15 @@ namespace TalteZa.Tests.App.Jobs
             return model is UIModelContext context ? context.Model : model;
         }
 
+        /// <summary>The active window's menu as the window shows it (its buttons and the popup's items).</summary>
+        public static MenuSourceButton[] Menu()
+        {
+            var active = UIAppContext.Current.WindowManager.Windows.Last(x => !x.IsClosed);
+            var window = active.GetType().GetProperty("Window").GetValue(active);
+            var menu = (MenuController)window.GetType().GetProperty("MenuController").GetValue(window);
+            return menu.MergedMenu.Sections.SelectMany(x => x.Items).OfType<MenuSourceButton>().ToArray();
+        }
+
         /// <summary>The model of the active window once it is one of <typeparamref name="T"/>.</summary>
         public static Task<T> Shown<T>() where T : class
             => XamFormsTestHost.WaitFor(() => Active() as T);
@@ -43,9 +53,20 @@ namespace TalteZa.Tests.App.Jobs
         {
             await UIManager.ExecuteAsync(model, UICommand.RequestOk());
             await XamFormsTestHost.WaitFor(() => Active() == model ? null : model);
-            var shown = Active();
-            if (shown?.GetType().Name == "ExceptionBoxViewModel")
-                throw new InvalidOperationException("The app showed an error: " + shown.GetType().GetProperty("Message")?.GetValue(shown));
+            if (ErrorShown() is { } error)
+                throw new InvalidOperationException("The app showed an error: " + error);
         }
+
+        /// <summary>The message of the app's error window (its exception box) once it shows; the window is closed as its back
+        /// button does.</summary>
+        public static async Task<string> Error()
+        {
+            var message = await XamFormsTestHost.WaitFor(ErrorShown);
+            await Close(Active());
+            return message;
+        }
+
+        private static string ErrorShown()
+            => Active() is { } shown && shown.GetType().Name == "ExceptionBoxViewModel" ? (string)shown.GetType().GetProperty("Message")?.GetValue(shown) : null;
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using Allaren.Data;
+using Allaren.Logic;
 using Allaren.Modules.Profiles;
 using ELMEVEX.Data.DB.SQLite;
 using FenraNix.UI;
@@ -46,6 +47,29 @@ namespace TalteZa.Tests.App.Profiles
 
             Assert.Equal("Edycja Profilu", card.ToString());
             Assert.True(card.Model.IsExample);
+        }
+
+        // A new profile entered by hand and left empty: Save (as Login) runs the form's checks first, their messages show on the
+        // page, the form stays open and no profile is stored.
+        [Fact]
+        public void SaveOfAnEmptyProfile_IsRefusedWithTheFormsMessages()
+        {
+            var (message, open) = JobHost.Run(async () =>
+            {
+                var form = new ProfileVM(new Profile(), false);
+                _ = UIManager.ShowWindowAsync(form);
+                var save = await XamFormsTestHost.WaitFor(() => JobHost.Menu().FirstOrDefault(x => x.Caption == "Save"));
+                var alerts = XamFormsTestHost.AnswerAlerts(Xamarin.Forms.Application.Current.MainPage, true);
+                save.OnClick(null);
+                var alert = await XamFormsTestHost.WaitFor(() => alerts.FirstOrDefault());
+                var open = await JobHost.Shown<ProfileVM>() == form;
+                await JobHost.Close(form);
+                return (alert.Message, open);
+            });
+
+            Assert.True(open);
+            Assert.Contains("Pole Url jest wymagane", message);
+            Assert.Single(CentralUnitOfWork.ProfileRepository.List()); // the example profile alone
         }
     }
 }

@@ -435,7 +435,7 @@ namespace Allaren.Modules.Profiles
         }
 
         [UIIcon(typeof(AppIcons), nameof(AppIcons.SignIn))]
-        [UIAction(Behavior = UIActionBehavior.Close)]
+        [UIAction(Behavior = UIActionBehavior.ValidateAndClose)] // the form's checks (Validate) first
         public void Login(ProfileVM vm)
         {
             ProfileManager.Instance.ShowLoginWindow(vm.Model, OnLoginOk, OnLoginError);
@@ -459,7 +459,7 @@ namespace Allaren.Modules.Profiles
         }
 
         [UIIcon(typeof(AppIcons), nameof(AppIcons.Save))]
-        [UIAction(Behavior = UIActionBehavior.Close)]
+        [UIAction(Behavior = UIActionBehavior.ValidateAndClose)] // the form's checks (Validate) first
         public void Save(ProfileVM vm)
         {
             CentralUnitOfWork.ProfileRepository.Upsert(vm.Model);
