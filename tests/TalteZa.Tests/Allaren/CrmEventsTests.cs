@@ -38,6 +38,7 @@ namespace TalteZa.Tests.Allaren
                 await JobHost.Ok(kindsVM);
                 var card = await JobHost.Shown<EventVM>();
                 card.General.Topic = "Zadanie z okna";
+                card.General.Contractor = 1; // the card's client is required
                 await JobHost.Ok(card);
                 await JobHost.Until(() => Items(list).Any(x => x.Model.Subject == "Zadanie z okna"));
                 return (window.Caption, Items(list).Select(x => x.Model.Model.KindId).Distinct().ToArray());

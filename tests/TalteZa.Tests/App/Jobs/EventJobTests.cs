@@ -1,9 +1,12 @@
 using System;
 using System.Collections;
 using System.Linq;
+using FenraNix.UI;
 using TalteZa.Data;
+using TalteZa.Entities;
 using TalteZa.Modules.CRM.Events.Controllers;
 using TalteZa.Modules.CRM.Events.ViewModels;
+using TalteZa.Modules.Documents.Logic;
 using TalteZa.Tests.XamForms;
 using Xunit;
 
@@ -32,6 +35,7 @@ namespace TalteZa.Tests.App.Jobs
                 await JobHost.Ok(kinds);
                 var card = await JobHost.Shown<EventVM>();
                 card.General.Topic = "Telefon do klienta";
+                card.General.Contractor = 1; // the card's client is required
                 await JobHost.Ok(card);
                 return card;
             });
@@ -41,6 +45,31 @@ namespace TalteZa.Tests.App.Jobs
             Assert.Equal("Telefon do klienta", saved.Topic);
             Assert.Equal(2, saved.KindId);
             Assert.Contains(saved.Start, new[] { NextHour(started), NextHour(DateTime.Now) });
+        }
+
+        // The card's checks stand in its part (EventVM.General: the client is [Required], Validate wants the finish after the
+        // start): Ok is refused with the part's messages shown on the page, the card stays open and nothing is saved.
+        [Fact]
+        public void EventCard_WithoutItsClient_AndFinishingBeforeItStarts_IsNotSaved()
+        {
+            var (message, open) = JobHost.Run(async () =>
+            {
+                CardManager.ShowCard<Event>(1);
+                var card = await JobHost.Shown<EventVM>();
+                var alerts = XamFormsTestHost.AnswerAlerts(Xamarin.Forms.Application.Current.MainPage, true);
+                card.General.Contractor = null;
+                card.General.Finish = card.General.Start.AddHours(-1);
+                await UIManager.ExecuteAsync(card, UICommand.RequestOk());
+                var alert = await XamFormsTestHost.WaitFor(() => alerts.FirstOrDefault());
+                var open = await JobHost.Shown<EventVM>() == card;
+                await JobHost.Close(card);
+                return (alert.Message, open);
+            });
+
+            Assert.True(open);
+            Assert.Contains("The Contractor field is required.", message);
+            Assert.Contains("Data zakończenia musi być późniejsza niż data rozpoczęcia", message);
+            Assert.Equal(1, UnitOfWork.Instance.EventRepository.Get(1).ClientId);
         }
 
         // The calendar tab ("Mine") opens on its default interval, the current week, and lists this week's events.

@@ -107,6 +107,19 @@ namespace TalteZa.UI.ViewModels
         }
 
         protected virtual void RefreshInner(T entity) { }
+
+        /// <summary>The card's checks and those of its parts (the element view models that hold its fields, e.g. General),
+        /// each under its member's name: the window validates the card alone.</summary>
+        public override void Validate(IModelStateBuilder stateBuilder)
+        {
+            base.Validate(stateBuilder);
+            foreach (var part in GetType().GetProperties())
+                if (typeof(LogicEntityElementVM<T>).IsAssignableFrom(part.PropertyType) && part.GetIndexParameters().Length == 0 && part.GetValue(this) is { } value)
+                {
+                    using (stateBuilder.BeginMemberSection(part.Name))
+                        FenraNix.UI.Components.DataStateValidator.ValidateObject(stateBuilder, value);
+                }
+        }
         #endregion
     }
 }

@@ -401,6 +401,7 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
             {
                 stateBuilder.AddError(nameof(Finish), "Data zakończenia musi być późniejsza niż data rozpoczęcia");
             }
+            CheckRequiredFields(stateBuilder); // the card's obligatory fields, as Execute and Cancel check them
 
             base.Validate(stateBuilder);
         }
