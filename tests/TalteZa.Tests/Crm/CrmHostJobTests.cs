@@ -112,6 +112,25 @@ namespace TalteZa.Tests.Crm
             Assert.Equal(("Delta Usługi", "DELTA USŁUGI", "8880000004"), (name, code, nip));
         }
 
+        // Find by NIP of a number the registry doesn't know: the repository's error, thrown in the work of the loading
+        // indicator, is shown (the failed background plan hands on its exception).
+        [Fact]
+        public void FindByNip_OfAnUnknownNumber_ShowsTheError()
+        {
+            var message = OnUi(async () =>
+            {
+                var find = new FindClientByIdentificationNumbersVM { Nip = "1112223334" };
+                global::Allaren.UI.AllarenUIManager.ShowDialog(find);
+                await JobHost.Shown<FindClientByIdentificationNumbersVM>();
+                find.Confirm();
+                var error = await JobHost.Error();
+                await JobHost.Close(find);
+                return error;
+            });
+
+            Assert.Equal("Nie znaleziono rekordu", message);
+        }
+
         // The reports window lists the server's mobile reports; Enter opens one with its definition and result rows.
         [Fact]
         public void Reports_ListTheServersDefinitions_AndOneOpensWithItsRows()

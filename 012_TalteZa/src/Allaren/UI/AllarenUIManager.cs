@@ -124,7 +124,7 @@ namespace Allaren.UI
         private static Task CallBackAsync(object context, UIBackgroundActionResult result, Action onSuccess, Action<Exception> onError)
         {
             if (result?.Exception != null)
-                return onError != null ? UIManager.PostAsync(context, () => onError(result.Exception)) : ShowExceptionAsync(context, result.Exception);
+                return onError != null ? UIManager.PostAsync(context, () => onError(result.Exception)) : Task.CompletedTask; // UIManager.ShowProgressAsync has shown it
             return onSuccess != null ? UIManager.PostAsync(context, onSuccess) : Task.CompletedTask;
         }
 
