@@ -254,7 +254,7 @@ namespace FenraNix.UI
                     bool? status = plan.Status switch
                     {
                         ExecutionStatus.Complete => true,
-                        ExecutionStatus.Cancelled or ExecutionStatus.Fail or ExecutionStatus.Error => false, // a failed plan keeps its exception
+                        ExecutionStatus.Cancelled => false,
                         _ => null
                     };
 
@@ -316,7 +316,7 @@ namespace FenraNix.UI
             bool? status = plan.Status switch
             {
                 ExecutionStatus.Complete => true,
-                ExecutionStatus.Cancelled or ExecutionStatus.Fail or ExecutionStatus.Error => false, // a failed plan keeps its exception
+                ExecutionStatus.Cancelled => false,
                 _ => null
             };
 

@@ -124,7 +124,7 @@ namespace Allaren.UI
         private static Task CallBackAsync(object context, UIBackgroundActionResult result, Action onSuccess, Action<Exception> onError)
         {
             if (result?.Exception != null)
-                return onError != null ? UIManager.PostAsync(context, () => onError(result.Exception)) : Task.CompletedTask; // UIManager.ShowProgressAsync has shown it
+                return onError != null ? UIManager.PostAsync(context, () => onError(result.Exception)) : ShowExceptionAsync(context, result.Exception);
             return onSuccess != null ? UIManager.PostAsync(context, onSuccess) : Task.CompletedTask;
         }
 
@@ -284,16 +284,17 @@ namespace Allaren.UI
         /// <summary>Runs <paramref name="function"/> with the loading indicator, then calls back on the UI thread.</summary>
         public static async void ShowActionLoading(object context, Action function, Action onFinished = null, Action<Exception> onError = null)
         {
-            var result = await UIManager.ShowProgressAsync(context, UIBackgroundAction.Create("", function));
-            await CallBackAsync(context, result, onFinished, onError);
+            // the function's error is kept here: the progress hands a failed plan back as aborted, without its exception
+            Exception error = null;
+            var result = await UIManager.ShowProgressAsync(context, UIBackgroundAction.Create("", () => { try { function(); } catch (Exception e) { error = e; } }));
+            await CallBackAsync(context, error == null ? result : UIBackgroundActionResult.Create(false, error), onFinished, onError);
         }
 
         /// <summary>Runs <paramref name="function"/> with the loading indicator, then hands its value to <paramref name="onFinished"/> on the UI thread.</summary>
-        public static async void ShowActionLoading<T>(object context, Func<T> function, Action<T> onFinished = null, Action<Exception> onError = null)
+        public static void ShowActionLoading<T>(object context, Func<T> function, Action<T> onFinished = null, Action<Exception> onError = null)
         {
             T value = default;
-            var result = await UIManager.ShowProgressAsync(context, UIBackgroundAction.Create("", () => { value = function(); }));
-            await CallBackAsync(context, result, onFinished == null ? null : () => onFinished(value), onError);
+            ShowActionLoading(context, () => { value = function(); }, onFinished == null ? null : () => onFinished(value), onError);
         }
 
         /// <summary>Runs a short API call in the progress window (titled <paramref name="title"/>), then calls back on the UI thread.</summary>
