@@ -25,15 +25,6 @@ namespace TalteZa.Tests.App.Jobs
             return model is UIModelContext context ? context.Model : model;
         }
 
-        /// <summary>The active window's menu as the window shows it (its buttons and the popup's items).</summary>
-        public static MenuSourceButton[] Menu()
-        {
-            var active = UIAppContext.Current.WindowManager.Windows.Last(x => !x.IsClosed);
-            var window = active.GetType().GetProperty("Window").GetValue(active);
-            var menu = (MenuController)window.GetType().GetProperty("MenuController").GetValue(window);
-            return menu.MergedMenu.Sections.SelectMany(x => x.Items).OfType<MenuSourceButton>().ToArray();
-        }
-
         /// <summary>The model of the active window once it is one of <typeparamref name="T"/>.</summary>
         public static Task<T> Shown<T>() where T : class
             => XamFormsTestHost.WaitFor(() => Active() as T);
@@ -68,5 +59,14 @@ namespace TalteZa.Tests.App.Jobs
 
         private static string ErrorShown()
             => Active() is { } shown && shown.GetType().Name == "ExceptionBoxViewModel" ? (string)shown.GetType().GetProperty("Message")?.GetValue(shown) : null;
+
+        /// <summary>The active window's menu as the window shows it (its buttons and the popup's items).</summary>
+        public static MenuSourceButton[] Menu()
+        {
+            var active = UIAppContext.Current.WindowManager.Windows.Last(x => !x.IsClosed);
+            var window = active.GetType().GetProperty("Window").GetValue(active);
+            var menu = (MenuController)window.GetType().GetProperty("MenuController").GetValue(window);
+            return menu.MergedMenu.Sections.SelectMany(x => x.Items).OfType<MenuSourceButton>().ToArray();
+        }
     }
 }
