@@ -60,13 +60,13 @@ namespace TalteZa.Tests.App.Jobs
         private static string ErrorShown()
             => Active() is { } shown && shown.GetType().Name == "ExceptionBoxViewModel" ? (string)shown.GetType().GetProperty("Message")?.GetValue(shown) : null;
 
-        /// <summary>The active window's menu as the window shows it (its buttons and the popup's items).</summary>
+        /// <summary>The active window's menu as the window shows it (its buttons and the popup's items); none while it is built.</summary>
         public static MenuSourceButton[] Menu()
         {
-            var active = UIAppContext.Current.WindowManager.Windows.Last(x => !x.IsClosed);
-            var window = active.GetType().GetProperty("Window").GetValue(active);
-            var menu = (MenuController)window.GetType().GetProperty("MenuController").GetValue(window);
-            return menu.MergedMenu.Sections.SelectMany(x => x.Items).OfType<MenuSourceButton>().ToArray();
+            var active = UIAppContext.Current?.WindowManager.Windows.LastOrDefault(x => !x.IsClosed);
+            var window = active?.GetType().GetProperty("Window")?.GetValue(active);
+            var menu = window?.GetType().GetProperty("MenuController")?.GetValue(window) as MenuController;
+            return menu?.MergedMenu?.Sections.SelectMany(x => x.Items).OfType<MenuSourceButton>().ToArray() ?? Array.Empty<MenuSourceButton>();
         }
     }
 }
