@@ -74,6 +74,8 @@ public sealed class ApiDispatcher
                 case "PlatnosciPlatnosci/DodajRozliczenieMaksymalne": return Settle(model as JObject ?? throw new ApiError(400, "BadRequest", "Brak rozliczenia"));
                 case "PlatnosciPlatnosci/Storno": // the payment stays, in state Storno (1), as the app's current state and card read it
                     return _store.Update("PlatnosciPlatnosci", new JObject { ["ID"] = model?.DeepClone(), ["Stan"] = 1 }) ? null : throw new ApiError(404, "NotFound", $"Nie ma rekordu {model} w PlatnosciPlatnosci");
+                case "DokumentyDokumenty/Zamknij_v2": // the document is closed (Zamkniety), as its card and the lists read it
+                    return _store.Update("DokumentyDokumenty", new JObject { ["ID"] = model?["ID"]?.DeepClone(), ["Zamkniety"] = true }) ? null : throw new ApiError(404, "NotFound", $"Nie ma rekordu {model?["ID"]} w DokumentyDokumenty");
             }
 
             var info = _store.Method(controller, method);

@@ -66,5 +66,35 @@ namespace TalteZa.Tests.Documents
             Assert.Equal(new[] { "WODA05 10 1.20 12.00" }, listed); // ALFA's price group 1
             Assert.Equal(new[] { 1, document.Id.Value }, ordersDocuments.OrderBy(x => x)); // FV/1/2026 and the new one, not ZO/1/2026
         }
+
+        // The invoice, receipt and order lists offer Add: the user may write and add documents of their kind.
+        [Fact]
+        public void DocumentLists_OfferAdd()
+        {
+            var available = JobHost.Run(async () =>
+            {
+                await System.Threading.Tasks.Task.Yield();
+                var page = new DocumentsPageVM();
+                return new[] { DocumentsPageTab.Invoices, DocumentsPageTab.Receipts, DocumentsPageTab.Orders }.Select(tab =>
+                {
+                    page.SetActiveTab(tab);
+                    return new DocumentsPageController().CanAdd(page).Available;
+                }).ToArray();
+            });
+
+            Assert.Equal(new[] { true, true, true }, available);
+        }
+
+        // An invoice closed online reads back closed.
+        [Fact]
+        public void Invoice_ClosedOnline_ReadsBackClosed()
+        {
+            var document = DocumentHelper.CreateDocument(EDocumentKind.Invoice, 1);
+            UnitOfWork.Instance.DocumentRepository.Upsert(document);
+
+            UnitOfWork.Instance.DocumentRepository.Close(document.Id.Value, null);
+
+            Assert.True(UnitOfWork.Instance.DocumentRepository.Get(document.Id).IsClosed);
+        }
     }
 }

@@ -226,5 +226,22 @@ namespace TalteZa.Tests.Events
             var file = Assert.Single(files);
             Assert.True(SignaturePadManager.IsSignatureFileName(file.Name));
         }
+
+        // Execute on an open event: the card's callback sets the new state (offline an executed event leaves the profile's
+        // database) and closes the card, which saves no copy of its own (still open) over it.
+        [Fact]
+        public void Execute_LeavesTheEventNoLongerOpen()
+        {
+            JobHost.Run(async () =>
+            {
+                CardManager.ShowCard<Event>(2);
+                var card = await JobHost.Shown<EventVM>();
+                _ = UIManager.ExecuteAsync(card, UICommand.Link(nameof(EventController.Execute)));
+                await JobHost.Closed(card);
+                return true;
+            });
+
+            Assert.NotEqual(ZdarzenieStanRealizacji.Otwarte, UnitOfWork.Instance.EventRepository.Get(2)?.ERealizationState);
+        }
     }
 }

@@ -202,10 +202,10 @@ namespace Allaren.UI
         {
             UIManager.ShowWindowAsync(new FenraNix.UI.UIModelContext(model, controller));
         }
-        [Obsolete("Replace static call with 'return UICommand.RequestClose(...)'")]
+        [Obsolete("Replace static call with 'return UICommand.Close(...)'")]
         public static bool Close(object context, bool? result)
         {
-            UIManager.ExecuteAsync(context, UICommand.RequestClose(result));
+            UIManager.ExecuteAsync(context, UICommand.Close(result));
             return result.GetValueOrDefault();
         }
 

@@ -48,6 +48,25 @@ namespace TalteZa.Tests.App.Jobs
             Assert.Equal((10m, 10.80m), (saved.Quantity, saved.NetValue));
         }
 
+        // CloseDocument on an invoice's card (Yes to its question) closes the document and its card, which saves no copy of its own over it.
+        [Fact]
+        public void Invoice_ClosedOnItsCard_StaysClosed()
+        {
+            var document = DocumentHelper.CreateDocument(EDocumentKind.Invoice, 2);
+            UnitOfWork.Instance.DocumentRepository.Upsert(document);
+            JobHost.Run(async () =>
+            {
+                CardManager.ShowCard<Document>(document.Id.Value);
+                var card = await JobHost.Shown<DocumentVM>();
+                XamFormsTestHost.AnswerAlerts(Xamarin.Forms.Application.Current.MainPage, true);
+                _ = FenraNix.UI.UIManager.ExecuteAsync(card, FenraNix.UI.UICommand.Link(nameof(DocumentController.CloseDocument)));
+                await JobHost.Closed(card);
+                return true;
+            });
+
+            Assert.True(UnitOfWork.Instance.DocumentRepository.Get(document.Id).IsClosed);
+        }
+
         // The documents page's Add opens a new document of the active tab's kind (the tab a link or the user chose).
         [Fact]
         public void DocumentsPagesAdd_OpensANewDocumentOfTheActiveTabsKind()

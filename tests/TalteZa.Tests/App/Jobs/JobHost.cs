@@ -17,9 +17,10 @@ namespace TalteZa.Tests.App.Jobs
             return await job();
         });
 
-        private static object Active()
+        private static object Active() => Model(UIAppContext.Current?.WindowManager.Windows.LastOrDefault(x => !x.IsClosed));
+
+        private static object Model(FenraNix.UI.Windows.IWindowHandle window)
         {
-            var window = UIAppContext.Current?.WindowManager.Windows.LastOrDefault(x => !x.IsClosed);
             var model = window?.ViewContext?.Model ?? window?.Model;
             return model is UIModelContext context ? context.Model : model;
         }
@@ -34,6 +35,10 @@ namespace TalteZa.Tests.App.Jobs
             await UIManager.ExecuteAsync(model, UICommand.RequestCancel());
             await XamFormsTestHost.WaitFor(() => Active() == model ? null : model);
         }
+
+        /// <summary>Waits until the model's window is closed (by a command of its own).</summary>
+        public static Task Closed(object model)
+            => XamFormsTestHost.WaitFor(() => UIAppContext.Current.WindowManager.Windows.Any(x => !x.IsClosed && Model(x) == model) ? null : model);
 
         /// <summary>Waits for what the window's callback does after it closed (a list refreshed).</summary>
         public static Task Until(Func<bool> condition) => XamFormsTestHost.WaitFor(() => condition() ? (object)true : null);
