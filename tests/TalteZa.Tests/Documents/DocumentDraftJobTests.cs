@@ -47,5 +47,31 @@ namespace TalteZa.Tests.Documents
             Assert.Equal(new[] { $"Czekolada mleczna 100 g 4 {position.NetValue:0.00}" },
                 UnitOfWork.Instance.DocumentPositionRepository.GetByDocument(receipt.Id.Value).Select(x => $"{x.Name} {x.Quantity:0.##} {x.NetValue:0.00}"));
         }
+
+        // A draft whose buyer the card's lookup picked (the client's ID alone): its positions are numbered in turn, and the order
+        // made from it names the buyer, as the documents list's Klient column reads it.
+        [Fact]
+        public void DraftsPositions_AreNumbered_AndTheOrderMadeFromItNamesTheBuyer()
+        {
+            var draft = DocumentHelper.CreateDocument(EDocumentKind.Draft);
+            draft.BuyerClientId = 2;
+            UnitOfWork.Instance.DocumentRepository.Upsert(draft);
+            foreach (var article in new[] { 1, 3 })
+                UnitOfWork.Instance.DocumentPositionRepository.Upsert(DocumentHelper.CreatePosition(draft, article));
+
+            var (numbers, order) = JobHost.Run(async () =>
+            {
+                CardManager.ShowDocumentDraftCard(draft.Id);
+                var card = await JobHost.Shown<DocumentDraftVM>();
+                var numbers = ((System.Collections.IEnumerable)card.Positions.Items).Cast<DocumentPositionsItemVM>().Select(x => x.Lp).ToArray();
+                XamFormsTestHost.AnswerAlerts(Xamarin.Forms.Application.Current.MainPage, true);
+                _ = UIManager.ExecuteAsync(card, UICommand.Link(nameof(DocumentDraftController.CreateOrderFromDraft)));
+                await JobHost.Closed(card);
+                return (numbers, card.Model);
+            });
+
+            Assert.Equal(new[] { "1", "2" }, numbers);
+            Assert.Equal("Sklep Beta s.c.", UnitOfWork.Instance.DocumentRepository.Get(order.Id).BuyerClientName);
+        }
     }
 }

@@ -127,6 +127,8 @@ namespace TalteZa.Modules.Documents.Controllers
 				int? id = vm.Model.Id;
 				vm.Model.Id = null;
 				vm.Model.EKindId = kind;
+				if (vm.Model.BuyerClientId.HasValue) // the buyer's name and address, as a document's buyer lookup fills them
+					DocumentHelper.UpdateDocumentPaymentInfo(vm.Model, vm.Model.BuyerClientId.Value, true);
 				vm.Model.SetUserChanged(true); // a user's new document, as the cards save it: the next synchronization sends it
 				UnitOfWork.Instance.DocumentRepository.Upsert(vm.Model);
 

@@ -36,7 +36,7 @@ namespace TalteZa.Modules.Documents.ViewModels
             var a = list.ToList();
             foreach (var item in list)
             {
-                item.Index++;
+                item.Index = a.IndexOf(item) + 1;
             }
             return a;
         }

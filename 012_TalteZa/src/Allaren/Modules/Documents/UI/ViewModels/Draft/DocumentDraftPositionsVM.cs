@@ -51,7 +51,7 @@ namespace Allaren.Modules.Documents.UI.ViewModels.Draft
 
 			foreach (var item in list)
 			{
-				item.Index++;
+				item.Index = result.IndexOf(item) + 1;
 			}
 			return result;
 		}
