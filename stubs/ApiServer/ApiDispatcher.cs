@@ -69,8 +69,8 @@ public sealed class ApiDispatcher
                 case "MediaWydruki/Eksport": return new PrintApi(_store).Export(model as JObject); // the object's print, a PDF written for it (PrintApi.cs)
                 case "InterfejsyRaporty/DefinicjeMobilne": return new ReportApi(_store).Definitions(model as JObject); // the asked reports' definitions (ReportApi.cs)
                 case "InterfejsyRaporty/NazwaWyswietlana": return new ReportApi(_store).DisplayName(model as JObject); // the chosen rows' display text (ReportApi.cs)
-                case "MagazynTowary/Lista" when (model?["CenyWynikoweZapytanie"]?["DokumentID"]?.Type == JTokenType.Integer):
-                    return ArticlesWithResultPrices((JObject)model, (int)model["CenyWynikoweZapytanie"]["DokumentID"]);
+                case "MagazynTowary/Lista" when (model?["CenyWynikoweZapytanie"] is JObject prices):
+                    return ArticlesWithResultPrices((JObject)model, (int?)prices["DokumentID"], (int?)prices["KlientID"]);
                 case "PlatnosciPlatnosci/DodajRozliczenieMaksymalne": return Settle(model as JObject ?? throw new ApiError(400, "BadRequest", "Brak rozliczenia"));
                 case "PlatnosciPlatnosci/Storno": // the payment stays, in state Storno (1), as the app's current state and card read it
                     return _store.Update("PlatnosciPlatnosci", new JObject { ["ID"] = model?.DeepClone(), ["Stan"] = 1 }) ? null : throw new ApiError(404, "NotFound", $"Nie ma rekordu {model} w PlatnosciPlatnosci");
@@ -392,14 +392,15 @@ public sealed class ApiDispatcher
         return 6371 * 2 * Math.Asin(Math.Sqrt(a));
     }
 
-    /// <summary>MagazynTowary/Lista asking the result prices for a document (CenyWynikoweZapytanie): each article's net price in the document's
-    /// price group (else its client's), less the client's discount (Upust), gross by the article's sale VAT rate (the stand-in keeps no
+    /// <summary>MagazynTowary/Lista asking the result prices (CenyWynikoweZapytanie) for a document, or for a client or none (a draft the
+    /// server does not hold): each article's net price in the document's price group (else its client's, else the program's list price
+    /// group, TowaryListaGrupaCen), less the client's discount (Upust), gross by the article's sale VAT rate (the stand-in keeps no
     /// individual prices).</summary>
-    private JToken ArticlesWithResultPrices(JObject model, int documentId)
+    private JToken ArticlesWithResultPrices(JObject model, int? documentId, int? clientId)
     {
-        var document = _store.Find("DokumentyDokumenty", documentId);
-        var client = _store.Find("CRMKlienci", (int?)document?["Klient1"]?["ID"] ?? (int?)document?["Klient1ID"] ?? 0);
-        var group = (int?)document?["GrupaCen"]?["ID"] ?? (int?)client?["GrupaCenID"];
+        var document = _store.Find("DokumentyDokumenty", documentId ?? 0);
+        var client = _store.Find("CRMKlienci", (int?)document?["Klient1"]?["ID"] ?? (int?)document?["Klient1ID"] ?? clientId ?? 0);
+        var group = (int?)document?["GrupaCen"]?["ID"] ?? (int?)client?["GrupaCenID"] ?? (int?)_store.Settings["Program"]?["TowaryListaGrupaCen"];
         var discount = (decimal?)client?["Upust"] ?? 0m;
         var records = RecordQuery.Select(_store.Collection("MagazynTowary"), model, "MagazynTowary").Select(Public).ToList();
         foreach (var article in records)

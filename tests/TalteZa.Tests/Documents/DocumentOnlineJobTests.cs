@@ -67,6 +67,26 @@ namespace TalteZa.Tests.Documents
             Assert.Equal(new[] { 1, document.Id.Value }, ordersDocuments.OrderBy(x => x)); // FV/1/2026 and the new one, not ZO/1/2026
         }
 
+        // A draft (kept on the device, unknown to the server): Add on its card picks an article, and the new position's card comes
+        // priced by the server's result prices in the program's list price group (Hurtowa).
+        [Fact]
+        public void DraftsAdd_OpensThePositionPricedByTheServer()
+        {
+            var position = JobHost.Run(async () =>
+            {
+                CardManager.ShowCreateDocumentDraftCard();
+                var draft = await JobHost.Shown<DocumentDraftVM>();
+                _ = UIManager.ExecuteAsync(draft, UICommand.Link(nameof(DocumentDraftController.Add)));
+                var articles = await JobHost.Shown<TalteZa.Modules.Articles.ViewModels.ArticlesVM>();
+                await JobHost.Until(() => ((IEnumerable)articles.Items).Cast<object>().Any());
+                articles.FocusedItem = ((IEnumerable)articles.Items).Cast<global::Allaren.UI.ViewModels.ListItemVM>().Single(x => x.Id == 1);
+                await JobHost.Ok(articles);
+                return await JobHost.Shown<DocumentDraftPositionVM>();
+            });
+
+            Assert.Equal(("Woda mineralna 0,5 l", 1.20m), (position.Model.Name, position.Model.NetPrice));
+        }
+
         // The invoice, receipt and order lists offer Add: the user may write and add documents of their kind.
         [Fact]
         public void DocumentLists_OfferAdd()
