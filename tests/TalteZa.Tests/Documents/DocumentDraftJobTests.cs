@@ -62,7 +62,7 @@ namespace TalteZa.Tests.Documents
             var (numbers, order) = JobHost.Run(async () =>
             {
                 CardManager.ShowDocumentDraftCard(draft.Id);
-                var card = await JobHost.Shown<DocumentDraftVM>();
+                var card = await JobHost.Shown<DocumentDraftVM>(x => x.Model.Id == draft.Id);
                 var numbers = ((System.Collections.IEnumerable)card.Positions.Items).Cast<DocumentPositionsItemVM>().Select(x => x.Lp).ToArray();
                 XamFormsTestHost.AnswerAlerts(Xamarin.Forms.Application.Current.MainPage, true);
                 _ = UIManager.ExecuteAsync(card, UICommand.Link(nameof(DocumentDraftController.CreateOrderFromDraft)));

@@ -16,7 +16,8 @@ namespace TalteZa.Tests.Documents
 {
     // Documents on an online profile (the API stand-in): an order's card shows its realization report (ordered, realized, cancelled
     // and remaining quantity of each of its positions, as the server counts them); a document added for a service order gets a position
-    // priced by the server's result prices, and the order lists the document among its own.
+    // priced by the server's result prices, and the order lists the document among its own; a draft's position is priced by the server
+    // too, and the document lists offer Add.
     [Collection(nameof(XamFormsTestHost))]
     public class DocumentOnlineJobTests : AllarenOnlineProfile, IClassFixture<ApiServerFixture>
     {
@@ -103,18 +104,6 @@ namespace TalteZa.Tests.Documents
             });
 
             Assert.Equal(new[] { true, true, true }, available);
-        }
-
-        // An invoice closed online reads back closed.
-        [Fact]
-        public void Invoice_ClosedOnline_ReadsBackClosed()
-        {
-            var document = DocumentHelper.CreateDocument(EDocumentKind.Invoice, 1);
-            UnitOfWork.Instance.DocumentRepository.Upsert(document);
-
-            UnitOfWork.Instance.DocumentRepository.Close(document.Id.Value, null);
-
-            Assert.True(UnitOfWork.Instance.DocumentRepository.Get(document.Id).IsClosed);
         }
     }
 }

@@ -235,7 +235,7 @@ namespace TalteZa.Tests.Events
             JobHost.Run(async () =>
             {
                 CardManager.ShowCard<Event>(2);
-                var card = await JobHost.Shown<EventVM>();
+                var card = await JobHost.Shown<EventVM>(x => x.Model.Id == 2);
                 _ = UIManager.ExecuteAsync(card, UICommand.Link(nameof(EventController.Execute)));
                 await JobHost.Closed(card);
                 return true;

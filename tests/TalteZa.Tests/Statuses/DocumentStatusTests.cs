@@ -60,5 +60,17 @@ namespace TalteZa.Tests.Statuses
             var current = UnitOfWork.Instance.ObjectStatusRepository.GetList(global::Allaren.API.DTO.TypDanychRekordu.Dokument, 2).Single(x => x.IsCurrent);
             Assert.Equal((3, "Zamówienie wydane"), (current.StatusId, current.Description));
         }
+
+        // An invoice closed online (what the card's CloseDocument asks of the server) reads back closed.
+        [Fact]
+        public void Invoice_ClosedOnline_ReadsBackClosed()
+        {
+            var document = DocumentHelper.CreateDocument(EDocumentKind.Invoice, 1);
+            UnitOfWork.Instance.DocumentRepository.Upsert(document);
+
+            UnitOfWork.Instance.DocumentRepository.Close(document.Id.Value, null);
+
+            Assert.True(UnitOfWork.Instance.DocumentRepository.Get(document.Id).IsClosed);
+        }
     }
 }

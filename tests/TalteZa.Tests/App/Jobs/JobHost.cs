@@ -25,9 +25,9 @@ namespace TalteZa.Tests.App.Jobs
             return model is UIModelContext context ? context.Model : model;
         }
 
-        /// <summary>The model of the active window once it is one of <typeparamref name="T"/>.</summary>
-        public static Task<T> Shown<T>() where T : class
-            => XamFormsTestHost.WaitFor(() => Active() as T);
+        /// <summary>The model of the active window once it is one of <typeparamref name="T"/> (and the one <paramref name="match"/> asks for).</summary>
+        public static Task<T> Shown<T>(Func<T, bool> match = null) where T : class
+            => XamFormsTestHost.WaitFor(() => Active() is T model && (match == null || match(model)) ? model : null);
 
         /// <summary>Closes the window as its back button does.</summary>
         public static async Task Close(object model)
