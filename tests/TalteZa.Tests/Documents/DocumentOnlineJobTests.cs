@@ -16,7 +16,8 @@ namespace TalteZa.Tests.Documents
 {
     // Documents on an online profile (the API stand-in): an order's card shows its realization report (ordered, realized, cancelled
     // and remaining quantity of each of its positions, as the server counts them from the documents generated from it); a document
-    // added for a service order gets a position priced by the server's result prices, and the order lists the document among its own.
+    // added for a service order gets a position priced by the server's result prices, and the order lists the document among its own;
+    // a draft's position is priced by the server too, and the document lists offer Add.
     [Collection(nameof(XamFormsTestHost))]
     public class DocumentOnlineJobTests : AllarenOnlineProfile, IClassFixture<ApiServerFixture>
     {
@@ -70,6 +71,44 @@ namespace TalteZa.Tests.Documents
 
             Assert.Equal(new[] { "WODA05 10 1.20 12.00" }, listed); // ALFA's price group 1
             Assert.Equal(new[] { 1, document.Id.Value }, ordersDocuments.OrderBy(x => x)); // FV/1/2026 and the new one, not ZO/1/2026
+        }
+
+        // A draft (kept on the device, unknown to the server): Add on its card picks an article, and the new position's card comes
+        // priced by the server's result prices in the program's list price group (Hurtowa).
+        [Fact]
+        public void DraftsAdd_OpensThePositionPricedByTheServer()
+        {
+            var position = JobHost.Run(async () =>
+            {
+                CardManager.ShowCreateDocumentDraftCard();
+                var draft = await JobHost.Shown<DocumentDraftVM>();
+                _ = UIManager.ExecuteAsync(draft, UICommand.Link(nameof(DocumentDraftController.Add)));
+                var articles = await JobHost.Shown<TalteZa.Modules.Articles.ViewModels.ArticlesVM>();
+                await JobHost.Until(() => ((IEnumerable)articles.Items).Cast<object>().Any());
+                articles.FocusedItem = ((IEnumerable)articles.Items).Cast<global::Allaren.UI.ViewModels.ListItemVM>().Single(x => x.Id == 1);
+                await JobHost.Ok(articles);
+                return await JobHost.Shown<DocumentDraftPositionVM>();
+            });
+
+            Assert.Equal(("Woda mineralna 0,5 l", 1.20m), (position.Model.Name, position.Model.NetPrice));
+        }
+
+        // The invoice, receipt and order lists offer Add: the user may write and add documents of their kind.
+        [Fact]
+        public void DocumentLists_OfferAdd()
+        {
+            var available = JobHost.Run(async () =>
+            {
+                await System.Threading.Tasks.Task.Yield();
+                var page = new DocumentsPageVM();
+                return new[] { DocumentsPageTab.Invoices, DocumentsPageTab.Receipts, DocumentsPageTab.Orders }.Select(tab =>
+                {
+                    page.SetActiveTab(tab);
+                    return new DocumentsPageController().CanAdd(page).Available;
+                }).ToArray();
+            });
+
+            Assert.Equal(new[] { true, true, true }, available);
         }
     }
 }

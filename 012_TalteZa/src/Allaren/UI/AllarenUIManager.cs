@@ -206,10 +206,10 @@ namespace Allaren.UI
             else
                 UIManager.ShowWindowAsync(new FenraNix.UI.UIModelContext(model, controller));
         }
-        [Obsolete("Replace static call with 'return UICommand.RequestClose(...)'")]
+        [Obsolete("Replace static call with 'return UICommand.Close(...)'")]
         public static bool Close(object context, bool? result)
         {
-            UIManager.ExecuteAsync(context, UICommand.RequestClose(result));
+            UIManager.ExecuteAsync(context, UICommand.Close(result));
             return result.GetValueOrDefault();
         }
 

@@ -18,16 +18,17 @@ namespace TalteZa.Tests.App.Jobs
             return await job();
         });
 
-        private static object Active()
+        private static object Active() => Model(UIAppContext.Current?.WindowManager.Windows.LastOrDefault(x => !x.IsClosed));
+
+        private static object Model(FenraNix.UI.Windows.IWindowHandle window)
         {
-            var window = UIAppContext.Current?.WindowManager.Windows.LastOrDefault(x => !x.IsClosed);
             var model = window?.ViewContext?.Model ?? window?.Model;
             return model is UIModelContext context ? context.Model : model;
         }
 
-        /// <summary>The model of the active window once it is one of <typeparamref name="T"/>.</summary>
-        public static Task<T> Shown<T>() where T : class
-            => XamFormsTestHost.WaitFor(() => Active() as T);
+        /// <summary>The model of the active window once it is one of <typeparamref name="T"/> (and the one <paramref name="match"/> asks for).</summary>
+        public static Task<T> Shown<T>(Func<T, bool> match = null) where T : class
+            => XamFormsTestHost.WaitFor(() => Active() is T model && (match == null || match(model)) ? model : null);
 
         /// <summary>Closes the window as its back button does.</summary>
         public static async Task Close(object model)
@@ -35,6 +36,10 @@ namespace TalteZa.Tests.App.Jobs
             await UIManager.ExecuteAsync(model, UICommand.RequestCancel());
             await XamFormsTestHost.WaitFor(() => Active() == model ? null : model);
         }
+
+        /// <summary>Waits until the model's window is closed (by a command of its own).</summary>
+        public static Task Closed(object model)
+            => XamFormsTestHost.WaitFor(() => UIAppContext.Current.WindowManager.Windows.Any(x => !x.IsClosed && Model(x) == model) ? null : model);
 
         /// <summary>Waits for what the window's callback does after it closed (a list refreshed).</summary>
         public static Task Until(Func<bool> condition) => XamFormsTestHost.WaitFor(() => condition() ? (object)true : null);
