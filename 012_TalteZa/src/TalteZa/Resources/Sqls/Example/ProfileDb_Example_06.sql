@@ -17,7 +17,7 @@ INSERT INTO tb_event (id, flag, case_id, realization_state, start, finish, deadl
      'Warszawa, Marszałkowska 10', 1, 11, NULL, 1, 21, 21, NULL, NULL, 0, 2, 'ZD/1/2024', NULL),
     (2, 0, NULL, 0, '2024-06-12 11:00:00', '2024-06-12 11:15:00', NULL, 'Potwierdzenie zamówienia', 'Telefon w sprawie ZO/1/MOB/2024',
      NULL, 1, 12, NULL, 2, 21, 21, NULL, NULL, 0, 1, 'ZD/2/2024', NULL),
-    (3, 0, NULL, 0, '2024-06-20 08:00:00', NULL, '2024-06-28 16:00:00', 'Inwentaryzacja ekspozycji', 'Sprawdzić półki z napojami',
+    (3, 0, NULL, 0, '2024-06-20 08:00:00', '2024-06-28 16:00:00', '2024-06-28 16:00:00', 'Inwentaryzacja ekspozycji', 'Sprawdzić półki z napojami',
      'Kraków, Floriańska 3', 2, 13, NULL, 3, 22, 22, NULL, NULL, 0, 1, 'ZD/3/2024', NULL);
 
 INSERT INTO tb_event_reference (id, event_id, ref_id, ref_type) VALUES
