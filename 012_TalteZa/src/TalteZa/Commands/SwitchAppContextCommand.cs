@@ -47,8 +47,9 @@ namespace TalteZa.Commands
             ProfileManager.Instance.ShowLoginWindow(ProfileManager.Instance.Profile,
                 () =>
                 {
-                    OnCommandChanged();
                     SettingsManager.Clear();
+                    Allaren.VendoApp.MainWindow.ReloadMenu();
+                    OnCommandChanged();
                     VendoAppPlatform.Current.NavigateToStartupPage();
                 },
                 e =>
