@@ -10,8 +10,8 @@ using Xunit;
 
 namespace TalteZa.Tests.Allaren
 {
-    // The events scheduler (Terminarz) on the Forms platform: the week's events are its rows (time slot, subject), and a tap on
-    // one opens the event's card.
+    // The events scheduler (Terminarz) on the Forms platform: the week's events, the example's among them (dated in the week
+    // its database is made), are its rows (time slot, client, subject), and a tap on one opens the event's card.
     [Collection(nameof(XamFormsTestHost))]
     public class SchedulerOnFormsTests : IDisposable
     {
@@ -23,8 +23,6 @@ namespace TalteZa.Tests.Allaren
         public void EventsScheduler_ShowsTheWeeksEventsAsRows_AndATapOpensTheEvent()
         {
             var monday = DateTime.Today.AddDays(-(((int)DateTime.Today.DayOfWeek + 6) % 7));
-            var evt = new Event { KindId = 1, Topic = "Spotkanie w terminarzu", Start = monday.AddHours(12), Finish = monday.AddHours(14), CreatorId = 21, OwnerEmployeeId = 21 };
-            TalteZa.Data.UnitOfWork.Instance.EventRepository.Upsert(evt);
 
             var (rows, opened) = JobHost.Run(async () =>
             {
@@ -34,7 +32,7 @@ namespace TalteZa.Tests.Allaren
                     .SelectMany(x => XamFormsTestHost.Descendants(x)).OfType<ListView>().FirstOrDefault(x => x.ItemsSource?.Cast<object>().Any() == true));
                 var cells = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
                 var texts = Enumerable.Range(0, cells.Count).Select(i => ((TextCell)cells[i]).Text).ToArray();
-                var index = Array.FindIndex(texts, x => x.EndsWith("Spotkanie w terminarzu"));
+                var index = Array.FindIndex(texts, x => x.EndsWith("Prezentacja nowej oferty"));
                 list.NotifyRowTapped(index, cells[index]);
                 var card = await JobHost.Shown<IEntityViewModel<Event>>();
                 await JobHost.Close(card);
@@ -42,8 +40,8 @@ namespace TalteZa.Tests.Allaren
                 return (texts, card.Model.Id);
             });
 
-            Assert.Contains($"{monday.AddHours(12):ddd dd.MM HH:mm}-14:00 Spotkanie w terminarzu", rows);
-            Assert.Equal(evt.Id, opened);
+            Assert.Contains($"{monday.AddHours(9):ddd dd.MM HH:mm}-10:00 ALFA - Prezentacja nowej oferty", rows);
+            Assert.Equal(1, opened);
         }
     }
 }
