@@ -60,7 +60,7 @@ global using AllarenListType = TalteZa.UI.Lists.VendoListType;
 
 global using VendoGuard = ELMEVEX.Utils.Guard;
 global using AllarenGuard = ELMEVEX.Utils.Guard;
-// APPCORE: joins of the app framework (PLAN.md "Names that mean one thing"): "Lite" is TalteZa; the UI attributes the
+// APPCORE: joins of the app framework: "Lite" is TalteZa; the UI attributes the
 // files import as ELMEVEX.UI.Attributes are FenraNix.UI.Annotations'; the old synchronous core's names are FenraNix.UI's.
 global using Lite = TalteZa;
 global using FenraNix.UI.Annotations;

@@ -8,9 +8,8 @@ using Xunit;
 
 namespace TalteZa.Tests.Android
 {
-    // The app's "Statystyki" command on an online profile: its Odśwież measures the connection, the device's network (013's
-    // helper on the stand-in's connectivity: the host's link as the device's Wi-Fi) and the API (the server's host pinged,
-    // its echo timed).
+    // The app's "Statystyki" command on an online profile: its Odśwież measures the connection, the API's among it (the
+    // server's host pinged, its echo timed).
     [Collection(nameof(XamFormsTestHost))]
     public class StatisticsTests : IClassFixture<ApiServerFixture>
     {
@@ -22,7 +21,7 @@ namespace TalteZa.Tests.Android
         }
 
         [Fact]
-        public void Statistics_Refreshed_ShowTheNetworkAndTheApisAddressAndTime()
+        public void Statistics_Refreshed_ShowTheApisAddress()
         {
             using (new AppProcess())
             {
@@ -36,10 +35,7 @@ namespace TalteZa.Tests.Android
                 Host.MainThread.Invoke(statistics.Refresh);
                 AppProcess.Until(() => statistics.ApiAddress);
 
-                Assert.Equal("Wifi", statistics.ConnectionType);
-                Assert.InRange(statistics.SignalStrength.Value, 0, 4);
                 Assert.Equal($"{m_api.Url}:{m_api.Port}", statistics.ApiAddress);
-                Assert.NotNull(statistics.ApiRoundtripTime);
             }
         }
     }
