@@ -3,7 +3,7 @@
 // object (the address); a field the record has must be equal (or, for a list, contain the record's value; for an
 // object, agree in the fields both have); a list
 // named in the plural of a field (Adresy: Adres) holds the field's value; a list of IDs named after the records
-// (KlienciID on clients) or after a field of the record (DokumentyID on positions: DokumentID) selects by it, as does a
+// (KlienciID on clients, MaileID on mails) or after a field of the record (DokumentyID on positions: DokumentID) selects by it, as does a
 // list of references ({ID}: Dokumenty on the realization report); a reference's DataType is its type (WlascicielTypDanych);
 // Aktywni asks for the records' CzyAktywna. A record without a field that other records of the collection hold has no
 // value for it (the client sends no nulls): it matches no value asked but an enum's zero, Brak (a client saved without a
@@ -97,7 +97,7 @@ public static class RecordQuery
         var related = record.Properties().FirstOrDefault(p => p.Name.StartsWith(prefix, StringComparison.OrdinalIgnoreCase) && p.Name.EndsWith("ID", StringComparison.OrdinalIgnoreCase));
         if (related != null)
             return related.Value;
-        if (own.Contains(prefix, StringComparison.OrdinalIgnoreCase) && !collection.Contains('.'))
+        if ((own.Contains(prefix, StringComparison.OrdinalIgnoreCase) || stem.Length > 3 && own.EndsWith(stem[..^1], StringComparison.OrdinalIgnoreCase)) && !collection.Contains('.')) // MaileID on "CRMMail"
             return RecordStore.Field(record, "ID");
         if (collection.Contains('.') && collection.Split('.')[^1].StartsWith(prefix, StringComparison.OrdinalIgnoreCase)) // PozycjeID on "DokumentyDokumenty.Pozycje"
             return RecordStore.Field(record, "ID");

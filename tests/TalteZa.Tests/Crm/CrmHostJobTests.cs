@@ -56,25 +56,48 @@ namespace TalteZa.Tests.Crm
             Assert.Equal(new[] { "Wiśniewska", "Zieliński" }, people);
         }
 
-        // The e-mails page (online): the inbox and the outbox list the mail events of their type; a mail's card offers Reply
-        // and Forward (the e-mail kind is kind 13).
+        // The e-mails page (online): the inbox and the outbox list the mail events of their type; a sent mail's card opens
+        // (its query asks for no mail type) with its own mail and offers Reply and Forward (the e-mail kind is kind 13).
         [Fact]
         public void Emails_InboxAndOutboxListTheirMails_AndAMailsCardOffersReply()
         {
-            var (inbox, outbox, reply) = OnUi(async () =>
+            var (inbox, outbox, reply, mail) = OnUi(async () =>
             {
                 string[] Subjects(EMailType type) => ((IEnumerable)new EmailsVM(type).Items).Cast<EmailListItemVM>().Select(x => x.Model.Subject).ToArray();
                 var mails = (Subjects(EMailType.Inbox), Subjects(EMailType.Outbox));
-                CardManager.ShowCard<Event>(101);
+                CardManager.ShowCard<Event>(102);
                 var card = await JobHost.Shown<EventVM>();
                 var status = new EventController().CanReply(card);
                 await JobHost.Close(card);
-                return (mails.Item1, mails.Item2, status.Available);
+                return (mails.Item1, mails.Item2, status.Available, card.Model.Mail?.Topic);
             });
 
             Assert.Equal(new[] { "Zapytanie o ofertę" }, inbox);
             Assert.Equal(new[] { "Oferta na styczeń" }, outbox);
             Assert.True(reply);
+            Assert.Equal("Oferta na styczeń", mail); // the card's own mail, which Reply and Forward quote
+        }
+
+        // An event's order (online): its field shows the order's number through the orders list's lookup, and its link opens the order.
+        [Fact]
+        public void EventCard_ShowsItsOrdersNumber_AndItsLinkOpensTheOrder()
+        {
+            var (shown, opened) = OnUi(async () =>
+            {
+                CardManager.ShowCard<Event>(1);
+                var card = await JobHost.Shown<EventVM>();
+                var lookup = typeof(EventGeneralVM).GetProperty(nameof(EventGeneralVM.Order)).GetCustomAttributes(true).OfType<global::Allaren.UI.Attributes.VendoUIListLookupAttribute>().Single().GetItemLookup();
+                var display = lookup.Lookup(new object[] { card.General.Order }).Cast<global::Allaren.UI.RecordWithDisplayName>().Single().DisplayName;
+                new EventController().OrderLinkCommand(card);
+                var order = await JobHost.Shown<TalteZa.Modules.Orders.ViewModels.OrderVM>();
+                var number = order.Model.OrderNumber;
+                await JobHost.Close(order);
+                await JobHost.Close(card);
+                return (display, number);
+            });
+
+            Assert.Equal("PR/1/2026", shown);
+            Assert.Equal("PR/1/2026", opened);
         }
 
         // Executing an event on its card takes it off the home page's Mine tab, which asks for the events not yet done.

@@ -252,7 +252,13 @@ namespace Allaren.Helpers
 
             public virtual async Task OnClosed()
             {
-                await Application.Current.MainPage.Navigation.PopModalAsync(false);
+                // the scanner's own page goes; a page the code read opened over it (a card) stays on top
+                var navigation = Application.Current.MainPage.Navigation;
+                var above = navigation.ModalStack.SkipWhile(x => x != _navigationPage).Skip(1).ToList();
+                for (var i = 0; i <= above.Count; i++)
+                    await navigation.PopModalAsync(false);
+                foreach (var page in above)
+                    await navigation.PushModalAsync(page, false);
                 Tcs.SetResult(true);
             }
 

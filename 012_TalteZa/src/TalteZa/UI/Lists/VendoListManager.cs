@@ -31,6 +31,7 @@ namespace TalteZa.UI.Lists
                     return VendoListType.Articles;
                 case TypDanychRekordu.Zdarzenie:
                     return VendoListType.Events;
+                case TypDanychRekordu.Zlecenie:
                 case TypDanychRekordu.Zamowienie:
                     return VendoListType.Orders;
                 case TypDanychRekordu.SkrotyGrupy:

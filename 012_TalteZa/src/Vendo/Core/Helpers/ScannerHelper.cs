@@ -38,7 +38,8 @@ namespace Vendo.Core.Helpers
 
             public void Scan(Func<string, bool> onResult, Action<Exception> onError = null, bool skipCheckingPermissions = false, bool enableJoystick = true)
             {
-                _ = m_camera.Scan(codes => Task.FromResult(onResult(codes?.FirstOrDefault()?.Text)), onError, skipCheckingPermissions);
+                // the camera page's back (an OperationCanceledException) ends the scan as a device scanner's Stop does: no error
+                _ = m_camera.Scan(codes => Task.FromResult(onResult(codes?.FirstOrDefault()?.Text)), e => { if (e is not OperationCanceledException) onError?.Invoke(e); }, skipCheckingPermissions);
             }
 
             public void Stop()

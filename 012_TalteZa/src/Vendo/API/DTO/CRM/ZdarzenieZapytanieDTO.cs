@@ -15,7 +15,7 @@ namespace Vendo.API.DTO.CRM
         public ListaZdarzenFiltrSpraw FiltrSpraw { get; set; }
         public string FiltrUniwersalny { get; set; }
         public int? KlientID { get; set; }
-        public MailTyp MailTyp { get; set; }
+        public MailTyp? MailTyp { get; set; }
         public int PozycjePodrzedneDlaPozycjiID { get; set; }
         public int PracownikID { get; set; }
         public int[] RodzajeID { get; set; }

@@ -20,9 +20,9 @@ namespace Allaren.Modules.Production.ProductInspectionCards.Data.Repositories
         public override ProductInspectionCard Get(params object[] key)
         {
             var entity = base.Get(key);
-            // the card's order (a list lookup of the orders, TypDanychRekordu.Zamowienie) shows the number the card holds
+            // the card's order (a list lookup of the orders, TypDanychRekordu.Zlecenie) shows the number the card holds
             if (entity?.OrderID != null)
-                Allaren.UI.ListLookupManager.Set(TypDanychRekordu.Zamowienie, entity.OrderID.Value, entity.OrderNumber);
+                Allaren.UI.ListLookupManager.Set(TypDanychRekordu.Zlecenie, entity.OrderID.Value, entity.OrderNumber);
             return entity;
         }
 
