@@ -4,10 +4,11 @@
 // Aktualizuj*/Edytuj*/*Edycja update one, Usun*/*Usun delete, Szukaj*/PobierzZ* search, and every other method reads
 // its collection, filtered by the query and paged by Strona. Test/Echo, RefreshToken, ProgramTalteZa/Ustawienia,
 // PlatnosciPlatnosci/Dodaj (a payment's type and codes), PlatnosciPlatnosci/DodajRozliczenieMaksymalne (a settlement),
+// PlatnosciPlatnosci/Przygotuj and CRMKlienci/RaportZadluzenia (counted by Accounts.cs, as are the documents' sums after every call),
 // MagazynTowary/Lista with a document's result prices, MediaMapy/HistoriaPolozeniaWzgledem (positions with distances),
 // CRMZdarzenia/UstawPriorytet and the DB reads have handlers of their own; so do the chat (PracownicyChat, ChatApi) and
-// the other classes of this folder named at their cases. DodajPozycjeTID adds a list of positions at once (read back
-// as the server gives them). The data file's "Metody" names a method's collection, kind or result where the name alone
+// the other classes of this folder named at their cases. CRMZdarzenia/Lista's PracownikID asks for the events the employee
+// owns or works on. DodajPozycjeTID adds a list of positions at once (read back as the server gives them). The data file's "Metody" names a method's collection, kind or result where the name alone
 // does not tell, for an update the field that holds the record's ID ("Klucz"), the fields a method is sent under other
 // names than the records' ("Pola") and the records a query's flag leaves out ("Bez").
 using System;
@@ -27,9 +28,21 @@ public sealed class ApiDispatcher
     public ApiDispatcher(RecordStore store)
     {
         _store = store;
+        Accounts.Refresh(store);
     }
 
+    /// <summary>The call's answer; then what the server counts from the stored records is counted again (Accounts.cs).</summary>
     public JToken Dispatch(string controller, string method, JObject request)
+    {
+        lock (_store.SyncRoot)
+        {
+            var answer = Answer(controller, method, request);
+            Accounts.Refresh(_store);
+            return answer;
+        }
+    }
+
+    private JToken Answer(string controller, string method, JObject request)
     {
         var model = request["Model"];
         var context = (string)request["Kontekst"] ?? "Public";
@@ -65,7 +78,12 @@ public sealed class ApiDispatcher
                     var file = model as JObject ?? throw new ApiError(400, "BadRequest", "Brak rekordu");
                     file["Obiekt"] ??= new JObject();
                     return new JObject { ["ID"] = _store.Add("MediaZalaczniki", file) };
-                case "PlatnosciPlatnosci/Dodaj": return new JObject { ["ID"] = _store.Add("PlatnosciPlatnosci", Payment(model as JObject ?? throw new ApiError(400, "BadRequest", "Brak rekordu"))) };
+                case "PlatnosciPlatnosci/Dodaj": // the payment, settled with the documents it is sent with (Accounts.cs)
+                    var paymentId = _store.Add("PlatnosciPlatnosci", Payment(model as JObject ?? throw new ApiError(400, "BadRequest", "Brak rekordu")));
+                    Accounts.SettleSent(_store, paymentId);
+                    return new JObject { ["ID"] = paymentId };
+                case "PlatnosciPlatnosci/Przygotuj": return Accounts.Prepare(_store, model as JObject); // an inflow of what is left of the documents (Accounts.cs)
+                case "CRMKlienci/RaportZadluzenia": return Accounts.Liabilities(_store, model as JObject); // the client's documents left to pay (Accounts.cs)
                 case "MediaMapy/HistoriaPolozeniaWzgledem": return PositionHistory(model as JObject);
                 case "MediaWydruki/Eksport": return new PrintApi(_store).Export(model as JObject); // the object's print, a PDF written for it (PrintApi.cs)
                 case "InterfejsyRaporty/DefinicjeMobilne": return new ReportApi(_store).Definitions(model as JObject); // the asked reports' definitions (ReportApi.cs)
@@ -133,7 +151,7 @@ public sealed class ApiDispatcher
                         throw new ApiError(404, "NotFound", $"Nie ma rekordu {model} w {collection}");
                     return null;
                 default:
-                    var records = Named(RecordQuery.Select(_store.Collection(collection), model, collection).Where(r => !Without(r, model, info["Bez"] as JObject)).ToList(), info["Nazwy"] as JObject);
+                    var records = Named(RecordQuery.Select(_store.Collection(collection), model, collection).Where(r => !Without(r, model, info["Bez"] as JObject) && WorksOn(r, collection, model)).ToList(), info["Nazwy"] as JObject);
                     if (collection == "MagazynTowary")
                         records = ArticleStatesAndPrices(records, model as JObject);
                     return Shape(records, model, result ?? (kind == "Szukaj" ? "rekord" : "lista"));
@@ -159,6 +177,12 @@ public sealed class ApiDispatcher
     private static bool Without(JObject record, JToken query, JObject flags) =>
         flags != null && flags.Properties().Any(flag => (bool?)query?[flag.Name] == true
             && ((JObject)flag.Value).Properties().Any(field => ((JArray)field.Value).Any(v => (string)v == record[field.Name]?.ToString())));
+
+    /// <summary>An event's employee (the events' query's PracownikID): its owner (Wlasciciel) or one who works on it (an employee's
+    /// sub-event in "CRMZdarzenia.Podzdarzenie"); no employee asked, or another collection, keeps every record.</summary>
+    private bool WorksOn(JObject record, string collection, JToken query) =>
+        collection != "CRMZdarzenia" || (int?)query?["PracownikID"] is not (int employee and > 0) || (int?)record["Wlasciciel"]?["PracownikID"] == employee
+        || _store.Collection("CRMZdarzenia.Podzdarzenie").Any(s => (int?)s["ZdarzenieID"] == (int?)record["ID"] && (int?)s["PracownikID"] == employee);
 
     /// <summary>The clients a record is sent with (KlientID, Klient1ID, Klient2ID, or Klient: {ID}) named as the lists show them (KlientNazwa,
     /// KlientKod), where what is sent gives no name of its own.</summary>
@@ -479,13 +503,14 @@ public sealed class ApiDispatcher
 
     /// <summary>MagazynTowary/Lista asking the result prices (CenyWynikoweZapytanie) for a document, or for a client or none (a draft the
     /// server does not hold): each article's net price in the document's price group (else its client's, else the program's list price
-    /// group, TowaryListaGrupaCen), less the client's discount (Upust), gross by the article's sale VAT rate (the stand-in keeps no
-    /// individual prices).</summary>
+    /// group, TowaryListaGrupaCen; a group the server does not hold, as group 0 of a client without one, is no group), less the
+    /// client's discount (Upust), gross by the article's sale VAT rate (the stand-in keeps no individual prices).</summary>
     private JToken ArticlesWithResultPrices(JObject model, int? documentId, int? clientId)
     {
         var document = _store.Find("DokumentyDokumenty", documentId ?? 0);
         var client = _store.Find("CRMKlienci", (int?)document?["Klient1"]?["ID"] ?? (int?)document?["Klient1ID"] ?? clientId ?? 0);
-        var group = (int?)document?["GrupaCen"]?["ID"] ?? (int?)client?["GrupaCenID"] ?? (int?)_store.Settings["Program"]?["TowaryListaGrupaCen"];
+        int? Held(int? group) => _store.Find("MagazynTowary.GrupyCen", group ?? 0) != null ? group : null;
+        var group = Held((int?)document?["GrupaCen"]?["ID"]) ?? Held((int?)client?["GrupaCenID"]) ?? (int?)_store.Settings["Program"]?["TowaryListaGrupaCen"];
         var discount = (decimal?)client?["Upust"] ?? 0m;
         var records = ArticleStatesAndPrices(RecordQuery.Select(_store.Collection("MagazynTowary"), model, "MagazynTowary").ToList(), model);
         foreach (var article in records)
@@ -506,7 +531,7 @@ public sealed class ApiDispatcher
 
     /// <summary>PlatnosciPlatnosci/DodajRozliczenieMaksymalne: settles a payment's open item (RozrachunekLewy, one of the payment's RozrachunkiID)
     /// with another one of the client's (RozrachunekPrawy, in "PlatnosciRozrachunki") by the most both leave open; the settlement
-    /// ("PlatnosciPlatnosci.Rozliczenia") names the payment and the other item's document, and both items keep what remains.</summary>
+    /// ("PlatnosciPlatnosci.Rozliczenia") names the payment and the other item's document, of which both items count what remains (Accounts.cs).</summary>
     private JObject Settle(JObject model)
     {
         JObject Item(string side) => _store.Find("PlatnosciRozrachunki", (int?)model[side]?["ID"] ?? 0)
@@ -515,16 +540,7 @@ public sealed class ApiDispatcher
         var left = Item("RozrachunekLewy");
         var right = Item("RozrachunekPrawy");
         var amount = Math.Min((decimal)left[Remained(left)], (decimal)right[Remained(right)]);
-        left[Remained(left)] = (decimal)left[Remained(left)] - amount;
-        right[Remained(right)] = (decimal)right[Remained(right)] - amount;
         var payment = _store.Collection("PlatnosciPlatnosci").FirstOrDefault(p => p["RozrachunkiID"] is JArray ids && ids.Any(i => (int)i == (int)left["ID"]));
-        return new JObject
-        {
-            ["ID"] = _store.Add("PlatnosciPlatnosci.Rozliczenia", new JObject
-            {
-                ["PlatnoscID"] = payment?["ID"]?.DeepClone(), ["DokumentID"] = right["Dokument"]?["ID"]?.DeepClone(), ["Numer"] = right["DokumentNumer"]?.DeepClone(),
-                ["WartoscWal"] = amount, ["DataRozliczenia"] = DateTime.Today, ["WalutaKod"] = right["WalutaKod"]?.DeepClone()
-            })
-        };
+        return new JObject { ["ID"] = Accounts.Settle(_store, (int?)payment?["ID"], right, amount) };
     }
 }

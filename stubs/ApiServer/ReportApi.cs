@@ -1,11 +1,12 @@
 // Stands in for the remote API's mobile reports (InterfejsyRaporty): their results (WynikMobilny), definitions
-// (DefinicjeMobilne) and the display text of chosen rows (NazwaWyswietlana). A report's rows are kept in
-// "InterfejsyRaporty.WynikMobilny" under its package and template (Paczka, SzablonID; Dane.Rekordy, each row a list of
-// values). The values are named by the result's "Kolumny", else by ID and the columns of the report's view (its
-// definition in "InterfejsyRaporty.DefinicjeMobilne"). The query's arguments (Argumenty: the filter's name and value,
-// a list of values parted by commas) keep the rows whose column of that name holds one of the values, or for a filter
-// with a dictionary (Dane) the value the key stands for; an argument naming no column filters nothing. TekstWyszukiwany
-// keeps the rows with a value holding the text; Strona gives the page. A row goes out as its ID and the view's columns.
+// (DefinicjeMobilne) and the display text of chosen rows (NazwaWyswietlana). A report (its definition in
+// "InterfejsyRaporty.DefinicjeMobilne", by package and template: Paczka, SzablonID) reports on the stored records its name
+// (the definition's Raport) tells: Klienci and KlienciZadluzenie the clients (ID, Kod, Nazwa, Zadluzenie as Accounts.cs counts it,
+// Miejscowosc), ZdarzeniaStatus the events (ID, Temat, Klient: its client's code, KlientID, Status: by its realization state).
+// The query's arguments (Argumenty: the filter's name and value, a list of values parted by commas) keep the rows whose
+// column of that name holds one of the values, or for a filter with a dictionary (Dane) the value the key stands for; an
+// argument naming no column filters nothing. TekstWyszukiwany keeps the rows with a value holding the text; Strona gives
+// the page. A row goes out as its ID and the view's columns.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -39,12 +40,12 @@ public sealed class ReportApi
             && (string)r["Paczka"] == (string)query?["Paczka"] && (string)r["Raport"] == (string)query?["Raport"])
             ?? throw new ApiError(404, "NotFound", $"Nie ma raportu {query?["Paczka"]}/{query?["Raport"]}");
         var column = (string)definition["Widok"]?["Elementy"]?.FirstOrDefault()?["KolumnaID"];
-        var rows = Rows(Stored("InterfejsyRaporty.WynikMobilny", definition) ?? new JObject(), definition);
+        var rows = Rows(definition);
         var keys = (query["Klucze"] as JArray ?? new JArray()).Select(k => k.ToString()).ToList();
         return string.Join(", ", keys.Select(k => rows.FirstOrDefault(r => r["ID"]?.ToString() == k)).Where(r => r != null).Select(r => r[column]?.ToString()));
     }
 
-    /// <summary>The stored record of the collection (a report's result or definition) of the package and template that key names.</summary>
+    /// <summary>The stored record of the collection (a report's definition) of the package and template that key names.</summary>
     private JObject Stored(string collection, JToken key) => _store.Collection(collection)
         .FirstOrDefault(r => (string)r["Paczka"] == (string)key?["Paczka"] && (int?)r["SzablonID"] == (int?)key?["SzablonID"]);
 
@@ -52,23 +53,37 @@ public sealed class ReportApi
     private static List<string> View(JObject definition) =>
         (definition?["Widok"]?["Elementy"] as JArray)?.Select(e => (string)e["KolumnaID"]).ToList() ?? new List<string>();
 
-    /// <summary>The rows of a report's result, each by its columns' names.</summary>
-    private static List<Dictionary<string, JToken>> Rows(JObject result, JObject definition)
+    /// <summary>The rows of a report, each by its columns' names, from the stored records it reports on.</summary>
+    private List<Dictionary<string, JToken>> Rows(JObject definition)
     {
-        var names = (result["Kolumny"] as JArray)?.Select(n => (string)n).ToList() ?? new[] { "ID" }.Concat(View(definition)).ToList();
-        return (result["Dane"]?["Rekordy"] as JArray ?? new JArray()).OfType<JArray>()
-            .Select(r => names.Select((n, i) => (n, v: i < r.Count ? r[i] : null)).ToDictionary(x => x.n, x => x.v, StringComparer.OrdinalIgnoreCase))
-            .ToList();
+        static Dictionary<string, JToken> Row(params (string name, JToken value)[] values) =>
+            values.ToDictionary(v => v.name, v => v.value?.DeepClone(), StringComparer.OrdinalIgnoreCase);
+        return (string)definition["Raport"]?["Raport"] switch
+        {
+            "Klienci" or "KlienciZadluzenie" => _store.Collection("CRMKlienci").Select(c => Row(("ID", c["ID"]), ("Kod", c["Kod"]), ("Nazwa", c["Nazwa"]),
+                ("Zadluzenie", c["Zadluzenie"]), ("Miejscowosc", c["Adres"]?["Miejscowosc"]))).ToList(),
+            "ZdarzeniaStatus" => _store.Collection("CRMZdarzenia").Select(e => Row(("ID", e["ID"]), ("Temat", e["Temat"]),
+                ("Klient", _store.Find("CRMKlienci", (int?)e["KlientID"] ?? 0)?["Kod"]), ("KlientID", e["KlientID"]), ("Status", Status(e)))).ToList(),
+            _ => throw new ApiError(404, "NotFound", $"Raport {definition["Raport"]?["Raport"]} nie ma danych")
+        };
     }
+
+    /// <summary>An event's status as the report names it (its Status filter's texts): by the event's realization state, whichever of its names it holds.</summary>
+    private static string Status(JObject record) => (string)record["StanRealizacji"] switch
+    {
+        "Otwarte" or "ToDo" => "Nowe",
+        "Wykonane" or "Zrealizowane" or "Executed" or "Done" or "1" => "Zakończone",
+        "Anulowane" or "Canceled" or "2" => "Anulowane",
+        _ => "W realizacji"
+    };
 
     public JObject Result(JObject query)
     {
         query ??= new JObject();
-        var result = Stored("InterfejsyRaporty.WynikMobilny", query)
+        var definition = Stored("InterfejsyRaporty.DefinicjeMobilne", query)
             ?? throw new ApiError(404, "NotFound", $"Nie ma raportu {query["Paczka"]}/{query["SzablonID"]}");
-        var definition = Stored("InterfejsyRaporty.DefinicjeMobilne", query);
         var view = View(definition);
-        var rows = Rows(result, definition);
+        var rows = Rows(definition);
 
         foreach (var argument in (query["Argumenty"] as JArray ?? new JArray()).OfType<JObject>())
         {
@@ -93,8 +108,8 @@ public sealed class ReportApi
 
         return new JObject
         {
-            ["Paczka"] = result["Paczka"]?.DeepClone(),
-            ["SzablonID"] = result["SzablonID"]?.DeepClone(),
+            ["Paczka"] = definition["Paczka"]?.DeepClone(),
+            ["SzablonID"] = definition["SzablonID"]?.DeepClone(),
             ["Dane"] = new JObject { ["LiczbaWszystkichRekordow"] = rows.Count, ["Rekordy"] = new JArray(shown) }
         };
     }

@@ -77,18 +77,37 @@ namespace TalteZa.Tests.Crm
             Assert.True(reply);
         }
 
+        // the home page's Mine tab: the topics it lists
+        private static async Task<string[]> Mine()
+        {
+            var list = (EventsVM)new EventsPageVM().GetActiveList();
+            await JobHost.Until(() => list.Count > 0);
+            return ((IEnumerable)list.Items).Cast<EventsItemVM>().Select(x => x.Model.Subject).ToArray();
+        }
+
+        // The Mine tab asks for the user's events: those he owns or works on (an employee of the event), not another's.
+        [Fact]
+        public void MineTab_ListsTheEventsTheUserOwnsOrWorksOn()
+        {
+            var events = global::Allaren.Logic.ProfileManager.Instance.Api.VendoUserContext.CRMZdarzenia;
+            int Annas(string topic) => events.Dodaj(new Vendo.API.DTO.CRM.ZdarzenieNoweDTO
+                { Temat = topic, RodzajID = 1, DataCzasRozpoczecia = DateTime.Now, Wlasciciel = new Vendo.API.DTO.Pracownicy.PracownikLubGrupa { PracownikID = 2 } }).ID;
+            Annas("Wizyta Anny");
+            events.DodajPodzdarzenie(new Vendo.API.DTO.CRM.PodzdarzenieNoweDTO { ZdarzenieID = Annas("Wizyta Anny z Janem"), PracownikID = 1 });
+
+            var listed = OnUi(Mine);
+
+            Assert.DoesNotContain("Wizyta Anny", listed);
+            Assert.Contains("Wizyta Anny z Janem", listed);
+            Assert.Contains("Spotkanie handlowe", listed);
+        }
+
         // Executing an event on its card takes it off the home page's Mine tab, which asks for the events not yet done.
         [Fact]
         public void ExecutedEvent_LeavesTheMineTab()
         {
             var (before, after) = OnUi(async () =>
             {
-                async Task<string[]> Mine()
-                {
-                    var list = (EventsVM)new EventsPageVM().GetActiveList();
-                    await JobHost.Until(() => list.Count > 0);
-                    return ((IEnumerable)list.Items).Cast<EventsItemVM>().Select(x => x.Model.Subject).ToArray();
-                }
                 var listed = await Mine();
                 CardManager.ShowCard<Event>(2);
                 var card = await JobHost.Shown<EventVM>();
@@ -187,7 +206,8 @@ namespace TalteZa.Tests.Crm
             Assert.Equal("Nie znaleziono rekordu", message);
         }
 
-        // The reports window lists the server's mobile reports; Enter opens one with its definition and result rows.
+        // The reports window lists the server's mobile reports; Enter opens one with its definition and result rows (the first
+        // reports on the server's clients, which this class's tests add to).
         [Fact]
         public void Reports_ListTheServersDefinitions_AndOneOpensWithItsRows()
         {
@@ -206,7 +226,7 @@ namespace TalteZa.Tests.Crm
 
             Assert.Equal(new object[] { "Klienci i zadłużenie", "Zdarzenia wg statusu" }, names);
             Assert.Equal("Klienci i zadłużenie", title);
-            Assert.Equal(3, rows);
+            Assert.Equal(global::Allaren.Logic.ProfileManager.Instance.Api.VendoUserContext.CRMKlienci.Lista(new Vendo.API.DTO.CRM.KlientZapytanieDTO()).Rekordy.Length, rows);
         }
     }
 

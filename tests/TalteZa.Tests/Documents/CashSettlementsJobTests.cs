@@ -39,7 +39,7 @@ namespace TalteZa.Tests.Documents
 
             Assert.Equal(new[] { "FV/1/2026 500.00" },
                 UnitOfWork.Instance.SettlementRepository.GetSettlementList(1).Select(x => $"{x.SettlementWith} {x.Amount:0.00}"));
-            Assert.Equal(new[] { "FV/1/2026 750.00", "KP/1/2026 0.00" }, open);
+            Assert.Equal(new[] { "FV/1/2026 750.30", "KP/1/2026 0.00" }, open);
         }
     }
 }

@@ -43,7 +43,7 @@ namespace TalteZa.Tests.Reports
                 reports.FocusedItem = ((IEnumerable)reports.Items).Cast<object>().ElementAt(1); // "Zdarzenia wg statusu"
                 reports.Enter(reports);
                 var report = await JobHost.Shown<ReportVM>();
-                await JobHost.Until(() => report.DataSource.Count == 2);
+                await JobHost.Until(() => report.DataSource.Count == 4); // the stored events
 
                 Run(report, "ShowFilter");
                 var filters = await JobHost.Shown<ReportFilterVM>();
@@ -61,7 +61,7 @@ namespace TalteZa.Tests.Reports
                 var client = filters.Arguments.Single(x => x.DisplayName == "Klient");
                 await JobHost.Until(() => client.Value != null); // the lookup takes the chosen row's keys
                 await JobHost.Close(filters);
-                await JobHost.Until(() => report.DataSource.Count == 1);
+                await JobHost.Until(() => report.DataSource.Count == 3); // Alfa's: the meeting and two e-mails
                 var topics = (string)report.DataSource[0, "Temat"];
                 await JobHost.Close(report);
                 return (lookup.Text, client.Value, topics);
