@@ -1321,7 +1321,7 @@ namespace FenraNix.UI.Design
                         }
                         result = true;
                         break;
-                    case UIListColumnAttribute when Settings.ListItem:
+                    case UIListColumnAttribute { Hidden: false } when Settings.ListItem:
                     case UIAttribute:
                         result = true;
                         break;

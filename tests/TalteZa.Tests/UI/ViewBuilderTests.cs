@@ -181,15 +181,18 @@ namespace TalteZa.Tests.UI
             Assert.Same(save.Command, Assert.Single(buttons).Command);
         }
 
-        // A list item's row takes the properties marked [UIListColumn] alone (the KKW's serial number); a view that is no list
-        // item (a page, whose [UIListColumn] members are for its own row elsewhere) leaves them out.
+        // A list item's row takes the properties marked [UIListColumn] alone (the KKW's serial number), but for a Hidden column
+        // (a technology's group); a view that is no list item (a page, whose [UIListColumn] members are for its own row
+        // elsewhere) leaves them out.
         [Fact]
         public void ListColumnOnlyProperty_IsShownInAListItemsRowOnly()
         {
             var item = new global::Allaren.Modules.Production.ProductInspectionCards.UI.ViewModels.PICSerialNumberItemVM(new global::Allaren.Modules.Production.ProductInspectionCards.Data.Entities.PICSerialNumber { SerialNumber = "SN-0001" });
-            bool Shown(bool listItem) => s_platform.ResolveModel(item, new UIViewModelResolverSettings { ListItem = listItem }).ViewElements.OfType<UIProperty>().Any(x => x.Name == "SerialNumber");
+            var technology = new global::Allaren.Modules.Production.Technologies.UI.ViewModels.TechnologyListItemVM(new global::Allaren.Modules.Production.Technologies.Data.Entities.TechnologyListItem { Name = "T1" });
+            bool Shown(object model, string name, bool listItem) => s_platform.ResolveModel(model, new UIViewModelResolverSettings { ListItem = listItem }).ViewElements.OfType<UIProperty>().Any(x => x.Name == name);
 
-            Assert.Equal((true, false), (Shown(true), Shown(false)));
+            Assert.Equal((true, false), (Shown(item, "SerialNumber", true), Shown(item, "SerialNumber", false)));
+            Assert.Equal((false, true), (Shown(technology, "TechnologyGroupName", true), Shown(technology, "Accepted", true)));
         }
     }
 }

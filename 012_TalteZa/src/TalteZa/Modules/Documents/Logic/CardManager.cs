@@ -40,12 +40,12 @@ namespace TalteZa.Modules.Documents.Logic
 		private static readonly Dictionary<TypDanychRekordu, Type> s_entitiesTypesToEntities =
 					new Dictionary<TypDanychRekordu, Type>()
 					{
-						{ TypDanychRekordu.DOKUMENT1, typeof(Document) },
+						{ TypDanychRekordu.Dokument, typeof(Document) },
 						{ TypDanychRekordu.DOKUMENT2, typeof(DocumentPosition) },
 						{ TypDanychRekordu.KONTRAHENT, typeof(Client) },
 						{ TypDanychRekordu.PRACOWNIK_KONTRAHENTA, typeof(ClientPerson) },
 						{ TypDanychRekordu.ZDARZENIE, typeof(Event) },
-						{ TypDanychRekordu.ZLECENIE, typeof(Order) },
+						{ TypDanychRekordu.Zlecenie, typeof(Order) },
 						{ TypDanychRekordu.TOWAR, typeof(Article) },
 						{ TypDanychRekordu.POZYCJA_ZLECENIA, typeof(OrderPosition) },
 						{ TypDanychRekordu.KONWERSACJA, typeof(Conversation) },
