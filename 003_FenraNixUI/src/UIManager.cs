@@ -254,7 +254,7 @@ namespace FenraNix.UI
                     bool? status = plan.Status switch
                     {
                         ExecutionStatus.Complete => true,
-                        ExecutionStatus.Cancelled => false,
+                        ExecutionStatus.Cancelled or ExecutionStatus.Fail => false, // a failed plan keeps its exception
                         _ => null
                     };
 
@@ -316,7 +316,7 @@ namespace FenraNix.UI
             bool? status = plan.Status switch
             {
                 ExecutionStatus.Complete => true,
-                ExecutionStatus.Cancelled => false,
+                ExecutionStatus.Cancelled or ExecutionStatus.Fail => false, // a failed plan keeps its exception
                 _ => null
             };
 

@@ -227,21 +227,25 @@ namespace TalteZa.Tests.Events
             Assert.True(SignaturePadManager.IsSignatureFileName(file.Name));
         }
 
-        // Execute on an open event: the card's callback sets the new state (offline an executed event leaves the profile's
-        // database) and closes the card, which saves no copy of its own (still open) over it.
+        // Execute on an open event of the example profile: the work first synchronizes the event with the server, which the
+        // example profile has not; the synchronizer's error for the failed call is shown, the success callback (which deletes
+        // an executed event there) does not run, and the card and its open event stay.
         [Fact]
-        public void Execute_LeavesTheEventNoLongerOpen()
+        public void Execute_EndsInTheSynchronizationError_AndKeepsTheEvent()
         {
-            JobHost.Run(async () =>
+            var error = JobHost.Run(async () =>
             {
                 CardManager.ShowCard<Event>(2);
                 var card = await JobHost.Shown<EventVM>(x => x.Model.Id == 2);
                 _ = UIManager.ExecuteAsync(card, UICommand.Link(nameof(EventController.Execute)));
-                await JobHost.Closed(card);
-                return true;
+                var message = await JobHost.Error();
+                await JobHost.Shown<EventVM>(x => x == card);
+                await JobHost.Close(card);
+                return message;
             });
 
-            Assert.NotEqual(ZdarzenieStanRealizacji.Otwarte, UnitOfWork.Instance.EventRepository.Get(2)?.ERealizationState);
+            Assert.Equal("Synchronizacja nie powiodła się, obiekt zablokowany do edycji", error);
+            Assert.Equal(ZdarzenieStanRealizacji.Otwarte, UnitOfWork.Instance.EventRepository.Get(2)?.ERealizationState);
         }
     }
 }

@@ -123,8 +123,10 @@ namespace Allaren.UI
 
         private static Task CallBackAsync(object context, UIBackgroundActionResult result, Action onSuccess, Action<Exception> onError)
         {
-            if (result?.Exception != null)
-                return onError != null ? UIManager.PostAsync(context, () => onError(result.Exception)) : ShowExceptionAsync(context, result.Exception);
+            // onSuccess only when the work succeeded; UIManager.ShowProgressAsync has shown a failure's error, onError gets it
+            // (a cancelled work's as the OperationCanceledException its callers look for)
+            if (result?.Result != true)
+                return onError != null ? UIManager.PostAsync(context, () => onError(result?.Exception ?? new OperationCanceledException())) : Task.CompletedTask;
             return onSuccess != null ? UIManager.PostAsync(context, onSuccess) : Task.CompletedTask;
         }
 
@@ -288,10 +290,8 @@ namespace Allaren.UI
         /// <summary>Runs <paramref name="function"/> with the loading indicator, then calls back on the UI thread.</summary>
         public static async void ShowActionLoading(object context, Action function, Action onFinished = null, Action<Exception> onError = null)
         {
-            // the function's error is kept here: the progress hands a failed plan back as aborted, without its exception
-            Exception error = null;
-            var result = await UIManager.ShowProgressAsync(context, UIBackgroundAction.Create("", () => { try { function(); } catch (Exception e) { error = e; } }));
-            await CallBackAsync(context, error == null ? result : UIBackgroundActionResult.Create(false, error), onFinished, onError);
+            var result = await UIManager.ShowProgressAsync(context, UIBackgroundAction.Create("", function));
+            await CallBackAsync(context, result, onFinished, onError);
         }
 
         /// <summary>Runs <paramref name="function"/> with the loading indicator, then hands its value to <paramref name="onFinished"/> on the UI thread.</summary>
