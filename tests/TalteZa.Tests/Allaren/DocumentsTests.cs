@@ -80,6 +80,7 @@ namespace TalteZa.Tests.Allaren
                 invoices.FocusedItem = ((IEnumerable)invoices.Items).Cast<DocumentListItemVM>().Last();
                 invoices.Enter();
                 var card = await JobHost.Shown<DocumentVM>();
+                await JobHost.Until(() => card.General.View?.Warehouses != null); // its General page built (it reads the profile's database)
                 await JobHost.Close(card);
                 return card.Model.FullNumber;
             });
@@ -104,6 +105,7 @@ namespace TalteZa.Tests.Allaren
                 drafts.FocusedItem = items.First();
                 drafts.Enter();
                 var card = await JobHost.Shown<object>();
+                await JobHost.Until(() => ((dynamic)card).General.View?.Warehouses != null); // its General page built (it reads the profile's database)
                 await JobHost.Close(card);
                 return (items.Select(x => x.FullNumber).ToArray(), ((TalteZa.Entities.Document)((dynamic)card).Model).FullNumber);
             });
