@@ -57,7 +57,7 @@ namespace TalteZa.Tests.App.Jobs
             JobHost.Run(async () =>
             {
                 CardManager.ShowCard<Document>(document.Id.Value);
-                var card = await JobHost.Shown<DocumentVM>(x => x.Model.Id == document.Id);
+                var card = await JobHost.Shown<DocumentVM>(x => x.Model?.Id == document.Id);
                 XamFormsTestHost.AnswerAlerts(Xamarin.Forms.Application.Current.MainPage, true);
                 _ = FenraNix.UI.UIManager.ExecuteAsync(card, FenraNix.UI.UICommand.Link(nameof(DocumentController.CloseDocument)));
                 await JobHost.Closed(card);

@@ -299,8 +299,11 @@ namespace TalteZa.Modules.Reports
 
             public object GetProperty(int rowIndex, int propertyRowIndex, int propertyColumnIndex)
             {
-                PrepareData(rowIndex);
-                return m_rows[rowIndex].Properties[propertyRowIndex, propertyColumnIndex];
+                lock (m_locker) // a list's load (Refresh, then PrepareData) may run beside this read
+                {
+                    PrepareData(rowIndex);
+                    return m_rows[rowIndex].Properties[propertyRowIndex, propertyColumnIndex];
+                }
             }
 
             public (int rowIndex, int columnIndex) GetPropertyIndex(string propertyName)
@@ -433,8 +436,11 @@ namespace TalteZa.Modules.Reports
             {
                 get
                 {
-                    PrepareData();
-                    return m_rows.Length;
+                    lock (m_locker)
+                    {
+                        PrepareData();
+                        return m_rows.Length;
+                    }
                 }
             }
 
@@ -442,8 +448,11 @@ namespace TalteZa.Modules.Reports
             {
                 get
                 {
-                    PrepareData(rowIndex);
-                    return m_rows[rowIndex];
+                    lock (m_locker)
+                    {
+                        PrepareData(rowIndex);
+                        return m_rows[rowIndex];
+                    }
                 }
             }
 
