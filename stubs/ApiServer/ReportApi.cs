@@ -71,10 +71,9 @@ public sealed class ReportApi
     /// <summary>An event's status as the report names it (its Status filter's texts): by the event's realization state, whichever of its names it holds.</summary>
     private static string Status(JObject record) => (string)record["StanRealizacji"] switch
     {
-        "Otwarte" or "ToDo" => "Nowe",
         "Wykonane" or "Zrealizowane" or "Executed" or "Done" or "1" => "Zakończone",
         "Anulowane" or "Canceled" or "2" => "Anulowane",
-        _ => "W realizacji"
+        _ => "W realizacji" // open (WRealizacji, Otwarte, ToDo: one state)
     };
 
     public JObject Result(JObject query)
