@@ -56,7 +56,7 @@ namespace TalteZa.Modules.CashRegisters.ViewModels
         [UILayout]
         [UILabel(Show = false)]
         public SettlementsVM Settlement => GetOrCreateChild(ref _cashRegisterSettlement,
-            () => new SettlementsVM(Model.Id));
+            () => new SettlementsVM(() => Model.Id));
 
         #endregion Grupy
 

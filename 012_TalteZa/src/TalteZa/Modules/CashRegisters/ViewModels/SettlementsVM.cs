@@ -19,10 +19,10 @@ namespace TalteZa.Modules.CashRegisters.ViewModels
     {
         public CashRegisterVM CashRegisterParent => GetParent<CashRegisterVM>();
 
-        public SettlementsVM(int? cashRegisterID, Func<int?> documentId = null) :
+        public SettlementsVM(Func<int?> cashRegisterID, Func<int?> documentId = null) :
             base(true)
         {
-            Items = new ReportSource<SettlementListItemModel, SettlementsItemVM>(filter => UnitOfWork.Instance.SettlementRepository.GetSettlementList(cashRegisterID,   documentId?.Invoke(),filter),
+            Items = new ReportSource<SettlementListItemModel, SettlementsItemVM>(filter => UnitOfWork.Instance.SettlementRepository.GetSettlementList(cashRegisterID?.Invoke(),   documentId?.Invoke(),filter),
                               x => new SettlementsItemVM(x));
         }
     }
