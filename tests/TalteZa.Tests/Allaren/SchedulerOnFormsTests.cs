@@ -11,7 +11,8 @@ using Xunit;
 namespace TalteZa.Tests.Allaren
 {
     // The events scheduler (Terminarz) on the Forms platform: the week's events, the example's among them (dated in the week
-    // its database is made), are its rows (time slot, client, subject), and a tap on one opens the event's card.
+    // its database is made), are its rows (time slot, client, subject; an event ending on another day names that day too),
+    // and a tap on one opens the event's card.
     [Collection(nameof(XamFormsTestHost))]
     public class SchedulerOnFormsTests : IDisposable
     {
@@ -41,6 +42,7 @@ namespace TalteZa.Tests.Allaren
             });
 
             Assert.Contains($"{monday.AddHours(9):ddd dd.MM HH:mm}-10:00 ALFA - Prezentacja nowej oferty", rows);
+            Assert.Contains($"{monday.AddDays(3).AddHours(8):ddd dd.MM HH:mm}-{monday.AddDays(4).AddHours(16):ddd dd.MM HH:mm} BETA - Inwentaryzacja ekspozycji", rows);
             Assert.Equal(1, opened);
         }
     }

@@ -94,7 +94,7 @@ namespace FenraNix.UI.XamForms.Controls.Views
             public Row(SchedulerDataItem item, string resource)
             {
                 Item = item;
-                Text = $"{item.Start:ddd dd.MM HH:mm}-{item.End:HH:mm} {item.Subject}";
+                Text = $"{item.Start:ddd dd.MM HH:mm}-{item.End.ToString(item.End.Date == item.Start.Date ? "HH:mm" : "ddd dd.MM HH:mm")} {item.Subject}";
                 Detail = resource;
             }
         }
