@@ -154,6 +154,36 @@ namespace TalteZa.Tests.Printing
             }
         }
 
+        // The invoice's template (ProfileDb_Example_10.sql) prints the invoice's own number, buyer, positions and totals.
+        [Fact]
+        public void Invoice_PrintedToTheBluetoothPrinter_HoldsItsNumberBuyerPositionsAndTotals()
+        {
+            using (new AppProcess())
+            {
+                AppProcess.Start("1", "talteza://crm/events/show?id=3"); // the example profile, on the event's card
+                AppProcess.Until(() => Window() as EventVM);
+                Host.MainThread.Invoke(() => CardManager.ShowCard<TalteZa.Entities.Document>(1)); // FV/1/MOB/2024
+                var card = AppProcess.Until(() => Window() as DocumentVM);
+                var printer = new Printer
+                {
+                    Id = 1, Name = "Printer stand-in", Address = "00:11:22:33:44:55", LineLengthInChars = 32,
+                    EInterface = PrinterInterface.Bluetooth, EProtocol = PrinterCommunicationProtocol.EscPos,
+                };
+                PrintWith(printer, () => new DocumentController().Print(card));
+
+                var file = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "printers", "00-11-22-33-44-55.bin");
+                var printed = Encoding.ASCII.GetString(AppProcess.Until(() => File.Exists(file) ? File.ReadAllBytes(file) : null));
+                Assert.Contains("FAKTURA FV/1/MOB/2024", printed);
+                Assert.Contains("Nabywca: Hurtownia Alfa Sp. z o.o.", printed);
+                Assert.Contains("1. Sok jablkowy 1 l", printed);
+                Assert.Contains("60 x 4.00 = 240.00", printed);
+                Assert.Contains("2. Woda mineralna 0,5 l", printed);
+                Assert.Contains("Netto: 300.00", printed);
+                Assert.Contains("VAT: 25.80", printed);
+                Assert.Contains("Brutto: 325.80", printed);
+            }
+        }
+
         [Fact]
         public void Event_PrintedToAPreviewPrinter_ShowsTheHtmlPreview()
         {
