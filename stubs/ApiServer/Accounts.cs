@@ -138,7 +138,8 @@ public static class Accounts
 
     private static bool Storno(RecordStore store, int? paymentId) => (int?)store.Find("PlatnosciPlatnosci", paymentId ?? 0)?["Stan"] == 1;
 
-    private static decimal Round(decimal value) => Math.Round(value, 2, MidpointRounding.AwayFromZero);
+    /// <summary>An amount to the grosz, with its two decimal places (1016.50, as the server's amounts read).</summary>
+    private static decimal Round(decimal value) => Math.Round(value, 2, MidpointRounding.AwayFromZero) + 0.00m;
 
     /// <summary>The currency (ID, Kod) of that ID or code among the stored exchange rates' currencies.</summary>
     private static JObject Currency(RecordStore store, object key) => (JObject)store.Collection("MagazynWaluty.KursyWalut").Select(k => k["Waluta"])

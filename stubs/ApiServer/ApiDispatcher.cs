@@ -107,6 +107,8 @@ public sealed class ApiDispatcher
             var result = (string)info["Wynik"];
             if (info["Pola"] is JObject fields && model is JObject sent) // the method's fields stored under the records' names ("Pola": {"NowyKod": "Kod"})
                 model = Renamed(sent, fields);
+            if (kind is "Dodaj" or "Aktualizuj" && OrderKinds.ContainsKey(collection) && model is JObject order && order["KlientID"] != null && order["Klient1ID"] == null)
+                order["Klient1ID"] = order["KlientID"].DeepClone(); // a process's or project's client (KlientID) is its order's first client, Klient1ID (named Klient1Nazwa), as the orders' lists read it
 
             switch (kind)
             {

@@ -11,7 +11,8 @@ using Xunit;
 namespace TalteZa.Tests.Collector
 {
     // A server view opened as a window of its own (a list's server view command: UIManager.ShowView): the view the server
-    // answers with, and after a scan the document's rows, are shown in the window's page.
+    // answers with, and after a scan the document's rows, are shown in the window's page, each value as the server sent it
+    // (the view's text columns: an amount is not read as a date).
     [Collection(nameof(XamFormsTestHost))]
     public class ServerViewWindowTests : IClassFixture<ApiServerFixture>
     {
@@ -34,11 +35,12 @@ namespace TalteZa.Tests.Collector
                 AppProcess.Until(() => Shown().Contains("Zeskanuj numer dokumentu") ? "" : null);
 
                 Host.Scan("FV/1/2026");
-                AppProcess.Until(() => Shown().Contains("rows: 3") ? "" : null); // Numer, Netto, Brutto
+                var shown = AppProcess.Until(() => Shown() is var texts && texts.Contains("rows: 3") ? texts : null); // Numer, Netto, Brutto
+                Assert.Equal(new[] { "Numer", "FV/1/2026", "Netto", "1016.50", "Brutto", "1250.30" }, shown.SkipWhile(x => x != "rows: 3").Skip(1));
             }
         }
 
-        // The labels and lists' row counts of the page the window shows (the top modal page's current page).
+        // The labels, lists' row counts and rows' texts of the page the window shows (the top modal page's current page).
         private static List<string> Shown()
         {
             var root = Application.Current?.MainPage;
@@ -52,8 +54,14 @@ namespace TalteZa.Tests.Collector
         {
             if (element is Label { Text: { } label })
                 texts.Add(label);
-            if (element is ListView { ItemsSource: { } rows })
+            if (element is Entry { Text: { } entry })
+                texts.Add(entry);
+            if (element is ListView { ItemsSource: { } rows } list)
+            {
                 texts.Add("rows: " + rows.Cast<object>().Count());
+                foreach (var cell in ((ITemplatedItemsView<Cell>)list).TemplatedItems.OfType<ViewCell>())
+                    Collect(cell.View, texts);
+            }
             foreach (var child in ((IElementController)element)?.LogicalChildren ?? Enumerable.Empty<Element>())
                 Collect(child, texts);
         }
