@@ -144,6 +144,8 @@ public sealed class ApiDispatcher
                     if (!_store.Update(collection, changes))
                         throw new ApiError(404, "NotFound", $"Nie ma rekordu {changes["ID"]} w {collection}");
                     ClientNames(_store.Find(collection, (int)changes["ID"]), changes);
+                    if (collection == "DokumentyDokumenty.Pozycje") // a changed position's prices as the server gives them, as an added one's
+                        DocumentPosition(_store.Find(collection, (int)changes["ID"]), (int)changes["ID"]);
                     return result == "tak" ? new JValue(true) : result == "rekord" ? Public(_store.Find(collection, (int)changes["ID"])) : null;
                 case "Usun":
                     var removed = _store.Delete(collection, DeleteMatch(model, collection));
@@ -259,7 +261,7 @@ public sealed class ApiDispatcher
         }).ToList();
     }
 
-    /// <summary>A position added to a document is read as the server gives it: its element, article and unit codes, VAT rate, and the prices
+    /// <summary>A position added to a document (or changed) is read as the server gives it: its element, article and unit codes, VAT rate, and the prices
     /// in the position's currency (the net price sent, gross by the article's sale VAT rate).</summary>
     private void DocumentPosition(JObject position, int id)
     {

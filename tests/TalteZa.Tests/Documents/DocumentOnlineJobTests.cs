@@ -17,7 +17,8 @@ namespace TalteZa.Tests.Documents
     // Documents on an online profile (the API stand-in): an order's card shows its realization report (ordered, realized, cancelled
     // and remaining quantity of each of its positions, as the server counts them from the documents generated from it); a document
     // added for a service order gets a position priced by the server's result prices, and the order lists the document among its own;
-    // a draft's position is priced by the server too, and the document lists offer Add.
+    // a position's price changed on its card is its price on its row and in the document's sums; a draft's position is priced by the server
+    // too, and the document lists offer Add.
     [Collection(nameof(XamFormsTestHost))]
     public class DocumentOnlineJobTests : AllarenOnlineProfile, IClassFixture<ApiServerFixture>
     {
@@ -71,6 +72,31 @@ namespace TalteZa.Tests.Documents
 
             Assert.Equal(new[] { "WODA05 10 1.20 12.00" }, listed); // ALFA's price group 1
             Assert.Equal(new[] { 1, document.Id.Value }, ordersDocuments.OrderBy(x => x)); // FV/1/2026 and the new one, not ZO/1/2026
+        }
+
+        // A position's price changed on its card (what the Positions tab's Enter opens) is its price on its row and in the document's sums.
+        [Fact]
+        public void PositionsPriceChangedOnItsCard_IsListedAndCountedInTheDocumentsSums()
+        {
+            var document = DocumentHelper.CreateDocument(EDocumentKind.Invoice, 1); // ALFA
+            UnitOfWork.Instance.DocumentRepository.Upsert(document);
+            var position = DocumentHelper.CreatePosition(document, 1);
+            position.Quantity = 10;
+            UnitOfWork.Instance.DocumentPositionRepository.Upsert(position);
+            JobHost.Run(async () =>
+            {
+                CardManager.ShowCard<DocumentPosition>(position.Id, _ => { });
+                var card = await JobHost.Shown<DocumentPositionVM>();
+                card.NetPrice = 2.00m;
+                await JobHost.Ok(card);
+                return true;
+            });
+
+            var listed = UnitOfWork.Instance.DocumentPositionRepository.GetDocumentPositionList(document.Id.Value).Select(x => $"{x.Quantity:0.##} x {x.Price:0.00}");
+            var sums = UnitOfWork.Instance.DocumentRepository.Get(document.Id.Value);
+
+            Assert.Equal(new[] { "10 x 2.00" }, listed);
+            Assert.Equal((20.00m, 4.60m, 24.60m), (sums.NetValue, sums.VatValue, sums.GrossValue));
         }
 
         // A draft (kept on the device, unknown to the server): Add on its card picks an article, and the new position's card comes
