@@ -34,7 +34,8 @@ public static class RecordQuery
         var conditions = q.Properties().Where(p => !IsOption(p.Name) && !IsEmpty(p.Value)).ToList();
         var list = records.ToList();
         var held = new HashSet<string>(list.SelectMany(r => r.Properties().Select(p => p.Name)), StringComparer.OrdinalIgnoreCase);
-        return list.Where(r => conditions.All(c => Matches(r, c.Name, c.Value, collection, held)));
+        var references = new HashSet<string>(list.SelectMany(r => r.Properties().Where(IsReference).Select(p => p.Name)), StringComparer.OrdinalIgnoreCase);
+        return list.Where(r => conditions.All(c => Matches(r, c.Name, c.Value, collection, held, references)));
     }
 
     public static bool IsEmpty(JToken value) => value.Type switch
@@ -53,7 +54,9 @@ public static class RecordQuery
     private static bool IsOption(string name) =>
         s_options.Contains(name) || name.StartsWith("Sortowanie", StringComparison.OrdinalIgnoreCase) || name.StartsWith("ZwracanePola", StringComparison.OrdinalIgnoreCase);
 
-    private static bool Matches(JObject record, string name, JToken value, string collection, HashSet<string> held)
+    private static bool IsReference(JProperty property) => property.Value.Type is JTokenType.Object or JTokenType.Null;
+
+    private static bool Matches(JObject record, string name, JToken value, string collection, HashSet<string> held, HashSet<string> references)
     {
         if (name.Equals("FiltrUniwersalny", StringComparison.OrdinalIgnoreCase) || name.Equals("Zapytanie", StringComparison.OrdinalIgnoreCase))
             return record.Properties().Select(p => p.Value).Concat(record.Properties().Select(p => p.Value).OfType<JObject>().SelectMany(o => o.PropertyValues())) // an address's fields too
@@ -67,13 +70,14 @@ public static class RecordQuery
         if (field == null && value is JArray)
             field = IdField(record, name, collection);
         if (field == null && value is JObject reference && RecordStore.Field(reference, "ID") is JToken refId)
-            return Matches(record, name + "ID", refId, collection, held)
-                && (RecordStore.Field(reference, "DataType") is not JToken type || Matches(record, name + "DataTyp", type, collection, held));
+            return Matches(record, name + "ID", refId, collection, held, references)
+                && (RecordStore.Field(reference, "DataType") is not JToken type || Matches(record, name + "DataTyp", type, collection, held, references));
         if (field == null && name.EndsWith("ID", StringComparison.OrdinalIgnoreCase) && RecordStore.Field(record, name.Substring(0, name.Length - 2)) is JObject nested)
             field = RecordStore.Field(nested, "ID");
-        if (field == null && name.Length > 7 && name.EndsWith("ID", StringComparison.OrdinalIgnoreCase) && value is not JArray) // ZleceniaID = n: the record's reference Zlecenie {ID} (or none)
-            field = record.Properties().Where(p => p.Name.StartsWith(name.Substring(0, 5), StringComparison.OrdinalIgnoreCase) && p.Value.Type is JTokenType.Object or JTokenType.Null)
-                .Select(p => p.Value is JObject reference ? RecordStore.Field(reference, "ID") : p.Value).FirstOrDefault();
+        if (field == null && name.Length > 7 && name.EndsWith("ID", StringComparison.OrdinalIgnoreCase) && value is not JArray) // ZleceniaID = n: the record's reference Zlecenie {ID} (or none, as without the one others hold)
+            field = record.Properties().Where(p => p.Name.StartsWith(name.Substring(0, 5), StringComparison.OrdinalIgnoreCase) && IsReference(p))
+                .Select(p => p.Value is JObject reference ? RecordStore.Field(reference, "ID") : p.Value).FirstOrDefault()
+                ?? (references.Any(r => r.StartsWith(name.Substring(0, 5), StringComparison.OrdinalIgnoreCase)) ? JValue.CreateNull() : null);
         if (field == null && Regex.Match(name, "^(.+?)(TypDanych|DataTyp)$", RegexOptions.IgnoreCase) is { Success: true } typed
             && RecordStore.Field(record, typed.Groups[1].Value) is JObject owner) // WlascicielTypDanych: the type of the record's reference Wlasciciel
             field = RecordStore.Field(owner, "DataType");
