@@ -114,8 +114,11 @@ public sealed class ApiDispatcher
             {
                 case "Dodaj":
                     var id = _store.Add(collection, DocumentKind(controller, method, model as JObject ?? throw new ApiError(400, "BadRequest", "Brak rekordu")));
-                    if (OrderKinds.TryGetValue(collection, out var orderKind)) // an order of a kind is an order of the base list too (BazoweZlecenia: its kind by ID)
+                    if (OrderKinds.TryGetValue(collection, out var orderKind)) // an order of a kind is an order of the base list too (BazoweZlecenia: its kind by ID), under an ID no other order holds
+                    {
+                        _store.Find(collection, id)["ID"] = id = _store.Collection("BazoweZlecenia").Max(o => (int)o["ID"]) + 1;
                         _store.Collection("BazoweZlecenia").Add(new JObject { ["ID"] = id, ["Typ"] = orderKind, ["ZlecenieNumer"] = _store.Find(collection, id)?["ZlecenieNumer"]?.DeepClone() });
+                    }
                     if (collection == "DokumentyDokumenty") // positions sent with the document are its positions in the document's positions list too
                         foreach (var position in (_store.Find(collection, id)?["Pozycje"] as JArray)?.OfType<JObject>() ?? Enumerable.Empty<JObject>())
                         {

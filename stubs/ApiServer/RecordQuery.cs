@@ -101,7 +101,8 @@ public static class RecordQuery
         var related = record.Properties().FirstOrDefault(p => p.Name.StartsWith(prefix, StringComparison.OrdinalIgnoreCase) && p.Name.EndsWith("ID", StringComparison.OrdinalIgnoreCase));
         if (related != null)
             return related.Value;
-        if ((own.Contains(prefix, StringComparison.OrdinalIgnoreCase) || stem.Length > 3 && own.EndsWith(stem[..^1], StringComparison.OrdinalIgnoreCase)) && !collection.Contains('.')) // MaileID on "CRMMail"
+        if ((own.Contains(prefix, StringComparison.OrdinalIgnoreCase) || stem.Length > 3 && own.EndsWith(stem[..^1], StringComparison.OrdinalIgnoreCase)
+            || prefix.Equals("Zlece", StringComparison.OrdinalIgnoreCase) && own is "CRMProcesy" or "CRMProjekty") && !collection.Contains('.')) // MaileID on "CRMMail"; ZleceniaID on a process or project, an order
             return RecordStore.Field(record, "ID");
         if (collection.Contains('.') && collection.Split('.')[^1].StartsWith(prefix, StringComparison.OrdinalIgnoreCase)) // PozycjeID on "DokumentyDokumenty.Pozycje"
             return RecordStore.Field(record, "ID");

@@ -12,7 +12,7 @@ using Xunit;
 namespace TalteZa.Tests.Orders
 {
     // An order's client (online profile): a process's card (the orders list's Enter) reads its client, and a process added
-    // online (the processes list's Add, with a client, Ok) is listed with its client's name.
+    // online (the processes list's Add, with a client, Ok) is listed with its client's name, under an order ID of its own, and its card reads its client.
     [Collection(nameof(XamFormsTestHost))]
     public class OrderClientTests : AllarenOnlineProfile, IClassFixture<ApiServerFixture>
     {
@@ -23,21 +23,25 @@ namespace TalteZa.Tests.Orders
         [Fact]
         public void ProcessCard_ShowsItsClient_AndAProcessAddedOnlineIsListedWithItsClient()
         {
-            var client = JobHost.Run(async () =>
+            var clients = JobHost.Run(async () =>
             {
                 CardManager.ShowOrderCard(EOrderType.Process, 2); // PR/1/2026
                 var card = await JobHost.Shown<OrderVM>();
                 await JobHost.Close(card);
 
                 CardManager.ShowCreateOrderCard(EOrderType.Process, 2); // BETA
-                await JobHost.Ok(await JobHost.Shown<OrderVM>(x => x != card));
-                return card.General.Client;
+                var added = await JobHost.Shown<OrderVM>(x => x != card);
+                await JobHost.Ok(added);
+
+                CardManager.ShowOrderCard(EOrderType.Process, 5); // the next order ID after the seed's four orders
+                var addedCard = await JobHost.Shown<OrderVM>(x => x != card && x != added);
+                return new[] { card.General.Client, addedCard.General.Client };
             });
 
             var listed = UnitOfWork.Instance.OrderRepository.GetOrdersList(EOrderType.Process).Select(x => $"{x.Id} {x.ClientName}");
 
-            Assert.Equal(1, client); // ALFA
-            Assert.Equal(new[] { "2 Alfa Handel S.A.", "3 Beta Sklepy Sp. z o.o." }, listed);
+            Assert.Equal(new int?[] { 1, 2 }, clients); // ALFA, BETA
+            Assert.Equal(new[] { "2 Alfa Handel S.A.", "5 Beta Sklepy Sp. z o.o." }, listed);
         }
     }
 }
