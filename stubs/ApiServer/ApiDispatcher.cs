@@ -10,7 +10,7 @@
 // the other classes of this folder named at their cases. CRMZdarzenia/Lista's PracownikID asks for the events the employee
 // owns or works on. DodajPozycjeTID adds a list of positions at once (read back as the server gives them). The data file's "Metody" names a method's collection, kind or result where the name alone
 // does not tell, for an update the field that holds the record's ID ("Klucz"), the fields a method is sent under other
-// names than the records' ("Pola") and the records a query's flag leaves out ("Bez").
+// names than the records' ("Pola") or in a query's context ("Konteksty") and the records a query's flag leaves out ("Bez").
 using System;
 using System.Collections.Concurrent;
 using System.Linq;
@@ -107,6 +107,8 @@ public sealed class ApiDispatcher
             var result = (string)info["Wynik"];
             if (info["Pola"] is JObject fields && model is JObject sent) // the method's fields stored under the records' names ("Pola": {"NowyKod": "Kod"})
                 model = Renamed(sent, fields);
+            if (model is JObject asked && info["Konteksty"]?[(string)asked["KontekstTryb"] ?? ""] is JObject contextual) // a query's context (KontekstTryb) asks its fields under the records' names ("Konteksty": {"Odbiorcy": {"KlientKontekstID": "PlatnikID"}})
+                model = Renamed(asked, contextual);
             if (kind is "Dodaj" or "Aktualizuj" && OrderKinds.ContainsKey(collection) && model is JObject order && order["KlientID"] != null && order["Klient1ID"] == null)
                 order["Klient1ID"] = order["KlientID"].DeepClone(); // a process's or project's client (KlientID) is its order's first client, Klient1ID (named Klient1Nazwa), as the orders' lists read it
 

@@ -229,6 +229,18 @@ namespace TalteZa.Tests.Crm
             Assert.Equal("Nie znaleziono rekordu", message);
         }
 
+        // A client card's ShowReceivers lists the client's receivers (the clients it pays for: Alfa's Gamma); a client without any lists none.
+        [Fact]
+        public void ShowReceivers_ListsTheClientsReceivers()
+        {
+            string[] Receivers(int client) => ((IEnumerable)new TalteZa.Modules.CRM.Clients.ViewModels.ClientReceiversVM(client).Items).Cast<TalteZa.Modules.CRM.Clients.ViewModels.ClientsItemVM>().Select(x => x.Model.Code).ToArray();
+
+            var (alfa, beta) = OnUi(() => Task.FromResult((Receivers(1), Receivers(2))));
+
+            Assert.Equal(new[] { "GAMMA" }, alfa);
+            Assert.Empty(beta);
+        }
+
         // The reports window lists the server's mobile reports; Enter opens one with its definition and result rows (the first
         // reports on the server's clients, which this class's tests add to).
         [Fact]
