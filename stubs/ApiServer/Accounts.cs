@@ -35,6 +35,8 @@ public static class Accounts
                 net += fromGross ? sum - vat : sum;
                 gross += fromGross ? sum : sum + vat;
             }
+            foreach (var field in new[] { "WartoscNetto", "WartoscNettoWZlotych", "WartoscBrutto", "WartoscBruttoWZlotych", "WartoscVat" })
+                document.Remove(field); // a stored sum equal to the counted one (60.0) would stay as it is stored, not as counted (60.00)
             document["WartoscNetto"] = document["WartoscNettoWZlotych"] = net;
             document["WartoscBrutto"] = document["WartoscBruttoWZlotych"] = gross;
             document["WartoscVat"] = gross - net;

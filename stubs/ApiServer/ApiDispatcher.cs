@@ -117,6 +117,7 @@ public sealed class ApiDispatcher
                     if (OrderKinds.TryGetValue(collection, out var orderKind)) // an order of a kind is an order of the base list too (BazoweZlecenia: its kind by ID), under an ID no other order holds
                     {
                         _store.Find(collection, id)["ID"] = id = _store.Collection("BazoweZlecenia").Max(o => (int)o["ID"]) + 1;
+                        DocumentNumbering.Order(_store, collection, _store.Find(collection, id), orderKind); // numbered as the seed's orders (PR/2/2026)
                         _store.Collection("BazoweZlecenia").Add(new JObject { ["ID"] = id, ["Typ"] = orderKind, ["ZlecenieNumer"] = _store.Find(collection, id)?["ZlecenieNumer"]?.DeepClone() });
                     }
                     if (collection == "DokumentyDokumenty") // positions sent with the document are its positions in the document's positions list too

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using TalteZa.Data;
 using TalteZa.Entities;
@@ -12,7 +13,8 @@ using Xunit;
 namespace TalteZa.Tests.Orders
 {
     // An order's client (online profile): a process's card (the orders list's Enter) reads its client, and a process added
-    // online (the processes list's Add, with a client, Ok) is listed with its client's name, under an order ID of its own, and its card reads its client.
+    // online (the processes list's Add, with a client, Ok) is listed with its client's name, under an order ID of its own and the next
+    // process number (PR/2/year after PR/1/2026), and its card reads its client and number.
     [Collection(nameof(XamFormsTestHost))]
     public class OrderClientTests : AllarenOnlineProfile, IClassFixture<ApiServerFixture>
     {
@@ -23,7 +25,7 @@ namespace TalteZa.Tests.Orders
         [Fact]
         public void ProcessCard_ShowsItsClient_AndAProcessAddedOnlineIsListedWithItsClient()
         {
-            var clients = JobHost.Run(async () =>
+            var cards = JobHost.Run(async () =>
             {
                 CardManager.ShowOrderCard(EOrderType.Process, 2); // PR/1/2026
                 var card = await JobHost.Shown<OrderVM>();
@@ -35,13 +37,13 @@ namespace TalteZa.Tests.Orders
 
                 CardManager.ShowOrderCard(EOrderType.Process, 5); // the next order ID after the seed's four orders
                 var addedCard = await JobHost.Shown<OrderVM>(x => x != card && x != added);
-                return new[] { card.General.Client, addedCard.General.Client };
+                return new[] { $"{card.General.Client} {card.General.OrderNumber}", $"{addedCard.General.Client} {addedCard.General.OrderNumber}" };
             });
 
-            var listed = UnitOfWork.Instance.OrderRepository.GetOrdersList(EOrderType.Process).Select(x => $"{x.Id} {x.ClientName}");
+            var listed = UnitOfWork.Instance.OrderRepository.GetOrdersList(EOrderType.Process).Select(x => $"{x.Id} {x.Number} {x.ClientName}");
 
-            Assert.Equal(new int?[] { 1, 2 }, clients); // ALFA, BETA
-            Assert.Equal(new[] { "2 Alfa Handel S.A.", "5 Beta Sklepy Sp. z o.o." }, listed);
+            Assert.Equal(new[] { "1 PR/1/2026", $"2 PR/2/{DateTime.Now.Year}" }, cards); // ALFA, BETA
+            Assert.Equal(new[] { "2 PR/1/2026 Alfa Handel S.A.", $"5 PR/2/{DateTime.Now.Year} Beta Sklepy Sp. z o.o." }, listed);
         }
     }
 }
