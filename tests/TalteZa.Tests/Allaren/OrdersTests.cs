@@ -37,6 +37,7 @@ namespace TalteZa.Tests.Allaren
             {
                 var page = await VendoAsyncClassFactory.Create<OrdersPageVM>(x => x.SetInitializationParameters(null));
                 var list = (OrdersVM)page.Orders;
+                ((OrdersVM.FilterVM)list.Filter).DateRange = new FenraNix.UI.DateTimeRange(FenraNix.UI.DateTimePrecision.Year); // the filter's period: this year, not yesterday
                 await list.OnViewCreating();
                 var items = ((IEnumerable)list.Items).Cast<OrderListItemVM>().ToList();
                 list.FocusedItem = items.First();

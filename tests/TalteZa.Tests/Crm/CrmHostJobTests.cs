@@ -125,6 +125,27 @@ namespace TalteZa.Tests.Crm
             Assert.Contains("Spotkanie handlowe", listed);
         }
 
+        // The Mine tab's Move Forward asks for the next week, which holds no event of this week (Spotkanie handlowe); Move Previous brings it back.
+        [Fact]
+        public void MineTab_MoveForward_ListsNotThisWeeksEvents()
+        {
+            var (next, back) = OnUi(async () =>
+            {
+                var page = new EventsPageVM();
+                var list = (EventsVM)page.GetActiveList();
+                await list.PrepareAsync();
+                new EventsPageController().MoveForward(page);
+                await list.PrepareAsync();
+                var forward = ((IEnumerable)list.Items).Cast<EventsItemVM>().Select(x => x.Model.Subject).ToArray();
+                new EventsPageController().MovePrevious(page);
+                await list.PrepareAsync();
+                return (forward, ((IEnumerable)list.Items).Cast<EventsItemVM>().Select(x => x.Model.Subject).ToArray());
+            });
+
+            Assert.DoesNotContain("Spotkanie handlowe", next);
+            Assert.Contains("Spotkanie handlowe", back);
+        }
+
         // Executing an event on its card takes it off the home page's Mine tab, which asks for the events not yet done.
         [Fact]
         public void ExecutedEvent_LeavesTheMineTab()
