@@ -109,6 +109,13 @@ public sealed class ApiDispatcher
                 model = Renamed(sent, fields);
             if (kind is "Dodaj" or "Aktualizuj" && OrderKinds.ContainsKey(collection) && model is JObject order && order["KlientID"] != null && order["Klient1ID"] == null)
                 order["Klient1ID"] = order["KlientID"].DeepClone(); // a process's or project's client (KlientID) is its order's first client, Klient1ID (named Klient1Nazwa), as the orders' lists read it
+            // a new article as the articles read give it: its VAT rates, sent as their texts ("23") or none (the server's default StawkaVATDomyslna), rates ({Procent}); no index, an empty one
+            if (kind == "Dodaj" && collection == "MagazynTowary" && model is JObject article)
+            {
+                foreach (var vat in new[] { "VATSprzedaz", "VATZakup" })
+                    article[vat] = new JObject { ["Procent"] = article[vat]?.Type == JTokenType.String ? (decimal)article[vat] : (decimal?)_store.Settings["StawkaVATDomyslna"] ?? 0 };
+                article["Nadindeks"] ??= new JObject();
+            }
 
             switch (kind)
             {

@@ -40,7 +40,7 @@ namespace TalteZa.Modules.Articles.Controllers
 			});
 		}
 
-		public IUICommandStatus CanAdd(ArticlesVM vm)
+		public IUICommandStatus CanAdd(ArticlesPageVM vm)
 		{
 			return CreateStatus(AppContext.IsOnline && SettingsManager.Current.EnableArticlesEdition && VendoPermissionManager.HasPermission(UprawnienieTyp.TowaryEdycja));
 		}

@@ -17,7 +17,7 @@ namespace TalteZa.Modules.Articles.ViewModels
 
         public bool CanWrite
         {
-            get => AppContext.IsOnline && SettingsManager.Current.EnableArticlesEdition && AllarenPermissionManager.HasPermission((UprawnienieTyp)135);
+            get => AppContext.IsOnline && SettingsManager.Current.EnableArticlesEdition && AllarenPermissionManager.HasPermission(UprawnienieTyp.TowaryEdycja);
         }
 
         public string Percent { get => "%"; }

@@ -1,0 +1,58 @@
+using System.Collections;
+using System.Linq;
+using System.Threading.Tasks;
+using TalteZa.Modules.Articles.Controllers;
+using TalteZa.Modules.Articles.ViewModels;
+using TalteZa.Tests.Allaren;
+using TalteZa.Tests.Api;
+using TalteZa.Tests.XamForms;
+using Xunit;
+
+namespace TalteZa.Tests.App.Jobs
+{
+    // Articles on an online profile (issue 38): the list's Add (a kind, then the card: code, name, unit, sale VAT rate, Ok) adds
+    // an article to the server; the list's search finds it by its code, its card reads what was entered, and a name changed there is kept.
+    [Collection(nameof(XamFormsTestHost))]
+    public class ArticleOnlineJobTests : AllarenOnlineProfile, IClassFixture<ApiServerFixture>
+    {
+        public ArticleOnlineJobTests(ApiServerFixture api) : base(api)
+        {
+        }
+
+        // the card of the article the list's search finds by its code
+        private static async Task<ArticleVM> Found(string code)
+        {
+            var list = new ArticlesPageVM().Articles;
+            list.SearchFilter = code;
+            list.FocusedItem = ((IEnumerable)list.Items).Cast<ArticlesItemVM>().Single(x => x.Code == code);
+            list.Enter();
+            return await JobHost.Shown<ArticleVM>();
+        }
+
+        [Fact]
+        public void Article_AddedThroughTheList_IsFoundByItsCode_AndItsNameChangeIsKept()
+        {
+            var (read, renamed) = JobHost.Run(async () =>
+            {
+                var page = new ArticlesPageVM();
+                new ArticlesPageController().Add(page);
+                var kinds = await JobHost.Shown<ArticleKindsForCreateVM>();
+                kinds.FocusedRow = kinds.Items.First(); // Towar
+                await JobHost.Ok(kinds);
+                var card = await JobHost.Shown<ArticleVM>();
+                (card.General.Code, card.General.Name, card.General.UnitId, card.General.UseDefaultVatSell, card.General.VatSell) = ("NOWY-1", "Nowy towar", 2, false, 8m);
+                await JobHost.Ok(card);
+                card = await Found("NOWY-1");
+                var read = $"{card.General.Name} {card.General.UnitCode} {card.General.VatSell:0.##}";
+                card.General.Name = "Nowy towar zmieniony";
+                await JobHost.Ok(card);
+                card = await Found("NOWY-1");
+                await JobHost.Close(card);
+                return (read, card.General.Name);
+            });
+
+            Assert.Equal("Nowy towar kg 8", read);
+            Assert.Equal("Nowy towar zmieniony", renamed);
+        }
+    }
+}
