@@ -126,8 +126,11 @@ public sealed class ApiDispatcher
                             DocumentPosition(_store.Find("DokumentyDokumenty.Pozycje", positionId), positionId);
                         }
                     ClientNames(_store.Find(collection, id), (JObject)model);
-                    if (collection == "CRMZdarzenia") // a new event is in no case unless a case adds it (CaseApi)
+                    if (collection == "CRMZdarzenia") // a new event is in no case unless a case adds it (CaseApi), and in realization
+                    {
                         _store.Find(collection, id)["SprawaID"] ??= JValue.CreateNull();
+                        _store.Find(collection, id)["StanRealizacji"] ??= "WRealizacji";
+                    }
                     if (collection == "CRMOsobyKlienta" && _store.Find(collection, id) is { } person && (int?)person["KlientDomyslnyID"] is int defaultClient
                         && (person["Powiazania"] as JArray)?.Any(l => (int?)l["KlientID"] == defaultClient) != true) // a new person is linked to its default client
                         person["Powiazania"] = new JArray((person["Powiazania"] as JArray ?? new JArray()).Append(new JObject
@@ -365,7 +368,7 @@ public sealed class ApiDispatcher
             ["Rekordy"] = new JArray(page.Select(Public)),
             ["Strona"] = new JObject { ["Indeks"] = (int?)(q?["Strona"] as JObject)?["Indeks"] ?? 0, ["LiczbaRekordow"] = page.Count }
         };
-        if ((bool?)q?["Cursor"] == true)
+        if ((bool?)q?["Cursor"] == true || (bool?)q?["TylkoPodsumowanie"] == true) // a summary tells the number of the selected records too
             list["Cursor"] = new JObject { ["Nazwa"] = (string)q["CursorNazwa"] ?? cursorName ?? Guid.NewGuid().ToString("N"), ["LiczbaWszystkichRekordow"] = records.Count };
         if ((bool?)q?["TylkoPodsumowanie"] == true)
             list["Podsumowanie"] = Summary(records, q["ZwracanePola"] as JArray);
@@ -376,12 +379,26 @@ public sealed class ApiDispatcher
         return list;
     }
 
-    /// <summary>The summary a TylkoPodsumowanie query asks for: each asked field summed over the selected records.</summary>
+    /// <summary>The realization states (an event's or an order's, by whichever of its names it holds) of the records a summary's count counts.</summary>
+    private static readonly System.Collections.Generic.Dictionary<string, string[]> StateCounts = new()
+    {
+        ["LiczbaWRealizacji"] = new[] { "WRealizacji", "Otwarte", "ToDo", "Planned" },
+        ["LiczbaWykonanych"] = new[] { "Wykonane", "Zrealizowane", "Executed", "Done" },
+        ["LiczbaAnulowanych"] = new[] { "Anulowane", "Canceled", "Cancelled" }
+    };
+
+    /// <summary>The summary a TylkoPodsumowanie query asks for: each asked field summed over the selected records, a count of a
+    /// realization state (LiczbaWRealizacji, LiczbaWykonanych, LiczbaAnulowanych) the number of the selected records in that state.</summary>
     private static JObject Summary(System.Collections.Generic.List<JObject> records, JArray fields)
     {
         var summary = new JObject();
         foreach (var field in fields?.Select(f => (string)f) ?? Enumerable.Empty<string>())
         {
+            if (StateCounts.TryGetValue(field, out var states))
+            {
+                summary[field] = records.Count(r => states.Contains((string)r["StanRealizacji"]));
+                continue;
+            }
             var values = records.Select(r => RecordStore.Field(r, field)).OfType<JValue>().Where(v => v.Type == JTokenType.Integer || v.Type == JTokenType.Float).ToList();
             summary[field] = values.All(v => v.Type == JTokenType.Integer) ? new JValue(values.Sum(v => (long)v)) : new JValue(values.Sum(v => (decimal)v));
         }

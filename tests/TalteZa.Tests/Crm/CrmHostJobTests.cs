@@ -125,6 +125,24 @@ namespace TalteZa.Tests.Crm
             Assert.Contains("Spotkanie handlowe", listed);
         }
 
+        // The Mine tab's ShowSummary (its summary query, TylkoPodsumowanie) counts the events it lists, all in realization.
+        [Fact]
+        public void MineTabSummary_CountsTheListedEventsByTheirState()
+        {
+            var (listed, summary) = OnUi(async () =>
+            {
+                var page = new EventsPageVM();
+                var list = (EventsVM)page.GetActiveList();
+                await JobHost.Until(() => list.Count > 0);
+                new EventsPageController().ShowSummary(page);
+                var shown = await JobHost.Shown<EventSummaryVM>();
+                await JobHost.Close(shown);
+                return (list.Count, shown);
+            });
+
+            Assert.Equal((listed, listed, 0), (summary.RecordCount, summary.InRealization, summary.Executed));
+        }
+
         // Executing an event on its card takes it off the home page's Mine tab, which asks for the events not yet done.
         [Fact]
         public void ExecutedEvent_LeavesTheMineTab()
