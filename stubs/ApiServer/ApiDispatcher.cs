@@ -65,7 +65,7 @@ public sealed class ApiDispatcher
             switch (controller + "/" + method)
             {
                 case "ProgramTalteZa/Ustawienia": return Settings(employee, model as JObject ?? new JObject());
-                case "DB/WyliczRekordy": return List(_store.Collection("DB.WyliczRekordy." + (string)model?["TypDanych"]), model, "DB.WyliczRekordy");
+                case "DB/WyliczRekordy": return List(RecordQuery.DataTypeNames((string)model?["TypDanych"]).Select(n => _store.Collection("DB.WyliczRekordy." + n)).MaxBy(c => c.Count), model, "DB.WyliczRekordy");
                 case "DB/SelectJson": return new SqlApi(_store).SelectJson((string)model); // the query run on the stored tables (SqlApi.cs)
                 case "InterfejsyWidoki/Nawiguj": return new ViewsApi(_store).Navigate(model as JObject);
                 case "StatusyStatusy/UstawStatus": return new StatusApi(_store).Set(employee, model as JObject); // the record's new current status in its history (StatusApi.cs)

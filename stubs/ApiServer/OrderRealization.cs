@@ -18,7 +18,7 @@ public static class OrderRealization
         foreach (var id in (model?["Dokumenty"] as JArray ?? new JArray()).Select(d => (int?)(d as JObject)?["ID"]).OfType<int>())
         {
             var generated = store.Collection("DokumentyDokumenty.Powiazane")
-                .Where(l => (int?)l["DokumentID"] == id && (string)l["Powiazanie"] == "Generowane" && l["DataType"]?.ToString() is "8" or "Dokument")
+                .Where(l => (int?)l["DokumentID"] == id && (string)l["Powiazanie"] == "Generowane" && RecordQuery.DataTypeNames("Dokument").Contains(l["DataType"]?.ToString()))
                 .Select(l => (int?)l["ID"]).ToHashSet();
             var realizing = store.Collection(Positions).Where(p => generated.Contains((int?)p["DokumentID"])).ToList();
             foreach (var position in store.Collection(Positions).Where(p => (int?)p["DokumentID"] == id))

@@ -14,9 +14,8 @@ public sealed class PrintApi
     // the collection of each printable data type, by every name (and the number) the client's enum gives the type
     private static readonly Dictionary<string, string> s_collections = new[]
     {
-        ("DokumentyDokumenty", "8 DocumentHeader DokHandlowy Dokument FinanseDokument"), ("BazoweZlecenia", "32 ZleceniaWBazieAllaren Zlecenie"),
-        ("PlatnosciPlatnosci", "1052 RejestrKasowy"), ("CRMZdarzenia", "16 Event ZDARZENIE Zdarzenie"), ("MagazynTowary", "10 Artykul MagazynTowar TOWAR Towar"),
-    }.SelectMany(x => x.Item2.Split(' ').Select(name => (name, x.Item1))).ToDictionary(x => x.name, x => x.Item2);
+        ("DokumentyDokumenty", "8"), ("BazoweZlecenia", "32"), ("PlatnosciPlatnosci", "1052"), ("CRMZdarzenia", "16"), ("MagazynTowary", "10"),
+    }.SelectMany(x => RecordQuery.DataTypeNames(x.Item2).Select(name => (name, x.Item1))).ToDictionary(x => x.name, x => x.Item2);
 
     private static readonly string[] s_fields = { "NumerPelny", "Numer", "ZlecenieNumer", "Kod", "Nazwa", "Temat", "Opis" };
 

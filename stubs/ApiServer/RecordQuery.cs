@@ -5,9 +5,9 @@
 // named in the plural of a field (Adresy: Adres) holds the field's value; a list of IDs named after the records
 // (KlienciID on clients, MaileID on mails) or after a field of the record (DokumentyID on positions: DokumentID) selects by it, as does a
 // list of references ({ID}: Dokumenty on the realization report); a reference's DataType is its type (WlascicielTypDanych);
-// Aktywni asks for the records' CzyAktywna. A record without a field that other records of the collection hold has no
-// value for it (the client sends no nulls): it matches no value asked but an enum's zero, Brak (a client saved without a
-// NIP is no client of the NIP asked). Fields no record has, and paging, sorting and return-field options, select nothing.
+// Aktywni asks for the records' CzyAktywna; a data type's name matches its other names (DataTypeNames). A record without a
+// field that other records of the collection hold has no value for it (the client sends no nulls): it matches no value
+// asked but an enum's zero, Brak (a client saved without a NIP is no client of the NIP asked). Fields no record has, and paging, sorting and return-field options, select nothing.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -22,6 +22,16 @@ public static class RecordQuery
     {
         "Strona", "Cursor", "CursorNazwa", "Limit", "TylkoPodsumowanie", "Wersja", "TrybOnline"
     };
+
+    // the names (and the number) the client's enum gives one data type: the server reads any of them as the type
+    private static readonly string[][] s_dataTypes = new[]
+    {
+        "8 DocumentHeader DokHandlowy Dokument FinanseDokument", "10 Artykul MagazynTowar TOWAR Towar Towary", "16 Event ZDARZENIE Zdarzenie",
+        "20 GrupaCen GrupaCennikowaTowaru GrupaCenowa", "32 ZleceniaWBazieAllaren Zlecenie", "1052 RejestrKasowy",
+    }.Select(x => x.Split(' ')).ToArray();
+
+    /// <summary>Every name of the data type that <paramref name="name"/> names (the name alone when it is none of those).</summary>
+    public static string[] DataTypeNames(string name) => s_dataTypes.FirstOrDefault(x => x.Contains(name)) ?? new[] { name };
 
     public static IEnumerable<JObject> Select(IEnumerable<JObject> records, JToken query, string collection)
     {
@@ -118,7 +128,7 @@ public static class RecordQuery
         if (value is JObject reference && RecordStore.Field(reference, "ID") is JToken referenceId) // a record asked by its reference ({ID}): its ID field
             return Same(field, referenceId);
         if (field.Type == JTokenType.String || value.Type == JTokenType.String)
-            return string.Equals(field.ToString(), value.ToString(), StringComparison.OrdinalIgnoreCase);
+            return string.Equals(field.ToString(), value.ToString(), StringComparison.OrdinalIgnoreCase) || DataTypeNames(field.ToString()).Contains(value.ToString());
         return JToken.DeepEquals(field, value) || field.Type != JTokenType.Object && value.Type != JTokenType.Object && field.ToString() == value.ToString();
     }
 

@@ -43,7 +43,7 @@ namespace TalteZa.Tests.Allaren
                 return items;
             });
 
-            Assert.Equal(new[] { "Dokument: FV/1/2026 (1)" }, listed);
+            Assert.Equal(new[] { "FinanseDokument: FV/1/2026 (1)" }, listed);
         }
 
         [Fact]

@@ -152,7 +152,7 @@ namespace TalteZa.Tests.Allaren
                 return (items.Select(x => $"{x.DataType}: {x.Display}").ToArray(), opened.Model.FullNumber);
             });
 
-            Assert.Equal(new[] { "Dokument: FV/9/MOB/2024" }, listed);
+            Assert.Equal(new[] { "FinanseDokument: FV/9/MOB/2024" }, listed);
             Assert.Equal("FV/9/MOB/2024", opened);
         }
 

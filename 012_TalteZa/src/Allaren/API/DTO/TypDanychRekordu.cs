@@ -85,7 +85,7 @@ namespace Allaren.API.DTO
         SlownikWeb = 1058,
         TOWAR = Towar,
         Towar = 10,
-        Towary = 1060,
+        Towary = Towar,
         Trader = 1061,
         VendoQuestionnaireQuest = 1062,
         VendoZdarzenie = 1063,

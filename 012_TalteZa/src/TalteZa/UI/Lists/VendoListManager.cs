@@ -27,7 +27,6 @@ namespace TalteZa.UI.Lists
                 case TypDanychRekordu.Kontrahent:
                     return VendoListType.Clients;
                 case TypDanychRekordu.Towar:
-                case TypDanychRekordu.Towary:
                     return VendoListType.Articles;
                 case TypDanychRekordu.Zdarzenie:
                     return VendoListType.Events;
