@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Linq;
+using System.Threading.Tasks;
 using Allaren.Framework;
 using Allaren.UI.ViewModels;
 using FenraNix.UI;
@@ -25,11 +26,7 @@ namespace TalteZa.Tests.App.Jobs
     {
         private readonly ExampleProfile m_profile = new ExampleProfile();
 
-        public void Dispose()
-        {
-            VendoDependencyManager.Register<IPhotoService>(null);
-            m_profile.Dispose();
-        }
+        public void Dispose() => m_profile.Dispose();
 
         [Fact]
         public void ArticleCard_OpenedFromTheList_ListsItsPricesAndStocks()
@@ -57,11 +54,18 @@ namespace TalteZa.Tests.App.Jobs
         [Fact]
         public void File_AddedOnTheFilesTab_IsListedThere()
         {
+            var files = JobHost.Run(() => FilesAddedOnTheFilesTab(async () => { CardManager.ShowCard<Article>(3); return await JobHost.Shown<ArticleVM>(); }));
+
+            Assert.EndsWith("notatka.txt", Assert.Single(files));
+        }
+
+        // the names the Pliki tab of the card that open shows lists once a picked file is added there and the card opened again
+        internal static async Task<string[]> FilesAddedOnTheFilesTab(Func<Task<ArticleVM>> open)
+        {
             VendoDependencyManager.Register<IPhotoService>(new EventFilesExampleTests.PickedFile());
-            var files = JobHost.Run(async () =>
+            try
             {
-                CardManager.ShowCard<Article>(3);
-                var card = await JobHost.Shown<ArticleVM>();
+                var card = await open();
                 card.GroupTabsActiveTab = nameof(ArticleVM.GroupAttachmentsAndFiles);
                 await UIManager.ExecuteAsync(card, UICommand.Link(nameof(ArticleController.Add)));
                 var source = await JobHost.Shown<EnumDictionaryVM>();
@@ -69,14 +73,15 @@ namespace TalteZa.Tests.App.Jobs
                 await JobHost.Ok(source);
                 await JobHost.Until(() => card.AttachmentsAndObjectFiles.Count > 0);
                 await JobHost.Close(card);
-                CardManager.ShowCard<Article>(3);
-                var reopened = await JobHost.Shown<ArticleVM>(x => x != card);
-                var names = ((IEnumerable)reopened.AttachmentsAndObjectFiles.Items).Cast<AttachmentsAndObjectFilesVM.AttachmentOrObjectFileItemVM>().Select(x => x.Name).ToList();
+                var reopened = await open();
+                var names = ((IEnumerable)reopened.AttachmentsAndObjectFiles.Items).Cast<AttachmentsAndObjectFilesVM.AttachmentOrObjectFileItemVM>().Select(x => x.Name).ToArray();
                 await JobHost.Close(reopened);
                 return names;
-            });
-
-            Assert.EndsWith("notatka.txt", Assert.Single(files));
+            }
+            finally
+            {
+                VendoDependencyManager.Register<IPhotoService>(null);
+            }
         }
     }
 }

@@ -10,8 +10,8 @@ using Xunit;
 
 namespace TalteZa.Tests.App.Jobs
 {
-    // Articles on an online profile (issue 38): the list's Add (a kind, then the card: code, name, unit, sale VAT rate, Ok) adds
-    // an article to the server; the list's search finds it by its code, its card reads what was entered, and a name changed there is kept.
+    // Articles on an online profile: the list's Add (a kind, then the card: code, name, unit, sale VAT rate, Ok) adds
+    // an article to the server; the list's search finds it by its code, its card reads what was entered, and a name changed there is kept; a file added on an article's Pliki tab is listed there.
     [Collection(nameof(XamFormsTestHost))]
     public class ArticleOnlineJobTests : AllarenOnlineProfile, IClassFixture<ApiServerFixture>
     {
@@ -53,6 +53,15 @@ namespace TalteZa.Tests.App.Jobs
 
             Assert.Equal("Nowy towar kg 8", read);
             Assert.Equal("Nowy towar zmieniony", renamed);
+        }
+
+        // A file added on SOK1's Pliki tab is sent to the server and listed there, also once the card is opened again.
+        [Fact]
+        public void File_AddedOnTheFilesTab_IsListedThere()
+        {
+            var files = JobHost.Run(() => ArticleJobTests.FilesAddedOnTheFilesTab(() => Found("SOK1")));
+
+            Assert.EndsWith("notatka.txt", Assert.Single(files));
         }
     }
 }

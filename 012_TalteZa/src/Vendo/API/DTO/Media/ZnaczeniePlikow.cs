@@ -6,8 +6,8 @@ namespace Vendo.API.DTO.Media
     public enum ZnaczeniePlikow
     {
         KontrahentLogo,
-        PLUjemny,
         Zalacznik,
+        PLUjemny = Zalacznik,
         ZalacznikDokumentu,
         Zdjecie,
         TowaryZdjecieOpis
