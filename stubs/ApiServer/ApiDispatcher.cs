@@ -13,6 +13,7 @@
 // names than the records' ("Pola") or in a query's context ("Konteksty") and the records a query's flag leaves out ("Bez").
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
@@ -31,13 +32,21 @@ public sealed class ApiDispatcher
         Accounts.Refresh(store);
     }
 
-    /// <summary>The call's answer; then what the server counts from the stored records is counted again (Accounts.cs).</summary>
+    private readonly Dictionary<string, JToken> _answered = new();
+
+    /// <summary>The call's answer; then what the server counts from the stored records is counted again (Accounts.cs).
+    /// A request sent again under a RequestId already answered gets that first answer and changes nothing (an error is not kept).</summary>
     public JToken Dispatch(string controller, string method, JObject request)
     {
         lock (_store.SyncRoot)
         {
+            var requestId = (string)request["RequestId"];
+            if (!string.IsNullOrEmpty(requestId) && _answered.TryGetValue(requestId, out var first))
+                return first?.DeepClone();
             var answer = Answer(controller, method, request);
             Accounts.Refresh(_store);
+            if (!string.IsNullOrEmpty(requestId))
+                _answered[requestId] = answer?.DeepClone();
             return answer;
         }
     }

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Linq;
 using System.Threading.Tasks;
+using FenraNix.UI;
 using TalteZa.Modules.Articles.Controllers;
 using TalteZa.Modules.Articles.ViewModels;
 using TalteZa.Tests.Allaren;
@@ -12,6 +13,7 @@ namespace TalteZa.Tests.App.Jobs
 {
     // Articles on an online profile: the list's Add (a kind, then the card: code, name, unit, sale VAT rate, Ok) adds
     // an article to the server; the list's search finds it by its code, its card reads what was entered, and a name changed there is kept; a file added on an article's Pliki tab is listed there.
+    // Apply then Ok stores a new article once (the server answers its request id again with its first answer); the next new one is another.
     [Collection(nameof(XamFormsTestHost))]
     public class ArticleOnlineJobTests : AllarenOnlineProfile, IClassFixture<ApiServerFixture>
     {
@@ -53,6 +55,30 @@ namespace TalteZa.Tests.App.Jobs
 
             Assert.Equal("Nowy towar kg 8", read);
             Assert.Equal("Nowy towar zmieniony", renamed);
+        }
+
+        [Fact]
+        public void Article_SavedWithApplyThenOk_IsStoredOnce()
+        {
+            var rows = JobHost.Run(async () =>
+            {
+                foreach (var code in new[] { "APPLY-1", "APPLY-2" })
+                {
+                    new ArticlesPageController().Add(new ArticlesPageVM());
+                    var kinds = await JobHost.Shown<ArticleKindsForCreateVM>();
+                    kinds.FocusedRow = kinds.Items.First(); // Towar
+                    await JobHost.Ok(kinds);
+                    var card = await JobHost.Shown<ArticleVM>();
+                    (card.General.Code, card.General.Name) = (code, "Towar " + code);
+                    await UIManager.ExecuteAsync(card, UICommand.Apply());
+                    await JobHost.Ok(card);
+                }
+                var list = new ArticlesPageVM().Articles;
+                list.SearchFilter = "APPLY-";
+                return ((IEnumerable)list.Items).Cast<ArticlesItemVM>().Select(x => $"{x.Code} {x.Name}").ToArray();
+            });
+
+            Assert.Equal(new[] { "APPLY-1 Towar APPLY-1", "APPLY-2 Towar APPLY-2" }, rows.OrderBy(x => x));
         }
 
         // A file added on SOK1's Pliki tab is sent to the server and listed there, also once the card is opened again.
