@@ -5,7 +5,7 @@
 // named in the plural of a field (Adresy: Adres) holds the field's value; a list of IDs named after the records
 // (KlienciID on clients, MaileID on mails) or after a field of the record (DokumentyID on positions: DokumentID) selects by it, as does a
 // list of references ({ID}: Dokumenty on the realization report); a reference's DataType is its type (WlascicielTypDanych);
-// Aktywni asks for the records' CzyAktywna; DataOd/DataDo for the records whose date (an event's start to end) meets the
+// Aktywni asks for the records' CzyAktywna; DataOd/DataDo (OkresOd/OkresDo) for the records whose date (an event's start to end) meets the
 // interval; a data type's name matches its other names (DataTypeNames). A record without a field that other records of the
 // collection hold has no value for it (the client sends no nulls): it matches no value asked but an enum's zero, Brak (a client
 // saved without a NIP is no client of the NIP asked). Fields no record has, and paging, sorting and return-field options, select nothing.
@@ -73,7 +73,7 @@ public static class RecordQuery
             return record.Properties().Select(p => p.Value).Concat(record.Properties().Select(p => p.Value).OfType<JObject>().SelectMany(o => o.PropertyValues())) // an address's fields too
                 .Any(v => v.Type == JTokenType.String && ((string)v).Contains((string)value, StringComparison.OrdinalIgnoreCase));
 
-        if (name.Equals("DataOd", StringComparison.OrdinalIgnoreCase) || name.Equals("DataDo", StringComparison.OrdinalIgnoreCase))
+        if (Regex.IsMatch(name, "^(Data|Okres)(Od|Do)$", RegexOptions.IgnoreCase)) // a payment's OkresOd/OkresDo too
             return InInterval(record, name, (DateTime)value, held);
 
         var field = RecordStore.Field(record, name);
@@ -105,13 +105,13 @@ public static class RecordQuery
         return Same(field, value);
     }
 
-    /// <summary>DataOd/DataDo: the record's time, from its date (an event's or order's start, a document's Data1, a service order's
-    /// DataRozpoczeciaRealizacji, a base order's DataRozpoczecia) to an event's end (DataCzasZakonczenia; else the date), meets the interval
+    /// <summary>DataOd/DataDo (a payment's OkresOd/OkresDo): the record's time, from its date (an event's or order's start, a document's Data1, a service order's
+    /// DataRozpoczeciaRealizacji, a base order's DataRozpoczecia, a payment's DataOperacji) to an event's end (DataCzasZakonczenia; else the date), meets the interval
     /// (DataDo, the app's interval end, is outside it: November's ends on 1 December, 00:00); a date or end that a record has none of
     /// reaches everything (as the app's offline AddIntervalIntersects); a collection without dates keeps all.</summary>
     private static bool InInterval(JObject record, string name, DateTime value, HashSet<string> held)
     {
-        if (new[] { "DataCzasRozpoczecia", "Data1", "DataRozpoczeciaRealizacji", "DataRozpoczecia" }.FirstOrDefault(held.Contains) is not string date)
+        if (new[] { "DataCzasRozpoczecia", "Data1", "DataRozpoczeciaRealizacji", "DataRozpoczecia", "DataOperacji" }.FirstOrDefault(held.Contains) is not string date)
             return true;
         var start = (DateTime?)RecordStore.Field(record, date);
         var end = held.Contains("DataCzasZakonczenia") ? (DateTime?)RecordStore.Field(record, "DataCzasZakonczenia") : start;

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Allaren.Data;
 using Allaren.Logic;
+using Allaren.UI.ViewModels;
 using ELMEVEX.Data.DB.SQLite;
 using TalteZa.Data;
 using TalteZa.Data.Repositories.CashRegisters;
@@ -12,8 +13,10 @@ using TalteZa.Data.Settings;
 using TalteZa.Entities;
 using TalteZa.Modules.CashRegisters.Controllers;
 using TalteZa.Modules.CashRegisters.ViewModels;
+using TalteZa.Tests.Allaren;
 using TalteZa.Tests.Api;
 using TalteZa.Tests.XamForms;
+using TalteZa.UI.ViewModels;
 using Xunit;
 
 namespace TalteZa.Tests.App.Jobs
@@ -90,6 +93,42 @@ namespace TalteZa.Tests.App.Jobs
             var state = ((ICashRegisterSummaryRepository)UnitOfWork.Instance.CashRegisterRepository).GetCurrentState(2);
 
             Assert.Equal(new[] { "GOT PLN 70", "PRZ14 PLN 50", "GOT EUR 20" }, state.Select(x => $"{x.PaymentForm} {x.Currency} {x.Sate:0.##}"));
+        }
+    }
+
+    // The Kasa list online keeps the payments whose date (DataOperacji) meets its filter's period, the period's end outside it:
+    // periods set around the seed's payment, as the app reads its date, and a payment added the day after it.
+    [Collection(nameof(XamFormsTestHost))]
+    public class CashRegisterListOnlineJobTests : AllarenOnlineProfile, IClassFixture<ApiServerFixture>
+    {
+        public CashRegisterListOnlineJobTests(ApiServerFixture api) : base(api)
+        {
+        }
+
+        [Fact]
+        public void CashRegisterList_ListsThePaymentsOfTheFiltersPeriod()
+        {
+            var (seed, added, periods) = JobHost.Run(() =>
+            {
+                var list = new CashRegisterPageVM().CashRegisters;
+                CashRegisterListItemModel[] Listed(DateTime start, DateTime end)
+                {
+                    ((IFilterWithDateTimeRange)list.Filter).DateTimeRange = new FilterDateTimeRange { Start = start, End = end };
+                    list.Refresh();
+                    return ((IEnumerable)list.Items).Cast<CashRegistersItemVM>().Select(x => x.Model).ToArray();
+                }
+
+                var seed = Listed(FilterDateTimeRange.MinDate, FilterDateTimeRange.MaxDate).Single();
+                var day = seed.Date;
+                UnitOfWork.Instance.CashRegisterRepository.Upsert(new CashRegister
+                    { RegistryId = 1, EType = eCashRegisterType.Contribution, Amount = 10m, PaymentFormId = 1, CurrencyID = 1, EntryDate = day.AddDays(1), CreatorId = 1 });
+                var added = Listed(FilterDateTimeRange.MinDate, FilterDateTimeRange.MaxDate).Single(x => x.Id != seed.Id).Number;
+                var periods = new[] { Listed(day, day.AddDays(1)), Listed(day.AddDays(1), day.AddDays(2)), Listed(day.AddDays(-7), day) }
+                    .Select(x => x.Select(p => p.Number).ToArray()).ToArray();
+                return Task.FromResult((seed.Number, added, periods));
+            });
+
+            Assert.Equal(new[] { new[] { seed }, new[] { added }, new string[0] }, periods);
         }
     }
 }

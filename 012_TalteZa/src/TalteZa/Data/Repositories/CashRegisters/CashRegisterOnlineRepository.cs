@@ -60,7 +60,7 @@ namespace TalteZa.Data.Repositories.CashRegisters
 
         public List<CashRegisterCurrentStateModel> GetCurrentState(int? registryId)
         {
-            var query=new PlatnoscZapytanieDTO{ OkresOd=DateTime.MinValue.Date, RejestrID=registryId, OkresDo=DateTime.Now.Date };
+            var query=new PlatnoscZapytanieDTO{ OkresOd=DateTime.MinValue.Date, RejestrID=registryId, OkresDo=DateTime.Now.Date.AddDays(1) };
             query.Cursor = true;
             query.Strona = new PorcjaListyDTO();
             query.Strona.Indeks = 0;
