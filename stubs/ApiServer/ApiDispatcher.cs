@@ -546,7 +546,8 @@ public sealed class ApiDispatcher
         int? Held(int? group) => _store.Find("MagazynTowary.GrupyCen", group ?? 0) != null ? group : null;
         var group = Held((int?)document?["GrupaCen"]?["ID"]) ?? Held((int?)client?["GrupaCenID"]) ?? (int?)_store.Settings["Program"]?["TowaryListaGrupaCen"];
         var discount = (decimal?)client?["Upust"] ?? 0m;
-        var records = ArticleStatesAndPrices(RecordQuery.Select(_store.Collection("MagazynTowary"), model, "MagazynTowary").ToList(), model);
+        var asked = _store.Method("MagazynTowary", "Lista")["Pola"] is JObject fields ? Renamed(model, fields) : model; // its filter as the articles' list's (Grupy1ID: Grupa1ID)
+        var records = ArticleStatesAndPrices(RecordQuery.Select(_store.Collection("MagazynTowary"), asked, "MagazynTowary").ToList(), model);
         foreach (var article in records)
         {
             var price = _store.Collection("MagazynTowary.Ceny").FirstOrDefault(p => (int?)p["TowarID"] == (int?)article["ID"] && (int?)p["GrupaCenID"] == group);

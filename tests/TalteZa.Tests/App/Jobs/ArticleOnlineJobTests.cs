@@ -1,6 +1,8 @@
 using System.Collections;
 using System.Linq;
 using System.Threading.Tasks;
+using TalteZa.Data;
+using TalteZa.Models.Articles;
 using TalteZa.Modules.Articles.Controllers;
 using TalteZa.Modules.Articles.ViewModels;
 using TalteZa.Tests.Allaren;
@@ -11,7 +13,8 @@ using Xunit;
 namespace TalteZa.Tests.App.Jobs
 {
     // Articles on an online profile: the list's Add (a kind, then the card: code, name, unit, sale VAT rate, Ok) adds
-    // an article to the server; the list's search finds it by its code, its card reads what was entered, and a name changed there is kept; a file added on an article's Pliki tab is listed there.
+    // an article to the server; the list's search finds it by its code, its card reads what was entered, and a name changed there is kept; a file added on an article's Pliki tab is listed there;
+    // the groups: group I lists the server's goods groups, group II its service groups, a card shows and keeps its group, and the list's filter by a group lists that group's articles.
     [Collection(nameof(XamFormsTestHost))]
     public class ArticleOnlineJobTests : AllarenOnlineProfile, IClassFixture<ApiServerFixture>
     {
@@ -53,6 +56,35 @@ namespace TalteZa.Tests.App.Jobs
 
             Assert.Equal("Nowy towar kg 8", read);
             Assert.Equal("Nowy towar zmieniony", renamed);
+        }
+
+        // The group pickers list the goods groups (group I) and the service groups (group II, none in the data) by their codes;
+        // the list filtered by the drinks group lists its articles; WODA05's card shows its group, and one picked there is kept.
+        [Fact]
+        public void ArticleGroups_AreListedByTheirCodes_FilterTheList_AndAPickedOneIsKept()
+        {
+            var (groups, services, filtered, shown, kept) = JobHost.Run(async () =>
+            {
+                var groups = DbDictionaries.GetArticleGroupsI();
+                var list = new ArticlesPageVM().Articles;
+                ((ArticleListFilter)list.Filter.Filter).Group1 = groups.Single(x => x.Name == "NAPOJE").Id;
+                list.Refresh();
+                var filtered = string.Join(" ", ((IEnumerable)list.Items).Cast<ArticlesItemVM>().Select(x => x.Code).OrderBy(x => x));
+                var card = await Found("WODA05");
+                var shown = DbDictionaries.GetArticleGroupI(card.General.Group1.GetValueOrDefault())?.Name;
+                card.General.Group1 = groups.Single(x => x.Name == "BIUROWE").Id;
+                await JobHost.Ok(card);
+                card = await Found("WODA05");
+                await JobHost.Close(card);
+                return (string.Join(" ", groups.Select(x => x.Name).OrderBy(x => x)), DbDictionaries.GetArticleGroupsII().Count, filtered, shown,
+                    DbDictionaries.GetArticleGroupI(card.General.Group1.GetValueOrDefault())?.Name);
+            });
+
+            Assert.Equal("BIUROWE NAPOJE", groups);
+            Assert.Equal(0, services);
+            Assert.Equal("SOK1 WODA05", filtered);
+            Assert.Equal("NAPOJE", shown);
+            Assert.Equal("BIUROWE", kept);
         }
 
         // A file added on SOK1's Pliki tab is sent to the server and listed there, also once the card is opened again.
