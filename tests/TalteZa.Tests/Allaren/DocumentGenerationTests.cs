@@ -163,6 +163,7 @@ namespace TalteZa.Tests.Allaren
             var shown = JobHost.Run(async () =>
             {
                 var card = await Card(UnitOfWork.Instance.DocumentRepository.Get(1)); // FV/1/MOB/2024
+                await JobHost.Until(() => card.General.View != null); // its General page built (Execute keeps its action till then)
                 string[] texts = null;
                 await card.General.Execute(x =>
                 {

@@ -1,6 +1,8 @@
 using System.Collections;
 using System.Linq;
 using System.Threading.Tasks;
+using FenraNix.UI;
+using TalteZa.Data.Integration;
 using TalteZa.Modules.Articles.Controllers;
 using TalteZa.Modules.Articles.ViewModels;
 using TalteZa.Tests.Allaren;
@@ -11,7 +13,8 @@ using Xunit;
 namespace TalteZa.Tests.App.Jobs
 {
     // Articles on an online profile: the list's Add (a kind, then the card: code, name, unit, sale VAT rate, Ok) adds
-    // an article to the server; the list's search finds it by its code, its card reads what was entered, and a name changed there is kept; a file added on an article's Pliki tab is listed there.
+    // an article to the server; the list's search finds it by its code, its card reads what was entered, and a name changed there is kept; a file added on an article's Pliki tab is listed there; offline, an article's card
+    // synchronizes it and stays on it.
     [Collection(nameof(XamFormsTestHost))]
     public class ArticleOnlineJobTests : AllarenOnlineProfile, IClassFixture<ApiServerFixture>
     {
@@ -62,6 +65,27 @@ namespace TalteZa.Tests.App.Jobs
             var files = JobHost.Run(() => ArticleJobTests.FilesAddedOnTheFilesTab(() => Found("SOK1")));
 
             Assert.EndsWith("notatka.txt", Assert.Single(files));
+        }
+
+        // Offline on the synchronized profile, the Synchronize of SOK1's card reads SOK1 back (the server's answer lists all
+        // articles, WODA05 first) and the card shows it.
+        [Fact]
+        public void Synchronize_OnAnArticlesCard_KeepsItsArticle()
+        {
+            var code = JobHost.Run(async () =>
+            {
+                TalteZa.AppContext.SetOfflineMode();
+                await VendoSynchronizer.CreateSynchronizePlan(true).ExecuteAsync();
+                await JobHost.Until(() => !VendoSynchronizer.SynchronizationInProgress);
+                var card = await Found("SOK1");
+                var read = card.Model;
+                await UIManager.ExecuteAsync(card, UICommand.Link(nameof(ArticleController.Synchronize)));
+                await JobHost.Until(() => card.Model != read);
+                await JobHost.Close(card);
+                return card.Model.Code;
+            });
+
+            Assert.Equal("SOK1", code);
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using ELMEVEX.Data.DB;
+using ELMEVEX.Utils;
 using Vendo.API.DTO;
 using Allaren.Data.Integration;
 using TalteZa.Entities;
@@ -118,7 +119,7 @@ namespace TalteZa.Data.Integration
                 return UnitOfWork.Instance.MobileRecordRepository.GetByRecordDataType(new TEntity().GetDataType()).Select(x => x.RecordId).ToArray().Select(i => ELMEVEX.Data.DB.Entity.EntityTable.GetByKey<TEntity>(link, i)).ToList();
         }
 
-        public static TEntity SynchronizeEntity<TEntity, TModel>(TEntity entity, Func<TModel, TEntity> mapper = null, Func<int, ListaDTO<TModel>> readMethod = null, Func<TEntity, string, UtworzonyRekordDTO> createMethod = null, Action<TEntity, string> updateMethod = null, Action<TEntity> checkSynchronization = null, Action<TModel> additionalUpdates = null, bool? delete = false)
+        public static TEntity SynchronizeEntity<TEntity, TModel>(TEntity entity, Func<TModel, TEntity> mapper = null, Func<int, ListaDTO<TModel>> readMethod = null, Func<TEntity, string, UtworzonyRekordDTO> createMethod = null, Action<TEntity, string> updateMethod = null, Action<TEntity> checkSynchronization = null, Action<TModel> additionalUpdates = null, bool? delete = false, bool ignoreIdWhenComparing = true)
             where TEntity : class, ILogicEntity
         {
             int id = entity.Id.Value;
@@ -177,7 +178,7 @@ namespace TalteZa.Data.Integration
             TModel model = default(TModel);
             if (synchronize)
             {
-                model = readMethod(id).Rekordy.FirstOrDefault();
+                model = readMethod(id).Rekordy.FirstOrDefault(x => ignoreIdWhenComparing || Equals(x.GetValue("ID"), id));
 
                 if (model == null)
                 {

@@ -335,7 +335,8 @@ namespace TalteZa.Data.Integration
                     SynchronizeWorksForOwner(TypDanychRekordu.Event, entity.Id.Value, d.ID, token);
                     SynchronizeLocationsForOwner(TypDanychRekordu.Event, entity.Id.Value, d.ID, token);
                     SynchronizeEventReferencesForEvent(entity.Id.Value, d.ID, token);
-                });
+                },
+                ignoreIdWhenComparing: false);
         }
 
         private static Entities.Document SynchronizeDocument(Entities.Document entity, CancellationToken token)
@@ -532,7 +533,7 @@ namespace TalteZa.Data.Integration
                     // synchronize event references
 
                     SynchronizeEventReferencesForDocument(entity.Id.Value, d.ID, token);
-                });
+                }, ignoreIdWhenComparing: true);
         }
 
         private static Entities.Article SynchronizeArticle(Entities.Article entity, CancellationToken token)
@@ -561,7 +562,8 @@ namespace TalteZa.Data.Integration
                         }
                     }
 
-                });
+                },
+                ignoreIdWhenComparing: false);
         }
 
         private static Entities.Attachment SynchronizeAttachment(Entities.Attachment entity, CancellationToken token)
