@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using FenraNix.UI;
 using TalteZa.Data;
+using TalteZa.Data.Integration;
 using TalteZa.Models.Articles;
 using TalteZa.Modules.Articles.Controllers;
 using TalteZa.Modules.Articles.ViewModels;
@@ -17,6 +18,7 @@ namespace TalteZa.Tests.App.Jobs
     // an article to the server; the list's search finds it by its code, its card reads what was entered, and a name changed there is kept; a file added on an article's Pliki tab is listed there;
     // the groups: group I lists the server's goods groups, group II its service groups, a card shows and keeps its group, and the list's filter by a group lists that group's articles.
     // Apply then Ok stores a new article once (the server answers its request id again with its first answer); the next new one is another.
+    // Offline, an article's card synchronizes it and stays on it.
     [Collection(nameof(XamFormsTestHost))]
     public class ArticleOnlineJobTests : AllarenOnlineProfile, IClassFixture<ApiServerFixture>
     {
@@ -120,6 +122,27 @@ namespace TalteZa.Tests.App.Jobs
             var files = JobHost.Run(() => ArticleJobTests.FilesAddedOnTheFilesTab(() => Found("SOK1")));
 
             Assert.EndsWith("notatka.txt", Assert.Single(files));
+        }
+
+        // Offline on the synchronized profile, the Synchronize of SOK1's card reads SOK1 back (the server's answer lists all
+        // articles, WODA05 first) and the card shows it.
+        [Fact]
+        public void Synchronize_OnAnArticlesCard_KeepsItsArticle()
+        {
+            var code = JobHost.Run(async () =>
+            {
+                TalteZa.AppContext.SetOfflineMode();
+                await VendoSynchronizer.CreateSynchronizePlan(true).ExecuteAsync();
+                await JobHost.Until(() => !VendoSynchronizer.SynchronizationInProgress);
+                var card = await Found("SOK1");
+                var read = card.Model;
+                await UIManager.ExecuteAsync(card, UICommand.Link(nameof(ArticleController.Synchronize)));
+                await JobHost.Until(() => card.Model != read);
+                await JobHost.Close(card);
+                return card.Model.Code;
+            });
+
+            Assert.Equal("SOK1", code);
         }
     }
 }
