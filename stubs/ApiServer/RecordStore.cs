@@ -3,6 +3,7 @@
 // { "Ustawienia": {...}, "Metody": { "Controller.Method": {...} }, "Kolekcje": { "Controller[.Method]": [ records ] } }.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -23,7 +24,20 @@ public sealed class RecordStore
             _collections[p.Name] = p.Value.Children<JObject>().ToList();
     }
 
-    public static RecordStore Load(string file) => new(JObject.Parse(File.ReadAllText(file)));
+    public static RecordStore Load(string file) => new(Dated(JObject.Parse(File.ReadAllText(file))));
+
+    /// <summary>The records' dates moved by the whole weeks from the data's week (Ustawienia.TydzienDanych, a day of it) to the
+    /// current one, a week starting on the culture's first day as the app's lists count it: the data dated from the day it is loaded.</summary>
+    private static JObject Dated(JObject data)
+    {
+        if (data["Ustawienia"]?["TydzienDanych"] is not JValue { Type: JTokenType.Date } week || data["Kolekcje"] is not JObject records)
+            return data;
+        static DateTime WeekStart(DateTime day) => day.Date.AddDays(-((7 + (day.DayOfWeek - CultureInfo.CurrentCulture.DateTimeFormat.FirstDayOfWeek)) % 7));
+        var days = (WeekStart(DateTime.Today) - WeekStart((DateTime)week)).Days;
+        foreach (var date in records.Descendants().OfType<JValue>().Where(v => v.Type == JTokenType.Date).ToList())
+            date.Value = ((DateTime)date).AddDays(days);
+        return data;
+    }
 
     public object SyncRoot { get; } = new();
 

@@ -37,7 +37,7 @@ namespace TalteZa.Tests.Allaren
             {
                 var page = await VendoAsyncClassFactory.Create<OrdersPageVM>(x => x.SetInitializationParameters(null));
                 var list = (OrdersVM)page.Orders;
-                ((OrdersVM.FilterVM)list.Filter).DateRange = new FenraNix.UI.DateTimeRange(FenraNix.UI.DateTimePrecision.Year); // the filter's period: this year, not yesterday
+                ((OrdersVM.FilterVM)list.Filter).DateRange = new FenraNix.UI.DateTimeRange(FenraNix.UI.DateTimePrecision.Month, -1, 2); // the filter's period: last month and this one (the orders: two weeks before this week), not yesterday
                 await list.OnViewCreating();
                 var items = ((IEnumerable)list.Items).Cast<OrderListItemVM>().ToList();
                 list.FocusedItem = items.First();

@@ -63,7 +63,12 @@ namespace TalteZa.Tests.Crm
         {
             var (inbox, outbox, reply, mail) = OnUi(async () =>
             {
-                string[] Subjects(EMailType type) => ((IEnumerable)new EmailsVM(type).Items).Cast<EmailListItemVM>().Select(x => x.Model.Subject).ToArray();
+                string[] Subjects(EMailType type)
+                {
+                    var list = new EmailsVM(type);
+                    list.Filter.ChangeFilter(new TalteZa.Models.CRM.EmailListFilter { Start = DateTime.Today.AddDays(-7), End = DateTime.Today.AddDays(7) }); // a period that holds this week's mails, also where the week began last month
+                    return ((IEnumerable)list.Items).Cast<EmailListItemVM>().Select(x => x.Model.Subject).ToArray();
+                }
                 var mails = (Subjects(EMailType.Inbox), Subjects(EMailType.Outbox));
                 CardManager.ShowCard<Event>(102);
                 var card = await JobHost.Shown<EventVM>();
