@@ -18,7 +18,7 @@ namespace TalteZa.Tests.App.Jobs
     // an article to the server; the list's search finds it by its code, its card reads what was entered, and a name changed there is kept; a file added on an article's Pliki tab is listed there;
     // the groups: group I lists the server's goods groups, group II its service groups, a card shows and keeps its group, and the list's filter by a group lists that group's articles.
     // Apply then Ok stores a new article once (the server answers its request id again with its first answer); the next new one is another.
-    // Offline, an article's card synchronizes it and stays on it.
+    // Offline, the list shows the articles' default prices, and an article's card synchronizes it and stays on it.
     [Collection(nameof(XamFormsTestHost))]
     public class ArticleOnlineJobTests : AllarenOnlineProfile, IClassFixture<ApiServerFixture>
     {
@@ -122,6 +122,22 @@ namespace TalteZa.Tests.App.Jobs
             var files = JobHost.Run(() => ArticleJobTests.FilesAddedOnTheFilesTab(() => Found("SOK1")));
 
             Assert.EndsWith("notatka.txt", Assert.Single(files));
+        }
+
+        // Offline on the synchronized profile, the list (for no client) shows each article's default price, as the online list
+        // shows its price in the list's price group: WODA05 1.20 PLN.
+        [Fact]
+        public void ArticlesList_Offline_ShowsTheDefaultPrices()
+        {
+            var prices = JobHost.Run(async () =>
+            {
+                TalteZa.AppContext.SetOfflineMode();
+                await VendoSynchronizer.CreateSynchronizePlan(true).ExecuteAsync();
+                await JobHost.Until(() => !VendoSynchronizer.SynchronizationInProgress);
+                return ((IEnumerable)new ArticlesPageVM().Articles.Items).Cast<ArticlesItemVM>().Select(x => $"{x.Code} {x.PriceCurrency}").ToArray();
+            });
+
+            Assert.Contains("WODA05 1.20 PLN", prices);
         }
 
         // Offline on the synchronized profile, the Synchronize of SOK1's card reads SOK1 back (the server's answer lists all
