@@ -7,6 +7,9 @@ using Allaren.Logic;
 using ELMEVEX.Data.DB.SQLite;
 using TalteZa.Data;
 using TalteZa.Data.Integration;
+using TalteZa.Entities;
+using TalteZa.Modules.Documents.Logic;
+using TalteZa.Modules.Documents.ViewModels;
 using TalteZa.Tests.Api;
 using TalteZa.Tests.XamForms;
 using Vendo.API.DTO.CRM;
@@ -70,6 +73,39 @@ namespace TalteZa.Tests.App.Jobs
             Assert.Equal(FenraNix.UI.Threading.ExecutionStatus.Success, Synchronize(complete: false));
             Assert.Equal("Zmiana offline", m_api.Api.VendoUserContext.CRMKlienci.Lista(new KlientZapytanieDTO { KlienciID = new[] { 1 } }).Rekordy.Single().Opis);
             Assert.Empty(UnitOfWork.Instance.MobileRecordRepository.GetByRecordDataType(client.GetDataType()));
+        }
+
+        // Offline on the synchronized profile, a new invoice's payment form, payment date and second date are the user's to change
+        // (the server grants them per document kind), and Ok keeps the changed ones: the reopened card shows them.
+        [Fact]
+        public void SynchronizedProfilesNewInvoice_TakesAnotherPaymentFormAndDates_KeptAfterOk()
+        {
+            ProfileManager.Instance.Login(new Profile
+            {
+                DisplayName = "Online", IsOnline = true, Url = m_api.Url, Port = m_api.Port,
+                ApiUserName = ApiServerFixture.ApiLogin, ApiUserPassword = ApiServerFixture.ApiPassword,
+                AllarenUserName = ApiServerFixture.UserLogin, AllarenUserPassword = ApiServerFixture.UserPassword,
+            });
+            Synchronize(complete: true);
+            var (paymentDate, date2) = (DateTime.Today.AddDays(3), DateTime.Today.AddDays(1));
+
+            var (writable, kept) = JobHost.Run(async () =>
+            {
+                CardManager.ShowCreateDocumentCard(EDocumentKind.Invoice, clientId: 2); // BETA, on its transfer
+                var card = await JobHost.Shown<DocumentVM>();
+                var writable = new[] { card.General.PaymentFormIdCanWrite, card.General.PaymentDateCanWrite, card.General.Date2CanWrite };
+                card.General.PaymentFormId = 1; // Gotówka
+                (card.General.PaymentDate, card.General.Date2) = (paymentDate, date2);
+                await JobHost.Ok(card);
+                CardManager.ShowCard<Document>(card.Model.Id);
+                var reopened = await JobHost.Shown<DocumentVM>(x => x != card);
+                var kept = (reopened.General.PaymentFormId, reopened.General.PaymentDate.Date, reopened.General.Date2.Date);
+                await JobHost.Close(reopened);
+                return (writable, kept);
+            });
+
+            Assert.Equal(new[] { true, true, true }, writable);
+            Assert.Equal((1, paymentDate, date2), kept);
         }
 
         // What the Synchronize/CompleteSynchronize commands run: offline mode, then the synchronization plan in the progress window.
