@@ -18,7 +18,7 @@ namespace TalteZa.Tests.App.Jobs
     // an article to the server; the list's search finds it by its code, its card reads what was entered, and a name changed there is kept; a file added on an article's Pliki tab is listed there;
     // the groups: group I lists the server's goods groups, group II its service groups, a card shows and keeps its group, and the list's filter by a group lists that group's articles.
     // Apply then Ok stores a new article once (the server answers its request id again with its first answer); the next new one is another.
-    // Offline, an article's card synchronizes it and stays on it.
+    // Offline, an article's card synchronizes it and stays on it, and the articles list reads the synchronized articles' stocks.
     [Collection(nameof(XamFormsTestHost))]
     public class ArticleOnlineJobTests : AllarenOnlineProfile, IClassFixture<ApiServerFixture>
     {
@@ -143,6 +143,23 @@ namespace TalteZa.Tests.App.Jobs
             });
 
             Assert.Equal("SOK1", code);
+        }
+
+        // Offline on the synchronized profile, the articles list reads PAP-A4's stock (a good, RODZAJ_TOWAR, whose stock counts).
+        [Fact]
+        public void ArticlesList_OnTheSynchronizedProfile_ReadsTheStock()
+        {
+            var quantity = JobHost.Run(async () =>
+            {
+                TalteZa.AppContext.SetOfflineMode();
+                await VendoSynchronizer.CreateSynchronizePlan(true).ExecuteAsync();
+                await JobHost.Until(() => !VendoSynchronizer.SynchronizationInProgress);
+                var list = new ArticlesPageVM().Articles;
+                list.SearchFilter = "PAP-A4";
+                return ((IEnumerable)list.Items).Cast<ArticlesItemVM>().Single(x => x.Code == "PAP-A4").QuantityUnit;
+            });
+
+            Assert.Equal("35 opak", quantity);
         }
     }
 }
