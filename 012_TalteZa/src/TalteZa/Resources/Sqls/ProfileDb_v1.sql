@@ -1,6 +1,7 @@
 -- Profile database (one per profile), version 1.
 -- The tables and columns of the [Table] entities and the *Table classes of TalteZa.Entities,
--- and the columns that the repositories' own SQL reads (tb_article_state.mobile_used).
+-- and the columns that the repositories' own SQL reads (tb_article_state.mobile_used), and the triggers that keep
+-- the sums of a document made offline (after tb_document_position).
 -- Ids come from the server or, for records made offline, from the app (negative ids).
 
 -- AlternativeUnit, AlternativeUnitTable
@@ -351,6 +352,24 @@ CREATE TABLE IF NOT EXISTS tb_document_position (
     source_id INTEGER,
     description TEXT
 );
+
+-- A document made offline (id < 0) holds the sums of its positions in its currency, as the server gives a synchronized
+-- one its own (the card, the list and DocumentOfflineRepository.GetCreditLimit read them): a change of its positions
+-- updates its header, and each update of its header sums them again.
+CREATE TRIGGER IF NOT EXISTS tr_document_sums AFTER UPDATE ON tb_document WHEN NEW.id < 0 BEGIN
+    UPDATE tb_document SET (net_value, gross_value, vat_value) = (SELECT TOTAL(net_value_document_currency),
+        TOTAL(gross_value_document_currency), TOTAL(gross_value_document_currency - net_value_document_currency)
+        FROM tb_document_position WHERE document_id = NEW.id) WHERE id = NEW.id;
+END;
+CREATE TRIGGER IF NOT EXISTS tr_document_position_insert AFTER INSERT ON tb_document_position WHEN NEW.document_id < 0 BEGIN
+    UPDATE tb_document SET id = id WHERE id = NEW.document_id;
+END;
+CREATE TRIGGER IF NOT EXISTS tr_document_position_update AFTER UPDATE ON tb_document_position WHEN NEW.document_id < 0 BEGIN
+    UPDATE tb_document SET id = id WHERE id = NEW.document_id;
+END;
+CREATE TRIGGER IF NOT EXISTS tr_document_position_delete AFTER DELETE ON tb_document_position WHEN OLD.document_id < 0 BEGIN
+    UPDATE tb_document SET id = id WHERE id = OLD.document_id;
+END;
 
 -- EmailAddress, EmailAddressTable
 CREATE TABLE IF NOT EXISTS tb_email_address (
