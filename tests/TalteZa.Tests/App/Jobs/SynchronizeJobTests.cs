@@ -49,12 +49,7 @@ namespace TalteZa.Tests.App.Jobs
         [Fact]
         public void CompleteSynchronization_BringsTheServersData_AndTheNextOneUploadsAnOfflineChange()
         {
-            ProfileManager.Instance.Login(new Profile
-            {
-                DisplayName = "Online", IsOnline = true, Url = m_api.Url, Port = m_api.Port,
-                ApiUserName = ApiServerFixture.ApiLogin, ApiUserPassword = ApiServerFixture.ApiPassword,
-                AllarenUserName = ApiServerFixture.UserLogin, AllarenUserPassword = ApiServerFixture.UserPassword,
-            });
+            LoginOnline();
 
             var status = Synchronize(complete: true);
 
@@ -80,12 +75,7 @@ namespace TalteZa.Tests.App.Jobs
         [Fact]
         public void SynchronizedProfilesNewInvoice_TakesAnotherPaymentFormAndDates_KeptAfterOk()
         {
-            ProfileManager.Instance.Login(new Profile
-            {
-                DisplayName = "Online", IsOnline = true, Url = m_api.Url, Port = m_api.Port,
-                ApiUserName = ApiServerFixture.ApiLogin, ApiUserPassword = ApiServerFixture.ApiPassword,
-                AllarenUserName = ApiServerFixture.UserLogin, AllarenUserPassword = ApiServerFixture.UserPassword,
-            });
+            LoginOnline();
             Synchronize(complete: true);
             var (paymentDate, date2) = (DateTime.Today.AddDays(3), DateTime.Today.AddDays(1));
 
@@ -107,6 +97,13 @@ namespace TalteZa.Tests.App.Jobs
             Assert.Equal(new[] { true, true, true }, writable);
             Assert.Equal((1, paymentDate, date2), kept);
         }
+
+        private void LoginOnline() => ProfileManager.Instance.Login(new Profile
+        {
+            DisplayName = "Online", IsOnline = true, Url = m_api.Url, Port = m_api.Port,
+            ApiUserName = ApiServerFixture.ApiLogin, ApiUserPassword = ApiServerFixture.ApiPassword,
+            AllarenUserName = ApiServerFixture.UserLogin, AllarenUserPassword = ApiServerFixture.UserPassword,
+        });
 
         // What the Synchronize/CompleteSynchronize commands run: offline mode, then the synchronization plan in the progress window.
         private static FenraNix.UI.Threading.ExecutionStatus Synchronize(bool complete) => JobHost.Run(async () =>
