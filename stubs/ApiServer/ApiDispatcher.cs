@@ -183,6 +183,8 @@ public sealed class ApiDispatcher
                     var records = Named(RecordQuery.Select(_store.Collection(collection), model, collection).Where(r => !Without(r, model, info["Bez"] as JObject) && WorksOn(r, collection, model)).ToList(), info["Nazwy"] as JObject);
                     if (collection == "MagazynTowary")
                         records = ArticleStatesAndPrices(records, model as JObject);
+                    if (collection == "DokumentyDokumenty") // a document is read with its positions as its positions list holds them (their ElementID, DokumentID)
+                        records = records.Select(r => new JObject(r) { ["Pozycje"] = new JArray(_store.Collection("DokumentyDokumenty.Pozycje").Where(p => (int?)p["DokumentID"] == (int?)r["ID"]).Select(Public)) }).ToList();
                     return Shape(records, model, result ?? (kind == "Szukaj" ? "rekord" : "lista"));
             }
         }

@@ -7,6 +7,7 @@ using Allaren.Logic;
 using ELMEVEX.Data.DB.SQLite;
 using TalteZa.Data;
 using TalteZa.Data.Integration;
+using TalteZa.Data.Repositories;
 using TalteZa.Entities;
 using TalteZa.Modules.Documents.Logic;
 using TalteZa.Modules.Documents.ViewModels;
@@ -106,6 +107,36 @@ namespace TalteZa.Tests.App.Jobs
 
             Assert.Equal(new[] { true, true, true }, writable);
             Assert.Equal((1, paymentDate, date2), kept);
+        }
+
+        // Offline on the synchronized profile, a new invoice with a position goes up with the next synchronization, and the profile
+        // keeps the server's invoice with the server's positions under its ID: the synchronized invoice's card lists them offline.
+        [Fact]
+        public void SynchronizedProfilesOfflineInvoice_KeepsItsPositionsAfterTheNextSynchronization()
+        {
+            ProfileManager.Instance.Login(new Profile
+            {
+                DisplayName = "Online", IsOnline = true, Url = m_api.Url, Port = m_api.Port,
+                ApiUserName = ApiServerFixture.ApiLogin, ApiUserPassword = ApiServerFixture.ApiPassword,
+                AllarenUserName = ApiServerFixture.UserLogin, AllarenUserPassword = ApiServerFixture.UserPassword,
+            });
+            Synchronize(complete: true);
+            var offline = JobHost.Run(async () =>
+            {
+                CardManager.ShowCreateDocumentCard(EDocumentKind.Invoice, clientId: 2); // BETA
+                var card = await JobHost.Shown<DocumentVM>();
+                await JobHost.Ok(card);
+                CardManager.ShowCard(DocumentHelper.CreatePosition(card.Model, 4), _ => { }); // DLUG
+                var position = await JobHost.Shown<DocumentPositionVM>();
+                position.Quantity = 10;
+                await JobHost.Ok(position);
+                return card.Model.Id.Value;
+            });
+
+            Assert.Equal(FenraNix.UI.Threading.ExecutionStatus.Success, Synchronize(complete: false));
+            var synchronized = ((DocumentOfflineRepository)UnitOfWork.Instance.DocumentRepository).GetIds().Single();
+            Assert.True(offline < 0 && synchronized > 0);
+            Assert.Equal(new[] { "Długopis niebieski 10" }, UnitOfWork.Instance.DocumentPositionRepository.GetByDocument(synchronized).Select(x => $"{x.Name} {x.Quantity:0.##}"));
         }
 
         // What the Synchronize/CompleteSynchronize commands run: offline mode, then the synchronization plan in the progress window.
