@@ -125,19 +125,20 @@ namespace TalteZa.Tests.App.Jobs
         }
 
         // Offline on the synchronized profile, the list (for no client) shows each article's default price, as the online list
-        // shows its price in the list's price group: WODA05 1.20 PLN.
+        // shows its price in the list's price group (WODA05 1.20 PLN), and the stock of a good (RODZAJ_TOWAR, whose stock counts).
         [Fact]
-        public void ArticlesList_Offline_ShowsTheDefaultPrices()
+        public void ArticlesList_Offline_ShowsTheDefaultPricesAndTheStocks()
         {
-            var prices = JobHost.Run(async () =>
+            var rows = JobHost.Run(async () =>
             {
                 TalteZa.AppContext.SetOfflineMode();
                 await VendoSynchronizer.CreateSynchronizePlan(true).ExecuteAsync();
                 await JobHost.Until(() => !VendoSynchronizer.SynchronizationInProgress);
-                return ((IEnumerable)new ArticlesPageVM().Articles.Items).Cast<ArticlesItemVM>().Select(x => $"{x.Code} {x.PriceCurrency}").ToArray();
+                return ((IEnumerable)new ArticlesPageVM().Articles.Items).Cast<ArticlesItemVM>().Select(x => $"{x.Code} {x.QuantityUnit} {x.PriceCurrency}").ToArray();
             });
 
-            Assert.Contains("WODA05 1.20 PLN", prices);
+            Assert.Contains("WODA05 240 szt 1.20 PLN", rows);
+            Assert.Contains("PAP-A4 35 opak 18.90 PLN", rows);
         }
 
         // Offline on the synchronized profile, the Synchronize of SOK1's card reads SOK1 back (the server's answer lists all
@@ -159,23 +160,6 @@ namespace TalteZa.Tests.App.Jobs
             });
 
             Assert.Equal("SOK1", code);
-        }
-
-        // Offline on the synchronized profile, the articles list reads PAP-A4's stock (a good, RODZAJ_TOWAR, whose stock counts).
-        [Fact]
-        public void ArticlesList_OnTheSynchronizedProfile_ReadsTheStock()
-        {
-            var quantity = JobHost.Run(async () =>
-            {
-                TalteZa.AppContext.SetOfflineMode();
-                await VendoSynchronizer.CreateSynchronizePlan(true).ExecuteAsync();
-                await JobHost.Until(() => !VendoSynchronizer.SynchronizationInProgress);
-                var list = new ArticlesPageVM().Articles;
-                list.SearchFilter = "PAP-A4";
-                return ((IEnumerable)list.Items).Cast<ArticlesItemVM>().Single(x => x.Code == "PAP-A4").QuantityUnit;
-            });
-
-            Assert.Equal("35 opak", quantity);
         }
     }
 }

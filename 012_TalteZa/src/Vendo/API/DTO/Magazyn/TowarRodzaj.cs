@@ -5,13 +5,13 @@ namespace Vendo.API.DTO.Magazyn
 
     public enum TowarRodzaj
     {
-        RODZAJ_BILET = 6,
-        RODZAJ_CZYNNOSC = 5,
-        RODZAJ_KOSZT = 2,
-        RODZAJ_ROZMIAROWKA = 7,
-        RODZAJ_TK = 3,
         RODZAJ_TOWAR = 0,
         RODZAJ_USLUGA = 1,
-        RODZAJ_ZESTAW = 4
+        RODZAJ_KOSZT = 2,
+        RODZAJ_TK = 3,
+        RODZAJ_ZESTAW = 4,
+        RODZAJ_CZYNNOSC = 5,
+        RODZAJ_BILET = 6,
+        RODZAJ_ROZMIAROWKA = 7
     }
 }
