@@ -1,7 +1,7 @@
 -- Profile database (one per profile), version 1.
 -- The tables and columns of the [Table] entities and the *Table classes of TalteZa.Entities,
 -- and the columns that the repositories' own SQL reads (tb_article_state.mobile_used), and the triggers that keep
--- the sums of a document made offline (after tb_document_position).
+-- the sums of a document made offline (after tb_document_position) and the stock such documents take (mobile_used).
 -- Ids come from the server or, for records made offline, from the app (negative ids).
 
 -- AlternativeUnit, AlternativeUnitTable
@@ -369,6 +369,35 @@ CREATE TRIGGER IF NOT EXISTS tr_document_position_update AFTER UPDATE ON tb_docu
 END;
 CREATE TRIGGER IF NOT EXISTS tr_document_position_delete AFTER DELETE ON tb_document_position WHEN OLD.document_id < 0 BEGIN
     UPDATE tb_document SET id = id WHERE id = OLD.document_id;
+END;
+
+-- The stock that the documents made offline take (the app reads quantity_trader - mobile_used, and DocumentPositionVM
+-- checks a position against it): an article's mobile_used in a warehouse is the total of the positions of the mobile
+-- documents (id < 0) in that warehouse of the kinds that check it (invoice, external and internal issue, shift, receipt).
+-- A change of such a position or document touches the states of its articles, and each such update of a state sums them
+-- again; synchronized and example data keep their 0.
+CREATE TRIGGER IF NOT EXISTS tr_article_state_mobile_used AFTER UPDATE OF mobile_used ON tb_article_state BEGIN
+    UPDATE tb_article_state SET mobile_used = (SELECT TOTAL(p.quantity) FROM tb_document_position p
+        JOIN tb_document d ON d.id = p.document_id WHERE d.id < 0 AND d.kind_id IN (1, 2, 4, 6, 7)
+        AND p.article_id = NEW.article_id AND d.warehouse_id = NEW.warehouse_id) WHERE id = NEW.id;
+END;
+CREATE TRIGGER IF NOT EXISTS tr_state_position_insert AFTER INSERT ON tb_document_position WHEN NEW.document_id < 0 BEGIN
+    UPDATE tb_article_state SET mobile_used = mobile_used WHERE article_id = NEW.article_id;
+END;
+CREATE TRIGGER IF NOT EXISTS tr_state_position_update AFTER UPDATE ON tb_document_position
+    WHEN OLD.document_id < 0 OR NEW.document_id < 0 BEGIN
+    UPDATE tb_article_state SET mobile_used = mobile_used WHERE article_id IN (OLD.article_id, NEW.article_id);
+END;
+CREATE TRIGGER IF NOT EXISTS tr_state_position_delete AFTER DELETE ON tb_document_position WHEN OLD.document_id < 0 BEGIN
+    UPDATE tb_article_state SET mobile_used = mobile_used WHERE article_id = OLD.article_id;
+END;
+CREATE TRIGGER IF NOT EXISTS tr_state_document_update AFTER UPDATE ON tb_document WHEN OLD.id < 0 OR NEW.id < 0 BEGIN
+    UPDATE tb_article_state SET mobile_used = mobile_used
+        WHERE article_id IN (SELECT article_id FROM tb_document_position WHERE document_id IN (OLD.id, NEW.id));
+END;
+CREATE TRIGGER IF NOT EXISTS tr_state_document_delete AFTER DELETE ON tb_document WHEN OLD.id < 0 BEGIN
+    UPDATE tb_article_state SET mobile_used = mobile_used
+        WHERE article_id IN (SELECT article_id FROM tb_document_position WHERE document_id = OLD.id);
 END;
 
 -- EmailAddress, EmailAddressTable
