@@ -374,8 +374,8 @@ END;
 -- The stock that the documents made offline take (the app reads quantity_trader - mobile_used, and DocumentPositionVM
 -- checks a position against it): an article's mobile_used in a warehouse is the total of the positions of the mobile
 -- documents (id < 0) in that warehouse of the kinds that check it (invoice, external and internal issue, shift, receipt).
--- A change of such a position or document touches the states of its articles, and each such update of a state sums them
--- again; synchronized and example data keep their 0.
+-- A change of such a position or document touches the states of its articles (a new state touches itself), and each
+-- such update of a state sums them again; synchronized and example data keep their 0.
 CREATE TRIGGER IF NOT EXISTS tr_article_state_mobile_used AFTER UPDATE OF mobile_used ON tb_article_state BEGIN
     UPDATE tb_article_state SET mobile_used = (SELECT TOTAL(p.quantity) FROM tb_document_position p
         JOIN tb_document d ON d.id = p.document_id WHERE d.id < 0 AND d.kind_id IN (1, 2, 4, 6, 7)
@@ -398,6 +398,9 @@ END;
 CREATE TRIGGER IF NOT EXISTS tr_state_document_delete AFTER DELETE ON tb_document WHEN OLD.id < 0 BEGIN
     UPDATE tb_article_state SET mobile_used = mobile_used
         WHERE article_id IN (SELECT article_id FROM tb_document_position WHERE document_id = OLD.id);
+END;
+CREATE TRIGGER IF NOT EXISTS tr_state_insert AFTER INSERT ON tb_article_state BEGIN
+    UPDATE tb_article_state SET mobile_used = mobile_used WHERE id = NEW.id;
 END;
 
 -- EmailAddress, EmailAddressTable
