@@ -29,15 +29,23 @@ namespace Zalledor.Algorithms.Prices.Helpers
                 using (var otherE = other.GetEnumerator())
                 {
                     int value;
-                    value = thisE.MoveNext().CompareTo(otherE.MoveNext());
-                    if (value != 0)
+                    while (true)
                     {
-                        return value;
-                    }
-                    value = thisE.Current.CompareTo(otherE.Current);
-                    if (value != 0)
-                    {
-                        return value;
+                        var thisHasNext = thisE.MoveNext();
+                        value = thisHasNext.CompareTo(otherE.MoveNext());
+                        if (value != 0)
+                        {
+                            return value;
+                        }
+                        if (!thisHasNext)
+                        {
+                            break;
+                        }
+                        value = thisE.Current.CompareTo(otherE.Current);
+                        if (value != 0)
+                        {
+                            return value;
+                        }
                     }
                 }
                 return 0;

@@ -108,6 +108,15 @@ namespace TalteZa.Tests.Prices
             }
 
             [Fact]
+            public void OfTwoGroupDiscounts_TheSubgroupsOneApplies()
+            {
+                var data = new PriceData();
+                data.Add(new DiscountRow { DiscountId = 1, ArticlesGroupId = 7, DiscountValue = 10m });
+                data.Add(new DiscountRow { DiscountId = 2, ArticlesGroupId = 3, DiscountValue = 30m });
+                Assert.Equal(90m, data.Final().PriceAfterDiscount.NetValue);
+            }
+
+            [Fact]
             public void DiscountsNotMatchingTheParameters_AreDropped()
             {
                 var data = new PriceData { PaymentMethodId = 1 };
