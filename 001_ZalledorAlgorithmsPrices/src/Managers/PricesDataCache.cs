@@ -149,7 +149,7 @@ namespace Zalledor.Algorithms.Prices.Managers
             }
             else  // Jeśli klienci nie zostali odczytani - odczytaj ich i wywołaj się powtórnie.
             {
-                var marketingCampaignIds = Discounts
+                var marketingCampaignIds = GetDiscounts()
                     .Where(x => x.IsOnlyForMarketingCampaignClients())
                     .Select(x => x.MarketingCampaignId.Value)
                     .ToArray();
