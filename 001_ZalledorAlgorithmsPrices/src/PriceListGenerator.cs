@@ -344,7 +344,7 @@ namespace Zalledor.Algorithms.Prices {
             bool mayChangeWaluta
         ) {
             if (discount.IsDiscountType(DiscountType.Percent) || discount.IsDiscountType(DiscountType.Reduction)) {
-                var przelicznikIlosciCenyZUpustem = new Fraction(1, 1);
+                var przelicznikIlosciCenyZUpustem = przelicznikIlosci;
                  
                  if (discount.PricesGroupId != null && discount.PricesGroupId.Value != -7) {
                      var cena2 = PricesDataCache.GetPrice(towarId, discount.PricesGroupId.Value, true);

@@ -196,6 +196,15 @@ namespace TalteZa.Tests.Prices
             }
 
             [Fact]
+            public void ClientAlternativeUnit_MultipliesTheReductionToo()
+            {
+                var data = new PriceData { IsAlternativeClientUnitsOptionUsed = true };
+                data.AlternativeUnits.Add(new AlternativeUnitRow(70, 12, 1, 2, 100, 10));
+                data.Add(new DiscountRow { DiscountId = 1, ArticleId = 100, DiscountType = DiscountType.Reduction, DiscountValue = 15m, CurrencyId = 1 });
+                Assert.Equal(1020m, data.Final().PriceAfterDiscount.NetValue);
+            }
+
+            [Fact]
             public void ArticleWithCalculation_TakesCalculatedPriceAndNoDiscounts()
             {
                 var data = new PriceData { IsPricesByCalculationOptionUsed = true, CalculatedPrice = 70m };
