@@ -306,7 +306,9 @@ namespace FenraNix.UI.Design
 
                 var mname = keys.TryGetValueDefault(pname);
                 var value = mname != null ? Members.TryGetValueDefault(mname) : null;
-                arguments[i] = mname == null || value == null ? null : DataHelper.ChangeType(value, parameters[i].ParameterType);
+                arguments[i] = mname == null || value == null
+                    ? (parameters[i].HasDefaultValue && parameters[i].GetCustomAttribute<CallerLineNumberAttribute>() == null ? parameters[i].DefaultValue : null)
+                    : DataHelper.ChangeType(value, parameters[i].ParameterType);
             }
 
             var members = Members.Where(x => !parametersNames.Contains(x.Key.ToLower()));
