@@ -16,6 +16,7 @@ namespace FenraNix.UI.Design
 
         private readonly ValueContainer[] _values;
         private bool _recalculateValuesPending = true;
+        private int _valuesForModelVersion;
 
         private Dictionary<string, object> _cache;
         private int _cacheForModelVersion;
@@ -204,8 +205,11 @@ namespace FenraNix.UI.Design
 
         private void TryClearVersionCache()
         {
-            if (_recalculateValuesPending)
+            if (_recalculateValuesPending || Context.DataVersion != _valuesForModelVersion)
             {
+                _recalculateValuesPending = false;
+                _valuesForModelVersion = Context.DataVersion;
+
                 foreach (var property in Context.ViewDefinition.Properties)
                 {
                     if (DesignViewModelPropertySource.IsNone(property.Source))

@@ -76,6 +76,28 @@ namespace TalteZa.Tests.Designer
         }
 
         [Fact]
+        public void ModelMember_IsReadOnceUntilAValueIsSetOrTheModelIsRefreshed()
+        {
+            var modelSource = new DesignViewModelSource { Model = new CountedAddress { City = "Oslo" } };
+            var viewModel = CreateViewModel("City", typeof(string), DesignViewModelPropertySource.ModelMember, "City", modelSource);
+            var model = (CountedAddress)modelSource.Model;
+
+            Assert.Equal(("Oslo", "Anna", "Oslo"), (viewModel["City"], viewModel["Name"], viewModel["City"]));
+            Assert.Equal(1, model.Reads);
+
+            viewModel.Refresh(new CountedAddress { City = "Bergen" });
+
+            Assert.Equal("Bergen", viewModel["City"]);
+        }
+
+        public class CountedAddress
+        {
+            private string _city;
+            public int Reads;
+            public string City { get { Reads++; return _city; } set => _city = value; }
+        }
+
+        [Fact]
         public void OneTimeExpression_KeepsItsFirstValue_ExpressionFollows()
         {
             var unit = DesignerSamples.CreateUnit();
