@@ -35,11 +35,8 @@ namespace FenraNix.UI.Design
                 if (value == null)
                     throw new ArgumentNullException(nameof(value));
 
-                if (_typeInfo != null)
-                {
-                    _typeName = value.ToString();
-                    _typeInfo = value;
-                }
+                _typeName = value.ToString();
+                _typeInfo = value;
             }
         }
 
