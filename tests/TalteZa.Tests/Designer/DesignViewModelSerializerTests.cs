@@ -46,6 +46,23 @@ namespace TalteZa.Tests.Designer
         }
 
         [Fact]
+        public void ModelWithAnArrayAttributeArgument_IsReadBack()
+        {
+            var unit = new DesignViewModelUnitBuilder();
+            unit.Models.Add(new DesignViewModelBuilder(typeof(Tagged), DesignViewModelPropertySource.ModelMember));
+            var json = DesignViewModelSerializer.UnitToJson(unit);
+
+            var name = DesignViewModelSerializer.UnitFromJson(json).Models[0].Properties.Single();
+            Assert.Equal(("Name", 1), (name.Name, name.Attributes.Count));
+        }
+
+        public class Tagged
+        {
+            [UIRelatedCommands("Save", "Print")]
+            public string Name { get; set; }
+        }
+
+        [Fact]
         public void LegacyModelSource_IsReadAsJsonDefaultValue()
         {
             var unit = DesignViewModelSerializer.UnitFromJson("{\"Models\":[{\"Name\":\"A\",\"Properties\":[{\"Name\":\"Items\",\"Type\":\"IList<int>\",\"Source\":\"Model\",\"Expression\":\"[1,2]\"}]}]}");

@@ -52,12 +52,40 @@ namespace FenraNix.Utils
                 ContractResolver = new CustomContractResolver(),
                 MetadataPropertyHandling = MetadataPropertyHandling.ReadAhead,
                 TypeNameHandling = TypeNameHandling.Auto,
+                SerializationBinder = new AppTypesBinder(),
                 Converters = { new StringEnumConverter() }
             };
         }
         #endregion
 
         #region Helpers
+        private class AppTypesBinder : DefaultSerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                var type = base.BindToType(assemblyName, typeName);
+                if (!IsAllowed(type))
+                    throw new JsonSerializationException($"Type '{typeName}' is not permitted.");
+                return type;
+            }
+
+            private static bool IsAllowed(Type type)
+            {
+                if (type.IsArray)
+                    return IsAllowed(type.GetElementType());
+                if (type.IsGenericType && !type.IsGenericTypeDefinition)
+                {
+                    var definition = type.GetGenericTypeDefinition();
+                    var definitionAllowed = definition.Assembly == typeof(JsonSerializer).Assembly
+                        || (definition.Assembly == typeof(object).Assembly && typeof(IEnumerable).IsAssignableFrom(definition));
+                    return definitionAllowed && Array.TrueForAll(type.GetGenericArguments(), IsAllowed);
+                }
+                return type.Assembly == typeof(JsonSerializer).Assembly
+                    || type.IsPrimitive || type == typeof(string) || type == typeof(decimal)
+                    || type == typeof(CustomAttributeTypedArgument);
+            }
+        }
+
         private class CustomContractResolver : DefaultContractResolver
         {
             protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
