@@ -32,6 +32,7 @@ namespace FenraNix.UI.Design
                 if (property is null || property.IsRuntimeGeneratedProperty || property.Builder.TypeInfo is null)
                 {
                     _designer = null;
+                    _designerForProperty = null;
                     return null;
                 }
 
