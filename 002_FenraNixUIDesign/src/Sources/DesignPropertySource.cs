@@ -120,7 +120,7 @@ namespace FenraNix.UI.Design.Sources
                             if (collectArgument)
                             {
                                 collectArgument = false;
-                                expressionFormat.Append('{');
+                                expressionFormat.Append("{{");
                             }
                             else
                                 collectArgument = true;
@@ -129,7 +129,10 @@ namespace FenraNix.UI.Design.Sources
                     case '}' when i + 1 < expression.Length && expression[i + 1] == '}':
                         {
                             ++i;
-                            currentArgument.Append(c);
+                            if (collectArgument)
+                                currentArgument.Append(c);
+                            else
+                                expressionFormat.Append("}}");
                             break;
                         }
                     case '}':

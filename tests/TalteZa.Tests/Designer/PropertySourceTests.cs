@@ -40,6 +40,7 @@ namespace TalteZa.Tests.Designer
         [InlineData(DesignViewModelPropertySource.ModelMember, typeof(string), "City", "Oslo")]
         [InlineData(DesignViewModelPropertySource.Dictionary, typeof(int), "Discount", 5)]
         [InlineData(DesignViewModelPropertySource.FormattedString, typeof(string), "{Name} x{Quantity}", "Anna x4")]
+        [InlineData(DesignViewModelPropertySource.FormattedString, typeof(string), "{{ {Name} }}", "{ Anna }")]
         [InlineData(DesignViewModelPropertySource.Sql, typeof(int), "SELECT COUNT(*) FROM t WHERE q = {Quantity}", 7)]
         public void EachSource_ResolvesItsValue(string source, System.Type type, string expression, object expected)
         {
