@@ -110,7 +110,8 @@ namespace FenraNix.UI.Design
                 if (prototypes.Count == 1)
                     return prototypes[0];
 
-                return prototypes.FirstOrDefault(x => x.PropertyType == propertyType) ?? prototypes.FirstOrDefault();
+                var matchType = propertyType != null ? Nullable.GetUnderlyingType(propertyType) ?? propertyType : null;
+                return prototypes.FirstOrDefault(x => x.PropertyType == matchType) ?? prototypes.FirstOrDefault();
             }
 
             return null;
