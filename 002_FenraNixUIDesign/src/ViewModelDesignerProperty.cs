@@ -76,7 +76,7 @@ namespace FenraNix.UI.Design
         [UIGroup]
         [UILayout(68)]
         public string GroupDefaultValue => "Default Value";
-        public bool GroupDefaultValueCanRea => DefaultSourceCanRead;
+        public bool GroupDefaultValueCanRead => DefaultSourceCanRead;
         [UIGroup]
         [UILayout(72, Order = 1000)]
         public string GroupValidation => "Validation";
@@ -675,6 +675,7 @@ namespace FenraNix.UI.Design
             _parentGroupNameSource = null;
             _parentGroupProperty = null;
             _childrenProperties = null;
+            _relatedProperties = null;
             _treeChildren = null;
 
             foreach (var attribute in Attributes)
