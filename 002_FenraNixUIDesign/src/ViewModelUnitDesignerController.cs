@@ -27,7 +27,7 @@ internal class ViewModelUnitDesignerController
     }
 
     [UIIcon(typeof(UIPlatformIcons), nameof(UIPlatformIcons.Save))]
-    public void Save() => UnitDesigner.SaveAction?.Invoke();
+    public void Save() => UnitDesigner.Save();
     [UICommand(UICommandSection.File)]
     [UIIcon(typeof(UIPlatformIcons), nameof(UIPlatformIcons.ArrowUp))]
     public IUICommandResult Export()
@@ -212,10 +212,10 @@ internal class ViewModelUnitDesignerController
         var first = true;
         foreach (var item in columns)
         {
-            AddMenuItem(item.Name, () => AddCommand(item.PropertyType, "Expression"), first);
+            AddMenuItem(item.Name, () => AddCommand(item.PropertyType, item.Name), first);
             first = false;
         }
-        AddMenuItem("Object", () => AddCommand(typeof(object), "Expression"), true);
+        AddMenuItem("Object", () => AddCommand(typeof(object), "Object"), true);
 
         return menu;
 
