@@ -81,7 +81,7 @@ namespace FenraNix.UI.Adapters
 
             if (item.Start != start) result.Properties[Mapping.ItemStart.MemberName] = start;
             if (item.End != end) result.Properties[Mapping.ItemEnd.MemberName] = end;
-            if (item.ResourceId != resourceId) result.Properties[Mapping.ItemResourceId.MemberName] = resourceId;
+            if (!object.Equals(item.ResourceId, resourceId)) result.Properties[Mapping.ItemResourceId.MemberName] = resourceId;
 
             return result;
         }
@@ -135,7 +135,7 @@ namespace FenraNix.UI.Adapters
                 }
 
                 var rid = Mapping.ItemResourceId[item];
-                if (task.ResourceId != rid)
+                if (!object.Equals(task.ResourceId, rid))
                 {
                     task.ResourceId = rid;
                     intervalChanged = true;
