@@ -155,7 +155,8 @@ namespace FenraNix.UI.ComponentModel
                 count = oldLength;
             }
 
-            if (IsAsync)
+            var isAsync = IsAsync;
+            if (isAsync)
                 await _semaphore.WaitAsync().ConfigureAwait(false);
 
             IsPreparing = true;
@@ -217,7 +218,8 @@ namespace FenraNix.UI.ComponentModel
             finally
             {
                 IsPreparing = false;
-                _semaphore.Release();
+                if (isAsync)
+                    _semaphore.Release();
             }
 
             return _records.Length != oldLength || loaded;
@@ -277,7 +279,7 @@ namespace FenraNix.UI.ComponentModel
                             {
                                 // Do not invoke property `row.Item` until it is really needed. #234
                                 var item = row.Item;
-                                if (item != null && (!item.GetType().IsValueType || item.GetType() != typeof(string)))
+                                if (item != null && (!item.GetType().IsValueType && item.GetType() != typeof(string)))
                                     rowStyle = ServiceUtils.GetService<IGridRowObjectStyleProvider>(item)?.GetRowStyle();
                             }
 
@@ -317,7 +319,7 @@ namespace FenraNix.UI.ComponentModel
                             if (!cell.HasCaption && string.IsNullOrWhiteSpace(columnInfo.ValueFormat))
                                 cell.Caption = ColumnDescriptorHelper.Format(cell.Value, cell.DisplayFormat, false);
 
-                            var style = !(columnInfo is INestedColumnDescriptor) ? ServiceUtils.GetService<IGridCellStyleProvider>(DataSource)?.GetCellStyle(index, columnInfo.Name) : null;
+                            var style = !(columnInfo.Descriptor is INestedColumnDescriptor) ? ServiceUtils.GetService<IGridCellStyleProvider>(DataSource)?.GetCellStyle(index, columnInfo.Name) : null;
                             style ??= ServiceUtils.GetService<IGridCellObjectStyleProvider>(cell.Component)?.GetCellStyle(columnInfo.Name);
                             if (style != null)
                                 ColumnDescriptorHelper.MergeCellWithStyle(cell, style);
@@ -536,6 +538,7 @@ namespace FenraNix.UI.ComponentModel
         {
             if (_sourceList == null) throw new InvalidOperationException();
             _sourceList.Clear();
+            ClearCache();
         }
         void IList.Insert(int index, object value)
         {
