@@ -135,7 +135,7 @@ namespace FenraNix.UI.Controls.BindingWrappers
                     {
                         if (hasDisplay != existingModel.Group)
                         {
-                            _itemToContainerMap.Remove(i);
+                            _itemToContainerMap.Remove(item);
                             Manager.Children.Remove(existingModel.Container);
                             SectionController.UnregisterSection(existingModel.Section);
                             exists = false;
