@@ -188,6 +188,8 @@ internal class BindingTabsControl : IVisualControl,
 
                     _itemToPageMap[item] = pageData = (page, pageSectionSlot);
                     _pageToItemMap[page] = item;
+                    if (page is IControlWithDataStateColor dataStateControl && _itemStateStyleProvider is not null)
+                        dataStateControl.DataStateColor = _itemStateStyleProvider.GetDataStateColor(item);
                     Manager.Pages.Insert(i, page);
                 }
 
