@@ -107,5 +107,9 @@ internal partial class BindingWebComponentControl : IVisualControl,
         Component!.InjectScriptRequested -= OnComponentInjectScriptRequested;
     }
 
-    void IControlWithCleanupBindings.CleanupBindings() => DetachComponentEvents();
+    void IControlWithCleanupBindings.CleanupBindings()
+    {
+        if (Component is not null)
+            DetachComponentEvents();
+    }
 }
