@@ -394,7 +394,7 @@ namespace FenraNix.UI.Controls.BindingWrappers
             if (item is null)
                 return;
 
-            if (WindowsSource is IList list)
+            if (WindowsSource is IList list && !list.IsReadOnly && !list.IsFixedSize)
             {
                 UnsubscribeWindowsChanges();
                 try
@@ -407,6 +407,8 @@ namespace FenraNix.UI.Controls.BindingWrappers
                     SubscribeWindowsChanges();
                 }
             }
+            else
+                RemoveDocument(item);
 
             if (ReferenceEquals(_activeWindow, item))
             {
@@ -486,7 +488,7 @@ namespace FenraNix.UI.Controls.BindingWrappers
             if (item is null)
                 return;
 
-            if (WindowsSource is IList list)
+            if (WindowsSource is IList list && !list.IsReadOnly && !list.IsFixedSize)
             {
                 UnsubscribeWindowsChanges();
                 try
@@ -499,6 +501,8 @@ namespace FenraNix.UI.Controls.BindingWrappers
                     SubscribeWindowsChanges();
                 }
             }
+            else
+                RemovePanel(item);
 
             if (ReferenceEquals(_activePanel, item))
                 _activePanel = null;
