@@ -123,17 +123,17 @@ namespace FenraNix.UI.Controls
 
                             switch (typeCode)
                             {
-                                case TypeCode.SByte: result.Maximum = sbyte.MaxValue; break;
+                                case TypeCode.SByte: result.Maximum = sbyte.MaxValue; result.Minimum = sbyte.MinValue; break;
                                 case TypeCode.Byte: result.Maximum = byte.MaxValue; break;
-                                case TypeCode.Int16: result.Maximum = short.MaxValue; break;
+                                case TypeCode.Int16: result.Maximum = short.MaxValue; result.Minimum = short.MinValue; break;
                                 case TypeCode.UInt16: result.Maximum = ushort.MaxValue; break;
-                                case TypeCode.Int32: result.Maximum = int.MaxValue; break;
+                                case TypeCode.Int32: result.Maximum = int.MaxValue; result.Minimum = int.MinValue; break;
                                 case TypeCode.UInt32: result.Maximum = uint.MaxValue; break;
-                                case TypeCode.Int64: result.Maximum = long.MaxValue; break;
+                                case TypeCode.Int64: result.Maximum = long.MaxValue; result.Minimum = long.MinValue; break;
                                 case TypeCode.UInt64: result.Maximum = ulong.MaxValue; break;
-                                case TypeCode.Decimal: result.Maximum = decimal.MaxValue; result.DecimalPlaces = UIPlatformSettings.Current.DefaultDecimalPlaces; break;
-                                case TypeCode.Single: result.Maximum = (decimal)Math.Min(7.9228163E+28f, float.MaxValue); result.DecimalPlaces = UIPlatformSettings.Current.DefaultDecimalPlaces; break;
-                                case TypeCode.Double: result.Maximum = (decimal)Math.Min(7.9228162514264338E+28, double.MaxValue); result.DecimalPlaces = UIPlatformSettings.Current.DefaultDecimalPlaces; break;
+                                case TypeCode.Decimal: result.Maximum = decimal.MaxValue; result.Minimum = decimal.MinValue; result.DecimalPlaces = UIPlatformSettings.Current.DefaultDecimalPlaces; break;
+                                case TypeCode.Single: result.Maximum = (decimal)Math.Min(7.9228163E+28f, float.MaxValue); result.Minimum = -result.Maximum; result.DecimalPlaces = UIPlatformSettings.Current.DefaultDecimalPlaces; break;
+                                case TypeCode.Double: result.Maximum = (decimal)Math.Min(7.9228162514264338E+28, double.MaxValue); result.Minimum = -result.Maximum; result.DecimalPlaces = UIPlatformSettings.Current.DefaultDecimalPlaces; break;
                             }
 
                             return result;
