@@ -330,14 +330,14 @@ namespace FenraNix.UI.Design
 
                 column.AddFillCell(c =>
                 {
-                    if (decimalPlacesMember?.Getter(c.Component) is int d)
-                        decimalPlaces = d;
+                    var places = decimalPlacesMember?.Getter(c.Component) is int d ? d : decimalPlaces;
+                    object cellUnit = unit;
                     if (unitMember != null)
-                        unit = unitMember.Getter(c.Component)?.ToString();
+                        cellUnit = unitMember.Getter(c.Component)?.ToString();
                     if (unitDisplayProvider != null)
-                        unit = unitDisplayProvider.GetName(unit);
+                        cellUnit = unitDisplayProvider.GetName(cellUnit);
 
-                    c.Caption = ColumnDescriptorHelper.FormatNumeric(c.Value, decimalPlaces, unit?.ToString());
+                    c.Caption = ColumnDescriptorHelper.FormatNumeric(c.Value, places, cellUnit?.ToString());
                 });
             }
 
@@ -452,7 +452,7 @@ namespace FenraNix.UI.Design
                     });
                 }
             }
-            else if (property.PropertyType.IsEnum)
+            else if ((Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType).IsEnum)
             {
                 column.AddFillCell(c =>
                 {
