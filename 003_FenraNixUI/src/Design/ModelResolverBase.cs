@@ -135,7 +135,7 @@ namespace FenraNix.UI.Design
             if (a2 == null)
                 return a1;
 
-            if(a1.Member == a2.Member)
+            if(a1.Member == a2.Member && (@and || object.Equals(a1.Value, a2.Value)))
                 return object.Equals(a1.Value, a2.Value) ? a1 : UIElementAccess.Never;
 
             if (a2.Member.ComponentType?.IsAssignableFrom(a1.Member.ComponentType) != true &&
@@ -234,7 +234,7 @@ namespace FenraNix.UI.Design
             var iconAttribute = descriptor.GetAttribute<UIIconAttribute>();
             if (iconAttribute != null)
             {
-                icon.IconMember = !string.IsNullOrEmpty(iconAttribute.IconProperty) ? CheckModelProperty(iconAttribute.IconProperty, null, iconAttribute, nameof(UIIconAttribute.IconProperty)) : null;
+                icon.IconMember = !string.IsNullOrEmpty(iconAttribute.IconProperty) ? CheckProperty(descriptor, iconAttribute.IconProperty, null, iconAttribute, nameof(UIIconAttribute.IconProperty)) : null;
                 icon.Icon = iconAttribute.GetIcon(descriptor.Name);
             }
 

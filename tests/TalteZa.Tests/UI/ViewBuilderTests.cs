@@ -72,6 +72,21 @@ namespace TalteZa.Tests.UI
             [UINumeric] public decimal Amount { get; set; }
         }
 
+        public enum PartyKind { Company, Person }
+
+        public class PartyVM
+        {
+            public PartyKind Kind { get; set; }
+
+            [UIGroup, UILayout(1)]
+            public string Identity => "Identity";
+
+            [UIGroup("Identity"), UILayout(10), UIString, UIAccess(nameof(Kind), PartyKind.Company)]
+            public string TaxId { get; set; }
+            [UIGroup("Identity"), UILayout(20), UIString, UIAccess(nameof(Kind), PartyKind.Person)]
+            public string PersonalId { get; set; }
+        }
+
         #endregion
         #region Platform
 
@@ -150,6 +165,16 @@ namespace TalteZa.Tests.UI
 
             var readOnly = Resolve(new ReadOnlyVM());
             Assert.All(readOnly.ViewElements.OfType<UIProperty>(), x => Assert.True(Assert.IsType<TextControlSettings>(x.Control).IsReadOnlyEditor));
+        }
+
+        // A group whose members are shown for different values of one member is shown for each of those values.
+        [Fact]
+        public void Group_OfMembersShownForDifferentValues_IsShownForEach()
+        {
+            var access = Group(Resolve(new PartyVM()), "Identity").ReadAccess;
+
+            Assert.True(access.IsGranted(new PartyVM { Kind = PartyKind.Company }));
+            Assert.True(access.IsGranted(new PartyVM { Kind = PartyKind.Person }));
         }
 
         [Fact]
