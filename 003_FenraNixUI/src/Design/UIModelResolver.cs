@@ -979,7 +979,7 @@ namespace FenraNix.UI.Design
             }
 
             // "Description" property
-            if (property.Description?.IsEmpty != false)
+            if (property.Description?.IsEmpty == false)
                 return;
 
             if (property.Description?.TextMember == null && attribute?.DescriptionProperty == null)
