@@ -140,7 +140,7 @@ namespace FenraNix.UI.Design
             }
             else if (rootLayout.In(UILayoutEngineType.Tabs, UILayoutEngineType.NavigationTabs, UILayoutEngineType.Carousel, UILayoutEngineType.Workspace, UILayoutEngineType.Widgets))
             {
-                var multiPage = this.CreateMultiPage(rootLayout, rootGroups);
+                var multiPage = this.CreateMultiPage(rootLayout, GetElementsInOrder(rootGroups));
                 multiPage.Name = "$Root";
                 rootPage = multiPage;
             }
