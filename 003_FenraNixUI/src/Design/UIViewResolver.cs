@@ -201,6 +201,7 @@ namespace FenraNix.UI.Design
 
             return new ContextMenuSource(menu.Items
                 .Select(MenuResolve)
+                .Where(x => x != null)
                 .ToList());
         }
         private MenuSourceItem MenuResolve(UIMenuItemModel item)
@@ -1549,7 +1550,7 @@ namespace FenraNix.UI.Design
             if (settings.CustomDisplay?.TextProvider != null)
                 control.DisplayProvider = settings.CustomDisplay.TextProvider;
             else if (settings.CustomDisplay?.TextMember != null)
-                viewInfo.AddBinding("Value", settings.CustomDisplay.TextMember, true);
+                viewInfo.AddBinding("CustomDisplayText", settings.CustomDisplay.TextMember, true);
             else if (settings.CustomDisplay?.Text.IsEmpty == false)
                 control.CustomDisplayText = settings.CustomDisplay.Text.ToString();
             #endregion
