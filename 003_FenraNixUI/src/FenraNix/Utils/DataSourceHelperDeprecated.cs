@@ -299,13 +299,13 @@ namespace FenraNix.Utils
                         return null;
 
                     object image;
-                    if (_images != null && _images.TryGetValue((int) value, out image))
+                    if (_images != null && _images.TryGetValue(Convert.ToInt32(value), out image))
                         return image;
 
                     if (_images == null)
                         _images = new Dictionary<int, object>();
 
-                    _images[(int) value] = image = UIMemberDisplayDescriptorProvider.GetDescriptorForEnumValue(value).GetImage();
+                    _images[Convert.ToInt32(value)] = image = UIMemberDisplayDescriptorProvider.GetDescriptorForEnumValue(value).GetImage();
                     return image;
                 }
             }
