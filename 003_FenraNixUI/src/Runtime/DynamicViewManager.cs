@@ -663,7 +663,7 @@ namespace FenraNix.UI.Runtime
             foreach (var info in _autoRefresh)
             {
                 if (info.FeatureControllerInfo == null && IsCommandExecuting)
-                    return;
+                    continue;
 
                 var now = DateTime.Now;
                 var passed = now - info.LastRefreshDate;
