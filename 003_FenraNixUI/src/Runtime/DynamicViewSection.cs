@@ -582,6 +582,11 @@ namespace FenraNix.UI.Runtime
             IsDataPreparingFinishing = creatingTask.IsCompleted;
             IsDataPreparingCancelled = false;
             IsDataPreparingFailed = false;
+            if (creatingTask.IsFaulted)
+            {
+                IsDataPreparingFailed = true;
+                InsertErrorControl(creatingTask.Exception?.GetBaseException());
+            }
 
             if (!IsDataPreparingFinishing)
             {
@@ -603,6 +608,7 @@ namespace FenraNix.UI.Runtime
                     if (content is null)
                     {
                         await creatingTask.ConfigureAwait(true);
+                        IsDataPreparingFinishing = true;
                         return;
                     }
 
@@ -624,7 +630,6 @@ namespace FenraNix.UI.Runtime
                     }
                     catch (Exception e)
                     {
-                        IsDataPreparingFailed = true;
                         ex = e;
                     }
 
@@ -635,7 +640,10 @@ namespace FenraNix.UI.Runtime
                     {
                         IsDataPreparingFinishing = true;
                         if (ex != null)
+                        {
+                            IsDataPreparingFailed = true;
                             InsertErrorControl(ex);
+                        }
                         RecreateView();
                     });
                 });
@@ -1558,7 +1566,7 @@ namespace FenraNix.UI.Runtime
                 ContentState = state;
                 if (oldState <= ControlVisibilityState.Visible && state >= ControlVisibilityState.Visible)
                     await RaiseOnViewAttachedAsync();
-                else if (oldState <= ControlVisibilityState.Visible && state >= ControlVisibilityState.Visible)
+                else if (oldState >= ControlVisibilityState.Visible && state < ControlVisibilityState.Visible)
                     await RaiseOnViewDetachedAsync();
 
                 var topView = this;
@@ -1569,7 +1577,7 @@ namespace FenraNix.UI.Runtime
                 {
                     if (oldState <= ControlVisibilityState.Visible && state >= ControlVisibilityState.Visible)
                         await p.RaiseOnViewAttachedAsync();
-                    else if (oldState <= ControlVisibilityState.Visible && state >= ControlVisibilityState.Visible)
+                    else if (oldState >= ControlVisibilityState.Visible && state < ControlVisibilityState.Visible)
                         await p.RaiseOnViewDetachedAsync();
 
                     p.ContentState = state;
@@ -1893,7 +1901,7 @@ namespace FenraNix.UI.Runtime
                 if (recursive)
                 {
                     foreach (var section in Sections)
-                        if (section.View != null && section.ContentState == ControlVisibilityState.Visible)
+                        if (section.View != null && section.ContentState >= ControlVisibilityState.Visible)
                             section.RegisterAutoRefresh(true);
                 }
 
@@ -2021,6 +2029,7 @@ namespace FenraNix.UI.Runtime
                 UnregisterFeatureController(controller, menuController, true);
 
             _featureControllers.Clear();
+            _featureControllersFromProperties = null;
         }
 
         private FeatureControllerInfo RegisterFeatureControllerInstance(MenuController menuController, object controller, bool ownController)
@@ -2486,7 +2495,7 @@ namespace FenraNix.UI.Runtime
                     // InitializingView ensures that the initialization is not interrupted and that the bindings are not never lost.
                     // IsOutOfWindow handler ensures that the expired views no longer attempt to change the controls in the window.
                     // However, if any view triggers an async method, the set of open views may have changed.
-                    if (section.View != null && !section.IsViewInitializing && !IsDataPreparing && section.ContextData != null && section.CalculateVisibilityState() >= ControlVisibilityState.Visible)
+                    if (section.View != null && !section.IsViewInitializing && !section.IsDataPreparing && section.ContextData != null && section.CalculateVisibilityState() >= ControlVisibilityState.Visible)
                         section.Synchronize(except);
             }
         }
@@ -2974,7 +2983,8 @@ namespace FenraNix.UI.Runtime
                 return;
 
             var model = ContextData;
-            _featureControllersFromProperties ??= new FeatureControllerInfo[View.Logic.FeatureControllerMembers.Count];
+            if (_featureControllersFromProperties is null || _featureControllersFromProperties.Length != View.Logic.FeatureControllerMembers.Count)
+                _featureControllersFromProperties = new FeatureControllerInfo[View.Logic.FeatureControllerMembers.Count];
             for (int i = 0; i < View.Logic.FeatureControllerMembers.Count; i++)
             {
                 var property = View.Logic.FeatureControllerMembers[i];
