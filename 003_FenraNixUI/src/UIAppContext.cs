@@ -147,7 +147,10 @@ public abstract class UIAppContext
         };
 
         var window = await CreateWindowAsync(new UIModelContext(vm), UIWindowOptions.Modal).ConfigureAwait(true);
-        var result = await ShowAsync(window!).ConfigureAwait(false);
+        if (window is null)
+            return null;
+
+        var result = await ShowAsync(window).ConfigureAwait(false);
         return result.Result;
     }
 
