@@ -144,7 +144,7 @@ namespace FenraNix.UI
                 if (Status is { } status && !status.Available)
                     throw new InvalidOperationException("Method is unavailable. " + Status.UnavailableReason);
 
-                if (_executeFunc != null && arguments?.GetType() != _executeFuncArgumentsType)
+                if (_executeFunc != null && (arguments?.GetType() != _executeFuncArgumentsType || HasObjectProperties(arguments)))
                 {
                     _executeFunc = null;
                     _executeFuncArgumentsType = null;
@@ -243,6 +243,9 @@ namespace FenraNix.UI
 
             public override string ToString() => Caption ?? "";
 
+            private static bool HasObjectProperties(object arguments) =>
+                arguments != null && arguments.GetType().GetProperties().Any(p => p.PropertyType == typeof(object) && p.DeclaringType != typeof(UIEventArgs));
+
             void IUICommand.Execute() => throw new NotSupportedException();
             Task IUIAsyncCommand.ExecuteAsync() => throw new NotSupportedException();
 
@@ -286,7 +289,7 @@ namespace FenraNix.UI
                 // Properties
                 var executeDataOwner = Expression.Convert(executeOwner, typeof(UIControllerCommandContext));
                 var executeController = Expression.Convert(Expression.MakeMemberAccess(executeDataOwner, typeof(UIControllerCommandContext).GetProperty(nameof(UIControllerCommandContext.Controller))), controllerType);
-                var executeModel = Expression.Convert(Expression.MakeMemberAccess(executeDataOwner, typeof(UIControllerCommandContext).GetProperty(nameof(UIControllerCommandContext.Model))), modelType);
+                var executeModel = modelType != null ? Expression.Convert(Expression.MakeMemberAccess(executeDataOwner, typeof(UIControllerCommandContext).GetProperty(nameof(UIControllerCommandContext.Model))), modelType) : null;
                 var arguemntsType = arguments?.GetType();
                 var executeArgumentsType = arguemntsType != null ? Expression.Convert(Expression.MakeMemberAccess(executeData, typeof(CommandExecuteContext).GetProperty(nameof(CommandExecuteContext.Arguments))), arguemntsType) : null;
 
@@ -340,7 +343,8 @@ namespace FenraNix.UI
 
                                     arguments2.Add((p.Name, t, p));
                                 }
-                            arguments2.Add((nameof(UIControllerCommandContext.Model), modelType, null));
+                            if (modelType != null)
+                                arguments2.Add((nameof(UIControllerCommandContext.Model), modelType, null));
                         }
 
                         var parameterMatches = arguments2.Where(x => parameterType.IsAssignableFrom(x.Type)).ToList();
