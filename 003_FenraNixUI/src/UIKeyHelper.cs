@@ -12,7 +12,7 @@ namespace FenraNix.UI
                 return null;
 
             // Separate
-            hotHey = hotHey.ToLower().Replace("++", "+plus").Replace("+", " ");
+            hotHey = hotHey.ToLowerInvariant().Replace("++", "+plus").Replace("+", " ");
 
             var keys = hotHey.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             if (keys.Length == 0)
@@ -75,24 +75,32 @@ namespace FenraNix.UI
                         case "capslock": key |= UIKey.CapsLock; break;
                         case "pause":
                         case "pausebreak": key |= UIKey.Pause; break;
+                        case "back":
                         case "backspace": key |= UIKey.Back; break;
 
+                        case "up":
                         case "arrowup":
                         case "uparrow": key |= UIKey.Up; break;
+                        case "down":
                         case "arrowdown":
                         case "downarrow": key |= UIKey.Down; break;
+                        case "left":
                         case "arrowleft":
                         case "leftarrow": key |= UIKey.Left; break;
+                        case "right":
                         case "arrowright":
                         case "rightarrow": key |= UIKey.Right; break;
 
+                        case "prior":
                         case "pageup": key |= UIKey.Prior; break;
+                        case "next":
                         case "pagedown": key |= UIKey.Next; break;
                         case "home": key |= UIKey.Home; break;
                         case "end": key |= UIKey.End; break;
                         case "insert": key |= UIKey.Insert; break;
                         case "delete": key |= UIKey.Delete; break;
 
+                        case "return":
                         case "enter": key |= UIKey.Return; break;
                         case "escape": key |= UIKey.Escape; break;
                         case "space": key |= UIKey.Space; break;
@@ -102,7 +110,7 @@ namespace FenraNix.UI
 
                         default:
                             // Handle: [F1..F24]
-                            if (k[0] == 'f' && int.TryParse(k.Substring(1), out var fnum))
+                            if (k[0] == 'f' && int.TryParse(k.Substring(1), out var fnum) && fnum >= 1 && fnum <= 24)
                                 key |= UIKey.F1 + (fnum - 1);
                             else
                                 return null;
@@ -114,7 +122,7 @@ namespace FenraNix.UI
             return key == UIKey.None ? (UIKey?)null : key;
         }
 
-        public static string ToCode(UIKey key) => ToStringCore(key, true).ToLower();
+        public static string ToCode(UIKey key) => ToStringCore(key, true).ToLowerInvariant();
         public static string ToString(UIKey key) => ToStringCore(key, false);
 
         private static string ToStringCore(UIKey key, bool forCode)
