@@ -291,11 +291,14 @@ namespace FenraNix.UI
             if (app.WindowManager.Windows.Count > 0)
                 await Task.WhenAny(progressTask, Task.Delay(500, cancellationToken));
 
-            while (plan == null)
+            while (plan == null && !progressTask.IsCompleted)
                 await Task.Delay(10, cancellationToken);
 
+            if (plan == null)
+                return UIBackgroundActionResult.Create((bool?)null, progressTask.Exception?.GetBaseException());
+
             // Show progress window
-            if (plan.InProgress)
+            if (!progressTask.IsCompleted)
             {
                 var viewModel = new ProgressScreenModelView(app, app.SynchronizationContext, action.IsProgressTrackingSupported, tracker, action.IsCancellationSupported ? cancellationTokenSource : null)
                 {
@@ -304,12 +307,13 @@ namespace FenraNix.UI
                 };
                 var progressWindow = await PrepareWindowAsync(viewModel);
                 plan.Completed += (s, e) => app.SynchronizationContext.PostAsync(progressWindow.Close);
+                _ = progressTask.ContinueWith(_ => app.SynchronizationContext.PostAsync(progressWindow.Close));
                 viewModel.Shown += (s, e) =>
                 {
-                    if (!plan.InProgress)
+                    if (progressTask.IsCompleted)
                         progressWindow.Close();
                 };
-                if (plan.InProgress)
+                if (!progressTask.IsCompleted)
                     await ShowWindowAsync(progressWindow);
             }
 
@@ -333,7 +337,7 @@ namespace FenraNix.UI
         [Obsolete("Please use ShowProgressAsync instead.")]
         public static async void ShowProgress(object context, UIBackgroundAction action, UIActionCallback actionCallback = null)
         {
-            var result = await ShowProgressAsync(context, action).ConfigureAwait(false);
+            var result = await ShowProgressCoreAsync(GetAppContext(context), context, action).ConfigureAwait(false);
             var exception = result.Exception;
             if (exception != null && actionCallback is not { IsCustomExceptionHandling: true })
                 await ShowExceptionAsync(context, exception).ConfigureAwait(false);
