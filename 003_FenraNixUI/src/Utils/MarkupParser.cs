@@ -232,7 +232,7 @@ namespace FenraNix.UI.Utils
                     sb.Append(Read());
                 }
 
-                if (IsEnd)
+                if (!parenthesisOpened)
                     throw new InvalidOperationException($"Malformed markup tag at position {Position}.");
 
                 Current = new Token(TokenKind.Open, sb.ToString());
