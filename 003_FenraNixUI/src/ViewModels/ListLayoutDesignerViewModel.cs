@@ -218,8 +218,6 @@ namespace FenraNix.UI.ViewModels
 
             foreach (var columnModel in model.Columns)
             {
-                if (columnModel.Hidden) continue;
-
                 ListLayoutDesignerColumnViewModel column;
 
                 if (string.IsNullOrEmpty(columnModel.Expression))
