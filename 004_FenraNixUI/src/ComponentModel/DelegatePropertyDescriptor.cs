@@ -57,7 +57,7 @@ namespace FenraNix.UI.ComponentModel
         }
         public static DelegatePropertyDescriptor Create<TComponent, TValue>(string name, LocalizedString displayName, Func<TComponent, TValue> getter, Action<TComponent, TValue> setter = null, IList<Attribute> attributes = null)
         {
-            return new DelegatePropertyDescriptor(typeof(TComponent), typeof(TValue), name, c => getter((TComponent)c), setter != null ? (c, v) => setter((TComponent)c, (TValue)v) : null, GetAttributes(displayName, attributes));
+            return new DelegatePropertyDescriptor(typeof(TComponent), typeof(TValue), name, c => getter((TComponent)c), setter != null ? (c, v) => setter((TComponent)c, v != null ? (TValue)v : default(TValue)) : null, GetAttributes(displayName, attributes));
         }
         public static DelegatePropertyDescriptor Create<TComponent>(string name, Type propertyType, Func<TComponent, object> getter, Action<TComponent, object> setter = null, IList<Attribute> attributes = null)
         {
