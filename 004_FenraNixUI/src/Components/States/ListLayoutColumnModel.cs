@@ -43,6 +43,7 @@ namespace FenraNix.UI.Components.States
                 Expression == other.Expression &&
                 Hidden == other.Hidden &&
                 GroupIndex == other.GroupIndex &&
+                GroupInterval == other.GroupInterval &&
                 SortDescending == other.SortDescending &&
                 SortIndex == other.SortIndex &&
                 Fixed == other.Fixed &&
