@@ -27,6 +27,7 @@ namespace FenraNix.UI.Components.States
                 GroupFooterVisible == other.GroupFooterVisible &&
                 FooterVisible == other.FooterVisible &&
                 AutoCollapseGroups == other.AutoCollapseGroups &&
+                string.Equals(FilterExpression, other.FilterExpression) &&
                 Columns.SequenceEqual(other.Columns, (x, y) => x.Equals(y));
         }
     }
