@@ -23,7 +23,7 @@ namespace FenraNix.Utils
             Guard.ArgumentNotNull(type, nameof(type));
             Guard.ArgumentNotNullOrEmpty(methodName, nameof(methodName));
 
-            while (type != typeof(object))
+            while (type != null && type != typeof(object))
             {
                 var ti = type.GetTypeInfo();
                 var m = ti.GetDeclaredMethod(methodName);
@@ -47,11 +47,11 @@ namespace FenraNix.Utils
             Guard.ArgumentNotNull(type, nameof(type));
             Guard.ArgumentNotNullOrEmpty(methodName, nameof(methodName));
 
-            while (type != typeof(object))
+            while (type != null && type != typeof(object))
             {
                 var ti = type.GetTypeInfo();
-                var m = ti.GetDeclaredMethod(methodName);
-                if (m != null && isStatic == m.IsStatic && (nonPublic || m.IsPublic) && m.ReturnType == returnType && m.GetParameters().Select(x => x.ParameterType).SequenceEqual(argumentsTypes))
+                var m = ti.GetDeclaredMethods(methodName).FirstOrDefault(mi => isStatic == mi.IsStatic && (nonPublic || mi.IsPublic) && mi.ReturnType == returnType && mi.GetParameters().Select(x => x.ParameterType).SequenceEqual(argumentsTypes));
+                if (m != null)
                     return m;
 
                 type = ti.BaseType;
