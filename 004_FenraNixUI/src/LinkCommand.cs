@@ -38,9 +38,11 @@ namespace FenraNix.UI
                         var hasBarBar = false;
                         if (indexOfBarBar > 0)
                         {
-                            ok = macro.Substring(indexOfBarBar + 2).Trim() == "default";
-                            if (!ok)
+                            if (macro.Substring(indexOfBarBar + 2).Trim() != "default")
+                            {
+                                ok = false;
                                 return null;
+                            }
 
                             hasBarBar = true;
                             macro = macro.Substring(0, indexOfBarBar).Trim();
