@@ -16,7 +16,7 @@ internal sealed class ChildExecutionStep : ExecutionStep
     public override event EventHandler Completed;
     public override event EventHandler<ProgressChangedEventArgs> ProgressChanged;
 
-    public override bool IsDynamicChildPlan => _childPlan != null;
+    public override bool IsDynamicChildPlan => _childPlanProvider != null;
     public override ExecutionPlan? ChildPlan => _childPlan;
     public override ExecutionStatus Status => _childPlan?.Status ?? _status;
     public override Exception? Exception => _childPlan?.Exception ?? _exception;
