@@ -136,7 +136,7 @@ namespace FenraNix.UI.Threading
             try
             {
                 var task = Task.Run(() => ExecuteCore(dispatcher, token), token);
-                task.Wait(token);
+                task.Wait();
             }
             catch
             {

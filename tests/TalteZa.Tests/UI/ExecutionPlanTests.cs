@@ -76,6 +76,31 @@ namespace TalteZa.Tests.UI
             Assert.False(ran);
         }
 
+        // The loading screen runs its plan with Execute and a token the user cancels: Execute returns once the running step ends.
+        [Fact]
+        public void Execute_CancelledWhileAStepRuns_ReturnsAfterTheStep_AndCompletesOnce()
+        {
+            using var cts = new CancellationTokenSource();
+            var ended = false;
+            var completed = 0;
+            var plan = new ExecutionPlan();
+            plan.Steps.Add("First", () =>
+            {
+                cts.Cancel();
+                Thread.Sleep(300);
+                ended = true;
+            });
+            plan.Steps.Add("Second", () => { });
+            plan.Completed += (s, e) => completed++;
+
+            plan.Execute(null, cts.Token);
+
+            Assert.True(ended);
+            Assert.Equal(ExecutionStatus.Aborted, plan.Status);
+            Thread.Sleep(500);
+            Assert.Equal(1, completed);
+        }
+
         [Fact]
         public async Task RunningPlan_CanNotBeChangedOrStartedAgain()
         {
