@@ -113,7 +113,11 @@ public abstract class UIBackgroundAction : IUICommandResult
                 action is Action<IterateDataProgressDelegate> ||
                 action is Action<IterateDataProgressDelegate, CancellationToken> ||
                 action is Func<IterateDataProgressDelegate, Task> ||
-                action is Func<IterateDataProgressDelegate, CancellationToken, Task>);
+                action is Func<IterateDataProgressDelegate, CancellationToken, Task> ||
+                action is Action<IUIProgress> ||
+                action is Action<IUIProgress, CancellationToken> ||
+                action is Func<IUIProgress, Task> ||
+                action is Func<IUIProgress, CancellationToken, Task>);
     }
 
     internal static bool CanTrackProgress(Delegate action)
