@@ -38,7 +38,7 @@ namespace FenraNix.UI
             if (source is null)
                 throw new ArgumentNullException(nameof(source));
 
-            return new UIFileSource(fileName, new Func<Stream>(() => GenerateStreamFromString(source(), encoding)));
+            return new UIFileSource(fileName, () => Task.FromResult((Stream)GenerateStreamFromString(source(), encoding)));
         }
         public static UIFileSource CreateFromString(string fileName, Func<Task<string>> source) => CreateFromString(fileName, null, source);
         public static UIFileSource CreateFromString(string fileName, Encoding encoding, Func<Task<string>> source)
