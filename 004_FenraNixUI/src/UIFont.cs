@@ -159,7 +159,7 @@ namespace FenraNix.UI
 
             var name = parts[0].Trim();
             if (name.Equals(nameof(Default), StringComparison.OrdinalIgnoreCase))
-                name = string.Empty;
+                name = null;
             var size = 0;
             var weight = UIFontWeight.Default;
             bool? italic = null;
