@@ -19,6 +19,7 @@ public class UINavigation : IUICommandResult
     {
         Model = navigation.Model;
         Options = navigation.Options;
+        ContinueWithoutClosing = navigation.ContinueWithoutClosing;
         OnClosed = onClosed;
     }
 }
