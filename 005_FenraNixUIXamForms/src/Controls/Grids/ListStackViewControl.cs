@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
+using System.Linq;
 using FenraNix.UI.Components;
 using FenraNix.UI.Components.Styles;
 using FenraNix.UI.Controls;
@@ -41,6 +42,7 @@ namespace FenraNix.UI.XamForms.Controls.Grids
                 {
                     _dataSource = value;
                     Recreate();
+                    DataSourceChanged?.Invoke(this, EventArgs.Empty);
                 }
             }
         }
@@ -163,6 +165,9 @@ namespace FenraNix.UI.XamForms.Controls.Grids
             var item = cell.DataItem;
             var oldFocusedRow = false;
 
+            if (!AllowSelect)
+                return;
+
             if (!IsSelectMode)
             {
                 m_lastSelected = cell;
@@ -176,7 +181,7 @@ namespace FenraNix.UI.XamForms.Controls.Grids
             else
             {
                 var selected = !m_selectedItems.Contains(item);
-                var newFocusedRow = selected ? item : m_selectedItems.Count > 0 ? m_selectedItems[m_selectedItems.Count - 1] : null;
+                var newFocusedRow = selected ? item : m_selectedItems.LastOrDefault(x => !object.Equals(x, item));
 
                 if (selected && !MultiSelect)
                 {
