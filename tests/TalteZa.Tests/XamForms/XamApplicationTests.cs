@@ -125,5 +125,27 @@ namespace TalteZa.Tests.XamForms
 
             Assert.Equal(new object[] { "Alfa", "Beta" }, rows);
         }
+
+        // A long tap chooses a row and focuses it; a tap on the chosen row unchooses it, and the focus leaves it.
+        [Fact]
+        public void XamApplication_ListRowChosenThenUnchosen_LeavesNoFocusOnIt()
+        {
+            var focused = XamFormsTestHost.Current.Run(async () =>
+            {
+                var app = new HomeApplication(new ExportComponentManager(typeof(XamApplicationTests).Assembly));
+                app.NavigateToStartupPage();
+                app.Navigate(new NamesVM());
+                static System.Collections.Generic.IEnumerable<Element> Tree(Element e) => new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Tree));
+                var list = await XamFormsTestHost.WaitFor(() => Tree(Detail(app).CurrentPage).OfType<ListView>().FirstOrDefault(x => x.ItemsSource != null));
+                var row = ((ViewCell)((ITemplatedItemsView<Cell>)list).TemplatedItems[0]).View;
+                var touch = list.GetType().GetInterfaces().First(i => i.Name == "IControlWithTouchGestures");
+                touch.GetMethod("OnLongTap").Invoke(list, new object[] { row });
+                var chosen = (object)((dynamic)list).FocusedItem;
+                touch.GetMethod("OnTap").Invoke(list, new object[] { row });
+                return chosen + "/" + ((dynamic)list).FocusedItem;
+            });
+
+            Assert.Equal("Alfa/", focused);
+        }
     }
 }

@@ -57,6 +57,7 @@ namespace FenraNix.UI.XamForms.Controls.Grids
                         dataSourceWithRefresh.RefreshRequested += OnRefreshRequested;
 
                     Recreate();
+                    DataSourceChanged?.Invoke(this, EventArgs.Empty);
                 }
             }
         }
@@ -212,6 +213,7 @@ namespace FenraNix.UI.XamForms.Controls.Grids
                 if (refreshing && dataSource is FenraNix.UI.Components.IRefreshableDataSource refreshableDataSource)
                     refreshableDataSource.Refresh();
 
+                Interlocked.Increment(ref m_recreateLoadCount);
                 EndLoad(dataSource, null, scrollPositionY);
             }
         }
@@ -379,6 +381,8 @@ namespace FenraNix.UI.XamForms.Controls.Grids
             {
                 cell.CompleteTranslation(0, false);
             }
+            else if (!AllowSelect)
+                return;
             else if (!IsSelectMode)
             {
                 m_lastSelected = cell;
@@ -391,7 +395,7 @@ namespace FenraNix.UI.XamForms.Controls.Grids
             else
             {
                 var isSelected = !m_selectedItems.Contains(item);
-                var focusedItem = isSelected ? item : (m_selectedItems.Count > 0 ? m_selectedItems[^1] : null);
+                var focusedItem = isSelected ? item : m_selectedItems.LastOrDefault(x => !Equals(x, item));
                 if (isSelected && !MultiSelect)
                 {
                     m_selectedItems.Clear();
@@ -654,7 +658,12 @@ namespace FenraNix.UI.XamForms.Controls.Grids
                 var left = quota > 0;
                 var current = GetSwipeView(left);
                 if (current == null)
+                {
+                    Content.TranslateTo(0, 0, SwipeDuration);
+                    if (ChangeOpacity)
+                        Content.FadeTo(1, SwipeDuration);
                     return;
+                }
 
                 var perform = current.Width < Width ? Math.Min(Math.Abs(quota) * Width, current.Width) >= 0.5 * current.Width : Math.Abs(quota) >= 0.5;
                 if (!moved || !perform)
