@@ -131,7 +131,7 @@ namespace FenraNix.UI.XamForms.Controls.Menus
         private IButton CreateFloatingButton(int index, int count, UIColor color)
         {
             int width = 72 * count + 10 * (count - 1);
-            int shift = index * 72 + (index - 1) * 10 + 28 + 8;
+            int shift = index * 72 + index * 10 + 28 + 8;
 
             double GetLeft(double parentWith)
             {
