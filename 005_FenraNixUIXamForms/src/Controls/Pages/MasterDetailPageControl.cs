@@ -82,7 +82,7 @@ namespace FenraNix.UI.XamForms.Controls.Pages
 
         protected override void LayoutChildren(double x, double y, double width, double height)
         {
-            if (Detail == null)
+            if (Detail == null && !(base.Detail is EmptyMainPage))
                 base.Detail = new EmptyMainPage();
 
             base.LayoutChildren(x, y, width, height);
@@ -146,7 +146,10 @@ namespace FenraNix.UI.XamForms.Controls.Pages
                             _subtitleLabel.Text = splitted[1];
                         }
                         else
+                        {
                             _titleLabel.Text = value;
+                            _subtitleLabel.Text = null;
+                        }
                     }
                 }
             }
