@@ -53,7 +53,16 @@ namespace FenraNix.UI.XamForms.Controls.Views
 		private string _location;
 		private async void Navigate(string address)
 		{
-			var result = await new Geocoder().GetPositionsForAddressAsync(address);
+			System.Collections.Generic.IEnumerable<Position> result;
+			try
+			{
+				result = await new Geocoder().GetPositionsForAddressAsync(address);
+			}
+			catch (System.Exception)
+			{
+				return;
+			}
+			if (address != _location) return;
 			var locations = result.ToList();
 			if (locations.Count == 0) return;
 
