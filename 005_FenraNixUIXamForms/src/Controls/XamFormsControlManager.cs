@@ -104,6 +104,17 @@ namespace FenraNix.UI.XamForms.Controls
             if (container is RelativeLayout rl)
                 return rl.Children.Remove((View)child);
 
+            if (container is ContentView sv)
+            {
+                if (sv.Content == child)
+                {
+                    sv.Content = null;
+                    return true;
+                }
+
+                return false;
+            }
+
             throw new NotSupportedException();
         }
 
