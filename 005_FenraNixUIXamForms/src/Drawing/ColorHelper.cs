@@ -20,9 +20,9 @@ namespace FenraNix.UI.XamForms.Drawing
             }
             else
             {
-                red = ((255 - red) * shiftPercent) + red;
-                green = ((255 - green) * shiftPercent) + green;
-                blue = ((255 - blue) * shiftPercent) + blue;
+                red = ((1 - red) * shiftPercent) + red;
+                green = ((1 - green) * shiftPercent) + green;
+                blue = ((1 - blue) * shiftPercent) + blue;
             }
 
             return Color.FromRgba(red, green, blue, color.A);
