@@ -20,7 +20,7 @@ namespace FenraNix.UI.XamForms.Extensions
                     (byte) Math.Max(0, Math.Min(color.R*255*coef, 255)),
                     (byte) Math.Max(0, Math.Min(color.G*255*coef, 255)),
                     (byte) Math.Max(0, Math.Min(color.B*255*coef, 255)),
-                255);
+                (byte) Math.Max(0, Math.Min(color.A*255, 255)));
             return c;
         }
     }
