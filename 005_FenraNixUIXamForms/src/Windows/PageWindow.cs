@@ -22,6 +22,7 @@ namespace FenraNix.UI.XamForms.Windows
         private ContentPageControl _activePage;
         private Dictionary<UICommandSection, MenuSourceSection> _menuSections;
         private List<Page> _pageStack = new List<Page>();
+        private bool _isOpened;
 
         // Events
 
@@ -323,7 +324,11 @@ namespace FenraNix.UI.XamForms.Windows
 
         private void Page_Appearing(object sender, EventArgs e)
         {
-            Opened?.Invoke(this, EventArgs.Empty);
+            if (!_isOpened)
+            {
+                _isOpened = true;
+                Opened?.Invoke(this, EventArgs.Empty);
+            }
             Activated?.Invoke(this, EventArgs.Empty);
         }
         private void Page_Disappearing(object sender, EventArgs e)
