@@ -106,7 +106,7 @@ namespace FenraNix.UI.XamForms
                 result = result.WithAttributes(FontAttributes.Bold);
 
             if (font.IsItalic == true)
-                result = result.WithAttributes(FontAttributes.Italic);
+                result = result.WithAttributes(result.FontAttributes | FontAttributes.Italic);
 
             if (font.FontSize == 0)
             {
