@@ -85,6 +85,8 @@ namespace ELMEVEX.UI.XamForms.Android.Renderers
             public override void OnPageFinished(global::Android.Webkit.WebView view, string url)
             {
                 base.OnPageFinished(view, url);
+                if (_renderer.Control == null || _renderer.Element == null)
+                    return;
                 _renderer.UpdateScriptObject();
             }
         }
