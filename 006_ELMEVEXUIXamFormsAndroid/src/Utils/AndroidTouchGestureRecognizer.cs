@@ -107,7 +107,7 @@ namespace ELMEVEX.UI.XamForms.Android.Utils
         {
             var info = CurrentTouchInfo;
             if (isDown == true && info != null)
-                CurrentTouchInfo = null;
+                CurrentTouchInfo = info = null;
 
             if (isDown == true)
             {
