@@ -75,7 +75,7 @@ namespace ELMEVEX.Drawing
 
         public bool Remove(string name)
         {
-            return m_icons.Remove(name);
+            return m_icons.Remove(name.ToLower());
         }
 
         public void AddFromResource([NotNull] Type resourceType)
