@@ -59,7 +59,7 @@ namespace FenraNix.UI.Annotations
 
         [Obsolete]
         [EditorBrowsable(EditorBrowsableState.Never)]
-        public bool IsTreeMode => !string.IsNullOrEmpty(ParentMember) && (!string.IsNullOrEmpty(ValueMember) || !string.IsNullOrEmpty(ChildNodesMember));
+        public bool IsTreeMode => (!string.IsNullOrEmpty(ParentMember) && !string.IsNullOrEmpty(ValueMember)) || !string.IsNullOrEmpty(ChildNodesMember);
         [Obsolete]
         [EditorBrowsable(EditorBrowsableState.Never)]
         public string ParentMember { get; set; }

@@ -36,8 +36,8 @@ namespace ELMEVEX.UI.Attributes
 
         public string DataSourceProperty { get; private set; }
 
-        public bool IsTreeMode => !string.IsNullOrEmpty(ParentMember) &&
-            (!string.IsNullOrEmpty(ValueMember) || !string.IsNullOrEmpty(ChildNodesMember));
+        public bool IsTreeMode => (!string.IsNullOrEmpty(ParentMember) && !string.IsNullOrEmpty(ValueMember)) ||
+            !string.IsNullOrEmpty(ChildNodesMember);
 
         // member with parent id
         public string ParentMember { get; set; }
