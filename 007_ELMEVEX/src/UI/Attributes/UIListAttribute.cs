@@ -25,8 +25,8 @@ namespace ELMEVEX.UI.Attributes
 
         public UIListSelectMode SelectMode { get; set; }
 
-        public bool IsTreeMode => !string.IsNullOrEmpty(ParentMember) &&
-            (!string.IsNullOrEmpty(KeyMember) || !string.IsNullOrEmpty(ChildNodesMember));
+        public bool IsTreeMode => (!string.IsNullOrEmpty(ParentMember) && !string.IsNullOrEmpty(KeyMember)) ||
+            !string.IsNullOrEmpty(ChildNodesMember);
 
         // key member for data model:
         public string KeyMember { get; set; }
