@@ -128,6 +128,10 @@ namespace ELMEVEX.UI
         /// <param name="shiftPercent">The amount to lighten (positive, 0.0-1.0) or darken the brightness of this color, between -1.0 and 1.0.</param>
         public StyleColor Brightness(double shiftPercent)
         {
+            if (shiftPercent == 0)
+            {
+                return this;
+            }
             int modification = _modification & ((int)StyleColorModification.Saturation | 0xFF << 16);
             if (shiftPercent != 0)
             {
@@ -147,6 +151,10 @@ namespace ELMEVEX.UI
         /// <param name="shiftPercent">The amount to saturate (+) or de-saturate (-) this color, between -1.0 and 1.0.</param>
         public StyleColor Saturation(double shiftPercent)
         {
+            if (shiftPercent == 0)
+            {
+                return this;
+            }
             int modification = _modification & ((int)StyleColorModification.Lightness | 0xFF << 8);
             if (shiftPercent != 0)
             {
