@@ -257,7 +257,7 @@ namespace ELMEVEX.UI
             string name = split[0].Trim();
             if (name.Equals("Default", StringComparison.OrdinalIgnoreCase))
             {
-                name = string.Empty;
+                name = null;
             }
             int size = 0;
             FontWeight weight = FontWeight.Default;
