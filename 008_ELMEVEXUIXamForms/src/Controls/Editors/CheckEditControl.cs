@@ -63,7 +63,7 @@ namespace ELMEVEX.UI.XamForms.Controls.Editors
         {
         }
         public static readonly BindableProperty TextProperty =
-            BindableProperty.Create(nameof(Text), typeof(string), typeof(SwitchEditControl), default(string),
+            BindableProperty.Create(nameof(Text), typeof(string), typeof(CheckEditControl), default(string),
                 propertyChanged: null, defaultBindingMode: BindingMode.TwoWay);
         public static readonly BindableProperty ValueProperty =
             BindableProperty.Create(nameof(Value), typeof(bool?), typeof(CheckEditControl), default(bool?),
