@@ -136,6 +136,7 @@ namespace ELMEVEX.UI.XamForms.Controls.Editors
         }
         private void RefreshItems()
         {
+            this.SelectedIndexChanged -= ComboBoxEditControl_SelectedIndexChanged;
             this.Items.Clear();
             m_items.Clear();
 
@@ -156,6 +157,7 @@ namespace ELMEVEX.UI.XamForms.Controls.Editors
 
                 this.SelectedIndex = FindIndexByValue(Value);
             }
+            this.SelectedIndexChanged += ComboBoxEditControl_SelectedIndexChanged;
         }
         private int FindIndexByValue(object value)
         {
