@@ -114,7 +114,11 @@ namespace ELMEVEX.UI.XamForms.Controls.Editors
 
         private void RefreshPrecision(UITimeSpanPrecision precision)
             {
-            Format = "t";
+            Format =
+                precision == UITimeSpanPrecision.Millisecond ? "HH:mm:ss.fff" :
+                precision == UITimeSpanPrecision.Seconds ? "HH:mm:ss" :
+                precision == UITimeSpanPrecision.Minutes ? "HH:mm" :
+                "HH";
             }
         private TimeSpan CorrectValue(TimeSpan value)
             {
