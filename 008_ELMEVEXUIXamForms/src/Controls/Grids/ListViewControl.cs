@@ -68,6 +68,7 @@ namespace ELMEVEX.UI.XamForms.Controls.Grids
 						((IDataSourceWithRefreshRequest)_dataSource).RefreshRequested += OnRefreshRequested;
 
 					Recreate();
+					DataSourceChanged?.Invoke(this, EventArgs.Empty);
 				}
 			}
 		}
@@ -194,6 +195,7 @@ namespace ELMEVEX.UI.XamForms.Controls.Grids
 			else
 			{
 				if (refreshing && dataSource is IRefreshableDataSource) ((IRefreshableDataSource)dataSource).Refresh();
+				Interlocked.Increment(ref m_recreateLoadCount);
 				EndLoad(dataSource, null);
 			}
 		}
@@ -443,7 +445,12 @@ namespace ELMEVEX.UI.XamForms.Controls.Grids
 				this.WaitForRollback = false;
 				var swipeRight = quota > 0;
 				var swipeView = GetSwipeView(swipeRight);
-				if (swipeView == null) return;
+				if (swipeView == null)
+				{
+					Content.TranslateTo(0, 0d, 200);
+					if (ChangeOpacity) Content.FadeTo(1, 200);
+					return;
+				}
 				bool fire = swipeView.Width < Width ? Math.Min(Math.Abs(quota) * Width, swipeView.Width) >= 0.5 * swipeView.Width : (Math.Abs(quota) >= 0.5);
 				if (!moved || !fire)
 				{
@@ -598,6 +605,7 @@ namespace ELMEVEX.UI.XamForms.Controls.Grids
 				cell.CompleteTranslation(0d, false);
 				return;
 			}
+			if (!AllowSelect) return;
 			if (!IsSelectMode)
 			{
 				m_lastSelected = cell;
@@ -608,7 +616,7 @@ namespace ELMEVEX.UI.XamForms.Controls.Grids
 				return;
 			}
 			var select = !m_selectedItems.Contains(item);
-			var focusRow = select ? item : (m_selectedItems.Count > 0) ? m_selectedItems[m_selectedItems.Count - 1] : null;
+			var focusRow = select ? item : m_selectedItems.LastOrDefault(x => !object.Equals(x, item));
 			if (select && !MultiSelect)
 			{
 				m_selectedItems.Clear();
@@ -661,7 +669,7 @@ namespace ELMEVEX.UI.XamForms.Controls.Grids
 					if (m_list is INotifyCollectionChanged)
 						((INotifyCollectionChanged)m_list).CollectionChanged -= DataSourceProxy_CollectionChanged;
 
-					m_list = value;
+					m_list = value ?? new object[0];
 					if (m_list is INotifyCollectionChanged)
 						((INotifyCollectionChanged)m_list).CollectionChanged += DataSourceProxy_CollectionChanged;
 					CollectionChanged?.Invoke(this,
