@@ -73,7 +73,7 @@ namespace FenraNix.UI.XamForms.Controls.Layouts
             if (childLayoutInfo is ChildLayoutInfo li)
                 InsertChild(view, li.Column, li.Row, li.ColumnSpan, li.RowSpan);
             else
-                InsertChild(view, 0, Children.Count > 0 ? Children.Max(x => x.Row) + 1 : 0, Math.Max(1, ColumnDefinitions.Count), 1);
+                InsertChild(view, 0, Children.Count > 0 ? Children.Max(x => x.Row + Math.Max(1, x.RowSpan)) : 0, Math.Max(1, ColumnDefinitions.Count), 1);
         }
         public void InsertChild(object content, int column, int row, int columnSpan, int rowSpan)
         {

@@ -145,7 +145,7 @@ namespace ELMEVEX.UI.XamForms.Controls.Layouts
             if (layoutInfo != null)
                 InsertChild(child, layoutInfo.Column, layoutInfo.Row, layoutInfo.ColumnSpan, layoutInfo.RowSpan);
             else
-                InsertChild(child, 0, (Children.Count > 0 ? Children.Max(x => x.Row) + 1 : 0), System.Math.Max(1, ColumnDefinitions.Count), 1);
+                InsertChild(child, 0, (Children.Count > 0 ? Children.Max(x => x.Row + System.Math.Max(1, x.RowSpan)) : 0), System.Math.Max(1, ColumnDefinitions.Count), 1);
         }
 
         public void InsertChild(object content, int column, int row, int columnSpan, int rowSpan)
