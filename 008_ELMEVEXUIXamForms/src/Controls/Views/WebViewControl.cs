@@ -210,11 +210,11 @@ namespace ELMEVEX.UI.XamForms.Controls.Views
 			var scriptObject = ScriptObject;
 			if (scriptObject == null)
 				return;
+			string callbackName = null;
 			try
 			{
 				string methodName;
 				Dictionary<string, object> parameters;
-				string callbackName;
 				if (ParseMessage(message, out methodName, out parameters, out callbackName))
 				{
 					var methods = scriptObject.GetType().GetMethods()
@@ -245,8 +245,10 @@ namespace ELMEVEX.UI.XamForms.Controls.Views
 						EvalFunction("__NativeCallbackExecute", callbackName, result);
 				}
 			}
-			catch
+			catch (Exception ex)
 			{
+				if (!string.IsNullOrEmpty(callbackName))
+					EvalFunction("__NativeCallbackExecute", callbackName, "EXCEPTION: " + ex.Message);
 			}
 		}
 
