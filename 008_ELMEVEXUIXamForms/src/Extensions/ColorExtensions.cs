@@ -13,7 +13,7 @@ namespace ELMEVEX.UI.XamForms.Extensions
                     (byte)(Math.Max(0, Math.Min(color.R * 255d * coef, 255))),
                     (byte)(Math.Max(0, Math.Min(color.G * 255d * coef, 255))),
                     (byte)(Math.Max(0, Math.Min(color.B * 255d * coef, 255))),
-                    (byte)255);
+                    (byte)(Math.Max(0, Math.Min(color.A * 255d, 255))));
 
             return result;
         }
