@@ -45,7 +45,7 @@ namespace ELMEVEX.UI.XamForms
             Manager = new DynamicViewManager(this);
             VisualController = new XamFormsControlInfo(page);
             m_insertContent = x => page.Detail = x is Page ? new NavigationPage((Page)x) { Title = ((Page)x).Title } : (Page)new ContentPageControl(false) { Content = (View)x };
-            m_removeContent = x => page = null;
+            m_removeContent = x => page.Detail = new ContentPage();
         }
 
 
