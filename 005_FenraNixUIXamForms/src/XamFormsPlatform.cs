@@ -33,7 +33,7 @@ namespace FenraNix.UI.XamForms
         {
             base.OnInitialize();
 
-            UIPlatformUtils.IsImageType = x => x.IsAssignableFrom(typeof(ImageSource));
+            UIPlatformUtils.IsImageType = x => typeof(ImageSource).IsAssignableFrom(x);
             UIPlatformUtils.GetImageFromEmbeddedResource = (assembly, name) => ImageSource.FromResource(name, assembly);
 
             XamFormsAppContext.InitializeAppContext(this, GetSynchronizationContext());

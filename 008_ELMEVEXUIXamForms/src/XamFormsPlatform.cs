@@ -50,7 +50,7 @@ namespace ELMEVEX.UI.XamForms
 
         protected virtual void OnInitialize()
         {
-            PlatformUtils.Drawing.IsImageType = x => x.GetTypeInfo().IsAssignableFrom(typeof(ImageSource));
+            PlatformUtils.Drawing.IsImageType = x => typeof(ImageSource).GetTypeInfo().IsAssignableFrom(x.GetTypeInfo());
             PlatformUtils.Drawing.GetImageFromEmbeddedResource = (assembly, name) => ImageSource.FromResource(name, assembly);
 
             UIManager.DefaultMessageHandler = new XamFormsDefaultMessageHandler();
