@@ -101,7 +101,7 @@ namespace ELMEVEX.UI.XamForms
             if (font.Weight > FontWeightClass.Light)
                 xFont = xFont.WithAttributes(FontAttributes.Bold);
             if (font.IsItalic == true)
-                xFont = xFont.WithAttributes(FontAttributes.Italic);
+                xFont = xFont.WithAttributes(xFont.FontAttributes | FontAttributes.Italic);
             if (font.FontSize == 0)
             {
                 font = UIPlatform.Current.StyleManager.ResolveFont(UIStyleManager.Body1Font);
