@@ -37,8 +37,14 @@ namespace ELMEVEX.UI.XamForms.Android.Renderers
         {
             var controlElement = (ImageEditControl)Element;
             var imageValue = controlElement.Value;
-            if (object.Equals(imageValue, oldValue))
+            if (oldValue != null && object.Equals(imageValue, oldValue))
                 return;
+            if (imageValue == null)
+            {
+                controlElement.Source = null;
+                Control.SetImageDrawable(null);
+                return;
+            }
             var size = (Drawing.IconSize)(int)Element.HeightRequest;
             var image = XamFormsTypesConverter.ToImage(imageValue as object, size);
             var androidImage = XamAndroidTypesConverter.ToAndroidImage(image, size, XamFormsTypesConverter.ToColor(controlElement.Color));
