@@ -14,7 +14,8 @@ namespace ELMEVEX.UI.XamForms.Android.Renderers
         protected override void OnElementChanged(ElementChangedEventArgs<Page> e)
         {
             base.OnElementChanged(e);
-            UpdateBackgroundImage(e.NewElement);
+            if (e.NewElement != null)
+                UpdateBackgroundImage(e.NewElement);
         }
 
         protected override void OnElementPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
