@@ -17,7 +17,8 @@ namespace ELMEVEX.UI.XamForms.Android.Renderers
         protected override void OnElementChanged(ElementChangedEventArgs<Xamarin.Forms.SearchBar> e)
         {
             base.OnElementChanged(e);
-            e.NewElement.HeightRequest = 50;
+            if (e.NewElement != null)
+                e.NewElement.HeightRequest = 50;
         }
     }
 }
