@@ -101,7 +101,7 @@ namespace ELMEVEX.UI.XamForms.Android.Utils
 		{
 			var info = CurrentTouchInfo;
 			if (isDown == true && info != null)
-				CurrentTouchInfo = null;
+				info = CurrentTouchInfo = null;
 
 			if (isDown == true)
 			{
