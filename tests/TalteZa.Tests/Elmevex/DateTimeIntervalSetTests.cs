@@ -30,6 +30,15 @@ namespace TalteZa.Tests.Elmevex
         }
 
         [Fact]
+        public void IntersectsWith_AnIntervalStartingInAGap_FindsTheIntervalAfterTheGap()
+        {
+            var set = new DateTimeIntervalSet(new[] { I(1, 3), I(5, 7), I(10, 12) });
+
+            Assert.True(set.IntersectsWith(I(4, 6)));
+            Assert.False(set.IntersectsWith(I(7, 10)));
+        }
+
+        [Fact]
         public void SetOperations_UnionIntersectOppositeRemove()
         {
             var a = new DateTimeIntervalSet(new[] { I(1, 5), I(10, 15) });

@@ -219,7 +219,12 @@ namespace ELMEVEX.Collections.Specialized
         /// <returns></returns>
         public bool IntersectsWith(DateTimeInterval interval)
         {
-            return Count > 0 && m_intervals[FindIndex(interval.Start)].IntersectsWith(interval);
+            if (Count == 0)
+                return false;
+
+            int index = FindIndex(interval.Start);
+            return m_intervals[index].IntersectsWith(interval)
+                || (index + 1 < Count && m_intervals[index + 1].IntersectsWith(interval));
         }
 
         /// <summary>
