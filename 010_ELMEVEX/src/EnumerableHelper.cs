@@ -24,7 +24,7 @@ namespace ELMEVEX
                 bool ok;
                 do
                 {
-                    yield return counter;
+                    yield return counter.ToArray();
 
                     ok = false;
                     for (int i = 0; i < counter.Length; i++)
