@@ -54,7 +54,7 @@ namespace ELMEVEX.Reflection
 
         public DateTime? BuildDataTimeFromVersion => TryGetAssemblyBuildDataTimeFromVersion(Version);
 
-        public bool IsDebugBuild => Assembly.GetCustomAttribute<DebuggableAttribute>() != null;
+        public bool IsDebugBuild => Assembly.GetCustomAttribute<DebuggableAttribute>() is DebuggableAttribute attribute && attribute.IsJITOptimizerDisabled;
 
         #endregion
 
@@ -102,7 +102,7 @@ namespace ELMEVEX.Reflection
                 return null;
 
             DateTime result;
-            result = new DateTime(2000, 1, 1).ToLocalTime();
+            result = new DateTime(2000, 1, 1, 0, 0, 0, DateTimeKind.Local);
             result = result.Add(new TimeSpan(TimeSpan.TicksPerDay * version.Build + 2 * TimeSpan.TicksPerSecond * version.Revision));
 
             return result;
