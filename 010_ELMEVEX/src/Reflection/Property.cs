@@ -72,7 +72,7 @@ namespace ELMEVEX.Reflection
 					memberExpression = (memberExpression.Expression as MemberExpression);
 					break;
 				}
-				if (memberExpression == null)
+				if (memberExpression == null || !(memberExpression.Member is PropertyInfo))
 				{
 					break;
 				}
