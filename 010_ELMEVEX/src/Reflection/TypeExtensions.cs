@@ -53,7 +53,7 @@ namespace ELMEVEX.Reflection
         {
             TypeInfo ti = type.GetTypeInfo();
             return ti.IsGenericType
-                       ? GetGenericNameInner(type.Name, ti.GenericTypeArguments)
+                       ? GetGenericNameInner(type.Name, ti.IsGenericTypeDefinition ? ti.GenericTypeParameters : ti.GenericTypeArguments)
                        : (type == typeof(void) ? "void" : type.Name);
         }
 
@@ -68,7 +68,7 @@ namespace ELMEVEX.Reflection
         private static string GetGenericNameInner(string name, Type[] types)
         {
             StringBuilder sb = new StringBuilder();
-            sb.Append(name.Substring(0, name.LastIndexOf('`')));
+            sb.Append(name.LastIndexOf('`') < 0 ? name : name.Substring(0, name.LastIndexOf('`')));
             sb.Append('<');
             sb.Append(types[0].GetGenericName());
 
@@ -128,10 +128,10 @@ namespace ELMEVEX.Reflection
         {
             TypeInfo ti = type.GetTypeInfo();
             string nameOrAlias = TypeHelper.GetTypeAlias(type)
-                                     ?? (resolver.Invoke(type) ? GetFullName(type) : type.Name);
+                                     ?? (resolver.Invoke(type) ? GetFullName(ti.IsGenericType ? type.GetGenericTypeDefinition() : type) : type.Name);
 
             return ti.IsGenericType
-                       ? GetOptionalFullGenericNameOrAliasInner(nameOrAlias, ti.GenericTypeArguments, resolver)
+                       ? GetOptionalFullGenericNameOrAliasInner(nameOrAlias, ti.IsGenericTypeDefinition ? ti.GenericTypeParameters : ti.GenericTypeArguments, resolver)
                        : nameOrAlias;
         }
 
@@ -149,7 +149,7 @@ namespace ELMEVEX.Reflection
         private static string GetOptionalFullGenericNameOrAliasInner(string name, Type[] types, Func<Type, bool> resolver)
         {
             StringBuilder sb = new StringBuilder(name.Length + types.Length * 10);
-            sb.Append(name.Substring(0, name.LastIndexOf('`')));
+            sb.Append(name.LastIndexOf('`') < 0 ? name : name.Substring(0, name.LastIndexOf('`')));
             sb.Append('<');
             sb.Append(types[0].GetOptionalFullGenericNameOrAlias(resolver));
 
@@ -186,10 +186,10 @@ namespace ELMEVEX.Reflection
         {
             TypeInfo ti = type.GetTypeInfo();
 
-            string name = GetFullName(type);
+            string name = GetFullName(ti.IsGenericType ? type.GetGenericTypeDefinition() : type);
 
             return ti.IsGenericType
-                       ? GetFullNameWithoutAssemblyInner(name, ti.GenericTypeArguments)
+                       ? GetFullNameWithoutAssemblyInner(name, ti.IsGenericTypeDefinition ? ti.GenericTypeParameters : ti.GenericTypeArguments)
                        : name;
         }
 
@@ -205,7 +205,7 @@ namespace ELMEVEX.Reflection
         private static string GetFullNameWithoutAssemblyInner(string name, Type[] types)
         {
             StringBuilder sb = new StringBuilder(name.Length + types.Length * 10);
-            sb.Append(name.Substring(0, name.LastIndexOf('`')));
+            sb.Append(name.LastIndexOf('`') < 0 ? name : name.Substring(0, name.LastIndexOf('`')));
             sb.Append('`');
             sb.Append(types.Length);
             sb.Append('[');
@@ -233,10 +233,10 @@ namespace ELMEVEX.Reflection
                     yield return t;
                     t = t.GetTypeInfo().BaseType;
                 }
-
-                foreach (var i in type.GetTypeInfo().ImplementedInterfaces)
-                    yield return i;
             }
+
+            foreach (var i in type.GetTypeInfo().ImplementedInterfaces)
+                yield return i;
         }
 
         public static T TryGetFirstAttributeIncludingAssignableTypes<T>(this Type type) where T : Attribute
