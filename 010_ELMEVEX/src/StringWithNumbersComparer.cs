@@ -110,10 +110,10 @@ namespace ELMEVEX
                     }
 
                     if(len == 0)
-                        value = str[index] - '0';   // Save value of first digit
+                        value = (int)char.GetNumericValue(str[index]);   // Save value of first digit
                     else
                     {
-                        value = value * 10 + (str[index] - '0');
+                        value = value * 10 + (int)char.GetNumericValue(str[index]);
                     }
 
                     len++;
