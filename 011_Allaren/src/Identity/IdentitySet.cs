@@ -175,7 +175,7 @@ namespace Allaren.Identity
                         if (group == null)
                             return false;
                         
-                        userGroupRelations = group.Parents;
+                        userGroupRelations = group.Parents.Recursive(x => x.Parents).ToList();
                     }
 
                     if (userGroupRelations.Any(x => x.Id == -id))
@@ -219,7 +219,7 @@ namespace Allaren.Identity
             if (Value.Count <= 0)
                 return 0;
 
-            return Value.Count * 397 ^ Value.First().GetHashCode() * 17;
+            return Value.Count * 397 ^ Value.Distinct().Aggregate(0, (h, x) => h ^ x.GetHashCode()) * 17;
         }
 
         public override string ToString()

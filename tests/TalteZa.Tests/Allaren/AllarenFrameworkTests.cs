@@ -146,6 +146,36 @@ namespace TalteZa.Tests.Allaren
             }
         }
 
+        [Fact]
+        public void Permission_set_of_a_group_includes_the_groups_nested_below_it_and_finds_itself_as_a_key()
+        {
+            var services = new Services();
+            var production = new Group { Id = 7, Name = "Produkcja" };
+            var foremen = new Group { Id = 8, Name = "Mistrzowie" };
+            var shift = new Group { Id = 9, Name = "Zmiana" };
+            production.Children.Add(foremen);
+            foremen.Parents.Add(production);
+            foremen.Children.Add(shift);
+            shift.Parents.Add(foremen);
+            services.AllGroups.AddRange(new[] { production, foremen, shift });
+
+            var previous = AllarenStaticServices.Services;
+            AllarenStaticServices.Services = services;
+            try
+            {
+                var set = IdentitySet.FromGroups(production.Id);
+
+                Assert.True(set.HasGroup(shift.Id));                   // two levels below the group
+                Assert.False(set.HasGroup(shift.Id, directOnly: true));
+                Assert.False(IdentitySet.FromGroups(shift.Id).HasGroup(production.Id));
+                Assert.Contains(IdentitySet.FromUsers(2, 1), new HashSet<IdentitySet> { IdentitySet.FromUsers(1, 2) });
+            }
+            finally
+            {
+                AllarenStaticServices.Services = previous;
+            }
+        }
+
         private class SavedFilter
         {
             [JsonConverter(typeof(DateTimeRangeConverter))]
