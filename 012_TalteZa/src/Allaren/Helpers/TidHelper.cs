@@ -8,7 +8,7 @@ namespace Allaren.Helpers
     {
         public static string GetTidexPrefix(int vendoClientHash, API.DTO.TypDanychRekordu dataType)
         {
-            return vendoClientHash.ConvertFromBase10ToAnotherBase(35).ToString().PadLeft(2, '0') + 10.ConvertFromBase10ToAnotherBase(35).ToString().PadLeft(2, '0');
+            return vendoClientHash.ConvertFromBase10ToAnotherBase(35).ToString().PadLeft(2, '0') + ((int)dataType).ConvertFromBase10ToAnotherBase(35).ToString().PadLeft(2, '0');
         }
 
         public static bool TryParseTidex(string text, out int vendoClientHash, out API.DTO.TypDanychRekordu dataType, out int id)
