@@ -18,10 +18,12 @@ namespace Allaren.Links
             return s_linkResolver.Resolve(linkData);
         }
 
-        public static void Execute(object linkData)
+        public static async void Execute(object linkData)
         {
             var linkAction = Resolve(linkData);
-            linkAction?.Invoke();
+            var task = linkAction?.Invoke();
+            if (task != null)
+                await task;
         }
     }
 }
