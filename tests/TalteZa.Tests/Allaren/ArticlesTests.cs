@@ -122,6 +122,13 @@ namespace TalteZa.Tests.Allaren
             Assert.IsType<ArticlesPageVM>(shown);
         }
 
+        // A link to a controller's method that takes no parameters (the chat's Show) resolves to its action.
+        [Fact]
+        public void Link_ToAMethodWithoutParameters_Resolves()
+        {
+            Assert.NotNull(ApplicationLinkManager.Resolve("talteza://chat/show"));
+        }
+
         // The app shows a record card as tabs of its pages (RecordVM.Pages); the HTML description field has its own view.
         private class CardApplication : ELMEVEX.UI.XamForms.App.XamApplication
         {

@@ -45,7 +45,7 @@ namespace Allaren.Links
             var margs = new object[parameters.Length]; // Actual Method Arguments
             var objectMapper = new UriObjectMapper(urlArguments);
 
-            if (parameters[0].ParameterType == typeof(List<KeyValuePair<string, string>>))
+            if (parameters.Length > 0 && parameters[0].ParameterType == typeof(List<KeyValuePair<string, string>>))
             {
                 margs[0] = urlArguments.AllKeys.Select(x => new KeyValuePair<string, string>(x, urlArguments[x]))
                     .ToList();
@@ -150,7 +150,7 @@ namespace Allaren.Links
         private class UriObjectMapper
         {
             private const string RexBrackets = @"\[\d*\]";
-            private const string RexSearchBracket = @"\[([^}])\]";
+            private const string RexSearchBracket = @"\[([^\]]+)\]";
 
             private List<UriArgument> m_arguments;
 
@@ -172,7 +172,7 @@ namespace Allaren.Links
 
                             if (string.IsNullOrEmpty(iWithoutBrackets))
                             {
-                                var regex = new Regex(currentPath != null ? currentPath.Path + RexSearchBracket : RexSearchBracket);
+                                var regex = new Regex(currentPath != null ? Regex.Escape(currentPath.Path) + RexSearchBracket : RexSearchBracket);
                                 var match = regex.Match(key);
                                 DataHelper.TryChangeType(match.Groups[1].Value, out index);
                             }
@@ -287,10 +287,11 @@ namespace Allaren.Links
 
                     for (var i = 0; i < values.Length; i++)
                     {
-                        if (argument.Value.ToLower() == i.ToString())
+                        var value = values.GetValue(i);
+                        if (argument.Value.ToLower() == Convert.ChangeType(value, Enum.GetUnderlyingType(type)).ToString())
                         {
                             m_arguments.Remove(argument);
-                            return i;
+                            return value;
                         }
                     }
 
@@ -329,7 +330,8 @@ namespace Allaren.Links
                 Func<Array> GetInstance = () =>
                 {
                     if (array == null)
-                        array = Array.CreateInstance(type, arguments.Count);
+                        array = Array.CreateInstance(type, Math.Max(arguments.Count,
+                            arguments.Max(x => x.Dependencies.FirstOrDefault(y => y.Level == parent.Level + 1)?.Index ?? -1) + 1));
 
                     return array;
                 };
@@ -342,13 +344,13 @@ namespace Allaren.Links
                         var val = GetSinglePropertyValue(type, arg);
                         if (val != null)
                         {
-                            if (dep.Index != null)
+                            if (dep?.Index != null)
                                 GetInstance().SetValue(val, dep.Index.Value);
                         }
                     }
                     else
                     {
-                        var val = GetObject(type, dep);
+                        var val = dep != null ? GetObject(type, dep) : null;
                         if (val != null)
                         {
                             if (dep.Index != null)

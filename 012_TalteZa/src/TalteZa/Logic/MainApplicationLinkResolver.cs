@@ -50,7 +50,7 @@ namespace TalteZa.Logic {
         }
       }
       private const string RexBrackets = @"\[\d*\]";
-      private const string RexSearchBracket = @"\[([^}])\]";
+      private const string RexSearchBracket = @"\[([^\]]+)\]";
       List<UriArgument> m_arguments;
       public UriObjectMapper( HttpValueCollection nameValues ) {
         m_arguments = new List<UriArgument>();
@@ -61,7 +61,7 @@ namespace TalteZa.Logic {
             foreach ( var sub in Regex.Split( item, RexBrackets ) ) {
               int? index = null;
               if ( string.IsNullOrEmpty( sub ) ) {
-                var rex = new Regex( depend != null ? $"{depend.Path}{RexSearchBracket}" : RexSearchBracket );
+                var rex = new Regex( depend != null ? $"{Regex.Escape( depend.Path )}{RexSearchBracket}" : RexSearchBracket );
                 var match = rex.Match( name );
                 DataHelper.TryChangeType( match.Groups[1].Value, out index );
               }
@@ -150,9 +150,10 @@ namespace TalteZa.Logic {
             }
           }
           for ( int i = 0; i < all.Length; i++ ) {
-            if ( argument.Value.ToLower() == i.ToString() ) {
+            var obj = all.GetValue( i );
+            if ( argument.Value.ToLower() == Convert.ChangeType( obj, Enum.GetUnderlyingType( type ) ).ToString() ) {
               m_arguments.Remove( argument );
-              return i;
+              return obj;
             }
           }
           return Activator.CreateInstance( type );
@@ -185,7 +186,8 @@ namespace TalteZa.Logic {
         Array newArray = null;
         Func<Array> array = () => {
           if ( newArray == null ) {
-            newArray = Array.CreateInstance( type, arguments.Count );
+            newArray = Array.CreateInstance( type, Math.Max( arguments.Count,
+              arguments.Max( x => x.Dependencies.FirstOrDefault( y => y.Level == parent.Level + 1 )?.Index ?? -1 ) + 1 ) );
           }
           return newArray;
         };
@@ -195,12 +197,12 @@ namespace TalteZa.Logic {
                type == typeof( string ) ) {
             var value = GetSinglePropertyValue( type, argument );
             if ( value != null ) {
-              if ( curDepend.Index.HasValue ) {
+              if ( curDepend?.Index != null ) {
                 array().SetValue( value, curDepend.Index.Value );
               }
             }
           } else {
-            var value = GetObject( type, curDepend );
+            var value = curDepend != null ? GetObject( type, curDepend ) : null;
             if ( value != null ) {
               if ( curDepend.Index.HasValue ) {
                 array().SetValue( value, curDepend.Index.Value );
