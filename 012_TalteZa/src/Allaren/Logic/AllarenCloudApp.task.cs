@@ -288,7 +288,7 @@ namespace Allaren.Logic
                     int errorCount = echos.Count(x => x.Exception != null);
                     double averageTime = echos.Where(x => x.Exception == null)?.Average(x => x.RoundtripTime) ?? 0;
 
-                    if (errorCount > 0 && (float)echos.Count / (float)errorCount > 0.3)
+                    if (errorCount > 0 && (float)errorCount / (float)echos.Count > 0.3)
                     {
                         Lite.AppContext.IsApiConnectionSlowOrUnstable = true;
                         UIManager.Post(this, () => AllarenUIManager.ShowMessage(this, DataStateType.Warning, "Połączenie z Allaren API może być niestabilne"));
