@@ -179,7 +179,7 @@ namespace Allaren.Modules.ApplicationShortcuts.UI.LinkControllers
             AllarenGuard.ArgumentNotNullOrEmpty(parameterName, nameof(parameterName));
 
             string query = null;
-            if (linkOrQuery.Contains("?")) query = new Uri(linkOrQuery).Query;
+            if (linkOrQuery.Contains("?")) query = Uri.TryCreate(linkOrQuery, UriKind.Absolute, out var uri) && !uri.IsFile ? uri.Query : linkOrQuery.Substring(linkOrQuery.IndexOf('?')).Split('#')[0];
             if (string.IsNullOrEmpty(query)) return null;
 
             var parameters = new HttpValueCollection(query, urlEncoded);
