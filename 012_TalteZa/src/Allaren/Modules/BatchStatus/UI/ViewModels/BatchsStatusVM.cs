@@ -13,6 +13,8 @@ namespace Allaren.Modules.BatchStatus.UI.ViewModels
         {
             this.EnterAction = async () =>
             {
+                if (this.FocusedItem == null)
+                    return;
                 await AllarenEntityUIManager.ShowAsync<Article>(this.FocusedItem.ArticleID);
                 this.TryRefresh(true);
             };
