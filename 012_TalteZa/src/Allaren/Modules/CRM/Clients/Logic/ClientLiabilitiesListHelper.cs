@@ -54,10 +54,7 @@ namespace Allaren.Modules.CRM.Clients.Logic
                 }
                 catch(Exception)
                 {
-                    response = new RaportZadluzeniaDTO()
-                    {
-                        Dokumenty = new Dokument2DTO[0]
-                    };
+                    throw;
                 }
 
                 Overdue = response.Przeterminowane;
