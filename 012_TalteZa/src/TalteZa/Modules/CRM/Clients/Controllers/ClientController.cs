@@ -95,6 +95,8 @@ namespace TalteZa.Modules.CRM.Clients.Controllers
         }
         public IUICommandStatus CanSendEmail(ClientVM vm)
         {
+            if (!vm.Model.IsCreated())
+                return UICommandStatus.UnavailableStatus;
             if (string.IsNullOrEmpty(vm.General.EmailAddress))
                 return UICommandStatus.UnavailableStatus;
 
@@ -145,7 +147,11 @@ namespace TalteZa.Modules.CRM.Clients.Controllers
             async void GetDataAsync()
             {
                 if (await MapManager.CheckPermissions() == false)
+                {
+                    m_canGetGps = true;
+                    UIManager.Post(this, vm.RefreshView);
                     return;
+                }
 
                 LocationModel location = null;
                 try
@@ -283,6 +289,9 @@ namespace TalteZa.Modules.CRM.Clients.Controllers
         {
             if (Xamarin.Forms.Device.Idiom != TargetIdiom.Phone)
                 return UICommandStatus.UnavailableHiddenStatus;
+
+            if (!vm.Model.IsCreated())
+                return UICommandStatus.UnavailableStatus;
 
             if (string.IsNullOrEmpty(vm.General.PhoneNumber))
                 return UICommandStatus.UnavailableStatus;

@@ -105,6 +105,8 @@ namespace Allaren.Modules.CRM.Clients.UI.Controllers
             {
                 if (await MapManager.CheckPermissions() == false)
                 {
+                    m_canGetGps = true;
+                    VendoUIManager.Post(this, vm.RefreshView);
                     throw new Exception(NetTranslationsHelper._TX("Brak uprawnień do lokalizacji."));
                 }
 
@@ -150,6 +152,11 @@ namespace Allaren.Modules.CRM.Clients.UI.Controllers
                     VendoUIManager.Post(this, vm.RefreshView);
                     m_canGetGps = true;
                 }
+            }
+            else
+            {
+                m_canGetGps = true;
+                VendoUIManager.Post(this, vm.RefreshView);
             }
         }
 
@@ -254,6 +261,11 @@ namespace Allaren.Modules.CRM.Clients.UI.Controllers
                 || VendoDependencyManager.Get<ICommunicationService>()?.SupportsPhoneCalls() == false)
             {
                 return UICommandStatus.UnavailableHidden;
+            }
+
+            if (!vm.Model.IsCreated())
+            {
+                return UICommandStatus.Unavailable;
             }
 
             if (string.IsNullOrEmpty(vm.PhoneNumber))
