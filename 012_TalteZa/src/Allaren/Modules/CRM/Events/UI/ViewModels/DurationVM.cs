@@ -104,8 +104,9 @@ public class DurationVM : AllarenBaseVM
     // Converting and parsing
     public static string ToString(TimeSpan timespan)
     {
-        int hours = (int)timespan.TotalHours;
-        double minutes = Math.Round(timespan.TotalMinutes % 60, MidpointRounding.ToEven);
+        double totalMinutes = Math.Round(timespan.TotalMinutes, MidpointRounding.ToEven);
+        int hours = (int)(totalMinutes / 60);
+        double minutes = totalMinutes % 60;
         return $"{hours}h {minutes.ToString().PadLeft(2, '0')}";
     }
     public static string ToString(double totalHours) => ToString(TimeSpan.FromHours(totalHours));
