@@ -17,7 +17,7 @@ namespace TalteZa.Modules.Orders.ViewModels
         public int InRealization => m_model.InRealizationCount;
         [UILayout(2)]
         public int Executed => m_model.ExecutedCount;
-        [UILayout(2)]
+        [UILayout(3)]
         public int Canceled => m_model.CanceledCount;
 
         public OrderSummaryVM(OrderSummaryModel model)

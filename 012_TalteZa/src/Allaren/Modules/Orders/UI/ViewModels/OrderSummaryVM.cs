@@ -36,7 +36,7 @@ namespace Allaren.Modules.Orders.UI.ViewModels
             get { return m_model.ExecutedCount; }
         }
 
-        [UILayout(2)]
+        [UILayout(3)]
         [DisplayName("Anulowane")]
         public int Canceled
         {

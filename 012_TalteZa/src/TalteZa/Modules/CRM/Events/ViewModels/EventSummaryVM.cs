@@ -20,7 +20,7 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
         [UILayout(2)]
         public int Executed => m_document.ExecutedCount;
 
-        [UILayout(2)]
+        [UILayout(3)]
         public int Canceled => m_document.CanceledCount;
 
         public EventSummaryVM(EventSummaryModel document)

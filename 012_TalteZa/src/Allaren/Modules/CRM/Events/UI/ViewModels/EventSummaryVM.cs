@@ -19,7 +19,7 @@ namespace Allaren.Modules.CRM.Events.UI.ViewModels
         [UILayout(2), DisplayName("Wykonane")]
         public int Executed => m_document.ExecutedCount;
 
-        [UILayout(2), DisplayName("Anulowane")]
+        [UILayout(3), DisplayName("Anulowane")]
         public int Canceled => m_document.CanceledCount;
 
 
