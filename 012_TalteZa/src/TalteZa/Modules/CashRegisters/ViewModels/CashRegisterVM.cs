@@ -91,7 +91,7 @@ namespace TalteZa.Modules.CashRegisters.ViewModels
             {
                 if (Header.Registry == 0)
                 {
-                    stateBuilder.AddError(nameof(Header.Amount), "Proszę wybrać rejestr.");
+                    stateBuilder.AddError(nameof(Header.Registry), "Proszę wybrać rejestr.");
                 }
 
                 if (Header.Amount == 0)

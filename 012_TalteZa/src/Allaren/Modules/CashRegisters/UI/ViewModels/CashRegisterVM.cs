@@ -83,7 +83,7 @@ namespace Allaren.Modules.CashRegisters.UI.ViewModels
             try
             {
                 if (Header.Registry == 0)
-                    stateBuilder.Add("Amount", DataStateType.Invalid, _TX("Proszę wybrać rejestr."));
+                    stateBuilder.Add("Registry", DataStateType.Invalid, _TX("Proszę wybrać rejestr."));
                 if (Header.Amount == 0)
                     stateBuilder.Add("Amount", DataStateType.Invalid, _TX("Kwota musi być większa od 0."));
 
