@@ -75,7 +75,7 @@ namespace Allaren.Modules.Chat.UI
             Task.Run(() =>
             {
                 var list = new List<MessageListItemVM>();
-                var cnt = Math.Min(list0?.Length ?? 0, count);
+                var cnt = Math.Min(list0?.Length ?? 0, index + count);
                 for (int i = index; i < cnt; i++)
                     list.Add(list0[i]);
                 PrepareContent(list.ToArray(), index, cnt);
