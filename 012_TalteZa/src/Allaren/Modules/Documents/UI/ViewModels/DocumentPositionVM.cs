@@ -343,7 +343,7 @@ namespace Allaren.Modules.Documents.UI.ViewModels
                 {
                     if (!AllarenPermissionManager.HasPermission(UprawnienieTyp.DokumentyRabatBrakOgraniczen))
                     {
-                        stateBuilder.AddError("Quantity", NetTranslationsHelper._TX("Rabat nie może przekroczyć {0}%")
+                        stateBuilder.AddError("DiscountPercent", NetTranslationsHelper._TX("Rabat nie może przekroczyć {0}%")
                             .SafeTranslationFormat(AllarenSettingsManager.Current.MaximumDiscount));
                     }
                 }
