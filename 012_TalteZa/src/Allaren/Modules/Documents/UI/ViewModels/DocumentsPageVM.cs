@@ -30,6 +30,7 @@ namespace Allaren.Modules.Documents.UI.ViewModels
 
         private IList<(EDocumentKind, Func<object, Task<object>>)> _initializers;
         ListVM _content;
+        private readonly HashSet<DocumentsVM> _filterCreatedSubscribed = new HashSet<DocumentsVM>();
 
         #endregion
 
@@ -166,7 +167,7 @@ namespace Allaren.Modules.Documents.UI.ViewModels
 
                 if (activeList.Filter is DocumentsVM.FilterVM filter)
                     return $"{headerPrefix}{filter.Model.DateRange.GetFriendlyString()} - {activeList}";
-                if (activeList is DocumentsVM documentsList)
+                if (activeList is DocumentsVM documentsList && _filterCreatedSubscribed.Add(documentsList))
                     documentsList.FilterCreated += (s, e) => Task.FromResult(UIManager.Refresh(this));
 
                 return headerPrefix + activeList;
