@@ -99,7 +99,7 @@ namespace Allaren.Modules.Orders.UI.ViewModels
 
         [UIListColumn(TableColumn.Kind, Size = 90)]
         [UIStyle(ColorProperty = nameof(SecondaryTextColor))]
-        [UILayout(2, 0, ColumnSpan = 3)]
+        [UILayout(2, 3)]
         [UISupportedOn(UIPlatformKind.Mobile)]
         public string KindName
         {
