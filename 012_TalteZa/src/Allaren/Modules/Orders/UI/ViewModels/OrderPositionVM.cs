@@ -68,8 +68,8 @@ namespace Allaren.Modules.Orders.UI.ViewModels
 
         public override string ToString()
         {
-            return DataHelper.FirstNotNullOrEmpty(Model.StructureOrderNumber + " " + Model.Name,
-                Model.StructureOrderNumber + " " + Model.Code,
+            return DataHelper.FirstNotNullOrEmpty(string.IsNullOrEmpty(Model.Name) ? null : Model.StructureOrderNumber + " " + Model.Name,
+                string.IsNullOrEmpty(Model.Code) ? null : Model.StructureOrderNumber + " " + Model.Code,
                 NetTranslationsHelper._TX("Pozycja zlecenia"));
         }
 
