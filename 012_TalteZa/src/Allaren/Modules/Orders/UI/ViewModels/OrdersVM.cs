@@ -192,7 +192,12 @@ namespace Allaren.Modules.Orders.UI.ViewModels
             public EOrderType? EOrderType
             {
                 get => Model.EOrderType;
-                set => SetValue(nameof(OrderType), () => Model.EOrderType, x => Model.EOrderType = x, value);
+                set
+                {
+                    _orderKinds = null;
+                    _statusesLookup = null;
+                    SetValue(nameof(OrderType), () => Model.EOrderType, x => Model.EOrderType = x, value);
+                }
             }
 
             [UILayout(182)]
