@@ -29,13 +29,10 @@ namespace Allaren.Modules.Printing.UI.ViewModels
             :base(false,false)
         {
             m_dataType = dataType;
-            Task.Run(async () =>
+            foreach (var li in AllarenUnitOfWork.Instance.GetRepository<IMobilePrintTemplateRepository>().List(dataType, null, null).Select(x=>new MobilePrintTemplateLitItemVM(x)))
             {
-                foreach (var li in AllarenUnitOfWork.Instance.GetRepository<IMobilePrintTemplateRepository>().List(dataType, null, null).Select(x=>new MobilePrintTemplateLitItemVM(x)))
-                {
-                    Items.Add(li);
-                }
-            });
+                Items.Add(li);
+            }
 
         }
     }
