@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Allaren;
+using Allaren.Collections.ObjectModel;
 using Allaren.Data;
 using Allaren.Framework;
 using Allaren.Modules.Production.ProductInspectionCards.Data.Entities;
@@ -141,6 +142,21 @@ namespace TalteZa.Tests.Allaren
             operation.General.Basic.Nazwa = "Tłoczenie na zimno";
             Assert.IsType<UIWindowCloseRequest>(await new PICOperationController { VM = operation }.Save());
             Assert.Equal(new[] { "Mycie owoców", "Tłoczenie na zimno" }, AllarenUnitOfWork.Instance.GetRepository<IPICOperationRepository>().List(1).Select(x => x.Name));
+        }
+
+        // The card's operations list, loaded again after an operation is saved (as its Enter refreshes it), shows the saved operation.
+        [Fact]
+        public async Task ProductInspectionCardOperations_LoadedAgainAfterAnOperationIsSaved_ShowIt()
+        {
+            var items = (ReportSource<PICOperationItemModel, PICOperationItemVM>)new PICOperationsListVM(() => 1).Items;
+            var operation = await VendoAsyncClassFactory.CreateEntityVM<ProductInspectionCardOperationVM, PICOperation>(
+                await AllarenUnitOfWork.Instance.GetRepository<IPICOperationRepository>().Get(((PICOperationItemVM)((IList)items)[1]).Id));
+            operation.General.Basic.Nazwa = "Tłoczenie na zimno";
+            await new PICOperationController { VM = operation }.Save();
+
+            items.Refresh();
+
+            Assert.Equal(new[] { "Mycie owoców", "Tłoczenie na zimno" }, Rows<PICOperationItemVM>(items, x => x.DisplayName));
         }
 
         // The card's order and product fields show the records by their lookups (VendoUIListLookup): the order's number the card

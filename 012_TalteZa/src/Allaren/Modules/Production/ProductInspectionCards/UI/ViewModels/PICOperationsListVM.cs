@@ -71,8 +71,7 @@ namespace Allaren.Modules.Production.ProductInspectionCards.UI.ViewModels
 
             var id = kkwId();
             var repo = AllarenUnitOfWork.Instance.GetRepository<IPICOperationRepository>();
-            var items = repo.List(id);
-            Items = new ReportSource<PICOperationItemModel, PICOperationItemVM>(f => Task.FromResult(items), x => new PICOperationItemVM(x));
+            Items = new ReportSource<PICOperationItemModel, PICOperationItemVM>(f => Task.FromResult(repo.List(id)), x => new PICOperationItemVM(x));
 
             EnterAction = async () =>
             {
