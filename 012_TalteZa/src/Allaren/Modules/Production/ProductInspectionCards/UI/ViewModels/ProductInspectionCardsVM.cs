@@ -117,7 +117,7 @@ namespace Allaren.Modules.Production.ProductInspectionCards.UI.ViewModels
             public KKWRodzaj? ProductionInscpectionCardType
             {
                 get => Model.ProductionInscpectionCardType;
-                set => this.SetValue("EOrderType", () => Model.ProductionInscpectionCardType, x => Model.ProductionInscpectionCardType = x, value);
+                set => this.SetValue(nameof(ProductionInscpectionCardType), () => Model.ProductionInscpectionCardType, x => Model.ProductionInscpectionCardType = x, value);
             }
 
             [UILayout(133)]
@@ -126,7 +126,7 @@ namespace Allaren.Modules.Production.ProductInspectionCards.UI.ViewModels
             public TechnologiaRodzaj? TechnologyType
             {
                 get => Model.TechnologyType;
-                set => this.SetValue(nameof(TechnologiaRodzaj), () => Model.TechnologyType, x => Model.TechnologyType = x, value);
+                set => this.SetValue(nameof(TechnologyType), () => Model.TechnologyType, x => Model.TechnologyType = x, value);
             }
 
             [UILayout(142)]
@@ -135,7 +135,7 @@ namespace Allaren.Modules.Production.ProductInspectionCards.UI.ViewModels
             public KKWStatus State
             {
                 get => Model.State;
-                set => this.SetValue(nameof(KKWStatus), () => Model.State, x => Model.State = x, value);
+                set => this.SetValue(nameof(State), () => Model.State, x => Model.State = x, value);
             }
 
             [UILayout(151)]
