@@ -119,6 +119,13 @@ namespace TalteZa.Tests.Allaren
         }
 
         [Fact]
+        public async Task TechnologiesList_ShowsTheNameOfEachTechnologysProduct()
+        {
+            var page = await OpenWindow<TechnologiesPageVM>("Technologies");
+            Assert.Equal(new[] { "Sok jabłkowy 1 l" }, Rows<TechnologyListItemVM>(page.Items.Items, x => x.ProductName));
+        }
+
+        [Fact]
         public async Task ProductInspectionCard_ShowsItsOperationsSerialNumbersMovesAndDispositions_AndSavesAnOperation()
         {
             var page = await OpenWindow<ProductInspectionCardsPageVM>("ProductInspectionCards");

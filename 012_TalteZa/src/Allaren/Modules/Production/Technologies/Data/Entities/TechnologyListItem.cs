@@ -29,6 +29,8 @@ namespace Allaren.Modules.Production.Technologies.Data.Entities
 
         public string ProductCode { get; set; }
 
+        public string ProductName { get; set; }
+
         public string TechnologyGroupName { get; set; }
 
         public int? WarehouseId { get; set; }

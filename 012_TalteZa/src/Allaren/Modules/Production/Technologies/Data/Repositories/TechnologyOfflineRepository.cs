@@ -48,6 +48,7 @@ namespace Allaren.Modules.Production.Technologies.Data.Repositories
                     Default = x.Default,
                     ProductId = x.ProductId,
                     ProductCode = x.ProductId != null && articles.TryGetValue(x.ProductId.Value, out var article) ? article.Code : null,
+                    ProductName = x.ProductId != null && articles.TryGetValue(x.ProductId.Value, out var product) ? product.Name : null,
                     WarehouseId = x.WarehouseId,
                     WarehouseCode = x.WarehouseId != null && warehouses.TryGetValue(x.WarehouseId.Value, out var warehouse) ? warehouse.Code : null,
                     WarehouseName = x.WarehouseId != null && warehouses.TryGetValue(x.WarehouseId.Value, out var named) ? named.Name : null,

@@ -37,9 +37,9 @@ namespace Allaren.Modules.Production.Technologies.UI.ViewModels
 	    public string Name => Model.Name;
 
 	    [UIListColumn(Order = 2)]
-	    [UILink(LinkProperty = nameof(ProductCodeLink))]
+	    [UILink(LinkProperty = nameof(ProductNameLink))]
 	    [DisplayName("Nazwa")]
-	    public string ProductName => Model.ProductCode;
+	    public string ProductName => Model.ProductName;
 
 	    public object ProductCodeLink => EntityTypeAndId.Create<Article>(Model.ProductId);
 	    public object ProductNameLink => EntityTypeAndId.Create<Article>( Model.ProductId );
