@@ -48,7 +48,7 @@ namespace Allaren.Modules.Production.Technologies.UI.ViewModels
 
         [UIListColumn(3, Alignment = UIAlignment.Center, Size = 80)]
         [DisplayName("Tpz")]
-        public string Tpz => Model.Tpz != null ? new DateTime(TimeSpan.FromMinutes(Convert.ToDouble(Model.Tpz)).Ticks).ToString("HH\\h mm") : "";
+        public string Tpz => Model.Tpz != null ? FormatMinutes(Convert.ToDouble(Model.Tpz)) : "";
 
         [UIListColumn(4, Size = 50)]
         [UINumeric]
@@ -57,7 +57,13 @@ namespace Allaren.Modules.Production.Technologies.UI.ViewModels
 
         [UIListColumn(5, Alignment = UIAlignment.Center, Size = 80)]
         [DisplayName("Czas produkcji (T)")]
-        public string ProductionTime => Model.CzasProdukcji != null ? new DateTime(TimeSpan.FromMinutes(Convert.ToDouble(Model.CzasProdukcji)).Ticks).ToString("HH\\h mm") : "";
+        public string ProductionTime => Model.CzasProdukcji != null ? FormatMinutes(Convert.ToDouble(Model.CzasProdukcji)) : "";
+
+        private static string FormatMinutes(double minutes)
+        {
+            var ts = TimeSpan.FromMinutes(minutes);
+            return $"{(ts < TimeSpan.Zero ? "-" : "")}{(int)Math.Abs(ts.TotalHours):00}h {Math.Abs(ts.Minutes):00}";
+        }
 
         [UIListColumn(78, Order = 9, Alignment = UIAlignment.Left, ColumnType = UIListColumnType.Icon, AutoSize = true)]
         [DisplayName("P")]
