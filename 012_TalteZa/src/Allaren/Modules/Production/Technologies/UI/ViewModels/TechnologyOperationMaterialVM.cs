@@ -141,7 +141,7 @@ namespace Allaren.Modules.Production.Technologies.UI.ViewModels
             await list.LoadAllAsync(false);
 
             this.OperationList = list;
-            base.InitializeAsync();
+            await base.InitializeAsync();
         }
 
         public IList<TechnologyOperationItemDisplayVM> OperationList { get; private set; }
