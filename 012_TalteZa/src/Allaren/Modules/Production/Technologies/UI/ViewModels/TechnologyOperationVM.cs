@@ -81,6 +81,8 @@ namespace Allaren.Modules.Production.Technologies.UI.ViewModels
             this.OperationWorkstations = await VendoAsyncClassFactory
                 .Create<TechnologyOperationWorkstationListVM>(x =>
                 x.SetInitializationParameters(() => Model));
+
+            this.SetChild(OperationWorkstations, true);
         }
 
 
