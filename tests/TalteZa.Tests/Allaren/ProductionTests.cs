@@ -126,6 +126,18 @@ namespace TalteZa.Tests.Allaren
         }
 
         [Fact]
+        public async Task DeletedOperation_LeavesTheOperationsList()
+        {
+            // TechnologyOperationsController.Delete on the example's technology, the user confirming: the list shows the rest
+            var technology = await VendoAsyncClassFactory.CreateEntityVM<TechnologyVM, Technology>(await AllarenUnitOfWork.Instance.GetRepository<ITechnologyRepository>().Get(1));
+            technology.Operations.TryRefresh(true);
+            technology.Operations.IsMultipleSelectMode = true;
+            technology.Operations.SelectedItems.Add(((IList)technology.Operations.Items)[0]);
+            await new TechnologyOperationsController { VM = technology.Operations }.Delete();
+            Assert.Equal(new[] { "Tłoczenie", "Pasteryzacja" }, Rows<TechnologyOperationListItemVM>(technology.Operations.Items, x => x.Name));
+        }
+
+        [Fact]
         public async Task ProductInspectionCard_ShowsItsOperationsSerialNumbersMovesAndDispositions_AndSavesAnOperation()
         {
             var page = await OpenWindow<ProductInspectionCardsPageVM>("ProductInspectionCards");

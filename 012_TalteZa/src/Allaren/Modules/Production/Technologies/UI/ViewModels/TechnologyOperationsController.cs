@@ -86,6 +86,8 @@ namespace Allaren.Modules.Production.Technologies.UI.ViewModels
                 var id = item.Id;
                 await VendoUnitOfWork.Instance.GetRepository<ITechnologyOperationRepository>().Delete(id);
             }
+
+            VM.TryRefresh();
         }
 
         [DisplayName("Kolejność")]
