@@ -138,6 +138,15 @@ namespace TalteZa.Tests.Allaren
         }
 
         [Fact]
+        public async Task OperationsPageOfANewTechnology_ListsNoOperations()
+        {
+            // a technology not saved yet has no Id: its operations page loads empty
+            var technology = await VendoAsyncClassFactory.CreateEntityVM<TechnologyVM, Technology>(new Technology());
+            technology.Operations.TryRefresh(true);
+            Assert.Empty(Rows<TechnologyOperationListItemVM>(technology.Operations.Items, x => x.Name));
+        }
+
+        [Fact]
         public async Task ProductInspectionCard_ShowsItsOperationsSerialNumbersMovesAndDispositions_AndSavesAnOperation()
         {
             var page = await OpenWindow<ProductInspectionCardsPageVM>("ProductInspectionCards");

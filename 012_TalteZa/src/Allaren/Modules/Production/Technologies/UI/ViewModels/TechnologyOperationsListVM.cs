@@ -31,7 +31,7 @@ namespace Allaren.Modules.Production.Technologies.UI.ViewModels
         {
             this.IsMultipleSelectMode = true;
            this.Items = new ReportSource<TechnologyOperationListItem, TechnologyOperationListItemVM>(
-                async s => VendoUnitOfWork.Instance.GetRepository<ITechnologyOperationRepository>().GetList(_model.Id.Value), x =>
+                async s => VendoUnitOfWork.Instance.GetRepository<ITechnologyOperationRepository>().GetList(_model.Id.GetValueOrDefault()), x =>
                 new TechnologyOperationListItemVM(x), 100);
 
             this.EnterAction = async () =>
