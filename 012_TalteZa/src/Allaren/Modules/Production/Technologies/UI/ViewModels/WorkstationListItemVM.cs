@@ -17,7 +17,7 @@ namespace Allaren.Modules.Production.Technologies.UI.ViewModels
         public override int Id => this.Model.Id ?? 0;
 
         [DisplayName("Nazwa")]
-        public override string DisplayName { get; }
+        public override string DisplayName => this.Model.Name;
 
         [UIListColumn(19), DisplayName("Nazwa operacji")]
         public string OperationName => this.Model.OperacjaNazwa;
