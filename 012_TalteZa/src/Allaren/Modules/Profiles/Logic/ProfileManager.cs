@@ -205,7 +205,7 @@ namespace Allaren.Modules.Profiles.Logic
         }
         public async Task SetIsMain(Profile profile, bool isMain)
         {
-            var oldValue = Instance.Profile.IsMain;
+            var oldValue = profile.IsMain;
 
             try
             {
