@@ -163,6 +163,8 @@ namespace Allaren.Modules.Profiles
             get => _identityPassword;
             set
             {
+                IdentityPasswordIsInvalid = false;
+
                 if (SetValue(ref _identityPassword, value, nameof(IdentityPassword)))
                 {
                     if(m_identityPasswordTokenSource != null)
@@ -183,7 +185,14 @@ namespace Allaren.Modules.Profiles
                             return;
                         }
 
-                        var result =  Token.Decrypt(_identityPassword);
+                        var vendoToken = Token;
+
+                        if(vendoToken == null)
+                        {
+                            return;
+                        }
+
+                        var result =  vendoToken.Decrypt(_identityPassword);
 
                         if(token.IsCancellationRequested)
                         {
@@ -192,7 +201,7 @@ namespace Allaren.Modules.Profiles
 
                         UIManager.Post(this, 1, () =>
                         {
-                            if (!token.IsCancellationRequested)
+                            if (!token.IsCancellationRequested && Token == vendoToken)
                             {
                                 if (result)
                                 {
@@ -203,6 +212,8 @@ namespace Allaren.Modules.Profiles
                                     InvalidPassword();
 
                                     IdentityPasswordIsInvalid = true;
+
+                                    CallPropertyChanged("");
                                 }
                             }
                         });
@@ -416,6 +427,7 @@ namespace Allaren.Modules.Profiles
         public void ClearIdentity()
         {
             Token = null;
+            _code = null;
             CallPropertyChanged("");
         }
 
