@@ -136,7 +136,7 @@ public partial class ArticleGeneralVM : LogicEntityGeneralElementVM<Article>, II
         set => this.SetValue(
                nameof(UnitId)
                , () => Model.UnitId
-               , v => Model.UnitId = v.GetValueOrDefault()
+               , v => { Model.UnitId = v.GetValueOrDefault(); _unit = null; }
                , value);
     }
     public bool UnitIdCanRead { get; private set; }
