@@ -187,6 +187,8 @@ namespace Allaren.Modules.Warehouses.UI.ViewModels
                     {
                         await FocusedRow.BigImage.LoadIfNeeded();
                         content = FocusedRow.BigImage.Content;
+                        if (content == null)
+                            throw new InvalidOperationException(FocusedRow.BigImage.Name);
                     }
                     catch (Exception e)
                     {
@@ -194,6 +196,8 @@ namespace Allaren.Modules.Warehouses.UI.ViewModels
                     }
                 });
 
+                if (content == null)
+                    return null;
 
                 return await VendoEntityUIManager.ShowAsync(new Attachment
                 {
