@@ -111,7 +111,6 @@ public class ArticleVM : Allaren.UI.ViewModels.RecordVM<TalteZa.Entities.Article
         PricesCanRead = VendoPermissionManager.HasPermission(UprawnienieTyp.TowaryCenyOdczyt);
 
         GeneralCanRead = true;
-        PricesCanRead = true;
         StatesCanRead = true;
 
         SupportsPrinting = true;
