@@ -164,8 +164,8 @@ namespace Allaren.UI
         public static async Task<IKeyWithDisplayName> ShowSelectDialogAsync(AllarenDictionaryType dictionaryType, DataFilter recordFilters = null)
         {
             FenraNix.UI.Components.IItemLookup lookup = new Attributes.VendoUIDictionaryAttribute(dictionaryType) { RecordFiltersCore = recordFilters }.GetItemLookup();
-            await ShowSelectDialogAsync<IItemLookup>(lookup, null);
-            return (lookup as AllarenDictionaryLookupVM)?.ItemsFocused;
+            var selected = await ShowSelectDialogAsync<IItemLookup>(lookup, null);
+            return (selected as AllarenDictionaryLookupVM)?.ItemsFocused;
         }
         public static async Task<T> ShowSelectDialogAsync<T>(IEnumerable<T> items, Func<T, string> captionSelector = null)
         {
@@ -237,7 +237,7 @@ namespace Allaren.UI
         {
             try
             {
-                ShowExceptionAsync(context, ex);
+                ShowExceptionAsync(context, ex).ContinueWith(t => { var _ = t.Exception; }, TaskContinuationOptions.OnlyOnFaulted);
                 return true;
             }
             catch
@@ -253,7 +253,7 @@ namespace Allaren.UI
         {
             try
             {
-                ShowExceptionAsync(context, ex);
+                ShowExceptionAsync(context, ex).ContinueWith(t => { var _ = t.Exception; }, TaskContinuationOptions.OnlyOnFaulted);
                 return true;
             }
             catch
