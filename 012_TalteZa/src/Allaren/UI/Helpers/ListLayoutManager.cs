@@ -74,7 +74,7 @@ namespace Allaren.UI.Helpers
                             if (selected != default((string, string, long?, ListLayoutVariants)))
                             {
                                 containerIds.Remove(selected);
-                                containerIds.Insert(0, selected);
+                                containerIds.Insert(0, GetContainerId(userLayoutInfo.Value));
                             }
                         }
                         else
