@@ -57,9 +57,11 @@ namespace Allaren.UI.Helpers
                             userLayoutInfo = layoutInfo;
                     }
 
+                    var departmentId = userLayoutInfo?.Variant == ListLayoutVariants.Department ? userLayoutInfo.Value.VariantId : VendoDepartmentId;
+
                     ((string, string, long?, ListLayoutVariants) container, UstawienieWlascicielTyp? ownerType, string identyfikatorObiektu)[] keyInfos =
                     {
-                         (GetContainerId(new LayoutInfo(ListLayoutVariants.Department, VendoDepartmentId)), UstawienieWlascicielTyp.Oddzial, VendoDepartmentId?.ToString()),
+                         (GetContainerId(new LayoutInfo(ListLayoutVariants.Department, departmentId)), UstawienieWlascicielTyp.Oddzial, departmentId?.ToString()),
                          (GetContainerId(new LayoutInfo(ListLayoutVariants.Company, VendoCompanyId)), UstawienieWlascicielTyp.Firma, VendoCompanyId?.ToString())
                     };
 
