@@ -132,7 +132,10 @@ namespace Allaren.UI.ViewModels
             if (Initialized)
                 await action(View);
             else
-                _delayExecute += action;
+            {
+                var previous = _delayExecute;
+                _delayExecute = previous == null ? action : async v => { await previous(v); await action(v); };
+            }
         }
 
         public override string ToString()
