@@ -434,7 +434,8 @@ namespace Allaren.UI.ViewModels
                     data = new ViewTabsData();
                 }
 
-                s_viewsTabsData[GetType()] = data;
+                if (!data.IsDynamic)
+                    s_viewsTabsData[GetType()] = data;
             }
 
             return data;
