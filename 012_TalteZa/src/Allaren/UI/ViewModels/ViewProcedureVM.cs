@@ -166,6 +166,12 @@ namespace Allaren.UI.ViewModels
                         {                           
                             var view2 = Navigate(oldModel.Data.GetActionQuery(null, ActiveMember));
 
+                            if (view2 == null)
+                            {
+                                CallPropertyChanged(null);
+                                return;
+                            }
+
                             if (view2.Komunikaty?.Length > 0)
                             {
                                 RefreshView(m_lastCorrectView);
