@@ -42,7 +42,7 @@ namespace Allaren.UI.ViewProcedure
                     return new UIGridLayoutModel.RowDefinition(GridUnitType.Star, 1);
 
                 case RozmiarTyp.Piksele:
-                    return new UIGridLayoutModel.RowDefinition(GridUnitType.Star, value);
+                    return new UIGridLayoutModel.RowDefinition(GridUnitType.Star, value <= 0 ? 1 : value);
 
                 case RozmiarTyp.Cale:
                     return new UIGridLayoutModel.RowDefinition(GridUnitType.Points, value);
