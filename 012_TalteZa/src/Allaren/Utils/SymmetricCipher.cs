@@ -43,7 +43,7 @@ namespace Allaren.Utils
             m_needDispose = false;
             m_algorithm = algorithm;
 
-            if (algorithm is AesManaged)
+            if (algorithm is Aes)
                 AlgorithmType = SymmetricAlgorithmType.AES;
             else if (algorithm is DESCryptoServiceProvider)
                 AlgorithmType = SymmetricAlgorithmType.DES;
@@ -153,8 +153,11 @@ namespace Allaren.Utils
         public void Encrypt(Stream source, Stream destination, string password, string salt = null)
         {
             using (var encryptor = CreateEncryptor(password, salt))
-            using (var cryptoStream = new CryptoStream(destination, encryptor, CryptoStreamMode.Write))
+            {
+                var cryptoStream = new CryptoStream(destination, encryptor, CryptoStreamMode.Write);
                 source.CopyTo(cryptoStream);
+                cryptoStream.FlushFinalBlock();
+            }
         }
         /// <summary>
         /// Decrypt the specified source stream and writes result to destination stream.
@@ -188,6 +191,7 @@ namespace Allaren.Utils
             var der = new Rfc2898DeriveBytes(Encoding.GetBytes(password), Encoding.GetBytes(salt), 1000);
             var key = der.GetBytes(m_algorithm.KeySize >> 3);
             var iv = der.GetBytes(m_algorithm.BlockSize >> 3);
+            der.Dispose();
 
             if (!decryptor)
                 return m_algorithm.CreateEncryptor(key, iv);
