@@ -468,7 +468,7 @@ namespace Allaren.Utils
                 while (e.MoveNext())
                 {
                     // ReSharper disable once PossibleNullReferenceException
-                    if (e.Current?.CompareTo(result) == 1)
+                    if (e.Current?.CompareTo(result) > 0)
                         result = e.Current;
                 }
 
@@ -509,7 +509,7 @@ namespace Allaren.Utils
                 while (e.MoveNext())
                 {
                     // ReSharper disable once PossibleNullReferenceException
-                    if (e.Current?.CompareTo(result) == -1)
+                    if (e.Current?.CompareTo(result) < 0)
                         result = e.Current;
                 }
 
@@ -539,9 +539,9 @@ namespace Allaren.Utils
         public static T ValueToRange<T>(T value, T rangeFrom, T rangeTo)
             where T : IComparable<T>
         {
-            if (value.CompareTo(rangeFrom) == -1)
+            if (value.CompareTo(rangeFrom) < 0)
                 return rangeFrom;
-            if (value.CompareTo(rangeTo) == 1)
+            if (value.CompareTo(rangeTo) > 0)
                 return rangeTo;
             return value;
         }
