@@ -221,7 +221,7 @@ namespace TalteZa.Data
         public static T UpdateReturning<T>(T entity, IList<string> properties, bool excludeProperties = false)
             where T : class
         {
-            return UpdateReturning(new[] { entity }, excludeProperties, properties, excludeProperties).FirstOrDefault();
+            return UpdateReturning(new[] { entity }, true, properties, excludeProperties).FirstOrDefault();
         }
 
         public static IList<T> UpdateReturning<T>(IEnumerable<T> entities, bool allowUnexpectedResult = true)
