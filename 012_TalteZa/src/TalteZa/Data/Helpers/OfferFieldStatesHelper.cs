@@ -11,6 +11,6 @@ namespace TalteZa.Data.Helpers
         protected override Func<FieldSetting> Date2 => () => new FieldSetting(base.Date2) { Display = "Data ważności" };
         protected override Func<FieldSetting> ReceiverClient => () => new FieldSetting(EFieldState.Hide) { };
         protected override Func<FieldSetting> PaymentDate => () => new FieldSetting(EFieldState.Hide) { };
-        protected override Func<FieldSetting> BuyerClient => () => new FieldSetting(base.Date2) { Display = "Dla" };
+        protected override Func<FieldSetting> BuyerClient => () => new FieldSetting(base.BuyerClient) { Display = "Dla" };
     }
 }
