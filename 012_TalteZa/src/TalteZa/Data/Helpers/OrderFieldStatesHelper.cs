@@ -11,6 +11,6 @@ namespace TalteZa.Data.Helpers
         protected override Func<FieldSetting> Date1 => () => new FieldSetting(base.Date2) { Display = "Data realizacji" };
         protected override Func<FieldSetting> Date2 => () => new FieldSetting(base.Date2) { Display = "Data wpływu" };
         protected override Func<FieldSetting> Date3 => () => new FieldSetting(Array(EFieldState.Visible, EFieldState.Readonly)) { Display = "U klienta" };
-        protected override Func<FieldSetting> BuyerClient => () => new FieldSetting(base.Date2) { Display = "Zamawiający" };
+        protected override Func<FieldSetting> BuyerClient => () => new FieldSetting(base.BuyerClient) { Display = "Zamawiający" };
     }
 }
