@@ -41,7 +41,7 @@ namespace TalteZa.Data.Integration
         GrossPriceDocumentCurrency = dto.CenaBruttoWalutaDok,
         CurrencyId = dto.WalutaPozycji.ID
       };
-      position.CurrencyExchange = dto.CenaNettoWalutaDok != 0M ? decimal.Round(dto.CenaNettoWalutaPoz / dto.CenaNettoWalutaDok, 4) : 1M;
+      position.CurrencyExchange = dto.CenaNettoWalutaPoz != 0M ? decimal.Round(dto.CenaNettoWalutaDok / dto.CenaNettoWalutaPoz, 4) : 1M;
       position.DiscountPercent = dto.Upust;
       position.VatRatePercent = dto.StawkaVAT.Procent;
       position.NetBasePrice = dto.CenaWyjsciowa;
