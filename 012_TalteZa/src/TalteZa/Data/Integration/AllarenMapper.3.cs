@@ -68,7 +68,7 @@ namespace TalteZa.Data.Integration
             NumberDecimalPlaces = dto.LiczbaMiejscPoPrzecinku,
             IsMultiple = dto.Wielokrotna,
             ContainsDescription = dto.CzyPosiadaOpis,
-            IsDefaultShown = !dto.CzyDomyslniePokazywana,
+            IsDefaultShown = dto.CzyDomyslniePokazywana,
             IsEditable = dto.CzyEdytowalna,
             OwnerExcludedKinds = dto.WlascicielWykluczoneRodzaje,
             DefaultValues = dto.WartosciDomyslne
