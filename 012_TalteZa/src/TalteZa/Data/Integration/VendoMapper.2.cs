@@ -164,7 +164,7 @@ namespace TalteZa.Data.Integration
                 Id = dto.ID,
                 Forename = dto.Imie,
                 Surname = dto.Nazwisko,
-                ClientsConnections = dto.Powiazania.Select(x => (x.KlientID, x.CzlowiekDomyslnyID)).ToArray(),
+                ClientsConnections = dto.Powiazania?.Select(x => (x.KlientID, x.CzlowiekDomyslnyID)).ToArray(),
             };
 
             return value;
