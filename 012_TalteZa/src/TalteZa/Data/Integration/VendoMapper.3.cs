@@ -363,8 +363,8 @@ namespace TalteZa.Data.Integration
             return new MarketingCampaignMember
             {
                 Id = dto.ID,
-                OrderId = dto.ID,
-                ClientId = dto.ID,
+                OrderId = dto.ZlecenieID,
+                ClientId = dto.KlientID,
             };
         }
 

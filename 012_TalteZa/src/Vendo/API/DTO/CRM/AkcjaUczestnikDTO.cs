@@ -6,5 +6,7 @@ namespace Vendo.API.DTO.CRM
     public class AkcjaUczestnikDTO
     {
         public int ID { get; set; }
+        public int ZlecenieID { get; set; }
+        public int KlientID { get; set; }
     }
 }
