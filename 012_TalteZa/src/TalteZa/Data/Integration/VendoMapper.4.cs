@@ -130,7 +130,7 @@ namespace TalteZa.Data.Integration
 				Ean = dto.EAN,
 				Group1Id = dto.Grupa1ID,
 				Group2Id = dto.Grupa2ID,
-				EIndexType = dto.Nadindeks.Rodzaj,
+				EIndexType = (dto.Nadindeks != null) ? dto.Nadindeks.Rodzaj : default,
 				IndexId = dto.Nadindeks?.NadindeksID,
 				IndexSufix = dto.Nadindeks?.Sufix,
 				ESellVatRateType = dto.VATSprzedaz.Typ,
