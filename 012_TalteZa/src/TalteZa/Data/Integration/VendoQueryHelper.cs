@@ -895,7 +895,7 @@ namespace TalteZa.Data.Integration
         public static DokumentPozycjaZapytanieDTO GetDocumentPositionDisplayQuery(int[] ids)
         {
             var query = new DokumentPozycjaZapytanieDTO();
-            query.DokumentyID = ids;
+            query.PozycjeID = ids;
             query.ZwracanePola = new[] { "ElementID", "Nazwa", "NumerSeryjny" };
 
             return query;
@@ -1093,7 +1093,7 @@ namespace TalteZa.Data.Integration
 
         public static TowarZapytanieDTO GetArticleOfflineQuery(int? id = null)
         {
-            TowarZapytanieDTO query = GetArticleBaseQuery();
+            TowarZapytanieDTO query = GetArticleBaseQuery(id);
 
             var ignoredFields = new[]
             {
