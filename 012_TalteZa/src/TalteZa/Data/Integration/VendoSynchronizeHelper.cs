@@ -182,8 +182,11 @@ namespace TalteZa.Data.Integration
 
                 if (model == null)
                 {
-                    record.IsSynchronizationBlocked = true;
-                    UnitOfWork.Instance.MobileRecordRepository.Upsert(record);
+                    if (record != null)
+                    {
+                        record.IsSynchronizationBlocked = true;
+                        UnitOfWork.Instance.MobileRecordRepository.Upsert(record);
+                    }
                     throw new Exception("Obiekt zsynchronizowany i zablokowany, brak informacji zwrotnej");
                 }
             }
