@@ -163,7 +163,7 @@ namespace TalteZa.Data.Integration
 
                         if (UnitOfWork.Instance.IsOnline)
                         {
-                            break;
+                            continue;
                         }
 
                         repository.Delete(change);
@@ -803,7 +803,7 @@ namespace TalteZa.Data.Integration
         {
             // Pracownik
             {
-                if (!(UnitOfWork.Instance.RegionRepository is BasicDataOfflineRepository repository))
+                if (!(UnitOfWork.Instance.EmployeeRepository is EmployeeOfflineRepository repository))
                 {
                     return;
                 }
@@ -1623,7 +1623,7 @@ namespace TalteZa.Data.Integration
         {
             var ids = SynchronizeEntities<Entities.Document>(cancellationToken: token).ToHashSet();
 
-            var repository = (DocumentOfflineRepository)UnitOfWork.Instance.DocumentRepository;
+            var repository = UnitOfWork.Instance.DocumentRepository as DocumentOfflineRepository;
 
             if (repository == null)
             {
@@ -1836,6 +1836,7 @@ namespace TalteZa.Data.Integration
                     try
                     {
                         change.OwnerId = onlineId;
+                        repository.Upsert(change);
                         SynchronizeAttachment(change, token);
                         repository.Delete(change);
                     }
@@ -1862,6 +1863,7 @@ namespace TalteZa.Data.Integration
                     try
                     {
                         change.ObjectId = onlineId;
+                        repository.Upsert(change);
                         SynchronizeObjectFile(change, token);
                         repository.Delete(change);
                     }
