@@ -235,6 +235,7 @@ namespace TalteZa.Data.Repositories
                 {
                     queryState.Where.Add(conditions);
                     queryPrice.Where.Add(conditionsPrice);
+                    queryIndividual.Where.Add(conditionsIndividual);
                 }
             }
 
@@ -242,6 +243,7 @@ namespace TalteZa.Data.Repositories
             {
                 link.ExecuteNonQuery(queryState);
                 link.ExecuteNonQuery(queryPrice);
+                link.ExecuteNonQuery(queryIndividual);
             }
         }
     }
