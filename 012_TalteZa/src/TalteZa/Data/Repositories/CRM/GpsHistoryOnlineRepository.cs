@@ -15,11 +15,13 @@ namespace TalteZa.Data.Repositories.CRM
     {
         public override int Upsert(IEnumerable<GpsHistory> entities)
         {
+            var count = 0;
             foreach (var entity in entities)
             {
                 ProfileManager.Instance.Api.VendoUserContext.MediaMapy.ZarejestrujPolozenie(VendoMapper.CreateLocation(entity));
+                count++;
             }
-            return 0;
+            return count;
         }
         
         public ((double, double)? pinPosition, IList<GpsHistoryItemModel> list) GetGpsHistoryRelativeList(TIDDTO objectTid, TIDDTO relativeObjectTid)
