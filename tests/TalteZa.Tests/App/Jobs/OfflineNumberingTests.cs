@@ -64,5 +64,20 @@ namespace TalteZa.Tests.App.Jobs
             Assert.Equal($"MOB/{day}/KP/2", kp2.Number);
             Assert.Equal($"MOB/{day}/KP/2", kp2Again.Number);
         }
+
+        [Fact]
+        public void DeletingYesterdaysCashDeposit_KeepsTodaysNumbering()
+        {
+            NewCash(eCashRegisterType.Contribution);
+            var kp2 = NewCash(eCashRegisterType.Contribution);
+            var yesterday = new CashRegister { Id = -100, RegistryId = 1, EType = eCashRegisterType.Contribution, Amount = 10, CurrencyID = 1, PaymentFormId = 1,
+                EntryDate = DateTime.Now.AddDays(-1), CreatorId = 21, Infix = "MOB", ShortNumber = 2, Number = $"MOB/{DateTime.Now.AddDays(-1):MMdd}/KP/2" };
+            UnitOfWork.Instance.CashRegisterRepository.Upsert(yesterday);
+            UnitOfWork.Instance.CashRegisterRepository.Delete(yesterday);
+
+            var day = DateTime.Now.ToString("MMdd");
+            Assert.Equal($"MOB/{day}/KP/2", kp2.Number);
+            Assert.Equal($"MOB/{day}/KP/3", NewCash(eCashRegisterType.Contribution).Number);
+        }
     }
 }

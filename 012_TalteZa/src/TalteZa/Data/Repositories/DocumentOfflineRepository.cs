@@ -239,7 +239,8 @@ namespace TalteZa.Data.Repositories
 
                     // analogiczny kod w rem_update
                     DocumentHelper.ResolveInfix(SettingsManager.DocumentsNumerationAdditionalInfix);
-                    var number = DbManager.GetByKey<DocumentNumber>(DocumentHelper.GenerateNumberPattern(entity.EKindId, entity.Infix));
+                    int separator = string.IsNullOrEmpty(entity.FullNumber) ? -1 : entity.FullNumber.IndexOf('/');
+                    var number = DbManager.GetByKey<DocumentNumber>(separator > 0 ? entity.FullNumber.Substring(separator + 1) : DocumentHelper.GenerateNumberPattern(entity.EKindId, entity.Infix));
 
                     if (number != null && entity.Number == number.NextNumber - 1)
                     {

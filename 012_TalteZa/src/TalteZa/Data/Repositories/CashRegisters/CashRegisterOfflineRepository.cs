@@ -97,7 +97,8 @@ namespace TalteZa.Data.Repositories.CashRegisters
                 {
                     if ((entity.Id < 0) && SettingsManager.Current.CashRegisterOfflineNumeration)
                     {
-                        var pattern = GenerateNumberPattern(entity.Infix, entity.EType);
+                        int separator = string.IsNullOrEmpty(entity.Number) ? -1 : entity.Number.LastIndexOf('/');
+                        var pattern = separator > 0 ? entity.Number.Substring(0, separator) : GenerateNumberPattern(entity.Infix, entity.EType);
 
                         var number = DbManager.GetByKey<DocumentNumber>(pattern);
                         if (number != null)
