@@ -74,6 +74,21 @@ namespace TalteZa.Tests.Documents
             Assert.Equal(new[] { 1, document.Id.Value }, ordersDocuments.OrderBy(x => x)); // FV/1/2026 and the new one, not ZO/1/2026
         }
 
+        // Two new positions saved in one call get the server's IDs: saved again, they are updated, not added a second time.
+        [Fact]
+        public void TwoNewPositionsSavedTogether_AreNotAddedAgainByTheNextSave()
+        {
+            var document = DocumentHelper.CreateDocument(EDocumentKind.Invoice, 1); // ALFA
+            UnitOfWork.Instance.DocumentRepository.Upsert(document);
+            var positions = new[] { DocumentHelper.CreatePosition(document, 1), DocumentHelper.CreatePosition(document, 4) };
+            foreach (var position in positions)
+                position.Quantity = 10;
+            UnitOfWork.Instance.DocumentPositionRepository.Upsert(positions);
+            UnitOfWork.Instance.DocumentPositionRepository.Upsert(positions);
+
+            Assert.Equal(2, UnitOfWork.Instance.DocumentPositionRepository.GetDocumentPositionList(document.Id.Value).Count);
+        }
+
         // A position's price changed on its card (what the Positions tab's Enter opens) is its price on its row and in the document's sums.
         [Fact]
         public void PositionsPriceChangedOnItsCard_IsListedAndCountedInTheDocumentsSums()

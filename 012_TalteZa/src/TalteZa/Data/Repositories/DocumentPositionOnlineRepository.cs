@@ -57,10 +57,10 @@ namespace TalteZa.Data.Repositories
 						Pozycje = newPositions.Select(x => VendoMapper.CreateDocumentPosition(x)).ToArray()
 					});
 
-				if (newPositionsResult.Length == 1)
+				if (newPositionsResult.Length == newPositions.Count)
 				{
-					if (newPositions.Count == 1)
-						newPositions[0].Id = newPositionsResult[0].ID;
+					for (int i = 0; i < newPositions.Count; i++)
+						newPositions[i].Id = newPositionsResult[i].ID;
 				}
 			}
 
