@@ -118,7 +118,10 @@ namespace TalteZa.Data.Repositories
                         }
                     }
                 }
-                FindChildren(groups.Min(x => x.Key));
+                if (groups.Count > 0)
+                {
+                    FindChildren(groups.Min(x => x.Key));
+                }
                 return results;
             }
             var temp = ProfileManager.Instance.Api.VendoUserContext.CRMZdarzenia.Lista(VendoQueryHelper.GetChildEventsList(parentEventId)).Rekordy.Select(VendoMapper.ReadEventIChildListItem).ToList();
