@@ -62,7 +62,7 @@ namespace TalteZa.Data.Repositories.Orders
                 }
 
             if (entities.Except(newPositionsList).ToList().Count > 0)
-                foreach (var positions in entities)
+                foreach (var positions in entities.Except(newPositionsList))
                 {
                     ProfileManager.Instance.Api.VendoUserContext.ProdukcjaZlecenie
                         .AktualizujPozycjeZlecenia(VendoMapper.UpdateProductionOrderPosition(positions));
