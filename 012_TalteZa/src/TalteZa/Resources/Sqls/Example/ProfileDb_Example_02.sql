@@ -1,6 +1,6 @@
 -- Example profile data 02: clients, their groups, contact persons, phone numbers and e-mail addresses.
 -- connected_object_data_type: 1 client, 35 client person.
--- Ids kept apart (the phone book's query matches a number's owner by id alone): clients 1-3, people 11-13, employees (01) 21-23.
+-- Ids: clients 1-3, people 11-13, employees (01) 21-23.
 
 INSERT INTO tb_client_group (id, code, name, parent_id) VALUES
     (1, 'DET', 'Klienci detaliczni', NULL),
