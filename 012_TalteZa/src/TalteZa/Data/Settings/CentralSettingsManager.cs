@@ -26,7 +26,7 @@ namespace TalteZa.Data.Settings
             }
             set
             {
-                if (_darkMode == value)
+                if (IsDarkMode == value)
                     return;
 
                 CentralUnitOfWork.SettingRepository.SetValue(CentralSettingRepository.DarkMode, value);
