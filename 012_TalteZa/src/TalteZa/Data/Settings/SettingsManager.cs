@@ -51,7 +51,7 @@ namespace TalteZa.Data.Settings
                     if (_current == value)
                         return;
 
-                    Previous = _current ?? value;
+                    Previous = Current ?? value;
                     Source.SetSetting(s_currentNameKey, value);
                     _current = value;
                 }
