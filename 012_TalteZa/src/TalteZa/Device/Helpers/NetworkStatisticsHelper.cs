@@ -50,8 +50,15 @@ namespace TalteZa.Device.Helpers
 
         public static PingReply Ping(string address)
         {
-            using (var ping = new Ping())
-                return ping.Send(address);
+            try
+            {
+                using (var ping = new Ping())
+                    return ping.Send(address);
+            }
+            catch (PingException)
+            {
+                return null;
+            }
         }
 
         public static EchoReply Echo(VendoApiManager apiManager, string apiAddress,
