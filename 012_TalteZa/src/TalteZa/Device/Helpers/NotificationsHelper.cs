@@ -138,6 +138,17 @@ namespace TalteZa.Device.Helpers
                 if (actions.Count == 1 && actions.First().Type == null)
                 {
                     actions.First().Type = NotificationActionType.Click;
+
+                    var singleAction = actions.First();
+                    var originalSingleAction = singleAction.Delegate;
+
+                    singleAction.Delegate = x =>
+                    {
+                        originalSingleAction?.Invoke(x);
+
+                        if (singleAction.AutoCloseAfter)
+                            Service.Close(x.Tag, (int) x.Id);
+                    };
                 }
                 else
                 {
