@@ -24,13 +24,15 @@ namespace TalteZa.Device.Helpers
                     {
                         result = findEntity(x);
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
                         error = false;
+                        onError?.Invoke(ex);
                     }
                     finally
                     {
-                        onResult(x, result);
+                        if (error || onError == null)
+                            onResult(x, result);
                     }
                 }
 
