@@ -38,6 +38,7 @@ namespace TalteZa.Device
             var ms = new MemoryStream();
             stream.Position = 0;
             stream.CopyTo(ms);
+            ms.Position = 0;
             return ms;
         }
 
