@@ -58,7 +58,7 @@ namespace TalteZa.Data.Repositories
                                               CAST(NULL AS INT) AS ""ConnectedObjectType""
                                        FROM tb_client AS tf_1
                                        JOIN tb_phone_number AS tj_1 ON((tj_1.connected_object_id) = (tf_1.id))
-                                                                AND((tj_1.{1}) = (1))
+                                                                AND((tj_1.connected_object_data_type) = (1))
                                        WHERE((tj_1.number)LIKE(('%{0}%')))
                                          OR((tj_1.normalized_number)LIKE(('%{0}%')))) AS tf_1
                                     UNION ALL
@@ -70,7 +70,7 @@ namespace TalteZa.Data.Repositories
                                               1 AS ""ConnectedObjectType""
                                        FROM tb_client_person AS tf_1
                                        JOIN tb_phone_number AS tj_1 ON((tj_1.connected_object_id) = (tf_1.id))
-                                                                AND((tj_1.{1}) = (35))
+                                                                AND((tj_1.connected_object_data_type) = (35))
                                        JOIN tb_client AS tj_2 ON((tj_2.id) = (tf_1.default_client_id))
                                        WHERE((tj_1.number)LIKE(('%{0}%')))
                                          OR((tj_1.normalized_number)LIKE(('%{0}%')))
@@ -84,9 +84,9 @@ namespace TalteZa.Data.Repositories
                                        FROM tb_basic_data AS tf_1
                                        JOIN tb_phone_number ON(((connected_object_id) = (tf_1.id))
                                                                 AND((tf_1.data_type) = (11))
-                                                                AND(({1}) = (11)))
+                                                                AND((connected_object_data_type) = (11)))
                                        WHERE((number)LIKE(('%{0}%')))
-                                         OR((normalized_number)LIKE(('%{0}%')))", escapedPhoneNumber, new PhoneNumberTable().ConnectedObjectDataType.ColumnName);
+                                         OR((normalized_number)LIKE(('%{0}%')))", escapedPhoneNumber);
 
             using (IDbLink link = DbManager.CreateLink())
                 return link.Execute<PhoneNumberConnectedObject>(sql).ToList();
