@@ -23,7 +23,7 @@ namespace TalteZa.Device
             return string.Join(", ", new[]
             {
                 $"{Street} {buildingApartmentNumber}", FeatureName, zipCodeAndCity, Subregion, Region, Country
-            }.Where(x => !string.IsNullOrEmpty(x)).Select(x => x.Trim()));
+            }.Where(x => !string.IsNullOrWhiteSpace(x)).Select(x => x.Trim()));
         }
     }
     
