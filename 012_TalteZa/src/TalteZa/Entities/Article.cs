@@ -23,7 +23,7 @@ namespace TalteZa.Entities {
         }
 
         public TowarRodzaj EKind {
-            get => (TowarRodzaj)this.Kind.Value;
+            get => (TowarRodzaj)this.Kind.GetValueOrDefault();
             set => this.Kind = (int)value;
         }
 
