@@ -39,11 +39,11 @@ namespace TalteZa.Entities
                     {
                         _name = "Allaren ERP";
                     }
-                    else if (Members?.Length == 1 && Members?.FirstOrDefault()?.Id == ProfileManager.Instance.Profile.AllarenUserID.Value)
+                    else if (Members?.Length == 1 && Members?.FirstOrDefault()?.Type == ConversationMemberType.Person && Members?.FirstOrDefault()?.Id == ProfileManager.Instance.Profile.AllarenUserID.Value)
                         _name = DbDictionaries.GetEmployee(Members.First().Id).Name;
                     else
                     {
-                        var members = Members?.Where(x => x != null && (x.Id != 0 || x.Type != 0) && x.Id != ProfileManager.Instance.Profile.AllarenUserID.Value).ToList();
+                        var members = Members?.Where(x => x != null && (x.Id != 0 || x.Type != 0) && !(x.Type == ConversationMemberType.Person && x.Id == ProfileManager.Instance.Profile.AllarenUserID.Value)).ToList();
 
                         if (members == null)
                             return "";
