@@ -143,7 +143,7 @@ namespace TalteZa.Entities
                     string text = array[0];
                     if (text != null)
                     {
-                        string[] array2 = text.Split(',');
+                        string[] array2 = text.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                         if (array2 != null)
                         {
                             IEnumerable<int> enumerable = array2.Select(int.Parse);
