@@ -63,7 +63,7 @@ namespace TalteZa.Entities
         /// </summary>
         public SqlColumn ReferenceType { get {return Column(ReferenceTypeColumn);} }
         
-		public EventReferenceTable(String alias) : base(TableName)
+		public EventReferenceTable(String alias) : base(TableName, alias)
 		{
 		}
 
