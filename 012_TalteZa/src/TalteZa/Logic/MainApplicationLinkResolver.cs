@@ -314,7 +314,7 @@ namespace TalteZa.Logic {
              method.DeclaringType == typeof( object ) ) {
           continue;
         }
-        string address = ( controllerInfo.Address + method.Name ).ToLower();
+        string address = ( controllerInfo.Address.TrimEnd( '/' ) + "/" + method.Name ).ToLower();
         var linkInfo = new LinkInfo {
           Controller = controller,
           Method = method,
