@@ -219,6 +219,8 @@ namespace TalteZa.Modules.Articles.ViewModels
                 VendoUIManager.ShowQuickApiActionProgress(this, "Pobieranie zdjęcia", () =>
                 {
                     content = this.FocusedRow.BigImage.Content;
+                    if (content == null)
+                        throw new System.InvalidOperationException("Nie można pobrać zdjęcia");
                 }, () =>
                 {
                     VendoDependencyManager.Get<Device.IMediaService>().Open(content, this.FocusedRow.Name);
