@@ -124,6 +124,26 @@ namespace TalteZa.Tests.App.Jobs
             Assert.EndsWith("notatka.txt", Assert.Single(files));
         }
 
+        // The Pliki tab of a new article, not saved yet, lists no files (the list read the article's empty id and threw).
+        [Fact]
+        public void FilesTab_OfANewArticle_ListsNoFiles()
+        {
+            var count = JobHost.Run(async () =>
+            {
+                new ArticlesPageController().Add(new ArticlesPageVM());
+                var kinds = await JobHost.Shown<ArticleKindsForCreateVM>();
+                kinds.FocusedRow = kinds.Items.First(); // Towar
+                await JobHost.Ok(kinds);
+                var card = await JobHost.Shown<ArticleVM>();
+                card.GroupTabsActiveTab = nameof(ArticleVM.GroupAttachmentsAndFiles);
+                var count = card.AttachmentsAndObjectFiles.Count;
+                await JobHost.Close(card);
+                return count;
+            });
+
+            Assert.Equal(0, count);
+        }
+
         // Offline on the synchronized profile, the list (for no client) shows each article's default price, as the online list
         // shows its price in the list's price group (WODA05 1.20 PLN), and the stock of a good (RODZAJ_TOWAR, whose stock counts).
         [Fact]

@@ -79,7 +79,7 @@ namespace TalteZa.Modules.Articles.ViewModels
         [UIGroup(nameof(GroupAttachmentsAndFiles))]
         [UILayout]
         public ListVM AttachmentsAndObjectFiles => GetOrCreateChild(ref _attachmentsAndObjectFiles, ()
-            => new AttachmentsAndObjectFilesVM(() => Model.Id.Value, TypDanychRekordu.Towary));
+            => new AttachmentsAndObjectFilesVM(() => Model.Id.GetValueOrDefault(), TypDanychRekordu.Towary));
 
         public ArticleVM(Article article) : base(article)
         {
