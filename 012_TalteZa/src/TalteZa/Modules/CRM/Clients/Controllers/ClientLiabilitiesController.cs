@@ -123,7 +123,8 @@ namespace TalteZa.Modules.CRM.Clients.Controllers
 
         public IUICommandStatus CanAddPayment(ClientLiabilitiesVM vm)
         {
-            return CreateStatus(AppContext.IsOnline && Enum.IsDefined(typeof(EDocumentKind), (vm.FocusedItem as ClientLiabialitiesItemVM).Model.Model.EKindId));
+            var item = vm.FocusedItem as ClientLiabialitiesItemVM;
+            return CreateStatus(AppContext.IsOnline && item != null && Enum.IsDefined(typeof(EDocumentKind), item.Model.Model.EKindId));
         }
     }
 }
