@@ -52,7 +52,7 @@ namespace TalteZa.Modules.CRM.Clients.ViewModels
 				{
 					throw new Exception( "Nie znaleziono klienta o podanych danych" );
 				}
-				if ( client.ETyp == Allaren.API.DTO.CRM.KlientTyp.Osoba || client.ETyp == Allaren.API.DTO.CRM.KlientTyp.Firma )
+				if ( client.ETyp == Allaren.API.DTO.CRM.KlientTyp.Osoba )
 				{
 					var names = client.Name.Split( ' ' );
 					client.Forename = names.ElementAtOrDefault( 0 );
