@@ -24,7 +24,7 @@ namespace TalteZa.Modules.CRM.Emails.Controllers
 
         private async void ExecuteOnEvent(EmailsVM vm, Func<EventController, EventVM, Task> action)
         {
-            if (!(vm.FocusedItem is EventsItemBaseVM item))
+            if (!(vm.FocusedItem is EmailListItemVM item))
                 return;
             try
             {
