@@ -14,6 +14,7 @@ using TalteZa.Device;
 using TalteZa.Entities;
 using TalteZa.Modules;
 using TalteZa.Modules.CRM.Events.Controllers;
+using TalteZa.Modules.CRM.Events.Data;
 using TalteZa.Modules.CRM.Events.ViewModels;
 using TalteZa.Modules.CRM.Questionnaires.ViewModels;
 using TalteZa.Modules.Documents.Logic;
@@ -246,6 +247,27 @@ namespace TalteZa.Tests.Events
 
             Assert.Equal("Synchronizacja nie powiodła się, obiekt zablokowany do edycji", error);
             Assert.Equal(ZdarzenieStanRealizacji.Otwarte, UnitOfWork.Instance.EventRepository.Get(2)?.ERealizationState);
+        }
+
+        // The same Execute while the event's work runs: its state did not change, so the work is not stopped (the work's
+        // end is awaited: Execute goes on to StopWork only once the state change is done).
+        [Fact]
+        public void Execute_EndingInTheSynchronizationError_LeavesTheEventsWorkRunning()
+        {
+            WorkManager.StartWork(TypDanychRekordu.Zdarzenie, 2);
+            JobHost.Run(async () =>
+            {
+                CardManager.ShowCard<Event>(2);
+                var card = await JobHost.Shown<EventVM>(x => x.Model.Id == 2);
+                var execute = typeof(EventController).GetMethod("ExecuteInternal", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+                var done = (Task)execute.Invoke(new EventController(), new object[] { card });
+                await JobHost.Error();
+                await done;
+                await JobHost.Close(card);
+                return true;
+            });
+
+            Assert.True(WorkManager.IsCurrentWork(TypDanychRekordu.Zdarzenie, 2));
         }
     }
 }

@@ -264,7 +264,7 @@ namespace TalteZa.Modules.CRM.Events.Controllers
 
             VendoUIManager.ShowQuickApiActionProgress(this, Names.StartWork, () =>
             {
-                if (vm.Model.IsCreated() == false && vm.IsChanged)
+                if (vm.Model.IsCreated() == false)
                     SaveCore(vm);
                 WorkManager.StartWork(TypDanychRekordu.Zdarzenie, vm.Model.Id.Value);
             }, async () =>
@@ -440,8 +440,7 @@ namespace TalteZa.Modules.CRM.Events.Controllers
         {
             if (vm.CheckRequiredFields())
             {
-                await SetRealizationState(vm, ZdarzenieStanRealizacji.Wykonane);
-                if (WorkManager.IsCurrentWork(TypDanychRekordu.Zdarzenie, vm.Model.Id))
+                if (await SetRealizationState(vm, ZdarzenieStanRealizacji.Wykonane) && WorkManager.IsCurrentWork(TypDanychRekordu.Zdarzenie, vm.Model.Id))
                     await StopWorkInternal(vm);
             }
         }
@@ -466,8 +465,7 @@ namespace TalteZa.Modules.CRM.Events.Controllers
         {
             if (vm.CheckRequiredFields())
             {
-                await SetRealizationState(vm, ZdarzenieStanRealizacji.Anulowane);
-                if (WorkManager.IsCurrentWork(TypDanychRekordu.Zdarzenie, vm.Model.Id))
+                if (await SetRealizationState(vm, ZdarzenieStanRealizacji.Anulowane) && WorkManager.IsCurrentWork(TypDanychRekordu.Zdarzenie, vm.Model.Id))
                     await StopWorkInternal(vm);
             }
         }
@@ -476,7 +474,7 @@ namespace TalteZa.Modules.CRM.Events.Controllers
             return CreateStatus(vm.CanWrite);
         }
 
-        private async Task SetRealizationState(EventVM vm, ZdarzenieStanRealizacji realizationState)
+        private async Task<bool> SetRealizationState(EventVM vm, ZdarzenieStanRealizacji realizationState)
         {
             var tcs = new TaskCompletionSource<bool>();
 
@@ -505,7 +503,7 @@ namespace TalteZa.Modules.CRM.Events.Controllers
                 }
             }
 
-            VendoUIManager.ShowProgressWindow(this, Names.Processing, () =>
+            var progress = await VendoUIManager.ShowProgressWindowAsync(this, Names.Processing, () =>
             {
                 // synchronizujemy ewentualne zmiany
                 newEntity = SynchronizeCore(vm);
@@ -525,7 +523,8 @@ namespace TalteZa.Modules.CRM.Events.Controllers
                     throw new System.Exception("Vendo ERP nie zaakceptowało zmiany stanu realizacji zdarzenia.");
 
                 newEntity.ERealizationState = realizationState;
-            }, () =>
+            });
+            if (progress.Result == true)
             {
                 try
                 {
@@ -550,7 +549,10 @@ namespace TalteZa.Modules.CRM.Events.Controllers
                 {
                     tcs.TrySetResult(true);
                 }
-            });
+            }
+            else
+                tcs.TrySetResult(false); // the progress window has shown the error
+            return await tcs.Task;
         }
 
         #endregion
