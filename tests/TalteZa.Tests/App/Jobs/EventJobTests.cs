@@ -47,6 +47,27 @@ namespace TalteZa.Tests.App.Jobs
             Assert.Contains(saved.Start, new[] { NextHour(started), NextHour(DateTime.Now) });
         }
 
+        // Add on the calendar moved to the next week: the new event's card opens on that week (its first day) at 8:00, not today.
+        [Fact]
+        public void Event_AddedOnTheNextWeek_StartsOnItsFirstDayAtEight()
+        {
+            var start = JobHost.Run(async () =>
+            {
+                var page = new EventsPageVM();
+                new EventsPageController().MoveForward(page);
+                new EventsPageController().Add(page);
+                var kinds = await JobHost.Shown<EventKindsVM>();
+                kinds.FocusedRow = kinds.Items.Single(x => (int)x.Key == 2);
+                await JobHost.Ok(kinds);
+                var card = await JobHost.Shown<EventVM>();
+                await JobHost.Close(card);
+                return card.General.Start;
+            });
+
+            Assert.True(start.Date > DateTime.Today);
+            Assert.Equal(TimeSpan.FromHours(8), start.TimeOfDay);
+        }
+
         // The card's checks stand in its part (EventVM.General: the client is [Required], Validate wants the finish after the
         // start): Ok is refused with the part's messages shown on the page, the card stays open and nothing is saved.
         [Fact]

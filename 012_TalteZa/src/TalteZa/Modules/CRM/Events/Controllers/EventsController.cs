@@ -32,7 +32,7 @@ namespace TalteZa.Modules.CRM.Events.Controllers
 		{
 			DateTime start = (vm.CurrentInterval?.Start > DateTime.Now ? vm.CurrentInterval?.Start : DateTime.Now) ?? DateTime.Now;
 			int hour = (start.Date == DateTime.Now.Date) ? (start.Hour + 1) : 8;
-			DateTime date = DateTime.Now.Date.AddHours(hour);
+			DateTime date = start.Date.AddHours(hour);
 			CardManager.ShowCreateEventCard(startDate: date, endDate: date, commisioned: vm.IsCommissioned, onOk: y => vm.Refresh());
 		}
 		public IUICommandStatus CanAdd(EventsVM vm) => CanEdit(vm);
