@@ -48,14 +48,24 @@ namespace TalteZa.Modules.CRM.Events.Logic
 
         public static void CopyItems(IEnumerable<Event> items, DateTime start)
         {
+            List<Event> results = new List<Event>();
+
             foreach (var entity in items)
             {
                 var itm = (Event)entity.Clone();
+                itm.Id = null;
 
                 var tdiff = itm.Duration;
 
                 itm.Start = start;
                 itm.Finish = start + tdiff;
+
+                results.Add(itm);
+            }
+
+            if (results.Count > 0)
+            {
+                ((Allaren.Data.Repositories.IRepository<Event>)UnitOfWork.Instance.EventRepository).Upsert(results);
             }
         }
 
