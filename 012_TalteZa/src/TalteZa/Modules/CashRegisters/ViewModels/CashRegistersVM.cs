@@ -56,6 +56,7 @@ namespace TalteZa.Modules.CashRegisters.ViewModels
                         else
                         {
                             _registers = cashRegisters
+                            .Where(x => x.EType == eTypBankKasa.Kasa)
                             .Select(x => new RegisterModel() { Id = x.Id.GetValueOrDefault(), DisplayName = x.Code })
                             .ToList();
                         }

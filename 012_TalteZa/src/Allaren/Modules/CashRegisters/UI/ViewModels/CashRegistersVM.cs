@@ -109,7 +109,7 @@ namespace Allaren.Modules.CashRegisters.UI.ViewModels
                 }
                 else
                 {
-                    _registers = registers.Select(x => new RegisterModel { Id = x.Id.GetValueOrDefault(), DisplayName = x.Code }).ToList();
+                    _registers = registers.Where(x => x.EType == eTypBankKasa.Kasa).Select(x => new RegisterModel { Id = x.Id.GetValueOrDefault(), DisplayName = x.Code }).ToList();
                 }
 
                 Initialize();
