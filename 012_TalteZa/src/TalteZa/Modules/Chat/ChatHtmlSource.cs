@@ -50,6 +50,7 @@ namespace TalteZa.Modules.Chat
         private string m_lastSender = null;
         private int maxId;
         private HashSet<int> m_messagesHashSet = new HashSet<int>();
+        private readonly object m_contentLock = new object();
 
         #endregion
 
@@ -77,14 +78,17 @@ namespace TalteZa.Modules.Chat
             {
                 IList<MessageListItemVM> rows = new List<MessageListItemVM>();
 
-                var messagesCount = Math.Min(loaded?.Length ?? 0, count);
+                var messagesCount = Math.Min(loaded?.Length ?? 0, index + count);
 
                 for (int i = index; i < messagesCount; i++)
                 {
                     rows.Add(loaded[i]);
                 }
 
-                this.PrepareContent(rows.ToArray(), index, messagesCount);
+                lock (m_contentLock)
+                {
+                    this.PrepareContent(rows.ToArray(), index, messagesCount);
+                }
             })
             .ContinueWith(t => RequestRefresh());
 

@@ -49,6 +49,7 @@ namespace Allaren.Modules.Chat.UI
         private DateTime? m_lastDate;
         private string m_lastSender;
         private int maxId;
+        private readonly object m_contentLock = new object();
 
         #endregion
 
@@ -78,7 +79,8 @@ namespace Allaren.Modules.Chat.UI
                 var cnt = Math.Min(list0?.Length ?? 0, index + count);
                 for (int i = index; i < cnt; i++)
                     list.Add(list0[i]);
-                PrepareContent(list.ToArray(), index, cnt);
+                lock (m_contentLock)
+                    PrepareContent(list.ToArray(), index, cnt);
             }).ContinueWith(t => 
             {
                 RequestRefresh();
