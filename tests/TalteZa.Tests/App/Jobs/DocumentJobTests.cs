@@ -48,6 +48,26 @@ namespace TalteZa.Tests.App.Jobs
             Assert.Equal((10m, 10.80m), (saved.Quantity, saved.NetValue));
         }
 
+        // A closed invoice's card offers no Add on its General tab, where Add adds a position.
+        [Fact]
+        public void ClosedInvoicesCard_OffersNoAddOnItsGeneralTab()
+        {
+            var document = DocumentHelper.CreateDocument(EDocumentKind.Invoice, 2);
+            document.IsClosed = true;
+            UnitOfWork.Instance.DocumentRepository.Upsert(document);
+            var offered = JobHost.Run(async () =>
+            {
+                CardManager.ShowCard<Document>(document.Id.Value);
+                var card = await JobHost.Shown<DocumentVM>(x => x.Model?.Id == document.Id);
+                card.GroupTabsActiveTab = "GroupGeneral";
+                var offered = new DocumentController().CanAdd(card).Available;
+                await JobHost.Close(card);
+                return offered;
+            });
+
+            Assert.False(offered);
+        }
+
         // CloseDocument on an invoice's card (Yes to its question) closes the document and its card, which saves no copy of its own over it.
         [Fact]
         public void Invoice_ClosedOnItsCard_StaysClosed()

@@ -132,7 +132,7 @@ namespace TalteZa.Modules.Documents.Controllers
         /// </summary>
         public IUICommandStatus CanAdd(DocumentVM vm)
         {
-            if ((vm.GroupTabsActiveTab == "GroupPositions" && this.CanAddPositionCore(vm)) || vm.GroupTabsActiveTab == "GroupGeneral")
+            if ((vm.GroupTabsActiveTab == "GroupPositions" || vm.GroupTabsActiveTab == "GroupGeneral") && this.CanAddPositionCore(vm))
             {
                 return this.CreateStatus(true);
             }
