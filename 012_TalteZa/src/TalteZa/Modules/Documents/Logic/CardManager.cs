@@ -768,13 +768,13 @@ namespace TalteZa.Modules.Documents.Logic
                 CurrencyID = DbDictionaries.GetCurrencies().FirstOrDefault(x => x.Code == "PLN").Id
             };
 
-			if (SettingsManager.Current.DefaultCashRegister.HasValue)
-			{
-				register.RegistryId = SettingsManager.Current.DefaultCashRegister.Value;
-			}
-			else if (registryId.HasValue)
+			if (registryId.HasValue)
 			{
 				register.RegistryId = registryId.Value;
+			}
+			else if (SettingsManager.Current.DefaultCashRegister.HasValue)
+			{
+				register.RegistryId = SettingsManager.Current.DefaultCashRegister.Value;
 			}
 
 			ShowCard(register, onOk);

@@ -12,7 +12,7 @@ namespace Allaren.Modules.CashRegisters.UI.Controllers
 {
     /// <summary>
     /// The controller of the cash page (<see cref="CashRegisterPageVM"/>): a new deposit (KP) or withdrawal (KW) opens in its card, in the
-    /// register of the settings (else of the list's filter), in PLN, by the signed-in employee; the list shows it once saved. The current
+    /// register of the list's filter (else of the settings), in PLN, by the signed-in employee; the list shows it once saved. The current
     /// state of the registers opens in a dialog.
     /// </summary>
     [UIHotMenu("AddKW", "AddKP")]
@@ -40,7 +40,7 @@ namespace Allaren.Modules.CashRegisters.UI.Controllers
                 EType = type,
                 EntryDate = DateTime.Now,
                 CurrencyID = VendoDictionaries.GetCurrencies().FirstOrDefault(x => x.Code == "PLN").Id,
-                RegistryId = VendoSettingsManager.Current.DefaultCashRegister ?? filter?.RegistryId ?? 0
+                RegistryId = filter?.RegistryId ?? VendoSettingsManager.Current.DefaultCashRegister ?? 0
             };
 
             var saved = await VendoEntityUIManager.ShowAsync(register);
