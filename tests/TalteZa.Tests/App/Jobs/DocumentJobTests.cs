@@ -48,6 +48,15 @@ namespace TalteZa.Tests.App.Jobs
             Assert.Equal((10m, 10.80m), (saved.Quantity, saved.NetValue));
         }
 
+        // A new invoice for a client who pays in cash (BETA: Gotówka, 7 days' payment period) is due on its day.
+        [Fact]
+        public void NewInvoice_ForAClientPayingInCash_IsDueOnItsDay()
+        {
+            var document = DocumentHelper.CreateDocument(EDocumentKind.Invoice, 2);
+
+            Assert.Equal(DateTime.Today, document.PaymentDate);
+        }
+
         // A closed invoice's card offers no Add on its General tab, where Add adds a position.
         [Fact]
         public void ClosedInvoicesCard_OffersNoAddOnItsGeneralTab()

@@ -136,8 +136,10 @@ namespace TalteZa.Modules.Documents.Logic
                     {
                         entity.PaymentDate = entity.Date1;
                     }
-
-                    entity.PaymentDate = DateTime.Now.Date.AddDays((double)info.PaymentPeriod);
+                    else
+                    {
+                        entity.PaymentDate = DateTime.Now.Date.AddDays((double)info.PaymentPeriod);
+                    }
                 }
 
                 if (info.CurrencyID.HasValue)
