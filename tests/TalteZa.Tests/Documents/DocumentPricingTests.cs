@@ -33,5 +33,18 @@ namespace TalteZa.Tests.Documents
 
             Assert.Equal((basePrice, discount, netPrice), (position.NetBasePrice, position.DiscountPercent, position.NetPrice));
         }
+
+        // A sale takes the article's sales VAT rate (juice: 5%), not its purchase rate (set to 23% here).
+        [Fact]
+        public void NewPosition_TakesTheArticlesSalesVatRate()
+        {
+            DbManager.ExecuteNonQuery("UPDATE tb_article SET buy_vat_rate_percent = {0} WHERE id = {1}", 23, 2);
+            var document = DocumentHelper.CreateDocument(EDocumentKind.Invoice, 1, null, null, true);
+            UnitOfWork.Instance.DocumentRepository.Upsert(document);
+
+            var position = DocumentHelper.CreatePosition(document, 2);
+
+            Assert.Equal(5m, position.VatRatePercent);
+        }
     }
 }

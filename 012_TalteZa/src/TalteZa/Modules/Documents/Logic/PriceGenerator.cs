@@ -323,7 +323,7 @@ public static class PriceGenerator
 				query.Select.Add(qTable.Name, "ArticleName");
 				query.Select.Add(qTable.Code, "ArticleCode");
 				query.Select.Add(qTable.UnitId, "UnitId");
-				query.Select.Add(isSellingMode ? qTable.BuyVatRatePercent : qTable.SellVatRatePercent, "vatcolumn");
+				query.Select.Add(isSellingMode ? qTable.SellVatRatePercent : qTable.BuyVatRatePercent, "vatcolumn");
 				query.Select.Add(qTable.KgoNetPrice, "KgoNetPrice");
 				query.Select.Add(qTable.AveragePrice, "AveragePrice");
 				query.Select.Add(qTable.LastPurchasePrice, "LastPurchasePrice");
