@@ -184,7 +184,7 @@ namespace TalteZa.Modules.Documents.ViewModels
 				if (SetValue(nameof(BuyerClient),
 					() => Model.BuyerClientId,
 					v => Model.BuyerClientId = v,
-					value))
+					value) && Model.BuyerClientId.HasValue)
 					SetBuyerClient(Model.BuyerClientId.Value);
 			}
 		}
@@ -218,7 +218,7 @@ namespace TalteZa.Modules.Documents.ViewModels
 				if (SetValue(nameof(ReceiverClient),
 					() => Model.ReceiverClientId,
 					v => Model.ReceiverClientId = v,
-					value))
+					value) && Model.ReceiverClientId.HasValue)
 					SetReceiverClient(Model.ReceiverClientId.Value);
 			}
 		}
