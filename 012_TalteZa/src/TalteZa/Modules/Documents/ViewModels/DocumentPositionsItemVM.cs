@@ -43,7 +43,7 @@ namespace TalteZa.Modules.Documents.ViewModels
         [UIListColumn(3)]
         [UILayout(1, 2, ColumnSizeMode = SizeMode.Auto, HorizontalOptions = LayoutOptions.End)]
         [UIStyle(Color = "@secondary-text")]
-        public string PriceCurrency => Model.NetValue.ToString("F") + " " + Model.CurrencyCode;
+        public string PriceCurrency => Model.NetPrice.ToString("F") + " " + Model.CurrencyCode;
 
         [DisplayName("Ilość")]
         [UIListColumn(4)]
@@ -55,7 +55,7 @@ namespace TalteZa.Modules.Documents.ViewModels
         [UIListColumn(5)]
         [UILayout(2, 2, ColumnSizeMode = SizeMode.Auto, HorizontalOptions = LayoutOptions.End)]
         [UIStyle(Color = "@secondary-text")]
-        public string NetValueCurrency => Model.GrossValue.ToString("F") + " " + Model.CurrencyCode;
+        public string NetValueCurrency => Model.NetValue.ToString("F") + " " + Model.CurrencyCode;
 
         public DocumentPositionsItemVM(DocumentPositionListItemModel model)
         {
