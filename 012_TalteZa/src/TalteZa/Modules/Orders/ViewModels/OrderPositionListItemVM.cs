@@ -32,7 +32,7 @@ namespace TalteZa.Modules.Orders.ViewModels
 		public string Name => Model.Name;
 
 		[UIListColumn(3), UILayout(Column = 2, Row = 0, HorizontalOptions = LayoutOptions.End)]
-		public string Deadline => Model.Deadline?.ToShortTimeString();
+		public string Deadline => Model.Deadline?.ToShortDateString();
 
 		[UIListColumn(4), UILayout(Column = 1, Row = 1)]
 		public string ArticleCode => Model.ArticleCode;
