@@ -175,6 +175,7 @@ namespace TalteZa.Modules.Orders.ViewModels {
                 Executed = false;
                 EOrderType = null;
                 ClientId = null;
+                OrderKind = null;
             }
         }
 
