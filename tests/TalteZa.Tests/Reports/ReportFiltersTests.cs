@@ -61,6 +61,16 @@ namespace TalteZa.Tests.Reports
             Assert.Equal(0, searched);
         }
 
+        // A date range filter whose value the server gives as one date (no " - end") reads as the range of that day.
+        [Fact]
+        public void DateRangeFilterGivenOneDate_ReadsAsThatDay()
+        {
+            var type = new ReportFilterVM.ReportViewArgumentType(ReportFilterVM.ReportViewArgumentSource.Value, typeof(FenraNix.UI.DateTimeRange).FullName, false);
+            var argument = new ReportFilterVM.ReportViewArgument(type, "Okres", "Okres", null, "2026-12-16", null);
+
+            Assert.Equal(new FenraNix.UI.DateTimeRange(new DateTime(2026, 12, 16), new DateTime(2026, 12, 16)), argument.Value);
+        }
+
         // On the Bluetooth printer (ESC/POS, without Polish letters) the report's title loses its diacritics, as its values do.
         [Fact]
         public void ReportPrintedOnTheBluetoothPrinter_TitlesItselfWithoutDiacritics()

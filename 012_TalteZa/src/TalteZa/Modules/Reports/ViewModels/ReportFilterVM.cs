@@ -130,7 +130,7 @@ namespace TalteZa.Modules.Reports.ViewModels
                         else if(allarenBaseType == typeof(DateTimeRange))
                         {
                             string[] parts = _value.ToString().Split(new[] { " - " }, StringSplitOptions.None);
-                            return new DateTimeRange(parts[0].TryParseDefault<DateTime>(), parts[1].TryParseDefault<DateTime>());
+                            return new DateTimeRange(parts[0].TryParseDefault<DateTime>(), parts[parts.Length - 1].TryParseDefault<DateTime>());
                         }
                     }
                     return _value.TryChangeTypeDefault(allarenBaseType, null);
