@@ -22,7 +22,7 @@ namespace TalteZa.Modules.States
             get
             {
                 if (_menuGuid == null)
-                    _menuGuid = m_defition.MenuUriOrGuid.Split('/')?.LastOrDefault() ?? m_defition.MenuUriOrGuid;
+                    _menuGuid = m_defition.MenuUriOrGuid?.Split('/')?.LastOrDefault() ?? m_defition.MenuUriOrGuid;
 
                 return _menuGuid;
             }
