@@ -695,14 +695,14 @@ namespace TalteZa.Modules.UserFields
 			{
 				if (uf.Item2 != null)
 				{
-					uf.Item2.UserFieldValue.Value = y.ToString();
+					uf.Item2.UserFieldValue.Value = y?.ToString();
 					uf.Item2.Edited = true;
 				}
 				else
 				{
 					var editModel = new UserFieldValueEditModel(new UserFieldValue
 					{
-						Value = y.ToString(),
+						Value = y?.ToString(),
 						Id = uf.Item1.Id
 					})
 					{
