@@ -60,7 +60,8 @@ namespace TalteZa.Modules.ViewProcedures
                     x.Typ == WidokElementTyp.EdycjaZlozonejRozwijana ||
                     x.Typ == WidokElementTyp.Slownik ||
                     x.Typ == WidokElementTyp.Lista ||
-                    x.Typ == WidokElementTyp.CheckBox)
+                    x.Typ == WidokElementTyp.CheckBox ||
+                    x.Typ == WidokElementTyp.Przelacznik)
                 .GroupBy(x => ViewProcedureDataHelper.GetElementHashCode(x))
                 .ToDictionary(x => x.Key, x => x.First());
 
