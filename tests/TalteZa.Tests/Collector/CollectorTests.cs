@@ -80,6 +80,37 @@ namespace TalteZa.Tests.Collector
             }
         }
 
+        // A code typed in the view's "Wpisz kod" dialog reaches the server whole, an "&" in it too: the error names all of it.
+        [Fact]
+        public void CodeTypedWithAnAmpersand_ReachesTheServerWhole()
+        {
+            using (new AppProcess())
+            {
+                AppProcess.StartOnline(m_api, "Magazyn", "anna", "haslo2");
+                var collector = AppProcess.Until(() => TalteZa.VendoAppPlatform.Current?.ActiveViewModel as ViewProcedureVM);
+                var menu = AppProcess.Until(() => s_ui.GetValue(collector) as ViewProcedureUI);
+                Host.MainThread.Invoke(() =>
+                {
+                    var list = menu.Data.Lists.Single();
+                    menu.Data.Values[list.Key] = list.Value.First(x => x.Wartosci[1] == "Sprawdź towar").Wartosci[0];
+                    menu.Buttons[list.Key].Command.Execute();
+                });
+                var view = AppProcess.Until(() => s_ui.GetValue(collector) is ViewProcedureUI ui && ui != menu ? ui : null);
+
+                Host.MainThread.Invoke(() => view.Commands.Single(x => x.CommandName == "ScanKeyboardCommand").Command.Execute());
+                AppProcess.WaitForWindow("ViewProcedureScanVM");
+                Host.MainThread.Invoke(() =>
+                {
+                    var dialog = UIAppContext.Current.WindowManager.Windows.Last(x => !x.IsClosed).ViewContext.Model;
+                    dialog.GetType().GetProperty("Code").SetValue(dialog, "AB&12");
+                    _ = UIManager.ExecuteAsync(dialog, UICommand.Link("Ok"));
+                });
+                Assert.Equal("ViewMessagesVM", AppProcess.WaitForWindow("ViewMessagesVM"));
+                var message = Host.MainThread.Invoke(() => UIAppContext.Current.WindowManager.Windows.Last(x => !x.IsClosed).ViewContext.Model);
+                Assert.Equal("Błąd: \r\nNie znaleziono towaru o kodzie AB&12", message.GetType().GetProperty("Message").GetValue(message));
+            }
+        }
+
         // Her window list offers the Chat too (only a warehouseman's hides it): the app started her chat, and the Chat window opens.
         [Fact]
         public void CollectorUser_OpensTheChatFromHerWindowList()

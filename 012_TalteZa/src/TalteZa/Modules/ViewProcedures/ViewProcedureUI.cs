@@ -100,7 +100,7 @@ namespace TalteZa.Modules.ViewProcedures
         }
         private void CodeListenerServiceOnCodeEntered(object s, string e)
         {
-            UIManager.Post(null, 500, () => { CommandAction.Invoke(Uri.EscapeUriString("view://scan?code=" + e)); });
+            UIManager.Post(null, 500, () => { CommandAction.Invoke("view://scan?code=" + Uri.EscapeDataString(e)); });
         }
 
 
@@ -213,7 +213,7 @@ namespace TalteZa.Modules.ViewProcedures
                     Text = new UIElementDisplay("Odśwież"),
                     Command = new UIElementCommand { CommandName = refreshCommand.Name },
                     AutoSize = true
-                }, 2, 0));
+                }, 1, 0));
             }
             VisualModel = layout;
         }
@@ -229,7 +229,7 @@ namespace TalteZa.Modules.ViewProcedures
             {
                 if (!string.IsNullOrEmpty(result))
                 {
-                    UIManager.Post(this, () => { action.Invoke(Uri.EscapeUriString("view://scan?code=" + result)); });
+                    UIManager.Post(this, () => { action.Invoke("view://scan?code=" + Uri.EscapeDataString(result)); });
                 }
                 return true;
             }, ex =>
@@ -254,7 +254,7 @@ namespace TalteZa.Modules.ViewProcedures
                         {
                             if (!string.IsNullOrEmpty(result))
                             {
-                                UIManager.Post(null, 500, () => { CommandAction.Invoke(Uri.EscapeUriString("view://scan?code=" + result)); });
+                                UIManager.Post(null, 500, () => { CommandAction.Invoke("view://scan?code=" + Uri.EscapeDataString(result)); });
                             }
                             return true;
                         }, ex =>
@@ -270,7 +270,7 @@ namespace TalteZa.Modules.ViewProcedures
                     {
                         if (!string.IsNullOrEmpty(x?.Code))
                         {
-                            UIManager.Post(null, 500, () => { CommandAction.Invoke(Uri.EscapeUriString("view://scan?code=" + x?.Code)); });
+                            UIManager.Post(null, 500, () => { CommandAction.Invoke("view://scan?code=" + Uri.EscapeDataString(x?.Code)); });
                         }
                     });
                 }, x => true);
