@@ -29,7 +29,7 @@ namespace TalteZa.Printing.EscPos
         public static Func<Byte, Byte[]> ESC_G = (n) => new Byte[] { ESC, 0x47, n };
         public static Func<Byte, Byte[]> ESC_J = (n) => new Byte[] { ESC, 0x4A, n };
         public static Func<Byte, Byte[]> ESC_M = (n) => new Byte[] { ESC, 0x4D, n };
-        public static Func<Byte, Byte[]> ESC_t = (n) => new Byte[] { ESC, 0x07, n };
+        public static Func<Byte, Byte[]> ESC_t = (n) => new Byte[] { ESC, 0x74, n };
         public static Func<Byte,Byte, Byte, Byte[]> ESC_Z = (m, n, k) => new Byte[] { ESC, 0x5A, m, n, k };
 
         public static Byte[] FS_and = new byte[] { FS, 0x40 };
