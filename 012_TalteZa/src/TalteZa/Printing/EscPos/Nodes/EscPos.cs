@@ -15,7 +15,7 @@ namespace TalteZa.Printing.EscPos.Nodes
             }
             catch (Exception)
             {
-
+                throw;
             }
 
             var macroResolver = new MacroResolver() { ReferenceResolver = new TalteZaReferenceResolver() };
