@@ -56,6 +56,18 @@ namespace TalteZa.Tests.App
             Assert.True(IndexOf(buffer, new byte[] { 0x1B, 0x45, 1 }) is var bold && bold > 0 && bold < client);
         }
 
+        // A collection without a DataSource binds nothing and the rest of the template still prints.
+        [Fact]
+        public void Template_WithACollectionWithoutDataSource_PrintsTheRest()
+        {
+            var xml = XMLParser.LoadFromString("<document><text-line>Klient: {Client}</text-line>" +
+                "<collection><collection.item><text-line>{Article}</text-line></collection.item></collection></document>");
+            new TemplateParser(xml, Model, new MacroResolver()).ResolveMacros();
+            var buffer = ((EscPosBufferBuilder)new XMLParser(new EscPosBufferBuilder(true, 32)).Parse(xml)).Build();
+
+            Assert.True(IndexOf(buffer, Encoding.ASCII.GetBytes("Klient: ACME")) > 0);
+        }
+
         [Fact]
         public void Template_BoundToReceipt_GivesTheHtmlPreview()
         {

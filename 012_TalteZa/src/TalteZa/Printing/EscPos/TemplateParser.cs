@@ -32,7 +32,7 @@ namespace TalteZa.Printing.EscPos
             if (element.NodeType == XmlNodeType.Element &&
                 element.Name == "collection")
             {
-                var dataSource = element.Attributes.GetNamedItem("DataSource").Value?.TrimStart('{')?.TrimEnd('}');
+                var dataSource = element.Attributes.GetNamedItem("DataSource")?.Value?.TrimStart('{')?.TrimEnd('}');
                 if (string.IsNullOrEmpty(dataSource))
                     return;
                 var itemElement = element.GetElementsByTagName("collection.item").Item(0);
