@@ -24,6 +24,10 @@ namespace TalteZa.Printing.EscPos
         private IPrintResultBuilder Compile(XmlDocument xmlDocument)
         {
             var xmlNode = Adapter(xmlDocument.DocumentElement, null);
+            if (xmlNode == null)
+            {
+                return _builder;
+            }
             return xmlNode.Draw(_builder);
         }
 
