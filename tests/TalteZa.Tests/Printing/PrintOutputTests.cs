@@ -184,6 +184,29 @@ namespace TalteZa.Tests.Printing
             }
         }
 
+        // A template that fails halfway (a table without rows) shows its error and sends nothing; the next print goes out alone.
+        [Fact]
+        public void Template_FailingHalfway_SendsNothingToThePrinter()
+        {
+            using (new AppProcess())
+            {
+                AppProcess.Start("1", "talteza://crm/events/show?id=3"); // the example profile, on the event's card
+                AppProcess.Until(() => Window() as EventVM);
+                var printer = new Printer
+                {
+                    Id = 1, Name = "Printer stand-in", Address = "00:11:22:33:44:55", LineLengthInChars = 32,
+                    EInterface = PrinterInterface.Bluetooth, EProtocol = PrinterCommunicationProtocol.EscPos,
+                };
+                PrintWith(printer, () => MobilePrintingManager.Print("<document><text-line>Pierwszy</text-line><table/></document>"));
+                Assert.Equal("ExceptionBoxViewModel", AppProcess.WaitForWindow("ExceptionBoxViewModel")); // the error
+                PrintWith(printer, () => MobilePrintingManager.Print("<document><text-line>Drugi</text-line></document>"));
+
+                var file = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "printers", "00-11-22-33-44-55.bin");
+                var printed = AppProcess.Until(() => File.Exists(file) && File.ReadAllText(file).Contains("Drugi") ? File.ReadAllText(file) : null);
+                Assert.DoesNotContain("Pierwszy", printed);
+            }
+        }
+
         [Fact]
         public void Event_PrintedToAPreviewPrinter_ShowsTheHtmlPreview()
         {

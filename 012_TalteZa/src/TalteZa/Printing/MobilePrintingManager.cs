@@ -186,6 +186,7 @@ namespace TalteZa.Printing
                     }
                     catch (Exception err)
                     {
+                        printBuilder = null;
                         UIManager.Post(null, () => VendoUIManager.TryShowException(null, err));
                     }
                 });
