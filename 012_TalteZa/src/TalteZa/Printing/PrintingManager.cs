@@ -23,6 +23,8 @@ namespace TalteZa.Printing
             if (AppContext.IsIos)
             {
                 PrintOnline(entity, false);
+
+                return;
             }
 
             if (!AppContext.IsOnline)
