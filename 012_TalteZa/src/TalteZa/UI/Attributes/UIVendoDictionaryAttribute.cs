@@ -52,7 +52,7 @@ namespace TalteZa.UI.Attributes
 
             public IList<object> Lookup(IList<object> keys)
             {
-                var items = m_view.Items.Where(x => keys.Contains(x.Key)).Cast<object>().ToList();
+                var items = m_view.AllItems.Where(x => keys.Contains(x.Key)).Cast<object>().ToList();
                 return items;
             }
         }
@@ -85,6 +85,8 @@ namespace TalteZa.UI.Attributes
             public IList<DisplayVM> Items => GetOrCreateChildCollection(ref _items);
 
             private readonly IList<DisplayVM> m_items;
+
+            internal IList<DisplayVM> AllItems => m_items;
 
             private string _searchFilter;
 
