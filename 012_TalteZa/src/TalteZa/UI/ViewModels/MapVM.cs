@@ -89,6 +89,9 @@ namespace TalteZa.UI.ViewModels
                     Elements.Add(item);
                 }
             }
+            _uidsDictionary.Clear();
+            for (var i = 0; i < Elements?.Count; i++)
+                _uidsDictionary[i] = Elements.ElementAt(i).Uid;
 
             RefreshMap();
 
@@ -131,6 +134,9 @@ namespace TalteZa.UI.ViewModels
                         WebUrlControl.InjectScript($"deleteMarkerByUid('{uid}');");
                         _uidsDictionary.Remove(e.OldStartingIndex);
                     }
+                    _uidsDictionary.Clear();
+                    for (var i = 0; i < Elements?.Count; i++)
+                        _uidsDictionary[i] = Elements.ElementAt(i).Uid;
                     break;
                 case NotifyCollectionChangedAction.Add:
                     var newElement = Elements.ElementAtOrDefault(e.NewStartingIndex);
