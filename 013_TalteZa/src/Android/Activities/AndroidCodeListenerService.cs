@@ -52,10 +52,13 @@ namespace TalteZa.Android.Activities
                         {
                             while (_started)
                             {
-                                if ((DateTime.UtcNow - _lastKeyPressDateTime).TotalSeconds > 5)
+                                lock (_locker)
                                 {
-                                    _started = false;
-                                    break;
+                                    if ((DateTime.UtcNow - _lastKeyPressDateTime).TotalSeconds > 5)
+                                    {
+                                        _started = false;
+                                        break;
+                                    }
                                 }
 
                                 System.Threading.Thread.Sleep(this.Interval / 2);
@@ -123,7 +126,7 @@ namespace TalteZa.Android.Activities
 
                 if (e.KeyCode == Keycode.Del)
                 {
-                    if (m_input.Length > 0)
+                    if (!string.IsNullOrEmpty(m_input))
                     {
                         m_input = m_input.Substring(0, m_input.Length - 1);
                     }
