@@ -29,6 +29,7 @@ namespace TalteZa.Android.Activities
         GoogleApiClient.IConnectionCallbacks, GoogleApiClient.IOnConnectionFailedListener, global::Android.Gms.Location.ILocationListener, IGoogleLocationActivity
     {
         private BluetoothDeviceReceiver m_bluetoothReceiver;
+        private bool m_receiverRegistered;
 
         public static MainActivity Current { get; private set; }
         public ScannerManagerBase ScannerManager { get; private set; }
@@ -61,6 +62,7 @@ namespace TalteZa.Android.Activities
 
             m_bluetoothReceiver = new BluetoothDeviceReceiver();
             RegisterReceiver(m_bluetoothReceiver, new IntentFilter(global::Android.Bluetooth.BluetoothDevice.ActionFound));
+            m_receiverRegistered = true;
         }
 
         protected override void OnStart()
@@ -88,7 +90,9 @@ namespace TalteZa.Android.Activities
             base.OnResume();
             this.Resume?.Invoke(this, new EventArgs());
 
-            RegisterReceiver(m_bluetoothReceiver, new IntentFilter(global::Android.Bluetooth.BluetoothDevice.ActionFound));
+            if (!m_receiverRegistered)
+                RegisterReceiver(m_bluetoothReceiver, new IntentFilter(global::Android.Bluetooth.BluetoothDevice.ActionFound));
+            m_receiverRegistered = true;
         }
 
         protected override void OnPause()
@@ -98,6 +102,7 @@ namespace TalteZa.Android.Activities
             this.Pause?.Invoke(this, new EventArgs());
 
             UnregisterReceiver(m_bluetoothReceiver);
+            m_receiverRegistered = false;
         }
 
         protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
