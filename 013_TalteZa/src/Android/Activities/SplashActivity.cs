@@ -19,6 +19,7 @@ namespace TalteZa.Android.Activities
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
+            SplashActivity.Current = this;
             VendoXamAndroidApp.InitializeExceptionsEvents();
             AppContext.Initializer.SetStartupArguments(Intent.GetStringExtra("StartupLink"), Intent.GetStringExtra("StartupProfile"));
 
