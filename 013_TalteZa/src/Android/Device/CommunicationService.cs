@@ -210,7 +210,7 @@ namespace TalteZa.Android.Device
             HtmlTag[] tags = null;
             do
             {
-                tags = FindTags(html, tag, 1);
+                tags = string.IsNullOrEmpty(html) ? new HtmlTag[0] : FindTags(html, tag, 1);
                 if(tags.Length > 0)
                 {
                     var firstTag = tags.First();
