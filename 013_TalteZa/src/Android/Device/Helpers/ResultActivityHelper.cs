@@ -18,8 +18,7 @@ namespace TalteZa.Android.Device.Helpers
 
             var tcs = new TaskCompletionSource<ActivityResultEventArgs>(requestId);
 
-            var myTcs = _completionSource;
-            if (Interlocked.CompareExchange(ref myTcs, tcs, null) != null)
+            if (Interlocked.CompareExchange(ref _completionSource, tcs, null) != null)
             {
                 throw new InvalidOperationException("Only one operation can be active at a time");
             }
@@ -34,7 +33,7 @@ namespace TalteZa.Android.Device.Helpers
                     TaskCompletionSource<ActivityResultEventArgs> tcs2 = null;
                     try
                     {
-                        tcs2 = Interlocked.Exchange(ref myTcs, null);
+                        tcs2 = Interlocked.Exchange(ref _completionSource, null);
                         tcs2.SetResult(e);
                     }
                     catch (Exception ex)
