@@ -54,6 +54,7 @@ namespace TalteZa.Android
 
         public event EventHandler Resume;
         TalteZa.XamAndroid.Device.BluetoothDeviceReceiver m_bluetoothReceiver;
+        private bool m_receiverRegistered;
 
         /// <summary>
         /// Gets or sets the barcode scanning service.
@@ -76,6 +77,7 @@ namespace TalteZa.Android
             VendoAppContext.SetIsCollectorDevice(true);
             m_bluetoothReceiver = new BluetoothDeviceReceiver();
             RegisterReceiver(m_bluetoothReceiver, new IntentFilter(global::Android.Bluetooth.BluetoothDevice.ActionFound));
+            m_receiverRegistered = true;
 
             if (!VendoAppContext.IsCollectorDevice)
                 BarcodeScanningService = new TalteZa.XamAndroid.Device.Scanner.BluetoothScannerManager();
@@ -84,6 +86,7 @@ namespace TalteZa.Android
         }
 
         private IList<(Keycode keyCode, KeyEvent keyEvent, int unicodeChar)> _keys = new List<(Keycode keyCode, KeyEvent keyEvent, int unicodeChar)>();
+        private readonly object _keysLock = new object();
         private IList<(Keycode keyCode, KeyEvent keyEvent, int unicodeChar)> _defaultResult;
         private IList<(Keycode keyCode, KeyEvent keyEvent, int unicodeChar)> _externalResult;
 
@@ -116,7 +119,11 @@ namespace TalteZa.Android
             base.OnResume();
 
             Resume?.Invoke(this, new EventArgs());
-            RegisterReceiver(m_bluetoothReceiver, new IntentFilter(global::Android.Bluetooth.BluetoothDevice.ActionFound));
+            if (!m_receiverRegistered)
+            {
+                RegisterReceiver(m_bluetoothReceiver, new IntentFilter(global::Android.Bluetooth.BluetoothDevice.ActionFound));
+                m_receiverRegistered = true;
+            }
         }
 
         protected override void OnPause()
@@ -125,6 +132,7 @@ namespace TalteZa.Android
 
             Pause?.Invoke(this, new EventArgs());
             UnregisterReceiver(m_bluetoothReceiver);
+            m_receiverRegistered = false;
         }
 
         protected override void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data)
@@ -191,9 +199,12 @@ namespace TalteZa.Android
                 _identityPasswordTokenSource = new CancellationTokenSource();
                 var token = _identityPasswordTokenSource.Token;
 
-                _input += AndroidKeyCodeHelper.ResolveKeyForKeystrokeScanner(e);
+                lock (_keysLock)
+                {
+                    _input += AndroidKeyCodeHelper.ResolveKeyForKeystrokeScanner(e);
 
-                _keys.Add((keyCode, e, e.GetUnicodeChar(e.MetaState)));
+                    _keys.Add((keyCode, e, e.GetUnicodeChar(e.MetaState)));
+                }
 
                 Task.Run(async () =>
                 {
@@ -202,11 +213,16 @@ namespace TalteZa.Android
                     if (token.IsCancellationRequested)
                         return;
 
-                    var tmp = _keys?.ToList();
-                    var barcode = _input;
+                    List<(Keycode keyCode, KeyEvent keyEvent, int unicodeChar)> tmp;
+                    string barcode;
+                    lock (_keysLock)
+                    {
+                        tmp = _keys?.ToList();
+                        barcode = _input;
 
-                    _input = string.Empty;
-                    _keys?.Clear();
+                        _input = string.Empty;
+                        _keys?.Clear();
+                    }
 
                     if (_defaultResult == null)
                         _defaultResult = tmp?.ToList();
