@@ -78,7 +78,10 @@ namespace TalteZa.Android
                                 }
                             }
                             else
+                            {
+                                success = true;
                                 return null;
+                            }
                         }
                         catch(AggregateException ex)
                         {
