@@ -13,7 +13,7 @@ namespace TalteZa.XamAndroid.Device
 		public AndroidExceptionHandler()
 		{
 			global::Android.Runtime.AndroidEnvironment.UnhandledExceptionRaiser += AndroidEnvironment_UnhandledExceptionRaiser;
-			Thread.DefaultUncaughtExceptionHandler = new CustomExceptionHandler(ExceptionOccured);
+			Thread.DefaultUncaughtExceptionHandler = new CustomExceptionHandler((s, a) => ExceptionOccured?.Invoke(s, a));
 		}
 
 		private void AndroidEnvironment_UnhandledExceptionRaiser(object sender, global::Android.Runtime.RaiseThrowableEventArgs e)
