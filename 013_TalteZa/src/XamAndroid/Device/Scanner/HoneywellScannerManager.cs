@@ -51,8 +51,7 @@ namespace TalteZa.XamAndroid.Device.Scanner
 			if (reader == null)
 				return;
 
-			reader.CloseAsync();
-			reader.Dispose();
+			reader.CloseAsync().ContinueWith(t => reader.Dispose());
 		}
 	}
 }
