@@ -171,7 +171,7 @@ namespace TalteZa.XamAndroid.Device.Scanner
 
         protected override void Dispose(bool disposing)
         {
-            var scanner = Scanner;
+            var scanner = _scanner;
 
             if (scanner != null)
             {
