@@ -156,12 +156,17 @@ namespace Allaren.Helpers
                 scanPage.OnScanResult += handler;
                 scanPage.BackButtonPressed += (s, e) => HandleError(new OperationCanceledException());
 
-                await scanPage.ShowDialog();
+                try
+                {
+                    await scanPage.ShowDialog();
 
-                await tcs.Task;
-
-                lock (s_scannerLocker)
-                    IsScanning = false;
+                    await tcs.Task;
+                }
+                finally
+                {
+                    lock (s_scannerLocker)
+                        IsScanning = false;
+                }
             }
 
             void HandleError(Exception ex)
