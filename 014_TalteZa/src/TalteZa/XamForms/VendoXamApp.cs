@@ -34,6 +34,9 @@ namespace TalteZa.XamForms
     {
         private static int s_navigatedToStartupPageCount;
 
+        private System.Action _chatProfileAction;
+        private bool _chatProfileHandlersAttached;
+
         protected VendoXamApp() : base(AppComponentsManager.ExportManager)
         {
             LinkResolver = new DefaultLinkResolver();
@@ -303,7 +306,7 @@ namespace TalteZa.XamForms
                             VendoUIManager.TryShowException(this, e);
                         }
                     }
-                    else
+                    else if (AppContext.Chat != null)
                     {
                         AppContext.Chat.SubscriberId = null;
                         try
@@ -321,8 +324,13 @@ namespace TalteZa.XamForms
 
                 action();
 
-                ProfileManager.Instance.ProfileRemoved += (s, e) => action();
-                ProfileManager.Instance.ProfileLoggedOut += (s, e) => action();
+                _chatProfileAction = action;
+                if (!_chatProfileHandlersAttached)
+                {
+                    _chatProfileHandlersAttached = true;
+                    ProfileManager.Instance.ProfileRemoved += (s, e) => _chatProfileAction?.Invoke();
+                    ProfileManager.Instance.ProfileLoggedOut += (s, e) => _chatProfileAction?.Invoke();
+                }
             }
         }
     }
