@@ -89,9 +89,7 @@ namespace TalteZa.UI.ViewModels
                     Elements.Add(item);
                 }
             }
-            _uidsDictionary.Clear();
-            for (var i = 0; i < Elements?.Count; i++)
-                _uidsDictionary[i] = Elements.ElementAt(i).Uid;
+            RefreshUids();
 
             RefreshMap();
 
@@ -124,6 +122,13 @@ namespace TalteZa.UI.ViewModels
             WebUrlControl.InjectScript($"refreshMarkers('{data}');");
         }
 
+        private void RefreshUids()
+        {
+            _uidsDictionary.Clear();
+            for (var i = 0; i < Elements?.Count; i++)
+                _uidsDictionary[i] = Elements.ElementAt(i).Uid;
+        }
+
         private void ElementsCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             switch (e.Action)
@@ -134,9 +139,7 @@ namespace TalteZa.UI.ViewModels
                         WebUrlControl.InjectScript($"deleteMarkerByUid('{uid}');");
                         _uidsDictionary.Remove(e.OldStartingIndex);
                     }
-                    _uidsDictionary.Clear();
-                    for (var i = 0; i < Elements?.Count; i++)
-                        _uidsDictionary[i] = Elements.ElementAt(i).Uid;
+                    RefreshUids();
                     break;
                 case NotifyCollectionChangedAction.Add:
                     var newElement = Elements.ElementAtOrDefault(e.NewStartingIndex);
