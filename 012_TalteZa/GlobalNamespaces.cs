@@ -43,7 +43,7 @@ namespace Vendo.Entities.Core { }
 namespace Allaren.Data.Integration { }
 namespace Allaren.Data.Integration.Helpers { }
 namespace Ankiety2Plugin.API.DTO { }
-// Namespaces that the Allaren half (issue 9) imports and that hold nothing of their own: the types its files name stand in
+// Namespaces that the Allaren half imports and that hold nothing of their own: the types its files name stand in
 // TalteZa.Entities (global using) and the namespaces above, or are written where the callers reach them.
 namespace Allaren.API.AllarenMobile { }
 namespace Allaren.Api.Users { }
@@ -300,9 +300,9 @@ namespace Zalledor.Common { }
 namespace Zalledor.UI { }
 // Allaren.Data.Settings: its AllarenSettingsManager is the other copy of TalteZa.Data.Settings.SettingsManager (AppExclusions.props).
 namespace Allaren.Data.Settings { }
-// CRM (issue 9): namespaces the CRM files import whose classes come in with the Warehouses module.
+// CRM: namespaces the CRM files import whose classes come in with the Warehouses module.
 namespace Allaren.Modules.Warehouses.UI.Controllers { }
 namespace Allaren.Modules.Warehouses.UI.ViewModels { }
 namespace Allaren.Modules.UserFields.UI.ViewModels { }
-// Documents/Orders/CashRegisters/Warehouses (issue 9): namespaces their files import whose classes come in with the CRM module.
+// Documents/Orders/CashRegisters/Warehouses: namespaces their files import whose classes come in with the CRM module.
 namespace Allaren.Modules.CRM.Clients.UI.ViewModels { }

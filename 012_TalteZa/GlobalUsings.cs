@@ -69,7 +69,7 @@ global using UIStyleManager = FenraNix.UI.Styles.UIStyleManager;
 global using UIViewModel = FenraNix.UI.Design.ViewModels.UIViewModel;
 global using ExecutionPlan = FenraNix.UI.Threading.ExecutionPlan;
 global using IterateProgressDelegate = FenraNix.UI.Threading.IterateProgressDelegate;
-// Allaren half (issue 9): the Allaren callers import Allaren.Modules.<M>.Data.Entities; the entities they name stand in TalteZa.Entities.
+// Allaren half: the Allaren callers import Allaren.Modules.<M>.Data.Entities; the entities they name stand in TalteZa.Entities.
 global using TalteZa.Entities;
 global using IUICommandStatus = FenraNix.UI.IUICommandStatus;
 global using UICommandStatus = FenraNix.UI.UICommandStatus;
@@ -279,7 +279,7 @@ global using ReportVM = TalteZa.Modules.Reports.ReportVM;
 global using AllarenUILookup = Allaren.UI.ViewModels.VendoUILookup;
 global using VendoPageVM = Allaren.UI.ViewModels.VendoPageVM;
 global using UIListEditorAttribute = Allaren.UI.Attributes.VendoUIListLookupAttribute;
-// CRM (issue 9): the repositories, models and helpers that the Allaren CRM files name stand in the TalteZa half.
+// CRM: the repositories, models and helpers that the Allaren CRM files name stand in the TalteZa half.
 global using IClientRepository = TalteZa.Data.Repositories.IClientRepository;
 global using IClientPersonRepository = TalteZa.Data.Repositories.CRM.IClientPersonRepository;
 global using IEmailAddressRepository = TalteZa.Data.Repositories.IEmailAddressRepository;
@@ -298,7 +298,7 @@ global using GpsHistoryListVM = TalteZa.Modules.Gps.ViewModels.GpsHistoryListVM;
 global using EventsGroupByColumn = TalteZa.Models.CRM.EventsGroupByColumn;
 global using UserFieldsEditMode = TalteZa.Modules.UserFields.UserFieldsEditMode;
 global using PhoneNumbersVM = TalteZa.Modules.CRM.PhoneNumbers.PhoneNumbersVM;
-// Documents/Orders/CashRegisters/Warehouses/ApplicationShortcuts (issue 9): the Allaren view models call the translation helpers by their bare names.
+// Documents/Orders/CashRegisters/Warehouses/ApplicationShortcuts: the Allaren view models call the translation helpers by their bare names.
 global using static Allaren.NetTranslationsHelper;
 global using IArticlePriceRepository = TalteZa.Data.Repositories.IArticlePriceRepository;
 global using IArticleStateRepository = TalteZa.Data.Repositories.IArticleStateRepository;
@@ -321,7 +321,7 @@ global using PriceHelper = TalteZa.Modules.Documents.Logic.PriceHelper;
 global using IArticleRepository = TalteZa.Data.Repositories.IArticleRepository;
 global using IWorkRepository = TalteZa.Data.Repositories.CRM.IWorkRepository;
 global using IOrderRepository = TalteZa.Data.Repositories.Orders.IOrderRepository;
-// Chat (issue 8): the VPhone chat screens name the app's base view model and the chat manager by these names.
+// Chat: the VPhone chat screens name the app's base view model and the chat manager by these names.
 global using VendoViewModelBase = Allaren.UI.ViewModels.VendoBaseVM;
 global using ChatManager = Allaren.Modules.Chat.UI.ChatManager;
 // Documents field states (docgen): the Allaren helpers name the states of the field-states framework they join (TalteZa.Data.Helpers).

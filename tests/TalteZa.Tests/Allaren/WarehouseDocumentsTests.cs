@@ -9,7 +9,7 @@ using Xunit;
 
 namespace TalteZa.Tests.Allaren
 {
-    // The warehouse documents window on the example profile (issue 11: it opened with no tab): its page shows the tab of the
+    // The warehouse documents window on the example profile: its page shows the tab of the
     // warehouse kind the example supports (WZ, external issues) alone, listing the example's issue.
     [Collection(nameof(XamFormsTestHost))]
     public class WarehouseDocumentsTests : IDisposable

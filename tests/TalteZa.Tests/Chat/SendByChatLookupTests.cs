@@ -12,7 +12,7 @@ using Xunit;
 
 namespace TalteZa.Tests.Chat
 {
-    // SendByChat's recipient (an Allaren dictionary lookup): a search opens the dictionary's list and the row picked is the value (issue 11).
+    // SendByChat's recipient (an Allaren dictionary lookup): a search opens the dictionary's list and the row picked is the value.
     public class SendByChatLookupTests : System.IDisposable
     {
         private readonly ExampleProfile m_profile = new ExampleProfile();

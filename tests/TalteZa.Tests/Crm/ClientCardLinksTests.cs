@@ -14,7 +14,7 @@ using Xunit;
 namespace TalteZa.Tests.Crm
 {
     // The client card's General section names the card's commands (ClientController on ClientVM) beside its fields and as
-    // the Liabilities label's link: they are links by name, which the running view finds up the sections (issue 11).
+    // the Liabilities label's link: they are links by name, which the running view finds up the sections.
     public class ClientCardLinksTests : System.IDisposable
     {
         private readonly ExampleProfile m_profile = new ExampleProfile();

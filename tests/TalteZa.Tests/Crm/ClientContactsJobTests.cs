@@ -19,7 +19,7 @@ using ClientPersonController = TalteZa.Modules.CRM.ClientPeople.Controllers.Clie
 namespace TalteZa.Tests.Crm
 {
     // A client's people, phone numbers and e-mail addresses on the example profile, as the client card's commands and label
-    // links open them (issue 11).
+    // links open them.
     [Collection(nameof(XamFormsTestHost))]
     public class ClientContactsJobTests : System.IDisposable
     {

@@ -24,7 +24,7 @@ using Xunit;
 
 namespace TalteZa.Tests.Crm
 {
-    // The CRM jobs as the host runs them on an online profile (issue 11): the event card opened from the home list, and
+    // The CRM jobs as the host runs them on an online profile: the event card opened from the home list, and
     // the reports window with the server's definitions.
     [Collection(nameof(XamFormsTestHost))]
     public class CrmOnlineHostJobTests : AllarenOnlineProfile, IClassFixture<ApiServerFixture>

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace TalteZa.Tests.Printing
 {
-    // The printers window (Settings -> Printers): Add in its menu, Delete on a printer's row (issue 11).
+    // The printers window (Settings -> Printers): Add in its menu, Delete on a printer's row.
     public class PrintersWindowTests : System.IDisposable
     {
         private readonly ExampleProfile m_profile = new ExampleProfile();
