@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Linq;
 using Android.Hosting;
 using ELMEVEX.UI.XamForms.App;
@@ -58,7 +57,7 @@ namespace TalteZa.Tests.Android
         }
 
         private static string[] Windows() => Host.MainThread.Invoke(() =>
-            ((IEnumerable)List().ItemsSource).Cast<object>()
+            List().ItemsSource.Cast<object>()
                 .Select(x => (string)x.GetType().GetProperty("Caption").GetValue(x)).ToArray());
 
         // The menu page's list: the windows, under the header with the profile's commands.

@@ -150,7 +150,7 @@ namespace TalteZa.Tests.Prices
                 data.Add(new DiscountRow { DiscountId = 1, ArticleId = 100, DiscountValue = 10m, MarketingCampaignId = 3 });
                 data.Limits.Add(new CampaignLimit(100, 3, 2m));
                 data.Limits.Add(new CampaignLimit(100, 3, 3m));
-                Assert.Equal(applies ? 1 : (int?)null, data.Final(amount).DiscountId);
+                Assert.Equal(applies ? 1 : null, data.Final(amount).DiscountId);
             }
 
             [Fact]
