@@ -459,7 +459,7 @@ internal sealed class ScreenReader
         {
             Label label => LabelText(label),
             Entry entry => entry.Text,
-            Button button => null,
+            Button => null,
             _ => null,
         };
         if (!string.IsNullOrWhiteSpace(text))

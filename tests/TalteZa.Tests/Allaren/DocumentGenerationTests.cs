@@ -51,8 +51,7 @@ namespace TalteZa.Tests.Allaren
         private static async System.Threading.Tasks.Task<T> Opened<T>(object card, string command) where T : class
         {
             _ = UIManager.ExecuteAsync(card, UICommand.Link(command));
-            var opened = await JobHost.Shown<T>();
-            return opened;
+            return await JobHost.Shown<T>();
         }
 
         [Fact]

@@ -37,8 +37,7 @@ namespace TalteZa.Tests.XamForms
 
         private static (Page Page, TextEditControl Edit) Show(PersonVM model)
         {
-            var host = XamFormsTestHost.Current;
-            return host.Run(async () =>
+            return XamFormsTestHost.Current.Run(async () =>
             {
                 _ = new Application();
                 _ = UIManager.ShowWindowAsync(model);
