@@ -60,7 +60,7 @@ global using AllarenListType = TalteZa.UI.Lists.VendoListType;
 
 global using VendoGuard = ELMEVEX.Utils.Guard;
 global using AllarenGuard = ELMEVEX.Utils.Guard;
-// APPCORE: joins of the app framework: "Lite" is TalteZa; the UI attributes the
+// Joins of the app framework: "Lite" is TalteZa; the UI attributes the
 // files import as ELMEVEX.UI.Attributes are FenraNix.UI.Annotations'; the old synchronous core's names are FenraNix.UI's.
 global using Lite = TalteZa;
 global using FenraNix.UI.Annotations;
@@ -105,12 +105,12 @@ global using HorizontalAlignment = FenraNix.UI.TextAlignment;
 global using AppColor = FenraNix.UI.UIColorNames;
 global using DictionaryColors = FenraNix.UI.UIColorNames;
 global using AppFonts = FenraNix.UI.UIFont;
-global using ZleceniePozycjeDTO = Allaren.API.DTO.Bazowe.ZleceniePozycjaDTO; // APIDTO: the production order positions query names the list DTO in the plural
+global using ZleceniePozycjeDTO = Allaren.API.DTO.Bazowe.ZleceniePozycjaDTO; // the production order positions query names the list DTO in the plural
 global using IModelStateBuilder = FenraNix.UI.Components.DataStateBuilder;
 global using TreeRelationModel = ELMEVEX.ComponentModel.TreeRelationModel;
 global using TreeRelationObject = ELMEVEX.ComponentModel.TreeRelationObject;
 global using TalteZaPageType = TalteZa.UI.ViewModels.TalteZaPageType;
-// APPCORE: the list-item models that the Allaren half names under Allaren.Modules.*.Data.Models stand in TalteZa.Models.*
+// The list-item models that the Allaren half names under Allaren.Modules.*.Data.Models stand in TalteZa.Models.*
 global using OrderSummaryModel = TalteZa.Models.Orders.OrderSummaryModel;
 global using EventSummaryModel = TalteZa.Models.CRM.EventSummaryModel;
 global using DocumentSummaryModel = TalteZa.Models.Documents.DocumentSummaryModel;
@@ -161,7 +161,7 @@ global using IControllerWithSystemBackCommandSupport = FenraNix.UI.IControllerWi
 global using XamFormsTypesConverter = FenraNix.UI.XamForms.XamFormsTypesConverter;
 global using VendoAppPlatformTypes = TalteZa.VendoAppPlatformTypes;
 global using TalteZaMode = Allaren.Logic.TalteZaMode;
-// Joins of the start-path intake (INTAKE, from the pending-join files of APPCORE/APPDATA/APPALLAREN/APPMODULES/UI-C)
+// The app platform, context, profiles, chat services, list-item models and repositories under the other names their callers use.
 global using AllarenAppPlatform = TalteZa.VendoAppPlatform;
 global using AllarenAppPlatformCore = TalteZa.VendoAppPlatformCore;
 global using VendoAppContext = Allaren.AllarenAppContext;
@@ -324,5 +324,5 @@ global using IOrderRepository = TalteZa.Data.Repositories.Orders.IOrderRepositor
 // Chat: the VPhone chat screens name the app's base view model and the chat manager by these names.
 global using VendoViewModelBase = Allaren.UI.ViewModels.VendoBaseVM;
 global using ChatManager = Allaren.Modules.Chat.UI.ChatManager;
-// Documents field states (docgen): the Allaren helpers name the states of the field-states framework they join (TalteZa.Data.Helpers).
+// Documents field states: the Allaren helpers name the states of the field-states framework they join (TalteZa.Data.Helpers).
 global using EFieldState = TalteZa.Data.Helpers.EFieldState;
