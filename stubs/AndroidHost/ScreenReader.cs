@@ -265,9 +265,9 @@ internal sealed class ScreenReader
             case ItemsView items:
                 ShowItemsView(screen, items, depth);
                 return;
-            case Image:
+            case Image image:
                 if (tapGestures != null)
-                    screen.Add(depth, new ScreenItem("image", FileName(((Image)element).Source)) { Tap = tapGestures });
+                    screen.Add(depth, new ScreenItem("image", FileName(image.Source)) { Tap = tapGestures });
                 return;
         }
 
