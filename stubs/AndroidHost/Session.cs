@@ -34,12 +34,11 @@ internal sealed class Session
     public void Run(Func<Android.Content.Intent> launcher)
     {
         _launcher = launcher;
-        Action launch = () => Host.Launch(launcher());
         Host.StartRequested += _ => Host.MainThread.Post(_ => StartActivities(), null);
         OnUiThread("start", () =>
         {
             _dialogs.Subscribe();
-            launch();
+            Host.Launch(launcher());
         });
         new Thread(ReadInput) { IsBackground = true, Name = "input" }.Start();
 
