@@ -213,7 +213,6 @@ internal sealed class Session
         Host.WriteLine(Help);
     }
 
-    // The README's designer example (002) on the view model of the page now shown (the app's ActiveViewModel).
     private static void ListNotifications()
     {
         var posted = Android.App.NotificationManager.Posted;
@@ -223,6 +222,7 @@ internal sealed class Session
             Host.WriteLine($"[host] notification {i + 1}: {posted[i].Notification.Title} - {posted[i].Notification.Text}");
     }
 
+    // The README's designer example (002) on the view model of the page now shown (the app's ActiveViewModel).
     private static void ShowDesigner()
     {
         var model = Application.Current?.GetType().GetProperty("ActiveViewModel")?.GetValue(Application.Current)

@@ -334,10 +334,10 @@ public sealed class ApiDispatcher
         return "Czytaj";
     }
 
-    /// <summary>Lista, Szukaj and the plain Dodaj/Aktualizuj/Usun (and DodajFV & co.) work on the controller's records;
-    /// DodajPodzdarzenie on "CRMZdarzenia.Podzdarzenie"; any other read on "Controller.Method".</summary>
     private static readonly System.Collections.Generic.Dictionary<string, int> OrderKinds = new() { ["SerwisZlecenia"] = 0, ["ProdukcjaZlecenie"] = 1, ["CRMProcesy"] = 2, ["CRMProjekty"] = 5 };
 
+    /// <summary>Lista, Szukaj and the plain Dodaj/Aktualizuj/Usun (and DodajFV & co.) work on the controller's records;
+    /// DodajPodzdarzenie on "CRMZdarzenia.Podzdarzenie"; any other read on "Controller.Method".</summary>
     private static string CollectionOf(string controller, string method, string kind)
     {
         if (method == "Lista" || kind == "Szukaj")
