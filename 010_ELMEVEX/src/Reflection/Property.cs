@@ -62,9 +62,9 @@ namespace ELMEVEX.Reflection
 				case ExpressionType.ConvertChecked:
 				case ExpressionType.Convert:
 				{
-					if (memberExpression.Expression is UnaryExpression expression2)
+					if (memberExpression.Expression is UnaryExpression unaryExpression)
 					{
-						memberExpression = expression2.Operand as MemberExpression;
+						memberExpression = unaryExpression.Operand as MemberExpression;
 					}
 					break;
 				}

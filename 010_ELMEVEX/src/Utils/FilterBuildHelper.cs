@@ -15,21 +15,21 @@ namespace ELMEVEX.Utils
 				return query;
 			}
 			StringBuilder stringBuilder = new StringBuilder(query.Length);
-			bool flag = false;
+			bool inQuotes = false;
 			foreach (char c in query)
 			{
-				if (flag)
+				if (inQuotes)
 				{
 					stringBuilder.Append(c);
 					if (c == '"')
 					{
-						flag = false;
+						inQuotes = false;
 					}
 				}
 				else if (c == '"')
 				{
 					stringBuilder.Append(c);
-					flag = true;
+					inQuotes = true;
 				}
 				else if (char.IsWhiteSpace(c))
 				{
@@ -40,15 +40,15 @@ namespace ELMEVEX.Utils
 				}
 				else
 				{
-					char c2 = toLower ? char.ToLower(c) : c;
+					char normalized = toLower ? char.ToLower(c) : c;
 					if (toEnglishLetters)
 					{
-						c2 = c2.ToEnglishLetter();
+						normalized = normalized.ToEnglishLetter();
 					}
-					stringBuilder.Append(c2);
+					stringBuilder.Append(normalized);
 				}
 			}
-			if (!flag && stringBuilder.Length > 0 && char.IsWhiteSpace(stringBuilder[stringBuilder.Length - 1]))
+			if (!inQuotes && stringBuilder.Length > 0 && char.IsWhiteSpace(stringBuilder[stringBuilder.Length - 1]))
 			{
 				stringBuilder.Remove(stringBuilder.Length - 1, 1);
 			}
@@ -67,10 +67,10 @@ namespace ELMEVEX.Utils
 				for (int i = 0; i < filterParts.Length; i++)
 				{
 					char c = filterParts[i][0];
-					int num = filterParts[i].IndexOf(':');
-					if (num > 0)
+					int colonIndex = filterParts[i].IndexOf(':');
+					if (colonIndex > 0)
 					{
-						filterParts[i] = filterParts[i].Substring(num + 1);
+						filterParts[i] = filterParts[i].Substring(colonIndex + 1);
 						if (c == '+' || c == '-')
 						{
 							filterParts[i] = c + filterParts[i];
@@ -94,77 +94,77 @@ namespace ELMEVEX.Utils
 		public static string ParseArguments(string query, Action<string, string> onArgumentValue)
 		{
 			StringBuilder stringBuilder = new StringBuilder();
-			bool flag = false;
-			string text = null;
-			string text2 = "";
+			bool inQuotes = false;
+			string argumentName = null;
+			string token = "";
 			foreach (char c in query)
 			{
-				if (flag)
+				if (inQuotes)
 				{
 					if (c == '"')
 					{
-						flag = false;
+						inQuotes = false;
 					}
-					text2 += c;
+					token += c;
 				}
 				else if (c == '"')
 				{
-					flag = true;
-					text2 += c;
+					inQuotes = true;
+					token += c;
 				}
-				else if (c == ':' && text == null)
+				else if (c == ':' && argumentName == null)
 				{
-					if (text2.Length == 0)
+					if (token.Length == 0)
 					{
 						stringBuilder.Append(c);
 					}
 					else
 					{
-						text = text2;
-						text2 = string.Empty;
+						argumentName = token;
+						token = string.Empty;
 					}
 				}
-				else if (char.IsLetterOrDigit(c) || (text != null && IsArgumentValueChar(c)))
+				else if (char.IsLetterOrDigit(c) || (argumentName != null && IsArgumentValueChar(c)))
 				{
-					text2 += c;
+					token += c;
 				}
 				else
 				{
-					if (char.IsWhiteSpace(c) && text != null && text2.Length > 0 && StringUtils.Count(text, '"') == 0 && StringUtils.Count(text2, '"') <= 2)
+					if (char.IsWhiteSpace(c) && argumentName != null && token.Length > 0 && StringUtils.Count(argumentName, '"') == 0 && StringUtils.Count(token, '"') <= 2)
 					{
-						onArgumentValue(text, text2.Trim().Trim('"'));
+						onArgumentValue(argumentName, token.Trim().Trim('"'));
 					}
 					else
 					{
-						if (text != null)
+						if (argumentName != null)
 						{
-							stringBuilder.Append(text);
+							stringBuilder.Append(argumentName);
 							stringBuilder.Append(':');
 						}
-						if (text2.Length > 0)
+						if (token.Length > 0)
 						{
-							stringBuilder.Append(text2);
+							stringBuilder.Append(token);
 						}
 						stringBuilder.Append(c);
 					}
-					text = null;
-					text2 = string.Empty;
+					argumentName = null;
+					token = string.Empty;
 				}
 			}
-			if (text != null && text2.Length > 0 && StringUtils.Count(text, '"') == 0 && StringUtils.Count(text2, '"') <= 2)
+			if (argumentName != null && token.Length > 0 && StringUtils.Count(argumentName, '"') == 0 && StringUtils.Count(token, '"') <= 2)
 			{
-				onArgumentValue(text, text2.Trim().Trim('"'));
+				onArgumentValue(argumentName, token.Trim().Trim('"'));
 			}
 			else
 			{
-				if (text != null)
+				if (argumentName != null)
 				{
-					stringBuilder.Append(text);
+					stringBuilder.Append(argumentName);
 					stringBuilder.Append(':');
 				}
-				if (text2.Length > 0)
+				if (token.Length > 0)
 				{
-					stringBuilder.Append(text2);
+					stringBuilder.Append(token);
 				}
 			}
 			return stringBuilder.ToString().Trim();
@@ -216,36 +216,36 @@ namespace ELMEVEX.Utils
 			{
 				yield break;
 			}
-			string[] array = GetFilterParts(searchText);
-			foreach (string text in array)
+			string[] filterParts = GetFilterParts(searchText);
+			foreach (string filterPart in filterParts)
 			{
-				string text2 = text;
-				FilterPartType type = (text2[0] == '+') ? FilterPartType.And : ((text2[0] == '-') ? FilterPartType.AndNot : FilterPartType.Or);
+				string value = filterPart;
+				FilterPartType type = (value[0] == '+') ? FilterPartType.And : ((value[0] == '-') ? FilterPartType.AndNot : FilterPartType.Or);
 				if (type != FilterPartType.Or)
 				{
-					text2 = text2.Substring(1);
-					if (text2.Length == 0)
+					value = value.Substring(1);
+					if (value.Length == 0)
 					{
 						continue;
 					}
 				}
-				if (text2[0] == '"')
+				if (value[0] == '"')
 				{
-					text2 = text2.Substring(1);
-					if (text2.Length == 0)
+					value = value.Substring(1);
+					if (value.Length == 0)
 					{
 						continue;
 					}
 				}
-				if (text2[text2.Length - 1] == '"')
+				if (value[value.Length - 1] == '"')
 				{
-					text2 = text2.Substring(0, text2.Length - 1);
-					if (text2.Length == 0)
+					value = value.Substring(0, value.Length - 1);
+					if (value.Length == 0)
 					{
 						continue;
 					}
 				}
-				yield return new FilterPart(text2, type);
+				yield return new FilterPart(value, type);
 			}
 		}
 
@@ -266,26 +266,26 @@ namespace ELMEVEX.Utils
 			}
 			IEnumerable<FilterPart> searchParts = ParseFilter(searchText, whitespaceAsAndOperator, toLower: false, toEnglishLetters: false, ignoreArguments: true);
 			List<Func<string, bool>> conditionals = new List<Func<string, bool>>();
-			string[] array = (from x in searchParts
+			string[] orValues = (from x in searchParts
 				where x.Type == FilterPartType.Or
 				select x.Value).ToArray();
-			if (array.Length != 0)
+			if (orValues.Length != 0)
 			{
-				conditionals.Add((string x) => array.Any((string y) => x.IndexOf(y, StringComparison.CurrentCultureIgnoreCase) != -1));
+				conditionals.Add((string x) => orValues.Any((string y) => x.IndexOf(y, StringComparison.CurrentCultureIgnoreCase) != -1));
 			}
-			string[] array2 = (from x in searchParts
+			string[] andValues = (from x in searchParts
 				where x.Type == FilterPartType.And
 				select x.Value).ToArray();
-			if (array2.Length != 0)
+			if (andValues.Length != 0)
 			{
-				conditionals.Add((string x) => array2.All((string y) => x.IndexOf(y, StringComparison.CurrentCultureIgnoreCase) != -1));
+				conditionals.Add((string x) => andValues.All((string y) => x.IndexOf(y, StringComparison.CurrentCultureIgnoreCase) != -1));
 			}
-			string[] array3 = (from x in searchParts
+			string[] andNotValues = (from x in searchParts
 				where x.Type == FilterPartType.AndNot
 				select x.Value).ToArray();
-			if (array3.Length != 0)
+			if (andNotValues.Length != 0)
 			{
-				conditionals.Add((string x) => array3.All((string y) => x.IndexOf(y, StringComparison.CurrentCultureIgnoreCase) == -1));
+				conditionals.Add((string x) => andNotValues.All((string y) => x.IndexOf(y, StringComparison.CurrentCultureIgnoreCase) == -1));
 			}
 			if (conditionals.Count == 0)
 			{
