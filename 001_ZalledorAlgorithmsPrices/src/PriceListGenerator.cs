@@ -532,24 +532,24 @@ namespace Zalledor.Algorithms.Prices {
 
             var currentDiscountLevel = DiscountLevel.Basic;
             DiscountContainer previousDiscount = null;
-            var result2 = new List<DiscountContainer>();
+            var result = new List<DiscountContainer>();
 
             foreach (var discount in Discounts) {
                 var isSimilarButBetter = discount.IsSimilarButBetterForArticle(articleId, forAmountF, previousDiscount);
                 if (isSimilarButBetter || discount.Level >= currentDiscountLevel) {
                     if (isSimilarButBetter) {
-                        result2.RemoveAt(result2.Count - 1);
+                        result.RemoveAt(result.Count - 1);
                     }
 
                     if (isSimilarButBetter || discount.CanApplyForArticle(articleId, forAmountF)) {
-                        result2.Add(discount);
+                        result.Add(discount);
                         previousDiscount = discount;
                         currentDiscountLevel = discount.Level + 1;
                     }
                 }
             }
 
-            return result2;
+            return result;
         }
     }
 }

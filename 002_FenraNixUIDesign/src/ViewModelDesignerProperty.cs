@@ -550,7 +550,7 @@ namespace FenraNix.UI.Design
                 // Objects
                 var hasModelTypeAttr = (!IsColumnProperty && (prototype?.AttributeType == typeof(UIViewAttribute))) || IsRelatedProperty;
                 var hasModelCollectionAttr = isLayoutAttr || IsRelatedProperty || type.IsCollection;
-                var first2 = true;
+                var firstModel = true;
                 if (hasModelTypeAttr || hasModelCollectionAttr)
                 {
                     foreach (var model in UnitDesigner.Builder.Models.Skip(1))
@@ -562,16 +562,16 @@ namespace FenraNix.UI.Design
                         {
                             var modelType = DesignViewModelTypeInfo.FromModel(false, model.Name);
                             if (!Equals(modelType, typeNullable))
-                                AddNewTypeMenu(modelType).BeginGroup = first2;
-                            first2 = false;
+                                AddNewTypeMenu(modelType).BeginGroup = firstModel;
+                            firstModel = false;
                         }
 
                         if (hasModelCollectionAttr)
                         {
                             var modelType = DesignViewModelTypeInfo.FromModel(true, model.Name);
                             if (!Equals(modelType, typeNullable))
-                                AddNewTypeMenu(modelType).BeginGroup = first2;
-                            first2 = false;
+                                AddNewTypeMenu(modelType).BeginGroup = firstModel;
+                            firstModel = false;
                         }
                     }
                 }

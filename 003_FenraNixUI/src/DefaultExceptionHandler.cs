@@ -23,31 +23,31 @@ namespace FenraNix.UI
             try
             {
                 // Exception
-                var exception2 = this.GetImportantException(exception);
+                var importantException = this.GetImportantException(exception);
 
                 // Help command
                 IUICommandResult showHelpCommand;
                 var showHelpLocalTitle = Strings.Help;
-                showHelpCommand = this.CreateShowExceptionHelpCommand(appContext, context, exception2, out var showHelpTitle);
+                showHelpCommand = this.CreateShowExceptionHelpCommand(appContext, context, importantException, out var showHelpTitle);
 
                 // Custom local title result have priority
                 showHelpLocalTitle = DataHelper.FirstNotNullOrEmpty(showHelpTitle, showHelpLocalTitle);
 
                 // Details command
-                var showDetailsCommand = this.HasExceptionDetails(exception2) ? this.CreateShowExceptionDetailsCommand(appContext, context, exception) : null;
+                var showDetailsCommand = this.HasExceptionDetails(importantException) ? this.CreateShowExceptionDetailsCommand(appContext, context, exception) : null;
 
                 // Nothing to do
                 if (showHelpCommand == null && showDetailsCommand == null)
                 {
-                    var message = UIMessage.CreateFromException(exception2);
+                    var message = UIMessage.CreateFromException(importantException);
                     return appContext.ShowMessageAsync(context, message);
                 }
 
                 // Title 
-                var title = this.GetExceptionTitle(exception2);
+                var title = this.GetExceptionTitle(importantException);
 
                 // Show exception box
-                return this.ShowExceptionAsync(appContext, context, title, exception2.Message, showDetailsCommand, showHelpCommand, showHelpLocalTitle);
+                return this.ShowExceptionAsync(appContext, context, title, importantException.Message, showDetailsCommand, showHelpCommand, showHelpLocalTitle);
             }
             catch (Exception ex)
             {

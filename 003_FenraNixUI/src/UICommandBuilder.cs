@@ -293,7 +293,7 @@ namespace FenraNix.UI
                 var arguemntsType = arguments?.GetType();
                 var executeArgumentsType = arguemntsType != null ? Expression.Convert(Expression.MakeMemberAccess(executeData, typeof(CommandExecuteContext).GetProperty(nameof(CommandExecuteContext.Arguments))), arguemntsType) : null;
 
-                List<(string Name, Type Type, PropertyInfo Property)> arguments2 = null;
+                List<(string Name, Type Type, PropertyInfo Property)> availableArguments = null;
                 // Invoke parameters
                 IList<Expression> invokeParameters = null;
 
@@ -327,11 +327,11 @@ namespace FenraNix.UI
                     else
                     {
                         // Create arguments mapping
-                        if (arguments2 == null)
+                        if (availableArguments == null)
                         {
                             var argProperties = arguemntsType?.GetProperties();
 
-                            arguments2 = new List<(string, Type, PropertyInfo)>((argProperties?.Length ?? 0) + 1);
+                            availableArguments = new List<(string, Type, PropertyInfo)>((argProperties?.Length ?? 0) + 1);
                             if (argProperties != null)
                                 foreach (var p in argProperties)
                                 {
@@ -341,22 +341,22 @@ namespace FenraNix.UI
                                     if (t == typeof(object))
                                         t = p.GetValue(arguments)?.GetType() ?? t;
 
-                                    arguments2.Add((p.Name, t, p));
+                                    availableArguments.Add((p.Name, t, p));
                                 }
                             if (modelType != null)
-                                arguments2.Add((nameof(UIControllerCommandContext.Model), modelType, null));
+                                availableArguments.Add((nameof(UIControllerCommandContext.Model), modelType, null));
                         }
 
-                        var parameterMatches = arguments2.Where(x => parameterType.IsAssignableFrom(x.Type)).ToList();
+                        var parameterMatches = availableArguments.Where(x => parameterType.IsAssignableFrom(x.Type)).ToList();
                         (string Name, Type Type, PropertyInfo Property) matchedArgument;
                         if (parameterMatches.Count == 1) matchedArgument = parameterMatches[0];
                         else if (parameterMatches.Count > 1)
                         {
                             matchedArgument = parameterMatches.SingleOrDefault(x => string.Equals(x.Name, methodParameters[i].Name, StringComparison.OrdinalIgnoreCase));
                             if (matchedArgument.Type == null)
-                                throw new InvalidOperationException($"Parameter '{methodParameters[i].Name}' for method '{method.Name}' matches more then one argument ({string.Join(", ", arguments2.Select(x => x.Name + " (Type: " + x.Type.Name + ")"))}). Change parameter name to match one of the arguments.");
+                                throw new InvalidOperationException($"Parameter '{methodParameters[i].Name}' for method '{method.Name}' matches more then one argument ({string.Join(", ", availableArguments.Select(x => x.Name + " (Type: " + x.Type.Name + ")"))}). Change parameter name to match one of the arguments.");
                         }
-                        else throw new InvalidOperationException($"Parameter '{methodParameters[i].Name}' for method '{method.Name}' has no matching argument. Available arguments: {string.Join(", ", arguments2.Select(x => x.Name + " (Type: " + x.Type.Name + ")"))}. Change parameter name or/and type to match one of the arguments.");
+                        else throw new InvalidOperationException($"Parameter '{methodParameters[i].Name}' for method '{method.Name}' has no matching argument. Available arguments: {string.Join(", ", availableArguments.Select(x => x.Name + " (Type: " + x.Type.Name + ")"))}. Change parameter name or/and type to match one of the arguments.");
 
                         if (matchedArgument.Property == null)
                         {

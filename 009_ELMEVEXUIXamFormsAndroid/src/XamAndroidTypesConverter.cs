@@ -24,9 +24,9 @@ namespace ELMEVEX.UI.XamForms.Android
         {
             var i = XamFormsTypesConverter.ToImage(image, size);
 
-            if ((object)i is A.Graphics.Drawables.Drawable image2)
+            if ((object)i is A.Graphics.Drawables.Drawable drawable)
             {
-                if (image2 is IconDrawable icon)
+                if (drawable is IconDrawable icon)
                 {
                     var color = Xamarin.Forms.Color.Default;
                     if (image is IconWithColor c)
@@ -39,7 +39,7 @@ namespace ELMEVEX.UI.XamForms.Android
                     icon.Color((int)color.ToAndroid());
                     icon.SizeDp((int)size);
                 }
-                return image2;
+                return drawable;
             }
             return default;
         }

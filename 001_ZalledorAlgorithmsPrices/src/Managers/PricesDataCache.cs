@@ -310,10 +310,10 @@ namespace Zalledor.Algorithms.Prices.Managers
         private void TryReadArticlesGroups()
         {
             if (ArticlesGroups != null) return;
-            var articlesGroups = Articles.Select(x => x.Value.ArticlesGroupId).Distinct().ToArray();
-            if (!articlesGroups.Any()) { ArticlesGroups = new TreeDictionary<IArticlesGroup>((Func<IArticlesGroup, Int32?>)null); return; }
-            var articlesGroups2 = ArticlesGroupsProvider.GetGroups(articlesGroups).ToDictionary(x => x.ArticlesGroupId, y => y);
-            ArticlesGroups = new TreeDictionary<IArticlesGroup>(articlesGroups2, x => x.ParentGroupId);
+            var articlesGroupIds = Articles.Select(x => x.Value.ArticlesGroupId).Distinct().ToArray();
+            if (!articlesGroupIds.Any()) { ArticlesGroups = new TreeDictionary<IArticlesGroup>((Func<IArticlesGroup, Int32?>)null); return; }
+            var articlesGroups = ArticlesGroupsProvider.GetGroups(articlesGroupIds).ToDictionary(x => x.ArticlesGroupId, y => y);
+            ArticlesGroups = new TreeDictionary<IArticlesGroup>(articlesGroups, x => x.ParentGroupId);
         }
 
         public void AddExpectedArticle(Int32 towarId, Int32? calculationId = null)

@@ -113,8 +113,8 @@ namespace FenraNix.UI.ComponentModel
             {
                 if (!_nestedColumns.TryGetValue(column.Name, out var columns))
                 {
-                    var info2 = column.CustomColumnProvider is { } customColumnProvider ? customColumnProvider.GetTypeColumnsDescriptor() : _columnDescriptorProvider.CreateFromType(column.Type);
-                    columns = info2.Columns.Where(CanUseColumn).Select(x => CreateNestedDescriptorInfo(columnInfo, x)).ToList().AsReadOnly();
+                    var typeColumns = column.CustomColumnProvider is { } customColumnProvider ? customColumnProvider.GetTypeColumnsDescriptor() : _columnDescriptorProvider.CreateFromType(column.Type);
+                    columns = typeColumns.Columns.Where(CanUseColumn).Select(x => CreateNestedDescriptorInfo(columnInfo, x)).ToList().AsReadOnly();
 
                     _nestedColumns.Add(column.Name, columns);
                 }

@@ -64,7 +64,7 @@ namespace FenraNix.UI.ComponentModel
             var path = context.MemberFullPath;
             if (context.Instance is MethodCallExpression method
                 && method.Method.Name == "CastOrDefault"
-                && method.Arguments[0] is MethodCallExpression method2 && method2.Object is ConstantExpression c2 && c2.Value is IColumnDescriptor instanceDescriptor)
+                && method.Arguments[0] is MethodCallExpression innerCall && innerCall.Object is ConstantExpression descriptorConstant && descriptorConstant.Value is IColumnDescriptor instanceDescriptor)
             {
                 var column = instanceDescriptor.Name;
                 path = "this." + column + "." + context.MemberName;

@@ -704,37 +704,37 @@ namespace FenraNix.UI.Design
             {
                 if (commandAttr.StatusMethod.Length > 0)
                 {
-                    var method2 = method.Controller.Methods[commandAttr.StatusMethod];
-                    if (method2 == null)
+                    var statusMethod = method.Controller.Methods[commandAttr.StatusMethod];
+                    if (statusMethod == null)
                         this.AttributeMethodNotFound<UICommandAttribute>(method, commandAttr.StatusMethod, nameof(commandAttr.StatusMethod));
                     else
                     {
-                        statusDelegate = GetRelatedMethodDelegate<IUICommandStatus>(method2);
+                        statusDelegate = GetRelatedMethodDelegate<IUICommandStatus>(statusMethod);
                         if (statusDelegate == null)
                         {
-                            var simpleStatusDelegate = GetRelatedMethodDelegate<bool>(method2);
+                            var simpleStatusDelegate = GetRelatedMethodDelegate<bool>(statusMethod);
                             if (simpleStatusDelegate != null)
                                 statusDelegate = x => UICommandStatus.Create(simpleStatusDelegate(x));
                         }
                         if (statusDelegate == null)
-                            this.AttributeMethodInvalidSignature<UICommandAttribute>(method, method2, nameof(commandAttr.StatusMethod));
+                            this.AttributeMethodInvalidSignature<UICommandAttribute>(method, statusMethod, nameof(commandAttr.StatusMethod));
                     }
                 }
             }
             else
             {
-                var method2 = GetRelatedMethodByPrefix(method, GetPrefixForCommandStatus(), null) ?? GetRelatedMethodBySuffix(method, GetSuffixForCommandStatus(), null);
-                if (method2 != null)
+                var statusMethod = GetRelatedMethodByPrefix(method, GetPrefixForCommandStatus(), null) ?? GetRelatedMethodBySuffix(method, GetSuffixForCommandStatus(), null);
+                if (statusMethod != null)
                 {
-                    statusDelegate = GetRelatedMethodDelegate<IUICommandStatus>(method2);
+                    statusDelegate = GetRelatedMethodDelegate<IUICommandStatus>(statusMethod);
                     if (statusDelegate == null)
                     {
-                        var simpleStatusDelegate = GetRelatedMethodDelegate<bool>(method2);
+                        var simpleStatusDelegate = GetRelatedMethodDelegate<bool>(statusMethod);
                         if (simpleStatusDelegate != null)
                             statusDelegate = x => UICommandStatus.Create(simpleStatusDelegate(x));
                     }
                     if (statusDelegate == null)
-                        this.RelatedMethodInvalidSignature<UICommandAttribute>(method, method2, nameof(commandAttr.StatusMethod));
+                        this.RelatedMethodInvalidSignature<UICommandAttribute>(method, statusMethod, nameof(commandAttr.StatusMethod));
                 }
             }
             if (statusDelegate != null)
@@ -749,25 +749,25 @@ namespace FenraNix.UI.Design
             {
                 if (commandAttr.IconMethod.Length > 0)
                 {
-                    var method2 = method.Controller.Methods[commandAttr.IconMethod];
-                    if (method2 == null)
+                    var iconMethod = method.Controller.Methods[commandAttr.IconMethod];
+                    if (iconMethod == null)
                         this.AttributeMethodNotFound<UICommandAttribute>(method, commandAttr.IconMethod, nameof(commandAttr.IconMethod));
                     else
                     {
-                        iconDelegate = GetRelatedMethodDelegate<object>(method2);
+                        iconDelegate = GetRelatedMethodDelegate<object>(iconMethod);
                         if (iconDelegate == null)
-                            this.AttributeMethodInvalidSignature<UICommandAttribute>(method, method2, nameof(commandAttr.IconMethod));
+                            this.AttributeMethodInvalidSignature<UICommandAttribute>(method, iconMethod, nameof(commandAttr.IconMethod));
                     }
                 }
             }
             else
             {
-                var method2 = GetRelatedMethodBySuffix(method, GetSuffixForCommandIcon(), null);
-                if (method2 != null)
+                var iconMethod = GetRelatedMethodBySuffix(method, GetSuffixForCommandIcon(), null);
+                if (iconMethod != null)
                 {
-                    iconDelegate = GetRelatedMethodDelegate<object>(method2);
+                    iconDelegate = GetRelatedMethodDelegate<object>(iconMethod);
                     if (iconDelegate == null)
-                        this.RelatedMethodInvalidSignature<UICommandAttribute>(method, method2, nameof(commandAttr.IconMethod));
+                        this.RelatedMethodInvalidSignature<UICommandAttribute>(method, iconMethod, nameof(commandAttr.IconMethod));
                 }
             }
             if (iconDelegate != null)
@@ -780,25 +780,25 @@ namespace FenraNix.UI.Design
             {
                 if (commandAttr.DisplayNameMethod.Length > 0)
                 {
-                    var method2 = method.Controller.Methods[commandAttr.DisplayNameMethod];
-                    if (method2 == null)
+                    var captionMethod = method.Controller.Methods[commandAttr.DisplayNameMethod];
+                    if (captionMethod == null)
                         this.AttributeMethodNotFound<UICommandAttribute>(method, commandAttr.DisplayNameMethod, nameof(commandAttr.DisplayNameMethod));
                     else
                     {
-                        captionDelegate = GetRelatedMethodDelegate<string>(method2);
+                        captionDelegate = GetRelatedMethodDelegate<string>(captionMethod);
                         if (captionDelegate == null)
-                            this.AttributeMethodInvalidSignature<UICommandAttribute>(method, method2, nameof(commandAttr.DisplayNameMethod));
+                            this.AttributeMethodInvalidSignature<UICommandAttribute>(method, captionMethod, nameof(commandAttr.DisplayNameMethod));
                     }
                 }
             }
             else
             {
-                var method2 = GetRelatedMethodBySuffix(method, GetSuffixForCommandCaption(), null);
-                if (method2 != null)
+                var captionMethod = GetRelatedMethodBySuffix(method, GetSuffixForCommandCaption(), null);
+                if (captionMethod != null)
                 {
-                    captionDelegate = GetRelatedMethodDelegate<string>(method2);
+                    captionDelegate = GetRelatedMethodDelegate<string>(captionMethod);
                     if (captionDelegate == null)
-                        this.RelatedMethodInvalidSignature<UICommandAttribute>(method, method2, nameof(commandAttr.DisplayNameMethod));
+                        this.RelatedMethodInvalidSignature<UICommandAttribute>(method, captionMethod, nameof(commandAttr.DisplayNameMethod));
                 }
             }
             if (captionDelegate != null)
@@ -1467,19 +1467,19 @@ namespace FenraNix.UI.Design
             return type.GetCustomAttribute<DefaultPropertyAttribute>()?.Name;
         }
 
-        private Func<object, TReturn> GetRelatedMethodDelegate<TReturn>(UIControllerMethodDescriptor method2)
+        private Func<object, TReturn> GetRelatedMethodDelegate<TReturn>(UIControllerMethodDescriptor relatedMethod)
         {
-            if (method2.ReturnType == typeof(void) || !typeof(TReturn).IsAssignableFrom(method2.ReturnType))
+            if (relatedMethod.ReturnType == typeof(void) || !typeof(TReturn).IsAssignableFrom(relatedMethod.ReturnType))
                 return null;
-            if (method2.Parameters.Count > 1)
+            if (relatedMethod.Parameters.Count > 1)
                 return null;
 
-            var methodDescriptor = method2.MethodDescriptor;
-            if (method2.Parameters.Count == 0)
+            var methodDescriptor = relatedMethod.MethodDescriptor;
+            if (relatedMethod.Parameters.Count == 0)
                 return x => (TReturn)methodDescriptor.Invoke(((UIControllerCommandContext)x).Controller, null);
             else
             {
-                var requiredModelType = method2.Parameters[0].ParameterType;
+                var requiredModelType = relatedMethod.Parameters[0].ParameterType;
                 if (!requiredModelType.IsAssignableFrom(ContextDescriptor.Model.ModelType))
                     return null;
 

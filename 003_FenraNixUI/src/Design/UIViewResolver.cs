@@ -1147,26 +1147,26 @@ namespace FenraNix.UI.Design
             }
 
             var control = ControlFactory.CreateCheckEditControl();
-            var controlInfo1 = RegisterRootControl(control, model.Property);
+            var checkControlInfo = RegisterRootControl(control, model.Property);
 
             if (display != null)
             {
                 if (display.TextMember != null)
-                    controlInfo1.AddBinding("Text", display.TextMember, true);
+                    checkControlInfo.AddBinding("Text", display.TextMember, true);
                 else control.Text = display.Text.ToString();
             }
             if (settings.ThreeState)
             {
                 control.ThreeState = true;
-                controlInfo1.AddBinding("Value", model.Property, false);
+                checkControlInfo.AddBinding("Value", model.Property, false);
             }
             else
             {
                 control.ThreeState = false;
-                controlInfo1.AddBinding("Checked", model.Property, false);
+                checkControlInfo.AddBinding("Checked", model.Property, false);
             }
 
-            return controlInfo1;
+            return checkControlInfo;
         }
         protected virtual UIViewControl CreateColorEditControl(UIDataControlModel model, ColorEditControlSettings settings)
         {

@@ -2445,7 +2445,7 @@ namespace FenraNix.UI.Runtime
                     // Auto pull values
                     if (_currentPushingBindingDependencies.Count > 0 && _currentPushingBindingDependencies.Contains(binding))
                     {
-                        var oldValue1 = IsModelPropertyChangedSuppressed;
+                        var oldValue = IsModelPropertyChangedSuppressed;
                         IsModelPropertyChangedSuppressed = true;
 
                         try
@@ -2458,7 +2458,7 @@ namespace FenraNix.UI.Runtime
                         { }
                         finally
                         {
-                            IsModelPropertyChangedSuppressed = oldValue1;
+                            IsModelPropertyChangedSuppressed = oldValue;
                         }
                     }
 
@@ -2713,8 +2713,8 @@ namespace FenraNix.UI.Runtime
                     readOnly = true;
                 else
                 {
-                    var value2 = view.Logic.WriteAccess.Member.Getter(model);
-                    readOnly |= !Equals(value2, view.Logic.WriteAccess.Value);
+                    var writeAccessValue = view.Logic.WriteAccess.Member.Getter(model);
+                    readOnly |= !Equals(writeAccessValue, view.Logic.WriteAccess.Value);
                 }
             }
 
@@ -2744,9 +2744,9 @@ namespace FenraNix.UI.Runtime
 
                 foreach (var viewControl in item.CanWriteControls)
                 {
-                    var readOnlyConditionValue = visibilityConditionValue.Equals(viewControl.CanWriteConditionValue);
-                    var readOnly2 = !readOnlyConditionValue || readOnly; // Conditional is secondary
-                    readOnlyControls[viewControl] = readOnly2;
+                    var canWrite = visibilityConditionValue.Equals(viewControl.CanWriteConditionValue);
+                    var controlReadOnly = !canWrite || readOnly; // Conditional is secondary
+                    readOnlyControls[viewControl] = controlReadOnly;
                 }
             }
 

@@ -104,7 +104,7 @@ namespace FenraNix.UI.Components
         }
         internal static IDataState GetItemState(this IDataState state, object item)
         {
-            return state.Children.Recursive(x => x.Children).FirstOrDefault(x => x is IDataItemState x2 && x2.Item == item);
+            return state.Children.Recursive(x => x.Children).FirstOrDefault(x => x is IDataItemState dataItemState && dataItemState.Item == item);
         }
 
         internal static IEnumerable<DataStateEntry> GetAllEntries(this IDataState state)
@@ -113,11 +113,11 @@ namespace FenraNix.UI.Components
         }
         private static IEnumerable<(string, DataStateEntry)> GetAllEntriesWithPath(this IDataState state)
         {
-            var entries1 = state.Entries.Select(x => (default(string), x));
-            var entries2 = state.Children
+            var ownEntries = state.Entries.Select(x => (default(string), x));
+            var childEntries = state.Children
                 .Select(y => (GetPathName(state), y))
                 .RecursiveMany(x => x.Item2.Children.Select(y => (JoinPathName(x.Item1, x.Item2), y)), x => x.Item2.Entries.Select(y => (JoinPathName(x.Item1, x.Item2), y)));
-            return entries1.Concat(entries2);
+            return ownEntries.Concat(childEntries);
         }
 
         internal static IDataState Create(IList<(DataStatePath Path, DataStateEntry Entry)> items)
@@ -178,7 +178,7 @@ namespace FenraNix.UI.Components
             return Create(DataStatePath.Root, rootEntries, rootItem, ref dictionary);
         }
 
-        internal static string GetPathName(IDataState item) => item switch { MemberState item2 => item2.MemberName, ItemState item3 => item3.Item?.ToString(), _ => null };
+        internal static string GetPathName(IDataState item) => item switch { MemberState memberState => memberState.MemberName, ItemState itemState => itemState.Item?.ToString(), _ => null };
         internal static string JoinPathName(string parent, IDataState item) => DataHelper.JoinWithoutNullOrEmpty(" - ", parent, GetPathName(item));
         private static IDataState Create(DataStatePath path, IList<DataStateEntry> pathEntries, List<DataStatePath> pathElements, ref Dictionary<DataStatePath, (List<DataStateEntry> Entries, List<DataStatePath> Items)> dictionary)
         {
@@ -194,8 +194,8 @@ namespace FenraNix.UI.Components
                 elements = new IDataState[pathElements.Count];
                 for (var i = 0; i < pathElements.Count; i++)
                 {
-                    var (entries2, elements2) = dictionary[pathElements[i]];
-                    var value = Create(pathElements[i], entries2, elements2, ref dictionary);
+                    var (childEntries, childElements) = dictionary[pathElements[i]];
+                    var value = Create(pathElements[i], childEntries, childElements, ref dictionary);
 
                     elements[i] = value;
                     if (value.Type > type)

@@ -11,8 +11,8 @@ namespace FenraNix.UI.XamForms.Extensions
         }
         public static void AddRows(this Grid grid, params GridLength[] rows)
         {
-            foreach (var width in rows)
-                grid.RowDefinitions.Add(new RowDefinition() { Height = width });
+            foreach (var height in rows)
+                grid.RowDefinitions.Add(new RowDefinition() { Height = height });
         }
 
         public static void AddChild(this Grid grid, View view, int column, int row, int columnSpan = 1, int rowSpan = 1)

@@ -34,7 +34,7 @@ namespace FenraNix.UI.XamForms.Controls.Menus
 
         public void Rebuild(IList<MenuSourceItem> navigationItems, IList<MenuSourceItem> moreItems)
         {
-            var moreItems2 = navigationItems.Combine(moreItems);
+            var allItems = navigationItems.Combine(moreItems);
 
             _primaryItemsCount = 0;
             if (navigationItems != null)
@@ -49,7 +49,7 @@ namespace FenraNix.UI.XamForms.Controls.Menus
 
             _primaryItemsCount = System.Math.Min(1, _primaryItemsCount);
 
-            _synchManager.Recreate(moreItems2, -1);
+            _synchManager.Recreate(allItems, -1);
         }
 
         public void ClearBindings()

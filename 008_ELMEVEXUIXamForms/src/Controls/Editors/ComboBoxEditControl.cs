@@ -144,13 +144,13 @@ namespace ELMEVEX.UI.XamForms.Controls.Editors
             {
                 var modelDescriptor = UIModelDescriptorProvider.Default.CreateFromDataSource(DataSource);
 
-                Func<object, object> func1 = DisplayProvider == null ?
+                Func<object, object> displayGetter = DisplayProvider == null ?
                     (!string.IsNullOrEmpty(DisplayMember) ? modelDescriptor.Members.FirstOrDefault(x => x.Name == DisplayMember)?.Getter : null) ?? ReflectionMemberDescriptor.CreateToStringProperty().Getter : (x => DisplayProvider.GetName(x));
-                var func2 = !string.IsNullOrEmpty(ValueMember) ? modelDescriptor.Members.FirstOrDefault(x => x.Name == ValueMember)?.Getter : null;
-                func2 = func2 ?? (x => x);
+                var valueGetter = !string.IsNullOrEmpty(ValueMember) ? modelDescriptor.Members.FirstOrDefault(x => x.Name == ValueMember)?.Getter : null;
+                valueGetter = valueGetter ?? (x => x);
 
-                foreach (var item0 in enumerable)
-                    m_items.Add(Tuple.Create(func2.Invoke(item0), func1.Invoke(item0)?.ToString() ?? string.Empty));
+                foreach (var dataItem in enumerable)
+                    m_items.Add(Tuple.Create(valueGetter.Invoke(dataItem), displayGetter.Invoke(dataItem)?.ToString() ?? string.Empty));
 
                 foreach (var item in m_items)
                     this.Items.Add(item.Item2);
