@@ -518,7 +518,7 @@ namespace FenraNix.UI.ComponentModel
         IEnumerator IEnumerable.GetEnumerator() => Enumerable.Range(0, RowCount).GetEnumerator();
 
         // IList
-        bool IList.IsReadOnly => IsReadOnlyMode || IsAsync || ((IList)_sourceList)?.IsReadOnly != false;
+        bool IList.IsReadOnly => IsReadOnlyMode || IsAsync || _sourceList?.IsReadOnly != false;
         bool IList.IsFixedSize => _sourceList?.IsFixedSize ?? true;
         object IList.this[int index] { get => index; set => throw new NotSupportedException(); }
         int IList.IndexOf(object value)

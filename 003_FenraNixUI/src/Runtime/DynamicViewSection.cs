@@ -1519,7 +1519,7 @@ namespace FenraNix.UI.Runtime
             ContentState = CalculateVisibilityState();
 
             var content = Content;
-            var layout = GetControlInfo(content) as IControlVisualController;
+            var layout = GetControlInfo(content);
             while (layout != null)
             {
                 layout.VisibleChanged += OnVisibleChanged;
@@ -1537,7 +1537,7 @@ namespace FenraNix.UI.Runtime
         private void UnregisterVisibilityChanged()
         {
             var content = Content;
-            var layout = GetControlInfo(content) as IControlVisualController;
+            var layout = GetControlInfo(content);
 
             while (layout != null)
             {

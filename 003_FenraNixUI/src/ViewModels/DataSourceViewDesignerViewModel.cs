@@ -29,7 +29,7 @@ namespace FenraNix.UI.ViewModels
 				{
 					_activeView = value;
 					var navigation = new CustomNavigationViewModel(this, value);
-					ActiveViewWithNavigation = navigation.Location.Count > 1 ? navigation : (object)value;
+					ActiveViewWithNavigation = navigation.Location.Count > 1 ? navigation : value;
 				}
 			}
 		}

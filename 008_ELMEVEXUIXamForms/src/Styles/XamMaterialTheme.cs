@@ -235,7 +235,7 @@ namespace ELMEVEX.UI.XamForms.Styles
                      new Setter
                     {
                         Property = SearchBar.TextColorProperty,
-                        Value = IsDark? (DynamicResource)new DynamicResource("@secondary-text") : (DynamicResource)new DynamicResource("@primary-text")
+                        Value = IsDark? new DynamicResource("@secondary-text") : new DynamicResource("@primary-text")
                     },
                      new Setter
                     {
@@ -258,7 +258,7 @@ namespace ELMEVEX.UI.XamForms.Styles
                      new Setter
                     {
                         Property = Entry.TextColorProperty,
-                        Value = IsDark? (DynamicResource)new DynamicResource("@secondary-text") : (DynamicResource)new DynamicResource("@primary-text")
+                        Value = IsDark? new DynamicResource("@secondary-text") : new DynamicResource("@primary-text")
                     },
                      new Setter
                     {
@@ -276,7 +276,7 @@ namespace ELMEVEX.UI.XamForms.Styles
                      new Setter
                     {
                         Property = Editor.TextColorProperty,
-                        Value = IsDark? (DynamicResource)new DynamicResource("@secondary-text") : (DynamicResource)new DynamicResource("@primary-text")
+                        Value = IsDark? new DynamicResource("@secondary-text") : new DynamicResource("@primary-text")
                     },
                 }
             };
@@ -289,7 +289,7 @@ namespace ELMEVEX.UI.XamForms.Styles
                      new Setter
                     {
                         Property = Picker.TextColorProperty,
-                        Value = IsDark? (DynamicResource)new DynamicResource("@secondary-text") : (DynamicResource)new DynamicResource("@primary-text")
+                        Value = IsDark? new DynamicResource("@secondary-text") : new DynamicResource("@primary-text")
                     },
                 }
             };
@@ -301,7 +301,7 @@ namespace ELMEVEX.UI.XamForms.Styles
                      new Setter
                     {
                         Property = DatePicker.TextColorProperty,
-                        Value = IsDark? (DynamicResource)new DynamicResource("@secondary-text") : (DynamicResource)new DynamicResource("@primary-text")
+                        Value = IsDark? new DynamicResource("@secondary-text") : new DynamicResource("@primary-text")
                     },
                 }
             };
@@ -313,7 +313,7 @@ namespace ELMEVEX.UI.XamForms.Styles
                      new Setter
                     {
                         Property = TimePicker.TextColorProperty,
-                        Value = IsDark? (DynamicResource)new DynamicResource("@secondary-text") : (DynamicResource)new DynamicResource("@primary-text")
+                        Value = IsDark? new DynamicResource("@secondary-text") : new DynamicResource("@primary-text")
                     },
                 }
             };
@@ -357,7 +357,7 @@ namespace ELMEVEX.UI.XamForms.Styles
                      new Setter
                     {
                         Property = ActivityIndicator.ColorProperty,
-                        Value = IsDark? (DynamicResource)new DynamicResource("@secondary-text") : (DynamicResource)new DynamicResource("@primary")
+                        Value = IsDark? new DynamicResource("@secondary-text") : new DynamicResource("@primary")
                     },
                 }
             };

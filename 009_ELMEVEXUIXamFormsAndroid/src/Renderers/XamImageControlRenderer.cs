@@ -46,7 +46,7 @@ namespace ELMEVEX.UI.XamForms.Android.Renderers
                 return;
             }
             var size = (Drawing.IconSize)(int)Element.HeightRequest;
-            var image = XamFormsTypesConverter.ToImage(imageValue as object, size);
+            var image = XamFormsTypesConverter.ToImage(imageValue, size);
             var androidImage = XamAndroidTypesConverter.ToAndroidImage(image, size, XamFormsTypesConverter.ToColor(controlElement.Color));
 
             if (androidImage != null)
@@ -56,7 +56,7 @@ namespace ELMEVEX.UI.XamForms.Android.Renderers
                 Control.SetImageDrawable(androidImage);
             }
             else
-                controlElement.Source = image as Xamarin.Forms.ImageSource;
+                controlElement.Source = image;
         }
     }
 }

@@ -230,7 +230,7 @@ namespace FenraNix.UI.Controls.BindingWrappers
                         Source = src,
                         Id = _groupIdMember[src] ?? src,
                         Icon = _groupIconMember[src],
-                        Caption = DataHelper.ToStringDefault((object)_groupCaptionMember[src]) ?? src.ToStringDefault()
+                        Caption = DataHelper.ToStringDefault(_groupCaptionMember[src]) ?? src.ToStringDefault()
                     };
 
                     result.Add(modelGroup);
@@ -286,7 +286,7 @@ namespace FenraNix.UI.Controls.BindingWrappers
                         Source = src,
                         Group = _itemGroupMember[src],
                         Icon = _itemIconMember[src],
-                        Caption = DataHelper.ToStringDefault((object)_itemCaptionMember[src]) ?? src.ToStringDefault()
+                        Caption = DataHelper.ToStringDefault(_itemCaptionMember[src]) ?? src.ToStringDefault()
                     };
 
                     result.Add(modelItem);
@@ -304,7 +304,7 @@ namespace FenraNix.UI.Controls.BindingWrappers
                 var modelItem = f.Model;
 
                 var src = modelItem.Source;
-                item.Caption = DataHelper.ToStringDefault((object)_itemCaptionMember[src]) ?? src.ToStringDefault();
+                item.Caption = DataHelper.ToStringDefault(_itemCaptionMember[src]) ?? src.ToStringDefault();
                 item.Icon = _itemIconMember[src];
             }
         }
