@@ -164,8 +164,7 @@ namespace FenraNix.UI
             if (window == null)
                 return new UIWindowResult(false, null);
 
-            var result = await appContext.ShowAsync(window).ConfigureAwait(false);
-            return result;
+            return await appContext.ShowAsync(window).ConfigureAwait(false);
         }
         public static Task<UIWindowResult> ShowWindowAsync(IWindowHandle window)
         {

@@ -83,8 +83,7 @@ namespace FenraNix.UI
                 case Func<Task<Stream>> streamProvider:
                     return await streamProvider().ConfigureAwait(false);
                 case Func<Task<string>> base64Provider:
-                    var ms = new MemoryStream(Convert.FromBase64String(await base64Provider().ConfigureAwait(false)));
-                    return ms;
+                    return new MemoryStream(Convert.FromBase64String(await base64Provider().ConfigureAwait(false)));
                 default:
                     throw new NotSupportedException();
             }

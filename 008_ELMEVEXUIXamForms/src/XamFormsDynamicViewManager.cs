@@ -11,8 +11,7 @@ namespace ELMEVEX.UI.XamForms
 
         protected internal override bool ExecuteClose(bool result)
         {
-            var resultNew = base.ExecuteClose(result);
-            return resultNew;
+            return base.ExecuteClose(result);
         }
     }
 }

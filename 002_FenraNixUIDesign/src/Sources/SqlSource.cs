@@ -171,8 +171,7 @@ namespace FenraNix.UI.Design.Sources
                         if (result == null || result.Rows.Count == 0) // NULL lub empty set - NULL
                             return null;
 
-                        var viewModel = CopyDataRecordToModel(modelDataContext, result, null, true);
-                        return viewModel;
+                        return CopyDataRecordToModel(modelDataContext, result, null, true);
                     }
 
                     return _isAsync ? ReadAsync() : Sync();

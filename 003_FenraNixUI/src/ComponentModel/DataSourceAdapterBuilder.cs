@@ -21,8 +21,7 @@ namespace FenraNix.UI.ComponentModel
             if (Columns.Count == 0)
                 throw new Exception("Can not create adapter without columns.");
 
-            var adapter = new DataSourceAdapter(Context, Columns, _rowFormatter, _formats);
-            return adapter;
+            return new DataSourceAdapter(Context, Columns, _rowFormatter, _formats);
         }
 
         public DataSourceAdapterColumnInfo TryAddColumn(string columnName)

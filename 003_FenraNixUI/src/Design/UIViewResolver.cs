@@ -2224,8 +2224,7 @@ namespace FenraNix.UI.Design
             var placeholder = ControlFactory.CreatePlaceholderControl();
             RegisterControl(placeholder);
 
-            var info = Builder.AddPartial(model.Property, placeholder);
-            return info;
+            return Builder.AddPartial(model.Property, placeholder);
         }
         #endregion
 

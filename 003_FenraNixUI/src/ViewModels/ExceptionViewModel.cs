@@ -170,8 +170,7 @@ namespace FenraNix.UI.ViewModels
                 }
             }
 
-            var stackTrace = result.ToString();
-            return stackTrace;
+            return result.ToString();
         }
         private string GetSystemInformation()
         {

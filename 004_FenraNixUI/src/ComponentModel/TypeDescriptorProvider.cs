@@ -93,8 +93,7 @@ namespace FenraNix.UI.ComponentModel
                 builder.Properties.Add(pd);
             }
 
-            var descriptor = builder.Create();
-            return descriptor;
+            return builder.Create();
         }
     }
 }

@@ -213,13 +213,11 @@ namespace FenraNix.UI.XamForms.Design
         }
         protected override object VisitGroupViewModel(UIGroupViewModel model)
         {
-            var group = base.VisitGroupViewModel(model);
-            return group;
+            return base.VisitGroupViewModel(model);
         }
         protected override object VisitDataControlModel(UIDataControlModel model)
         {
-            var v = base.VisitDataControlModel(model);
-            return v;
+            return base.VisitDataControlModel(model);
         }
 
         protected override UIViewControl CreateListControl(UIDataControlModel model, ListControlSettings settings)

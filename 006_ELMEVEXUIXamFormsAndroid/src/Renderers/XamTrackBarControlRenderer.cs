@@ -15,8 +15,7 @@ namespace ELMEVEX.UI.XamForms.Android.Renderers
 
 		protected override SeekBar CreateNativeControl()
 		{
-			var view = base.CreateNativeControl();
-			return view;
+			return base.CreateNativeControl();
 		}
 	}
 }

@@ -12,8 +12,7 @@ namespace ELMEVEX.UI.XamForms.Android.Renderers
 
         protected override A.Widget.Button CreateNativeControl()
         {
-            var b = base.CreateNativeControl();
-            return b;
+            return base.CreateNativeControl();
         }
 
         protected override void OnElementChanged(ElementChangedEventArgs<Xamarin.Forms.Button> e)

@@ -14,8 +14,7 @@ namespace ELMEVEX.UI.XamForms.Android.Renderers
         public XamTrackBarControlRenderer(Context context) : base(context) {}
         protected override SeekBar CreateNativeControl()
         {
-            var slider = base.CreateNativeControl();
-            return slider;
+            return base.CreateNativeControl();
         }
     }
 }

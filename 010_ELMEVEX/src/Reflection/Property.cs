@@ -253,8 +253,7 @@ namespace ELMEVEX.Reflection
 			Guard.ArgumentNotNull(propertyMethod, "propertyMethod");
 			if (propertyMethod.IsSpecialName)
 			{
-				IEnumerable<PropertyInfo> properties = TypeUtils.GetProperties(propertyMethod.DeclaringType);
-				return properties.FirstOrDefault((PropertyInfo p) => p.GetMethod == propertyMethod || p.SetMethod == propertyMethod);
+				return TypeUtils.GetProperties(propertyMethod.DeclaringType).FirstOrDefault((PropertyInfo p) => p.GetMethod == propertyMethod || p.SetMethod == propertyMethod);
 			}
 			return null;
 		}

@@ -252,9 +252,7 @@ namespace ELMEVEX.Utils
 		private static string[] GetFilterParts(string searchText)
 		{
 			Guard.ArgumentNotNullOrWhiteSpace(searchText, "searchText");
-			Regex regex = new Regex("(?<Text>(?:[+-]*\"[^\"]+?\")|(?:\\S+))");
-			MatchCollection source = regex.Matches(searchText.Trim());
-			return (from x in source.Cast<Match>()
+			return (from x in new Regex("(?<Text>(?:[+-]*\"[^\"]+?\")|(?:\\S+))").Matches(searchText.Trim()).Cast<Match>()
 				select x.Value.Trim()).ToArray();
 		}
 

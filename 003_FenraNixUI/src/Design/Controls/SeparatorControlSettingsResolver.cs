@@ -16,7 +16,6 @@ public class SeparatorControlSettingsResolver : ControlSettingsResolver<UISepara
     /// <inheritdoc />
     protected override SeparatorControlSettings Resolve(UIModelResolver resolver, Descriptors.UIModelPropertyDescriptor descriptor, UISeparatorAttribute attribute)
     {
-        var settings = CreateSettings();
-        return settings;
+        return CreateSettings();
     }
 }

@@ -18,7 +18,6 @@ public class ViewControlSettingsResolver : ControlSettingsResolver<UIViewAttribu
     /// <inheritdoc />
     protected override ViewControlSettings Resolve(UIModelResolver resolver, Descriptors.UIModelPropertyDescriptor descriptor, UIViewAttribute attribute)
     {
-        var settings = CreateSettings();
-        return settings;
+        return CreateSettings();
     }
 }

@@ -340,8 +340,7 @@ namespace ELMEVEX.UI.XamForms.Controls.Views
 			}
 			builder.Append(");");
 
-			var js = builder.ToString();
-			return js;
+			return builder.ToString();
 		}
 	}
 }
