@@ -154,7 +154,7 @@ namespace Zalledor.Algorithms.Prices {
             bool useCustomPrice = false;
 
             if (ui != null) {
-                if (ui.PricesGroupId == -7) {
+                if (ui.PricesGroupId == (int)SpecialPriceGroup.Previous) {
                     var context = previous ?? UtworzCeneWynikowa(articleId, null, null, forAmountF);
 
                     result = new FinalPriceData(context);
@@ -295,7 +295,7 @@ namespace Zalledor.Algorithms.Prices {
                 var article = PricesDataCache.GetArticle(towarId, true);
                 calculatedPrice = calculatedPrice.Value.MulDiv(result.QuantityMultiplier, 1);
                 result.PriceBeforeDiscountInternal = new Price(article?.VatRate.VatPercentForVatRegistry ?? 0) { NetValue = calculatedPrice.Value, CurrencyId = calculatedPriceCurrencyId };
-                result.PricesGroupId = -10;
+                result.PricesGroupId = (int)SpecialPriceGroup.MrpCalculation;
                 result.DiscountPercent = 0;
                 result.DiscountType = DiscountType.Percent;
                 result.PriceAfterDiscountInternal = result.PriceBeforeDiscountInternal;
@@ -346,7 +346,7 @@ namespace Zalledor.Algorithms.Prices {
             if (discount.IsDiscountType(DiscountType.Percent) || discount.IsDiscountType(DiscountType.Reduction)) {
                 var przelicznikIlosciCenyZUpustem = przelicznikIlosci;
                  
-                 if (discount.PricesGroupId != null && discount.PricesGroupId.Value != -7) {
+                 if (discount.PricesGroupId != null && discount.PricesGroupId.Value != (int)SpecialPriceGroup.Previous) {
                      var cena2 = PricesDataCache.GetPrice(towarId, discount.PricesGroupId.Value, true);
                      cena2 = cena2.MulDiv(przelicznikIlosci);
 
@@ -464,7 +464,7 @@ namespace Zalledor.Algorithms.Prices {
         ) {
             PriceWithPriceGroup cena2;
             if (!discount.IsDiscountType(DiscountType.FixedPrice) || Parameters.ShouldReturnNonZeroDiscountForNonPercentDiscountType) {
-                if (discount.PricesGroupId != null && discount.PricesGroupId.Value != -7) {
+                if (discount.PricesGroupId != null && discount.PricesGroupId.Value != (int)SpecialPriceGroup.Previous) {
                     cena2 = PricesDataCache.GetPrice(towarId, discount.PricesGroupId.Value, true);
 
                     if (Parameters.ResultCurrencyId != null) {
@@ -494,7 +494,7 @@ namespace Zalledor.Algorithms.Prices {
                 return;
             }
 
-            cena2 = new PriceWithPriceGroup(cena) { NetValue = discount.DiscountValue, PricesGroupId = -3, CurrencyId = discount.CurrencyId ?? Extensions.Extensions.WL_DEFAULT };
+            cena2 = new PriceWithPriceGroup(cena) { NetValue = discount.DiscountValue, PricesGroupId = (int)SpecialPriceGroup.Individual, CurrencyId = discount.CurrencyId ?? Extensions.Extensions.WL_DEFAULT };
 
             if (Parameters.ResultCurrencyId != null) {
                 cena2 = cena2.CloneWithNewCurrency(Parameters.ResultCurrencyId.Value, PricesDataCache);

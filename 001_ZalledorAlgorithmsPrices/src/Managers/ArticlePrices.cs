@@ -25,10 +25,10 @@ namespace Zalledor.Algorithms.Prices.Managers
 
         public IPrice? GetPriceFromPricesGroup(int priceGroupId)
         {
-            if (priceGroupId == -5)
+            if (priceGroupId == (int)SpecialPriceGroup.ClientDefault)
                 priceGroupId = PriceListGeneratorHelper.ClientDefaultPriceGroup;
 
-            if (priceGroupId == -4)
+            if (priceGroupId == (int)SpecialPriceGroup.ArticleDefault)
                 return GetArticleDefaultPrice();
 
             return Prices.TryGetValue(priceGroupId, out IPrice result)

@@ -218,21 +218,21 @@ namespace Zalledor.Algorithms.Prices.Managers
             if (pricesGroupId < 0)
                 switch (pricesGroupId)
                 {
-                    case -11:
-                    case -10:
-                    case -9:
-                    case -7:
-                    case -3:
+                    case (int)SpecialPriceGroup.DropshoppingReversedTransaction:
+                    case (int)SpecialPriceGroup.MrpCalculation:
+                    case (int)SpecialPriceGroup.DropShopping:
+                    case (int)SpecialPriceGroup.Previous:
+                    case (int)SpecialPriceGroup.Individual:
                         throw new ArgumentOutOfRangeException(nameof(pricesGroupId), pricesGroupId, "Grupa cen nie jest obsługiwana!");
                     case PricesGroups.CLIENT_DEFAULT_GROUP:
                     case PricesGroups.DEPARTMENT_DEFAULT_GROUP:
                         throw new ArgumentOutOfRangeException(nameof(pricesGroupId), pricesGroupId, "Fatal error!!");
-                    case -8:
+                    case (int)SpecialPriceGroup.AcquireLast:
                         return new PriceWithPriceGroup(article.VatRate.VatPercentForVatRegistry)
                         {
                             NetValue = article.LastAcquirePrice,
                             CurrencyId = article.LastAcquirePriceCurrencyId,
-                            PricesGroupId = -8,
+                            PricesGroupId = (int)SpecialPriceGroup.AcquireLast,
                             PriceAccuracy = 2,
                         };
                     case PricesGroups.LAST_PURCHASE_GROUP:

@@ -96,7 +96,7 @@ namespace FenraNix.UI.XamForms.Controls.Navigators
                 label.SetBinding(Label.TextProperty, "Caption", BindingMode.OneWay);
                 grid.AddChild(label, 1, 2, 1, 1);
 
-                return new ViewCell { View = grid, Height = 48 };
+                return new ViewCell { View = grid, Height = GroupHeight };
             });
         }
 

@@ -447,24 +447,24 @@ namespace ELMEVEX.UI.XamForms.Controls.Grids
 				var swipeView = GetSwipeView(swipeRight);
 				if (swipeView == null)
 				{
-					Content.TranslateTo(0, 0d, 200);
-					if (ChangeOpacity) Content.FadeTo(1, 200);
+					Content.TranslateTo(0, 0d, SwipeDuration);
+					if (ChangeOpacity) Content.FadeTo(1, SwipeDuration);
 					return;
 				}
 				bool fire = swipeView.Width < Width ? Math.Min(Math.Abs(quota) * Width, swipeView.Width) >= 0.5 * swipeView.Width : (Math.Abs(quota) >= 0.5);
 				if (!moved || !fire)
 				{
-					Content.TranslateTo(0, 0d, 200);
-					if (ChangeOpacity) Content.FadeTo(1, 200);
+					Content.TranslateTo(0, 0d, SwipeDuration);
+					if (ChangeOpacity) Content.FadeTo(1, SwipeDuration);
 					return;
 				}
 				if (swipeView.Width < Width)
 				{
-					Content.TranslateTo(Math.Sign(quota) * swipeView.Width, 0d, 200);
+					Content.TranslateTo(Math.Sign(quota) * swipeView.Width, 0d, SwipeDuration);
 					return;
 				}
-				Content.TranslateTo(Math.Sign(quota) * (Width + 10), 0d, 200);
-				if (ChangeOpacity) Content.FadeTo(0, 200);
+				Content.TranslateTo(Math.Sign(quota) * (Width + 10), 0d, SwipeDuration);
+				if (ChangeOpacity) Content.FadeTo(0, SwipeDuration);
 				var action = (Action)swipeView.GetValue(SwipeAction);
 				if (action == null) return;
 				action();	
