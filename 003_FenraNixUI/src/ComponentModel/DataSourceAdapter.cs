@@ -277,7 +277,7 @@ namespace FenraNix.UI.ComponentModel
 
                             if (rowStyle is null)
                             {
-                                // Do not invoke property `row.Item` until it is really needed. #234
+                                // Do not invoke property `row.Item` until it is really needed.
                                 var item = row.Item;
                                 if (item != null && (!item.GetType().IsValueType && item.GetType() != typeof(string)))
                                     rowStyle = ServiceUtils.GetService<IGridRowObjectStyleProvider>(item)?.GetRowStyle();
