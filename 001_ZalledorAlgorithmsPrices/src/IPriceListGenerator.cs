@@ -5,37 +5,37 @@ namespace Zalledor.Algorithms.Prices
     public interface IPriceListGenerator
     {
         /// <summary>
-        /// Informacja, czy PriceListGenerator zosta³ zablokowany dla dalszego generowania cen
+        /// Informacja, czy PriceListGenerator został zablokowany dla dalszego generowania cen
         /// </summary>
         bool IsLocked { get; }
         /// <summary>
-        /// Metoda która pozwla dodaæ do listy artyku³ów dla którego bêd¹ generowane ceny
+        /// Metoda która pozwla dodać do listy artykułów dla którego będą generowane ceny
         /// </summary>
-        /// <param name="articleId">Id artyku³u</param>
-        /// <param name="mrpTechnologiId">Id technologii MRP która dla której ma byæ stworzona cena</param>
+        /// <param name="articleId">Id artykułu</param>
+        /// <param name="mrpTechnologiId">Id technologii MRP która dla której ma być stworzona cena</param>
         void AddArticle(int articleId, int? mrpTechnologiId = null);
 
         /// <summary>
-        /// Metoda która zwraca cenê z innej grupy cen dla artyku³u
+        /// Metoda która zwraca cenę z innej grupy cen dla artykułu
         /// </summary>
-        /// <param name="articleId">Id artyku³u którego MRP nas interesuje</param>
-        /// <param name="pricesGroupId">Id grupy cen z której chcemy pobraæ cenê</param>
+        /// <param name="articleId">Id artykułu którego MRP nas interesuje</param>
+        /// <param name="pricesGroupId">Id grupy cen z której chcemy pobrać cenę</param>
         Price GetPriceFromGroup(int articleId, int pricesGroupId);
 
         /// <summary>
-        /// Metoda która spradza, jakie ka¿de rabaty prowadzi³y do docelowej ceny.
+        /// Metoda która spradza, jakie każde rabaty prowadziły do docelowej ceny.
         /// </summary>
-        /// <param name="articleId">Id artyku³u, którego rabaty nas interesuj¹</param>
-        /// <param name="forAmountF">iloœæ dla której maj¹ byæ wyliczone rabaty</param>
-        /// <returns>Kolekcja, zawieraj¹ca Id uczestnicz¹cych rabatów</returns>
+        /// <param name="articleId">Id artykułu, którego rabaty nas interesują</param>
+        /// <param name="forAmountF">ilość dla której mają być wyliczone rabaty</param>
+        /// <returns>Kolekcja, zawierająca Id uczestniczących rabatów</returns>
         IEnumerable<int> GetUsedDiscountsList(int articleId, decimal forAmountF = 1m);
 
 		/// <summary>
-		/// Zwraca informacje o ostatecznej cenie artyku³u
+		/// Zwraca informacje o ostatecznej cenie artykułu
 		/// </summary>
-		/// <param name="articleId">Id artyku³u, którego obliczenie nas interesuje</param>
-		/// <param name="forAmountF">iloœæ dla której maj¹ byæ wyliczone rabaty</param>
-		/// <returns>Informacje o ostatecznej cenie artyku³u</returns>
+		/// <param name="articleId">Id artykułu, którego obliczenie nas interesuje</param>
+		/// <param name="forAmountF">ilość dla której mają być wyliczone rabaty</param>
+		/// <returns>Informacje o ostatecznej cenie artykułu</returns>
 		FinalPriceData GetFinalPrice(int articleId, decimal forAmountF = 1m);
     }
 }

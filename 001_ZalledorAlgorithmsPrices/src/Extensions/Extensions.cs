@@ -7,7 +7,7 @@ namespace Zalledor.Algorithms.Prices.Extensions
         public static int WL_DEFAULT => 1;
 
         /// <summary>
-        /// Mno¿enie value przez multipler i nastêpnie wynik jest dzielony przez dzielnik zaokr¹glaj¹c wynik do resultAccuracy miejsc po przecinku.
+        /// Mnożenie value przez multipler i następnie wynik jest dzielony przez dzielnik zaokrąglając wynik do resultAccuracy miejsc po przecinku.
         /// </summary>
         public static decimal MulDiv(this Fraction fractionValue, decimal value, int resultAccuracy)
         {

@@ -46,7 +46,7 @@ namespace Zalledor.Algorithms.Prices {
         Percent = 0,
 
         /// <summary>
-        /// Cena sta³a.
+        /// Cena stała.
         /// </summary>
         FixedPrice = 1,
 
@@ -57,12 +57,12 @@ namespace Zalledor.Algorithms.Prices {
     };
 
     /// <summary>
-    /// Kontekst cenowy dla którego dany rabat jest u¿ywany.
+    /// Kontekst cenowy dla którego dany rabat jest używany.
     /// </summary>
     public enum DiscountUsageType
     {
         /// <summary>
-        /// Rabat u¿ywany s³u¿y do naliczania cen sprzeda¿y.
+        /// Rabat używany służy do naliczania cen sprzedaży.
         /// </summary>
         Selling = 0,
 
@@ -72,17 +72,17 @@ namespace Zalledor.Algorithms.Prices {
         Sale = Selling,
 
         /// <summary>
-        /// Rabat u¿ywany s³u¿y do naliczania cen zakupu.
+        /// Rabat używany służy do naliczania cen zakupu.
         /// </summary>
         Buying = 1,
 
         /// <summary>
-        /// Rabat u¿ywany s³u¿y do naliczania cen referencyjnych.
+        /// Rabat używany służy do naliczania cen referencyjnych.
         /// </summary>
         Reference = 8,
 
         /// <summary>
-        /// Rabat u¿ywany s³u¿y do cen dla transakcji na podstawie której odszukiwane s¹ rabaty.
+        /// Rabat używany służy do cen dla transakcji na podstawie której odszukiwane są rabaty.
         /// </summary>
         ReversedTransactions = 9,
 
