@@ -53,7 +53,7 @@ namespace Zalledor.Algorithms.Prices.Extensions
 
         internal static int GetPriority(this IDiscount discount)
         {
-            int result = default(int);
+            int result = 0;
             if (discount.IsForClientsGroup())
             {
                 result |= ForClientsGroupFlag;

@@ -150,7 +150,7 @@ namespace ELMEVEX.Reflection
 
 		public static void SafeSetValue<T, R>(T member, Expression<Func<T, R>> expression, R value)
 		{
-			if (!(member == null))
+			if (member != null)
 			{
 				object obj = member;
 				Stack<PropertyInfo> stack = GetChainInner(expression);
