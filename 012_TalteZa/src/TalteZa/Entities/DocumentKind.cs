@@ -137,19 +137,19 @@ namespace TalteZa.Entities
         {
             get
             {
-                string[] array = ValueSettingsArray;
-                if (array != null)
+                string[] valueSettings = ValueSettingsArray;
+                if (valueSettings != null)
                 {
-                    string text = array[0];
-                    if (text != null)
+                    string realizationBySetting = valueSettings[0];
+                    if (realizationBySetting != null)
                     {
-                        string[] array2 = text.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-                        if (array2 != null)
+                        string[] kindIdTexts = realizationBySetting.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+                        if (kindIdTexts != null)
                         {
-                            IEnumerable<int> enumerable = array2.Select(int.Parse);
-                            if (enumerable != null)
+                            IEnumerable<int> kindIds = kindIdTexts.Select(int.Parse);
+                            if (kindIds != null)
                             {
-                                return enumerable.ToArray();
+                                return kindIds.ToArray();
                             }
                         }
                     }

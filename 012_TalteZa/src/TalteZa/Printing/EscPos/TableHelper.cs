@@ -43,12 +43,12 @@ namespace TalteZa.Printing.EscPos
             while (count > 0)
             {
                 int textLineWidth = GetTextLineWidth(text, startIndex, count, maxLineWidth);
-                int num = textLineWidth;
-                while (num > 0 && char.IsWhiteSpace(text[startIndex + num - 1]))
+                int trimmedWidth = textLineWidth;
+                while (trimmedWidth > 0 && char.IsWhiteSpace(text[startIndex + trimmedWidth - 1]))
                 {
-                    num--;
+                    trimmedWidth--;
                 }
-                StringSpan strSpan = new StringSpan(startIndex, num, startIndex + textLineWidth);
+                StringSpan strSpan = new StringSpan(startIndex, trimmedWidth, startIndex + textLineWidth);
                 count -= textLineWidth;
                 startIndex += textLineWidth;
                 while (count > 0 && char.IsWhiteSpace(text[startIndex]))
@@ -69,32 +69,32 @@ namespace TalteZa.Printing.EscPos
 
         public static int GetTextLineWidth(string text, int startIndex, int count, int maxLineWidth)
         {
-            int num = text.IndexOf('\n', startIndex, count);
-            if (num >= 0)
+            int newLineIndex = text.IndexOf('\n', startIndex, count);
+            if (newLineIndex >= 0)
             {
-                count = num - startIndex;
+                count = newLineIndex - startIndex;
             }
             if (count == 0)
             {
                 return 0;
             }
-            int num2 = maxLineWidth;
+            int lineWidth = maxLineWidth;
             if (count > maxLineWidth && !char.IsWhiteSpace(text[startIndex + maxLineWidth - 1]) && !char.IsWhiteSpace(text[startIndex + maxLineWidth]))
             {
-                while (num2 > 0 && !char.IsWhiteSpace(text[startIndex + num2]))
+                while (lineWidth > 0 && !char.IsWhiteSpace(text[startIndex + lineWidth]))
                 {
-                    num2--;
+                    lineWidth--;
                 }
-                if (num2 == 0)
+                if (lineWidth == 0)
                 {
                     return maxLineWidth;
                 }
             }
             else if (count < maxLineWidth)
             {
-                num2 = count;
+                lineWidth = count;
             }
-            return num2;
+            return lineWidth;
         }
 
         public class CellData

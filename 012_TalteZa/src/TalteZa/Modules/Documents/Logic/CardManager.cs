@@ -706,11 +706,11 @@ namespace TalteZa.Modules.Documents.Logic
 					{
 						if (alreadyExistingEntity == null)
 						{
-							var v = new ApplicationShortcut();
-							v.Address = address.ToString();
-							v.Name = DataHelper.FirstNotNullOrEmpty(displayName);
+							var shortcut = new ApplicationShortcut();
+							shortcut.Address = address.ToString();
+							shortcut.Name = DataHelper.FirstNotNullOrEmpty(displayName);
 
-							ShowCard(v, onOk);
+							ShowCard(shortcut, onOk);
 						}
 						else
 						{

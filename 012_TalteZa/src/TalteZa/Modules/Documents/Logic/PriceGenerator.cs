@@ -126,19 +126,19 @@ public static class PriceGenerator
 
 	    private static (int? clientId, bool isBuyerUsed) GetClientIdFromDocument(Document document, IDocumentKind kind)
 	    {
-		    var validationResult = kind.IndividualPriceCalculationMode;
+		    var calculationMode = kind.IndividualPriceCalculationMode;
 
-		    if ((validationResult & DocumentKindIndividualPriceCalculationMode.Klient1) != 0 && document.BuyerClientId != null)
+		    if ((calculationMode & DocumentKindIndividualPriceCalculationMode.Klient1) != 0 && document.BuyerClientId != null)
 		    {
 			    return (document.BuyerClientId, true);
 		    }
 
-		    if ((validationResult & DocumentKindIndividualPriceCalculationMode.Klient2) != 0 && document.ReceiverClientId != null)
+		    if ((calculationMode & DocumentKindIndividualPriceCalculationMode.Klient2) != 0 && document.ReceiverClientId != null)
 		    {
 			    return (document.ReceiverClientId, false);
 		    }
 
-		    if ((validationResult & DocumentKindIndividualPriceCalculationMode.Klient1Lub2) != 0
+		    if ((calculationMode & DocumentKindIndividualPriceCalculationMode.Klient1Lub2) != 0
 		        && (document.BuyerClientId != null || document.ReceiverClientId != null))
 		    {
 			    return (document.BuyerClientId, true);
@@ -150,14 +150,14 @@ public static class PriceGenerator
 
         private static DateTime GetDate(Document document, IDocumentKind kind)
         {
-            var validationResult = kind.IndividualPriceCalculationMode;
+            var calculationMode = kind.IndividualPriceCalculationMode;
 
-            if ((validationResult & DocumentKindIndividualPriceCalculationMode.Data1) != 0)
+            if ((calculationMode & DocumentKindIndividualPriceCalculationMode.Data1) != 0)
             {
                 return document.Date1;
             }
 
-            if ((validationResult & DocumentKindIndividualPriceCalculationMode.Data2) != 0)
+            if ((calculationMode & DocumentKindIndividualPriceCalculationMode.Data2) != 0)
             {
                 return document.Date2;
             }

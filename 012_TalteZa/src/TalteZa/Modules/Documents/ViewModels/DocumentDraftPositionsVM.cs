@@ -33,12 +33,12 @@ namespace TalteZa.Modules.Documents.ViewModels
 
         IList<DocumentPositionListItemModel> ToDocumentPositions(IList<DocumentPositionListItemModel> list)
         {
-            var a = list.ToList();
+            var positions = list.ToList();
             foreach (var item in list)
             {
-                item.Index = a.IndexOf(item) + 1;
+                item.Index = positions.IndexOf(item) + 1;
             }
-            return a;
+            return positions;
         }
     }
 }
