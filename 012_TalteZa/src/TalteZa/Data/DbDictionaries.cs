@@ -212,8 +212,7 @@ namespace TalteZa.Data
         {
             if(type != null)
             {
-                var items = GetOrderKinds().Where(x => x.OrderType == (int)type).ToList();
-                return items;
+                return GetOrderKinds().Where(x => x.OrderType == (int)type).ToList();
             }
             else
             {

@@ -17,8 +17,7 @@ namespace TalteZa.Models.Media
 		{
 			get
 			{
-				var model = new ObjectFile { Id = Id, Name = Name, ObjectId = ObjectId, EObjectDataType = ObjectDataType };
-				return model;
+				return new ObjectFile { Id = Id, Name = Name, ObjectId = ObjectId, EObjectDataType = ObjectDataType };
 			}
 		}
 

@@ -338,8 +338,7 @@ namespace TalteZa.Printing.EscPos
             }
             _streamWriter.Flush(); //flushing stream writer to underlying memory steam
             _buffer.Position = 0;
-            var result = _buffer.ToArray();
-            return result;
+            return _buffer.ToArray();
         }
 
         public IPrintResultBuilder PaperCut()

@@ -53,10 +53,8 @@ namespace TalteZa.Printing.EscPos
                 startIndex += textLineWidth;
                 while (count > 0 && char.IsWhiteSpace(text[startIndex]))
                 {
-                    int index = startIndex + 1;
-                    startIndex = index;
-                    int num2 = count - 1;
-                    count = num2;
+                    startIndex++;
+                    count--;
                     if (text[startIndex - 1] == '\n')
                     {
                         break;

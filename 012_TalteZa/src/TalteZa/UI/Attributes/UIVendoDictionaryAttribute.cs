@@ -52,8 +52,7 @@ namespace TalteZa.UI.Attributes
 
             public IList<object> Lookup(IList<object> keys)
             {
-                var items = m_view.AllItems.Where(x => keys.Contains(x.Key)).Cast<object>().ToList();
-                return items;
+                return m_view.AllItems.Where(x => keys.Contains(x.Key)).Cast<object>().ToList();
             }
         }
 

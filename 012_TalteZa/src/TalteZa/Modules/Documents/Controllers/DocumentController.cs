@@ -325,8 +325,7 @@ namespace TalteZa.Modules.Documents.Controllers
         /// </summary>
         private bool ShouldInvokeSaveOnDocument(DocumentVM vm)
         {
-            var result = !vm.Model.IsCreated() || vm.Model.GetKind() != 45;
-            return result;
+            return !vm.Model.IsCreated() || vm.Model.GetKind() != 45;
         }
 
         #endregion
@@ -606,8 +605,7 @@ namespace TalteZa.Modules.Documents.Controllers
         /// </summary>
         public bool CanDeleteSelectedAttachmentsCore(DocumentVM vm)
         {
-            var result = vm.GroupTabsActiveTab == "GroupAttachmentsObjectFiles" && vm.AttachmentsAndObjectFiles.SelectedRows?.Count > 0;
-            return result;
+            return vm.GroupTabsActiveTab == "GroupAttachmentsObjectFiles" && vm.AttachmentsAndObjectFiles.SelectedRows?.Count > 0;
         }
         #endregion
 
@@ -773,8 +771,7 @@ namespace TalteZa.Modules.Documents.Controllers
         /// <returns><see cref="IUICommandStatus"/>.</returns>
         public IUICommandStatus CanAddSignatureFile(DocumentVM vm)
         {
-            var result = this.CanAddSignatureFileCore(vm);
-            return this.CreateStatus(result);
+            return this.CreateStatus(this.CanAddSignatureFileCore(vm));
         }
 
         /// <summary>
@@ -793,8 +790,7 @@ namespace TalteZa.Modules.Documents.Controllers
                     var settings = SettingsManager.Current.SupportedDocumentsSettings
                                                   .FirstOrDefault(x => x.Kind == vm.Model.EKindId);
 
-                    var result = settings?.RequiresUsingSignaturePadOnClosing == true;
-                    return result;
+                    return settings?.RequiresUsingSignaturePadOnClosing == true;
                 }
             }
 
