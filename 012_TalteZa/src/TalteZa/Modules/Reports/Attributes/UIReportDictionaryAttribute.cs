@@ -51,7 +51,7 @@ namespace TalteZa.Modules.Reports.Attributes
             public IList<object> Lookup(IList<object> keys)
             {
                 if (!(m_view.Items is System.Collections.IList items)) return null;
-                return ((IEnumerable<DisplayVM>)items.Cast<DisplayVM>()).Where(x => keys.Contains(x.Key)).Cast<object>().ToList();
+                return items.Cast<DisplayVM>().Where(x => keys.Contains(x.Key)).Cast<object>().ToList();
             }
         }
     }
