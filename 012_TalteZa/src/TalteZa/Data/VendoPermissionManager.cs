@@ -15,7 +15,7 @@ namespace TalteZa.Data
         public static bool CanAccessDocumentsModule => SettingsManager.Current.SupportedDocuments?.Any(x => HasPermission(UprawnienieTyp.PODGLĄD_DOKUMENTÓW, (int)x)) ?? false;
         public static bool CanAccessOrdersModule => SettingsManager.Current.SupportedOrders?.Any(x => HasPermission(UprawnienieTyp.DOSTĘP_DO_ZAMÓWIEŃ, (int)x)) ?? false;
         public static bool CanAccessEmailsModule => 
-            DbDictionaries.GetEventKinds().Any(x => x.Id == 13) && true == (SettingsManager.Current.SupportedEmailTypes?.Length > 0);
+            DbDictionaries.GetEventKinds().Any(x => x.Id == (int)ZadarzenieRodzaj.Email) && true == (SettingsManager.Current.SupportedEmailTypes?.Length > 0);
         public static bool CanAccessEventsPages => CanAccessEventsModule;
         public static bool CanEditEvents => SettingsManager.Current.SupportedEvents.Any(x => HasPermission(UprawnienieTyp.EDYCJA_ZDARZEŃ, x));
         public static bool CanEditDocuments => SettingsManager.Current.SupportedDocuments?.Any(x => HasPermission(UprawnienieTyp.EDYCJA_DOKUMENTÓW, (int)x)) ?? false;

@@ -43,7 +43,7 @@ namespace TalteZa.Entities
                         _name = DbDictionaries.GetEmployee(Members.First().Id).Name;
                     else
                     {
-                        var members = Members?.Where(x => x != null && (x.Id != 0 || x.Type != 0) && !(x.Type == ConversationMemberType.Person && x.Id == ProfileManager.Instance.Profile.AllarenUserID.Value)).ToList();
+                        var members = Members?.Where(x => x != null && (x.Id != 0 || x.Type != ConversationMemberType.Person) && !(x.Type == ConversationMemberType.Person && x.Id == ProfileManager.Instance.Profile.AllarenUserID.Value)).ToList();
 
                         if (members == null)
                             return "";

@@ -219,7 +219,7 @@ namespace TalteZa.Entities
 		/// </summary>
 		public bool IsMail
 		{
-			get { return KindId == 13; }
+			get { return KindId == (int)ZadarzenieRodzaj.Email; }
 		}
 
 		/// <summary>

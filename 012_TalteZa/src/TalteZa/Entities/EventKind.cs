@@ -40,7 +40,7 @@ namespace TalteZa.Entities
         [Column("icon_name")]
         public string IconName { get; set; }
 
-        public bool IsMail => Id == 13;
+        public bool IsMail => Id == (int)ZadarzenieRodzaj.Email;
 
         /// <summary>The flags of the events of the kind that the user may not change.</summary>
         [Column("flag_is_important_read_only")]

@@ -241,7 +241,7 @@ namespace TalteZa.Data.Integration
         public static ZdarzenieZapytanieDTO GetEventOnlineListQuery(int? userId, int? clientId, int? orderId, DateTimeInterval? interval = null, string searchFilter = null, EventListFilter filter = null, ListaZdarzenFiltrSpraw type = ListaZdarzenFiltrSpraw.ZProcedurami)
         {
             var eventsQuery = GetEventBaseQuery(null, clientId, orderId, interval, type);
-            eventsQuery.RodzajeID = filter?.Kind?.ToSingletonArray() ?? DbDictionaries.GetEventKinds().Where(x => x.Id != 13 && x.Id != 9)
+            eventsQuery.RodzajeID = filter?.Kind?.ToSingletonArray() ?? DbDictionaries.GetEventKinds().Where(x => x.Id != (int)ZadarzenieRodzaj.Email && x.Id != 9)
                 .Select(x => x.Id).ToArray();
 
             eventsQuery.FiltrUniwersalny = searchFilter;
@@ -341,7 +341,7 @@ namespace TalteZa.Data.Integration
         public static ZdarzenieZapytanieDTO GetEventOfflineQuery(int? id = null)
         {
             var query = GetEventBaseQuery(ids: id == null ? (int[])null : new[] { id.Value });
-            query.RodzajeID = DbDictionaries.GetEventKinds().Where(x => x.Id != 13).Select(x => x.Id).ToArray();
+            query.RodzajeID = DbDictionaries.GetEventKinds().Where(x => x.Id != (int)ZadarzenieRodzaj.Email).Select(x => x.Id).ToArray();
 
             query.Wlasciciel = new PracownikLubGrupa { PracownikID = ProfileManager.Instance.Profile.VendoUserID.Value };
             query.BezAnulowanych = true;
@@ -354,7 +354,7 @@ namespace TalteZa.Data.Integration
         public static ZdarzenieZapytanieDTO GetEventListRangeQuery(DateTimeInterval interval, int? employeeId, bool inRealization = true, bool canceled = false, bool executed = false)
         {
             var query = GetEventBaseQuery(interval: interval);
-            query.RodzajeID = DbDictionaries.GetEventKinds().Where(x => x.Id != 13).Select(x => x.Id).ToArray();
+            query.RodzajeID = DbDictionaries.GetEventKinds().Where(x => x.Id != (int)ZadarzenieRodzaj.Email).Select(x => x.Id).ToArray();
             query.BezWRealizacji = !inRealization;
             query.BezAnulowanych = !canceled;
             query.BezWykonanych = !executed;
@@ -373,7 +373,7 @@ namespace TalteZa.Data.Integration
             var query = new ZdarzenieZapytanieDTO();
             query.FiltrSpraw = ListaZdarzenFiltrSpraw.BezSpraw;
             query.Aktywne = true;
-            query.RodzajeID = DbDictionaries.GetEventKinds().Where(x => x.Id == 13).Select(x => x.Id).ToArray();
+            query.RodzajeID = DbDictionaries.GetEventKinds().Where(x => x.Id == (int)ZadarzenieRodzaj.Email).Select(x => x.Id).ToArray();
             query.FiltrUniwersalny = searchFilter;
             query.ZwracanePola = new[] {"ID", "DataCzasRozpoczecia", "Wlasciciel", "Temat", "Numer", "KlientNazwa", "MailCzyWiadomoscOdczytana" };
             query.Sortowanie = ZdarzenieZapytanieSortowanie.DataCzasUtworzenia;

@@ -102,11 +102,11 @@ namespace TalteZa.Modules.Articles
 
         public static (decimal? price, int? currencyId) GetPriceByGroupId(Article article, int priceGroupId)
         {
-            if(priceGroupId == -6)
+            if(priceGroupId == (int)eSpecjalneGrupyCen.SSGC_DOMYSLNAODDZIALU)
             {
                 priceGroupId = SettingsManager.Current.CompanyDefaultPriceGroup;
             }
-            if (priceGroupId == -4)
+            if (priceGroupId == (int)eSpecjalneGrupyCen.SSGC_DOMYSLNATOW)
             {
                 return ((decimal?)article.DefaultPrice, article.DefaultPriceCurrencyId);
             }
@@ -114,15 +114,15 @@ namespace TalteZa.Modules.Articles
             {
                 return (article.BasePrice, 1);
             }
-            else if (priceGroupId == -8)
+            else if (priceGroupId == (int)eSpecjalneGrupyCen.SSGC_OSTATNIANAB)
             {
                 return (article.LastAcquirePrice, 1);
             }
-            else if (priceGroupId == -1)
+            else if (priceGroupId == (int)eSpecjalneGrupyCen.SSGC_OSTATNIA)
             {
                 return (article.LastPurchasePrice, article.LastPurchasePriceCurrencyId);
             }
-            else if (priceGroupId == -2)
+            else if (priceGroupId == (int)eSpecjalneGrupyCen.SSGC_SREDNIA)
             {
                 return (article.AveragePrice, 1);
             }

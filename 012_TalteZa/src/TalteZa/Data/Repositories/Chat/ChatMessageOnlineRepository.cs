@@ -37,7 +37,7 @@ namespace TalteZa.Data.Repositories.Chat
 				KonwersacjaID = conversationId,
 			};
 
-			if (receivers.Any(x => x.Type != 0))
+			if (receivers.Any(x => x.Type != ConversationMemberType.Person))
 				newMessage.IdentyfikatoryOdbiorcow = receivers.Select(x => new ChatOdbiorcaWiadomosciDTO() { ID = x.Id, Typ = x.Type }).ToArray();
 			else
 				newMessage.Odbiorcy = receivers.Select(x => new PracownikGrupaZapytanieDTO() { PracownikID = x.Id }).ToArray();

@@ -325,7 +325,7 @@ namespace TalteZa.Modules.Documents.Controllers
         /// </summary>
         private bool ShouldInvokeSaveOnDocument(DocumentVM vm)
         {
-            return !vm.Model.IsCreated() || vm.Model.GetKind() != 45;
+            return !vm.Model.IsCreated() || vm.Model.GetKind() != (int)EDocumentKind.Cost;
         }
 
         #endregion

@@ -3,7 +3,7 @@ namespace Vendo.API.DTO.CRM
     using System;
     using System.Collections.Generic;
 
-    // The e-mail event kind is kind 13 (EmailsPageVM, VendoQueryHelper.GetEventMailQuery and EventKindsVM name it by that id).
+    // The e-mail event kind is kind 13 (VendoQueryHelper.GetEventMailQuery, EventKindsVM and Event.IsMail test for it).
     public enum ZadarzenieRodzaj
     {
         Email = 13

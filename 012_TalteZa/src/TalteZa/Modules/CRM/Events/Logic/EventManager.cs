@@ -27,7 +27,7 @@ namespace TalteZa.Modules.CRM.Events.Logic
                 OrderId = orderId,
             };
 
-            if (typeId == 13)
+            if (typeId == (int)ZadarzenieRodzaj.Email)
             {
                 ev.Mail = new Mail();
             }

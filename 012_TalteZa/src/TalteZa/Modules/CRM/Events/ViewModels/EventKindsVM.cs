@@ -11,7 +11,7 @@ namespace TalteZa.Modules.CRM.Events.ViewModels
         public EventKindsVM()
             : base(false, true)
         {
-            foreach (var item in DbDictionaries.GetEventKinds().Where(x => x.Id != 13 && x.Id != 9))
+            foreach (var item in DbDictionaries.GetEventKinds().Where(x => x.Id != (int)ZadarzenieRodzaj.Email && x.Id != 9))
             {
                 Items.Add(new DisplayVM(item.Id, item.Name));
             }
