@@ -19,13 +19,13 @@ namespace TalteZa.XamAndroid
 			await VendoApp.MainAsync();
 		}
 
-		public static void InitAppFramework(bool withUI, global::Android.Content.Context context = null, global::Android.OS.Bundle bangle = null)
+		public static void InitAppFramework(bool withUI, global::Android.Content.Context context = null, global::Android.OS.Bundle bundle = null)
 		{
 			if (VendoAppContext.IsAppInitialized) return;
 
 			if (withUI && !Forms.IsInitialized)
 			{
-				Forms.Init(context, bangle);
+				Forms.Init(context, bundle);
 				XamFormsAndroidPlatform.Initialize((global::Android.App.Activity)null);
 				AwesomeIconsExtensions.SetAwesomeIcons(XamFormsPlatform.Instance.Icons);
 			}

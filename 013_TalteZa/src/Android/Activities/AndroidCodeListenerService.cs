@@ -137,8 +137,8 @@ namespace TalteZa.Android.Activities
                 }
                 else if (e.KeyEvent.UnicodeChar != 0)
                 {
-                    var beam = (char)e.KeyEvent.UnicodeChar;
-                    m_input += beam.ToString();
+                    var character = (char)e.KeyEvent.UnicodeChar;
+                    m_input += character.ToString();
                 }
 
                 _popupDisplayHelper.Push(m_input);

@@ -72,11 +72,11 @@ namespace Allaren.UI.Helpers
                     // Move current user's on top
                     if (userLayoutInfo != null && userLayoutInfo.Value.Variant != ListLayoutVariants.Default)
                     {
-                        var uold = keys.FirstOrDefault(x => x.Item1.Item4 == userLayoutInfo.Value.Variant);
-                        if (uold.Item1 != (null, null, null, default(ListLayoutVariants)) || uold.Item2 != null || uold.Item3 != null)
+                        var selectedKey = keys.FirstOrDefault(x => x.Item1.Item4 == userLayoutInfo.Value.Variant);
+                        if (selectedKey.Item1 != (null, null, null, default(ListLayoutVariants)) || selectedKey.Item2 != null || selectedKey.Item3 != null)
                         {
-                            keys.Remove(uold);
-                            keys.Insert(0, uold);
+                            keys.Remove(selectedKey);
+                            keys.Insert(0, selectedKey);
                         }
                     }
                     else if (userLayoutInfo != null && (userLayoutInfo.Value.Variant == ListLayoutVariants.Default || userLayoutInfo.Value.VariantId == null))
@@ -96,8 +96,8 @@ namespace Allaren.UI.Helpers
 
                 _currentModel = userLayout ?? LayoutModel.GetDefault();
 
-                var cl = _currentModel.Info;
-                if (cl.Variant == ListLayoutVariants.Default)
+                var info = _currentModel.Info;
+                if (info.Variant == ListLayoutVariants.Default)
                 {
                     StateContainer[LayoutKey] = null;
                 }
@@ -209,17 +209,17 @@ namespace Allaren.UI.Helpers
                     // Ask user which layout should be copied - but only when there is a possibility to copy something to (not when the new layout will be a default one)
                     if (!SkipAskingForSourceLayout && CanEditInterface && selectedLayoutType.Variant != ListLayoutVariants.Default && newLayout == null && await VendoUIManager.ShowConfirmation("Ten układ jeszcze nie istnieje. Czy wybrać źródłowy układ do skopiowania? W przeciwnym przypadku zostanie utworzony z aktualnego."))
                     {
-                        var d = await VendoAsyncClassFactory.Create<LayoutsSelectDisplay>(x => x.SetInitializationParameters(PrepareKeys(l => GetContainerId(l).stateContainerId).ToArray()));
+                        var display = await VendoAsyncClassFactory.Create<LayoutsSelectDisplay>(x => x.SetInitializationParameters(PrepareKeys(l => GetContainerId(l).stateContainerId).ToArray()));
 
-                        var a = await VendoUIManager.ShowSelectDialogAsync<SavedLayoutStateItemVM>(d);
+                        var selected = await VendoUIManager.ShowSelectDialogAsync<SavedLayoutStateItemVM>(display);
                         
-                        if (a == null)
+                        if (selected == null)
                             return;
 
-                        if (a.Container.Info.Variant == ListLayoutVariants.Default)
+                        if (selected.Container.Info.Variant == ListLayoutVariants.Default)
                             useCurrentState = true;
                         else
-                            newLayout = a.Container.Clone();
+                            newLayout = selected.Container.Clone();
                     }
                     // Fall back on the current state of layout when layout has not been found
                     else if (selectedLayoutType.Variant != ListLayoutVariants.Default && newLayout == null)

@@ -43,7 +43,7 @@ namespace TalteZa.Device.PhoneCallListeners
         private Task AddEventDelegate(PhoneNumberConnectedObject p, NotificationActionArgs args, String number, DateTime startDate, DateTime endDate)
         {
             String startupLink = null;
-            Func<String, String, String> escape = (cid, eid) =>
+            Func<String, String, String> addEventLink = (cid, eid) =>
             {
                 var parms = new Dictionary<String, Object>()
                 {
@@ -59,9 +59,9 @@ namespace TalteZa.Device.PhoneCallListeners
                 return Task.CompletedTask;
 
             if (p.EType == TypDanychRekordu.Kontrahenci || p.EType == TypDanychRekordu.Klient)
-                startupLink = escape(p.Id.ToString(), "''");
+                startupLink = addEventLink(p.Id.ToString(), "''");
             else if (p.EType == TypDanychRekordu.KatalogPojecKategoria || p.EType == TypDanychRekordu.KontaktOsoba)
-                startupLink = escape(p.ConnectedObjectId.ToString(), "''");
+                startupLink = addEventLink(p.ConnectedObjectId.ToString(), "''");
             else
                 throw new NotSupportedException();
 

@@ -307,10 +307,10 @@ namespace Allaren.Modules.Orders.UI.ViewModels
                     CanWrite = false
                 };
 
-                decimal? c2 = Model.WorkedRealizationInMinutes;
-                decimal? c1 = Model.PlannedRealizationInMinutes;
+                decimal? worked = Model.WorkedRealizationInMinutes;
+                decimal? planned = Model.PlannedRealizationInMinutes;
 
-                if (c2 > c1 && c2 != null && c1 != null)
+                if (worked > planned && worked != null && planned != null)
                 {
                     duration.TextColor = UIColors.Danger;
                 }

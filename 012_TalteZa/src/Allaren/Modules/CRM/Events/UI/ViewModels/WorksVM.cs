@@ -55,8 +55,8 @@ namespace Allaren.Modules.CRM.Events.UI.ViewModels
         public async Task InitializeAsync()
         {
             Items = new ReportSource<Work, WorkListItemVM>(
-                gl_ => VendoUnitOfWork.Instance.GetRepository<IWorkRepository>().List(_connectedObjectType, _connectedObjectsIds?.Invoke(), Filter.Filter as WorkListFilter),
-                sr_ => new WorkListItemVM(sr_));
+                x => VendoUnitOfWork.Instance.GetRepository<IWorkRepository>().List(_connectedObjectType, _connectedObjectsIds?.Invoke(), Filter.Filter as WorkListFilter),
+                x => new WorkListItemVM(x));
             EnterAction = async () =>
             {
                 await VendoEntityUIManager.ShowAsync((FocusedItem as WorkListItemVM).Model);
