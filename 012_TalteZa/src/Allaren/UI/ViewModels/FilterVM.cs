@@ -178,7 +178,7 @@ namespace Allaren.UI.ViewModels
                 var type = originalPd.Type;
 
                 var getter = originalPd.Getter;
-                var setter = originalPd.Setter as Action<object, object>;
+                var setter = originalPd.Setter;
 
                 if (setter != null)
                 {
