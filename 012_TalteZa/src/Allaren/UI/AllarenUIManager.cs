@@ -133,8 +133,7 @@ namespace Allaren.UI
         public static async Task<bool?> ShowWindowAsync(object model)
         {
             // Context object po stronie klienta powinno łapać model
-            var context = await UIManager.ShowWindowAsync(model).ConfigureAwait(false);
-            return context.Result;
+            return (await UIManager.ShowWindowAsync(model).ConfigureAwait(false)).Result;
         }
 
         public static async Task<T> ShowSelectDialogAsync<T>(T model, object controller) where T : class
@@ -316,8 +315,7 @@ namespace Allaren.UI
         public static async Task<bool> ShowConfirmationCore(string message)
         {
             // możemy nie mieć przekazać aktualnego modelu w tym miejscu
-            var result = await AllarenAppPlatformCore.Current.ShowConfirmation(null, message);
-            return result;
+            return await AllarenAppPlatformCore.Current.ShowConfirmation(null, message);
         }
 
         #endregion

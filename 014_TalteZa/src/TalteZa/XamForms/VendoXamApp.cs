@@ -245,11 +245,9 @@ namespace TalteZa.XamForms
             if (Allaren.Logic.ProfileManager.Instance.Profile.WorkMode == TalteZaMode.Collector)
             {
                 var list = WindowsProvider.GetIdentities();
-                var identity = list.FirstOrDefault(x => x.Definition is CollectorWindow) ??
+                return list.FirstOrDefault(x => x.Definition is CollectorWindow) ??
                     list.FirstOrDefault(x => x.Definition is ViewProcedureWindow vWindow && vWindow.MenuGuid == "F66B8398-5E0B-4234-892B-0EE1ACC4881E") ??
                     list.FirstOrDefault();
-
-                return identity;
             }
             else if(Lite.Data.Settings.SettingsManager.Current.DefaultView == TalteZaWidokDomyslny.Kafelki && AppContext.IsOnline)
             {

@@ -263,8 +263,7 @@ namespace Allaren.UI.ViewModels
                     }
                     else
                     {
-                        var vvalue = DataHelper.TryChangeTypeDefault(value, pi.PropertyType, default);
-                        pi.SetValue(model, vvalue);
+                        pi.SetValue(model, DataHelper.TryChangeTypeDefault(value, pi.PropertyType, default));
                     }
 
                 }

@@ -279,8 +279,7 @@ namespace Allaren.Modules.Profiles.Logic
             else if (profile.AllarenDatabaseHash != r.AllarenDatabaseHash)
                 throw new Exception("Nieprawidłowy hash bazy danych");
 
-            var settings = AllarenMapper.ReadSettings(r);
-            return settings;
+            return AllarenMapper.ReadSettings(r);
         }
 
         internal static async Task TestApiConnection(Profile profile, FenraNix.UI.Threading.IterateProgressDelegate ipd = null, CancellationToken? cancellationToken = null)

@@ -129,9 +129,7 @@ public class DocumentNumberGenerationVM : VendoBaseVM, IInitializeAsync
     private int? GetNumberByPattern(EDocumentKind kind)
     {
         var numeration = DocumentHelper.GenerateNumberPattern(kind, DocumentHelper.ResolveInfix(DocumentsAdditionalInfix));
-        var i = DbManager.GetByKey<DocumentNumber>(numeration);
-
-        return i?.NextNumber;
+        return DbManager.GetByKey<DocumentNumber>(numeration)?.NextNumber;
     }
 
 

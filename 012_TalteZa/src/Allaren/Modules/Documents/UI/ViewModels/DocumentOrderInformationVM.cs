@@ -64,11 +64,9 @@ public sealed class DocumentOrderInformationListVM : ListVM
                         query,
                         (query, requestId) =>
                         {
-                            var r = AllarenApi.DokumentyDokumenty.InformacjeORealizacjiZamowien(
+                            return AllarenApi.DokumentyDokumenty.InformacjeORealizacjiZamowien(
                                 query,
-                                requestId);
-
-                            return r.ToArray<ZamowienieInfoDTO>();
+                                requestId).ToArray<ZamowienieInfoDTO>();
                         },
                         DocumentsModelMapper.ReadDocumentOrderInformationModel));
             },

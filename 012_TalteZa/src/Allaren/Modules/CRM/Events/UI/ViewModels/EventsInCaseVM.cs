@@ -28,9 +28,7 @@ namespace Allaren.Modules.CRM.Events.UI.ViewModels
                     VendoUnitOfWork.Instance.GetRepository<IEventRepository>().GetEventInCaseList(caseId)),
                 y =>
                 {
-                    var item = new EventChildListItemVM(y);
-
-                    return item;
+                    return new EventChildListItemVM(y);
                 },
                 100,
                 null);

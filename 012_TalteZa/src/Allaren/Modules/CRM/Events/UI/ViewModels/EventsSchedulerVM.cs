@@ -84,7 +84,7 @@ namespace Allaren.Modules.CRM.Events.UI.ViewModels
                 {
                     var (start, end) = GetFakeDates(x.Start, x.End);
 
-                    var item = new EventSchedulerItemModel
+                    return new EventSchedulerItemModel
                     {
                         Id = x.Id,
                         Subject = string.Join(" - ", new[] { x.ClientCode, x.Subject }.Where(s => !string.IsNullOrEmpty(s))),
@@ -98,8 +98,6 @@ namespace Allaren.Modules.CRM.Events.UI.ViewModels
                         Color = GetEventColor(x),
                         RealizationState = x.RealizationStateName
                     };
-
-                    return item;
                 });
             EnterAction = async x =>
             {
