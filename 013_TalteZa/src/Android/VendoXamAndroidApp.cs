@@ -176,7 +176,7 @@ namespace TalteZa.Android
             var hash = profile.VendoDatabaseHash;
             //Dodajemy typ zdarzenia, żeby nie musieć aktualizować subskrypcji
             // w przypadku dodawania nowego typu powiadomienia lub zmiany filtrów
-            return FirebaseHelper.CreateTopic(hash, 476, profile.VendoUserID);
+            return FirebaseHelper.CreateTopic(hash, (int)NotificationType.Chat, profile.VendoUserID);
         }
         #endregion
     }

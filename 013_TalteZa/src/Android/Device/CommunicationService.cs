@@ -102,7 +102,7 @@ namespace TalteZa.Android.Device
                 {
                     var content = RemoveSpecifiedNodes(email.Content, "style");
                     ISpanned span = null;
-                    if ((Int32)Build.VERSION.SdkInt >= 24)
+                    if (Build.VERSION.SdkInt >= BuildVersionCodes.N)
                     {
                         span = Html.FromHtml(content, FromHtmlOptions.ModeLegacy);
                     }
