@@ -38,7 +38,7 @@ namespace TalteZa.Tests.Allaren
         public void Dispose()
         {
             AppLogout.RunAndWait();
-            try { Directory.Delete(m_dir, true); } catch (IOException) { }
+            TestFolders.Leave(m_dir);
         }
     }
 }

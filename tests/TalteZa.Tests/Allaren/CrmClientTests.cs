@@ -33,7 +33,7 @@ namespace TalteZa.Tests.Allaren
 
         public void Dispose()
         {
-            try { Directory.Delete(m_dir, true); } catch (IOException) { }
+            TestFolders.Leave(m_dir);
         }
 
         // The app's Forms application with a page, as the controllers show their messages on it.

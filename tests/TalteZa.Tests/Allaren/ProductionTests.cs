@@ -67,7 +67,7 @@ namespace TalteZa.Tests.Allaren
         public void Dispose()
         {
             s_currentPlatform.SetValue(null, m_platform);
-            Directory.Delete(m_dir, true);
+            TestFolders.Leave(m_dir);
         }
 
         private static async Task<T> OpenWindow<T>(string uniqueKey)

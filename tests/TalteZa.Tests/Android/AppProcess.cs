@@ -129,7 +129,7 @@ namespace TalteZa.Tests.Android
             TalteZa.Data.DbManager.LinkProviderFactory = m_profileLinks;
             for (var i = 0; i < m_appFlags.Length; i++)
                 m_appFlags[i].SetValue(null, m_appFlagValues[i]);
-            Directory.Delete(m_dir, true);
+            TestFolders.Leave(m_dir);
             Host.MainThread = m_mainThread;
             m_testHost.Run(() =>
             {

@@ -94,7 +94,7 @@ namespace TalteZa.Tests.Android
                     Host.MainThread.Invoke(TalteZa.Tests.App.AppLogout.Run);
                 Host.MainThread.Invoke(() => { }); // the work the logout posted
                 Environment.SetEnvironmentVariable("HOME", home);
-                Directory.Delete(dir, true);
+                TestFolders.Leave(dir);
                 Host.MainThread = mainThread;
                 testHost.Run(() =>
                 {

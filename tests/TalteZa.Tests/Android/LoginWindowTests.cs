@@ -32,7 +32,7 @@ namespace TalteZa.Tests.Android
         public void Dispose()
         {
             TalteZa.Tests.App.AppLogout.RunAndWait();
-            Directory.Delete(m_dir, true);
+            TestFolders.Leave(m_dir);
         }
 
         [Fact]

@@ -43,6 +43,6 @@ public sealed class ApiServerFixture : IDisposable
     public void Dispose()
     {
         _host.Dispose();
-        Directory.Delete(_dir, true);
+        TestFolders.Leave(_dir);
     }
 }

@@ -34,7 +34,7 @@ namespace TalteZa.Tests.Api
         public void Dispose()
         {
             TalteZa.Tests.App.AppLogout.RunAndWait();
-            Directory.Delete(m_dir, true);
+            TestFolders.Leave(m_dir);
         }
 
         private Profile OnlineProfile(string password) => new Profile

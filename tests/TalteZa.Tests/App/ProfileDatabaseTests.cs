@@ -34,7 +34,7 @@ namespace TalteZa.Tests.App
 
         public void Dispose()
         {
-            Directory.Delete(m_dir, true);
+            TestFolders.Leave(m_dir);
         }
 
         private static IList<ArticleRow> ArticleList(int groupId, string searchFilter)

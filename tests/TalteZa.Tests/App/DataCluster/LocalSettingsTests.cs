@@ -26,7 +26,7 @@ namespace TalteZa.Tests.App
 
         public void Dispose()
         {
-            Directory.Delete(m_dir, true);
+            TestFolders.Leave(m_dir);
         }
 
         [Fact]

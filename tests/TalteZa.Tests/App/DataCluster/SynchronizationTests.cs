@@ -40,7 +40,7 @@ namespace TalteZa.Tests.App
         public void Dispose()
         {
             AppLogout.RunAndWait();
-            Directory.Delete(m_dir, true);
+            TestFolders.Leave(m_dir);
         }
 
         [Fact]

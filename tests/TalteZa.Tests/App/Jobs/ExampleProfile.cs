@@ -30,7 +30,7 @@ namespace TalteZa.Tests.App.Jobs
         public void Dispose()
         {
             AppLogout.RunAndWait();
-            try { Directory.Delete(m_dir, true); } catch (IOException) { } // a list may still be loading in the background
+            TestFolders.Leave(m_dir);
         }
     }
 }

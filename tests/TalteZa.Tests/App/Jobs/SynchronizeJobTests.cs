@@ -44,7 +44,7 @@ namespace TalteZa.Tests.App.Jobs
         public void Dispose()
         {
             AppLogout.RunAndWait();
-            try { Directory.Delete(m_dir, true); } catch (IOException) { }
+            TestFolders.Leave(m_dir);
         }
 
         [Fact]

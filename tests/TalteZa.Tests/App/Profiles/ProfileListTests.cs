@@ -28,7 +28,7 @@ namespace TalteZa.Tests.App.Profiles
             CentralDbManager.InitializeDatabase();
         }
 
-        public void Dispose() => Directory.Delete(m_dir, true);
+        public void Dispose() => TestFolders.Leave(m_dir);
 
         [Fact]
         public void SwipeOnAProfileRow_OpensTheProfileCardToEdit()

@@ -34,7 +34,7 @@ namespace TalteZa.Tests.App.Start
             CentralDbManager.InitializeDatabase();
         }
 
-        public void Dispose() => Directory.Delete(m_dir, true);
+        public void Dispose() => TestFolders.Leave(m_dir);
 
         private static object StartApp() => XamFormsTestHost.Current.Run(async () =>
         {
