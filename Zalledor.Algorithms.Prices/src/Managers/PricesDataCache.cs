@@ -323,7 +323,7 @@ namespace Zalledor.Algorithms.Prices.Managers
             if (calculationId != null)
             {
                 if (CalculationsProvider == null) throw new Exception("Nie podano providera kalkulacji!");
-                Calculations.Add(towarId, calculationId.Value); //Zaladuj obliczenie dla przekazanego towaru.
+                Calculations[towarId] = calculationId.Value; //Zaladuj obliczenie dla przekazanego towaru.
             }
         }
 

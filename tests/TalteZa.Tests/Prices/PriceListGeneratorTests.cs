@@ -215,6 +215,17 @@ namespace TalteZa.Tests.Prices
                 Assert.Equal((70m, 70m, -10), (result.PriceBeforeDiscount.NetValue, result.PriceAfterDiscount.NetValue, result.PricesGroupId));
                 Assert.Empty(generator.GetUsedDiscountsList(100));
             }
+
+            // Two lines of one article on a document: the article is expected twice.
+            [Fact]
+            public void ArticleAddedTwiceWithCalculation_TakesCalculatedPrice()
+            {
+                var data = new PriceData { IsPricesByCalculationOptionUsed = true, CalculatedPrice = 70m };
+                var generator = new PriceListGenerator(data, data, data, data);
+                generator.AddArticle(100, 55);
+                generator.AddArticle(100, 55);
+                Assert.Equal(70m, generator.GetFinalPrice(100).PriceAfterDiscount.NetValue);
+            }
         }
 
         public class Errors
