@@ -273,7 +273,7 @@ namespace Zalledor.Algorithms.Prices.Helpers
                     return new Fraction(1, 1);
                 }
 
-                if (DiscountObject.AlternativePackageMacroUnitId == null)
+                if (DiscountObject.PackageMacroUnitId == null)
                 {
                     return this.MacroUnitMultiplier;
                 }

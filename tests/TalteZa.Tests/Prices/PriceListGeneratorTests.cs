@@ -73,6 +73,15 @@ namespace TalteZa.Tests.Prices
             }
 
             [Fact]
+            public void MacroUnit_WithAPackageUnit_GivesThePackagesMultiplier()
+            {
+                var data = new PriceData();
+                data.Add(new DiscountRow { DiscountId = 1, ArticleId = 100, DiscountValue = 10m, MacroUnitId = 6, AlternativeMacroUnitId = 60, MacroUnitMultiplier = new Fraction(6, 1), PackageMacroUnitId = 24, PackageMacroUnitMultiplier = new Fraction(24, 1) });
+                var result = data.Final(6m);
+                Assert.Equal((24, 24L), (result.PackageUnitId.Value, result.PackageUnitMultiplier.Numerator));
+            }
+
+            [Fact]
             public void DiscountNamesTheArticle_ResultCarriesCodeAndName()
             {
                 var data = new PriceData();
