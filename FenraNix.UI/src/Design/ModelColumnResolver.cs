@@ -256,7 +256,7 @@ namespace FenraNix.UI.Design
             else if (alignment.Vertical != null)
             {
                 var value = alignment.Vertical;
-                column.AddFillCellConst(x => x.Alignment = value);
+                column.AddFillCellConst(x => x.VerticalAlignment = value);
             }
         }
         protected virtual void FillDisplay(UIModelPropertyDescriptor property, ColumnDescriptorBuilder column)
