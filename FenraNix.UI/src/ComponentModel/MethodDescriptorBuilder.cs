@@ -26,7 +26,7 @@ namespace FenraNix.UI.ComponentModel
             if (InvokeFunc == null)
                 throw new InvalidOperationException("Can not create method descriptor without getter.");
 
-            return new DelegateMethodDescriptor(Name, InvokeFunc, Attributes);
+            return new MethodDescriptorBuilder(this) { InvokeFunc = InvokeFunc };
         }
 
         public object Invoke(object component, object[] arguments) => InvokeFunc(component, arguments);

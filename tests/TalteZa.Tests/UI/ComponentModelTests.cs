@@ -8,11 +8,16 @@ using Xunit;
 namespace TalteZa.Tests.UI
 {
     /// <summary>
-    /// The component model under the views: a list's columns resolved from its item type's attributes
-    /// (ModelColumnResolver) into the cells of a DataSourceAdapter.
+    /// The component model under the views: a type's members as descriptors (TypeDescriptorBuilder), and a list's
+    /// columns resolved from its item type's attributes (ModelColumnResolver) into the cells of a DataSourceAdapter.
     /// </summary>
     public class ComponentModelTests
     {
+        public class Calculator
+        {
+            public int Add(int a, int b) => a + b;
+        }
+
         public class Row
         {
             [UIListColumn, UIAlignment(UIAlignment.Far, UIAlignment.Center)]
@@ -23,6 +28,15 @@ namespace TalteZa.Tests.UI
         {
             public Lists() : base(new OlderApiTests.TestPlatform()) { }
             public DataSourceAdapter Adapter(object source) => CreateAdapter(null, source, null);
+        }
+
+        [Fact]
+        public void ConfiguredMethod_CreatedDescriptor_InvokesTheMethod()
+        {
+            var method = new TypeDescriptorBuilder(typeof(Calculator)).ConfigureMethod(nameof(Calculator.Add)).Create();
+
+            Assert.Equal(5, method.Invoke(new Calculator(), new object[] { 2, 3 }));
+            Assert.Equal(new[] { "a", "b" }, method.Parameters.Select(x => x.Name));
         }
 
         [Fact]
