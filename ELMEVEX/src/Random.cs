@@ -335,7 +335,7 @@ namespace ELMEVEX
             int minDays = year == minYear ? min.DayOfYear : 1;
             int maxDays = year == maxYear ? max.DayOfYear : days;
 
-            int day = NextInner(minDays, maxDays);
+            int day = NextInner(minDays, maxDays + 1);
             int milliseconds;
             if (year == minYear && day == minDays)
             {
@@ -352,7 +352,7 @@ namespace ELMEVEX
                 millisecondsMax = (int) (max.TimeOfDay.Ticks / TimeSpan.TicksPerMillisecond);
             }
             else
-                millisecondsMax = 86400000;
+                millisecondsMax = 86400000 - 1;
 
             int millisecondsRand = NextInner(milliseconds, millisecondsMax + 1);
             return new DateTime(year, 1, 1).AddTicks((day - 1) * TimeSpan.TicksPerDay + millisecondsRand * TimeSpan.TicksPerMillisecond);

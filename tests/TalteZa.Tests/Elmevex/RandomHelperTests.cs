@@ -19,7 +19,7 @@ namespace TalteZa.Tests.Elmevex
         }
 
         [Fact]
-        public void NextDateTime_StaysInsideTheInterval()
+        public void NextDateTime_StaysInsideTheInterval_AndReachesItsLastDay()
         {
             var interval = new DateTimeInterval(new DateTime(2024, 3, 10, 12, 0, 0), new DateTime(2024, 3, 20));
             var sameDay = new DateTimeInterval(new DateTime(2023, 12, 31, 8, 0, 0), new DateTime(2023, 12, 31, 9, 0, 0));
@@ -29,6 +29,9 @@ namespace TalteZa.Tests.Elmevex
                 Assert.InRange(RandomHelper.NextDateTime(interval), interval.Start, interval.End);
                 Assert.InRange(RandomHelper.NextDateTime(sameDay), sameDay.Start, sameDay.End);
             }
+
+            var twoDays = new DateTimeInterval(new DateTime(2024, 3, 10, 12, 0, 0), new DateTime(2024, 3, 11, 12, 0, 0));
+            Assert.Contains(Enumerable.Range(0, 200).Select(_ => RandomHelper.NextDateTime(twoDays)), x => x.Date == twoDays.End.Date);
         }
 
         [Fact]
