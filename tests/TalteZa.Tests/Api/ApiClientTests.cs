@@ -111,4 +111,16 @@ public class ApiClientTests : IClassFixture<ApiServerFixture>
             AllarenApiManager.HttpPost = post;
         }
     }
+
+    [AllarenApiControllerUrl("/Bazowe/Zlecenia")]
+    public interface IOrdersApi { }
+    public interface IProductionOrdersController : IOrdersApi { }
+
+    // A controller given as an interface takes the URL of the interface it extends, as a class takes its base's.
+    [Fact]
+    public void AControllerInterface_TakesTheUrlOfTheInterfaceItExtends()
+    {
+        var getControllerUrl = typeof(ApiController).Assembly.GetType("Allaren.Api.AllarenApiInfo").GetMethod("GetControllerUrl");
+        Assert.Equal("/Bazowe/Zlecenia", getControllerUrl.Invoke(null, new object[] { typeof(IProductionOrdersController) }));
+    }
 }

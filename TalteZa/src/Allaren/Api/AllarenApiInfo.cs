@@ -93,10 +93,10 @@ namespace Allaren.Api
                     yield return baseType;
                     baseType = baseType.BaseType;
                 }
-
-                foreach (var i in type.GetInterfaces())
-                    yield return i;
             }
+
+            foreach (var i in type.GetInterfaces())
+                yield return i;
         }
     }
 }
