@@ -187,6 +187,20 @@ namespace TalteZa.Tests.Allaren
             Assert.Equal(new[] { "Mycie owoców", "Tłoczenie na zimno" }, Rows<PICOperationItemVM>(items, x => x.DisplayName));
         }
 
+        // The operations list given a card through SetParameters (then initialized) shows that card's operations only;
+        // given no card (the operations page), it shows the operations of all cards.
+        [Fact]
+        public async Task OperationsList_GivenACardByItsParameters_ShowsOnlyThatCardsOperations()
+        {
+            await AllarenUnitOfWork.Instance.GetRepository<IPICOperationRepository>().Upsert(new PICOperation { Id = 3, CardId = 2, Lp = 1, Name = "Rozlew" });
+
+            var ofCard = await VendoAsyncClassFactory.Create<PICOperationsListVM>(a => a.SetParameters(() => 1));
+            var ofAll = await VendoAsyncClassFactory.Create<PICOperationsListVM>(a => a.SetParameters(() => (int?)null));
+
+            Assert.Equal(new[] { "Mycie owoców", "Tłoczenie" }, Rows<PICOperationItemVM>(ofCard.Items, x => x.DisplayName));
+            Assert.Equal(new[] { "Mycie owoców", "Tłoczenie", "Rozlew" }, Rows<PICOperationItemVM>(ofAll.Items, x => x.DisplayName));
+        }
+
         // The card's order and product fields show the records by their lookups (VendoUIListLookup): the order's number the card
         // holds and the article's code (the offline article repository is a display repository), not "Obiekt nieudostępniony".
         [Fact]

@@ -109,8 +109,9 @@ namespace Allaren.Modules.Production.ProductInspectionCards.UI.ViewModels
         private Task ReinitializeItems()
         {
             Items = new ReportSource<PICOperationItemModel, PICOperationItemVM>(
-                f => Task.FromResult(AllarenUnitOfWork.Instance.GetRepository<IPICOperationRepository>()
-                    .List(Filter?.Filter as PICOperationFilter, f)),
+                f => Task.FromResult(_kkwId?.Invoke() is int kkwId
+                    ? AllarenUnitOfWork.Instance.GetRepository<IPICOperationRepository>().List(kkwId)
+                    : AllarenUnitOfWork.Instance.GetRepository<IPICOperationRepository>().List(Filter?.Filter as PICOperationFilter, f)),
                 x => new PICOperationItemVM(x));
             return Task.CompletedTask;
         }
