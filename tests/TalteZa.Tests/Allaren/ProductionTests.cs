@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -7,6 +8,8 @@ using Allaren;
 using Allaren.Collections.ObjectModel;
 using Allaren.Data;
 using Allaren.Framework;
+using Allaren.Modules.Production.OrderPositions;
+using Allaren.Modules.Production.OrderPositions.Data.Models;
 using Allaren.Modules.Production.ProductInspectionCards.Data.Entities;
 using Allaren.Modules.Production.ProductInspectionCards.Data.Models;
 using Allaren.Modules.Production.ProductInspectionCards.Data.Repositories;
@@ -199,6 +202,16 @@ namespace TalteZa.Tests.Allaren
 
             Assert.Equal(new[] { "Mycie owoców", "Tłoczenie" }, Rows<PICOperationItemVM>(ofCard.Items, x => x.DisplayName));
             Assert.Equal(new[] { "Mycie owoców", "Tłoczenie", "Rozlew" }, Rows<PICOperationItemVM>(ofAll.Items, x => x.DisplayName));
+        }
+
+        // The production order positions' query asks for the orders selected in the filter (when no order is given).
+        [Fact]
+        public void OrderPositionsQuery_AsksForTheOrdersSelectedInTheFilter()
+        {
+            var filter = new ProductionOrderPositionsFilter { OrdersIds = new List<int> { 2, 5 } };
+
+            Assert.Equal(new[] { 2, 5 }, ProductionOrderPositionsQueryBuilder.GetListQuery(null, null, filter, null).ZleceniaID);
+            Assert.Null(ProductionOrderPositionsQueryBuilder.GetListQuery(null, null, new ProductionOrderPositionsFilter(), null).ZleceniaID);
         }
 
         // The card's order and product fields show the records by their lookups (VendoUIListLookup): the order's number the card

@@ -43,6 +43,7 @@ public class ProductionOrderPositionsQueryBuilder
             query.Zawieszone = modelFilter.Suspended;
             query.Serie = modelFilter.Series?.Count > 0 ? modelFilter.Series.ToArray() : null;
             query.Realizowane = modelFilter.InRealization;
+            query.ZleceniaID ??= modelFilter.OrdersIds?.Count > 0 ? modelFilter.OrdersIds.ToArray() : null;
         }
 
         if (selectedDtoProperties != null)
