@@ -73,5 +73,36 @@ namespace TalteZa.Tests.Documents
             Assert.Equal(new[] { "1", "2" }, numbers);
             Assert.Equal("Sklep Beta s.c.", UnitOfWork.Instance.DocumentRepository.Get(order.Id).BuyerClientName);
         }
+
+        // A draft whose receipt cannot be saved (the profile is online, its server out of reach): after the error the card holds
+        // the draft again, so its Ok saves the draft (no second document, nothing for the next synchronization).
+        [Fact]
+        public void Draft_WhoseReceiptFailsToSave_StaysTheDraftItsOkSaves()
+        {
+            var draft = DocumentHelper.CreateDocument(EDocumentKind.Draft);
+            UnitOfWork.Instance.DocumentRepository.Upsert(draft);
+
+            var saved = JobHost.Run(async () =>
+            {
+                CardManager.ShowDocumentDraftCard(draft.Id);
+                var card = await JobHost.Shown<DocumentDraftVM>(x => x.Model.Id == draft.Id);
+                XamFormsTestHost.AnswerAlerts(Xamarin.Forms.Application.Current.MainPage, true);
+                global::Allaren.Logic.ProfileManager.Instance.Profile.IsOnline = true; // the example profile has no server
+                try
+                {
+                    _ = UIManager.ExecuteAsync(card, UICommand.Link(nameof(DocumentDraftController.CreateReceiptFromDraft)));
+                    await JobHost.Error();
+                }
+                finally
+                {
+                    global::Allaren.Logic.ProfileManager.Instance.Profile.IsOnline = false;
+                }
+                await JobHost.Ok(card);
+                return card.Model;
+            });
+
+            Assert.Equal((draft.Id, EDocumentKind.Draft), (saved.Id, saved.EKindId));
+            Assert.Null(UnitOfWork.Instance.MobileRecordRepository.Get(draft.Id.Value, (int)draft.GetDataType()));
+        }
     }
 }

@@ -118,13 +118,13 @@ namespace TalteZa.Modules.Documents.Controllers
 
 		async void CreateFromFraft(DocumentDraftVM vm, EDocumentKind kind, string shortKind)
 		{
+			int? id = vm.Model.Id;
 			try
 			{
 				bool confirmed = await VendoUIManager.ShowConfirmation(string.Format("Czy na pewno utworzyć {0}?", shortKind), "");
 				if (!confirmed)
 					return;
 
-				int? id = vm.Model.Id;
 				vm.Model.Id = null;
 				vm.Model.EKindId = kind;
 				if (vm.Model.BuyerClientId.HasValue) // the buyer's name and address, as a document's buyer lookup fills them
@@ -147,6 +147,9 @@ namespace TalteZa.Modules.Documents.Controllers
 			}
 			catch (Exception ex)
 			{
+				vm.Model.Id = id; // the card's model is the draft again: its Ok saves the draft, not a new one
+				vm.Model.EKindId = EDocumentKind.Draft;
+				vm.Model.SetUserChanged(false);
 				VendoUIManager.TryShowException(this, ex);
 			}
 		}
