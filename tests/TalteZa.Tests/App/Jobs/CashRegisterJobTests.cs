@@ -68,5 +68,17 @@ namespace TalteZa.Tests.App.Jobs
             var saved = UnitOfWork.Instance.CashRegisterRepository.Get(card.Model.Id.Value);
             Assert.Equal((true, StanPlatnosci.Storno), (saved.IsStorno, saved.EState));
         }
+
+        // The page's list filter keeps the entries of its period and register, as the server's list does: May 2024 holds the
+        // example data's deposit KP/1/2024 alone (its withdrawal is of June), the bank register none.
+        [Fact]
+        public void CashRegisterList_KeepsTheEntriesOfTheFiltersPeriodAndRegister()
+        {
+            var may = new TalteZa.Models.CashRegisters.CashRegisterListsFilter { Start = new DateTime(2024, 5, 1), End = new DateTime(2024, 6, 1) };
+            var bank = new TalteZa.Models.CashRegisters.CashRegisterListsFilter { Start = null, End = null, RegistryId = 2 };
+
+            Assert.Equal(new[] { "KP/1/2024" }, UnitOfWork.Instance.CashRegisterRepository.GetCashRegisterList(null, may).Select(x => x.Number));
+            Assert.Empty(UnitOfWork.Instance.CashRegisterRepository.GetCashRegisterList(null, bank));
+        }
     }
 }

@@ -52,6 +52,16 @@ namespace TalteZa.Data.Repositories.CashRegisters
                 query.Where.AddEquals(cashRegisterTable.RegistryId, ELMEVEX.Sql.SqlExpression.Argument(SettingsManager.Current.DefaultCashRegister));
             }
 
+            if (filter != null)
+            {
+                if (filter.Start != null)
+                    query.Where.Add(cashRegisterTable.EntryDate.IsGreaterOrEqual(ELMEVEX.Sql.SqlExpression.Argument(filter.Start.Value)));
+                if (filter.End != null)
+                    query.Where.Add(cashRegisterTable.EntryDate.IsLess(ELMEVEX.Sql.SqlExpression.Argument(filter.End.Value)));
+                if (filter.RegistryId != null)
+                    query.Where.AddEquals(cashRegisterTable.RegistryId, ELMEVEX.Sql.SqlExpression.Argument(filter.RegistryId.Value));
+            }
+
             return new DbCursorList<CashRegisterListItemModel>(DbManager.CursorManager.CreateCursor(query), true);
         }
 
