@@ -123,7 +123,7 @@ namespace TalteZa.Entities
         public static bool CanWrite(Order order)
         {
             return Data.VendoPermissionManager.HasPermission(UprawnienieTyp.ZlecenieEdycja, order.Type)
-                && !order.RealizationState.In(OrderRealizationState.Cancelled, OrderRealizationState.Cancelled);
+                && !order.RealizationState.In(OrderRealizationState.Executed, OrderRealizationState.Cancelled);
         }
         #endregion
     }
