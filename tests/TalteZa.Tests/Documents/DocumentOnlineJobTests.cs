@@ -114,6 +114,22 @@ namespace TalteZa.Tests.Documents
             Assert.Equal((20.00m, 4.60m, 24.60m), (sums.NetValue, sums.VatValue, sums.GrossValue));
         }
 
+        // A position in a foreign currency (euro at 4.00) changed online: the server gets its net price in the document's currency
+        // (8.00, not the euro's 2.00), as its gross price (9.84) and a new position's net price.
+        [Fact]
+        public void ForeignCurrencyPositionChanged_ReachesTheServerPricedInTheDocumentsCurrency()
+        {
+            var document = DocumentHelper.CreateDocument(EDocumentKind.Invoice, 1); // ALFA
+            UnitOfWork.Instance.DocumentRepository.Upsert(document);
+            var position = DocumentHelper.CreatePosition(document, 1);
+            position.Quantity = 10;
+            UnitOfWork.Instance.DocumentPositionRepository.Upsert(position);
+            (position.CurrencyExchange, position.NetPrice, position.GrossPrice, position.NetPriceDocumentCurrency, position.GrossPriceDocumentCurrency) = (4m, 2.00m, 2.46m, 8.00m, 9.84m);
+            UnitOfWork.Instance.DocumentPositionRepository.Upsert(position);
+
+            Assert.Equal(new[] { "8.00 9.84" }, UnitOfWork.Instance.DocumentPositionRepository.GetDocumentPositionList(document.Id.Value).Select(x => $"{x.NetPrice:0.00} {x.GrossPrice:0.00}"));
+        }
+
         // A draft (kept on the device, unknown to the server): Add on its card picks an article, and the new position's card comes
         // priced by the server's result prices in the program's list price group (Hurtowa).
         [Fact]

@@ -152,7 +152,7 @@ namespace TalteZa.Data.Integration
         Cena0Brutto = model.GrossPrice,
         CenaBrutto = model.GrossPriceDocumentCurrency,
         Cena0Netto = model.NetBasePrice,
-        CenaNetto = model.NetPrice,
+        CenaNetto = model.NetPriceDocumentCurrency,
         WartoscNetto = model.NetValue,
         Ilosc = model.Quantity,
         Waluta = new SzukanyRekordDTO()
