@@ -136,7 +136,7 @@ namespace TalteZa.Printing.EscPos.Nodes
 						if (document.IsGrossIssued)
 						{
 							position.Model.GrossValue = Math.Round(position.Model.GrossPrice * position.Model.Quantity, 2);
-							position.Model.NetValue = Math.Round(position.GrossValue / Math.Round(1 + position.Model.VatRatePercent / 100, 2), 2);
+							position.Model.NetValue = Math.Round(position.Model.GrossValue / Math.Round(1 + position.Model.VatRatePercent / 100, 2), 2);
 							position.GrossValue = position.Model.GrossValue;
 							position.NetValue = position.Model.NetValue;
 						}
@@ -146,7 +146,7 @@ namespace TalteZa.Printing.EscPos.Nodes
 							position.GrossValue = Math.Round(position.NetValue * Math.Round(1 + position.Model.VatRatePercent / 100, 2), 2);
 						}
 
-						position.Model.GrossPriceDocumentCurrency = Math.Round(position.NetValue * position.Model.CurrencyExchange, 2);
+						position.Model.GrossPriceDocumentCurrency = Math.Round(position.Model.GrossPrice * position.Model.CurrencyExchange, 2);
 						position.Model.GrossValueDocumentCurrency = Math.Round(position.GrossValue * position.Model.CurrencyExchange, 2);
 					}
 
