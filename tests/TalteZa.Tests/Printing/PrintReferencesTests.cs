@@ -9,7 +9,7 @@ using Xunit;
 namespace TalteZa.Tests.Printing
 {
     // A mobile template's references (TalteZaReferenceResolver, as EscPos binds them) on the example profile's data: a document's
-    // positions' values.
+    // receiver and its positions' values, an order's responsible person.
     [Collection(nameof(XamFormsTestHost))]
     public class PrintReferencesTests : IDisposable
     {
@@ -18,6 +18,15 @@ namespace TalteZa.Tests.Printing
         public void Dispose() => m_profile.Dispose();
 
         private static string Print(string body, object model) => TalteZa.Printing.EscPos.Nodes.EscPos.GetBufferFromTemplate($"<document>{body}</document>", model);
+
+        [Fact]
+        public void DocumentsReceiver_IsItsReceiverClient_AndAnOrdersResponsibleIsAnEmployee()
+        {
+            var document = new Document { BuyerClientId = 1, ReceiverClientId = 2 };
+
+            Assert.Contains("Odbiorca: Sklep Beta s.c.", Print("<text-line>Odbiorca: {ReceiverClient.Name}</text-line>", document));
+            Assert.Contains("Odpowiedzialny: Anna Nowak", Print("<text-line>Odpowiedzialny: {Responsible.Name}</text-line>", new Order { ResponsibleId = 22 }));
+        }
 
         // A gross-issued document's position in euro (rate 4): its net value comes from its gross value as computed anew
         // (2 x 12.30 = 24.60, not the 24.00 it was saved with), its gross price in the document's currency is its gross price's (49.20).

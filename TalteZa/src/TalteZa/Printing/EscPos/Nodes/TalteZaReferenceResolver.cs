@@ -67,7 +67,7 @@ namespace TalteZa.Printing.EscPos.Nodes
 			resolver.RegisterExtending<IDocumentKind>("Kind", x => DbDictionaries.GetDocumentKind(x.KindId));
 			resolver.RegisterExtending<IWarehouse>("Warehouse", x => DbDictionaries.GetWarehouse(x.WarehouseId));
 			resolver.RegisterExtending<Client>("BuyerClient", x => TryGetEntityDefault<Client>(TypDanychRekordu.cdnKontrahent, x.BuyerClientId));
-			resolver.RegisterExtending<Client>("ReceiverClient", x => TryGetEntityDefault<Client>(TypDanychRekordu.cdnKontrahent, x.BuyerClientId));
+			resolver.RegisterExtending<Client>("ReceiverClient", x => TryGetEntityDefault<Client>(TypDanychRekordu.cdnKontrahent, x.ReceiverClientId));
 			resolver.RegisterExtending("PaymentForm", (Document x) => DbDictionaries.GetPaymentForm(x.PaymentFormId) as PaymentForm);
 			resolver.RegisterExtending<IBasicData>("PriceGroup", x => DbDictionaries.GetDocumentPriceGroup(x.PriceGroupId));
 			resolver.RegisterExtending<ICurrency>("Currency", x => DbDictionaries.GetCurrency(x.CurrencyId));
@@ -280,7 +280,7 @@ namespace TalteZa.Printing.EscPos.Nodes
 			var resolver = new TypeReferencesResolver<Order>();
 			resolver.RegisterExtending<Client>("Client", x => TryGetEntityDefault<Client>(TypDanychRekordu.cdnKontrahent, x.ClientId));
 			resolver.RegisterExtending<IBasicData>("Supervisor", x => x.SupervisorId == null ? null : DbDictionaries.GetEmployee((int)x.SupervisorId));
-			resolver.RegisterExtending<IPaymentForm>("Responsible", x => x.ResponsibleId == null ? null : DbDictionaries.GetPaymentForm((int)x.ResponsibleId));
+			resolver.RegisterExtending<IBasicData>("Responsible", x => x.ResponsibleId == null ? null : DbDictionaries.GetEmployee((int)x.ResponsibleId));
 			resolver.RegisterExtending<IOrderKind>("OrderKind", x => x.OrderKindId == null ? null : DbDictionaries.GetOrderKind((int)x.OrderKindId));
 			resolver.RegisterExtending<IStatus>("Status", x => x.StatusId == null ? null : DbDictionaries.GetStatus(TypDanychRekordu.cdnZamowienie, (int)x.StatusId));
 
